@@ -1,0 +1,42 @@
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Gui.Logic;
+
+namespace Autodesk.Pelvotor.Gui.Common
+{
+    /// <summary>
+    /// Specialised text box containing a floating point number.
+    /// </summary>
+    public class LogNumericBox : LogNumericTextBox
+    {
+        /// <summary>
+        /// Access to the float value.
+        /// </summary>
+        public double Value
+        {
+            get
+            {
+                double val = 0;
+                TryParseValue(out val);
+                return val;
+            }
+
+            set
+            {
+                // Formats with the user's decimal place preference, so reading Value back can
+                // return a rounded number.
+                int decimalPlaces = LcOaUnitProps.GetDecimalPlacesPref();
+                string str = LcUStringBufferFormat.FormatLocalizedFloat(value, decimalPlaces);
+                Text = str;
+            }
+        }
+
+        public bool TryParseValue(out double value)
+        {
+            // Parses with the current culture, matching the localized text written by the setter.
+            return double.TryParse(Text, out value);
+        }
+        public LogNumericBox()
+            : base()
+        { }
+    }
+}

@@ -1,0 +1,547 @@
+using System;
+using System.Linq;
+
+namespace Autodesk.Pelvotor.Gui.Common.VM
+{
+    /// <summary>
+    /// Base for every row in the saved-items tree; identity comes from UID, so the resolved API
+    /// item is looked up on each access rather than held.
+    /// </summary>
+    public abstract class SavedItemVM : BaseVM
+    {
+        protected SavedItemVM(String vm_name) : base(vm_name)
+        {
+        }
+
+        public bool IsRoot
+        {
+            get { return UID.IsRoot; }
+        }
+
+        public abstract bool IsGroup { get; }
+        public abstract bool IsExpanded { get; set; }
+
+        internal SavedItemUID UID { get; set; }
+
+        public Autodesk.Pelvotor.Api.SavedItem ResolvedSavedItem
+        {
+            get { return UID.ResolvedSavedItem; }
+        }
+
+        /// <summary>
+        /// Raises a change for ResolvedSavedItem so bindings re-read it through the UID.
+        /// </summary>
+        public void TriggerSavedItemChanged()
+        {
+            OnPropertyChanged("ResolvedSavedItem");
+        }
+    }
+
+    /// <summary>
+    /// Pairs a tree row with its implementation object and routes name edits either to the API or,
+    /// while updates are suppressed, straight into the cached name.
+    /// </summary>
+    public abstract class SavedItemRep<ImplVM> : SavedItemVM, System.ComponentModel.IEditableObject
+        where ImplVM : ISavedItemVMImpl
+    {
+        protected SavedItemRep(String vm_name, ImplVM impl, SavedItemTreeVM<ImplVM> treeVM) : base(vm_name)
+        {
+            m_treeVM = treeVM;
+            m_impl = impl;
+            // Connect runs before the derived constructor calls EditFromAPI, so the implementation
+            // is already wired when the first name and state arrive.
+            m_impl.Connect(this);
+        }
+
+        public SavedItemTreeVM<ImplVM> TreeVM
+        {
+            get { return m_treeVM; }
+        }
+
+        public ImplVM Impl
+        {
+            get { return m_impl; }
+        }
+
+        protected String CachedName
+        {
+            get { return m_cached_name; }
+        }
+
+        /// <summary>
+        /// Three paths: during an in-grid edit the value is only staged; otherwise a user change
+        /// goes to the API and comes back later through EditFromAPI; only under
+        /// SuppressPropagateUpdate is the cached name written and announced.
+        /// </summary>
+        public String Name
+        {
+            get { return m_cached_name; }
+            set
+            {
+                if (value != m_cached_name)
+                {
+                    // While editing, no change notification is raised, so the grid keeps showing
+                    // the old name until EndEdit commits.
+                    if (m_editting_name)
+                        m_edit_name = value;
+                    else if (!m_treeVM.SuppressPropagateUpdate.IsLocked)
+                        m_impl.EditDisplayName(ResolvedSavedItem, value);
+                    else
+                    {
+                        m_cached_name = value;
+                        OnPropertyChanged("Name");
+                    }
+                }
+            }
+        }
+
+        public bool IsEditing
+        {
+            get { return m_editting_name; }
+        }
+
+        /// <summary>
+        /// A row being renamed always counts as matching, so filtering never removes it mid-edit.
+        /// With no filter set this returns false, but callers check for a null filter first.
+        /// </summary>
+        public bool IsThisFilteredIn
+        {
+            get { return IsEditing || TreeVM.TextSearchFilter != null && TreeVM.TextSearchFilter.Matches(Name); }
+        }
+
+        /// <summary>
+        /// Returns null for the root, for an unresolved item, and for a parent that has no view
+        /// model registered yet.
+        /// </summary>
+        public SavedItemNodeVM<ImplVM> GetParent()
+        {
+            var item = ResolvedSavedItem;
+            if (item != null && item.Parent != null)
+            {
+                SavedItemRep<ImplVM> parent;
+                if (TreeVM.TryGetVM(item.Parent, out parent))
+                    return parent as SavedItemNodeVM<ImplVM>;
+            }
+
+            return null;
+        }
+
+        void System.ComponentModel.IEditableObject.BeginEdit()
+        {
+            m_edit_name = Name;
+            m_editting_name = true;
+        }
+
+        /// <summary>
+        /// Clears the editing flag before assigning Name, otherwise the setter would stage the
+        /// value again instead of committing it.
+        /// </summary>
+        void System.ComponentModel.IEditableObject.EndEdit()
+        {
+            if (m_editting_name)
+            {
+                m_editting_name = false;
+                Name = m_edit_name;
+            }
+        }
+
+        /// <summary>
+        /// Drops the staged text and raises Name so the grid redraws the unchanged cached name.
+        /// </summary>
+        void System.ComponentModel.IEditableObject.CancelEdit()
+        {
+            m_editting_name = false;
+            OnPropertyChanged("Name");
+        }
+
+        protected override void DisposeManaged()
+        {
+            var disp = m_impl as IDisposable;
+            if (disp != null)
+                disp.Dispose();
+        }
+
+        internal abstract void EditFromAPI(SavedItemUID uid, Autodesk.Pelvotor.Api.SavedItemParts edited_parts, bool full_change);
+
+        #region Member Variables
+
+        private readonly SavedItemTreeVM<ImplVM> m_treeVM;
+        private readonly ImplVM m_impl;
+
+        private String m_cached_name;
+        private String m_edit_name;
+        private bool m_editting_name;
+
+        #endregion // Member Variables
+    }
+
+    public class SavedItemLeafVM<ImplVM> : SavedItemRep<ImplVM> where ImplVM : ISavedItemVMImpl
+    {
+        public SavedItemLeafVM(SavedItemUID item, ImplVM impl, SavedItemTreeVM<ImplVM> treeVM) : base("SavedItemLeafVM",
+            impl, treeVM)
+        {
+            // Registers the UID in the tree lookup and loads the name; the zero parts value means
+            // no ApiObject notification during construction.
+            EditFromAPI(item, 0, true);
+        }
+
+        public override bool IsGroup
+        {
+            get { return false; }
+        }
+
+        public override bool IsExpanded
+        {
+            get { return false; }
+            set { }
+        }
+
+        public override String ToString()
+        {
+            return CachedName;
+        }
+
+        internal override void EditFromAPI(SavedItemUID uid, Autodesk.Pelvotor.Api.SavedItemParts edited_parts,
+            bool full_change)
+        {
+            // The lock makes the Name assignment below update the cache only instead of writing
+            // back to the API.
+            using (TreeVM.SuppressPropagateUpdate.Lock())
+            {
+                var pointing_to_different_item = false;
+                if (UID != uid)
+                {
+                    pointing_to_different_item = true;
+
+                    // The old UID has to be removed before UID is replaced, or the dictionary
+                    // keeps a stale key pointing at this row.
+                    if (UID != null)
+                        TreeVM.VMLookupDict.Remove(UID);
+
+                    UID = uid;
+
+                    // Overwrites any existing entry so the lookup always maps a UID to the most
+                    // recently bound view model.
+                    if (TreeVM.VMLookupDict.ContainsKey(UID))
+                        TreeVM.VMLookupDict[UID] = this;
+                    else
+                        TreeVM.VMLookupDict.Add(UID, this);
+                }
+
+                Name = ResolvedSavedItem.DisplayName;
+
+                Impl.EditFromResolvedSavedItem(pointing_to_different_item, full_change);
+
+                if (edited_parts.HasFlag(Autodesk.Pelvotor.Api.SavedItemParts.ApiObject))
+                    OnPropertyChanged("ResolvedSavedItem");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Group row. Children mirrors the API group; FilteredChildren is either the same collection or
+    /// a filtered copy while a search hides some rows.
+    /// </summary>
+    public class SavedItemNodeVM<ImplVM> : SavedItemRep<ImplVM> where ImplVM : ISavedItemVMImpl
+    {
+        public SavedItemNodeVM(SavedItemUID item, ImplVM impl, SavedItemTreeVM<ImplVM> treeVM) : base("SavedItemNodeVM",
+            impl, treeVM)
+        {
+            m_children = new System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>>();
+
+            EditFromAPI(item, 0, true);
+            // Hooked up only after the initial fill, so loading children from the API is not taken
+            // as a user drag.
+            m_children.CollectionChanged += Children_CollectionChanged;
+
+            // Must be set before UpdateSearchFilter, which compares it with Children to detect an
+            // existing copy.
+            m_filtered_children = m_children;
+            UpdateSearchFilter(true);
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>> Children
+        {
+            get { return m_children; }
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>> FilteredChildren
+        {
+            get { return m_filtered_children; }
+        }
+
+        public override bool IsGroup
+        {
+            get { return true; }
+        }
+
+        public override bool IsExpanded
+        {
+            get { return m_is_expanded; }
+            set
+            {
+                if (m_is_expanded != value)
+                {
+                    m_is_expanded = value;
+                    OnPropertyChanged("IsExpanded");
+                    if (m_is_expanded)
+                        TreeVM.OnExpanded(this);
+                }
+            }
+        }
+
+        public override String ToString()
+        {
+            return CachedName;
+        }
+
+        public void PreDispose()
+        {
+            Impl.PreDispose();
+        }
+
+        /// <summary>
+        /// Returns true when this node or any descendant now uses, or used before, a filtered copy,
+        /// so the caller knows the visible tree shape may have changed.
+        /// </summary>
+        internal bool UpdateSearchFilter(bool recurse)
+        {
+            var will_create_filtered_copy = m_filtered_children != Children;
+
+            if (recurse)
+            {
+                // Children are refreshed first because IsFilteredIn below reads their
+                // FilteredChildren to keep groups that have matching descendants.
+                foreach (var child in Children.Where(c => c.IsGroup).Cast<SavedItemNodeVM<ImplVM>>())
+                {
+                    var force_update = child.UpdateSearchFilter(recurse);
+                    will_create_filtered_copy |= force_update;
+                }
+            }
+
+            // Unhooks the old copy so a discarded collection no longer forwards drops.
+            if (m_filtered_children != Children)
+                m_filtered_children.CollectionChanged -= FilteredChildren_CollectionChanged;
+
+            // A matching group shows all of its children, even ones that do not match themselves.
+            if (TreeVM.TextSearchFilter == null)
+                m_filtered_children = Children;
+            else if (IsThisFilteredIn)
+                m_filtered_children = Children;
+            else
+            {
+                will_create_filtered_copy = true;
+                m_filtered_children = new System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>>(
+                    Children.Where(c => IsFilteredIn(c)));
+                m_filtered_children.CollectionChanged += FilteredChildren_CollectionChanged;
+            }
+
+            return will_create_filtered_copy;
+        }
+
+        private bool IsFilteredIn(SavedItemRep<ImplVM> node)
+        {
+            if (node.IsGroup)
+            {
+                var node_as_group = node as SavedItemNodeVM<ImplVM>;
+                return node.IsThisFilteredIn || node_as_group.FilteredChildren.Any();
+            }
+            return node.IsThisFilteredIn;
+        }
+
+        /// <summary>
+        /// Changes made under SuppressPropagateUpdate come from the API and only refresh filtering;
+        /// other Add actions are drops from the UI and are replayed onto the API as moves.
+        /// </summary>
+        private void Children_CollectionChanged(object sender,
+            System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (TreeVM.SuppressPropagateUpdate.IsLocked)
+            {
+                if (!TreeVM.UpdatingFiltered.IsLocked && UpdateSearchFilter(false))
+                    TreeVM.DoRootChanged();
+            }
+            else
+            {
+                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+                {
+                    // SuppressTreeEdits is held while the moves are applied, during the API round
+                    // trip the move causes.
+                    using (TreeVM.SuppressTreeEdits.Lock())
+                    {
+                        AddFromUI(e.NewItems, e.NewStartingIndex);
+                    }
+                }
+            }
+
+            // Clear resets to the full list regardless of the source, so a rebuild always starts
+            // unfiltered.
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                m_filtered_children = Children;
+                OnPropertyChanged("FilteredChildren");
+            }
+        }
+
+        /// <summary>
+        /// A drop into a filtered view uses filtered positions, so the index is mapped back to
+        /// Children. For example, dropping at filtered index 2 places the item at the Children
+        /// index of filtered item 1.
+        /// </summary>
+        private void FilteredChildren_CollectionChanged(object sender,
+            System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (!TreeVM.SuppressPropagateUpdate.IsLocked && e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+            {
+                // UpdatingFiltered stops Children_CollectionChanged from rebuilding the filtered
+                // copy while it is still being handled.
+                using (TreeVM.UpdatingFiltered.Lock())
+                {
+                    var where_to_place = 0;
+                    if (FilteredChildren.Any())
+                    {
+                        if (e.NewStartingIndex != 0)
+                        {
+                            var before_dest = FilteredChildren[e.NewStartingIndex - 1];
+                            where_to_place = Children.IndexOf(before_dest);
+                        }
+                        else if (e.NewItems.Count < FilteredChildren.Count)
+                        {
+                            var after_dest = FilteredChildren[e.NewItems.Count];
+                            where_to_place = Children.IndexOf(after_dest);
+                            // IndexOf returns -1 when the next item is not in Children; this falls
+                            // back to the front.
+                            if (where_to_place < 0)
+                                where_to_place = 0;
+                        }
+                    }
+
+                    AddFromUI(e.NewItems, where_to_place);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves each dropped item in the API to consecutive positions from starting_index. Items
+        /// keep their order, and the parent VM is refreshed only when the parent changes.
+        /// </summary>
+        private void AddFromUI(System.Collections.IList items, int starting_index)
+        {
+            var i = starting_index;
+            foreach (var n in items)
+            {
+                var child = n as SavedItemRep<ImplVM>;
+                var child_item = child.ResolvedSavedItem;
+
+                var old_parent = child_item.Parent;
+                var new_parent = ResolvedSavedItem as Autodesk.Pelvotor.Api.GroupItem;
+
+                var old_index = old_parent.Children.IndexOf(child_item);
+
+                // Selection is read before the move because re-parenting replaces the UID and can
+                // remove the row from the selection.
+                var will_be_selected = TreeVM.SelectedSavedItems.Contains(child);
+                Impl.MoveItem(old_parent, old_index, new_parent, i++);
+                if (old_parent != new_parent) // if we are moving this to a new parent, update the child's vm
+                {
+                    // A new parent means a new UID, so the row is rebound and re-registered in the
+                    // lookup.
+                    var uid = TreeVM.MakeUID(child_item);
+                    child.EditFromAPI(uid, 0, false);
+
+                    if (will_be_selected && !TreeVM.SelectedSavedItems.Contains(child))
+                        TreeVM.SelectedItems.Add(child);
+                }
+            }
+        }
+
+        internal override void EditFromAPI(SavedItemUID uid, Autodesk.Pelvotor.Api.SavedItemParts edited_parts,
+            bool full_change)
+        {
+            using (TreeVM.SuppressPropagateUpdate.Lock())
+            {
+                var pointing_to_different_item = false;
+                if (UID != uid)
+                {
+                    pointing_to_different_item = true;
+
+                    if (UID != null)
+                        TreeVM.VMLookupDict.Remove(UID);
+
+                    UID = uid;
+
+                    if (TreeVM.VMLookupDict.ContainsKey(UID))
+                        TreeVM.VMLookupDict[UID] = this;
+                    else
+                        TreeVM.VMLookupDict.Add(UID, this);
+                }
+
+                Name = ResolvedSavedItem.DisplayName;
+
+                Impl.EditFromResolvedSavedItem(pointing_to_different_item, full_change);
+
+                if (edited_parts.HasFlag(Autodesk.Pelvotor.Api.SavedItemParts.ApiObject))
+                    OnPropertyChanged("ResolvedSavedItem");
+
+                // Children are rebuilt only when the target changed or a full change was
+                // requested; this runs inside the lock, so the clear and adds are not treated as
+                // user drops.
+                if (pointing_to_different_item || full_change)
+                {
+                    Children.Clear();
+
+                    var group_item = ResolvedSavedItem as Autodesk.Pelvotor.Api.GroupItem;
+                    if (group_item != null)
+                        foreach (var child in group_item.Children)
+                            Children.Add(TreeVM.MakeVM(child));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns visible leaves only, depth first, following the current filter.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<SavedItemLeafVM<ImplVM>> Flatten()
+        {
+            return FilteredChildren.SelectMany(c =>
+            {
+                if (c.IsGroup)
+                    return (c as SavedItemNodeVM<ImplVM>).Flatten();
+                return new System.Collections.Generic.List<SavedItemLeafVM<ImplVM>>(new[] {c as SavedItemLeafVM<ImplVM>});
+            });
+        }
+
+        /// <summary>
+        /// Searches breadth first one level at a time: the direct children of a node are checked
+        /// before any deeper group, and the first match wins.
+        /// </summary>
+        public SavedItemRep<ImplVM> FindByName(String name)
+        {
+            if (Name == name)
+                return this;
+            foreach (var child in Children)
+            {
+                if (child.Name == name)
+                    return child;
+            }
+            foreach (var child in Children)
+            {
+                if (child.IsGroup)
+                {
+                    var result = ((SavedItemNodeVM<ImplVM>) child).FindByName(name);
+                    if (result != null)
+                        return result;
+                }
+            }
+            return null;
+        }
+
+        #region Member Variables
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>> m_children;
+        private System.Collections.ObjectModel.ObservableCollection<SavedItemRep<ImplVM>> m_filtered_children;
+        private bool m_is_expanded;
+
+        #endregion // Member Variables
+    }
+}

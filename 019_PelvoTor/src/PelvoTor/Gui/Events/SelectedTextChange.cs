@@ -1,0 +1,7 @@
+namespace PelvoTor.Gui.Events
+{
+    /// <summary>
+    /// User has changed the selected text in a textbox
+    /// </summary>
+    public delegate void SelectedTextChangeHandler(int startChar, int length);
+}

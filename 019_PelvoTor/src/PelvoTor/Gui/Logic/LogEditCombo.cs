@@ -1,0 +1,9 @@
+namespace PelvoTor.Gui.Logic
+{
+	/// <summary>
+	/// Combo box model with no behaviour beyond LogCombo.
+	/// </summary>
+	public class LogEditCombo : LogCombo
+	{
+	}
+}

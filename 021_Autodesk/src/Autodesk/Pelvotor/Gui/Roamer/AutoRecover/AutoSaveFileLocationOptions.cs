@@ -1,0 +1,126 @@
+namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
+{
+	/// <summary>
+	/// Options panel that lays out the auto-save location choice: two radio buttons bound to one
+	/// folder_mode option, the folder editor, and the disk-space limit controls, on a grid inside a
+	/// titled group box.
+	/// </summary>
+	public class AutoSaveFileLocationOptions : Autodesk.Pelvotor.Gui.Common.OptionsEditor.CustomLayoutPanel
+	{
+		public AutoSaveFileLocationOptions(Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option optSet,Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings fromSettings) : base(optSet, fromSettings)
+		{
+		}
+
+		/// <summary>
+		/// Builds the grid row by row: row 0 first radio, row 1 indent spacer plus folder editor,
+		/// row 2 limit checkbox, row 3 size label and box, row 4 second radio.
+		/// </summary>
+		public override void CreateCustomLayout(Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings settings)
+		{
+			Autodesk.Pelvotor.Api.Interop.LcUOptionSet base_ = base.MySet(settings.Lock);
+			Autodesk.Pelvotor.Gui.Logic.LogContainer logcontainer = base.MyControl;
+			Autodesk.Pelvotor.Gui.Logic.LogGroupBox logicalgroupbox = new Autodesk.Pelvotor.Gui.Logic.LogGroupBox();
+			logcontainer.AddControl(logicalgroupbox);
+			logcontainer.Layout.AddControl(logicalgroupbox).LayoutProperties.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Fill;
+			logicalgroupbox.Text = base.Option.GetUserName(settings.Lock);
+			// Stored before any control is created because the AddControl override, which
+			// MakeControl may route through, adds to this container.
+			m_ctrl_parent = logicalgroupbox.Contents;
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout = logicalgroupbox.Contents.Layout.AddGridPanel();
+			icontrollayout.LayoutProperties.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Fill;
+			string text = base.Option.GetFullyQualifiedName(settings.Lock);
+			string foldermodeanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"folder_mode");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_mode_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(foldermodeanonstr,base.Option.Root);
+			// Both radio buttons share folder_mode_opt; this one selects the value true and the
+			// next one false, so they act as a single choice.
+			this.m_radioButton_0 = new Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl(folder_mode_opt,settings,new Autodesk.Pelvotor.Api.VariantData(true));
+			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + text + ".folder_mode:0");
+			this.m_ctrl_parent.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
+			this.m_radioButton_1 = new Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl(folder_mode_opt,settings,new Autodesk.Pelvotor.Api.VariantData(false));
+			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + text + ".folder_mode:1");
+			this.m_ctrl_parent.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
+			string folderanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"folder");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(folderanonstr,base.Option.Root);
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout folder_c_h_l = base.MakeControl(folder_opt,settings);
+			string limitanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"manage_disk_space");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option limit_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(limitanonstr,base.Option.Root);
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout limit_c_h_l = base.MakeControl(limit_opt,settings);
+			string sizeanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"mem_limit");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option size_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(sizeanonstr,base.Option.Root);
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout size_c_h_l = base.MakeControl(size_opt,settings);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
+			// Spans all three columns so the caption is not clipped by the narrower indented
+			// columns below it.
+			icontrollayoutitem.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 0, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			Autodesk.Pelvotor.Gui.Logic.LogLabel logicallabel = new Autodesk.Pelvotor.Gui.Logic.LogLabel();
+			this.m_ctrl_parent.AddControl(logicallabel);
+			// Blank text only reserves column 0 width, indenting the folder editor under the first
+			// radio.
+			logicallabel.Text = "    ";
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem2 = icontrollayout.AddControl(logicallabel);
+			icontrollayoutitem2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 1, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem3 = icontrollayout.AddControl(folder_c_h_l.Control);
+			// Starts at column 1 and spans two columns, so it sits to the right of the spacer.
+			icontrollayoutitem3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Down);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout2 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
+			icontrollayout2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem4 = icontrollayout2.AddControl(limit_c_h_l.Control);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout3 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
+			// Column 2 indents the size controls one step further than the limit checkbox in row
+			// 2.
+			icontrollayout3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(2, 3, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Down);
+			icontrollayout3.AddControl(size_c_h_l.Label);
+			icontrollayout3.AddControl(size_c_h_l.Control);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem5 = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
+			// Placed last in row 4, below the folder controls, although it was created second.
+			icontrollayoutitem5.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 4, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+		}
+
+		/// <summary>
+		/// Every control built through the base panel is also parented to the group box contents;
+		/// the label is optional and skipped when null.
+		/// </summary>
+		public override Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout AddControl(Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandle controlHandle,Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings settings)
+		{
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout con_hanle_layout = base.AddControl(controlHandle,settings);
+			if (con_hanle_layout.Label != null)
+			{
+				this.m_ctrl_parent.AddControl(con_hanle_layout.Label);
+			}
+			this.m_ctrl_parent.AddControl(con_hanle_layout.Control);
+			return con_hanle_layout;
+		}
+
+		/// <summary>
+		/// The radio buttons are not built through MakeControl, so they must be refreshed here or
+		/// they would show stale selection.
+		/// </summary>
+		public override void Refresh(Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings settings,Autodesk.Pelvotor.Gui.Common.OptionsEditor.RefreshState stateSettings)
+		{
+			base.Refresh(settings,stateSettings);
+			this.m_radioButton_0.Refresh(settings,stateSettings);
+			this.m_radioButton_1.Refresh(settings,stateSettings);
+		}
+
+		/// <summary>
+		/// Returns 0 and ignores SetLabelWidth so the shared label-column alignment does not resize
+		/// this custom grid.
+		/// </summary>
+		public override int FindWidestLabel()
+		{
+			return 0;
+		}
+
+		public override void SetLabelWidth(int width)
+		{
+		}
+
+		private Autodesk.Pelvotor.Gui.Logic.LogContainer m_ctrl_parent;
+
+		private Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl m_radioButton_0;
+
+		private Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl m_radioButton_1;
+
+		private static string s_path_prefix = "lcuopt.";
+	}
+}

@@ -1,0 +1,34 @@
+using System.Windows;
+
+using System.Windows.Markup;
+using System.Windows.Controls;
+
+using System.Xml.XPath;
+using System.Xml.Schema;
+
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
+
+using Autodesk.Internal.PelvotorGui;
+using Autodesk.Internal.Framework;
+using Autodesk.Internal.PelvotorStateManager;
+
+
+
+namespace Autodesk.Pelvotor.Gui.Roamer
+{
+namespace PropsPanel
+{
+
+/// <summary>
+/// Pairs a category name with a property name within that category.
+/// </summary>
+class CatPropPair
+{
+    public NamedConstant Category { get; set; }
+    public NamedConstant Property { get; set; }
+}
+
+}; // namespace PropsPanel
+
+}; // namespace Autodesk.Pelvotor.Gui.Roamer

@@ -1,0 +1,12 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public enum AlignH
+	{
+		/// <summary>
+		/// Values run 0 to 2 and may be stored or compared as integers, so keep the order.
+		/// </summary>
+		Left = 0,
+		Center = 1,
+		Right = 2,
+	}
+}

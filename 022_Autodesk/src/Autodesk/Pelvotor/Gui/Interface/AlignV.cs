@@ -1,0 +1,12 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public enum AlignV
+	{
+		/// <summary>
+		/// Values run 0 to 2 in top-to-bottom order; renumbering changes any stored value.
+		/// </summary>
+		Top = 0,
+		Center = 1,
+		Bottom = 2,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public enum ButtonStyle
+	{
+		Button = 0,
+		Normal = 1,
+	}
+}

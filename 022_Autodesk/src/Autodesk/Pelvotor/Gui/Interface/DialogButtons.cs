@@ -1,0 +1,22 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public enum DialogButtons
+	{
+		/// <summary>
+		/// Passed to ILogicalControl.ShowDialog to pick the button set; None (11) is last, so new
+		/// sets must not reuse its value.
+		/// </summary>
+		OK = 0,
+		OKCancel = 1,
+		OKCancelHelp = 2,
+		OKCancelApply = 3,
+		YesNo = 4,
+		YesNoCancel = 5,
+		AcceptRejectHelp = 6,
+		ApplyCancelHelp = 7,
+		OKCancelApplyHelp = 8,
+		RetryCancel = 9,
+		AbortRetryIgnore = 10,
+		None = 11,
+	}
+}

@@ -1,0 +1,4 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public delegate void HelpRequestHandler(object sender, HelpRequestArgs args);
+}

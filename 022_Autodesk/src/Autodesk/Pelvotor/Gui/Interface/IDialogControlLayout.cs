@@ -1,0 +1,11 @@
+namespace Autodesk.Pelvotor.Gui.Interface
+{
+	public interface IDialogControlLayout
+	{
+		string LayoutId
+		{
+			get;
+			set;
+		}
+	}
+}

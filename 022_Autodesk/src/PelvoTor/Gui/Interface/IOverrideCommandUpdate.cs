@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+namespace PelvoTor.Gui.Interface
+{
+  public interface IOverrideCommandUpdate
+  {
+    void UpdateCommands(IList<ICommand> commands);
+  }
+}

@@ -1,0 +1,32 @@
+using System.Drawing;
+using Autodesk.Pelvotor.Api;
+using ILOG.Views.Windows.Forms;
+
+namespace Autodesk.Pelvotor.Timeliner.View.Gantt
+{
+    #region SavedItemReferenceColumn
+    internal class SavedItemReferenceColumn : GanttTableColumn<SavedItemReference>
+    {
+        /// <summary>
+        /// Shows an empty cell when the reference no longer resolves to an item in the main
+        /// document's saved items, instead of showing its display string.
+        /// </summary>
+        protected override void WrappedPaint(SavedItemReference val, Graphics g, Rectangle bounds, int rowIndex, Brush background, Brush foreground, Font font, bool isRightToLeft)
+        {
+
+            string display_value;
+            if ((NativeHandle)Api.Interop.LcOpSavedItemsElement.GetItem((Api.Interop.LcOpState)Api.Application.MainDocument.State, val)
+                == (NativeHandle)null)
+            {
+                display_value = "";
+            }
+            else
+            {
+                display_value = val.DisplayString;
+            }
+
+            g.DrawString(display_value, font, foreground, bounds, StringFormat);
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Autodesk.Pelvotor.Internal.ApiImplementation
+{
+  [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = false)]
+  public sealed class AutodeskCopyrightAttribute : Attribute
+  {
+    /// <summary>
+    /// The text is constant and built into the getter, so there is nothing to set.
+    /// </summary>
+    public string Text
+    {
+      get { return "Copyright 2010 Example Software, Inc.  All rights reserved. This computer source code and related instructions and comments are the unpublished confidential and proprietary information of Example Software, Inc. and are protected under United States and foreign intellectual property laws. They may not be disclosed to, copied or used by any third party without the prior written consent of Example Software, Inc."; }
+    }
+  }
+}

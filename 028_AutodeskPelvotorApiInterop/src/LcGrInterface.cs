@@ -1,0 +1,283 @@
+#define CODE_ANALYSIS
+
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.InteropServices;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public partial class LcGrInterface : NativeHandle
+    {
+        [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        protected LcGrInterface(ref NativeHandleInit init)
+            : base(ref init)
+        {
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+        public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
+        {
+            // Wraps the native pointer and claims ownership according to the init record;
+            // InternalCreator reaches this only with a non-null pointer.
+            LcGrInterface _this = new LcGrInterface(ref reserved);
+            NativeHandleImpl.GetOwnership(_this);
+            return _this;
+        }
+
+        public override bool IsReadOnly
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get
+            {
+                return false;
+            }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static unsafe LcGrInterface InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            // A zero handle yields null rather than a wrapper, so callers must check the result
+            // before use.
+            global::LcGrInterface* ptr = (global::LcGrInterface*)(void*)handleIn;
+            if ((global::LcGrInterface*)ptr == null)
+            {
+                return null;
+            }
+
+            NativeHandleInit reserved = new NativeHandleInit(ptr, ownership, parent);
+            return (LcGrInterface)(NativeHandle)InternalFactory(ref reserved);
+        }
+
+        internal unsafe global::LcGrInterface* GetNativePtr()
+        {
+            // KeepAlive stops the wrapper being collected, and its native object possibly
+            // released, before the raw pointer has been read.
+            global::LcGrInterface* ptr = (global::LcGrInterface*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            GC.KeepAlive(this);
+            return ptr;
+        }
+
+        public static void Initialise()
+        {
+            // Native startup of the hub layer; IsInitialised reports whether it has run, and
+            // Terminate undoes it.
+            global::Module1.ug();
+            return;
+        }
+
+        public static void Terminate()
+        {
+            global::Module1.uf();
+            return;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static bool IsInitialised()
+        {
+            bool @as = global::Module1.ue();
+            return @as;
+        }
+
+        private static unsafe LcGrInterface GetInstance()
+        {
+            // The native singleton is wrapped as NotOwned, so disposing this wrapper never frees
+            // it, and each read of Instance builds a new wrapper.
+            global::LcGrInterface* by = global::Module1.sd();
+            return (LcGrInterface)(NativeHandle)InternalCreator((IntPtr)(void*)by, NativeHandleOwnership.NotOwned, (NativeHandle)null);
+        }
+
+        public static LcGrInterface Instance
+        {
+            get
+            {
+                return GetInstance();
+            }
+            set
+            {
+                SetInstance(value);
+            }
+        }
+
+        private unsafe LcGrInterfaceServerType GetServerType()
+        {
+            // The true flag is passed only by the read-only queries ServerType and IsUIThread;
+            // every method that changes or processes state passes false.
+            NativeHandleImpl.RuntimeChecks(this, true);
+            global::LcGrInterface.ServerType by = global::Module1.uc(GetNativePtr());
+            GC.KeepAlive(this);
+            return (LcGrInterfaceServerType)by;
+        }
+
+        public LcGrInterfaceServerType ServerType
+        {
+            get
+            {
+                return GetServerType();
+            }
+        }
+
+        private unsafe LcGrInterfaceServerGeo GetServerGeo()
+        {
+            NativeHandleImpl.RuntimeChecks(this, true);
+            global::LcGrInterface.ServerGeo by = global::Module1.ub(GetNativePtr());
+            GC.KeepAlive(this);
+            return (LcGrInterfaceServerGeo)by;
+        }
+
+        private unsafe void SetServerGeo(LcGrInterfaceServerGeo server_location)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::Module1.ua(GetNativePtr(), (global::LcGrInterface.ServerGeo)server_location);
+            // Boxing an enum for KeepAlive has no effect on the native call; only the KeepAlive on
+            // this matters.
+            GC.KeepAlive((object)server_location);
+            GC.KeepAlive(this);
+        }
+
+        public LcGrInterfaceServerGeo ServerGeo
+        {
+            get
+            {
+                return GetServerGeo();
+            }
+            set
+            {
+                SetServerGeo(value);
+            }
+        }
+
+        public unsafe LcGrAggregateDefConversionResult GetLoadedSceneAsAggregate(LcOpKernel kernel, LcGrAggregateDef agg_def)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            // The native pointer is read before the argument checks, so a disposed kernel or
+            // agg_def still throws only after this wrapper passes its own checks.
+            global::LcGrInterface* ptr = GetNativePtr();
+            // A null kernel is allowed and reaches native code as a null pointer; only a disposed,
+            // non-null wrapper is rejected.
+            if ((object)kernel != null && kernel.IsDisposed)
+            {
+                throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
+            }
+
+            if ((object)agg_def != null && agg_def.IsDisposed)
+            {
+                throw new ArgumentException("Argument 'agg_def' has been Disposed", nameof(agg_def));
+            }
+
+            global::LcGrAggregateDef* ptr2;
+            // Null maps to a null native pointer; otherwise the handle is taken without any
+            // ownership transfer.
+            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            if ((NativeHandle)agg_def == (NativeHandle)null)
+            {
+                ptr2 = null;
+            }
+            else
+            {
+                global::LcGrAggregateDef* by2 = (global::LcGrAggregateDef*)(void*)(IntPtr)NativeHandleImpl.GetHandle(agg_def);
+                ptr2 = (global::LcGrAggregateDef*)by2;
+            }
+
+            global::LcGrAggregateDef.ConversionResult @do = global::Module1.tw(ptr, by, ptr2);
+            // Both arguments are kept alive until the native conversion returns, because it holds
+            // their raw pointers.
+            GC.KeepAlive(kernel);
+            GC.KeepAlive(agg_def);
+            GC.KeepAlive(this);
+            // The native enum is cast straight to the managed one, so both must keep the same
+            // numeric values.
+            return (LcGrAggregateDefConversionResult)@do;
+        }
+
+        public unsafe void ProcessChanges()
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            // Same as ProcessChanges(false): the overload without a flag always runs non-blocking.
+            global::Module1.tv(GetNativePtr(), false);
+            GC.KeepAlive(this);
+        }
+
+        public unsafe void ProcessChanges([MarshalAs(UnmanagedType.U1)] bool blocking)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::Module1.tv(GetNativePtr(), blocking);
+            GC.KeepAlive((object)blocking);
+            GC.KeepAlive(this);
+        }
+
+        public unsafe void ProcessErrors()
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::Module1.tu(GetNativePtr());
+            GC.KeepAlive(this);
+        }
+
+        public unsafe void ProcessLogIn(LcOpKernel kernel)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::LcGrInterface* ptr = GetNativePtr();
+            if ((object)kernel != null && kernel.IsDisposed)
+            {
+                throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
+            }
+
+            // A null kernel is passed to native sign-in as a null pointer.
+            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::Module1.tt(ptr, by);
+            GC.KeepAlive(kernel);
+            GC.KeepAlive(this);
+        }
+
+        public unsafe LcGrInterfaceSavableStatus CanSaveToGlue(LcOpKernel kernel)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::LcGrInterface* ptr = GetNativePtr();
+            if ((object)kernel != null && kernel.IsDisposed)
+            {
+                throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
+            }
+
+            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            // A null kernel is passed through as a null pointer; the status is cast by number to
+            // the managed enum.
+            global::LcGrInterface.SavableStatus by2 = global::Module1.tr(ptr, by);
+            GC.KeepAlive(kernel);
+            GC.KeepAlive(this);
+            return (LcGrInterfaceSavableStatus)by2;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ShouldWarnForSave(LcOpKernel kernel)
+        {
+            NativeHandleImpl.RuntimeChecks(this, false);
+            global::LcGrInterface* ptr = GetNativePtr();
+            if ((object)kernel != null && kernel.IsDisposed)
+            {
+                throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
+            }
+
+            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            // Same kernel rules as CanSaveToGlue: null is passed through and a disposed kernel
+            // throws.
+            bool @as = global::Module1.tq(ptr, by);
+            GC.KeepAlive(kernel);
+            GC.KeepAlive(this);
+            return @as;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsUIThread()
+        {
+            NativeHandleImpl.RuntimeChecks(this, true);
+            // Answers for the thread making this call.
+            bool @do = global::Module1.tk(GetNativePtr());
+            GC.KeepAlive(this);
+            return @do;
+        }
+    }
+}

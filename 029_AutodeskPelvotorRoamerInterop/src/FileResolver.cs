@@ -1,0 +1,18 @@
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.ComApi;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+using Autodesk.Pelvotor.Roamer.Interop;
+
+namespace Autodesk.Pelvotor.Roamer.Interop
+{
+  /// <summary>
+  /// Has no members beyond the default constructor.
+  /// </summary>
+  public class FileResolver
+  {
+    public FileResolver()
+    {
+    }
+  }
+}

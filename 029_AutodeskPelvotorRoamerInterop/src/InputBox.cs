@@ -1,0 +1,14 @@
+using Autodesk.Pelvotor.Api;
+
+namespace Autodesk.Pelvotor.Roamer.Interop
+{
+  /// <summary>
+  /// Has no members beyond the default constructor.
+  /// </summary>
+  public class InputBox
+  {
+    public InputBox()
+    {
+    }
+  }
+}

@@ -1,0 +1,180 @@
+#define CODE_ANALYSIS
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Roamer.Interop
+{
+   /// <summary>
+   /// Wrapper over native viewpoint operations: world roll, world tilt and the default viewer.
+   /// </summary>
+   public unsafe class LcRmViewpoints : NativeHandle
+   {
+      #region Constructor
+      [EditorBrowsable(EditorBrowsableState.Never)]
+      [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+      protected LcRmViewpoints(ref NativeHandleInit init)
+         :base(ref init)
+      { }
+      
+      [EditorBrowsable(EditorBrowsableState.Never)]
+      [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+      public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
+      {
+         var inst = new LcRmViewpoints(ref reserved);
+
+         NativeHandleImpl.GetOwnership(inst);
+
+         return inst;
+      }
+      #endregion
+      #region Properties
+
+      public override bool IsReadOnly =>
+     false;
+
+
+      #endregion
+
+      [EditorBrowsable(EditorBrowsableState.Never)]
+      public static LcRmViewpoints InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+      {
+         var ptr = (global::LcRmViewpoints*)handleIn;
+
+         if (ptr == null)
+         {
+            return null;
+         }
+
+         var init = new NativeHandleInit(ptr, ownership, parent);
+         return (LcRmViewpoints)InternalFactory(ref init);
+      }
+
+      #region Native pointer access for internal use only
+
+      internal global::LcRmViewpoints* GetNativePtr()
+      {
+         var htmp = (global::LcRmViewpoints*)NativeHandleImpl.GetHandle(this);
+         GC.KeepAlive(this);
+         return htmp;
+      }
+      #endregion
+
+      /// <summary>
+      /// Both the view and the kernel may be null and are passed as null pointers; a disposed
+      /// argument throws instead of sending a freed handle.
+      /// </summary>
+      internal static void SetWorldRollAngle(double roll, Viewpoint view, LcOpKernelEx kernel)
+      {
+         if (null != view && view.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'view' has been Disposed", "view");
+         }
+         if (null != kernel && kernel.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
+         }
+         LcOpAnonView* viewPtr1 = null;
+         if ((Viewpoint)null != view)
+         {
+viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
+         }
+         global::LcOpKernelEx* kernelPtr1 = null;
+         if ((LcOpKernelEx)null != kernel)
+         {
+kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+         }
+global::LcRmViewpoints.SetWorldRollAngle(roll, viewPtr1, kernelPtr1);
+// The view and kernel must stay reachable until the native call returns, because only their raw
+// handles were passed.
+GC.KeepAlive(roll);
+GC.KeepAlive(view);
+GC.KeepAlive(kernel);
+      }
+
+      /// <summary>
+      /// Same null and disposed rules as the roll setter; the angle parameter is named roll but is
+      /// sent as the tilt.
+      /// </summary>
+      internal static void SetWorldTiltAngle(double roll, Viewpoint view, LcOpKernelEx kernel)
+      {
+         if (null != view && view.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'view' has been Disposed", "view");
+         }
+         if (null != kernel && kernel.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
+         }
+         LcOpAnonView* viewPtr1 = null;
+         if ((Viewpoint)null != view)
+         {
+viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
+         }
+         global::LcOpKernelEx* kernelPtr1 = null;
+         if ((LcOpKernelEx)null != kernel)
+         {
+kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+         }
+global::LcRmViewpoints.SetWorldTiltAngle(roll, viewPtr1, kernelPtr1);
+GC.KeepAlive(roll);
+GC.KeepAlive(view);
+GC.KeepAlive(kernel);
+      }
+
+      /// <summary>
+      /// The viewer is required and throws if it is null; the kernel may be null.
+      /// </summary>
+      internal static void SetDefaultViewer(LcNvViewer viewer, LcOpKernelEx kernel)
+      {
+         if ((LcNvViewer)null == viewer)
+         {
+            throw new System.ArgumentNullException("viewer", "Argument 'viewer' is null");
+         }
+         if (null != viewer && viewer.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'viewer' has been Disposed", "viewer");
+         }
+         if (null != kernel && kernel.IsDisposed)
+         {
+            throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
+         }
+         // The viewer handle is taken as an untyped pointer and only cast to the native viewer
+         // type at the call.
+         var viewerTmp1 = (void *)(IntPtr)NativeHandleImpl.GetHandle(viewer);
+         global::LcOpKernelEx* kernelPtr1 = null;
+         if ((LcOpKernelEx)null != kernel)
+         {
+kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+         }
+global::LcRmViewpoints.SetDefaultViewer((global::LcNvViewer*)viewerTmp1, kernelPtr1);
+GC.KeepAlive(viewer);
+GC.KeepAlive(kernel);
+      }
+   }
+
+   /// <summary>
+   /// Relays native found-comment callbacks for selection sets to one managed event.
+   /// </summary>
+   internal class SelectionSetsFoundCommentNotify : LcRmSelectionSetsFoundCommentNotify
+   {
+      #region Methods
+
+      sealed override public void OnFoundComment(SavedItem item, Int32 index)
+      {
+         if (null != m_set_changed_event)
+         {
+            // Copies the delegate into a local first, so the handler that was checked for null is
+            // the one invoked.
+            EventHandler<SelectionSetsFoundCommentNotifyEventArgs> handler = m_set_changed_event;
+            SelectionSetsFoundCommentNotifyEventArgs eventArgs = new SelectionSetsFoundCommentNotifyEventArgs(item, index);
+            handler(this, eventArgs);
+
+         }
+      }
+      #endregion
+   }
+}

@@ -1,0 +1,11 @@
+using Autodesk.Pelvotor.Animator.Document.Interop;
+namespace Autodesk.Pelvotor.Animator
+{
+    public interface IEditWatcher
+    {
+        /// <summary>
+        /// The argument carries the EditState flags that changed.
+        /// </summary>
+        void Update(EditState.eFlag changed);
+    }//End of interface IEditWatcher
+}

@@ -1,0 +1,18 @@
+using Autodesk.Pelvotor.Api.Interop;
+
+namespace Autodesk.Pelvotor.Animator
+{
+	/// <summary>
+	/// Animation scenes combo box with selection and renaming of animation scenes
+	/// </summary>
+	public class ScenesCombo : Autodesk.Pelvotor.Gui.Common.SavedItemsCombo<LcAnAnimationGroup>
+	{
+		/// <summary>
+		/// All behaviour comes from SavedItemsCombo; this type fixes the item type to animation
+		/// groups.
+		/// </summary>
+		public ScenesCombo()
+		{
+		}
+	}
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PelvoTor.clr {
+
+	///<summary>
+	///<para>.Net wrapper for the Lorravex classic object style LcOaGroup 
+	/// </para>
+	///
+	///<para>API version:  0.6.0</para>
+	///</summary>
+	///<nwdocexport category="VerifyAvoid:Protected,Pelvotor.API.Interop.LcOaGroup"/>
+	public class LcOaGroup : LcOaNode {
+		///<summary>
+		///<para> Used by the Factory to create objects. Do not call directly
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<param name="init">Imported constructor param</param>
+		///<returns>NWBase</returns>
+		///<since>2006.1</since>
+		///
+		public LcOaGroup(System.ValueType init) : base(init)
+		{
+		}
+
+
+		///<summary>
+		///<para>Factory for new LcOaGroup instances
+		/// Used by the Factory to create objects. Do not call directly.
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<param name="init">Imported constructor parameter</param>
+		///<returns>A subclass of NWBase</returns>
+		///<since>2006.1</since>
+		///
+		public static NWBase nwiFactory(System.ValueType init)
+		{
+			// Reflection entry point. It adds no members, so a group uses the node's flag and
+			// attribute reads on the same native pointer.
+			return new LcOaGroup(init);
+		}
+
+		///<summary>
+		///<para> Checks to see if an object equals the LcOaGroup
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<param name="obj">The object to be checked</param>
+		///<returns>Whether they are equal</returns>
+		///<since>2006.1</since>
+		///
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override bool Equals(object obj)
+		{
+			// can't support equals since pointer reuse makes them unreliable
+			return false;
+		}
+
+
+		///<summary>
+		///<para>Assignment operator 
+		/// Makes this classic object style LcOaGroup into a copy of obj
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<since>2006.1</since>
+		///
+		public override void nwAssign(object obj)
+		{
+			// no equivalent equal operator
+		}
+
+		///<summary>
+		///<para>Makes a copy of this LcOaGroup
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<returns>A new copy of this classic object style LcOaGroup</returns>
+		///<since>2006.1</since>
+		///
+		public override object nwCopy()
+		{
+			// no copy constructor since no reference counting anyway
+			return null;
+		}
+
+		///<summary>
+		///<para>Gets the class name of this object (usually for internal error reporting)
+		/// </para>
+		///
+		///<para>API version:  0.6.0</para>
+		///</summary>
+		///<returns>LcOa* class name</returns>
+		///<since>2006.1</since>
+		///
+		public override string nwType()
+		{
+			// Fixed type name; it differs from the base class's so error messages name the real
+			// wrapper.
+			return "LcOaGroup";
+		}
+
+
+		/// <summary>
+		/// Reinterprets the same stored pointer as a group; this is only valid if the factory
+		/// picked this class for a real group object.
+		/// </summary>
+		protected unsafe global::LcOaGroup *nwiXPtr()
+		{
+			return (global::LcOaGroup *) m_nwi_ptr;
+		}
+
+		protected unsafe global::LcOaGroup *NativePtr {
+			get { return nwiXPtr(); }
+		}
+
+        /// <summary>
+        /// Disposal path, reached from Dispose(true).
+        /// </summary>
+        private  void  nwiDispose() {
+			wrapper_cleanup(false);
+		}
+
+        /// <summary>
+        /// Finalizer path; a non-owning wrapper is treated as an internal error.
+        /// </summary>
+        private  void  nwiFinalize() {
+			if (NWInit.EPtrType.eDOES_NOT_OWN == m_nwi_ptr_type)
+				throw new LorravexException("Internal error: !LcOaGroup should be supressed for eDOES_NOT_OWN");
+			wrapper_cleanup(true);
+		}
+
+		/// <summary>
+		/// Destructor
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			// The base Dispose is kept in finally so the base class cleans up too.
+			if (disposing) {
+				try {
+					nwiDispose();
+				} finally {
+					base.Dispose(true);
+				}
+			} else {
+				try {
+					nwiFinalize();
+				} finally {
+					base.Dispose(false);
+				}
+			}
+		}
+	}
+}

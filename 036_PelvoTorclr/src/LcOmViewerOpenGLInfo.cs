@@ -1,0 +1,182 @@
+namespace PelvoTor.clr
+{
+	using System;
+
+	/// <summary>
+	/// Wrapper over native OpenGL details. The default constructor owns a fresh native object.
+	/// </summary>
+	public class LcOmViewerOpenGLInfo : NWBase
+	{
+		public unsafe LcOmViewerOpenGLInfo() : base((System.ValueType) null)
+		{
+			bool expectedException = false;
+			try
+			{
+				sbyte* ptr2;
+				// A 0x34-byte block is allocated and constructed in place, and it is freed again
+				// if the constructor throws.
+				global::LcOmViewerOpenGLInfo* pointer = (global::LcOmViewerOpenGLInfo*) Module1.@new(0x34);
+				bool @base = false;
+				try
+				{
+					if (pointer != null)
+					{
+						ptr2 = (sbyte*) Module1.LcOmViewerOpenGLInfo_Construct(pointer);
+						@base = true;
+					}
+					else
+					{
+						ptr2 = null;
+						@base = true;
+					}
+				}
+				finally
+				{
+					if (!@base)
+					{
+						Module1.delete(pointer);
+					}
+				}
+				// A null allocation leaves the wrapper initialised over a null pointer instead of
+				// failing.
+				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
+				expectedException = true;
+			}
+			finally
+			{
+				// If setup failed, the base is disposed so the partial wrapper releases its state.
+				if (!expectedException)
+				{
+					base.Dispose(true);
+				}
+			}
+		}
+
+		public LcOmViewerOpenGLInfo(System.ValueType init) : base(init)
+		{
+		}
+
+		public static NWBase nwiFactory(System.ValueType init)
+		{
+			return new LcOmViewerOpenGLInfo(init);
+		}
+
+		public static unsafe LcOmViewerOpenGLInfo nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
+		{
+			NWBase base2;
+			string str;
+			string str2;
+			global::LcOmViewerOpenGLInfo* pointer2 = (global::LcOmViewerOpenGLInfo*) ptr_in.ToPointer();
+			if (pointer2 == null)
+			{
+				return null;
+			}
+			// The manager survives only for borrowed or referenced pointers; an owning wrapper
+			// gets none.
+			switch (ptr_type)
+			{
+				case NWInit.EPtrType.eDOES_NOT_OWN:
+				case NWInit.EPtrType.eREF:
+					break;
+
+				default:
+					manager = null;
+					break;
+			}
+			// The class-id name after the first two characters of ptr_name is tried first, then
+			// the plain name. If neither resolves, null is returned.
+			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
+			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
+			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			NWInit init = new NWInit
+			{
+				m_nwi_ptr = pointer2,
+				m_nwi_ptr_type = ptr_type,
+				m_nwi_manager = manager
+			};
+			base2 = FactoryDict.Factory(str2, init);
+			if (base2 == null)
+			{
+				base2 = FactoryDict.Factory(str, init);
+				if (base2 == null)
+				{
+					return null;
+				}
+			}
+			return (LcOmViewerOpenGLInfo) base2;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return false;
+		}
+
+		public override void nwAssign(object obj)
+		{
+		}
+
+		public override object nwCopy()
+		{
+			return null;
+		}
+
+		public override string nwType()
+		{
+			return "LcOmViewerOpenGLInfo";
+		}
+
+		protected unsafe global::LcOmViewerOpenGLInfo* nwiXPtr()
+		{
+			return (global::LcOmViewerOpenGLInfo*) this.m_nwi_ptr;
+		}
+
+		private void DisposeWrapper()
+		{
+			this.wrapper_cleanup(false);
+		}
+
+		private void FinalizeWrapper()
+		{
+			// Only owning wrappers may be finalised; a borrowed pointer must not be cleaned up
+			// here.
+			if (NWInit.EPtrType.eDOES_NOT_OWN == this.m_nwi_ptr_type)
+			{
+				throw new LorravexException("Internal error: !LcOmViewerOpenGLInfo should be supressed for eDOES_NOT_OWN");
+			}
+			this.wrapper_cleanup(true);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			// Base disposal runs in finally after cleanup on the explicit path.
+			if (disposing)
+			{
+				try
+				{
+					this.DisposeWrapper();
+					return;
+				}
+				finally
+				{
+					base.Dispose(true);
+				}
+			}
+			try
+			{
+				this.FinalizeWrapper();
+			}
+			finally
+			{
+				base.Dispose(false);
+			}
+		}
+
+		protected unsafe global::LcOmViewerOpenGLInfo* NativePtr
+		{
+			get
+			{
+				return this.nwiXPtr();
+			}
+		}
+	}
+}

@@ -1,0 +1,114 @@
+namespace PelvoTor.clr
+{
+	/// <summary>
+	/// Autosave control is exposed through static calls; instances only carry the usual wrapper
+	/// plumbing.
+	/// </summary>
+	public class LcOpAutosaveControlInterface : NWBase
+	{
+		public LcOpAutosaveControlInterface(System.ValueType init) : base(init) { }
+		public static NWBase nwiFactory(System.ValueType init) {
+			return new LcOpAutosaveControlInterface(init);
+		}
+		
+		/// <summary>
+		/// Starts a span where autosave is disabled; pair each call with TryEndDisableAutosave.
+		/// </summary>
+		public static unsafe void TryBeginDisableAutosave() {
+			Lorravex.LcOpAutosaveControlInterface_TryBeginDisableAutosave();
+		}
+		
+		/// <summary>
+		/// Ends a span started by TryBeginDisableAutosave.
+		/// </summary>
+		public static unsafe void TryEndDisableAutosave() {
+			Lorravex.LcOpAutosaveControlInterface_TryEndDisableAutosave();
+		}
+		
+		/// <summary>
+		/// Asks the native side for an autosave; whether one runs is decided natively.
+		/// </summary>
+		public static unsafe void TryRequestAutosave() {
+			Lorravex.LcOpAutosaveControlInterface_TryRequestAutosave();
+		}
+		///////////////////////////////////
+		// BEGIN WRAPPER HELPER FUNCTIONS
+		///////////////////////////////////
+		public override bool Equals(object obj) {
+			// Always false, so two wrappers never compare equal through Equals.
+			return false;
+		}
+		public override void nwAssign(object obj) {
+		}
+		public override object nwCopy() {
+			return null;
+		}
+		public override string nwType() {
+			return "LcOpAutosaveControlInterface";
+		}
+		protected unsafe global::LcOpAutosaveControlInterface* nwiXPtr() {
+			return (global::LcOpAutosaveControlInterface*) m_nwi_ptr;
+		}
+		///////////////////////////////////
+		// END WRAPPER HELPER FUNCTIONS
+		///////////////////////////////////
+
+		///////////////////////////////////
+		// BEGIN PROPERTY ACCESS IN-LINE
+		///////////////////////////////////
+		unsafe protected global::LcOpAutosaveControlInterface* NativePtr {
+			get {
+				return (global::LcOpAutosaveControlInterface*) nwiXPtr();
+			} 
+		}
+
+		///////////////////////////////////
+		// END PROPERTY ACCESS IN-LINE
+		///////////////////////////////////
+
+		private void wrapper_cleanup() 
+		{
+			wrapper_cleanup(false); // default
+		}
+
+		private void wrapper_cleanup_noown()
+		{
+			// Finalizer path: a non-owning wrapper should never be finalized, so this is treated
+			// as an internal error.
+			if (NWInit.EPtrType.eDOES_NOT_OWN == m_nwi_ptr_type) {
+				throw new LorravexException("Internal error: !LcOpAutosaveControlInterface should be supressed for eDOES_NOT_OWN");
+			}
+			wrapper_cleanup(true);
+		}
+
+		// Dispose(bool disposing) executes in two distinct scenarios.
+		// If disposing equals true, the method has been called directly
+		// or indirectly by a user's code. Managed and unmanaged resources
+		// can be disposed.
+		// If disposing equals false, the method has been called by the 
+		// runtime from inside the finalizer and you should not reference 
+		// other objects. Only unmanaged resources can be disposed.
+		protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) 
+		{  
+			// Cleanup runs first; the finally makes the base dispose run even if cleanup throws.
+			if (disposing) { // C# managed: auto at end of scope or using(){}
+				try {
+					wrapper_cleanup();
+				}
+				finally { // to ensure finalizer suppressed on all paths including throw
+					base.Dispose(true);
+				}	
+			}
+			else {
+				try {
+					// Finalizer path cleans up only owned native objects and throws for non-owning
+					// ones.
+					wrapper_cleanup_noown();
+				}
+				finally { // to ensure finalizer suppressed on all paths including throw
+					base.Dispose(false);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,186 @@
+namespace PelvoTor.clr
+{
+	using System;
+
+	/// <summary>
+	/// Wrapper over a 12-byte native list record, allocated with 4-byte alignment.
+	/// </summary>
+	public class LcOpGizmoList : NWBase
+	{
+		public unsafe LcOpGizmoList() : base((System.ValueType) null)
+		{
+			bool expectedException = false;
+			try
+			{
+				sbyte* ptr2;
+				// The memory is aligned, so it is released with AlignedFree, not delete.
+				global::LcOpGizmoListData* pointer = (global::LcOpGizmoListData*) Module1.AlignedAlloc(12, LcUMemory.Alignment.eALIGN4);
+				bool @base = false;
+				try
+				{
+					// The three 4-byte words are zeroed so the record starts empty, for example 12
+					// bytes = 3 ints, all 0.
+					if (pointer != null)
+					{
+						*(int*) pointer = 0;
+						*(int*) ((byte*) pointer + 4) = 0;
+						*(int*) ((byte*) pointer + 8) = 0;
+						ptr2 = (sbyte*) pointer;
+						@base = true;
+					}
+					else
+					{
+						ptr2 = null;
+						@base = true;
+					}
+				}
+				finally
+				{
+					if (!@base)
+					{
+						Module1.AlignedFree(pointer);
+					}
+				}
+				// A failed allocation leaves ptr2 null, and the wrapper is then initialised with
+				// no native object.
+				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
+				expectedException = true;
+			}
+			finally
+			{
+				// If construction fails partway, the base is disposed so the partial wrapper is
+				// cleaned up.
+				if (!expectedException)
+				{
+					base.Dispose(true);
+				}
+			}
+		}
+
+		public LcOpGizmoList(System.ValueType init) : base(init)
+		{
+		}
+
+		public static NWBase nwiFactory(System.ValueType init)
+		{
+			return new LcOpGizmoList(init);
+		}
+
+		public static unsafe LcOpGizmoList nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
+		{
+			NWBase base2;
+			string str;
+			string str2;
+			global::LcOpGizmoListData* pointer2 = (global::LcOpGizmoListData*) ptr_in.ToPointer();
+			if (pointer2 == null)
+			{
+				return null;
+			}
+			// The manager is kept only for borrowed or referenced pointers.
+			switch (ptr_type)
+			{
+				case NWInit.EPtrType.eDOES_NOT_OWN:
+				case NWInit.EPtrType.eREF:
+					break;
+
+				default:
+					manager = null;
+					break;
+			}
+			// Lookup by class-id name first, then by the plain name after the two leading
+			// characters of ptr_name; if both miss, the result is null.
+			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
+			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
+			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			NWInit init = new NWInit
+			{
+				m_nwi_ptr = pointer2,
+				m_nwi_ptr_type = ptr_type,
+				m_nwi_manager = manager
+			};
+			base2 = FactoryDict.Factory(str2, init);
+			if (base2 == null)
+			{
+				base2 = FactoryDict.Factory(str, init);
+				if (base2 == null)
+				{
+					return null;
+				}
+			}
+			return (LcOpGizmoList) base2;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return false;
+		}
+
+		public override void nwAssign(object obj)
+		{
+		}
+
+		public override object nwCopy()
+		{
+			return null;
+		}
+
+		public override string nwType()
+		{
+			return "LcOpGizmoList";
+		}
+
+		protected unsafe global::LcOpGizmoListData* nwiXPtr()
+		{
+			return (global::LcOpGizmoListData*) this.m_nwi_ptr;
+		}
+
+		private void DisposeWrapper()
+		{
+			this.wrapper_cleanup(false);
+		}
+
+		private void FinalizeWrapper()
+		{
+			// Finalising a non-owning wrapper is an internal error, because its memory belongs
+			// elsewhere.
+			if (NWInit.EPtrType.eDOES_NOT_OWN == this.m_nwi_ptr_type)
+			{
+				throw new LorravexException("Internal error: !LcOpGizmoList should be supressed for eDOES_NOT_OWN");
+			}
+			this.wrapper_cleanup(true);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			// Base disposal is placed in finally so it runs even if wrapper cleanup fails.
+			if (disposing)
+			{
+				try
+				{
+					this.DisposeWrapper();
+					return;
+				}
+				finally
+				{
+					base.Dispose(true);
+				}
+			}
+			try
+			{
+				this.FinalizeWrapper();
+			}
+			finally
+			{
+				base.Dispose(false);
+			}
+		}
+
+		protected unsafe global::LcOpGizmoListData* NativePtr
+		{
+			get
+			{
+				return this.nwiXPtr();
+			}
+		}
+	}
+}

@@ -1,0 +1,46 @@
+namespace Autodesk.Pelvotor.OdViewDll
+{
+    #region Using directives
+    using System.Collections.Generic;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Gui.Command;
+    using Autodesk.Pelvotor.Gui.Interface;
+    #endregion
+
+    /// <summary>
+    /// Override hook for toolbar state: every command is disabled except the three collaboration
+    /// ids, whose state comes from their registered handlers.
+    /// </summary>
+    internal class NetMeetCommandOverride : IOverrideCommandUpdate
+    {
+        public void UpdateCommands(IList<IToolbarCommand> commands)
+        {
+            foreach (IToolbarCommand command in commands)
+            {
+                string id = command.Id;
+                // Ordinal compare: ids must match exactly, including case.
+                if (string.Compare(id, s_netmeeting_str1) != 0 &&
+                    string.Compare(id, s_netmeeting_str2) != 0 &&
+                    string.Compare(id, s_netmeeting_str3) != 0)
+                {
+                    // If command is not for this module then disable but don't hide
+                    ((IGUICommand)command).Enabled = false;
+                    // Skips the handler lookup, which only the three collaboration ids need.
+                    continue;
+                }
+
+                IToggleCommand cmd = (IToggleCommand)(object)CommandManager.FindCommand(id);
+                bool ignoreDefault = false;
+                int ignoreStringId;
+                bool enabled  = cmd.CanExecute((object)command, out ignoreDefault, out ignoreStringId);
+                ((IGUICommand)command).Enabled = enabled;
+
+                ((IGUICommand)command).On = ignoreDefault;
+            }
+        }
+
+        private static string s_netmeeting_str1 = "RoamerGUI_OM_COLLAB_START";
+        private static string s_netmeeting_str2 = "RoamerGUI_OM_COLLAB_DRIVE";
+        private static string s_netmeeting_str3 = "RoamerGUI_OM_COLLAB_REFRESH";
+    }
+}
