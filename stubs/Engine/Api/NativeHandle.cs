@@ -1,0 +1,123 @@
+// Engine stand-in: the managed base of the newer engine wrappers (NativeHandle family). The native
+// engine is not in the files; a handle here is the address of a block that NativeObjects hands out.
+using System;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public abstract class NativeHandle : IDisposable
+    {
+        internal IntPtr m_handle;
+        internal NativeHandleOwnership m_ownership;
+        internal NativeHandle m_parent;
+
+        protected NativeHandle(ref NativeHandleInit init)
+        {
+            m_handle = init.Handle;
+            m_ownership = init.Ownership;
+            m_parent = init.Parent;
+        }
+
+        public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
+        {
+            return null;
+        }
+
+        public virtual bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public bool IsDisposed
+        {
+            get { return m_handle == IntPtr.Zero; }
+        }
+
+        protected virtual unsafe void* InternalWR()
+        {
+            return m_handle.ToPointer();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            m_handle = IntPtr.Zero;
+            m_parent = null;
+        }
+    }
+}
+
+namespace Autodesk.Pelvotor.Internal.ApiImplementation
+{
+    public enum NativeHandleOwnership
+    {
+        NotOwned,
+        Owned,
+        OwnedChild,
+        Owner,
+        Exclusive,
+        Adopted,
+        Borrowed,
+        Explicit,
+        Singleton,
+        ExternalOwner,
+        OwnedExternally,
+        HandleOwnershipWeak,
+        HandleIsOwnerIfNotNull,
+        UnmanagedCopy
+    }
+
+    public struct NativeHandleInit
+    {
+        internal IntPtr Handle;
+        internal NativeHandleOwnership Ownership;
+        internal Autodesk.Pelvotor.Api.NativeHandle Parent;
+
+        public unsafe NativeHandleInit(void* handle, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
+            : this(new IntPtr(handle), ownership, parent)
+        {
+        }
+
+        public NativeHandleInit(IntPtr handle, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
+        {
+            Handle = handle;
+            Ownership = ownership;
+            Parent = parent;
+        }
+    }
+
+    public static class NativeHandleImpl
+    {
+        public static void RuntimeChecks(Autodesk.Pelvotor.Api.NativeHandle handle, bool Running)
+        {
+            if (handle.IsDisposed)
+                throw new ObjectDisposedException(handle.GetType().Name);
+        }
+
+        public static IntPtr GetHandle(Autodesk.Pelvotor.Api.NativeHandle handle)
+        {
+            return handle == null ? IntPtr.Zero : handle.m_handle;
+        }
+
+        public static void GetOwnership(Autodesk.Pelvotor.Api.NativeHandle handle)
+        {
+        }
+
+        // The engine ties an object to one document; the stand-in has one object space, so every
+        // object belongs to the caller's document.
+        public static bool InitDocumentObject(Autodesk.Pelvotor.Api.NativeHandle obj, Autodesk.Pelvotor.Api.NativeHandle owner)
+        {
+            return true;
+        }
+
+        public static unsafe string MarshalFromAscii(sbyte* text)
+        {
+            return text == null ? null : new string(text);
+        }
+    }
+}

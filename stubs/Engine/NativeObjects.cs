@@ -1,0 +1,58 @@
+// Engine stand-in: native engine objects. Each is a zeroed block of unmanaged memory of the native
+// struct's size; what the engine would keep inside it lives in a managed state object keyed by the
+// block's address, so values a caller stores through a wrapper can be read back.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+internal static unsafe class NativeObjects
+{
+    private static readonly Dictionary<IntPtr, object> s_states = new Dictionary<IntPtr, object>();
+
+    public static T* New<T>(object state = null) where T : unmanaged
+    {
+        int size = Math.Max(sizeof(T), 8);
+        IntPtr p = Marshal.AllocHGlobal(size);
+        byte* b = (byte*)p;
+        for (int i = 0; i < size; i++)
+            b[i] = 0;
+        lock (s_states)
+            s_states[p] = state;
+        return (T*)p;
+    }
+
+    public static TState State<TState>(void* p) where TState : class, new()
+    {
+        if (p == null)
+            return null;
+        lock (s_states)
+        {
+            object state;
+            s_states.TryGetValue((IntPtr)p, out state);
+            var typed = state as TState;
+            if (typed == null)
+            {
+                typed = new TState();
+                s_states[(IntPtr)p] = typed;
+            }
+            return typed;
+        }
+    }
+
+    public static void Delete(void* p)
+    {
+        if (p == null)
+            return;
+        lock (s_states)
+        {
+            if (!s_states.Remove((IntPtr)p))
+                return;
+        }
+        Marshal.FreeHGlobal((IntPtr)p);
+    }
+
+    public static string Ansi(sbyte* text)
+    {
+        return text == null ? null : new string(text);
+    }
+}
