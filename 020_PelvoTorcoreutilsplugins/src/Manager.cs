@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using PelvoTor.clr;
 
 namespace PelvoTor.core.utils.plugins
 {
+	using PelvoTor.clr;
+
 	/// <summary>
 	/// Process-wide registry of loaded plugins, created lazily on first use. No locking is done
 	/// here.
@@ -66,7 +67,7 @@ namespace PelvoTor.core.utils.plugins
 						msg += e.Message;
 						// A load failure is reported and then skipped, so the remaining files are
 						// still scanned.
-						LcUError.PostWideString(LcUSysError.Severity.INFORMATION_ERROR, msg);
+						LcUError.PostWideString(LcUSysError.Severity.eWARNING, msg);
 					}
 
 					if (asm != null)

@@ -124,14 +124,14 @@ namespace PelvoTor.clr
         }
 
     /*Protected */
-        protected unsafe NativeMethods.NW_LcLAffine3f *
+        private protected unsafe NativeMethods.NW_LcLAffine3f *
         nwiXPtr()
         {
             return (NativeMethods.NW_LcLAffine3f *)m_nwi_ptr;
         }
 
     
-        protected unsafe NativeMethods.NW_LcLAffine3f * NativePtr
+        private protected unsafe NativeMethods.NW_LcLAffine3f * NativePtr
         {
             get{
                 return nwiXPtr();

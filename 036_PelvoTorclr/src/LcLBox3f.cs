@@ -109,6 +109,40 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(/* is_const */false);
             return Module1.czt(this.NativePtr);
         }
+        //------
+        /// <summary>
+        /// The min corner (offset 0) and max corner (offset 24) as points that refer into this box,
+        /// so setting their values changes the box.
+        /// </summary>
+        public unsafe LcLPos3f GetMin()
+        {
+            nwiRuntimeChecks(/* is_const */false);
+            return new LcLPos3f(new NWInit(this.NativePtr, NWInit.EPtrType.eDOES_NOT_OWN, null));
+        }
+        //------
+        public unsafe LcLPos3f GetMax()
+        {
+            nwiRuntimeChecks(/* is_const */false);
+            return new LcLPos3f(new NWInit((byte*)this.NativePtr + 24, NWInit.EPtrType.eDOES_NOT_OWN, null));
+        }
+        //------
+        public unsafe void SetMin(LcLPos3f min)
+        {
+            nwiRuntimeChecks(/* is_const */false);
+            double* to = (double*)this.NativePtr;
+            double* from = (double*)min.Handle.ToPointer();
+            to[0] = from[0]; to[1] = from[1]; to[2] = from[2];
+            GC.KeepAlive(this);
+        }
+        //------
+        public unsafe void SetMax(LcLPos3f max)
+        {
+            nwiRuntimeChecks(/* is_const */false);
+            double* to = (double*)((byte*)this.NativePtr + 24);
+            double* from = (double*)max.Handle.ToPointer();
+            to[0] = from[0]; to[1] = from[1]; to[2] = from[2];
+            GC.KeepAlive(this);
+        }
         #endregion
 
         #region Static Member Functions

@@ -164,14 +164,14 @@ namespace PelvoTor.clr
         }
 
     /*Protected */
-        protected unsafe NativeMethods.NW_LcLMatrix3f *
+        private protected unsafe NativeMethods.NW_LcLMatrix3f *
         nwiXPtr()
         {
             return (NativeMethods.NW_LcLMatrix3f *)m_nwi_ptr;
         }
 
     
-        protected unsafe NativeMethods.NW_LcLMatrix3f * NativePtr
+        private protected unsafe NativeMethods.NW_LcLMatrix3f * NativePtr
         {
             get{
                 return nwiXPtr();

@@ -302,14 +302,14 @@ namespace PelvoTor.clr
         }
 
     /*Protected */
-        protected unsafe NativeMethods.NW_LcLMatrix4f *
+        private protected unsafe NativeMethods.NW_LcLMatrix4f *
         nwiXPtr()
         {
             return (NativeMethods.NW_LcLMatrix4f *)m_nwi_ptr;
         }
 
     
-        protected unsafe NativeMethods.NW_LcLMatrix4f * NativePtr
+        private protected unsafe NativeMethods.NW_LcLMatrix4f * NativePtr
         {
             get{
                 return nwiXPtr();

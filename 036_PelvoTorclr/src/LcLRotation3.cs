@@ -295,14 +295,14 @@ namespace PelvoTor.clr
         }
 
     /*Protected */
-        protected unsafe NativeMethods.NW_LcLRotation3f *
+        private protected unsafe NativeMethods.NW_LcLRotation3f *
         nwiXPtr()
         {
             return (NativeMethods.NW_LcLRotation3f *)m_nwi_ptr;
         }
 
     
-        protected unsafe NativeMethods.NW_LcLRotation3f * NativePtr
+        private protected unsafe NativeMethods.NW_LcLRotation3f * NativePtr
         {
             get{
                 return nwiXPtr();

@@ -1120,6 +1120,28 @@ public partial class LcUData : NWBase, PelvoTor.api.v0600.IData, PelvoTor.api.v0
             }
         }  
         /**
+         *   Set the data type to a wide string.
+         *   @param value value to set.
+         */
+        public unsafe void SetWideString(string v) 
+        {
+            nwiRuntimeChecks(false);
+            fixed (char* _v = v) {
+                Module1.LcUData_SetWideString((global::LcUData*)(NativePtr), _v);
+            }
+            GC.KeepAlive(this);
+        }  
+        /**
+         *   The value as text.
+         *   @param v receives the text.
+         */
+        public unsafe void Dump(out string v) 
+        {
+            nwiRuntimeChecks(false);
+            v = new String(Module1.LcUData_Dump((global::LcUData*)(NativePtr)));
+            GC.KeepAlive(this);
+        }  
+        /**
          *   Set the data type to a time.
          *   @param value value to set.
          */

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using static NativeMethods;
 
 namespace PelvoTor.clr
 {
@@ -38,6 +39,20 @@ namespace PelvoTor.clr
         unsafe public static new bool IsInitialised() {
             return( (__NWUNITS__clrwrappers_LcUError_IsInitialised() == 0)
                 ? false : true );
+        }
+
+        // Posts a message of the given severity to the error channel.
+        unsafe public static void PostWideString(LcUSysError.Severity severity, String msg) {
+            fixed (char* wide_msg = msg) {
+                __NWUNITS__clrwrappers_LcUError_PostWideString((int)severity, wide_msg);
+            }
+        }
+
+        // Writes a message to the error log only.
+        unsafe public static void LogWideString(String msg) {
+            fixed (char* wide_msg = msg) {
+                __NWUNITS__clrwrappers_LcUError_LogWideString(wide_msg);
+            }
         }
 
         [return : MarshalAs(UnmanagedType.U1)]

@@ -174,7 +174,7 @@ namespace PelvoTor.clr {
     private void DisposeUnowned() {
       // A non-owning wrapper must never reach the unowned cleanup path.
       if (NWInit.EPtrType.eDOES_NOT_OWN == m_nwi_ptr_type) {
-        throw new Pelvotor.LorravexException("Internal error: !LcUName should be supressed for eDOES_NOT_OWN");
+        throw new LorravexException("Internal error: !LcUName should be supressed for eDOES_NOT_OWN");
       }
       wrapper_cleanup(true);
     }

@@ -55,6 +55,9 @@ public class LcUOptionData : NWBase
                 }
         }
     }
+    // The XML stream host this option data is registered with, if any.
+    internal IntPtr XmlStreamHostPtr;
+
     public LcUOptionData(System.ValueType init):base(init)
     {
     }

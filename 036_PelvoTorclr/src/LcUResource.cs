@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using static NativeMethods;
 
 namespace PelvoTor.clr
 {
@@ -83,6 +84,33 @@ namespace PelvoTor.clr
             char* found = __NWUNITS__clrwrappers_LcUResource_FindStringRequired(ansi_name);
             Marshal.FreeHGlobal((IntPtr)ansi_name);
             return(new string(found));
+        }
+
+        /// <summary>
+        /// Opens a resource section, the entries (files) of the sub-directory subdir of the
+        /// resource directories; null when no resource directory holds it. The handle starts at the
+        /// first entry.
+        /// </summary>
+        unsafe public static LcUResourceSectionHandle OpenSection(String subdir) {
+            sbyte* ansi_subdir = (sbyte*)Marshal.StringToHGlobalAnsi(subdir).ToPointer();
+            global::LcUResourceSectionHandle* p = __NWUNITS__clrwrappers_LcUResource_OpenSection(ansi_subdir);
+            Marshal.FreeHGlobal((IntPtr)ansi_subdir);
+            if (null == p) {
+                return null;
+            }
+            return new LcUResourceSectionHandle(new NWInit(p, NWInit.EPtrType.eOWN, null));
+        }
+
+        // Adds the string resources found at path, each name under prefix, so that FindString
+        // finds them as prefix + name. Returns false when there are none.
+        [return : MarshalAs(UnmanagedType.U1)]
+        unsafe public static bool AddStrings(String path, String prefix) {
+            sbyte* ansi_path = (sbyte*)Marshal.StringToHGlobalAnsi(path).ToPointer();
+            sbyte* ansi_prefix = (sbyte*)Marshal.StringToHGlobalAnsi(prefix).ToPointer();
+            int result = __NWUNITS__clrwrappers_LcUResource_AddStrings(ansi_path, ansi_prefix);
+            Marshal.FreeHGlobal((IntPtr)ansi_path);
+            Marshal.FreeHGlobal((IntPtr)ansi_prefix);
+            return( (result == 0) ? false : true );
         }
 
         // Return the path to the data directory without any trailing ...\ 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using static NativeMethods;
 
 namespace PelvoTor.clr
 {
@@ -35,6 +36,15 @@ namespace PelvoTor.clr
             __NWUNITS__clrwrappers_LcUResourceSectionHandle_Next(NativePtr);
             // Keeps this wrapper reachable until the native call finishes, so the finalizer cannot
             // free the native handle during Next.
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// The full path of the entry the handle is at.
+        /// </summary>
+        unsafe public void GetFullNameW(out String name) {
+            nwiRuntimeChecks(false);
+            name = new string(__NWUNITS__clrwrappers_LcUResourceSectionHandle_GetFullNameW(NativePtr));
             GC.KeepAlive(this);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using static NativeMethods;
 
 namespace PelvoTor.clr
 {

@@ -16,10 +16,6 @@ namespace PelvoTor.clr
 		protected unsafe void* m_nwi_ptr;
 		protected NWInit.EPtrType m_nwi_ptr_type;
 
-		protected NWBase(NWBase arg)
-		{
-		}
-
 		public virtual void nwAssign(object obj)
 		{
 		}
@@ -251,15 +247,15 @@ namespace PelvoTor.clr
 			}
 		}
 
-		public unsafe nint Handle
+		public unsafe IntPtr Handle
 		{
 			get
 			{
-				return (nint)m_nwi_ptr;
+				return (IntPtr)m_nwi_ptr;
 			}
 			set
 			{
-				m_nwi_ptr = (void*)(nint)value;
+				m_nwi_ptr = (void*)value;
 			}
 		}
 
@@ -287,6 +283,15 @@ namespace PelvoTor.clr
 		protected virtual void nwiRef()
 		{
 
+		}
+
+		/// <summary>
+		/// The error a wrapper's finalizer raises when it runs for a reference (eREF) wrapper, whose
+		/// finalization should have been suppressed.
+		/// </summary>
+		protected static LorravexException this_should_be_suppressed_for_ptr_types(string name)
+		{
+			return new LorravexException("Internal error: " + name + " should be supressed for eREF");
 		}
 
 		/// <summary>

@@ -1,5 +1,3 @@
-using PelvoTor.clr.ext;
-
 namespace PelvoTor.clr
 {
     /// <summary>

@@ -1,0 +1,9 @@
+// Engine stand-in: the native LcNvNavBase struct, opaque to the wrappers (036's Module1 helpers and
+// wrappers name it); public because the wrappers name it in protected members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 400)]
+public struct LcNvNavBase
+{
+    private long value;
+}

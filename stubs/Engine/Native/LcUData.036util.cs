@@ -1,0 +1,19 @@
+// Engine stand-in: the nested type of the native LcUData struct (a tagged value: a 32-bit type tag at
+// offset 0 and the value at offset 8) that the 036 wrappers name. The struct itself stands in
+// 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs.
+partial struct LcUData
+{
+    public enum Type
+    {
+        eTYPE_NONE = 0,
+        eTYPE_FLOAT = 1,
+        eTYPE_INT32 = 2,
+        eTYPE_BOOLEAN = 3,
+        eTYPE_WIDESTRING = 4,
+        eTYPE_TIME = 5,
+        eTYPE_LINEAR_FLOAT = 6,
+        eTYPE_ANGULAR_FLOAT = 7,
+        eTYPE_NAME = 8,
+        eTYPE_STRING = 9,
+    }
+}

@@ -1,0 +1,14 @@
+// Engine stand-in: the native LcUMemory allocator's alignment choices (the wrappers pass them to the
+// engine's allocate/free functions). The wrappers name the default alignment several ways.
+public struct LcUMemory
+{
+    public enum Alignment
+    {
+        ALIGN_NONE = 0,
+        Default = 1,
+        eDEFAULT = Default,
+        eALIGN_DEFAULT = Default,
+        Four = 4,
+        ALIGN_POINTER = 8,
+    }
+}

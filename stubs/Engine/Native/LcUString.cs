@@ -1,0 +1,10 @@
+// Engine stand-in: the native LcUString struct (a narrow string); public because the
+// wrappers name it in protected members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+public unsafe struct LcUString
+{
+    // The string's ANSI text.
+    public sbyte* nwiInternalString;
+}
