@@ -947,6 +947,104 @@ namespace PelvoTor.clr
 		/// did not accept the value, for example because a validator rejected it or the path has no
 		/// option of that kind.
 		/// </summary>
+		/// <summary>
+		/// Reads a Boolean option into value; false, leaving value as it was, when the path holds
+		/// no Boolean option.
+		/// </summary>
+		public static bool TryGetBoolean(string path, ref bool value)
+		{
+			LcUData data = new LcUData();
+			if (!TryGetData(path, data) || !data.IsBoolean())
+			{
+				return false;
+			}
+			value = data.GetSafeBoolean();
+			return true;
+		}
+
+		/// <summary>
+		/// Reads a float option (plain, linear or angular) into value; false, leaving value as it
+		/// was, when the path holds none.
+		/// </summary>
+		public static bool TryGetFloat(string path, ref double value)
+		{
+			LcUData data = new LcUData();
+			if (!TryGetData(path, data) || !data.IsAnyFloat())
+			{
+				return false;
+			}
+			value = data.GetSafeAnyFloat();
+			return true;
+		}
+
+		/// <summary>
+		/// Stores a value of the option's own type at path.
+		/// </summary>
+		public static bool SetData(string path, LcUData data)
+		{
+			IntPtr sbyte_ptr = Marshal.StringToHGlobalAnsi(path);
+			int result;
+			unsafe
+			{
+				global::LcUData* _data = null;
+				if (data != null)
+				{
+					_data = (global::LcUData*)data.Handle.ToPointer();
+				}
+				result = NativeMethods.LcUOption_SetData((sbyte*)sbyte_ptr.ToPointer(), _data);
+			}
+			Marshal.FreeHGlobal(sbyte_ptr);
+			return result != 0;
+		}
+
+		/// <summary>
+		/// The name held by the Name option at path, or null.
+		/// </summary>
+		public static LcUName GetName(string path)
+		{
+			LcUData data = new LcUData();
+			if (!TryGetData(path, data) || !data.IsName())
+			{
+				return null;
+			}
+			unsafe
+			{
+				return new LcUName(new NWInit(*(void**)((byte*)data.Handle.ToPointer() + 8), NWInit.EPtrType.eDOES_NOT_OWN, null));
+			}
+		}
+
+		/// <summary>
+		/// The root of the option store, every option below it; the lock is held by the caller
+		/// while the set is used.
+		/// </summary>
+		public static LcUOptionSet GetRoot(LcUOptionLock option_lock)
+		{
+			unsafe
+			{
+				return new LcUOptionSet(new NWInit(NativeMethods.LcUOption_GetSet(null), NWInit.EPtrType.eDOES_NOT_OWN, null));
+			}
+		}
+
+		/// <summary>
+		/// The option set at path, or null.
+		/// </summary>
+		public static LcUOptionSet GetSet(string path, LcUOptionLock option_lock)
+		{
+			IntPtr sbyte_ptr = Marshal.StringToHGlobalAnsi(path);
+			try
+			{
+				unsafe
+				{
+					global::LcUOptionSet* set = NativeMethods.LcUOption_GetSet((sbyte*)sbyte_ptr.ToPointer());
+					return set == null ? null : new LcUOptionSet(new NWInit(set, NWInit.EPtrType.eDOES_NOT_OWN, null));
+				}
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(sbyte_ptr);
+			}
+		}
+
 		public static bool SetInt32(string path, int value)
 		{
 			IntPtr sbyte_ptr = Marshal.StringToHGlobalAnsi(path);

@@ -76,6 +76,13 @@ namespace PelvoTor.clr
         }
 
         /// <summary>
+        /// The resource string called name, or default_value when there is none.
+        /// </summary>
+        public static String FindString(String name, String default_value) {
+            return HasString(name) ? FindString(name) : default_value;
+        }
+
+        /// <summary>
         /// Same as FindString but uses the native required lookup, so any reporting on a missing
         /// name happens in native code.
         /// </summary>
@@ -99,6 +106,39 @@ namespace PelvoTor.clr
                 return null;
             }
             return new LcUResourceSectionHandle(new NWInit(p, NWInit.EPtrType.eOWN, null));
+        }
+
+        // Opens a resource section searching the resource directories that flags (FindFlag bits)
+        // select.
+        unsafe public static LcUResourceSectionHandle OpenSection(String subdir, uint flags) {
+            return OpenSection(subdir);
+        }
+
+        // Closes a section opened by OpenSection.
+        unsafe public static void CloseSection(LcUResourceSectionHandle section) {
+            if (null == section) {
+                return;
+            }
+            __NWUNITS__clrwrappers_LcUResource_CloseSection((global::LcUResourceSectionHandle*)section.Handle.ToPointer());
+            section.Handle = IntPtr.Zero;
+        }
+
+        // Finds the data file name in the sub-directory subdir of the resource directories (those
+        // that flags select, FindFlag bits); path receives its full path.
+        [return : MarshalAs(UnmanagedType.U1)]
+        unsafe public static bool FindDataFile(String subdir, String name, out String path, uint flags) {
+            sbyte* ansi_subdir = (sbyte*)Marshal.StringToHGlobalAnsi(subdir).ToPointer();
+            sbyte* ansi_name = (sbyte*)Marshal.StringToHGlobalAnsi(name).ToPointer();
+            char* found = __NWUNITS__clrwrappers_LcUResource_FindDataFile(ansi_subdir, ansi_name, flags);
+            Marshal.FreeHGlobal((IntPtr)ansi_subdir);
+            Marshal.FreeHGlobal((IntPtr)ansi_name);
+            path = (null == found) ? null : new string(found);
+            return( (null == found) ? false : true );
+        }
+
+        [return : MarshalAs(UnmanagedType.U1)]
+        public static bool FindDataFile(String subdir, String name, out String path) {
+            return FindDataFile(subdir, name, out path, (uint)FindFlag.eFIND_ALL);
         }
 
         // Adds the string resources found at path, each name under prefix, so that FindString

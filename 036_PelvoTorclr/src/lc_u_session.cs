@@ -57,6 +57,16 @@ namespace PelvoTor . clr
           return new string(wide);
       }
       public static unsafe string TitleW() { return new string (Module1.dra ());}
+      /// <summary>
+      /// Whether the licence covers the module.
+      /// </summary>
+      public static unsafe bool IsModuleLicensed(string module)
+      {
+          sbyte* ansiModule = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(module);
+          int licensed = Module1.LcUSession_IsModuleLicensed(ansiModule);
+          Marshal.FreeHGlobal((IntPtr)(void*)ansiModule);
+          return licensed != 0;
+      }
       [return: MarshalAs(UnmanagedType.U1)]
       public override bool Equals(object obj)
       {

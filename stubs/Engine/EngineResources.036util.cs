@@ -88,6 +88,20 @@ internal static unsafe class EngineResources
         return section;
     }
 
+    // The first file name in subdir of the resource directories.
+    public static string FindDataFile(string subdir, string name)
+    {
+        if (string.IsNullOrEmpty(name))
+            return null;
+        foreach (string dir in Directories(subdir))
+        {
+            string file = Path.Combine(dir, name.Replace('\\', Path.DirectorySeparatorChar));
+            if (File.Exists(file))
+                return file;
+        }
+        return null;
+    }
+
     // Adds the strings of the string file(s) at path (path.txt, or the .txt files of the directory
     // path), each name under prefix. Relative paths are looked up in the resource directories.
     public static bool AddStrings(string path, string prefix)

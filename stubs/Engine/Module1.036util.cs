@@ -371,6 +371,9 @@ internal partial class Module1
     internal static unsafe char* dqy(sbyte* key) { return EngineResources.Chars(""); }
     internal static unsafe char* dra() { return EngineResources.Chars(""); }
 
+    // The licence check refuses: no module is licensed here.
+    internal static unsafe int LcUSession_IsModuleLicensed(sbyte* module) { return 0; }
+
     // ---- LcL geometry (plain: the engine's geometry is not here) ----
 
     internal static double cxc() { return 0.0; }

@@ -121,6 +121,44 @@ internal static unsafe partial class NativeMethods
     internal static int LcUOption_SetTime(sbyte* path, long value) { return EngineOptions.Store(EngineOptions.Root, path, value); }
     internal static int LcUOption_SetName(sbyte* path, global::LcUName* value) { return EngineOptions.Store(EngineOptions.Root, path, (IntPtr)value); }
 
+    internal static int LcUOption_SetData(sbyte* path, global::LcUData* data)
+    {
+        EngineOption option = EngineOptions.Find(EngineOptions.Root, NativeObjects.Ansi(path));
+        if (option == null || option.Set != null || data == null)
+            return 0;
+        int type;
+        object value = EngineOptions.ReadData(data, out type);
+        if (type != option.Type)
+            return 0;
+        option.Value = value;
+        return 1;
+    }
+
+    private static readonly Dictionary<EngineOptionSet, IntPtr> s_set_blocks = new Dictionary<EngineOptionSet, IntPtr>();
+
+    // The native block of the option set at path (the root for a null path); null if none.
+    internal static global::LcUOptionSet* LcUOption_GetSet(sbyte* path)
+    {
+        EngineOptionSet set = EngineOptions.Root;
+        if (path != null)
+        {
+            EngineOption option = EngineOptions.Find(EngineOptions.Root, NativeObjects.Ansi(path));
+            set = option == null ? null : option.Set;
+        }
+        if (set == null)
+            return null;
+        lock (s_set_blocks)
+        {
+            IntPtr block;
+            if (!s_set_blocks.TryGetValue(set, out block))
+            {
+                block = (IntPtr)NativeObjects.New<global::LcUOptionSet>(set);
+                s_set_blocks[set] = block;
+            }
+            return (global::LcUOptionSet*)block;
+        }
+    }
+
     internal static int LcUOption_SetHelpIdForSet(sbyte* path, int id)
     {
         EngineOption option = EngineOptions.Find(EngineOptions.Root, NativeObjects.Ansi(path));
@@ -273,6 +311,12 @@ internal static unsafe partial class NativeMethods
     internal static void __NWUNITS__clrwrappers_LcUResource_CloseSection(global::LcUResourceSectionHandle* section)
     {
         NativeObjects.Delete(section);
+    }
+
+    internal static char* __NWUNITS__clrwrappers_LcUResource_FindDataFile(sbyte* subdir, sbyte* name, uint flags)
+    {
+        string found = EngineResources.FindDataFile(NativeObjects.Ansi(subdir), NativeObjects.Ansi(name));
+        return found == null ? null : EngineResources.Chars(found);
     }
 
     internal static int __NWUNITS__clrwrappers_LcUResource_AddStrings(sbyte* path, sbyte* prefix)

@@ -1,6 +1,7 @@
 // Engine stand-in: the native LcUMemory allocator's alignment choices (the wrappers pass them to the
-// engine's allocate/free functions). The wrappers name the default alignment several ways.
-public struct LcUMemory
+// engine's allocate/free functions). A namespace, as the wrappers both name LcUMemory.Alignment and
+// import LcUMemory with a using directive; they name the default alignment several ways.
+namespace LcUMemory
 {
     public enum Alignment
     {
