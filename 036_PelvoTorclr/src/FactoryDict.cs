@@ -64,11 +64,22 @@ namespace PelvoTor.clr
 
         private static void LoadFromAssembly(Assembly ass)
         {
-            // Only assemblies whose name contains both "pelvotor." and ".clr" are scanned. The
-            // match is case-sensitive, and other assemblies are never registered.
-            if (ass.GetName().Name.Contains("pelvotor.") && ass.GetName().Name.Contains(".clr"))
+            // Only the assembly that holds the wrappers and assemblies whose name contains both
+            // "pelvotor." and ".clr" are scanned. The match is case-sensitive, and other assemblies
+            // are never registered.
+            if (ass == typeof(FactoryDict).Assembly || (ass.GetName().Name.Contains("pelvotor.") && ass.GetName().Name.Contains(".clr")))
             {
-                Type[] types = ass.GetTypes();
+                Type[] types;
+                try
+                {
+                    types = ass.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    // The wrappers' assembly also holds screens whose framework may be absent;
+                    // the types that loaded are scanned.
+                    types = Array.FindAll(e.Types, t => t != null);
+                }
                 foreach (Type type in types)
                 {
                     MethodInfo method = type.GetMethod("nwiFactory");

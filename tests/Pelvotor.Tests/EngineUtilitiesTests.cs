@@ -47,6 +47,17 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public unsafe void ANativeObjectIsWrappedByItsWrapperClassName()
+        {
+            var name = new LcUName("RoamerGUI_ShowNames");
+            var init = new NWInit(name.Handle.ToPointer(), NWInit.EPtrType.eDOES_NOT_OWN, null);
+
+            var wrapper = Assert.IsType<LcUName>(FactoryDict.Factory("PelvoTor.clr.LcUName", init));
+            Assert.Equal("RoamerGUI_ShowNames", wrapper.GetName());
+            Assert.True(wrapper == name);
+        }
+
+        [Fact]
         public void AResourceStringAddedFromAStringFileIsFoundByName()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pelvotor-tests-" + Guid.NewGuid().ToString("N"));
