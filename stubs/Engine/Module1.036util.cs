@@ -19,7 +19,8 @@ internal partial class Module1
     internal static int fs, fi, gd;
     internal static g.Progress.State fv, fq, fy, fl;
     internal static unsafe delegate*<void>* gn, go, __onexitbegin_app_domain, __onexitend_app_domain;
-    internal static uint gm, __exit_list_size_app_domain;
+    internal static uint gm;
+    internal static ulong __exit_list_size_app_domain;
 
     internal static bool caq() { return false; }
     internal static bool car() { return false; }
