@@ -29,7 +29,7 @@ namespace PelvoTor.clr
             global::LcOpAnimSet * _this         = NativePtr;
             global::LcOpAnimation * arg1_native = null;
             if ( anim != null ) {
-                arg1_native = ( global::LcOpAnimation * )anim.Handle.ToPointer();
+                arg1_native = ( global::LcOpAnimation * )((System.IntPtr)anim.Handle).ToPointer();
                 // Bumps the count at byte offset 4 of the native animation before storing it, so
                 // the set holds its own reference and the animation outlives the caller's wrapper.
                 if ( arg1_native != null ) {
@@ -38,7 +38,7 @@ namespace PelvoTor.clr
             } 
             // Byte offset 28 of the native set is treated as the pointer vector that holds its
             // animations; this must match the native layout exactly.
-            Module1.cve( ( global::LcUVoidPtrVector * )( ( byte * )_this + 28 ), ( void * )arg1_native ) ;
+            NativeMethods.LcUVoidPtrVector_Add( ( global::LcUVoidPtrVector * )( ( byte * )_this + 28 ), ( void * )arg1_native ) ;
             // Keeps this wrapper reachable until the native call returns, so the finalizer cannot
             // free the set mid-call.
             GC.KeepAlive(this);

@@ -9,7 +9,7 @@ namespace PelvoTor.clr
     /// Wraps a native 4-byte reference pointer that starts as zero, meaning it refers to nothing.
     /// </summary>
     public class LcOpAnimSetRefPtr : NWBase {
-        public unsafe LcOpAnimSetRefPtr() : base(null)
+        public unsafe LcOpAnimSetRefPtr() : base((System.ValueType)null)
         {
             bool __nwi_success = false;
             try

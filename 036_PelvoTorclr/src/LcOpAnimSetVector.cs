@@ -10,7 +10,7 @@ namespace PelvoTor.clr
     /// vector starts empty.
     /// </summary>
     public class LcOpAnimSetVector : NWBase {
-        public unsafe LcOpAnimSetVector() : base(null)
+        public unsafe LcOpAnimSetVector() : base((System.ValueType)null)
         {
             bool __nwi_success = false;
             try

@@ -24,7 +24,7 @@ namespace PelvoTor.clr
 				 global::LcOpAnimationController * 	rmem ; 
 				 global::LcOpAnimationController * 	rcontroller ; 
 				 bool 	constructed = false ; 
-				rmem = (global::LcOpAnimationController *)NativeMethods.LcUMemoryAllocate(48U, LcUMemory.Alignment.eDEFAULT) ; 
+				rmem = (global::LcOpAnimationController *)Module1.cwe(48U, LcUMemory.Alignment.eDEFAULT) ; 
 				try
 				{
 					if (rmem != null)

@@ -21,7 +21,7 @@ namespace PelvoTor.clr
 				 global::LcOpAnimationControllerObserverVector * 	rvector ; 
 				 bool 	constructed = false ; 
 				// Twelve bytes hold three 32-bit words, all zeroed below to form an empty vector.
-				rmem = (global::LcOpAnimationControllerObserverVector *)NativeMethods.LcUMemoryAllocate(12U, LcUMemory.Alignment.eDEFAULT) ; 
+				rmem = (global::LcOpAnimationControllerObserverVector *)Module1.cwe(12U, LcUMemory.Alignment.eDEFAULT) ; 
 				try
 				{
 					if (rmem != null)
@@ -43,7 +43,7 @@ namespace PelvoTor.clr
 				{
 					if (!constructed)
 					{
-						NativeMethods.LcUMemoryFree((void *)rmem) ; 
+						Module1.delete((void *)rmem) ; 
 					}
 				}
 				// A null allocation still reaches nwiInit as a null pointer with eOWN.
@@ -101,7 +101,7 @@ namespace PelvoTor.clr
 			// The runtime type name is tried first so a derived native object gets its derived
 			// wrapper; the static name from ptr_name, skipping its first two bytes, is the
 			// fallback.
-			rclass2 = new string(NativeMethods.LcMTypeInfoName((void *)ptrrLcOpAnimationControllerObserverVector, (sbyte *)ptr_name + 2)) ; 
+			rclass2 = new string(Module1.cxb((void *)ptrrLcOpAnimationControllerObserverVector, (sbyte *)ptr_name + 2)) ; 
 			rperhaps = "PelvoTor.clr." + rclass2 ; 
 			rclass2 = "PelvoTor.clr." + (new string ((sbyte *)ptr_name + 2)) ; 
 			init.m_nwi_ptr = ptrrLcOpAnimationControllerObserverVector ; 

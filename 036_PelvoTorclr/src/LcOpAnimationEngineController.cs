@@ -24,7 +24,7 @@ namespace PelvoTor.clr
 				 global::LcOpAnimationEngineController * 	rmem ; 
 				 global::LcOpAnimationEngineController * 	rcontroller ; 
 				 bool 	constructed = false ; 
-				rmem = (global::LcOpAnimationEngineController *)NativeMethods.LcUMemoryAllocate(48U, LcUMemory.Alignment.eDEFAULT) ; 
+				rmem = (global::LcOpAnimationEngineController *)Module1.cwe(48U, LcUMemory.Alignment.eDEFAULT) ; 
 				try
 				{
 					if (rmem != null)

@@ -10,7 +10,7 @@ namespace PelvoTor.clr
     /// selected parts at offset 144.
     /// </summary>
     public class LcOpAnimationKeyFrameContext : NWBase {
-        public unsafe LcOpAnimationKeyFrameContext() : base(null)
+        public unsafe LcOpAnimationKeyFrameContext() : base((System.ValueType)null)
         {
             bool __nwi_success = false;
             try

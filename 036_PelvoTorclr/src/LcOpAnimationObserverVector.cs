@@ -10,7 +10,7 @@ namespace PelvoTor.clr
     /// starts empty.
     /// </summary>
     public class LcOpAnimationObserverVector : NWBase {
-        public unsafe LcOpAnimationObserverVector() : base(null)
+        public unsafe LcOpAnimationObserverVector() : base((System.ValueType)null)
         {
             bool __nwi_success = false;
             try

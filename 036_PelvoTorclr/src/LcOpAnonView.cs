@@ -35,7 +35,7 @@ namespace PelvoTor.clr {
         
         // The first two characters of ptr_name are skipped here and for the fallback name below;
         // the runtime class name is asked of the native object itself.
-        string name_base = new string(NativeMethods.nw_classname((void*)value, ptr_name+2));
+        string name_base = new string(Module1.cxb((void*)value, ptr_name+2));
         string name_derived = "PelvoTor.clr.";
         name_derived += name_base;
         name_base = "PelvoTor.clr.";

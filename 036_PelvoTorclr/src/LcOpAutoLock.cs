@@ -41,7 +41,7 @@ public class LcOpAutoLock : NWBase {
 		}
 		// The name pointer is read from offset 2 onward; the dynamic type name lets a derived
 		// wrapper be created when the native object is a subclass.
-		NameType = new string(global::SwigExternal.CLR__GetDynamicTypeName((void *) nwi, ptr_name + 2));
+		NameType = new string(Module1.cxb((void *) nwi, ptr_name + 2));
 		NamespaceClassName = "PelvoTor.clr.";
 		NamespaceClassName += NameType;
 		ClassName = "PelvoTor.clr.";

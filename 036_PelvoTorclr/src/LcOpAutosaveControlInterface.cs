@@ -15,21 +15,21 @@ namespace PelvoTor.clr
 		/// Starts a span where autosave is disabled; pair each call with TryEndDisableAutosave.
 		/// </summary>
 		public static unsafe void TryBeginDisableAutosave() {
-			Lorravex.LcOpAutosaveControlInterface_TryBeginDisableAutosave();
+			NativeMethods.LcOpAutosaveControlInterface_TryBeginDisableAutosave();
 		}
 		
 		/// <summary>
 		/// Ends a span started by TryBeginDisableAutosave.
 		/// </summary>
 		public static unsafe void TryEndDisableAutosave() {
-			Lorravex.LcOpAutosaveControlInterface_TryEndDisableAutosave();
+			NativeMethods.LcOpAutosaveControlInterface_TryEndDisableAutosave();
 		}
 		
 		/// <summary>
 		/// Asks the native side for an autosave; whether one runs is decided natively.
 		/// </summary>
 		public static unsafe void TryRequestAutosave() {
-			Lorravex.LcOpAutosaveControlInterface_TryRequestAutosave();
+			NativeMethods.LcOpAutosaveControlInterface_TryRequestAutosave();
 		}
 		///////////////////////////////////
 		// BEGIN WRAPPER HELPER FUNCTIONS

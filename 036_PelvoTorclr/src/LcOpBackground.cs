@@ -38,12 +38,12 @@ namespace PelvoTor.clr
 			bool filter_errors = false;
 			try {					
 				// Raw native allocation of 176 bytes, which must match the native object size.
-				global::LcOpBackground* new_native = (global::LcOpBackground*) Lorravex.@new(176u);
+				global::LcOpBackground* new_native = (global::LcOpBackground*) Module1.@new(176u);
 				bool error_raised = false;
 				global::LcOpBackground* new_native_init;
 				try {
 					if (null != new_native) {
-						new_native_init = Lorravex.nwiLcOpBackground(new_native);
+						new_native_init = NativeMethods.nwiLcOpBackground(new_native);
 						// Set on both branches once construction returns, so the finally only
 						// deletes the memory if the native init threw.
 						error_raised = true;
@@ -56,7 +56,7 @@ namespace PelvoTor.clr
 				finally {
 					if (error_raised != true) {
 						// Native object release stage 2.1 
-						Lorravex.delete(new_native);
+						Module1.delete(new_native);
 					}
 				}
 				// Takes ownership; a null result from a failed allocation is passed on as it is.
@@ -97,24 +97,24 @@ namespace PelvoTor.clr
 			global::LcOpBackground* native_arg1 = arg1.nwiXPtr();
 			// arg2.NativePtr
 			global::LcOpBackground* native_arg2 = arg2.nwiXPtr();
-			return Lorravex.LcOpBackground_op_equal( native_arg1, native_arg2 );
+			return NativeMethods.LcOpBackground_op_equal( native_arg1, native_arg2 );
 		}
 		
 		public unsafe LcOpBackground.BackgroundStyle GetStyle() {
 			nwiRuntimeChecks( false );
-			return (LcOpBackground.BackgroundStyle) Lorravex.LcOpBackground_GetStyle( NativePtr );
+			return (LcOpBackground.BackgroundStyle) NativeMethods.LcOpBackground_GetStyle( NativePtr );
 		}
 
 		public unsafe void SetStyle( LcOpBackground.BackgroundStyle background_style) {
 			nwiRuntimeChecks( false );
-			Lorravex.LcOpBackground_SetStyle( NativePtr, ( global::LcOpBackground.BackgroundStyle )background_style );
+			NativeMethods.LcOpBackground_SetStyle( NativePtr, ( global::LcOpBackground.BackgroundStyle )background_style );
 			// Keeps this wrapper alive until the native call returns.
 			System.GC.KeepAlive( this );
 		}
 
 		public unsafe void Reset() {
 			nwiRuntimeChecks( false );
-			Lorravex.LcOpBackground_Reset( NativePtr );
+			NativeMethods.LcOpBackground_Reset( NativePtr );
 			System.GC.KeepAlive( this );
 		}
 
@@ -154,7 +154,7 @@ namespace PelvoTor.clr
 		
 			// The name pointer is offset by two characters before use, for both the runtime name
 			// lookup and the base name.
-			string name = new string( Lorravex.LcOpBackground_RNTIName( local_ptr_in, ( ptr_name + 2 ) ) );
+			string name = new string( Module1.cxb( local_ptr_in, ( ptr_name + 2 ) ) );
 			class_name = "PelvoTor.clr.";
 			class_name = class_name + name;
 			

@@ -16,12 +16,12 @@ namespace PelvoTor.clr
 		
 		public static unsafe string GetClassName() {
 			// The native call returns a name array; entry 0 is the class name.
-			return new string(Lorravex.LcOpBackgroundElement_GetClassName()[0]);
+			return new string(NativeMethods.LcOpBackgroundElement_GetClassName()[0]);
 		}
 		
 		public static unsafe string GetClassUserName() {
 			// Entry 1 of the same native array is the user-facing name.
-			return new string(Lorravex.LcOpBackgroundElement_GetClassName()[1]);
+			return new string(NativeMethods.LcOpBackgroundElement_GetClassName()[1]);
 		}
 		///////////////////////////////////
 		// BEGIN WRAPPER HELPER FUNCTIONS

@@ -19,8 +19,8 @@ namespace PelvoTor.clr
         unsafe
         {
           // Twelve bytes with default alignment; the matching release on failure goes through
-          // Module1.cit, not delete.
-          global::LcOpBoolLineItemSet* memory = (global::LcOpBoolLineItemSet*)Module1.cwe(12u, LcUMemory.Alignment.eALIGN_DEFAULT);
+          // Module1.delete.
+          global::LcOpBoolLineItemSet* memory = (global::LcOpBoolLineItemSet*)Module1.cwe(12u, LcUMemory.Alignment.eDEFAULT);
           global::LcOpBoolLineItemSet* ptr = null;
           // Tracks whether the native constructor returned, so the raw memory is freed only when
           // construction threw.
@@ -36,7 +36,7 @@ namespace PelvoTor.clr
           finally
           {
             if(!constructed)
-              Module1.cit(memory);
+              Module1.delete(memory);
           }
           // eOWN makes this wrapper responsible for destroying the native object when it is
           // disposed.

@@ -13,13 +13,13 @@ namespace PelvoTor.clr
 /// Allocates a fresh native list of 12 bytes and zeroes its three int fields, because no native
 /// constructor runs. The size and the field count must match the native layout.
 /// </summary>
-unsafe public LcOpCollisionObserversList() : base( null )
+unsafe public LcOpCollisionObserversList() : base( (System.ValueType)null )
 {
   try
   {
     global::LcOpCollisionObserversList * native_ptr = 
       (global::LcOpCollisionObserversList*)
-      NativeMethods.Allocate( 12u, LcUMemory.Alignment.eDEFAULT_ALIGNMENT );
+      Module1.cwe( 12u, LcUMemory.Alignment.eDEFAULT );
 
     // Initialisation is performed in the managed class wrapper
     if( native_ptr != null )
@@ -72,7 +72,7 @@ nwiCreator( IntPtr ptr_in
     }
 
     // Get the full type name:
-    String type = "PelvoTor.clr." + new String( NativeMethods.nwiTypeName( (void*)pcpptype_ptr, ptr_name+2 ) ); 
+    String type = "PelvoTor.clr." + new String( Module1.cxb( (void*)pcpptype_ptr, ptr_name+2 ) ); 
     String testtype = "PelvoTor.clr." + new String(ptr_name+2);
     NWInit init;
 

@@ -49,7 +49,7 @@ public class LcOpElementClass : NWBase {
 				manager = null;
 				break;
 		}
-		NameType = new string(global::SwigExternal.CLR__GetDynamicTypeName((void *) nwi, ptr_name + 2));
+		NameType = new string(Module1.cxb((void *) nwi, ptr_name + 2));
 		NamespaceClassName = "PelvoTor.clr.";
 		NamespaceClassName += NameType;
 		ClassName = "PelvoTor.clr.";

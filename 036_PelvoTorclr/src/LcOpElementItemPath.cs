@@ -130,7 +130,7 @@ nwiCreator( IntPtr ptr_in
     }
 
     // Get the full type name:
-    String type = "PelvoTor.clr." + new String( NativeMethods.nwiTypeName( (void*)pcpptype_ptr, ptr_name+2 ) ); 
+    String type = "PelvoTor.clr." + new String( Module1.cxb( (void*)pcpptype_ptr, ptr_name+2 ) ); 
     String testtype = "PelvoTor.clr." + new String(ptr_name+2);
     NWInit init;
 

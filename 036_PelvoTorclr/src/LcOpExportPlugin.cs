@@ -1,3 +1,4 @@
+using static NativeMethods;
 namespace PelvoTor.clr {
 
     // <summary>

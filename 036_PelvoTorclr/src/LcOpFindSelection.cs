@@ -6,14 +6,14 @@ namespace PelvoTor.clr {
 	NWBase
     {
 	/// <summary>
-	/// Allocates 24 bytes with nw_malloc, so failure paths must use nw_free, not OperatorDelete.
+	/// Allocates 24 bytes with Module1.cwe; failure paths free them with Module1.delete.
 	/// </summary>
 	public unsafe LcOpFindSelection () : base((ValueType)null)	
 	{
 	    bool sinking = true;
 	    try
 	    {
-		    global::LcOpFindSelection*	value = (global::LcOpFindSelection*) NativeMethods.nw_malloc (24u,LcUMemory.Alignment.eDEFAULT);
+		    global::LcOpFindSelection*	value = (global::LcOpFindSelection*) Module1.cwe (24u,LcUMemory.Alignment.eDEFAULT);
 		    global::LcOpFindSelection* result = null;
 		    
             bool sinking_3 = true;
@@ -26,7 +26,7 @@ namespace PelvoTor.clr {
             finally
             {
                 if (sinking_3)
-                    NativeMethods.nw_free ((void*)value);
+                    Module1.delete ((void*)value);
             }
 			nwiInit(result, (NWInit.EPtrType.eOWN) ,null);
                 sinking = false;
@@ -86,7 +86,7 @@ namespace PelvoTor.clr {
             manager = null;
             break;
         }
-        string name_base = new string(NativeMethods.nw_classname((void*)value, ptr_name+2));
+        string name_base = new string(Module1.cxb((void*)value, ptr_name+2));
         string name_derived = "PelvoTor.clr.";
         name_derived += name_base;
         name_base = "PelvoTor.clr.";

@@ -12,14 +12,14 @@ unsafe public LcOpFolderItem() : base(null) {
 		global::LcOpFolderItem *raw;
 		// Allocates 40 bytes with one-byte alignment, which must match the native folder object's
 		// size.
-		raw = (global::LcOpFolderItem *) global::SwigExternal.CLR__LcUMemory_Allocate(40, LcUMemory.Alignment.A_ONE_BYTE);
+		raw = (global::LcOpFolderItem *) Module1.cwe(40, LcUMemory.Alignment.A_ONE_BYTE);
 		global::LcOpFolderItem *result = null;
 		bool ___loadFixup = false;
 		// If construction throws, the flag stays false and the raw block is freed so it does not
 		// leak.
 		try {
 			if (raw != null) {
-				result = global::SwigExternal.CLR__LcOpFolderItem_Construct(raw);
+				result = NativeMethods.CLR__LcOpFolderItem_Construct(raw);
 				___loadFixup = true;
 			} else {
 				// A failed allocation leaves the wrapper initialised with a null pointer rather
@@ -29,7 +29,7 @@ unsafe public LcOpFolderItem() : base(null) {
 			}
 		} finally {
 			if (!___loadFixup) {
-				global::SwigExternal.CLR__LcUMemory_Free(raw);
+				Module1.delete(raw);
 			}
 		}
 		// eOWN means this wrapper frees the native folder when disposed.

@@ -117,7 +117,7 @@ namespace PelvoTor.clr
 			}
 			// The name is read from two characters past ptr_name. The class-id name is tried first
 			// and the plain name is the fallback; if neither has a factory, null is returned.
-			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
+			string clsidWithoutQuote = new string(Module1.cxb(pointer2, (sbyte*)(ptr_name + 2)));
 			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
 			str = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit

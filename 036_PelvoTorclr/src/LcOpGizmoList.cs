@@ -14,7 +14,7 @@ namespace PelvoTor.clr
 			{
 				sbyte* ptr2;
 				// The memory is aligned, so it is released with AlignedFree, not delete.
-				global::LcOpGizmoListData* pointer = (global::LcOpGizmoListData*) Module1.AlignedAlloc(12, LcUMemory.Alignment.eALIGN4);
+				global::LcOpGizmoListData* pointer = (global::LcOpGizmoListData*) Module1.cwe(12, LcUMemory.Alignment.eALIGN4);
 				bool @base = false;
 				try
 				{
@@ -38,7 +38,7 @@ namespace PelvoTor.clr
 				{
 					if (!@base)
 					{
-						Module1.AlignedFree(pointer);
+						Module1.delete(pointer);
 					}
 				}
 				// A failed allocation leaves ptr2 null, and the wrapper is then initialised with
@@ -89,7 +89,7 @@ namespace PelvoTor.clr
 			}
 			// Lookup by class-id name first, then by the plain name after the two leading
 			// characters of ptr_name; if both miss, the result is null.
-			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
+			string clsidWithoutQuote = new string(Module1.cxb(pointer2, (sbyte*)(ptr_name + 2)));
 			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
 			str = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit

@@ -25,7 +25,7 @@ public class LcOpGroupItem : LcOpSavedItem {
 		nwiRuntimeChecks(false);
 		global::LcOpSavedItem *arg2 = null;
 		if (child != null) { arg2 = (global::LcOpSavedItem *) child.Handle; }
-		int returnValue = global::SwigExternal.CLR__LcOpGroupItem_FindChild(NativePtr, arg2);
+		int returnValue = NativeMethods.CLR__LcOpGroupItem_FindChild(NativePtr, arg2);
 	return returnValue;
 	}
 	unsafe public void AddChild(LcOpSavedItem child) {
@@ -34,7 +34,7 @@ public class LcOpGroupItem : LcOpSavedItem {
 		nwiInternalSwigCheckOwn(child);
 		global::LcOpSavedItem *arg2 = null;
 		if (child != null) { arg2 = (global::LcOpSavedItem *) child.Handle; }
-		global::SwigExternal.CLR__LcOpGroupItem_AddChild(NativePtr, arg2);
+		NativeMethods.CLR__LcOpGroupItem_AddChild(NativePtr, arg2);
 		// After adding, the wrapper gives up ownership so the native child is not freed twice,
 		// once by the group and once by the wrapper.
 		nwiInternalSwigRelease(child);
@@ -49,13 +49,13 @@ public class LcOpGroupItem : LcOpSavedItem {
 		nwiRuntimeChecks(false);
 		global::LcOpSavedItem *arg3 = null;
 		if (child != null) { arg3 = (global::LcOpSavedItem *) child.Handle; }
-		global::SwigExternal.CLR__LcOpGroupItem_InsertChild(NativePtr, pos, arg3);
+		NativeMethods.CLR__LcOpGroupItem_InsertChild(NativePtr, pos, arg3);
 		GC.KeepAlive(this);
 	}
 
 	unsafe public void DeleteChild(int pos) {
 		nwiRuntimeChecks(false);
-		global::SwigExternal.CLR__LcOpGroupItem_DeleteChild(NativePtr, pos);
+		NativeMethods.CLR__LcOpGroupItem_DeleteChild(NativePtr, pos);
 		GC.KeepAlive(this);
 	}
 
@@ -64,7 +64,7 @@ public class LcOpGroupItem : LcOpSavedItem {
 		global::LcOpSavedItem *arg2 = null, arg3 = null;
 		if (original != null) { arg2 = (global::LcOpSavedItem *) original.Handle; }
 		if (child != null) { arg3 = (global::LcOpSavedItem *) child.Handle; }
-		global::SwigExternal.CLR__LcOpGroupItem_ReplaceChild__SWIG_0(NativePtr, arg2, arg3);
+		NativeMethods.CLR__LcOpGroupItem_ReplaceChild__SWIG_0(NativePtr, arg2, arg3);
 		GC.KeepAlive(this);
 	}
 
@@ -72,14 +72,14 @@ public class LcOpGroupItem : LcOpSavedItem {
 		nwiRuntimeChecks(false);
 		global::LcOpSavedItem *arg3 = null;
 		if (child != null) { arg3 = (global::LcOpSavedItem *) child.Handle; }
-		global::SwigExternal.CLR__LcOpGroupItem_ReplaceChild__SWIG_1(NativePtr, pos, arg3);
+		NativeMethods.CLR__LcOpGroupItem_ReplaceChild__SWIG_1(NativePtr, pos, arg3);
 		GC.KeepAlive(this);
 	}
 
 	unsafe public uint GetCountOfType(int type, bool recurse) {
 		nwiRuntimeChecks(false);
 		// The bool is passed as an explicit byte, 1 or 0, to match the native flag argument.
-		uint returnValue = global::SwigExternal.CLR__LcOpGroupItem_GetCountOfType(NativePtr, type, recurse ? (byte)1 : (byte)0);
+		uint returnValue = NativeMethods.CLR__LcOpGroupItem_GetCountOfType(NativePtr, type, recurse ? (byte)1 : (byte)0);
 	return returnValue;
 	}
 	override public bool Equals(object obj) { return false; }

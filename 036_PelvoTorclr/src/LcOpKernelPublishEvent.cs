@@ -28,7 +28,7 @@ public class LcOpKernelPublishEvent : LcOpKernelFileEvent {
     this.nwiRuntimeChecks(false);
     LcOpKernelPublishEvent__Phase* t_ret = (LcOpKernelPublishEvent__Phase*)
     ((int)this.NativePtr+8);
-    LcOpKernelPublishEvent__Phase ret = (LcOpKernelPublishEvent__Phase)*t_ret;
+    LcOpKernelPublishEvent__Phase ret = (LcOpKernelPublishEvent__Phase)(*t_ret);
     return (Phase)ret;
   }
 

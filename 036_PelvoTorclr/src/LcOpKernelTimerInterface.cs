@@ -47,7 +47,7 @@ nwiCreator( IntPtr ptr_in
     }
 
     // Get the full type name:
-    String type = "PelvoTor.clr." + new String( NativeMethods.nwiTypeName( (void*)pcpptype_ptr, ptr_name+2 ) ); 
+    String type = "PelvoTor.clr." + new String( Module1.cxb( (void*)pcpptype_ptr, ptr_name+2 ) ); 
     // ptr_name+2 skips the first two characters of the native name. type asks native code for the
     // object's dynamic type name, and testtype is the static name used as a fallback.
     String testtype = "PelvoTor.clr." + new String(ptr_name+2);

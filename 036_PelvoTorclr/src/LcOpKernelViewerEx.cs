@@ -43,7 +43,7 @@ nwiCreator( IntPtr ptr_in
     }
 
     // Get the full type name:
-    String type = "PelvoTor.clr." + new String( NativeMethods.nwiTypeName( (void*)pcpptype_ptr, ptr_name+2 ) ); 
+    String type = "PelvoTor.clr." + new String( Module1.cxb( (void*)pcpptype_ptr, ptr_name+2 ) ); 
     // ptr_name+2 skips two leading characters of the native static name. This name is used only
     // when the dynamic type name is not registered.
     String testtype = "PelvoTor.clr." + new String(ptr_name+2);

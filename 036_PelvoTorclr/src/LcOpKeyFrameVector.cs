@@ -20,7 +20,7 @@ namespace PelvoTor.clr
         {
           // Twelve bytes with default alignment, one 32-bit word for each of the vector's three
           // fields.
-          cr* ptr = (cr*)Module1.cwe(12u, LcUMemory.Alignment.eALIGN_DEFAULT);
+          cr* ptr = (cr*)Module1.cwe(12u, LcUMemory.Alignment.eDEFAULT);
           if(ptr != null)
           {
             // All three words zero means start, finish and capacity are null, which is an empty

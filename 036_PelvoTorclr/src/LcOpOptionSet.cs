@@ -1,3 +1,4 @@
+using static NativeMethods;
 namespace PelvoTor.clr {
 
     // <summary>
@@ -170,7 +171,7 @@ namespace PelvoTor.clr {
             {
             // The pointer is passed as the base option-set type that the shared reference helper
             // expects.
-            wrapper_LcUExOptionSet_nwiRef((global::LcUOptionSet*) nwiXPtr());
+            Module1.LcUOptionSet_Reference((global::LcUOptionSet*) nwiXPtr());
             }
         }
         protected unsafe global::LcOpOptionSet * nwiXPtr()

@@ -1,3 +1,4 @@
+using static NativeMethods;
 namespace PelvoTor.clr {
 
     // <summary>
@@ -43,7 +44,7 @@ namespace PelvoTor.clr {
                     break;
             }
             // Both lookups read the name from two bytes past ptr_name.
-            string type = new string((sbyte *) wrapper_cpptype((void*) ptr, (sbyte*) ptr_name + 2));
+            string type = new string((sbyte *) Module1.cxb((void*) ptr, (sbyte*) ptr_name + 2));
             string reorder = "PelvoTor.clr.";
             reorder = reorder + type;
             string base_name = "PelvoTor.clr.";

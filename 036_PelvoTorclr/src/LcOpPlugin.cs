@@ -53,13 +53,13 @@ public class LcOpPlugin : LcOpPluginEnum {
 	/// </summary>
 	unsafe public void BeginActive() {
 		nwiRuntimeChecks(false);
-		global::SwigExternal.CLR__LcOpPlugin__BeginActive(NativePtr);
+		NativeMethods.CLR__LcOpPlugin__BeginActive(NativePtr);
 		GC.KeepAlive(this);
 	}
 
 	unsafe public void EndActive() {
 		nwiRuntimeChecks(false);
-		global::SwigExternal.CLR__LcOpPlugin__EndActive(NativePtr);
+		NativeMethods.CLR__LcOpPlugin__EndActive(NativePtr);
 		GC.KeepAlive(this);
 	}
 

@@ -2,7 +2,6 @@ namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
 using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]
@@ -238,7 +237,7 @@ public partial class LcOpPluginEnum : NWBase
 		}
 		// Tries the dynamic name before the declared one, each skipping the first two characters
 		// of the native name.
-		string shortname = new string(LcOpPluginEnum_docs_GetNWTypeName(nwi_ptr, ptr_name + 2));
+		string shortname = new string(Module1.cxb(nwi_ptr, ptr_name + 2));
 		string longname = "PelvoTor.clr." + shortname;
 		string otherlongname = "PelvoTor.clr." + new string(ptr_name + 2);
 

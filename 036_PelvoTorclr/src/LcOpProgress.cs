@@ -2,7 +2,6 @@ namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
 using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]
@@ -51,7 +50,7 @@ public partial class LcOpProgress : NWBase
 				break;
 		}
 		// The dynamic native type name is tried first, then the declared name.
-		string shortname = new string(LcOpProgress_docs_GetNWTypeName(nwi_ptr, ptr_name + 2));
+		string shortname = new string(Module1.cxb(nwi_ptr, ptr_name + 2));
 		string longname = "PelvoTor.clr." + shortname;
 		string otherlongname = "PelvoTor.clr." + new string(ptr_name + 2);
 

@@ -15,7 +15,7 @@ namespace PelvoTor.clr {
 	    bool sinking = true;
 	    try
 	    {
-		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) NativeMethods.OperatorNew (300u);
+		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) Module1.@new (300u);
 		    global::LcOpPropertyNode* result = null;
 		    
             bool sinking_3 = true;
@@ -33,7 +33,7 @@ namespace PelvoTor.clr {
                 // Frees the raw block only when construction throws; on success the wrapper owns
                 // it as eOWN.
                 if (sinking_3)
-                    NativeMethods.OperatorDelete((void*)value);
+                    Module1.delete((void*)value);
             }
 			nwiInit(result, (NWInit.EPtrType.eOWN) ,null);
                 sinking = false;
@@ -48,7 +48,7 @@ namespace PelvoTor.clr {
 	    bool sinking = true;
 	    try
 	    {
-		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) NativeMethods.OperatorNew (300u);
+		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) Module1.@new (300u);
 		    global::LcOpPropertyNode* result = null;
 		    
             bool sinking_3 = true;
@@ -67,7 +67,7 @@ namespace PelvoTor.clr {
             finally
             {
                 if (sinking_3)
-                    NativeMethods.OperatorDelete((void*)value);
+                    Module1.delete((void*)value);
             }
 			nwiInit(result, (NWInit.EPtrType.eOWN) ,null);
                 sinking = false;
@@ -82,7 +82,7 @@ namespace PelvoTor.clr {
 	    bool sinking = true;
 	    try
 	    {
-		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) NativeMethods.OperatorNew (300u);
+		    global::LcOpPropertyNode*	value = (global::LcOpPropertyNode*) Module1.@new (300u);
 		    global::LcOpPropertyNode* result = null;
 		    
             bool sinking_3 = true;
@@ -103,7 +103,7 @@ namespace PelvoTor.clr {
             finally
             {
                 if (sinking_3)
-                    NativeMethods.OperatorDelete((void*)value);
+                    Module1.delete((void*)value);
             }
 			nwiInit(result, (NWInit.EPtrType.eOWN) ,null);
                 sinking = false;
@@ -201,7 +201,7 @@ namespace PelvoTor.clr {
             manager = null;
             break;
         }
-        string name_base = new string(NativeMethods.nw_classname((void*)value, ptr_name+2));
+        string name_base = new string(Module1.cxb((void*)value, ptr_name+2));
         string name_derived = "PelvoTor.clr.";
         name_derived += name_base;
         name_base = "PelvoTor.clr.";

@@ -30,7 +30,7 @@ public class LcOpSaveCommonEvent : LcOpKernelFileEvent {
     (LcOpSaveCommonEvent__SaveCommonEventPhase*)
     ((int)this.NativePtr+8);
     LcOpSaveCommonEvent__SaveCommonEventPhase ret = 
-    (LcOpSaveCommonEvent__SaveCommonEventPhase)*t_ret;
+    (LcOpSaveCommonEvent__SaveCommonEventPhase)(*t_ret);
     return (SaveCommonEventPhase)ret;
   }
 

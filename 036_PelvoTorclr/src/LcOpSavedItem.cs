@@ -22,7 +22,7 @@ public class LcOpSavedItem : NWBase {
 
 	unsafe public int GetType() {
 		nwiRuntimeChecks(false);
-		int returnValue = global::SwigExternal.CLR__LcOpSavedItem_GetType(NativePtr);
+		int returnValue = NativeMethods.CLR__LcOpSavedItem_GetType(NativePtr);
 	return returnValue;
 	}
 	unsafe public void MakePath(LcOpElementItemPath path) {
@@ -30,7 +30,7 @@ public class LcOpSavedItem : NWBase {
 		global::LcOpElementItemPath *arg2 = null;
 		// A null path is passed through as a null native pointer rather than rejected here.
 		if (path != null) { arg2 = (global::LcOpElementItemPath *) path.Handle; }
-		global::SwigExternal.CLR__LcOpSavedItem_MakePath__SWIG_0(NativePtr, arg2);
+		NativeMethods.CLR__LcOpSavedItem_MakePath__SWIG_0(NativePtr, arg2);
 		// Keeps this wrapper, and so its native object, alive until the native call has returned.
 		GC.KeepAlive(this);
 	}
@@ -39,18 +39,18 @@ public class LcOpSavedItem : NWBase {
 		nwiRuntimeChecks(false);
 		global::LcUInt32Vector *arg2 = null;
 		if (path != null) { arg2 = (global::LcUInt32Vector *) path.Handle; }
-		global::SwigExternal.CLR__LcOpSavedItem_MakePath__SWIG_1(NativePtr, arg2);
+		NativeMethods.CLR__LcOpSavedItem_MakePath__SWIG_1(NativePtr, arg2);
 		GC.KeepAlive(this);
 	}
 
 	unsafe public GuiState GetGuiExpanded() {
 		nwiRuntimeChecks(false);
-		GuiState returnValue = (GuiState) global::SwigExternal.CLR__LcOpSavedItem_GetGuiExpanded(NativePtr);
+		GuiState returnValue = (GuiState) NativeMethods.CLR__LcOpSavedItem_GetGuiExpanded(NativePtr);
 	return returnValue;
 	}
 	unsafe public void SetGuiExpanded(GuiState set) {
 		nwiRuntimeChecks(false);
-		global::SwigExternal.CLR__LcOpSavedItem_SetGuiExpanded(NativePtr, (global::LcOpSavedItem.GuiState) set);
+		NativeMethods.CLR__LcOpSavedItem_SetGuiExpanded(NativePtr, (global::LcOpSavedItem.GuiState) set);
 		GC.KeepAlive(this);
 	}
 

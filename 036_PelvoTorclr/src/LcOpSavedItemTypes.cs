@@ -32,7 +32,7 @@ public class LcOpSavedItemTypes : NWBase {
 				manager = null;
 				break;
 		}
-		NameType = new string(global::SwigExternal.CLR__GetDynamicTypeName((void *) nwi, ptr_name + 2));
+		NameType = new string(Module1.cxb((void *) nwi, ptr_name + 2));
 		NamespaceClassName = "PelvoTor.clr.";
 		NamespaceClassName += NameType;
 		ClassName = "PelvoTor.clr.";

@@ -25,7 +25,7 @@ namespace PelvoTor.clr
 				 global::LcOpSavedViewAnimationController * 	rmem ; 
 				 global::LcOpSavedViewAnimationController * 	rcontroller ; 
 				 bool 	constructed = false ; 
-				rmem = (global::LcOpSavedViewAnimationController *)NativeMethods.LcUMemoryAllocate(160U, LcUMemory.Alignment.eDEFAULT) ; 
+				rmem = (global::LcOpSavedViewAnimationController *)Module1.cwe(160U, LcUMemory.Alignment.eDEFAULT) ; 
 				try
 				{
 					if (rmem != null)

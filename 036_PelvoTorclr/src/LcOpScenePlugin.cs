@@ -31,7 +31,7 @@ namespace PelvoTor.clr {
             }
             // The name pointer is read from two bytes in, both for the runtime type query and for
             // the fallback name below.
-            string type = new string((sbyte *) wrapper_cpptype((void*) ptr, (sbyte*) ptr_name + 2));
+            string type = new string((sbyte *) Module1.cxb((void*) ptr, (sbyte*) ptr_name + 2));
             string reorder = "PelvoTor.clr.";
             reorder = reorder + type;
             string base_name = "PelvoTor.clr.";

@@ -1,3 +1,4 @@
+using static NativeMethods;
 namespace PelvoTor.clr {
 
     // <summary>
@@ -77,7 +78,7 @@ namespace PelvoTor.clr {
                     manager = (IObjectManager) null;
                     break;
             }
-            string type = new string((sbyte *) wrapper_cpptype((void*) ptr, (sbyte*) ptr_name + 2));
+            string type = new string((sbyte *) Module1.cxb((void*) ptr, (sbyte*) ptr_name + 2));
             string reorder = "PelvoTor.clr.";
             reorder = reorder + type;
             string base_name = "PelvoTor.clr.";

@@ -14,7 +14,7 @@ namespace PelvoTor.clr {
 	    bool sinking = true;
 	    try
 	    {
-		    global::LcOpSelection*	value = (global::LcOpSelection*) NativeMethods.OperatorNew (12u);
+		    global::LcOpSelection*	value = (global::LcOpSelection*) Module1.@new (12u);
 		    global::LcOpSelection* result = null;
 		    
             bool sinking_3 = true;
@@ -34,7 +34,7 @@ namespace PelvoTor.clr {
                 // If anything throws before this point, the raw block is freed here, so a
                 // half-built object never leaks.
                 if (sinking_3)
-                    NativeMethods.OperatorDelete((void*)value);
+                    Module1.delete((void*)value);
             }
 			nwiInit(result, (NWInit.EPtrType.eOWN) ,null);
                 sinking = false;
@@ -142,7 +142,7 @@ namespace PelvoTor.clr {
             manager = null;
             break;
         }
-        string name_base = new string(NativeMethods.nw_classname((void*)value, ptr_name+2));
+        string name_base = new string(Module1.cxb((void*)value, ptr_name+2));
         string name_derived = "PelvoTor.clr.";
         name_derived += name_base;
         name_base = "PelvoTor.clr.";

@@ -17,7 +17,7 @@ namespace PelvoTor.clr
 				 bool 	constructed = false ; 
 				// Uses operator new, unlike the controllers, so the failure path must pair it with
 				// operator delete.
-				rmem = (global::LcOpShadFragTransformSnapshot *)NativeMethods.OperatorNew(36U) ; 
+				rmem = (global::LcOpShadFragTransformSnapshot *)Module1.@new(36U) ; 
 				try
 				{
 					if (rmem != null)
@@ -36,7 +36,7 @@ namespace PelvoTor.clr
 					// passed to the wrapper.
 					if (!constructed)
 					{
-						NativeMethods.OperatorDelete((void *)rmem) ; 
+						Module1.delete((void *)rmem) ; 
 					}
 				}
 				nwiInit((void *)rsnapshot, NWInit.EPtrType.eOWN, null);
@@ -97,7 +97,7 @@ namespace PelvoTor.clr
 				manager = null ; 
 				break ; 
 			} 
-			rclass2 = new string(NativeMethods.LcMTypeInfoName((void *)ptrrLcOpShadFragTransformSnapshot, (sbyte *)ptr_name + 2)) ; 
+			rclass2 = new string(Module1.cxb((void *)ptrrLcOpShadFragTransformSnapshot, (sbyte *)ptr_name + 2)) ; 
 			rperhaps = "PelvoTor.clr." + rclass2 ; 
 			rclass2 = "PelvoTor.clr." + (new string ((sbyte *)ptr_name + 2)) ; 
 			init.m_nwi_ptr = ptrrLcOpShadFragTransformSnapshot ; 

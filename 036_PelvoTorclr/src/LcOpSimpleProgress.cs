@@ -18,7 +18,7 @@ namespace PelvoTor.clr
 		public unsafe double EndProgress() {
 			// Runs the base runtime checks before the native pointer is touched.
 			nwiRuntimeChecks(false);
-			return Lorravex.LcOpSimpleProgress_EndProgress(NativePtr);
+			return NativeMethods.LcOpSimpleProgress_EndProgress(NativePtr);
 		}
 		public unsafe void SetCanceled() {
 			nwiRuntimeChecks(false);

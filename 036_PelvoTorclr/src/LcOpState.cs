@@ -1,8 +1,8 @@
+using static NativeMethods;
 namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
 using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]

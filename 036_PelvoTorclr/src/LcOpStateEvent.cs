@@ -2,7 +2,6 @@ namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
 using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
 
 
 /// <summary>

@@ -77,7 +77,7 @@ namespace PelvoTor.clr {
             manager = null;
             break;
         }
-        string name_base = new string(NativeMethods.nw_classname((void*)value, ptr_name+2));
+        string name_base = new string(Module1.cxb((void*)value, ptr_name+2));
         string name_derived = "PelvoTor.clr.";
         name_derived += name_base;
         name_base = "PelvoTor.clr.";

@@ -1,0 +1,8 @@
+// Engine stand-in: the native LcOpAnimationEngineController object (opaque; its state, where callers read it back, is kept by NativeObjects).
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+public struct LcOpAnimationEngineController
+{
+    private long value;
+}

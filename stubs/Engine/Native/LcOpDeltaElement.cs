@@ -1,0 +1,8 @@
+// Engine stand-in: the native LcOpDeltaElement object (opaque; its state, where callers read it back, is kept by NativeObjects).
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+public struct LcOpDeltaElement
+{
+    private long value;
+}
