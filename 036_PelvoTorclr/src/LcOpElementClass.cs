@@ -28,6 +28,18 @@ public class LcOpElementClass : NWBase {
 	}
 
 	/// <summary>
+	/// Entry of the newer Api.Interop wrappers (012) that name this class: wraps a native element
+	/// class they hand over; only an owned pointer is freed with the wrapper.
+	/// </summary>
+	unsafe static public LcOpElementClass InternalCreator(IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+		if (ptr_in == IntPtr.Zero) {
+			return null;
+		}
+		NWInit.EPtrType ptr_type = ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN;
+		return new LcOpElementClass(new NWInit(ptr_in.ToPointer(), ptr_type, null));
+	}
+
+	/// <summary>
 	/// Returns null for a null native pointer or when no factory is registered for either the
 	/// dynamic or static type name.
 	/// </summary>

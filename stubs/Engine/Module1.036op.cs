@@ -9,14 +9,75 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
     // ---- native allocator (operator new / LcUMemory::Allocate, and their release) ----
+    // The wrappers were built for 32-bit native code: they keep pointers in 32-bit fields and cast
+    // object pointers to int. So the stand-in hands out blocks below 2 GB (16 MB chunks mapped at low
+    // addresses with mmap on Linux; elsewhere, or when no low chunk is free, the process heap), where
+    // such casts keep the address. Blocks are never reused, so no stale NativeObjects state can meet a
+    // new object.
+
+    [DllImport("libc", EntryPoint = "mmap")]
+    private static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
+
+    [DllImport("libc", EntryPoint = "munmap")]
+    private static extern int munmap(IntPtr addr, UIntPtr length);
+
+    private static long s_low_hint = 0x20000000L;
+
+    private const int Chunk = 16 << 20;
+    private static readonly object s_low_lock = new object();
+    private static IntPtr s_low_next;
+    private static int s_low_left;
+    private static bool s_low_unavailable;
 
     internal static unsafe void* @new(uint size)
     {
-        IntPtr p = Marshal.AllocHGlobal((int)Math.Max(size, 8u));
-        byte* b = (byte*)p;
-        for (uint i = 0; i < Math.Max(size, 8u); i++)
+        int n = (int)((Math.Max(size, 8u) + 15u) & ~15u);
+        lock (s_low_lock)
+        {
+            if (n > s_low_left && !s_low_unavailable)
+            {
+                int length = Math.Max(n, Chunk);
+                IntPtr chunk = IntPtr.Zero;
+                try
+                {
+                    if (IntPtr.Size == 4)
+                        s_low_unavailable = true;
+                    else
+                    {
+                        // At the hint address, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS.
+                        chunk = mmap(new IntPtr(s_low_hint), (UIntPtr)(uint)length, 3, 0x2 | 0x20, -1, IntPtr.Zero);
+                        if (chunk != new IntPtr(-1) && (long)chunk + length > int.MaxValue)
+                        {
+                            munmap(chunk, (UIntPtr)(uint)length);
+                            chunk = IntPtr.Zero;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+                if (chunk == IntPtr.Zero || chunk == new IntPtr(-1))
+                    s_low_unavailable = true;
+                else
+                {
+                    s_low_next = chunk;
+                    s_low_left = length;
+                    s_low_hint = (long)chunk + length;
+                }
+            }
+            if (n <= s_low_left)
+            {
+                IntPtr p = s_low_next;
+                s_low_next = p + n;
+                s_low_left -= n;
+                return (void*)p;
+            }
+        }
+        IntPtr h = Marshal.AllocHGlobal(n);
+        byte* b = (byte*)h;
+        for (int i = 0; i < n; i++)
             b[i] = 0;
-        return (void*)p;
+        return (void*)h;
     }
 
     internal static unsafe void* cwe(uint size, LcUMemory.Alignment alignment)
@@ -24,11 +85,8 @@ internal partial class Module1
         return @new(size);
     }
 
-    // Drops what the stand-in kept for the block (and frees it when it was registered); an unregistered
-    // block is left alone, so its address is never handed out again with stale state.
     internal static unsafe void delete(void* p)
     {
-        NativeObjects.Delete(p);
     }
 
     // Runs a deleting destructor while unwinding a failed construction.

@@ -1,7 +1,7 @@
-// Engine stand-in: the native LcOpAutoLock object (opaque; its state, where callers read it back, is kept by NativeObjects).
+// Engine stand-in: the native LcOpAutoLock object (opaque; 16 bytes: the wrapper reads the locked flag at byte 12).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 16)]
 public struct LcOpAutoLock
 {
     private long value;

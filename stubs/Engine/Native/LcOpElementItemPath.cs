@@ -1,12 +1,11 @@
-// Engine stand-in: the native LcOpElementItemPath object: the element name (an LcUString, first field)
-// and the path text pointer after it; plus the class's static start-up calls.
+// Engine stand-in: the native LcOpElementItemPath object: the element name (an LcUString) first, then
+// (as the wrapper reads it, at byte 4) the path text pointer; plus the class's static start-up calls.
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential)]
+[StructLayout(LayoutKind.Explicit, Size = 16)]
 public unsafe struct LcOpElementItemPath
 {
-    public LcUString m_element;
-    public sbyte* m_path;
+    [FieldOffset(0)] public LcUString m_element;
 
     private static bool s_initialised;
 

@@ -1,8 +1,9 @@
 // Engine stand-in: the native LcOpKernel object. The stand-in kernel holds no model: it is empty, and
-// nothing is modified or can be revoked.
+// nothing is modified or can be revoked. 844 bytes: kernels are wrapped as LcOpKernelTool too, which reads
+// the tool and gizmo type at bytes 836 and 840.
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 844)]
 public struct LcOpKernel
 {
     private long value;

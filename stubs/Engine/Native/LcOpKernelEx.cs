@@ -2,7 +2,7 @@
 // NativeObjects state.
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 844)]
 public unsafe struct LcOpKernelEx
 {
     private long value;

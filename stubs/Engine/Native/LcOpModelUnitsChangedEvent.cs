@@ -1,7 +1,7 @@
-// Engine stand-in: the native LcOpModelUnitsChangedEvent object (opaque; its state, where callers read it back, is kept by NativeObjects).
+// Engine stand-in: the native LcOpModelUnitsChangedEvent object (opaque; 12 bytes: the wrapper reads the old and new units at bytes 4 and 8).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 12)]
 public struct LcOpModelUnitsChangedEvent
 {
     private long value;

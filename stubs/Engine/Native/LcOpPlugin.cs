@@ -1,7 +1,7 @@
-// Engine stand-in: the native LcOpPlugin object (opaque; its state, where callers read it back, is kept by NativeObjects).
+// Engine stand-in: the native LcOpPlugin object (opaque; 24 bytes: the wrapper reads its type, caps, name, version and flag fields up to byte 20).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 24)]
 public struct LcOpPlugin
 {
     private long value;

@@ -1,7 +1,7 @@
-// Engine stand-in: the native LcOpSavedViewAnimationController object (opaque; its state, where callers read it back, is kept by NativeObjects).
+// Engine stand-in: the native LcOpSavedViewAnimationController object (opaque; 160 bytes, as the wrapper allocates; it reads a flag at byte 116).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
+[StructLayout(LayoutKind.Sequential, Size = 160)]
 public struct LcOpSavedViewAnimationController
 {
     private long value;
