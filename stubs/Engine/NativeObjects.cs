@@ -1,6 +1,7 @@
-// Engine stand-in: native engine objects. Each is a zeroed block of unmanaged memory of the native
-// struct's size; what the engine would keep inside it lives in a managed state object keyed by the
-// block's address, so values a caller stores through a wrapper can be read back.
+// Engine stand-in: native engine objects. Each is a zeroed block of the native struct's size from the
+// engine heap (EngineMemory: low addresses, as the wrappers keep pointers in 32-bit fields); what the
+// engine would keep inside it lives in a managed state object keyed by the block's address, so values
+// a caller stores through a wrapper can be read back.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -11,11 +12,7 @@ internal static unsafe class NativeObjects
 
     public static T* New<T>(object state = null) where T : unmanaged
     {
-        int size = Math.Max(sizeof(T), 8);
-        IntPtr p = Marshal.AllocHGlobal(size);
-        byte* b = (byte*)p;
-        for (int i = 0; i < size; i++)
-            b[i] = 0;
+        IntPtr p = (IntPtr)EngineMemory.Alloc((uint)sizeof(T));
         lock (s_states)
             s_states[p] = state;
         return (T*)p;
@@ -48,7 +45,7 @@ internal static unsafe class NativeObjects
             if (!s_states.Remove((IntPtr)p))
                 return;
         }
-        Marshal.FreeHGlobal((IntPtr)p);
+        EngineMemory.Free(p);
     }
 
     public static string Ansi(sbyte* text)

@@ -1,9 +1,11 @@
-// Engine stand-in: the native LcOpKeyFrame struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native LcOpKeyFrame object: reference-counted base, then the time and the
+// interpolate flag the wrapper reads and writes directly (derived key frames start at byte 24).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 32)]
+[StructLayout(LayoutKind.Explicit, Size = 24)]
 public struct LcOpKeyFrame
 {
-    private long value;
+    [FieldOffset(4)] public int m_ul_ref_count;
+    [FieldOffset(8)] public double m_tick;
+    [FieldOffset(16)] public sbyte m_interpolate;
 }

@@ -1,9 +1,12 @@
-// Engine stand-in: the native LcOpSelection struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native LcOpSelection object (12 bytes, as the wrapper allocates): the start,
+// finish and capacity words of its path vector. The stand-in keeps the paths in NativeObjects state and
+// these words as byte offsets (4 per path).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 24)]
+[StructLayout(LayoutKind.Sequential, Size = 12)]
 public struct LcOpSelection
 {
-    private long value;
+    public int m_start;
+    public int m_finish;
+    public int m_end;
 }

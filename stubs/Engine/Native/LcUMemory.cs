@@ -1,6 +1,7 @@
 // Engine stand-in: the native LcUMemory allocator's alignment choices (the wrappers pass them to the
-// engine's allocate/free functions). A namespace, as the wrappers both name LcUMemory.Alignment and
-// import LcUMemory with a using directive; they name the default alignment several ways.
+// engine's allocate/free functions; the stand-in allocator ignores them). A namespace, as the wrappers
+// both name LcUMemory.Alignment and import LcUMemory with a using directive; they name the default
+// alignment several ways.
 namespace LcUMemory
 {
     public enum Alignment
@@ -9,7 +10,9 @@ namespace LcUMemory
         Default = 1,
         eDEFAULT = Default,
         eALIGN_DEFAULT = Default,
+        A_ONE_BYTE = 2,
         Four = 4,
+        eALIGN4 = Four,
         ALIGN_POINTER = 8,
     }
 }

@@ -1,5 +1,5 @@
-// Engine stand-in: the native LcUString struct (a narrow string); public because the
-// wrappers name it in protected members.
+// Engine stand-in: the native LcUString struct (a narrow string: a pointer to its ANSI text); public
+// because the wrappers name it in protected members.
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]

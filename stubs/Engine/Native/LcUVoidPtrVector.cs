@@ -1,9 +1,11 @@
-// Engine stand-in: the native LcUVoidPtrVector struct (a vector of pointers), opaque to the wrappers; public because the
-// wrappers name it in protected members.
+// Engine stand-in: the native LcUVoidPtrVector (start, finish and capacity words; the stand-in keeps
+// the pointers in NativeObjects state and these words as byte offsets, 4 per entry).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 24)]
+[StructLayout(LayoutKind.Sequential, Size = 12)]
 public struct LcUVoidPtrVector
 {
-    private long value;
+    public int m_start;
+    public int m_finish;
+    public int m_end;
 }

@@ -77,11 +77,5 @@ public struct ct { private long value; }
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 public struct cu { private long value; }
 
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-public struct cw { private long value; }
-
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-public struct cx { private long value; }
-
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 public struct cy { private long value; }
