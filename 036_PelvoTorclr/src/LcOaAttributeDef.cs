@@ -22,7 +22,7 @@ namespace PelvoTor.clr {
 		///<returns>Constructs a LcOaAttributeDef for the LcOaNode</returns>
 		///<since>2006.1</since>
 		///
-		public unsafe LcOaAttributeDef(LcOaNode node, int pos) : base(null)
+		public unsafe LcOaAttributeDef(LcOaNode node, int pos) : base((System.ValueType)null)
 		{
 			// Any failure disposes the partly initialised wrapper and then rethrows the same
 			// exception.

@@ -1,8 +1,7 @@
 namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
-using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
+using static LcUMemory;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]
@@ -12,7 +11,7 @@ public partial class LcOaClipPlane : NWBase
 	//## end LcOaClipPlane.docs
 
 	//## begin LcOaClipPlane%3CBDED9600E4.nwiSpecial preserve=yes
-	public LcOaClipPlane() : base(null)
+	public LcOaClipPlane() : base((System.ValueType)null)
 	{
 		// Tracks whether the native object was attached, so the finally block can release a
 		// half-built wrapper if nwiInit throws.

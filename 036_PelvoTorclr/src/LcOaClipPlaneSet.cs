@@ -1,8 +1,7 @@
 namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
-using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
+using static LcUMemory;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]
@@ -12,7 +11,7 @@ public partial class LcOaClipPlaneSet : NWBase
 	//## end LcOaClipPlaneSet.docs
 
 	//## begin LcOaClipPlaneSet%3CBDBFC600E9.nwiSpecial preserve=yes
-	public LcOaClipPlaneSet() : base(null)
+	public LcOaClipPlaneSet() : base((System.ValueType)null)
 	{
 		// Tracks whether the native set was attached, so a failed nwiInit does not leave a
 		// half-built wrapper.

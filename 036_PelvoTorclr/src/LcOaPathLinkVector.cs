@@ -38,7 +38,7 @@ namespace PelvoTor.clr {
 		///</example>
 		///<since>2006.1</since>
 		///
-		public unsafe LcOaPathLinkVector() : base(null)
+		public unsafe LcOaPathLinkVector() : base((System.ValueType)null)
 		{
 			// If anything below throws, the catch disposes the half-built wrapper before
 			// rethrowing, so a failed constructor leaves no live wrapper holding a native pointer.

@@ -42,7 +42,7 @@ namespace PelvoTor.clr {
 		///</example>
 		///<since>2006.1</since>
 		///
-		public unsafe LcOaPropertyVector() : base(null)
+		public unsafe LcOaPropertyVector() : base((System.ValueType)null)
 		{
 			// Any failure disposes the partly built wrapper and rethrows.
 			try {

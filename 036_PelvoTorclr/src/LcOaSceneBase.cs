@@ -62,6 +62,16 @@ public partial class LcOaSceneBase : LcOaBase,
     return new LcOaSceneBase(init);
   }
 
+  public unsafe void GetSwigUserName(out string res) {
+    nwiRuntimeChecks(false);
+    res = new string(global::Module1.LcOaSceneBase_GetUserName(this.NativePtr));
+  }
+
+  public unsafe void GetSwigClassUserName(out string res) {
+    nwiRuntimeChecks(false);
+    res = new string(global::Module1.LcOaSceneBase_GetClassUserName(this.NativePtr));
+  }
+
   public unsafe string GetSwigClassName() {
     nwiRuntimeChecks(false);
     string result = 

@@ -1,8 +1,7 @@
 namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
-using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
+using static LcUMemory;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]

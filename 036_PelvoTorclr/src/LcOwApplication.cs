@@ -11,9 +11,10 @@ namespace PelvoTor.clr
 public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplication
 {
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool PelvoTor.api.v0600.IApplication.LoadResString ( string name, ref string ret_string )
+	bool PelvoTor.api.v0600.IApplication.LoadResString ( string name, out string ret_string )
 	{
-		return LcUResource.LoadResString ( name, out ret_string );
+		ret_string = LcUResource.HasString ( name ) ? LcUResource.FindString ( name ) : null;
+		return ret_string != null;
 	}
 
 	PelvoTor.api.v0600.IDocumentsColl PelvoTor.api.v0600.IApplication.Documents
@@ -42,9 +43,10 @@ public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplic
 
 // interface < 0600
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool PelvoTor.api.v0000.IApplication.LoadResString ( string name, ref string ret_string )
+	bool PelvoTor.api.v0000.IApplication.LoadResString ( string name, out string ret_string )
 	{
-		return LcUResource.LoadResString ( name, out ret_string );
+		ret_string = LcUResource.HasString ( name ) ? LcUResource.FindString ( name ) : null;
+		return ret_string != null;
 	}
 
 	PelvoTor.api.v0000.IDocumentsColl PelvoTor.api.v0000.IApplication.Documents
@@ -74,7 +76,7 @@ public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplic
 
 
 public unsafe LcOwApplication()
-			 : base(null)
+			 : base((System.ValueType)null)
 {
 	try {
 
@@ -153,6 +155,29 @@ public unsafe void OnActivateApp ([MarshalAs(UnmanagedType.U1)] bool active)
 nwiRuntimeChecks(false);
 global::Module1.ddr(NativePtr, active);
 GC.KeepAlive(this);
+}
+
+
+/// Wrapper for Application: the application object of the process (not owned by the wrapper)
+public static unsafe LcOwApplication Application ()
+{
+return new LcOwApplication (new NWInit (global::Module1.LcOwApplication_Application(), NWInit.EPtrType.eDOES_NOT_OWN, null));
+}
+
+
+/// Wrapper for EditDocuments: the application's documents (not owned by the wrapper)
+public unsafe LcOwDocumentPtrVec EditDocuments ()
+{
+nwiRuntimeChecks(false);
+return new LcOwDocumentPtrVec (new NWInit (global::Module1.LcOwApplication_EditDocuments(NativePtr), NWInit.EPtrType.eDOES_NOT_OWN, null));
+}
+
+
+/// Wrapper for GetInstanceCreator: the creator of API value objects (not owned by the wrapper)
+public unsafe LcOwCreator GetInstanceCreator ()
+{
+nwiRuntimeChecks(false);
+return new LcOwCreator (new NWInit (global::Module1.LcOwApplication_GetInstanceCreator(NativePtr), NWInit.EPtrType.eDOES_NOT_OWN, null));
 }
 
 
@@ -320,7 +345,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 
 	[return:MarshalAs(UnmanagedType.U1)]
-	public virtual bool TryGetOption(string path, ref api.v0000.IData data, ref string hint)
+	public virtual bool TryGetOption(string path, out api.v0000.IData data, out string hint)
 	{
 		hint = "";
 		
@@ -334,7 +359,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	
 	[return:MarshalAs(UnmanagedType.U1)]
-	public virtual bool TrySetOption(string path, api.v0000.IData data, ref string hint)
+	public virtual bool TrySetOption(string path, api.v0000.IData data, out string hint)
 	{
 
 		// The option lock is held only while the root is fetched and written, and is released even
@@ -384,7 +409,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool api.v0600.IGlobalOptions.TryGetOption(string path, ref api.v0600.IData data, ref string hint)
+	bool api.v0600.IGlobalOptions.TryGetOption(string path, out api.v0600.IData data, out string hint)
 	{
 		hint = "";
 		
@@ -396,7 +421,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool api.v0600.IGlobalOptions.TrySetOption(string path, api.v0600.IData data, ref string hint)
+	bool api.v0600.IGlobalOptions.TrySetOption(string path, api.v0600.IData data, out string hint)
 	{
 
 		LcUOptionLock lock_obj = new LcUOptionLock ();

@@ -213,6 +213,34 @@ namespace PelvoTor.clr
       }
 
       /// <summary>
+      /// Each Create call makes a new value object of the API version both interfaces share.
+      /// </summary>
+      public LcLVec3f CreateVec3f()
+      {
+         return new LcLVec3f();
+      }
+
+      public LcLUnitVec3f CreateUnitVec3f()
+      {
+         return new LcLUnitVec3f();
+      }
+
+      public LcLPos3f CreatePos3f()
+      {
+         return new LcLPos3f();
+      }
+
+      public LcLBox3f CreateBox3f()
+      {
+         return new LcLBox3f();
+      }
+
+      public LcUData CreateData()
+      {
+         return new LcUData();
+      }
+
+      /// <summary>
       /// Resolves the most derived registered wrapper for a native creator pointer; a null pointer
       /// or no matching factory gives null.
       /// </summary>

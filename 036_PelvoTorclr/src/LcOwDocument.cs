@@ -140,6 +140,33 @@ namespace PelvoTor.clr
       }
 
       /// <summary>
+      /// The document's viewers; the vector belongs to the document, not to the wrapper.
+      /// </summary>
+      public unsafe LcOwViewerPtrVec EditViewers()
+      {
+         nwiRuntimeChecks( false );
+         return new LcOwViewerPtrVec( new NWInit( NativeModule.DocumentEditViewers( NativePtr ), NWInit.EPtrType.eDOES_NOT_OWN, null ) );
+      }
+
+      /// <summary>
+      /// Loads the file(s) named; they become the document's current file.
+      /// </summary>
+      public unsafe void DoMyLoadFile( System.String filenames )
+      {
+         nwiRuntimeChecks( false );
+         IntPtr ansi = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi( filenames );
+         try
+         {
+            NativeModule.DocumentLoadFile( NativePtr, (sbyte*)ansi );
+         }
+         finally
+         {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal( ansi );
+         }
+         GC.KeepAlive( this );
+      }
+
+      /// <summary>
       /// Passes only the native viewer address, or null when viewer is null; the native document
       /// does not hold the managed wrapper.
       /// </summary>
@@ -150,7 +177,7 @@ namespace PelvoTor.clr
          global::LcOwViewer* rhs = null;
          if( viewer != null )
          {
-            rhs = (global::LcOwViewer*)viewer.Handle.ToPointer();
+            rhs = (global::LcOwViewer*)((IntPtr)viewer.Handle).ToPointer();
          }
          NativeModule.DocumentSetViewer( pThis, rhs );
          // Stops the collector from finalizing this document while the native call is still using

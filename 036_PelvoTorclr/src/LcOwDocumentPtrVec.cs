@@ -25,7 +25,7 @@ namespace PelvoTor.clr
             // 1.0  - Iterate whilst generating the list
             unsafe
             {
-               return new lcowdocumentptrveciterator( this );
+               return new IDocumentPtrVecEnum( this );
             }
          }
       }
@@ -42,7 +42,7 @@ namespace PelvoTor.clr
             // 1.0  - Iterate whilst generating the list
             unsafe
             {
-               return new lcowdocumentptrveciterator_v0000( this );
+               return new IDocumentPtrVecEnumO( this );
             }
          }
       }

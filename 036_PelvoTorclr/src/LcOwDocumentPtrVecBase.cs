@@ -85,10 +85,10 @@ namespace PelvoTor.clr
          LcOwDocumentPtrVecBaseNative* pThis = NativePtr;
          unsafe
          {
-            // Byte span shifted right by 2 gives the count of 4-byte slots; 8 bytes means 2
+            // Pointer difference counts slots of the process's pointer size; two slots mean 2
             // documents.
             Int32
-                  tmp = (Int32)pThis->M_pFinish_pointer - (Int32)pThis->M_pStart_pointer >> 2;
+                  tmp = (Int32)(pThis->M_pFinish_pointer - pThis->M_pStart_pointer);
             return tmp;
          }
       }
@@ -102,7 +102,7 @@ namespace PelvoTor.clr
          {
             // Stores only the native address, so the document wrapper may still be collected while
             // the vector points at its object.
-            rhs = (global::LcOwDocument*)x.Handle.ToPointer();
+            rhs = (global::LcOwDocument*)((IntPtr)x.Handle).ToPointer();
          }
          unsafe
          {
@@ -110,6 +110,17 @@ namespace PelvoTor.clr
          }
          // Holds this wrapper alive until the native push-back returns.
          GC.KeepAlive( this );
+      }
+
+      /// <summary>
+      /// The document in slot i (0 &lt;= i &lt; Size()); the wrapper does not own it.
+      /// </summary>
+      public unsafe LcOwDocument ItemAt( Int32 i )
+      {
+         nwiRuntimeChecks( false );
+         LcOwDocumentPtrVecBaseNative* pThis = NativePtr;
+         global::LcOwDocument* item = pThis->M_pStart_pointer[i];
+         return item == null ? null : new LcOwDocument( new NWInit( item, NWInit.EPtrType.eDOES_NOT_OWN, null ) );
       }
 
       public unsafe void PopBack()
@@ -139,7 +150,7 @@ namespace PelvoTor.clr
          if( to_find != null )
          {
             // A null argument searches for a null pointer instead of being rejected.
-            rhs = (global::LcOwDocument*)to_find.Handle.ToPointer();
+            rhs = (global::LcOwDocument*)((IntPtr)to_find.Handle).ToPointer();
          }
          Int32
              tmp = NativeModule.VoidPtrVectorFind( (LcUVoidPtrVector*)pThis, rhs );
@@ -167,9 +178,9 @@ namespace PelvoTor.clr
       {
          nwiRuntimeChecks( false );
          LcOwDocumentPtrVecBaseNative* pThis = NativePtr;
-         // Capacity in slots: end-of-storage minus start, shifted right by 2; 20 bytes gives 5.
+         // Capacity in slots: end-of-storage minus start, counted in pointers.
          Int32
-             tmp = (Int32)pThis->M_pEndOfStorage_pointer - (Int32)pThis->M_pStart_pointer >> 2;
+             tmp = (Int32)(pThis->M_pEndOfStorage_pointer - pThis->M_pStart_pointer);
          return tmp;
       }
 

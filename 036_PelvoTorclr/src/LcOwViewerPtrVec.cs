@@ -27,7 +27,7 @@ namespace PelvoTor.clr
             // 1.0  - Iterate whilst generating the list
             unsafe
             {
-               return new lcowviewerptrveciterator( this );
+               return new IViewerPtrVecEnum( this );
             }
          }
       }
@@ -44,7 +44,7 @@ namespace PelvoTor.clr
             // 1.0  - Iterate whilst generating the list
             unsafe
             {
-               return new lcowviewerptrveciterator_v0000( this );
+               return new IViewerPtrVecEnumO( this );
             }
          }
       }

@@ -89,10 +89,10 @@ namespace PelvoTor.clr
          LcOwViewerPtrVecBaseNative* pThis = NativePtr;
          unsafe
          {
-            // Byte distance between finish and start, shifted right by 2 to turn bytes into 4-byte
-            // pointer slots; 12 bytes apart gives 3. The subtraction binds tighter than the shift.
+            // Pointer difference between finish and start, counted in pointer slots of the
+            // process's pointer size; three slots apart gives 3.
             Int32
-                  tmp = (Int32)pThis->M_pFinish_pointer - (Int32)pThis->M_pStart_pointer >> 2;
+                  tmp = (Int32)(pThis->M_pFinish_pointer - pThis->M_pStart_pointer);
             return tmp;
          }
       }
@@ -106,7 +106,7 @@ namespace PelvoTor.clr
          {
             // Only the native address is stored, so the vector does not keep the managed viewer
             // wrapper alive.
-            rhs = (global::LcOwViewer*)x.Handle.ToPointer();
+            rhs = (global::LcOwViewer*)((IntPtr)x.Handle).ToPointer();
          }
          unsafe
          {
@@ -115,6 +115,17 @@ namespace PelvoTor.clr
          // Keeps this wrapper reachable until the native call returns, so the finalizer cannot
          // free the vector mid-call.
          GC.KeepAlive( this );
+      }
+
+      /// <summary>
+      /// The viewer in slot i (0 &lt;= i &lt; Size()); the wrapper does not own it.
+      /// </summary>
+      public unsafe LcOwViewer ItemAt( Int32 i )
+      {
+         nwiRuntimeChecks( false );
+         LcOwViewerPtrVecBaseNative* pThis = NativePtr;
+         global::LcOwViewer* item = pThis->M_pStart_pointer[i];
+         return item == null ? null : new LcOwViewer( new NWInit( item, NWInit.EPtrType.eDOES_NOT_OWN, null ) );
       }
 
       public unsafe void PopBack()
@@ -143,7 +154,7 @@ namespace PelvoTor.clr
          global::LcOwViewer* rhs = null;
          if( to_find != null )
          {
-            rhs = (global::LcOwViewer*)to_find.Handle.ToPointer();
+            rhs = (global::LcOwViewer*)((IntPtr)to_find.Handle).ToPointer();
          }
          // The result comes straight from the native search; what it returns when the item is
          // absent or null is decided there.
@@ -173,10 +184,10 @@ namespace PelvoTor.clr
       {
          nwiRuntimeChecks( false );
          LcOwViewerPtrVecBaseNative* pThis = NativePtr;
-         // Same byte-to-slot conversion as Size, measured up to the end of storage; 16 bytes gives
+         // Same slot count as Size, measured up to the end of storage; four slots give
          // 4.
          Int32
-             tmp = (Int32)pThis->M_pEndOfStorage_pointer - (Int32)pThis->M_pStart_pointer >> 2;
+             tmp = (Int32)(pThis->M_pEndOfStorage_pointer - pThis->M_pStart_pointer);
          return tmp;
       }
 
