@@ -39,6 +39,25 @@ public class LcNvCamera : NWBase {
     return new LcNvCamera(init);
   }
 
+  /// <summary>
+  /// Creator under the name the newer Api.Interop callers use; an Owned pointer belongs to the
+  /// wrapper, any other does not.
+  /// </summary>
+  public static unsafe LcNvCamera InternalCreator(System.IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+    if (ptr_in == System.IntPtr.Zero) {
+      return null;
+    }
+    return new LcNvCamera(new NWInit(ptr_in.ToPointer(), ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN, null));
+  }
+
+  /// <summary>
+  /// True when the wrapper holds no native object.
+  /// </summary>
+  public unsafe bool IsDisposed {
+    get { return m_nwi_ptr == null; }
+  }
+
+
   public static void Initialise() {
       global::Module1.dac();
   }

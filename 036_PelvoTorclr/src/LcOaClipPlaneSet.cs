@@ -54,6 +54,25 @@ public partial class LcOaClipPlaneSet : NWBase
 	}
 
 	/// <summary>
+	/// Creator under the name the newer Api.Interop callers use; an Owned pointer belongs to the
+	/// wrapper, any other does not.
+	/// </summary>
+	public static unsafe LcOaClipPlaneSet InternalCreator(System.IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+		if (ptr_in == System.IntPtr.Zero) {
+			return null;
+		}
+		return new LcOaClipPlaneSet(new NWInit(ptr_in.ToPointer(), ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN, null));
+	}
+
+	/// <summary>
+	/// True when the wrapper holds no native object.
+	/// </summary>
+	public unsafe bool IsDisposed {
+		get { return m_nwi_ptr == null; }
+	}
+
+
+	/// <summary>
 	/// Reports one more than the native planes count; for example, 3 stored planes gives a Size of
 	/// 4.
 	/// </summary>

@@ -45,6 +45,18 @@ namespace PelvoTor.clr {
 		}
 
 		/// <summary>
+		/// Creator under the name the newer Api.Interop callers use; an Owned pointer belongs to the
+		/// wrapper, any other does not.
+		/// </summary>
+		public static unsafe LcOaFragment InternalCreator(System.IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+			if (ptr_in == System.IntPtr.Zero) {
+				return null;
+			}
+			return new LcOaFragment(new NWInit(ptr_in.ToPointer(), ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN, null));
+		}
+
+
+		/// <summary>
 		//Used by NWClassFactory to create C# object instances with the correct subclass
 		//Internal use only
 		/// </summary>

@@ -29,6 +29,18 @@ public partial class LcOaViewer : NWBase
 	}
 
 	/// <summary>
+	/// Creator under the name the newer Api.Interop callers use; an Owned pointer belongs to the
+	/// wrapper, any other does not.
+	/// </summary>
+	public static unsafe LcOaViewer InternalCreator(System.IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+		if (ptr_in == System.IntPtr.Zero) {
+			return null;
+		}
+		return new LcOaViewer(new NWInit(ptr_in.ToPointer(), ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN, null));
+	}
+
+
+	/// <summary>
 	/// The viewer is only ever wrapped from an existing native pointer; this type has no
 	/// parameterless constructor.
 	/// </summary>

@@ -320,6 +320,21 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool managed)
 /// </summary>
 public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 {
+	// Sets the option at path to data's value through the option setter of data's type; false
+	// when data holds no kind of value an option is set from.
+	private static bool SetData(string path, LcUData data)
+	{
+		switch (data.GetType()) {
+		case LcUData.Type.eTYPE_FLOAT:			return LcUOption.SetFloat (path, data.GetSafeFloat ());
+		case LcUData.Type.eTYPE_LINEAR_FLOAT:	return LcUOption.SetLinearFloat (path, data.GetSafeLinearFloat ());
+		case LcUData.Type.eTYPE_ANGULAR_FLOAT:	return LcUOption.SetAngularFloat (path, data.GetSafeAngularFloat ());
+		case LcUData.Type.eTYPE_INT32:			return LcUOption.SetInt32 (path, data.GetSafeInt32 ());
+		case LcUData.Type.eTYPE_BOOLEAN:		return LcUOption.SetBoolean (path, data.GetSafeBoolean ());
+		case LcUData.Type.eTYPE_TIME:			return LcUOption.SetTime (path, data.GetSafeTime ());
+		default:								return false;
+		}
+	}
+
 	public virtual api.v0000.IData GetOption(string path)
 	{
 		api.v0000.IData io_data = new LcUData ();
@@ -338,7 +353,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	{
 		// data must be an LcUData; any other IData implementation fails the cast with
 		// InvalidCastException.
-		if ( !LcUOption.SetData (path, (LcUData) data)) {
+		if ( !SetData (path, (LcUData) data)) {
 				throw new LorravexException ("SetOption Failed");
 		}
 	}
@@ -362,12 +377,13 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	public virtual bool TrySetOption(string path, api.v0000.IData data, out string hint)
 	{
 
-		// The option lock is held only while the root is fetched and written, and is released even
-		// if SetValue throws.
+		// The option lock is held only while the option is written, and is released even if the
+		// write throws.
 		LcUOptionLock lock_obj = new LcUOptionLock ();
 
 		try {
-			return LcUOption.GetRoot (lock_obj).SetValue (path, (LcUData) data, out hint);
+			hint = "";
+			return SetData (path, (LcUData) data);
 
 		} finally {
 			lock_obj.Dispose();	
@@ -397,7 +413,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	public virtual void v0600_SetOption(string path, api.v0600.IData data)
 	{
-		if ( !LcUOption.SetData (path, (LcUData) data)) {
+		if ( !SetData (path, (LcUData) data)) {
 				throw new LorravexException ("SetOption Failed");
 		}
 	}
@@ -427,11 +443,10 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 		LcUOptionLock lock_obj = new LcUOptionLock ();
 
 		try {
-			// hint is cleared first so it is defined even if the write throws before SetValue sets
-			// it.
+			// hint is cleared first; the option setters give no hint.
 			hint = "";
 			
-			return LcUOption.GetRoot (lock_obj).SetValue (path, (LcUData) data, out hint);
+			return SetData (path, (LcUData) data);
 
 		} finally {
 			lock_obj.Dispose();	

@@ -104,6 +104,13 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             return handle == null ? IntPtr.Zero : handle.m_handle;
         }
 
+        // The older PelvoTor.clr wrappers (LcNvCamera, LcOaClipPlaneSet, LcOaViewer ...) that newer
+        // callers are pointed at.
+        public static IntPtr GetHandle(PelvoTor.clr.NWBase handle)
+        {
+            return handle == null ? IntPtr.Zero : (IntPtr)handle.Handle;
+        }
+
         public static void GetOwnership(Autodesk.Pelvotor.Api.NativeHandle handle)
         {
         }
