@@ -10,11 +10,10 @@ internal partial class Module1
 {
     // --- native memory -------------------------------------------------------------------------
 
-    // The wrappers pass the sizes of a 32-bit engine; a block is made big enough for the same
-    // fields at this process's pointer size.
+    // A zeroed block of at least size bytes.
     internal static unsafe void* @new(uint size)
     {
-        int bytes = (int)Math.Max(8u, size * (uint)IntPtr.Size / 4u);
+        int bytes = (int)Math.Max(8u, size);
         IntPtr p = Marshal.AllocHGlobal(bytes);
         byte* b = (byte*)p;
         for (int i = 0; i < bytes; i++)
@@ -257,7 +256,7 @@ internal partial class Module1
     }
 
     // LcOaProperty::SetName
-    internal static unsafe void ddk(LcOaProperty* property, LcUName* name)
+    internal static unsafe void ddk(LcOaProperty* property, void* name)
     {
     }
 }

@@ -17,9 +17,11 @@ internal static unsafe partial class NativeModule
         Module1.delete(p);
     }
 
+    // The vector wrappers ask for the size of three 32-bit pointers; the block holds three pointers
+    // of this process's size.
     internal static void* MemoryAllocate(uint size, LcUMemory.Alignment alignment)
     {
-        return Module1.@new(size);
+        return Module1.@new(size / 4u * (uint)sizeof(void*));
     }
 
     internal static sbyte* GetRuntimeClassName(void* obj, sbyte* name)
