@@ -2,7 +2,6 @@ namespace PelvoTor.clr {
 using System;
 using System.Security.Permissions;
 using LcUMemory;
-using LorravexException = PelvoTor.clr.LcUPluginSupport.LorravexException;
 
 
 [PermissionSet(SecurityAction.Assert, Unrestricted=true)]
@@ -12,7 +11,7 @@ public partial class LcOaClipPlaneSet : NWBase
 	//## end LcOaClipPlaneSet.docs
 
 	//## begin LcOaClipPlaneSet%3CBDBFC600E9.nwiSpecial preserve=yes
-	public LcOaClipPlaneSet() : base(null)
+	public LcOaClipPlaneSet() : base((System.ValueType)null)
 	{
 		// Tracks whether the native set was attached, so a failed nwiInit does not leave a
 		// half-built wrapper.
@@ -53,6 +52,25 @@ public partial class LcOaClipPlaneSet : NWBase
 		return new LcOaClipPlaneSet(init);
 		//## end LcOaClipPlaneSet.nwiFactory
 	}
+
+	/// <summary>
+	/// Creator under the name the newer Api.Interop callers use; an Owned pointer belongs to the
+	/// wrapper, any other does not.
+	/// </summary>
+	public static unsafe LcOaClipPlaneSet InternalCreator(System.IntPtr ptr_in, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
+		if (ptr_in == System.IntPtr.Zero) {
+			return null;
+		}
+		return new LcOaClipPlaneSet(new NWInit(ptr_in.ToPointer(), ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned ? NWInit.EPtrType.eOWN : NWInit.EPtrType.eDOES_NOT_OWN, null));
+	}
+
+	/// <summary>
+	/// True when the wrapper holds no native object.
+	/// </summary>
+	public unsafe bool IsDisposed {
+		get { return m_nwi_ptr == null; }
+	}
+
 
 	/// <summary>
 	/// Reports one more than the native planes count; for example, 3 stored planes gives a Size of

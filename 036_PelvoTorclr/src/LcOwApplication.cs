@@ -11,9 +11,10 @@ namespace PelvoTor.clr
 public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplication
 {
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool PelvoTor.api.v0600.IApplication.LoadResString ( string name, ref string ret_string )
+	bool PelvoTor.api.v0600.IApplication.LoadResString ( string name, out string ret_string )
 	{
-		return LcUResource.LoadResString ( name, out ret_string );
+		ret_string = LcUResource.HasString ( name ) ? LcUResource.FindString ( name ) : null;
+		return ret_string != null;
 	}
 
 	PelvoTor.api.v0600.IDocumentsColl PelvoTor.api.v0600.IApplication.Documents
@@ -42,9 +43,10 @@ public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplic
 
 // interface < 0600
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool PelvoTor.api.v0000.IApplication.LoadResString ( string name, ref string ret_string )
+	bool PelvoTor.api.v0000.IApplication.LoadResString ( string name, out string ret_string )
 	{
-		return LcUResource.LoadResString ( name, out ret_string );
+		ret_string = LcUResource.HasString ( name ) ? LcUResource.FindString ( name ) : null;
+		return ret_string != null;
 	}
 
 	PelvoTor.api.v0000.IDocumentsColl PelvoTor.api.v0000.IApplication.Documents
@@ -74,7 +76,7 @@ public class LcOwApplication : NWBase, api.v0600.IApplication, api.v0000.IApplic
 
 
 public unsafe LcOwApplication()
-			 : base(null)
+			 : base((System.ValueType)null)
 {
 	try {
 
@@ -153,6 +155,29 @@ public unsafe void OnActivateApp ([MarshalAs(UnmanagedType.U1)] bool active)
 nwiRuntimeChecks(false);
 global::Module1.ddr(NativePtr, active);
 GC.KeepAlive(this);
+}
+
+
+/// Wrapper for Application: the application object of the process (not owned by the wrapper)
+public static unsafe LcOwApplication Application ()
+{
+return new LcOwApplication (new NWInit (global::Module1.LcOwApplication_Application(), NWInit.EPtrType.eDOES_NOT_OWN, null));
+}
+
+
+/// Wrapper for EditDocuments: the application's documents (not owned by the wrapper)
+public unsafe LcOwDocumentPtrVec EditDocuments ()
+{
+nwiRuntimeChecks(false);
+return new LcOwDocumentPtrVec (new NWInit (global::Module1.LcOwApplication_EditDocuments(NativePtr), NWInit.EPtrType.eDOES_NOT_OWN, null));
+}
+
+
+/// Wrapper for GetInstanceCreator: the creator of API value objects (not owned by the wrapper)
+public unsafe LcOwCreator GetInstanceCreator ()
+{
+nwiRuntimeChecks(false);
+return new LcOwCreator (new NWInit (global::Module1.LcOwApplication_GetInstanceCreator(NativePtr), NWInit.EPtrType.eDOES_NOT_OWN, null));
 }
 
 
@@ -295,6 +320,21 @@ protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool managed)
 /// </summary>
 public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 {
+	// Sets the option at path to data's value through the option setter of data's type; false
+	// when data holds no kind of value an option is set from.
+	private static bool SetData(string path, LcUData data)
+	{
+		switch (data.GetType()) {
+		case LcUData.Type.eTYPE_FLOAT:			return LcUOption.SetFloat (path, data.GetSafeFloat ());
+		case LcUData.Type.eTYPE_LINEAR_FLOAT:	return LcUOption.SetLinearFloat (path, data.GetSafeLinearFloat ());
+		case LcUData.Type.eTYPE_ANGULAR_FLOAT:	return LcUOption.SetAngularFloat (path, data.GetSafeAngularFloat ());
+		case LcUData.Type.eTYPE_INT32:			return LcUOption.SetInt32 (path, data.GetSafeInt32 ());
+		case LcUData.Type.eTYPE_BOOLEAN:		return LcUOption.SetBoolean (path, data.GetSafeBoolean ());
+		case LcUData.Type.eTYPE_TIME:			return LcUOption.SetTime (path, data.GetSafeTime ());
+		default:								return false;
+		}
+	}
+
 	public virtual api.v0000.IData GetOption(string path)
 	{
 		api.v0000.IData io_data = new LcUData ();
@@ -313,14 +353,14 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	{
 		// data must be an LcUData; any other IData implementation fails the cast with
 		// InvalidCastException.
-		if ( !LcUOption.SetData (path, (LcUData) data)) {
+		if ( !SetData (path, (LcUData) data)) {
 				throw new LorravexException ("SetOption Failed");
 		}
 	}
 	
 
 	[return:MarshalAs(UnmanagedType.U1)]
-	public virtual bool TryGetOption(string path, ref api.v0000.IData data, ref string hint)
+	public virtual bool TryGetOption(string path, out api.v0000.IData data, out string hint)
 	{
 		hint = "";
 		
@@ -334,15 +374,16 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	
 	[return:MarshalAs(UnmanagedType.U1)]
-	public virtual bool TrySetOption(string path, api.v0000.IData data, ref string hint)
+	public virtual bool TrySetOption(string path, api.v0000.IData data, out string hint)
 	{
 
-		// The option lock is held only while the root is fetched and written, and is released even
-		// if SetValue throws.
+		// The option lock is held only while the option is written, and is released even if the
+		// write throws.
 		LcUOptionLock lock_obj = new LcUOptionLock ();
 
 		try {
-			return LcUOption.GetRoot (lock_obj).SetValue (path, (LcUData) data, out hint);
+			hint = "";
+			return SetData (path, (LcUData) data);
 
 		} finally {
 			lock_obj.Dispose();	
@@ -372,7 +413,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	public virtual void v0600_SetOption(string path, api.v0600.IData data)
 	{
-		if ( !LcUOption.SetData (path, (LcUData) data)) {
+		if ( !SetData (path, (LcUData) data)) {
 				throw new LorravexException ("SetOption Failed");
 		}
 	}
@@ -384,7 +425,7 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool api.v0600.IGlobalOptions.TryGetOption(string path, ref api.v0600.IData data, ref string hint)
+	bool api.v0600.IGlobalOptions.TryGetOption(string path, out api.v0600.IData data, out string hint)
 	{
 		hint = "";
 		
@@ -396,17 +437,16 @@ public class GlobalOptions : api.v0000.IGlobalOptions, api.v0600.IGlobalOptions
 	
 	
 	[return:MarshalAs(UnmanagedType.U1)]
-	bool api.v0600.IGlobalOptions.TrySetOption(string path, api.v0600.IData data, ref string hint)
+	bool api.v0600.IGlobalOptions.TrySetOption(string path, api.v0600.IData data, out string hint)
 	{
 
 		LcUOptionLock lock_obj = new LcUOptionLock ();
 
 		try {
-			// hint is cleared first so it is defined even if the write throws before SetValue sets
-			// it.
+			// hint is cleared first; the option setters give no hint.
 			hint = "";
 			
-			return LcUOption.GetRoot (lock_obj).SetValue (path, (LcUData) data, out hint);
+			return SetData (path, (LcUData) data);
 
 		} finally {
 			lock_obj.Dispose();	

@@ -43,7 +43,7 @@ internal partial class Module1
     // ---- the native heap ----
 
     internal static unsafe void* @new(uint size) { return EngineMemory.Alloc(size); }
-    internal static unsafe void delete(void* p) { EngineMemory.Free(p); }
+    internal static unsafe void delete(void* p) { NativeObjects.Delete(p); }
     internal static unsafe IntPtr cwe(uint size, LcUMemory.Alignment alignment) { return (IntPtr)EngineMemory.Alloc(size); }
     internal static unsafe void cvc(void* p, uint size, LcUMemory.Alignment alignment) { EngineMemory.Free(p); }
     internal static unsafe void* LcUMemory_Alloc(uint size, LcUMemory.Alignment alignment) { return EngineMemory.Alloc(size); }

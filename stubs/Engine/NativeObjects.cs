@@ -41,10 +41,7 @@ internal static unsafe class NativeObjects
         if (p == null)
             return;
         lock (s_states)
-        {
-            if (!s_states.Remove((IntPtr)p))
-                return;
-        }
+            s_states.Remove((IntPtr)p);
         EngineMemory.Free(p);
     }
 

@@ -1,9 +1,12 @@
-// Engine stand-in: the native LcOaClipPlane struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native clip plane. PelvoTor.clr.LcOaClipPlane reads and writes the enable flag
+// (first word), the alignment and the base distance in place.
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 48)]
+[StructLayout(LayoutKind.Sequential)]
 public struct LcOaClipPlane
 {
-    private long value;
+    internal int enable;
+    internal int alignment;
+    internal double base_dist;
+    internal double plane_dist;
 }

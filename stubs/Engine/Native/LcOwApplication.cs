@@ -1,9 +1,10 @@
-// Engine stand-in: the native LcOwApplication struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native application object (20 bytes as the wrapper allocates it; the idle id
+// that PelvoTor.clr.LcOwApplication.GetIdleId reads is the word at offset 16). Its documents and
+// creator are kept in its managed state (see Module1.036oa.cs).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 24)]
+[StructLayout(LayoutKind.Explicit, Size = 20)]
 public struct LcOwApplication
 {
-    private long value;
+    [FieldOffset(16)] internal uint m_idle_id;
 }

@@ -1,9 +1,11 @@
-// Engine stand-in: the native LcOwDocumentPtrVec struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native vector of document pointers (start, finish, end of storage) that the
+// PelvoTor.clr vector wrappers read in place and the engine grows (NativeModule.VoidPtrVector*).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-public struct LcOwDocumentPtrVec
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct LcOwDocumentPtrVec
 {
-    private long value;
+    internal LcOwDocument** M_pStart_pointer;
+    internal LcOwDocument** M_pFinish_pointer;
+    internal LcOwDocument** M_pEndOfStorage_pointer;
 }

@@ -1,9 +1,11 @@
-// Engine stand-in: the native LcOwViewerPtrVec struct, opaque to the wrappers (036's Module1 helpers and
-// wrappers name it); public because the wrappers name it in protected members.
+// Engine stand-in: the native vector of viewer pointers (start, finish, end of storage) that the
+// PelvoTor.clr vector wrappers read in place and the engine grows (NativeModule.VoidPtrVector*).
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-public struct LcOwViewerPtrVec
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct LcOwViewerPtrVec
 {
-    private long value;
+    internal LcOwViewer** M_pStart_pointer;
+    internal LcOwViewer** M_pFinish_pointer;
+    internal LcOwViewer** M_pEndOfStorage_pointer;
 }

@@ -10,6 +10,7 @@ namespace LcUMemory
         Default = 1,
         eDEFAULT = Default,
         eALIGN_DEFAULT = Default,
+        kDefault = Default,
         A_ONE_BYTE = 2,
         Four = 4,
         eALIGN4 = Four,

@@ -39,9 +39,6 @@ public struct w { private long value; }
 public struct aa { private long value; }
 
 [StructLayout(LayoutKind.Sequential, Size = 24)]
-public struct bm { private long value; }
-
-[StructLayout(LayoutKind.Sequential, Size = 24)]
 public struct bn { private long value; }
 
 [StructLayout(LayoutKind.Sequential, Size = 24)]
