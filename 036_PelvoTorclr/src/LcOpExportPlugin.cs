@@ -20,7 +20,7 @@ namespace PelvoTor.clr {
             nwiRuntimeChecks(false);
             unsafe
             {
-            return 0 != wrapper_exportplugin_LcOpExportPlugin_CanExport(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? 0: state.Handle) );
+            return 0 != wrapper_exportplugin_LcOpExportPlugin_CanExport(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? System.IntPtr.Zero : state.Handle) );
             }
         }
 
@@ -29,7 +29,7 @@ namespace PelvoTor.clr {
             nwiRuntimeChecks(false);
             unsafe
             {
-            return 0 != wrapper_exportplugin_LcOpExportPlugin_Dialog(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? 0: state.Handle) );
+            return 0 != wrapper_exportplugin_LcOpExportPlugin_Dialog(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? System.IntPtr.Zero : state.Handle) );
             }
         }
 
@@ -39,7 +39,7 @@ namespace PelvoTor.clr {
             unsafe
             {
             // Without a progress callback, a null pointer is passed as the final native argument.
-            return (LcOpPluginEnum.ExportStatus) wrapper_exportplugin_LcOpExportPlugin_Export_Exp_0_(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? 0: state.Handle), null);
+            return (LcOpPluginEnum.ExportStatus) wrapper_exportplugin_LcOpExportPlugin_Export_Exp_0_(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? System.IntPtr.Zero : state.Handle), null);
             }
         }
 
@@ -49,7 +49,7 @@ namespace PelvoTor.clr {
             unsafe
             {
             // A null cb becomes a null native progress pointer; the last argument is always null.
-            return (LcOpPluginEnum.ExportStatus) wrapper_exportplugin_LcOpExportPlugin_Export_Exp_1_(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? 0: state.Handle), (global::LcOpProgress*) (/*Constructing from constant null*/null ==  cb ? 0: cb.Handle), null);
+            return (LcOpPluginEnum.ExportStatus) wrapper_exportplugin_LcOpExportPlugin_Export_Exp_1_(NativePtr, (global::LcOpPluginEnum.Caps) (int)reason, (global::LcOpState*) (/*Constructing from constant null*/null ==  state ? System.IntPtr.Zero : state.Handle), (global::LcOpProgress*) (/*Constructing from constant null*/null ==  cb ? System.IntPtr.Zero : cb.Handle), null);
             }
         }
 

@@ -61,7 +61,7 @@ namespace PelvoTor.clr {
                 // The name is marshalled to an ANSI copy that is freed in the finally block below.
                 sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
                 { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? 0: selection.Handle) , null); };
+                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , null); };
                 } finally {
                 {
                     // Freed even when the native call throws, so the marshalled name never leaks.
@@ -81,7 +81,7 @@ namespace PelvoTor.clr {
                 // Null selection or validator arguments become null native pointers.
                 sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
                 { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? 0: selection.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? 0: validator.Handle) ); };
+                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
                 } finally {
                 {
                     System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
@@ -109,7 +109,7 @@ namespace PelvoTor.clr {
                 // not survive.
                 sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
                 { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? 0: path.Handle) , null); };
+                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , null); };
                 } finally {
                 {
                     System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
@@ -127,7 +127,7 @@ namespace PelvoTor.clr {
             {
                 sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
                 { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? 0: path.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? 0: validator.Handle) ); };
+                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
                 } finally {
                 {
                     System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);

@@ -866,8 +866,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 }
 
 [NativeCppClass]
-[StructLayout(LayoutKind.Sequential, Size = 16)]
-internal struct LcUData
+public partial struct LcUData
 {
     private long m_data;
 
@@ -887,8 +886,7 @@ internal struct LcUData
 
 [UnsafeValueType]
 [NativeCppClass]
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-internal struct LcLPos3f
+public partial struct LcLPos3f
 {
     private double m_data;
 

@@ -1,7 +1,10 @@
-// Engine stand-in: the nested type of the native LcUData struct (a tagged value: a 32-bit type tag at
-// offset 0 and the value at offset 8) that the 036 wrappers name. The struct itself stands in
-// 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs.
-partial struct LcUData
+// Engine stand-in: the native LcUData struct (a tagged value: a 32-bit type tag at offset 0 and the
+// value at offset 8) with the nested type the 036 wrappers name; public because they name it in
+// protected members. 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs adds its members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+public partial struct LcUData
 {
     public enum Type
     {

@@ -1,0 +1,9 @@
+// Engine stand-in: the native LcLPos3f struct (a position: three doubles); public because the
+// wrappers name it in protected members. 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs adds
+// its members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+public partial struct LcLPos3f
+{
+}
