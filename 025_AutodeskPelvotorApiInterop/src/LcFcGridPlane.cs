@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOaViewer = PelvoTor.clr.LcOaViewer;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// Managed wrapper over a native grid plane object. Every member forwards to a native function
   /// through the handle held by the NativeHandle base class.
@@ -821,7 +822,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// disposed viewer is rejected.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Units afterType, global::Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+    public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Units afterType, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcFcGridPlane* arg0 =
@@ -862,7 +863,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
       }
       // The viewer is checked for disposal only. Null is accepted.
-      if (null != pOaViewer && pOaViewer.IsDisposed)
+      if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
       {
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
@@ -960,7 +961,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+    public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcFcGridPlane* arg0 =
@@ -1000,7 +1001,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new System.ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
       }
-      if (null != pOaViewer && pOaViewer.IsDisposed)
+      if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
       {
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
@@ -1097,7 +1098,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    public unsafe System.Boolean GetPlaneRectInWCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+    public unsafe System.Boolean GetPlaneRectInWCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcFcGridPlane* arg0 =
@@ -1137,7 +1138,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new System.ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
       }
-      if (null != pOaViewer && pOaViewer.IsDisposed)
+      if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
       {
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
@@ -1234,7 +1235,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    public unsafe System.Boolean GetPlaneRectInWCSEx(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+    public unsafe System.Boolean GetPlaneRectInWCSEx(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       global::LcFcGridPlane* arg0 =
@@ -1274,7 +1275,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new System.ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
       }
-      if (null != pOaViewer && pOaViewer.IsDisposed)
+      if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
       {
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }

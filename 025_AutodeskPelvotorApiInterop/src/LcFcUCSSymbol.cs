@@ -88,6 +88,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 }
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOaViewer = PelvoTor.clr.LcOaViewer;  // no newer copy: the PelvoTor.clr wrapper is the one
 	/// <summary>
 	/// .NET wrapper class for the native class LcFcUCSSymbol
 	/// </summary>
@@ -310,13 +311,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 		GC.KeepAlive(this);
 			return returnValue;
 		}
-		unsafe public void Render(Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+		unsafe public void Render(LcOaViewer pOaViewer)
 		{
 			NativeHandleImpl.RuntimeChecks(this, false);
 			var self = GetNativePtr();
 			// The viewer is optional; a null viewer is passed on as a null native pointer, but a
 			// disposed one is rejected.
-			if (null != pOaViewer && pOaViewer.IsDisposed)
+			if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
 				throw new ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
 			// Stays null when no viewer is given, which is how nRender receives the no-viewer
 			// case.
@@ -329,7 +330,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			GC.KeepAlive(pOaViewer);
 		GC.KeepAlive(this);
 		}
-		unsafe public void GetBoundingBox(Autodesk.Pelvotor.Api.BoundingBox3D box,Autodesk.Pelvotor.Api.Interop.LcOaViewer pOaViewer)
+		unsafe public void GetBoundingBox(Autodesk.Pelvotor.Api.BoundingBox3D box,LcOaViewer pOaViewer)
 		{
 			// False means this call goes through the same check as the setters even though it only
 			// fills the caller's box.
@@ -340,7 +341,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			if (null == box) throw new ArgumentNullException("box", "Argument 'box' is null");
 			if (null != box && box.IsDisposed)
 				throw new ArgumentException("Argument 'box' has been Disposed", "box");
-			if (null != pOaViewer && pOaViewer.IsDisposed)
+			if (null != pOaViewer && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(pOaViewer))
 				throw new ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
 			var lTmp_box = (LcLBox3f*)NativeHandleImpl.GetHandle(box).ToPointer();
 			// As with Render, a null viewer is allowed and passed through as a null pointer.

@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpKernel = PelvoTor.clr.LcOpKernel;  // no newer copy: the PelvoTor.clr wrapper is the one
     public partial class LcGrInterface : NativeHandle
     {
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -159,7 +160,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcGrInterface* ptr = GetNativePtr();
             // A null kernel is allowed and reaches native code as a null pointer; only a disposed,
             // non-null wrapper is rejected.
-            if ((object)kernel != null && kernel.IsDisposed)
+            if ((object)kernel != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(kernel))
             {
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
@@ -172,7 +173,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcGrAggregateDef* ptr2;
             // Null maps to a null native pointer; otherwise the handle is taken without any
             // ownership transfer.
-            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
             if ((NativeHandle)agg_def == (NativeHandle)null)
             {
                 ptr2 = null;
@@ -221,13 +222,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcGrInterface* ptr = GetNativePtr();
-            if ((object)kernel != null && kernel.IsDisposed)
+            if ((object)kernel != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(kernel))
             {
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
             // A null kernel is passed to native sign-in as a null pointer.
-            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
             global::Module1.tt(ptr, by);
             GC.KeepAlive(kernel);
             GC.KeepAlive(this);
@@ -237,12 +238,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcGrInterface* ptr = GetNativePtr();
-            if ((object)kernel != null && kernel.IsDisposed)
+            if ((object)kernel != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(kernel))
             {
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
             // A null kernel is passed through as a null pointer; the status is cast by number to
             // the managed enum.
             global::LcGrInterface.SavableStatus by2 = global::Module1.tr(ptr, by);
@@ -256,12 +257,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcGrInterface* ptr = GetNativePtr();
-            if ((object)kernel != null && kernel.IsDisposed)
+            if ((object)kernel != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(kernel))
             {
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((NativeHandle)kernel == (NativeHandle)null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
             // Same kernel rules as CanSaveToGlue: null is passed through and a disposed kernel
             // throws.
             bool @as = global::Module1.tq(ptr, by);

@@ -119,5 +119,46 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         {
             return text == null ? null : new string(text);
         }
+
+        // The older wrappers (PelvoTor.clr NWBase) that the newer wrappers derive from or take as
+        // arguments where no newer copy exists: the same handle, held by the older base.
+        public static unsafe System.ValueType OlderInit(ref NativeHandleInit init)
+        {
+            var type = init.Ownership == NativeHandleOwnership.Owned ? PelvoTor.clr.NWInit.EPtrType.eOWN : PelvoTor.clr.NWInit.EPtrType.eDOES_NOT_OWN;
+            return new PelvoTor.clr.NWInit(init.Handle.ToPointer(), type, null);
+        }
+
+        public static T WrapOlder<T>(IntPtr handle) where T : PelvoTor.clr.NWBase
+        {
+            if (handle == IntPtr.Zero)
+                return null;
+            var init = new NativeHandleInit(handle, NativeHandleOwnership.NotOwned, null);
+            return (T)Activator.CreateInstance(typeof(T), OlderInit(ref init));
+        }
+
+        public static void RuntimeChecks(PelvoTor.clr.NWBase handle, bool Running)
+        {
+            if (handle.Handle == IntPtr.Zero)
+                throw new ObjectDisposedException(handle.GetType().Name);
+        }
+
+        public static IntPtr GetHandle(PelvoTor.clr.NWBase handle)
+        {
+            return handle == null ? IntPtr.Zero : (IntPtr)handle.Handle;
+        }
+
+        public static void GetOwnership(PelvoTor.clr.NWBase handle)
+        {
+        }
+
+        public static bool IsDisposed(PelvoTor.clr.NWBase handle)
+        {
+            return handle.Handle == IntPtr.Zero;
+        }
+
+        public static bool InitDocumentObject(object obj, object owner)
+        {
+            return true;
+        }
     }
 }

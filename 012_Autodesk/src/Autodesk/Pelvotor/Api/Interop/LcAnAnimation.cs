@@ -5,6 +5,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpKeyFrame = PelvoTor.clr.LcOpKeyFrame;  // no newer copy: the PelvoTor.clr wrapper is the one
+    using LcOpState = PelvoTor.clr.LcOpState;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// An element of type LcAnAnimation.
   /// </summary>
@@ -59,11 +61,11 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcAnAnimation* me= GetNativePtr();
-      if (keyframe != null && keyframe.IsDisposed)
+      if (keyframe != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(keyframe))
       {
         throw new System.ArgumentException("Argument 'keyframe' has been Disposed", "keyframe");
       }
-      if (state != null && state.IsDisposed)
+      if (state != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(state))
       {
         throw new System.ArgumentException("Argument 'state' has been Disposed", "state");
       }

@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcNvCamera = PelvoTor.clr.LcNvCamera;  // no newer copy: the PelvoTor.clr wrapper is the one
     using System;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
@@ -296,7 +297,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 var pThis = GetNativePtr();
                 if (null == camera)
                     throw new ArgumentNullException("camera", "Argument 'camera' is null");
-                 if (camera != default(LcNvCamera) && camera.IsDisposed)
+                 if (camera != default(LcNvCamera) && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(camera))
                     throw new ArgumentException("Argument 'camera' has been Disposed", "camera");
                 var pCamera = (global::LcNvCamera*)NativeHandleImpl.GetHandle(camera);
                 Module1.ahe(pThis, pCamera);

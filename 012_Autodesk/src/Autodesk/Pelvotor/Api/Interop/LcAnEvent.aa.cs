@@ -4,8 +4,9 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpBoolASTCondition = PelvoTor.clr.LcOpBoolASTCondition;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>Native Api class</summary>
-  public partial class LcAnEvent : Autodesk.Pelvotor.Api.Interop.LcOpBoolASTCondition
+  public partial class LcAnEvent : LcOpBoolASTCondition
   {
     #region Constructor
     /// <summary>
@@ -13,12 +14,12 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    protected LcAnEvent(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) { }
+    protected LcAnEvent(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) { }
 
     /// <summary>Internal Factory (do not use)</summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public new static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public new static PelvoTor.clr.NWBase InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // Ownership is claimed immediately so the returned event owns its handle.
       var result = new Autodesk.Pelvotor.Api.Interop.LcAnEvent(ref reserved);
@@ -27,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     #endregion
     /// <summary>Whether the instance is read-only (always false)</summary>
-    public override bool IsReadOnly
+    public virtual bool IsReadOnly
     {
       // Marshalled as a single byte for native callers.
       [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

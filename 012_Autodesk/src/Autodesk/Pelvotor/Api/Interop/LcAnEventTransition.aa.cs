@@ -4,8 +4,9 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpBoolEvalContext = PelvoTor.clr.LcOpBoolEvalContext;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>Native Api class</summary>
-  public partial class LcAnEventTransition : Autodesk.Pelvotor.Api.Interop.LcOpBoolEvalContext
+  public partial class LcAnEventTransition : LcOpBoolEvalContext
   {
     #region Constructor
     /// <summary>
@@ -14,12 +15,12 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    protected LcAnEventTransition(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) { }
+    protected LcAnEventTransition(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) { }
 
     /// <summary>Internal Factory (do not use)</summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public new static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public new static PelvoTor.clr.NWBase InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // The wrapper is built, then given ownership of the handle, before being returned.
       var result = new Autodesk.Pelvotor.Api.Interop.LcAnEventTransition(ref reserved);
@@ -28,7 +29,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     #endregion
     /// <summary>Whether the instance is read-only (always false)</summary>
-    public override bool IsReadOnly
+    public virtual bool IsReadOnly
     {
       // One-byte marshalling keeps the bool compatible with native callers.
       [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

@@ -44,6 +44,16 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
         }
 
+        /// <summary>
+        /// Wraps a native key frame in the wrapper of its own kind (camera, selection, clip), or
+        /// gives null for a null pointer.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static new LcAnKeyFrame InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            return Wrap(handleIn, ownership, parent, typeof(LcAnKeyFrame)) as LcAnKeyFrame;
+        }
+
         internal unsafe global::LcAnKeyFrame* GetNativePtr()
         {
             // Recovers the native pointer from the handle; it is only valid while this wrapper is

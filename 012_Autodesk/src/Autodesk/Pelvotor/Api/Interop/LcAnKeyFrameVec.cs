@@ -27,6 +27,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
     }
 
+    /// <summary>
+    /// An empty vector, for an animation to fill (GetOrderedKeyFrames, FindKeyframesAround).
+    /// </summary>
+    public unsafe LcAnKeyFrameVec()
+      : this(new Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.KeyFrameVecNew(), Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+    {
+    }
+
+    private LcAnKeyFrameVec(Internal.ApiImplementation.NativeHandleInit init)
+      : base(ref init)
+    {
+    }
+
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public static new Api.NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)

@@ -2,6 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpAnimationController = PelvoTor.clr.LcOpAnimationController;  // no newer copy: the PelvoTor.clr wrapper is the one
 
 using System;
 
@@ -27,7 +28,7 @@ public class LcAnPlayer : LcOpAnimationController {
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected LcAnPlayer (ref NativeHandleInit init)
-      : base(ref init) {
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) {
       // empty
     }
 
@@ -40,7 +41,7 @@ public class LcAnPlayer : LcOpAnimationController {
     /// <returns>An instance of :LcAnPlayer</returns>
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static NativeHandle InternalFactory (ref NativeHandleInit reserved) {
+    public static PelvoTor.clr.NWBase InternalFactory(ref NativeHandleInit reserved) {
       // Constructing alone does not take the native object; the next call records that this
       // wrapper owns it.
       LcAnPlayer result = new LcAnPlayer(ref reserved);
@@ -53,7 +54,7 @@ public class LcAnPlayer : LcOpAnimationController {
     /// <summary>
     /// Gets a value that says whether this instance cannot have its state changed.
     /// </summary>
-    public override bool IsReadOnly {
+    public virtual bool IsReadOnly {
       // The return is marshalled as a one-byte bool to match the native bool type.
       [return: MarshalAs(UnmanagedType.U1)]
       get{

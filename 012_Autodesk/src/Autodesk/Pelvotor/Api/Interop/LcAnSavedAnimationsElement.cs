@@ -5,6 +5,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpSavedItemsElement = PelvoTor.clr.LcOpSavedItemsElement;  // no newer copy: the PelvoTor.clr wrapper is the one
+    using LcOpElementClass = PelvoTor.clr.LcOpElementClass;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// An element of type LcAnSavedAnimationsElement.
   /// </summary>
@@ -23,22 +25,22 @@ namespace Autodesk.Pelvotor.Api.Interop
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSavedAnimationsElement(ref Internal.ApiImplementation.NativeHandleInit init)
-      : base(ref init)
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init))
     {
     }
 
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static new Api.NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new PelvoTor.clr.NWBase InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // The factory is new-hidden in each subclass so the handle layer builds the most derived
       // wrapper for this native type.
-      Api.NativeHandle class__ = new LcAnSavedAnimationsElement(ref reserved);
+      PelvoTor.clr.NWBase class__ = new LcAnSavedAnimationsElement(ref reserved);
       Internal.ApiImplementation.NativeHandleImpl.GetOwnership(class__);
       return class__;
     }
 
-    public override bool IsReadOnly
+    public virtual bool IsReadOnly
     {
       [return: MarshalAs(UnmanagedType.U1)]
       get { return false; }
@@ -76,7 +78,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.GC.KeepAlive(path);
       // The result is an owned child of this element, so it is disposed before this element; a
       // null native result yields null.
-      return SavedItem.InternalCreator((System.IntPtr)_result_, Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, this);
+      return SavedItem.InternalCreator((System.IntPtr)_result_, Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
     }
 
 
@@ -88,7 +90,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // KeepAlive on a boxed int has no effect on the call; only this and argument wrappers need
       // it.
       System.GC.KeepAlive(index);
-      return SavedItem.InternalCreator((System.IntPtr)_result_, Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, this);
+      return SavedItem.InternalCreator((System.IntPtr)_result_, Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
     }
 
     public unsafe new FolderItem Get( )
@@ -96,13 +98,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       // Get returns the root folder for reading, while Edit below returns it under the false check
       // flag for changing.
-      return FolderItem.InternalCreator((System.IntPtr)global::NativeMethods.SavedAnimationsElementGet(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, this);
+      return FolderItem.InternalCreator((System.IntPtr)global::NativeMethods.SavedAnimationsElementGet(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
     }
 
     public unsafe new FolderItem Edit( )
     {
       Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      return FolderItem.InternalCreator((System.IntPtr)global::NativeMethods.SavedAnimationsElementEdit(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, this);
+      return FolderItem.InternalCreator((System.IntPtr)global::NativeMethods.SavedAnimationsElementEdit(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
     }
 
     /// <summary>

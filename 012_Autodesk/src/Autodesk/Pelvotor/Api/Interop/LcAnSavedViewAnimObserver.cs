@@ -2,6 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpAnimationControllerObserver = PelvoTor.clr.LcOpAnimationControllerObserver;  // no newer copy: the PelvoTor.clr wrapper is the one
 
 using System;
 
@@ -28,7 +29,7 @@ public class LcAnSavedViewAnimObserver : LcOpAnimationControllerObserver {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSavedViewAnimObserver (ref NativeHandleInit init)
-      : base(ref init) {
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) {
       // empty
     }
 
@@ -41,7 +42,7 @@ public class LcAnSavedViewAnimObserver : LcOpAnimationControllerObserver {
     /// <returns>An instance of :LcAnSavedViewAnimObserver</returns>
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static NativeHandle InternalFactory (ref NativeHandleInit reserved) {
+    public static PelvoTor.clr.NWBase InternalFactory(ref NativeHandleInit reserved) {
       // The wrapper is built first; ownership of the native object is claimed next, before it is
       // returned.
       LcAnSavedViewAnimObserver result = new LcAnSavedViewAnimObserver(ref reserved);
@@ -52,7 +53,7 @@ public class LcAnSavedViewAnimObserver : LcOpAnimationControllerObserver {
     /// <summary>
     /// Gets a value that says whether this instance cannot have its state changed.
     /// </summary>
-    public override bool IsReadOnly {
+    public virtual bool IsReadOnly {
       // The bool is marshalled as one byte to match the native type.
       [return: MarshalAs(UnmanagedType.U1)]
       get{

@@ -2,6 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpStateWatcher = PelvoTor.clr.LcOpStateWatcher;  // no newer copy: the PelvoTor.clr wrapper is the one
 
 using System;
 
@@ -24,7 +25,7 @@ public partial class LcAnSavedViewPlayer : LcOpStateWatcher {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSavedViewPlayer (ref NativeHandleInit init)
-      : base(ref init) {
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) {
       // empty
     }
 
@@ -37,7 +38,7 @@ public partial class LcAnSavedViewPlayer : LcOpStateWatcher {
     /// <returns>An instance of :LcAnSavedViewPlayer</returns>
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static NativeHandle InternalFactory (ref NativeHandleInit reserved) {
+    public static PelvoTor.clr.NWBase InternalFactory(ref NativeHandleInit reserved) {
       // Ownership is claimed before the handle is returned, as for the other wrapper types.
       LcAnSavedViewPlayer result = new LcAnSavedViewPlayer(ref reserved);
       NativeHandleImpl.GetOwnership(result);
@@ -47,7 +48,7 @@ public partial class LcAnSavedViewPlayer : LcOpStateWatcher {
     /// <summary>
     /// Gets a value that says whether this instance cannot have its state changed.
     /// </summary>
-    public override bool IsReadOnly {
+    public virtual bool IsReadOnly {
       // One-byte marshalling matches the native bool.
       [return: MarshalAs(UnmanagedType.U1)]
       get{

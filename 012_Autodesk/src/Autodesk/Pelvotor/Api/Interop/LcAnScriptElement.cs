@@ -5,6 +5,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpSavedItemsElement = PelvoTor.clr.LcOpSavedItemsElement;  // no newer copy: the PelvoTor.clr wrapper is the one
+    using LcOpElementClass = PelvoTor.clr.LcOpElementClass;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// An element of type LcAnScriptElement.
   /// </summary>
@@ -23,20 +25,20 @@ namespace Autodesk.Pelvotor.Api.Interop
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnScriptElement(ref Internal.ApiImplementation.NativeHandleInit init)
-      : base(ref init)
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init))
     {
     }
 
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static new Api.NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new PelvoTor.clr.NWBase InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
-      Api.NativeHandle class__ = new LcAnScriptElement(ref reserved);
+      PelvoTor.clr.NWBase class__ = new LcAnScriptElement(ref reserved);
       Internal.ApiImplementation.NativeHandleImpl.GetOwnership(class__);
       return class__;
     }
 
-    public override bool IsReadOnly
+    public virtual bool IsReadOnly
     {
       [return: MarshalAs(UnmanagedType.U1)]
       get { return false; }

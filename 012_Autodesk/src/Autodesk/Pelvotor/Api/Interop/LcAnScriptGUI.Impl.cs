@@ -7,6 +7,8 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpStateWatcher = PelvoTor.clr.LcOpStateWatcher;  // no newer copy: the PelvoTor.clr wrapper is the one
+    using LcOpBoolLineItem = PelvoTor.clr.LcOpBoolLineItem;  // no newer copy: the PelvoTor.clr wrapper is the one
     public partial class LcAnScriptGUI : LcOpStateWatcher
     {
         /// <summary>
@@ -16,7 +18,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [EditorBrowsable( EditorBrowsableState.Never )]
         [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]
         protected LcAnScriptGUI( ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init )
-            : base( ref init )
+            : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init))
         {
         }
 
@@ -26,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         [EditorBrowsable( EditorBrowsableState.Never )]
         [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]
-        public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory( ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved )
+        public static PelvoTor.clr.NWBase InternalFactory( ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved )
         {
             // The constructor only forwards init to the base class, and ownership is taken as a
             // separate step on the next line.
@@ -37,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             return result;
         }
 
-        public override System.Boolean IsReadOnly
+        public virtual System.Boolean IsReadOnly
         {
             [return: MarshalAs( UnmanagedType.U1 )]
             get
@@ -532,7 +534,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
 
         [return: MarshalAs( UnmanagedType.U1 )]
-        public unsafe System.Boolean SetItemData( [MarshalAs( UnmanagedType.U1 )] System.Boolean notify, Autodesk.Pelvotor.Api.SavedItem current_sel, System.Int32 event_index, Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem line_item )
+        public unsafe System.Boolean SetItemData( [MarshalAs( UnmanagedType.U1 )] System.Boolean notify, Autodesk.Pelvotor.Api.SavedItem current_sel, System.Int32 event_index, LcOpBoolLineItem line_item )
         {
             Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks( this, true );
             global::LcAnScriptGUI* self = this.GetNativePtr();
@@ -546,7 +548,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new System.ArgumentNullException( "line_item", "Argument 'line_item' is null" );
             }
-            if ( line_item != null && line_item.IsDisposed )
+            if ( line_item != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(line_item) )
             {
                 throw new System.ArgumentException( "Argument 'line_item' has been Disposed", "line_item" );
             }

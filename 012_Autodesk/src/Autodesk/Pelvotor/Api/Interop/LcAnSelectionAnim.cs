@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpState = PelvoTor.clr.LcOpState;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// An element of type LcAnSelectionAnim.
   /// </summary>
@@ -108,7 +109,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcAnSelectionAnim* me= GetNativePtr();
-      if (state != null && state.IsDisposed)
+      if (state != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(state))
       {
         throw new System.ArgumentException("Argument 'state' has been Disposed", "state");
       }

@@ -2,6 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpAnimationControllerObserver = PelvoTor.clr.LcOpAnimationControllerObserver;  // no newer copy: the PelvoTor.clr wrapper is the one
 
 using System;
 
@@ -27,7 +28,7 @@ public class LcAnSwigControllerObserver : LcOpAnimationControllerObserver {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSwigControllerObserver (ref NativeHandleInit init)
-      : base(ref init) {
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) {
       // empty
     }
 
@@ -40,7 +41,7 @@ public class LcAnSwigControllerObserver : LcOpAnimationControllerObserver {
     /// <returns>An instance of :LcAnSwigControllerObserver</returns>
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static NativeHandle InternalFactory (ref NativeHandleInit reserved) {
+    public static PelvoTor.clr.NWBase InternalFactory(ref NativeHandleInit reserved) {
       // Construction does not take ownership by itself; the following call claims the native
       // object for this wrapper.
       LcAnSwigControllerObserver result = new LcAnSwigControllerObserver(ref reserved);
@@ -51,7 +52,7 @@ public class LcAnSwigControllerObserver : LcOpAnimationControllerObserver {
     /// <summary>
     /// Gets a value that says whether this instance cannot have its state changed.
     /// </summary>
-    public override bool IsReadOnly {
+    public virtual bool IsReadOnly {
       // The bool is returned as one byte, the width of the native bool.
       [return: MarshalAs(UnmanagedType.U1)]
       get{

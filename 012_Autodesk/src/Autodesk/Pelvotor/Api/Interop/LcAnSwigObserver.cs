@@ -2,6 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpAnimationObserver = PelvoTor.clr.LcOpAnimationObserver;  // no newer copy: the PelvoTor.clr wrapper is the one
 
 using System;
 
@@ -26,7 +27,7 @@ public class LcAnSwigObserver : LcOpAnimationObserver {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSwigObserver (ref NativeHandleInit init)
-      : base(ref init) {
+      : base(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.OlderInit(ref init)) {
       // empty
     }
 
@@ -39,7 +40,7 @@ public class LcAnSwigObserver : LcOpAnimationObserver {
     /// <returns>An instance of :LcAnSwigObserver</returns>
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static NativeHandle InternalFactory (ref NativeHandleInit reserved) {
+    public static PelvoTor.clr.NWBase InternalFactory(ref NativeHandleInit reserved) {
       // The wrapper is created first; ownership of the native object is claimed next, before it is
       // handed back.
       LcAnSwigObserver result = new LcAnSwigObserver(ref reserved);
@@ -50,7 +51,7 @@ public class LcAnSwigObserver : LcOpAnimationObserver {
     /// <summary>
     /// Gets a value that says whether this instance cannot have its state changed.
     /// </summary>
-    public override bool IsReadOnly {
+    public virtual bool IsReadOnly {
       // Marshalled as a single byte to match the native bool.
       [return: MarshalAs(UnmanagedType.U1)]
       get{

@@ -1,0 +1,21 @@
+// Engine stand-in: the host API's folder of saved items (Autodesk.Pelvotor.Api.FolderItem).
+using System;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class FolderItem : GroupItem
+    {
+        protected FolderItem(ref NativeHandleInit init) : base(ref init) { }
+
+        public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
+        {
+            return new FolderItem(ref reserved);
+        }
+
+        public static new FolderItem InternalCreator(IntPtr handle, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            return Wrap(handle, ownership, parent, typeof(FolderItem)) as FolderItem;
+        }
+    }
+}

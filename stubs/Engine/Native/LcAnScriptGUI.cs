@@ -1,0 +1,11 @@
+// Engine stand-in: the native LcAnScriptGUI object, opaque to the wrappers (its state, where callers read
+// it back, is kept by NativeObjects); public because the wrappers name it in their members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+public struct LcAnScriptGUI
+{
+    private long value;
+
+    public enum FolderStatus { eACTIVE = 0, eINACTIVE = 1, ePARTIAL = 2 }
+}

@@ -1,0 +1,13 @@
+// Engine stand-in: the native LcGrInterface object, opaque to the wrappers (its state, where callers read
+// it back, is kept by NativeObjects); public because the wrappers name it in their members.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+public struct LcGrInterface
+{
+    private long value;
+
+    public enum ServerType { }
+    public enum ServerGeo { }
+    public enum SavableStatus { }
+}

@@ -1,0 +1,9 @@
+// Engine stand-in: the native LcLUnitVec3f struct (a unit 3-vector of doubles), opaque to the
+// wrappers; its values are kept as an LcLVec3f's (LcLVec3f.Values).
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+public struct LcLUnitVec3f
+{
+    private long value;
+}
