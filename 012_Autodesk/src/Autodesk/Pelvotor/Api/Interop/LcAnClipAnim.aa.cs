@@ -16,6 +16,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnClipAnim(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) { }
 
+    /// <summary>
+    /// A new, empty ClipAnim of the engine, not yet in a document (callers insert a copy).
+    /// </summary>
+    public unsafe LcAnClipAnim()
+      : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnClipAnimNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+    {
+    }
+
+    private LcAnClipAnim(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
+      : base(ref init)
+    {
+    }
+
     /// <summary>Internal Factory (do not use)</summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -24,6 +24,19 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
         }
 
+        /// <summary>
+        /// A new, empty Folder of the engine, not yet in a document (callers insert a copy).
+        /// </summary>
+        public unsafe LcAnFolder()
+          : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnFolderNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        private LcAnFolder(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
+          : base(ref init)
+        {
+        }
+
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)

@@ -23,6 +23,19 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
         }
 
+        /// <summary>
+        /// A new, empty Scene of the engine, not yet in a document (callers insert a copy).
+        /// </summary>
+        public unsafe LcAnScene()
+          : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnSceneNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        private LcAnScene(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
+          : base(ref init)
+        {
+        }
+
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)

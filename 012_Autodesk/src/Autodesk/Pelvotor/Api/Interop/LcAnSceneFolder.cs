@@ -24,6 +24,19 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
         }
 
+        /// <summary>
+        /// A new, empty SceneFolder of the engine, not yet in a document (callers insert a copy).
+        /// </summary>
+        public unsafe LcAnSceneFolder()
+          : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnSceneFolderNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        private LcAnSceneFolder(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
+          : base(ref init)
+        {
+        }
+
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)

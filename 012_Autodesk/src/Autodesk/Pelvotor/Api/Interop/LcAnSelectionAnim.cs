@@ -27,6 +27,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
     }
 
+    /// <summary>
+    /// A new, empty SelectionAnim of the engine, not yet in a document (callers insert a copy).
+    /// </summary>
+    public unsafe LcAnSelectionAnim()
+      : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnSelectionAnimNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+    {
+    }
+
+    private LcAnSelectionAnim(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
+      : base(ref init)
+    {
+    }
+
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public static new Api.NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)

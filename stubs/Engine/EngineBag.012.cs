@@ -1,0 +1,74 @@
+// Engine stand-in helper: the values the native engine would hold in an object's fields, kept by
+// name in the object's managed state (NativeObjects), so what a caller sets through a wrapper is
+// read back; engine-wide switches (Initialise/Terminate of a class) and native strings.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+internal sealed unsafe class EngineBag : Dictionary<string, object>
+{
+    private static readonly HashSet<string> s_initialised = new HashSet<string>();
+    private static readonly Dictionary<string, IntPtr> s_strings = new Dictionary<string, IntPtr>();
+    private static readonly Dictionary<string, IntPtr> s_singletons = new Dictionary<string, IntPtr>();
+
+    public static T Get<T>(void* p, string key, T empty = default(T))
+    {
+        object value;
+        return p != null && NativeObjects.State<EngineBag>(p).TryGetValue(key, out value) ? (T)value : empty;
+    }
+
+    public static void Set(void* p, string key, object value)
+    {
+        if (p != null)
+            NativeObjects.State<EngineBag>(p)[key] = value;
+    }
+
+    public static void Clear(void* p, string key)
+    {
+        if (p != null)
+            NativeObjects.State<EngineBag>(p).Remove(key);
+    }
+
+    public static void Initialise(string cls) { lock (s_initialised) s_initialised.Add(cls); }
+    public static void Terminate(string cls) { lock (s_initialised) s_initialised.Remove(cls); }
+    public static bool IsInitialised(string cls) { lock (s_initialised) return s_initialised.Contains(cls); }
+
+    // A native string that lives as long as the process (the engine's strings outlive the call).
+    public static sbyte* Ansi(string text)
+    {
+        text = text ?? "";
+        lock (s_strings)
+        {
+            IntPtr p;
+            if (!s_strings.TryGetValue(text, out p))
+                s_strings[text] = p = Marshal.StringToHGlobalAnsi(text);
+            return (sbyte*)p;
+        }
+    }
+
+    // The engine's single instance of a native class, made on first use.
+    public static T* Singleton<T>(string cls) where T : unmanaged
+    {
+        lock (s_singletons)
+        {
+            IntPtr p;
+            if (!s_singletons.TryGetValue(cls, out p))
+                s_singletons[cls] = p = (IntPtr)NativeObjects.New<T>();
+            return (T*)p;
+        }
+    }
+
+    public static void SetSingleton(string cls, void* p)
+    {
+        lock (s_singletons) s_singletons[cls] = (IntPtr)p;
+    }
+
+    // A value block (position, vector, rotation, colour) stored in a field: a copy of the caller's.
+    public static T* Block<T, TValues>(void* p, string key) where T : unmanaged where TValues : class, new()
+    {
+        IntPtr block = Get<IntPtr>(p, key);
+        if (block == IntPtr.Zero)
+            Set(p, key, block = (IntPtr)NativeObjects.New<T>());
+        return (T*)block;
+    }
+}
