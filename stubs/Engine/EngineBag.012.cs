@@ -7,26 +7,39 @@ using System.Runtime.InteropServices;
 
 internal sealed unsafe class EngineBag : Dictionary<string, object>
 {
+    // Kept apart from NativeObjects' state, which for a saved item is its tree state.
+    private static readonly Dictionary<IntPtr, EngineBag> s_bags = new Dictionary<IntPtr, EngineBag>();
     private static readonly HashSet<string> s_initialised = new HashSet<string>();
     private static readonly Dictionary<string, IntPtr> s_strings = new Dictionary<string, IntPtr>();
     private static readonly Dictionary<string, IntPtr> s_singletons = new Dictionary<string, IntPtr>();
 
+    private static EngineBag Of(void* p)
+    {
+        lock (s_bags)
+        {
+            EngineBag bag;
+            if (!s_bags.TryGetValue((IntPtr)p, out bag))
+                s_bags[(IntPtr)p] = bag = new EngineBag();
+            return bag;
+        }
+    }
+
     public static T Get<T>(void* p, string key, T empty = default(T))
     {
         object value;
-        return p != null && NativeObjects.State<EngineBag>(p).TryGetValue(key, out value) ? (T)value : empty;
+        return p != null && Of(p).TryGetValue(key, out value) ? (T)value : empty;
     }
 
     public static void Set(void* p, string key, object value)
     {
         if (p != null)
-            NativeObjects.State<EngineBag>(p)[key] = value;
+            Of(p)[key] = value;
     }
 
     public static void Clear(void* p, string key)
     {
         if (p != null)
-            NativeObjects.State<EngineBag>(p).Remove(key);
+            Of(p).Remove(key);
     }
 
     public static void Initialise(string cls) { lock (s_initialised) s_initialised.Add(cls); }
@@ -61,14 +74,5 @@ internal sealed unsafe class EngineBag : Dictionary<string, object>
     public static void SetSingleton(string cls, void* p)
     {
         lock (s_singletons) s_singletons[cls] = (IntPtr)p;
-    }
-
-    // A value block (position, vector, rotation, colour) stored in a field: a copy of the caller's.
-    public static T* Block<T, TValues>(void* p, string key) where T : unmanaged where TValues : class, new()
-    {
-        IntPtr block = Get<IntPtr>(p, key);
-        if (block == IntPtr.Zero)
-            Set(p, key, block = (IntPtr)NativeObjects.New<T>());
-        return (T*)block;
     }
 }

@@ -7,17 +7,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
+using Interop = Autodesk.Pelvotor.Api.Interop;
 
 internal static unsafe partial class NativeMethods
 {
     // New animator items.
-    public static global::LcAnScene* LcAnSceneNew() { return (global::LcAnScene*)SavedItem.NewNative<global::LcAnScene>(typeof(LcAnScene)); }
-    public static global::LcAnSceneFolder* LcAnSceneFolderNew() { return (global::LcAnSceneFolder*)SavedItem.NewNative<global::LcAnSceneFolder>(typeof(LcAnSceneFolder)); }
-    public static global::LcAnFolder* LcAnFolderNew() { return (global::LcAnFolder*)SavedItem.NewNative<global::LcAnFolder>(typeof(LcAnFolder)); }
-    public static global::LcAnCameraAnim* LcAnCameraAnimNew() { return (global::LcAnCameraAnim*)SavedItem.NewNative<global::LcAnCameraAnim>(typeof(LcAnCameraAnim)); }
-    public static global::LcAnSelectionAnim* LcAnSelectionAnimNew() { return (global::LcAnSelectionAnim*)SavedItem.NewNative<global::LcAnSelectionAnim>(typeof(LcAnSelectionAnim)); }
-    public static global::LcAnClipAnim* LcAnClipAnimNew() { return (global::LcAnClipAnim*)SavedItem.NewNative<global::LcAnClipAnim>(typeof(LcAnClipAnim)); }
+    public static global::LcAnScene* LcAnSceneNew() { return (global::LcAnScene*)SavedItem.NewNative<global::LcAnScene>(typeof(Interop.LcAnScene)); }
+    public static global::LcAnSceneFolder* LcAnSceneFolderNew() { return (global::LcAnSceneFolder*)SavedItem.NewNative<global::LcAnSceneFolder>(typeof(Interop.LcAnSceneFolder)); }
+    public static global::LcAnFolder* LcAnFolderNew() { return (global::LcAnFolder*)SavedItem.NewNative<global::LcAnFolder>(typeof(Interop.LcAnFolder)); }
+    public static global::LcAnCameraAnim* LcAnCameraAnimNew() { return (global::LcAnCameraAnim*)SavedItem.NewNative<global::LcAnCameraAnim>(typeof(Interop.LcAnCameraAnim)); }
+    public static global::LcAnSelectionAnim* LcAnSelectionAnimNew() { return (global::LcAnSelectionAnim*)SavedItem.NewNative<global::LcAnSelectionAnim>(typeof(Interop.LcAnSelectionAnim)); }
+    public static global::LcAnClipAnim* LcAnClipAnimNew() { return (global::LcAnClipAnim*)SavedItem.NewNative<global::LcAnClipAnim>(typeof(Interop.LcAnClipAnim)); }
 
     // Key frames of an animation.
     public static double KeyFrameTimeEpsilon() { return 1e-6; }
@@ -119,7 +119,7 @@ internal static unsafe partial class NativeMethods
     {
         IntPtr root = EngineBag.Get<IntPtr>(element, "root");
         if (root == IntPtr.Zero)
-            EngineBag.Set(element, "root", root = SavedItem.NewNative<global::LcOpSavedItem>(typeof(LcAnRootFolder)));
+            EngineBag.Set(element, "root", root = SavedItem.NewNative<global::LcOpSavedItem>(typeof(Interop.LcAnRootFolder)));
         return (global::LcOpSavedItem*)root;
     }
 
@@ -132,9 +132,9 @@ internal static unsafe partial class NativeMethods
 
     private static Type KeyFrameKind(Type animation)
     {
-        if (animation == typeof(LcAnCameraAnim)) return typeof(LcAnCameraKeyFrame);
-        if (animation == typeof(LcAnSelectionAnim)) return typeof(LcAnSelectionKeyFrame);
-        if (animation == typeof(LcAnClipAnim)) return typeof(LcAnClipKeyFrame);
-        return typeof(LcAnKeyFrame);
+        if (animation == typeof(Interop.LcAnCameraAnim)) return typeof(Interop.LcAnCameraKeyFrame);
+        if (animation == typeof(Interop.LcAnSelectionAnim)) return typeof(Interop.LcAnSelectionKeyFrame);
+        if (animation == typeof(Interop.LcAnClipAnim)) return typeof(Interop.LcAnClipKeyFrame);
+        return typeof(Interop.LcAnKeyFrame);
     }
 }

@@ -34,6 +34,16 @@ namespace Autodesk.Pelvotor.Api.Interop
             return nh;
         }
 
+        /// <summary>
+        /// Wraps a native animation group in the wrapper of its own kind (scene, folder,
+        /// animation), or gives null for a null pointer.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static new LcAnAnimationGroup InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            return Wrap(handleIn, ownership, parent, typeof(LcAnAnimationGroup)) as LcAnAnimationGroup;
+        }
+
         #region Constructors
         #endregion
 

@@ -282,7 +282,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             unsafe
             {
-                return LcNvCamera.InternalCreator((IntPtr)Module1.ahf(GetNativePtr()), NativeHandleOwnership.Owned, this);
+                return NativeHandleImpl.WrapOlder<LcNvCamera>((IntPtr)Module1.ahf(GetNativePtr()));
             }
         }
 

@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public unsafe new static LcOpElementClass GetClass( )
     {
-      return LcOpElementClass.InternalCreator((System.IntPtr)global::NativeMethods.SavedAnimationsElementGetClass(), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
+      return Internal.ApiImplementation.NativeHandleImpl.WrapOlder<LcOpElementClass>((System.IntPtr)global::NativeMethods.SavedAnimationsElementGetClass());
     }
 
 

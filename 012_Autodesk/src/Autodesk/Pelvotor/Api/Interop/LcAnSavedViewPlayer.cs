@@ -155,7 +155,7 @@ public partial class LcAnSavedViewPlayer : LcOpStateWatcher {
 
 
       // native call
-      SavedViewpointAnimation result = SavedViewpointAnimation.InternalCreator(new IntPtr(global::Module1.acf(thisArg)), NativeHandleOwnership.OwnedExternally, this);
+      SavedViewpointAnimation result = SavedViewpointAnimation.InternalCreator(new IntPtr(global::Module1.acf(thisArg)), NativeHandleOwnership.OwnedExternally, null);
       return result;
     }
 

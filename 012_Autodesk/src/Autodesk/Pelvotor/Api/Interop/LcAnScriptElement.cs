@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe new static LcOpElementClass GetClass( )
     {
-      return LcOpElementClass.InternalCreator((System.IntPtr)global::NativeMethods.ScriptElementGetClass(), Internal.ApiImplementation.NativeHandleOwnership.OwnedChild, null);
+      return Internal.ApiImplementation.NativeHandleImpl.WrapOlder<LcOpElementClass>((System.IntPtr)global::NativeMethods.ScriptElementGetClass());
     }
 
 

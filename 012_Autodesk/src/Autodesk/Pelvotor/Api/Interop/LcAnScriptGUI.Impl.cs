@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks( this, true );
             // The folder wrapper owns its native handle and gets this object as its third
             // argument. Each call builds a new wrapper, so the caller should dispose every result.
-            Autodesk.Pelvotor.Api.FolderItem result =  Autodesk.Pelvotor.Api.FolderItem.InternalCreator( (System.IntPtr) global::Module1.aea( GetNativePtr() ), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, this );
+            Autodesk.Pelvotor.Api.FolderItem result =  Autodesk.Pelvotor.Api.FolderItem.InternalCreator( (System.IntPtr) global::Module1.aea( GetNativePtr() ), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null );
             return result;
         }
 
