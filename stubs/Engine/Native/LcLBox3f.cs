@@ -6,4 +6,11 @@ using System.Runtime.InteropServices;
 public struct LcLBox3f
 {
     private long value;
+
+    // the values, kept in the managed state NativeObjects keeps for the block, so the host API values
+    // and the engine stand-in read the same numbers.
+    internal sealed class Values
+    {
+        public double[] Min = { double.MaxValue, double.MaxValue, double.MaxValue }, Max = { double.MinValue, double.MinValue, double.MinValue };
+    }
 }

@@ -6,4 +6,11 @@ using System.Runtime.InteropServices;
 public struct LcLVec3f
 {
     private long value;
+
+    // the values, kept in the managed state NativeObjects keeps for the block, so the host API values
+    // and the engine stand-in read the same numbers.
+    internal sealed class Values
+    {
+        public double X, Y, Z;
+    }
 }

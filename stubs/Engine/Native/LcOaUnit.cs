@@ -6,7 +6,7 @@ public struct LcOaUnit
 {
     private long value;
 
-    internal enum Linear
+    public enum Linear
     {
         eMETRES,
         eCENTIMETRES,

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
+    using LcOpState = PelvoTor.clr.LcOpState;  // no newer copy: the PelvoTor.clr wrapper is the one
   /// <summary>
   /// An element of type LcAnSelectionAnim.
   /// </summary>
@@ -22,6 +23,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected LcAnSelectionAnim(ref Internal.ApiImplementation.NativeHandleInit init)
+      : base(ref init)
+    {
+    }
+
+    /// <summary>
+    /// A new, empty SelectionAnim of the engine, not yet in a document (callers insert a copy).
+    /// </summary>
+    public unsafe LcAnSelectionAnim()
+      : this(new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit(global::NativeMethods.LcAnSelectionAnimNew(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.Owned, null))
+    {
+    }
+
+    private LcAnSelectionAnim(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init)
       : base(ref init)
     {
     }
@@ -108,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       global::LcAnSelectionAnim* me= GetNativePtr();
-      if (state != null && state.IsDisposed)
+      if (state != null && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.IsDisposed(state))
       {
         throw new System.ArgumentException("Argument 'state' has been Disposed", "state");
       }
