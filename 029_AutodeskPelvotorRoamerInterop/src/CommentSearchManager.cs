@@ -2,7 +2,6 @@ using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-using Autodesk.Pelvotor.NamedConstants.Details.AggregatedComments;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Autodesk.Pelvotor.Gui.Roamer.Licensing;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.NamedConstants.Details.Databases;
-using Autodesk.Pelvotor.NamedConstants.Messages;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop
@@ -23,7 +21,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     {
       this.m_links_copy = null;
       this.m_empty_names = null;
-      this.m_state = (LcOpKernelEx*) doc.State.NativePtr();
+      this.m_state = (LcOpKernelEx*) doc.State.Handle;
       GC.KeepAlive((object) this);
     }
 

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
    /// <summary>
    /// Wrapper over native viewpoint operations: world roll, world tilt and the default viewer.
    /// </summary>
-   public unsafe class LcRmViewpoints : NativeHandle
+   public unsafe partial class LcRmViewpoints : NativeHandle
    {
       #region Constructor
       [EditorBrowsable(EditorBrowsableState.Never)]
@@ -67,13 +67,13 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       /// Both the view and the kernel may be null and are passed as null pointers; a disposed
       /// argument throws instead of sending a freed handle.
       /// </summary>
-      internal static void SetWorldRollAngle(double roll, Viewpoint view, LcOpKernelEx kernel)
+      internal static void SetWorldRollAngle(double roll, Viewpoint view, PelvoTor.clr.LcOpKernelEx kernel)
       {
          if (null != view && view.IsDisposed)
          {
             throw new System.ArgumentException("Argument 'view' has been Disposed", "view");
          }
-         if (null != kernel && kernel.IsDisposed)
+         if (null != kernel && kernel.Handle == IntPtr.Zero)
          {
             throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
          }
@@ -83,7 +83,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
          }
          global::LcOpKernelEx* kernelPtr1 = null;
-         if ((LcOpKernelEx)null != kernel)
+         if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
 kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
          }
@@ -99,13 +99,13 @@ GC.KeepAlive(kernel);
       /// Same null and disposed rules as the roll setter; the angle parameter is named roll but is
       /// sent as the tilt.
       /// </summary>
-      internal static void SetWorldTiltAngle(double roll, Viewpoint view, LcOpKernelEx kernel)
+      internal static void SetWorldTiltAngle(double roll, Viewpoint view, PelvoTor.clr.LcOpKernelEx kernel)
       {
          if (null != view && view.IsDisposed)
          {
             throw new System.ArgumentException("Argument 'view' has been Disposed", "view");
          }
-         if (null != kernel && kernel.IsDisposed)
+         if (null != kernel && kernel.Handle == IntPtr.Zero)
          {
             throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
          }
@@ -115,7 +115,7 @@ GC.KeepAlive(kernel);
 viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
          }
          global::LcOpKernelEx* kernelPtr1 = null;
-         if ((LcOpKernelEx)null != kernel)
+         if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
 kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
          }
@@ -128,9 +128,9 @@ GC.KeepAlive(kernel);
       /// <summary>
       /// The viewer is required and throws if it is null; the kernel may be null.
       /// </summary>
-      internal static void SetDefaultViewer(LcNvViewer viewer, LcOpKernelEx kernel)
+      internal static void SetDefaultViewer(Autodesk.Pelvotor.Api.Interop.LcNvViewer viewer, PelvoTor.clr.LcOpKernelEx kernel)
       {
-         if ((LcNvViewer)null == viewer)
+         if ((Autodesk.Pelvotor.Api.Interop.LcNvViewer)null == viewer)
          {
             throw new System.ArgumentNullException("viewer", "Argument 'viewer' is null");
          }
@@ -138,7 +138,7 @@ GC.KeepAlive(kernel);
          {
             throw new System.ArgumentException("Argument 'viewer' has been Disposed", "viewer");
          }
-         if (null != kernel && kernel.IsDisposed)
+         if (null != kernel && kernel.Handle == IntPtr.Zero)
          {
             throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
          }
@@ -146,7 +146,7 @@ GC.KeepAlive(kernel);
          // type at the call.
          var viewerTmp1 = (void *)(IntPtr)NativeHandleImpl.GetHandle(viewer);
          global::LcOpKernelEx* kernelPtr1 = null;
-         if ((LcOpKernelEx)null != kernel)
+         if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
 kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
          }

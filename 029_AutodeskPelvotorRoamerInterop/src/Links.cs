@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.NamedConstants.Details.Databases;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop

@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Managed wrapper for a native animation observer; it can have a single listener set on it
     /// through SetListener.
     /// </summary>
-    public class LcRmAnimationObserver : Autodesk.Pelvotor.Api.Interop.LcOpAnimationControllerObserver
+    public partial class LcRmAnimationObserver : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Managed wrapper for a native animation object; it exposes only creation and access to its
     /// native pointer.
     /// </summary>
-    public class LcRmAnimation : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmAnimation : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -243,7 +243,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Wrapper for hyperlinks on model items; AddAttachPoint is the only operation, and it is
     /// internal.
     /// </summary>
-    public class LcRmLinks  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmLinks  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -301,10 +301,10 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         /// Static, so it needs no instance; it checks each handle argument in turn and throws
         /// ArgumentException for the first disposed one, before any native call is made.
         /// </summary>
-        internal static unsafe void AddAttachPoint(nint capture_wnd, Autodesk.Pelvotor.Api.Interop.LcOmWin32KernelEx state, Autodesk.Pelvotor.Api.ModelItem current_item, Autodesk.Pelvotor.Api.Hyperlink link)
+        internal static unsafe void AddAttachPoint(nint capture_wnd, PelvoTor.clr.LcOmWin32KernelEx state, Autodesk.Pelvotor.Api.ModelItem current_item, Autodesk.Pelvotor.Api.Hyperlink link)
         {
             
-            if (state != null && state.IsDisposed) {
+            if (state != null && state.Handle == IntPtr.Zero) {
                 throw new ArgumentException("Argument 'state' has been Disposed", "state");
                 
             }
@@ -486,7 +486,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// <summary>
     /// Wrapper giving static access to the rule plugins by index.
     /// </summary>
-    public class LcRmRules  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmRules  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -745,7 +745,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Notification wrapper; it has no InternalCreator, so it is built only through
     /// InternalFactory.
     /// </summary>
-    public class LcRmSelectionSetsFoundCommentNotify  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmSelectionSetsFoundCommentNotify  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
    /// </summary>
    internal class AnimationListenerImpl : LcRmAnimationListener
    {
-      public override void OnChange(SavedViewpointAnimation anim, SavedViewpoint key_frame_view, Int32 key_frame_view_index, LcOpSavedViewKeyFrame key_frame)
+      public override void OnChange(SavedViewpointAnimation anim, SavedViewpoint key_frame_view, Int32 key_frame_view_index, PelvoTor.clr.LcOpSavedViewKeyFrame key_frame)
       {
          if (change_handler != null)
          {

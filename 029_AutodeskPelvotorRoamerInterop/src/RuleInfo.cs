@@ -1,17 +1,14 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.ComApi;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-using Autodesk.Pelvotor.NamedConstants.Details.DataTools;
-using Autodesk.Pelvotor.ParameterTypes;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
   public partial class RuleInfo
   {
-    private Autodesk.Pelvotor.Api.Interop.LcOwDocument m_doc;
+    private PelvoTor.clr.LcOwDocument m_doc;
     private Autodesk.Pelvotor.Api.Interop.LcOpRulePlugin m_plugin;
     private Autodesk.Pelvotor.Api.Rule m_rule;
     private int m_param_count;
@@ -45,7 +42,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       return flag;
     }
 
-    internal unsafe RuleInfo(Autodesk.Pelvotor.Api.Interop.LcOwDocument doc, Autodesk.Pelvotor.Api.Interop.LcOpRulePlugin plugin)
+    internal unsafe RuleInfo(PelvoTor.clr.LcOwDocument doc, Autodesk.Pelvotor.Api.Interop.LcOpRulePlugin plugin)
     {
       this.m_doc = doc;
       // -1 means no parameter is active; the definition pointer stays null until one is.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Automation;
-using Autodesk.Pelvotor.NamedConstants.Details.DataTools;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop

@@ -78,12 +78,12 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             LcRmViewpoints.SetAnimDuration(anim, doc.State, durationScale);
         }
 
-        public static LcNvViewer GetDefaultViewer(Document doc)
+        public static Autodesk.Pelvotor.Api.Interop.LcNvViewer GetDefaultViewer(Document doc)
         {
             return LcRmViewpoints.GetDefaultViewer(doc.State);
         }
 
-        public static void SetDefaultViewer(LcNvViewer viewer, Document doc)
+        public static void SetDefaultViewer(Autodesk.Pelvotor.Api.Interop.LcNvViewer viewer, Document doc)
         {
             LcRmViewpoints.SetDefaultViewer(viewer, doc.State);
         }

@@ -108,7 +108,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void FreeBlock24(void* p)
+    internal static unsafe void FreeBlock24Roamer(void* p)
     {
         aju(p, 24ul);
     }
@@ -485,7 +485,7 @@ internal partial class Module1
     internal static unsafe void OnUnloadRegistrationFailure(c.LanguageSupport* support)
     {
         SetLoadFailureMessage((fl*)support, "The C++ module failed to load during registration for the unload events.\n");
-        RegisterUninitializer(new EventHandler(OnDomainUnload));
+        RegisterUninitializer(new EventHandler(OnDomainUnloadRoamer));
     }
 
     [SecurityCritical]
@@ -515,7 +515,7 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCritical]
     [PrePrepareMethod]
-    internal static void OnDomainUnload(object sender, EventArgs e)
+    internal static void OnDomainUnloadRoamer(object sender, EventArgs e)
     {
         if (xm != 0 && Interlocked.Exchange(ref xd, 1) == 0)
         {
@@ -721,7 +721,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe int _initatexit_m()
+    internal static unsafe int _initatexit_m_roamer()
     {
         // Returns 0 when the lock could not be taken, so the caller sees that the exit list was
         // not set up.
@@ -741,7 +741,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe int _initatexit_app_domain()
+    internal static unsafe int _initatexit_app_domain_roamer()
     {
         if (TryAcquireLock())
         {
@@ -762,7 +762,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
+    internal static unsafe delegate*<void*> ResolveMethodPointerRoamer(delegate*<void*> methodToken)
     {
         ModuleHandle module = GetModuleHandle();
         // The token is not a real pointer: its low 32 bits carry a metadata method token that is
@@ -802,7 +802,7 @@ namespace std
 
 		public int key_frame_index;
 
-		public LcOpSavedViewKeyFrame key_frame;
+		public PelvoTor.clr.LcOpSavedViewKeyFrame key_frame;
 	}
 }
 
@@ -848,8 +848,8 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 			if (m_listener == null)
 			{
 				m_listener = new AnimationListenerImpl();
-				m_observer = new LcRmAnimationObserver((LcOpKernelEx)Application.MainDocument.State);
-				m_observer.SetListener((AnimationListener)m_listener);
+				m_observer = new LcRmAnimationObserver((PelvoTor.clr.LcOpKernelEx)Application.MainDocument.State);
+				m_observer.SetListener((LcRmAnimationListener)m_listener);
 			}
 		}
 

@@ -104,6 +104,13 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             return handle == null ? IntPtr.Zero : handle.m_handle;
         }
 
+        // The newer wrappers also pass the PelvoTor.clr wrappers (the only copy of the kernel
+        // classes); their handle is the native pointer they wrap.
+        public static IntPtr GetHandle(PelvoTor.clr.NWBase handle)
+        {
+            return handle == null ? IntPtr.Zero : (IntPtr)handle.Handle;
+        }
+
         public static void GetOwnership(Autodesk.Pelvotor.Api.NativeHandle handle)
         {
         }

@@ -124,7 +124,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnHome()
         {
-            Module1.yg();
+            NativeMethods.LcRmAutoCAM_OnHome();
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnLockToSelection()
         {
-            Module1.yf();
+            NativeMethods.LcRmAutoCAM_OnLockToSelection();
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnSetHomeView()
         {
-            Module1.yd();
+            NativeMethods.LcRmAutoCAM_OnSetHomeView();
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnSetFrontView()
         {
-            Module1.yc();
+            NativeMethods.LcRmAutoCAM_OnSetFrontView();
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnDecreaseWalkSpeed()
         {
-            Module1.xr();
+            NativeMethods.LcRmAutoCAM_OnDecreaseWalkSpeed();
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Same value mapping as OnWheel; the two enums must stay in step.
             LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
-            Module1.xq(_typePtr);
+            NativeMethods.LcRmAutoCAM_OnTool(_typePtr);
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
             // Reports the UI state for the tool and does not change the current tool.
-            bool ret = Module1.xp(_typePtr);
+            bool ret = NativeMethods.LcRmAutoCAM_OnToolUI(_typePtr);
             return ret;
         }
 
@@ -247,7 +247,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Controller modes map to native modes by numeric value, so the two enums must keep
             // matching values.
             LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
-            Module1.xo(_modePtr);
+            NativeMethods.LcRmAutoCAM_OnSpaceMouseMode(_modePtr);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static bool OnSpaceMouseModeUI(LcRmAutoCAMCam3DControllerMode mode)
         {
             LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
-            bool ret = Module1.xn(_modePtr);
+            bool ret = NativeMethods.LcRmAutoCAM_OnSpaceMouseModeUI(_modePtr);
             return ret;
         }
 
@@ -269,7 +269,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
             // The result is a plain int from the core, not an enum, so its range is whatever the
             // core defines.
-            int ret = Module1.xm(_modePtr);
+            int ret = NativeMethods.LcRmAutoCAM_NavModeFor3DControllerMode(_modePtr);
             return ret;
         }
 
@@ -280,7 +280,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
             // Returns a tag that ToolGroupForNavBarTag can map back to a group.
-            int ret = Module1.xl(_modePtr);
+            int ret = NativeMethods.LcRmAutoCAM_NavBarTagFor3DControllerMode(_modePtr);
             return ret;
         }
 
@@ -289,7 +289,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnZoomAll()
         {
-            Module1.xk();
+            NativeMethods.LcRmAutoCAM_OnZoomAll();
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnFocus()
         {
-            Module1.xi();
+            NativeMethods.LcRmAutoCAM_OnFocus();
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Tool groups map by numeric value to the native enum; the three navigation bar
             // methods taking a group depend on this.
             LcRmAutoCAMNavBarToolGroupImpl _typePtr = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)type);
-            Module1.xh(_typePtr);
+            NativeMethods.LcRmAutoCAM_OnItemExcludedIf(_typePtr);
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnLinkToViewCube()
         {
-            Module1.xf();
+            NativeMethods.LcRmAutoCAM_OnLinkToViewCube();
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             LcRmAutoCAMNavBarPositionImpl _typePtr = (LcRmAutoCAMNavBarPositionImpl)((Enum)type);
             // Positions map by numeric value to the native enum, so both enums must keep matching
             // values.
-            Module1.xd(_typePtr);
+            NativeMethods.LcRmAutoCAM_OnNavBarPosition(_typePtr);
         }
 
         /// <summary>

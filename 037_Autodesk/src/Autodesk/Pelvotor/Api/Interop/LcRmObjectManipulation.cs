@@ -1,3 +1,4 @@
+using System;
 namespace Autodesk.Pelvotor.Api.Interop
 {
 	/// <summary>
@@ -45,5 +46,35 @@ namespace Autodesk.Pelvotor.Api.Interop
 			unsafe { temp = Api.Transform3D.InternalCreator((System.IntPtr)global::Module1.aox(), Internal.ApiImplementation.NativeHandleOwnership.Owned, null);
 			};
 			return temp; }
+
+		/// <summary>
+		/// Get the transparency of the most-recently-clicked material
+		/// </summary>
+		public static double GetCurrentTransparency()
+		{
+			// Static: the value comes from core-wide state for the last clicked material, not from
+			// this instance.
+			double ret = Module1.wr();
+			return ret;
+		}
+
+		/// <summary>
+		/// Set the transparency of the most-recently-clicked material
+		/// </summary>
+		public static void SetCurrentTransparency(double transparency)
+		{
+			// The value is passed through unchecked; any range limits are applied by the core.
+			Module1.wq(transparency);
+		}
+
+		/// <summary>
+		/// Get the diffuse colour of the most-recently-clicked material
+		/// </summary>
+		public unsafe static Color GetCurrentDiffuse()
+		{
+			// Weak ownership: the wrapper must not free the colour, which the core keeps; a null
+			// pointer gives a null colour.
+			return Color.InternalCreator((IntPtr)Module1.wp(), Internal.ApiImplementation.NativeHandleOwnership.HandleOwnershipWeak, null);
+		}
 	}
 }

@@ -36,22 +36,22 @@ namespace Autodesk.Pelvotor.Api.Interop
 			return (global::LcRmSectionPickReturn*)((System.IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
 		}
 
-		public LcOaViewer GetViewer() {
-			Api.Interop.LcOaViewer temp;
+		public PelvoTor.clr.LcOaViewer GetViewer() {
+			PelvoTor.clr.LcOaViewer temp;
 			// Validates this wrapper before its native pointer is read; the true argument differs
 			// from the false used by most other wrappers' instance methods.
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-			unsafe { temp = Api.Interop.LcOaViewer.InternalCreator((System.IntPtr)global::Module1.alz(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.Owned, this);
+			unsafe { temp = new PelvoTor.clr.LcOaViewer(new PelvoTor.clr.NWInit(global::Module1.alz(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
 			};
 			// Keeps this wrapper reachable until the native call returns, so a finalizer cannot
 			// free the native object mid-call.
 			System.GC.KeepAlive(this);
 			return temp; }
 
-		public LcOaFragment GetFragment() {
-			Api.Interop.LcOaFragment temp;
+		public PelvoTor.clr.LcOaFragment GetFragment() {
+			PelvoTor.clr.LcOaFragment temp;
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-			unsafe { temp = Api.Interop.LcOaFragment.InternalCreator((System.IntPtr)global::Module1.amb(GetNativePtr()), Internal.ApiImplementation.NativeHandleOwnership.Owned, this);
+			unsafe { temp = new PelvoTor.clr.LcOaFragment(new PelvoTor.clr.NWInit(global::Module1.amb(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
 			};
 			System.GC.KeepAlive(this);
 			return temp; }

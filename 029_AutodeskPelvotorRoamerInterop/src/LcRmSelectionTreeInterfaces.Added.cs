@@ -1,0 +1,7 @@
+namespace Autodesk.Pelvotor.Roamer.Interop
+{
+    public partial class LcRmSelectionTreeInterfaces
+    {
+        private object m_syncRoot;
+    }
+}

@@ -1,0 +1,38 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.ModelItem, a model item wrapped over a native item
+// (global::LcOaModelItem). Two wrappers over the same native item are the same item.
+using System;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class ModelItem : NativeHandle
+    {
+        protected ModelItem(ref NativeHandleInit init)
+            : base(ref init)
+        {
+        }
+
+        private ModelItem(NativeHandleInit init)
+            : base(ref init)
+        {
+        }
+
+        public static unsafe ModelItem InternalCustomCreator(IntPtr handleIn, NativeHandle parent)
+        {
+            if (handleIn == IntPtr.Zero)
+                return null;
+            return new ModelItem(new NativeHandleInit(handleIn, NativeHandleOwnership.Borrowed, parent));
+        }
+
+        public override bool Equals(object obj)
+        {
+            ModelItem other = obj as ModelItem;
+            return other != null && other.m_handle == m_handle;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_handle.GetHashCode();
+        }
+    }
+}

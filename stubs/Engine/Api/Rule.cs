@@ -1,0 +1,21 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Rule over a native rule (global::LcOpRule).
+using System;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class Rule : NativeHandle
+    {
+        private Rule(NativeHandleInit init)
+            : base(ref init)
+        {
+        }
+
+        public static Rule InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            if (handleIn == IntPtr.Zero)
+                return null;
+            return new Rule(new NativeHandleInit(handleIn, ownership, parent));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Engine stand-in: the native a.bo (opaque; the engine is not in the files).
+using System.Runtime.InteropServices;
+
+namespace a
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal struct bo
+    {
+        private long value;
+    }
+}

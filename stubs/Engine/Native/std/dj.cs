@@ -1,0 +1,11 @@
+// Engine stand-in: the native std.dj (an opaque C++ library type of the engine).
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal struct dj
+    {
+        private long value;
+    }
+}

@@ -1,0 +1,219 @@
+// Engine stand-in: the native functions behind the 029 Roamer.Interop wrappers (hyperlinks,
+// animation listeners, rules, selection tree, comment dialog and search, file options) and the
+// 037 LcRmAutoCAM navigation calls. What a caller stores through a wrapper (a link's name, URL,
+// category and attachment points; a rule's plug-in) is kept; the rest has no engine behind it
+// (no viewer, no window, no animation) and gives the empty value.
+using System;
+using System.Collections.Generic;
+using Autodesk.Pelvotor.Api;
+
+internal static unsafe partial class NativeMethods
+{
+    // ---- Hyperlinks (LcRmLinks) ----------------------------------------------------------
+
+    private static Hyperlink.LinkState LinkState(LcOaURLDef* link)
+    {
+        return NativeObjects.State<Hyperlink.LinkState>(link);
+    }
+
+    // No link is under the cursor: there is no viewer to hover over.
+    internal static LcOaModelItem* LcRmLinks_GetCurrentHyperlinkItem(LcOmWin32KernelEx* state)
+    {
+        return null;
+    }
+
+    internal static LcOaURLDef* LcRmLinks_GetCurrentHyperlink(LcOmWin32KernelEx* state)
+    {
+        return null;
+    }
+
+    // Following a link starts another program, which this engine does not do.
+    internal static void LcRmLinks_ShellExecute(LcOaURLDef* link, LcOmWin32KernelEx* state, LcOaModelItem* item)
+    {
+    }
+
+    internal static LcOaURLDef* LcRmLinks_Copy(LcOaURLDef* link)
+    {
+        if (link == null)
+            return null;
+        Hyperlink.LinkState source = LinkState(link);
+        Hyperlink.LinkState copy = new Hyperlink.LinkState();
+        copy.Name = source.Name;
+        copy.Url = source.Url;
+        copy.Category = source.Category;
+        copy.AttachmentPoints = new List<ModelItem>(source.AttachmentPoints);
+        return NativeObjects.New<LcOaURLDef>(copy);
+    }
+
+    internal static void LcRmLinks_Update(LcOaURLDef* link, string name, string url, NamedConstant category)
+    {
+        Hyperlink.LinkState state = LinkState(link);
+        state.Name = name ?? string.Empty;
+        state.Url = url ?? string.Empty;
+        state.Category = category;
+    }
+
+    internal static int LcRmLinks_GetNumAttachmentPoints(LcOaURLDef* link)
+    {
+        return LinkState(link).AttachmentPoints.Count;
+    }
+
+    internal static void LcRmLinks_ClearAttachmentPoints(LcOaURLDef* link)
+    {
+        LinkState(link).AttachmentPoints.Clear();
+    }
+
+    internal static NamedConstant LcRmLinks_GetCategory(LcOaURLDef* link)
+    {
+        return LinkState(link).Category;
+    }
+
+    // The categories come from the links already on the model, which this engine has none of.
+    internal static NamedConstantCollection LcRmLinks_GetCategories(LcOmWin32KernelEx* state, LcOaModelItem* item, bool initial_build)
+    {
+        return new NamedConstantCollection();
+    }
+
+    internal static string LcRmLinks_BuildBrowseFilter()
+    {
+        return "All Files (*.*)|*.*";
+    }
+
+    // ---- Animation -----------------------------------------------------------------------
+
+    internal static LcRmAnimationListener* LcRmAnimationListener_New()
+    {
+        return NativeObjects.New<LcRmAnimationListener>();
+    }
+
+    internal static LcRmAnimationObserver* LcRmAnimationObserver_New(LcOpKernelEx* kernel)
+    {
+        return NativeObjects.New<LcRmAnimationObserver>();
+    }
+
+    internal static void LcRmAnimation_SetCurrentKeyFrame(LcOpKernelEx* kernel, LcOpSavedItem* anim, LcOpSavedItem* frame_view, int frame_idx)
+    {
+    }
+
+    // ---- Rules ---------------------------------------------------------------------------
+
+    internal static LcOpRule* LcRmRules_CreateRule(LcOpKernelEx* kernel, LcOpRulePlugin* plugin)
+    {
+        NativeModule.RuleState rule = new NativeModule.RuleState();
+        rule.Plugin = plugin;
+        return NativeObjects.New<LcOpRule>(rule);
+    }
+
+    // ---- Found comments, comment dialog and comment search -------------------------------
+
+    internal class FoundCommentNotifyState
+    {
+        public object Target;
+    }
+
+    internal static LcRmSelectionSetsFoundCommentNotify* LcRmSelectionSetsFoundCommentNotify_New()
+    {
+        return NativeObjects.New<LcRmSelectionSetsFoundCommentNotify>();
+    }
+
+    internal static void LcRmSelectionSetsFoundCommentNotify_SetTarget(LcRmSelectionSetsFoundCommentNotify* notify, object target)
+    {
+        NativeObjects.State<FoundCommentNotifyState>(notify).Target = target;
+    }
+
+    internal static CommentDialogListener* CommentDialogListener_New(LcOpKernelEx* kernel)
+    {
+        return NativeObjects.New<CommentDialogListener>();
+    }
+
+    internal static void CommentDialogListener_Delete(CommentDialogListener* listener)
+    {
+        NativeObjects.Delete(listener);
+    }
+
+    internal static void CommentSearch_FreeNotifyList(NativeNotifyList* list)
+    {
+        NativeObjects.Delete(list);
+    }
+
+    internal static void CommentSearch_FreeCommentList(NativeCommentList* list)
+    {
+        NativeObjects.Delete(list);
+    }
+
+    // ---- Selection tree ------------------------------------------------------------------
+
+    internal class KernelTreeState
+    {
+        public LcRmSelectionTreeManager* Manager;
+    }
+
+    // One selection tree manager per kernel.
+    internal static LcRmSelectionTreeManager* LcRmSelectionTreeManager_Get(LcOpKernelEx* kernel)
+    {
+        KernelTreeState state = SideState<KernelTreeState>.Of(kernel);
+        if (state.Manager == null)
+            state.Manager = NativeObjects.New<LcRmSelectionTreeManager>();
+        return state.Manager;
+    }
+
+    internal static SelectionTreeListener* SelectionTreeListener_New(LcRmSelectionTreeManager* manager)
+    {
+        return NativeObjects.New<SelectionTreeListener>();
+    }
+
+    internal static void SelectionTreeListener_Delete(SelectionTreeListener* listener)
+    {
+        NativeObjects.Delete(listener);
+    }
+
+    // The tree draws nothing here, so it has no window.
+    internal static void* LcRmSelectionTree_GetWindowHandle(LcRmSelectionTree* tree)
+    {
+        return null;
+    }
+
+    internal static void LcRmSelectionTree_CollapseAll(LcRmSelectionTree* tree)
+    {
+    }
+
+    internal static void LcRmSelectionTree_UpdateSelection(LcRmSelectionTree* tree)
+    {
+    }
+
+    // ---- File options --------------------------------------------------------------------
+
+    internal static LcOpNotify* FileOptionsNotify_New(LcOpKernelEx* kernel)
+    {
+        return NativeObjects.New<LcOpNotify>();
+    }
+
+    internal static void FileOptionsNotify_Delete(LcOpNotify* notify)
+    {
+        NativeObjects.Delete(notify);
+    }
+
+    internal static void LcOpLock_Release(LcOpLock* held)
+    {
+        NativeObjects.Delete(held);
+    }
+
+    // ---- Navigation (LcRmAutoCAM): no viewer, so no tool, wheel, bar or cube to act on ------
+
+    internal static void LcRmAutoCAM_OnHome() { }
+    internal static void LcRmAutoCAM_OnLockToSelection() { }
+    internal static void LcRmAutoCAM_OnSetHomeView() { }
+    internal static void LcRmAutoCAM_OnSetFrontView() { }
+    internal static void LcRmAutoCAM_OnDecreaseWalkSpeed() { }
+    internal static void LcRmAutoCAM_OnTool(LcRmToolImpl type) { }
+    internal static bool LcRmAutoCAM_OnToolUI(LcRmToolImpl type) { return false; }
+    internal static void LcRmAutoCAM_OnSpaceMouseMode(LcRmAutoCAMCam3DControllerModeImpl mode) { }
+    internal static bool LcRmAutoCAM_OnSpaceMouseModeUI(LcRmAutoCAMCam3DControllerModeImpl mode) { return false; }
+    internal static int LcRmAutoCAM_NavModeFor3DControllerMode(LcRmAutoCAMCam3DControllerModeImpl mode) { return 0; }
+    internal static int LcRmAutoCAM_NavBarTagFor3DControllerMode(LcRmAutoCAMCam3DControllerModeImpl mode) { return 0; }
+    internal static void LcRmAutoCAM_OnZoomAll() { }
+    internal static void LcRmAutoCAM_OnFocus() { }
+    internal static void LcRmAutoCAM_OnItemExcludedIf(LcRmAutoCAMNavBarToolGroupImpl type) { }
+    internal static void LcRmAutoCAM_OnLinkToViewCube() { }
+    internal static void LcRmAutoCAM_OnNavBarPosition(LcRmAutoCAMNavBarPositionImpl type) { }
+}
