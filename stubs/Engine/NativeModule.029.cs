@@ -109,10 +109,103 @@ internal static unsafe partial class NativeModule
         return NativeObjects.State<GlobalLinksState>(global).LinkPath;
     }
 
+    internal class SessionState
+    {
+        public LcOdpDBDatabaseLinksElement* Element;
+    }
+
     // A document has no DataTools element until links are saved in it.
     internal static LcOdpDBDatabaseLinksElement* KernelSessionSettings(LcOpState* state)
     {
+        return SideState<SessionState>.Of(state).Element;
+    }
+
+    internal static LcOdpDBDatabaseLinksElement* KernelCreateSessionSettings(LcOpState* state)
+    {
+        SessionState session = SideState<SessionState>.Of(state);
+        if (session.Element == null)
+            session.Element = (LcOdpDBDatabaseLinksElement*)ConstructLinks((LcOdpDBLinks*)AllocateLinks(48UL));
+        return session.Element;
+    }
+
+    internal static void KernelSetDatabaseLinksSettings(LcOdpDBDatabaseLinksGlobal* global, LcOpState* state)
+    {
+    }
+
+    // The target's links become copies of the source's.
+    internal static void AssignLinks(LcOdpDBLinks* target, LcOdpDBLinks* source)
+    {
+        ClearLinks(target);
+        LinksState state = NativeObjects.State<LinksState>(target);
+        if (source != null)
+        {
+            foreach (IntPtr link in NativeObjects.State<LinksState>(source).Links)
+                state.Links.Add((IntPtr)NewLink(Link((LcOdpDBReadLinkData*)link).Copy()));
+        }
+    }
+
+    internal static int AddLink(LcOdpDBLinks* links, string name)
+    {
+        LinkData data = new LinkData();
+        data.Name = name ?? string.Empty;
+        LinksState state = NativeObjects.State<LinksState>(links);
+        state.Links.Add((IntPtr)NewLink(data));
+        return state.Links.Count - 1;
+    }
+
+    internal static void RemoveLink(LcOdpDBLinks* links, int index)
+    {
+        LinksState state = NativeObjects.State<LinksState>(links);
+        if (index < 0 || index >= state.Links.Count)
+            return;
+        DeleteLink((LcOdpDBReadLinkData*)state.Links[index]);
+        state.Links.RemoveAt(index);
+    }
+
+    internal static void SetLinkName(LcOdpDBReadLinkData* link, string name)
+    {
+        Link(link).Name = name ?? string.Empty;
+    }
+
+    internal static void SetSql(LcOdpDBReadLinkData* link, string sql)
+    {
+        Link(link).Sql = sql ?? string.Empty;
+    }
+
+    internal static string GetConnection(LcOdpDBReadLinkData* link)
+    {
+        return Link(link).Connection;
+    }
+
+    internal static void SetConnection(LcOdpDBReadLinkData* link, string connection)
+    {
+        Link(link).Connection = connection ?? string.Empty;
+    }
+
+    internal static List<Tuple<string, string>> GetFields(LcOdpDBReadLinkData* link)
+    {
+        return new List<Tuple<string, string>>(Link(link).Fields);
+    }
+
+    internal static void SetFields(LcOdpDBReadLinkData* link, List<Tuple<string, string>> fields)
+    {
+        Link(link).Fields = new List<Tuple<string, string>>(fields ?? new List<Tuple<string, string>>());
+    }
+
+    // No ODBC driver manager here: there are no data sources to offer.
+    internal static List<string> GetOdbcDrivers()
+    {
+        return new List<string>();
+    }
+
+    internal static string GetOdbcDriver(LcOdpDBReadLinkData* link)
+    {
         return null;
+    }
+
+    internal static string GetSourceConnectionString(int source_idx)
+    {
+        return string.Empty;
     }
 
     internal static LcOdpDBLinks* KernelGetSessionDBLinksFromSessionElement(LcOdpDBDatabaseLinksElement* element)
