@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
-  public class DarkSky
+  public partial class DarkSky
   {
     public static bool Initialize() => NativeModule.DarkSkyInitialize();
 

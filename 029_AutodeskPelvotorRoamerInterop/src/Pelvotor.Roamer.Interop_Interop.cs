@@ -361,7 +361,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Wrapper for the measuring tools; the static Initialise, Terminate and IsInitialised calls
     /// control native state shared by the whole process.
     /// </summary>
-    public class LcRmMeasureTools  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmMeasureTools  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -428,7 +428,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// <summary>
     /// Wrapper for quick properties; it has only creation and access to its native pointer.
     /// </summary>
-    public class LcRmQuickProperties  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmQuickProperties  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -644,7 +644,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Wrapper for inspecting the current selection; the static calls set up and tear down shared
     /// native state, and the instance calls fill and read a collection of items.
     /// </summary>
-    public class LcRmSelectionInspector  : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcRmSelectionInspector  : Autodesk.Pelvotor.Api.NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -198,6 +198,60 @@ internal static unsafe partial class NativeMethods
         NativeObjects.Delete(held);
     }
 
+    // ---- Quick properties, measure tools, selection inspector ------------------------------
+
+    internal class QuickPropertiesState
+    {
+        public bool Enabled;
+    }
+
+    internal static void LcRmQuickProperties_Enable(LcOpKernelEx* kernel, bool enable)
+    {
+        SideState<QuickPropertiesState>.Of(kernel).Enabled = enable;
+    }
+
+    internal static bool LcRmQuickProperties_IsEnabled(LcOpKernelEx* kernel)
+    {
+        return SideState<QuickPropertiesState>.Of(kernel).Enabled;
+    }
+
+    // Nothing is measured or selected here, so no measure command has anything to act on.
+    internal static void LcRmMeasureTools_MeasureShortestDistance(LcOpKernelEx* kernel) { }
+    internal static bool LcRmMeasureTools_CanMeasureShortestDistance(LcOpKernelEx* kernel) { return false; }
+    internal static void LcRmMeasureTools_MeasureToRedline(LcOpKernelEx* kernel) { }
+    internal static bool LcRmMeasureTools_CanMeasureToRedline(LcOpKernelEx* kernel) { return false; }
+    internal static void LcRmMeasureTools_Transform(LcOpKernelEx* kernel) { }
+    internal static bool LcRmMeasureTools_CanDoTransform(LcOpKernelEx* kernel) { return false; }
+
+    private static readonly Dictionary<IntPtr, IntPtr> s_inspectors = new Dictionary<IntPtr, IntPtr>();
+
+    internal static void LcRmSelectionInspector_InitialiseForState(LcOpKernelEx* kernel)
+    {
+        if (!s_inspectors.ContainsKey((IntPtr)kernel))
+            s_inspectors[(IntPtr)kernel] = (IntPtr)NativeObjects.New<LcRmSelectionInspector>();
+    }
+
+    internal static void LcRmSelectionInspector_TerminateForState(LcOpKernelEx* kernel)
+    {
+        List<IntPtr> ended = new List<IntPtr>();
+        foreach (KeyValuePair<IntPtr, IntPtr> inspector in s_inspectors)
+        {
+            if (kernel == null || inspector.Key == (IntPtr)kernel)
+                ended.Add(inspector.Key);
+        }
+        foreach (IntPtr key in ended)
+        {
+            NativeObjects.Delete((void*)s_inspectors[key]);
+            s_inspectors.Remove(key);
+        }
+    }
+
+    internal static LcRmSelectionInspector* LcRmSelectionInspector_GetInstance(LcOpKernelEx* kernel)
+    {
+        IntPtr inspector;
+        return s_inspectors.TryGetValue((IntPtr)kernel, out inspector) ? (LcRmSelectionInspector*)inspector : null;
+    }
+
     // ---- Navigation (LcRmAutoCAM): no viewer, so no tool, wheel, bar or cube to act on ------
 
     internal static void LcRmAutoCAM_OnHome() { }

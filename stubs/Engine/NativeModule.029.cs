@@ -462,4 +462,15 @@ internal static unsafe partial class NativeModule
     {
         return false;
     }
+
+    // No installation policy turns the internet off.
+    internal static bool QueryDisableInternetConnectivity()
+    {
+        return false;
+    }
+
+    internal static bool QueryDisableInternetWrites()
+    {
+        return false;
+    }
 }
