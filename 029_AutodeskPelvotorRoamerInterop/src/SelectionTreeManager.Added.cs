@@ -18,6 +18,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             m_tree_man = (LcRmSelectionTreeManagerEx)LcRmSelectionTreeManagerEx.InternalFactory(ref init);
             m_listener = NativeMethods.SelectionTreeListener_New(m_tree_man.GetNativePtr());
             Module1.SetSelectionTreeListener(Module1.AllocSelectionTreeListener((ex*)m_listener), this);
+            // The selection tree view starts with implicit select-all on; it sets it from then on.
             m_implict_select_all = true;
             GC.KeepAlive(doc);
         }

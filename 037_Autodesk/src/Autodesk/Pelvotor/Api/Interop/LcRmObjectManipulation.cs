@@ -2,7 +2,7 @@ using System;
 namespace Autodesk.Pelvotor.Api.Interop
 {
 	/// <summary>
-	/// Wrapper for native object manipulation; its only operation is static and needs no instance.
+	/// Wrapper for native object manipulation; its operations are static and need no instance.
 	/// </summary>
 	public class LcRmObjectManipulation : NativeHandle
 	{
