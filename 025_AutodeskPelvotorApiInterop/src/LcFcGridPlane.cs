@@ -25,6 +25,18 @@ namespace Autodesk.Pelvotor.Api.Interop
       return o;
     }
 
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    public static unsafe LcFcGridPlane InternalCreator(System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
+    {
+      global::LcFcGridPlane* p = (global::LcFcGridPlane*)handleIn.ToPointer();
+      if (p == null)
+      {
+        return null;
+      }
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init = new global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit((void*)p, ownership, parent);
+      return (LcFcGridPlane)InternalFactory(ref init);
+    }
+
     public override bool IsReadOnly
     {
       // The bool is marshalled as a single byte, as in every bool member below.

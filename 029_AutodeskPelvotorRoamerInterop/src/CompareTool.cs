@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Roamer.Interop;
 

@@ -1,11 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using Autodesk.Pelvotor.Gui.Roamer.Licensing;
 using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
-  public class DarkSky
+  public partial class DarkSky
   {
     public static bool Initialize() => NativeModule.DarkSkyInitialize();
 

@@ -21,6 +21,6 @@ namespace PelvoTor.clr
         /// eOWN and eREF both count as owning in NWBase's ownership checks; eDOES_NOT_OWN turns off
         /// finalization for the wrapper.
         /// </summary>
-        public enum EPtrType { eINVALID, eDOES_NOT_OWN, eOWN, eREF };
+        public enum EPtrType { eINVALID, eDOES_NOT_OWN, eOWN, eREF, eDOES_NOT_OWN_RTTI };
     }
 }

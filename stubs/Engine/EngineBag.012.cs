@@ -3,6 +3,7 @@
 // read back; engine-wide switches (Initialise/Terminate of a class) and native strings.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 internal sealed unsafe class EngineBag : Dictionary<string, object>
@@ -40,6 +41,33 @@ internal sealed unsafe class EngineBag : Dictionary<string, object>
     {
         if (p != null)
             Of(p).Remove(key);
+    }
+
+    // All of an object's values back to the empty value (an engine "reset to defaults").
+    public static void Reset(void* p)
+    {
+        if (p != null)
+            Of(p).Clear();
+    }
+
+    // Field-by-field comparison and assignment of two objects of one native class.
+    public static bool SameValues(void* a, void* b)
+    {
+        if (a == null || b == null)
+            return a == b;
+        EngineBag x = Of(a), y = Of(b);
+        object other;
+        return x.Count == y.Count && x.All(kv => y.TryGetValue(kv.Key, out other) && Equals(kv.Value, other));
+    }
+
+    public static void CopyValues(void* from, void* to)
+    {
+        if (from == null || to == null)
+            return;
+        EngineBag target = Of(to);
+        target.Clear();
+        foreach (var kv in Of(from))
+            target[kv.Key] = kv.Value;
     }
 
     public static void Initialise(string cls) { lock (s_initialised) s_initialised.Add(cls); }

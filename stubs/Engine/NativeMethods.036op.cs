@@ -48,42 +48,37 @@ internal static unsafe partial class NativeMethods
 
     // ---- saved items, groups and folders ----
 
-    internal sealed class SavedItemState
+    // One state per native saved item, shared with the host API's saved items (Api.SavedItem.State):
+    // its type, GUI state, children (and the newer wrappers' name, parent and kind).
+    private static Autodesk.Pelvotor.Api.SavedItem.State SavedItemOf(void* item)
     {
-        public int Type;
-        public int GuiState;
-        public List<IntPtr> Children = new List<IntPtr>();
+        return NativeObjects.State<Autodesk.Pelvotor.Api.SavedItem.State>(item);
     }
 
-    private static SavedItemState SavedItem(void* item)
-    {
-        return NativeObjects.State<SavedItemState>(item);
-    }
-
-    private static void SyncChildren(global::LcOpGroupItem* group, SavedItemState state)
+    private static void SyncChildren(global::LcOpGroupItem* group, Autodesk.Pelvotor.Api.SavedItem.State state)
     {
         SyncVector(&group->m_children_start, state.Children);
     }
 
     internal static global::LcOpFolderItem* CLR__LcOpFolderItem_Construct(global::LcOpFolderItem* mem)
     {
-        SavedItem(mem).Type = (int)PelvoTor.clr.LcOpSavedItemTypes.Type.eTYPE_FOLDER;
+        SavedItemOf(mem).Type = (int)PelvoTor.clr.LcOpSavedItemTypes.Type.eTYPE_FOLDER;
         return mem;
     }
 
     internal static int CLR__LcOpSavedItem_GetType(global::LcOpSavedItem* item)
     {
-        return SavedItem(item).Type;
+        return SavedItemOf(item).Type;
     }
 
     internal static int CLR__LcOpSavedItem_GetGuiExpanded(global::LcOpSavedItem* item)
     {
-        return SavedItem(item).GuiState & (int)global::LcOpSavedItem.GuiState.eFLAG_GUI_BITMASK;
+        return SavedItemOf(item).GuiState & (int)global::LcOpSavedItem.GuiState.eFLAG_GUI_BITMASK;
     }
 
     internal static void CLR__LcOpSavedItem_SetGuiExpanded(global::LcOpSavedItem* item, global::LcOpSavedItem.GuiState set)
     {
-        SavedItemState state = SavedItem(item);
+        Autodesk.Pelvotor.Api.SavedItem.State state = SavedItemOf(item);
         state.GuiState = (state.GuiState & ~(int)global::LcOpSavedItem.GuiState.eFLAG_GUI_BITMASK)
             | ((int)set & (int)global::LcOpSavedItem.GuiState.eFLAG_GUI_BITMASK);
     }
@@ -94,33 +89,33 @@ internal static unsafe partial class NativeMethods
 
     internal static int CLR__LcOpGroupItem_FindChild(global::LcOpGroupItem* group, global::LcOpSavedItem* child)
     {
-        return SavedItem(group).Children.IndexOf((IntPtr)child);
+        return SavedItemOf(group).Children.IndexOf((IntPtr)child);
     }
 
     internal static void CLR__LcOpGroupItem_AddChild(global::LcOpGroupItem* group, global::LcOpSavedItem* child)
     {
-        SavedItemState state = SavedItem(group);
+        Autodesk.Pelvotor.Api.SavedItem.State state = SavedItemOf(group);
         state.Children.Add((IntPtr)child);
         SyncChildren(group, state);
     }
 
     internal static void CLR__LcOpGroupItem_InsertChild(global::LcOpGroupItem* group, int pos, global::LcOpSavedItem* child)
     {
-        SavedItemState state = SavedItem(group);
+        Autodesk.Pelvotor.Api.SavedItem.State state = SavedItemOf(group);
         state.Children.Insert(pos, (IntPtr)child);
         SyncChildren(group, state);
     }
 
     internal static void CLR__LcOpGroupItem_DeleteChild(global::LcOpGroupItem* group, int pos)
     {
-        SavedItemState state = SavedItem(group);
+        Autodesk.Pelvotor.Api.SavedItem.State state = SavedItemOf(group);
         state.Children.RemoveAt(pos);
         SyncChildren(group, state);
     }
 
     internal static void CLR__LcOpGroupItem_ReplaceChild__SWIG_0(global::LcOpGroupItem* group, global::LcOpSavedItem* original, global::LcOpSavedItem* child)
     {
-        SavedItemState state = SavedItem(group);
+        Autodesk.Pelvotor.Api.SavedItem.State state = SavedItemOf(group);
         int pos = state.Children.IndexOf((IntPtr)original);
         if (pos >= 0)
             state.Children[pos] = (IntPtr)child;
@@ -128,17 +123,17 @@ internal static unsafe partial class NativeMethods
 
     internal static void CLR__LcOpGroupItem_ReplaceChild__SWIG_1(global::LcOpGroupItem* group, int pos, global::LcOpSavedItem* child)
     {
-        SavedItem(group).Children[pos] = (IntPtr)child;
+        SavedItemOf(group).Children[pos] = (IntPtr)child;
     }
 
     internal static uint CLR__LcOpGroupItem_GetCountOfType(global::LcOpGroupItem* group, int type, byte recurse)
     {
         uint count = 0;
-        foreach (IntPtr child in SavedItem(group).Children)
+        foreach (IntPtr child in SavedItemOf(group).Children)
         {
             if (child == IntPtr.Zero)
                 continue;
-            if (SavedItem((void*)child).Type == type)
+            if (SavedItemOf((void*)child).Type == type)
                 count++;
             if (recurse != 0)
                 count += CLR__LcOpGroupItem_GetCountOfType((global::LcOpGroupItem*)child, type, recurse);

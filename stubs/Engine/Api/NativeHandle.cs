@@ -104,8 +104,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             return handle == null ? IntPtr.Zero : handle.m_handle;
         }
 
-        // The older PelvoTor.clr wrappers (LcNvCamera, LcOaClipPlaneSet, LcOaViewer ...) that newer
-        // callers are pointed at.
+        // The older PelvoTor.clr wrappers (LcNvCamera, LcOaClipPlaneSet, LcOaViewer, the kernel classes ...)
+        // that newer callers are pointed at or pass: their handle is the native pointer they wrap.
         public static IntPtr GetHandle(PelvoTor.clr.NWBase handle)
         {
             return handle == null ? IntPtr.Zero : (IntPtr)handle.Handle;

@@ -1,7 +1,7 @@
 // Engine stand-in: the host API's saved item (Autodesk.Pelvotor.Api.SavedItem): a named item of a
 // document's saved items tree (viewpoints, animations, scenes, scripts, key frames). Its handle is a
-// native LcOpSavedItem block; the name, parent, children and the wrapper class the engine would
-// report for it live in the block's managed state (SavedItem.State).
+// native LcOpSavedItem block; the name, guid, parent, children and the wrapper class the engine
+// would report for it live in the block's managed state (SavedItem.State).
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
@@ -10,10 +10,14 @@ namespace Autodesk.Pelvotor.Api
 {
     public class SavedItem : NativeHandle
     {
-        // What the engine keeps for a saved item.
+        // What the engine keeps for a saved item (the older wrappers' native calls, NativeMethods.036op.cs,
+        // read and write the same state: its type and GUI state flags).
         internal sealed class State
         {
+            public int Type;
+            public int GuiState;
             public string Name = "";
+            public Guid Guid;
             public IntPtr Parent;
             public readonly List<IntPtr> Children = new List<IntPtr>();
             // The most derived wrapper class of the native item (the engine's run-time type).
@@ -56,6 +60,12 @@ namespace Autodesk.Pelvotor.Api
             return p;
         }
 
+        // A new, owned native item for the stand-in classes callers construct (SavedViewpoint ...).
+        protected static NativeHandleInit NewBlock(Type kind)
+        {
+            return new NativeHandleInit(NewNative<global::LcOpSavedItem>(kind), NativeHandleOwnership.Owned, null);
+        }
+
         internal static unsafe State StateOf(IntPtr handle)
         {
             return NativeObjects.State<State>(handle.ToPointer());
@@ -69,15 +79,22 @@ namespace Autodesk.Pelvotor.Api
             set { Item.Name = value ?? ""; }
         }
 
+        public Guid Guid
+        {
+            get { return Item.Guid; }
+            set { Item.Guid = value; }
+        }
+
         public GroupItem Parent
         {
             get { return Wrap(Item.Parent, NativeHandleOwnership.NotOwned, null, typeof(GroupItem)) as GroupItem; }
         }
 
-        public SavedItem CreateCopy()
+        public virtual SavedItem CreateCopy()
         {
             State from = Item;
             IntPtr copy = NewNative<global::LcOpSavedItem>(from.Kind ?? GetType(), from.Name);
+            StateOf(copy).Guid = from.Guid;
             foreach (IntPtr child in from.Children)
             {
                 var childCopy = InternalCreator(child, NativeHandleOwnership.NotOwned, null).CreateCopy();

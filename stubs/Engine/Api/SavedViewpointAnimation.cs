@@ -1,5 +1,5 @@
 // Engine stand-in: the host API's saved viewpoint animation (Autodesk.Pelvotor.Api.SavedViewpointAnimation),
-// a group of saved viewpoints played in turn.
+// a group of saved viewpoints (its key frames) played in turn.
 using System;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
@@ -8,6 +8,10 @@ namespace Autodesk.Pelvotor.Api
     public class SavedViewpointAnimation : GroupItem
     {
         protected SavedViewpointAnimation(ref NativeHandleInit init) : base(ref init) { }
+
+        private SavedViewpointAnimation(NativeHandleInit init) : base(ref init) { }
+
+        public SavedViewpointAnimation() : this(NewBlock(typeof(SavedViewpointAnimation))) { }
 
         public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {

@@ -1,4 +1,7 @@
-// Engine stand-in: the host API's Selection (Autodesk.Pelvotor.Api.Selection), a selection of model items (native LcOpFindSelection). Plain: a handle only.
+// Engine stand-in: the host API's Selection (Autodesk.Pelvotor.Api.Selection) over a native find
+// selection (LcOpFindSelection): either explicit items, or selection sources, or everything, or
+// nothing. What it holds lives in the native block's managed state, so every wrapper over the same
+// block (an animation's selection handed back by the engine) sees the same selection.
 using System;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
@@ -6,7 +9,33 @@ namespace Autodesk.Pelvotor.Api
 {
     public class Selection : NativeHandle
     {
+        internal sealed class Contents
+        {
+            public ModelItemCollection Items = new ModelItemCollection();
+            public SelectionSourceCollection Sources = new SelectionSourceCollection();
+            public bool All;
+        }
+
         protected Selection(ref NativeHandleInit init) : base(ref init) { }
+
+        private Selection(NativeHandleInit init) : base(ref init) { }
+
+        public unsafe Selection()
+            : this(new NativeHandleInit(NativeObjects.New<global::LcOpFindSelection>(), NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        public Selection(ModelItemCollection items)
+            : this()
+        {
+            CopyFrom(items);
+        }
+
+        public Selection(SelectionSourceCollection sources)
+            : this()
+        {
+            CopyFrom(sources);
+        }
 
         public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
@@ -19,6 +48,43 @@ namespace Autodesk.Pelvotor.Api
                 return null;
             var init = new NativeHandleInit(handle, ownership, parent);
             return new Selection(ref init);
+        }
+
+        private unsafe Contents State
+        {
+            get { return NativeObjects.State<Contents>(m_handle.ToPointer()); }
+        }
+
+        public bool IsClear { get { return !State.All && State.Items.Count == 0 && State.Sources.Count == 0; } }
+        public bool IsSelectAll { get { return State.All; } }
+        public bool HasExplicitSelection { get { return State.Items.Count > 0; } }
+        public bool HasSelectionSources { get { return State.Sources.Count > 0; } }
+        public ModelItemCollection ExplicitSelection { get { return State.Items; } }
+        public SelectionSourceCollection SelectionSources { get { return State.Sources; } }
+
+        public void Clear()
+        {
+            State.All = false;
+            State.Items = new ModelItemCollection();
+            State.Sources = new SelectionSourceCollection();
+        }
+
+        public void CopyFrom(ModelItemCollection items)
+        {
+            Clear();
+            State.Items.AddRange(items);
+        }
+
+        public void CopyFrom(SelectionSourceCollection sources)
+        {
+            Clear();
+            State.Sources.AddRange(sources);
+        }
+
+        public void SelectAll()
+        {
+            Clear();
+            State.All = true;
         }
     }
 }

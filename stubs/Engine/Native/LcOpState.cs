@@ -6,4 +6,10 @@ using System.Runtime.InteropServices;
 public struct LcOpState
 {
     private long value;
+
+    internal enum Access
+    {
+        Read,
+        Write
+    }
 }
