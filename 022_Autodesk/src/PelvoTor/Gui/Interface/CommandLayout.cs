@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   /// <summary>
   /// Keyed by category Id; adding a second category with the same Id throws ArgumentException.
@@ -92,6 +92,10 @@ namespace PelvoTor.Gui.Interface
       return cmdContainer.Id;
     }
   }
+#if OLDER_COPY // older copy of CommandBarCollection: the newer one (CommandBarCollection.cs) is built
   public class CommandBarCollection : CommandContainerCollection<ICommandBarLayout> { }
+#endif
+#if OLDER_COPY // older copy of PopupMenuCollection: the newer one (PopupMenuCollection.cs) is built
   public class PopupMenuCollection : CommandContainerCollection<IPopupMenuLayout> { }
+#endif
 }

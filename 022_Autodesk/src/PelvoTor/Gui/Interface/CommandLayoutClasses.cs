@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface IBaseCommandLayout
   {
@@ -30,6 +30,7 @@ namespace PelvoTor.Gui.Interface
     ICommandRef Add(IPopupMenuLayout popup);
     CommandRefCollection Commands { get; }
   }
+#if OLDER_COPY // older copy of ICommandBarLayout: the newer one (ICommandBarLayout.cs) is built
   public interface ICommandBarLayout : ICommandContainerLayout
   {
     string Title { get; set; }
@@ -44,6 +45,8 @@ namespace PelvoTor.Gui.Interface
     bool Visible { get; set; }
     NWCommandType BarType { get; }
   }
+#endif
+#if OLDER_COPY // older copy of IPopupMenuLayout: the newer one (IPopupMenuLayout.cs) is built
   public interface IPopupMenuLayout : ICommandContainerLayout
   {
     bool AllowCustomize { get; set; }
@@ -51,4 +54,5 @@ namespace PelvoTor.Gui.Interface
     char Accelerator { get; set; }
     string Icon { get; set; }
   }
+#endif
 }

@@ -1,8 +1,9 @@
 using System.Drawing;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
+#if OLDER_COPY // older copy of ICommand: the newer one (IToolbarCommand.cs, the same command under its newer name) is built
   /// <summary>
   /// Represents a single command.
   /// </summary>
@@ -71,11 +72,13 @@ namespace PelvoTor.Gui.Interface
     void Collapse();
     #endregion
   }
+#endif
   public interface ICommandCategory
   {
     string Id { get; }
     BaseCommandCollection CommandList { get; }
   }
+#if OLDER_COPY // older copy of ICommandContainer: the newer one (ICommandContainer.cs) is built
   public interface ICommandContainer
   {
     #region Accessors
@@ -131,4 +134,5 @@ namespace PelvoTor.Gui.Interface
     bool Visible { get; set; }
     #endregion
   }
+#endif
 }

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface ICommandLayout
   {

@@ -1,17 +1,19 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Xml;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface ICommandCreator
   {
-    ICommand CreateCommand(string uniqueName);
-    ICommand CreateCommand(string text, string uniqueName);
+    IToolbarCommand CreateCommand(string uniqueName);
+    IToolbarCommand CreateCommand(string text, string uniqueName);
   }
+#if OLDER_COPY // older copy of ICommandHandlerManager: the newer one (ICommandHandlerManager.cs) is built
   public interface ICommandHandlerManager : ICommandHandler
   {
     void AddHandler(ICommandHandler handler);
   }
+#endif
   public interface ICommandManager : ICommandCreator
   {
     ICommandLinker Linker { get; set; }
@@ -33,9 +35,9 @@ namespace PelvoTor.Gui.Interface
     bool AllowCustomizeCommands { get; set; }
     bool LockCommandBars { get; set; }
     int CommandCount { get; }
-    ICommand GetCommand(int index);
-    ICommand GetCommand(string uniqueName);
-    void InitializeCommand(ICommand command);
+    IToolbarCommand GetCommand(int index);
+    IToolbarCommand GetCommand(string uniqueName);
+    void InitializeCommand(IToolbarCommand command);
     /// <summary>
     /// Both methods return a bool that reports whether the command Id could be bound.
     /// </summary>
@@ -59,7 +61,7 @@ namespace PelvoTor.Gui.Interface
     /// </summary>
     XmlDocument SaveCustomLayout();
     void CustomizeCommands();
-    void InvokeCommand(ICommand cmd);
+    void InvokeCommand(IToolbarCommand cmd);
     bool MainMenuActive { get; }
     event NWCommandEventHandler CommandMouseHover;
     event NWCommandEventHandler CommandMouseLeave;

@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface ICommandRef
   {

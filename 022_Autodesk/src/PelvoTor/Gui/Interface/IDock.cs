@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface IDock
   {
@@ -15,6 +15,7 @@ namespace PelvoTor.Gui.Interface
     /// </summary>
     DockPosition DisableDocking { get; set; }
   }
+#if OLDER_COPY // older copy of IDockGroup: the newer one (IDockGroup.cs) is built
   public interface IDockGroup : IDock
   {
     void Add(IDock wnd);
@@ -25,6 +26,7 @@ namespace PelvoTor.Gui.Interface
     void Show(int index, bool visible);
     object DockGroupControl { get; set; }
   }
+#endif
   public interface IDockWindow : IDock, IHelp
   {
     string Text { get; set; }

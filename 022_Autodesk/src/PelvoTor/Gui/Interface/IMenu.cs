@@ -1,5 +1,5 @@
 using System.Drawing;
-namespace PelvoTor.Gui.Interface
+namespace Autodesk.Pelvotor.Gui.Interface
 {
   public interface IMenu : ICommandContainer
   {
@@ -8,8 +8,10 @@ namespace PelvoTor.Gui.Interface
     void Show(Point pos, string title);
     bool IsDynamic { get; set; }
   }
+#if OLDER_COPY // older copy of IToolbar: the newer one (IToolbar.cs) is built
   public interface IToolbar : ICommandContainer
   {
     DockPosition Dock { get; set; }
   }
+#endif
 }

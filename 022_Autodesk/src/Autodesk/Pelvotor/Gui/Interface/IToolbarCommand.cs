@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api.Interop;
+using IGUICommand = PelvoTor.api.v0600.IGUICommand;
 
 namespace Autodesk.Pelvotor.Gui.Interface {
     /// <summary>
