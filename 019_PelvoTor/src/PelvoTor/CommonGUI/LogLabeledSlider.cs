@@ -1,17 +1,17 @@
 using System;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Utilities;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Utilities;
+using Autodesk.Pelvotor.Gui.Events;
 using PelvoTor.clr;
 using System.Runtime.CompilerServices;
 
 using WinForms = System.Windows.Forms;
 
 
-namespace PelvoTor.CommonGUI
+namespace Autodesk.Pelvotor.Gui.Common
 {
 	/// <summary>
 	/// Slider with its minimum and maximum printed underneath in the chosen unit mode.

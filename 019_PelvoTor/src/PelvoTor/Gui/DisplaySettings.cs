@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui
+namespace Autodesk.Pelvotor.Gui
 {
     using System;
     using System.Drawing;

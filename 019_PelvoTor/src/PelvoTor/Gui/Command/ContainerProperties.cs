@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// This struct is used as a property for LogContainerCommand. Specifying a

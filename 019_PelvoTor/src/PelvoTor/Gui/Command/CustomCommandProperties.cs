@@ -1,8 +1,8 @@
 using System;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// Initialization Class used for adding a new command for a statusbar.

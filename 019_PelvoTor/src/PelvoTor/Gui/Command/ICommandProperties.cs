@@ -1,6 +1,6 @@
 using System;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// The action of a logical command is specified by passing it an 

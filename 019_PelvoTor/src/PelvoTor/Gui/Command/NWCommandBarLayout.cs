@@ -1,8 +1,8 @@
 using System.Drawing;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// Extends the functionality of NWCommandContainerLayout to provide

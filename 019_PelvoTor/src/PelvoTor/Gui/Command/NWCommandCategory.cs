@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// Named group of commands; the id is fixed at construction.

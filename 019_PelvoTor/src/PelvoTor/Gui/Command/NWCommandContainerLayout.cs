@@ -1,6 +1,6 @@
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// Constitutes the base structure responsible for a menu or toolbar

@@ -1,7 +1,7 @@
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 using System.Drawing;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {        
     /// <summary>
     ///          A struct used to pass around information about a single command item.

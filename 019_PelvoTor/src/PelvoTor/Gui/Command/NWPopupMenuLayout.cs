@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// Popup menu description: a command container that also carries an accelerator character and

@@ -1,6 +1,6 @@
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Command
+namespace Autodesk.Pelvotor.Gui.Command
 {
     /// <summary>
     /// A wrapper for a toolbar's structure.  Identical to NWMenuBarLayout.

@@ -1,13 +1,14 @@
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
  using System;
  using System.Collections;
  using System.Drawing;
  using System.Windows.Forms;
- using PelvoTor.Gui.Interface;
- using PelvoTor.Gui.Events;
+ using Autodesk.Pelvotor.Gui.Interface;
+ using Autodesk.Pelvotor.Gui.Events;
  using PelvoTor.Controls;
  
+#if PELVOTOR_OLDER_COPY // older copy of Autodesk.Pelvotor.Gui.Logic.NWImageCollection (Logic/NWImageCollection.cs); the newer copy is built
  /// <summary>
  /// Image list that raises CollectionChanged after every insert, remove, replace and clear.
  /// Anything that is not an Image, including null, is rejected with ArgumentException before the
@@ -106,6 +107,7 @@ namespace PelvoTor.Gui.Logic
 		  }	
   
  }
+#endif
  /// <summary>
  /// Bar of three buttons whose labels and events depend on Buttons. Button1 is the positive action
  /// (OK, Yes, Apply or Accept), button2 the negative, and button3 the optional third.
@@ -626,20 +628,21 @@ namespace PelvoTor.Gui.Logic
 	}
  }
  
+#if PELVOTOR_OLDER_COPY // older copy of Autodesk.Pelvotor.Gui.Logic.LogLabel (Logic/LogLabel.cs); the newer copy is built
   /// <summary>
    /// A label used for text
    ///</summary>
   ///
   public class LogLabel : LogLabeledControl
   {
-	  private PelvoTor.Gui.Interface.AlignH m_text_align;
+	  private Autodesk.Pelvotor.Gui.Interface.AlignH m_text_align;
 
 
 	  /// <summary>
 	  /// Gets or sets the label's contents aligned inside it's control space
 	  ///</summary>
 	  ///
-			public PelvoTor.Gui.Interface.AlignH AlignText
+			public Autodesk.Pelvotor.Gui.Interface.AlignH AlignText
 			{
 				 get
 				 {
@@ -650,7 +653,7 @@ namespace PelvoTor.Gui.Logic
 				 set
 				 {
 					 m_text_align = value;
-					 PelvoTor.Gui.Events.TextAlignArgs args = new PelvoTor.Gui.Events.TextAlignArgs(m_text_align);
+					 Autodesk.Pelvotor.Gui.Events.TextAlignArgs args = new Autodesk.Pelvotor.Gui.Events.TextAlignArgs(m_text_align);
 					 this.OnLogicChanged(this, args);
 
 				 }
@@ -659,4 +662,5 @@ namespace PelvoTor.Gui.Logic
 
 	
    }
+#endif
 }

@@ -1,9 +1,9 @@
 using System;
 
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
   public class LogButton
     : LogLabeledControl

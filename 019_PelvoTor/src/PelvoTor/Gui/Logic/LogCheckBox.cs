@@ -1,9 +1,9 @@
 using System;
 
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
   public class LogCheckBox
     : LogButton

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// ColorButton logic class

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Layout;
-using PelvoTor.Gui.Physical;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.Physical;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
    /// <summary>
    /// A composite represents a series of sub windows/controls arranged in some 

@@ -1,8 +1,8 @@
 using System;
 
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	public class LogDateTimePicker : LogControl
 	{

@@ -5,15 +5,15 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
-using WinUI = PelvoTor.Gui.WinUI;
-using Layout = PelvoTor.Gui.Layout;
-using Events = PelvoTor.Gui.Events;
-using Command = PelvoTor.Gui.Command;
+using WinUI = Autodesk.Pelvotor.Gui.WinUI;
+using Layout = Autodesk.Pelvotor.Gui.Layout;
+using Events = Autodesk.Pelvotor.Gui.Events;
+using Command = Autodesk.Pelvotor.Gui.Command;
 using Collections = System.Collections;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	public class LogDialog : LogLabeledControl, ICommandLinker, ICommandHandler
 	{
@@ -53,7 +53,7 @@ namespace PelvoTor.Gui.Logic
 		private ICommandManager m_command_manager;
 		private string m_command_file;
 		private ICommandCreator m_command_creator;
-		protected Command.NWCommandHandlerManager m_handler_manager = new PelvoTor.Gui.Command.NWCommandHandlerManager();
+		protected Command.NWCommandHandlerManager m_handler_manager = new Autodesk.Pelvotor.Gui.Command.NWCommandHandlerManager();
 
 		/// <summary>
 		/// Registers the dialog layout types, adds this dialog as its own command handler, builds

@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// Combo box model with no behaviour beyond LogCombo.

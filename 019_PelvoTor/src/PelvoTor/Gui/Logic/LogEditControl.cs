@@ -1,8 +1,8 @@
 using System;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Utilities;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Utilities;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// Logical controller for editable controls, holding validation and input mask state.

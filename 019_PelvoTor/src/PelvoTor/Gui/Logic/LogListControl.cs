@@ -1,9 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// Keeps the item list and selection apart from any on-screen control and reports every change

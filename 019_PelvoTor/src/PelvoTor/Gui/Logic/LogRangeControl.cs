@@ -1,6 +1,6 @@
 using System;
 
-namespace PelvoTor.Gui.Logic {
+namespace Autodesk.Pelvotor.Gui.Logic {
   /// <summary>
   /// Base for a control generating values within a specified range.
   /// These controls share as many numeric base types as possible and
@@ -216,6 +216,7 @@ namespace PelvoTor.Gui.Logic {
     }
   }
 
+#if PELVOTOR_OLDER_COPY // older copy of Autodesk.Pelvotor.Gui.Logic.LogNumericSpin (Logic/LogNumericSpin.cs); the newer copy is built
   /// <summary>
   /// A wrap-around NumericUpDown control.
   /// </summary>
@@ -228,4 +229,5 @@ namespace PelvoTor.Gui.Logic {
       AutoSize = false;
     }
   }
+#endif
 }

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 using System.Collections.ObjectModel;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// Model side of a tab control: keeps the ordered page list and the active page, and reports
@@ -262,7 +262,8 @@ namespace PelvoTor.Gui.Logic
 	}
 }
 
-namespace PelvoTor.Gui.Events
+#if PELVOTOR_OLDER_COPY // older copies of Autodesk.Pelvotor.Gui.Events.TabPageArgs and TabAlignmentArgs (Events/); the newer copies are built
+namespace Autodesk.Pelvotor.Gui.Events
 {
 	/// <summary>
 	/// Describes one page change. Index is the page's position in the list when the event was
@@ -270,7 +271,7 @@ namespace PelvoTor.Gui.Events
 	/// </summary>
 	public class TabPageArgs: EventArgs
 	{
-		public TabPageArgs(EventType eventType, PelvoTor.Gui.Logic.NWTabPage page, int index)
+		public TabPageArgs(EventType eventType, Autodesk.Pelvotor.Gui.Logic.NWTabPage page, int index)
 		{
 			Type = eventType;
 			AffectedPage = page;
@@ -300,7 +301,7 @@ namespace PelvoTor.Gui.Events
 			}
 		}
 
-		public PelvoTor.Gui.Logic.NWTabPage AffectedPage
+		public Autodesk.Pelvotor.Gui.Logic.NWTabPage AffectedPage
 		{
 			get
 			{
@@ -327,7 +328,7 @@ namespace PelvoTor.Gui.Events
 
 		#region Variables
 		private EventType m_type;
-		private PelvoTor.Gui.Logic.NWTabPage m_affected_page;
+		private Autodesk.Pelvotor.Gui.Logic.NWTabPage m_affected_page;
 		private int m_index;
 		#endregion
 	}
@@ -354,3 +355,5 @@ namespace PelvoTor.Gui.Events
 		private DockPosition m_alignment;
 	}
 }
+
+#endif

@@ -1,7 +1,7 @@
 using System;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 /// <summary>
 /// A list item in an NWListBox

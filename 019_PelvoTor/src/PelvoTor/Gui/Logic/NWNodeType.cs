@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// To be associated with a Node to describe the type of node and

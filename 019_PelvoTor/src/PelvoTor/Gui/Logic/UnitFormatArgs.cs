@@ -3,7 +3,7 @@ using System;
 using PelvoTor.clr;
 
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
     /// <summary>
     /// Custom EventArgs class carrying unit format settings.

@@ -1,4 +1,4 @@
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 	/// <summary>
 	/// Unit types supported for display by the formatted numeric objects.

@@ -3,9 +3,9 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.UI.CommandBars;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
 	/// <summary>
 	/// A Pelvotor command (inherits from UICommand)

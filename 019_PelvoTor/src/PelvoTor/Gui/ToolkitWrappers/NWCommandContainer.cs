@@ -4,9 +4,9 @@ using Janus.Windows.UI.CommandBars;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Drawing;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Base for toolbars and menu bars. Items are copies of commands registered in the

@@ -6,13 +6,13 @@ using System.Globalization;
 
 using Janus.Windows.UI.CommandBars;
 
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Utilities;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Utilities;
 
 using Shortcut = System.Windows.Forms.Shortcut;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Writes the NWCommandDocument to xml

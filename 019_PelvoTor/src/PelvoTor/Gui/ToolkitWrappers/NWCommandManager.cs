@@ -12,13 +12,13 @@ using Microsoft.Win32;
 using Janus.Windows.UI;
 using Janus.Windows.UI.CommandBars;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 using PelvoTor.clr;
 using System.Xml;
 
-using PelvoTor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Command;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Wraps a Janus UICommandManager for one form. It builds commands, popups and bars from

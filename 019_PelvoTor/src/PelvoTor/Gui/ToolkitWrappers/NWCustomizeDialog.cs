@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Janus.Windows.UI.CommandBars;
 
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
   #region NWCustomizeDialog 
 

@@ -4,9 +4,9 @@ using System.Windows.Forms;
 
 using Janus.Windows.UI.CommandBars;
 
-using PelvoTor.Gui.Resources.Language;
+using Autodesk.Pelvotor.Gui.Resources.Language;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Janus unlocalizable string overrides

@@ -3,18 +3,18 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Janus.Windows.UI.Dock;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Layout;
 using PelvoTor.Controls;
-using PelvoTor.Gui.Dock;
-using PelvoTor.Gui.Common;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.WinformsWrappers;
+using Autodesk.Pelvotor.Gui.Dock;
+using Autodesk.Pelvotor.Gui.Common;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.WinformsWrappers;
 using Janus.Windows.Common;
 using PelvoTor.clr;
-using PelvoTor.Gui.Interface.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.Interface.ToolkitWrappers;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
 	/// <summary> Implementation of the IDockWindow interface </summary>
     public class NWDockWindow : UIPanel, IDockWindow, IDock, IHelp

@@ -1,9 +1,9 @@
 using System.Drawing;
 using Janus.Windows.UI.CommandBars;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 using System.Collections.Generic;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Menu bar with text and image items. Popups and dynamic items are registered in the

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
   /// <summary>
   /// Surfaces the abstract dialog from Janus in a simple way.

@@ -5,12 +5,12 @@ using System.Drawing;
 using System.Collections.ObjectModel;
 
 using Janus.Windows.UI.CommandBars;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 #endregion
 
-#region PelvoTor.Gui.ToolkitWrappers namespace
+#region Autodesk.Pelvotor.Gui.ToolkitWrappers namespace
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
   /// <summary>
   /// This class implements the PelvoTor IMenu interface

@@ -1,7 +1,7 @@
 using Janus.Windows.UI.CommandBars;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Toolbar preset: text-only commands, docked at the top, with Name equal to the unique Key.

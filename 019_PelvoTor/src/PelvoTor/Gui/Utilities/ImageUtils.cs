@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 
-namespace PelvoTor.Gui.Utilities
+namespace Autodesk.Pelvotor.Gui.Utilities
 {
   public static class ImageUtils
   {

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
 /// <summary>
 /// Shows a control as a borderless popup window

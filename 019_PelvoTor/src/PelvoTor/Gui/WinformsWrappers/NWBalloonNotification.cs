@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using PelvoTor.clr;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
     /// <summary>
     /// Borderless, top-most pop-up that fades in, stays for a set interval, then hides itself;

@@ -6,18 +6,18 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Janus.Windows.Common;
 using PelvoTor.Api;
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Actions;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Physical;
-using PelvoTor.Gui.Layout;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Actions;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Physical;
+using Autodesk.Pelvotor.Gui.Layout;
 using System.Xml;
 using System.IO;
 using System.Globalization;
 using System.Drawing;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
   /// <summary>
   /// Initializes a new instance of <see cref="NWComponentBase">NWComponentBase</see> class. 

@@ -1,11 +1,11 @@
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using PelvoTor.Gui.Events;
-    using PelvoTor.Gui.Interface;
-    using PelvoTor.Gui.Layout;
+    using Autodesk.Pelvotor.Gui.Events;
+    using Autodesk.Pelvotor.Gui.Interface;
+    using Autodesk.Pelvotor.Gui.Layout;
 
     /// <summary>
     /// Panel that hosts the control produced by a control creator

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using PelvoTor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.Layout;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
     public class NWDataGridView : DataGridView, ISerialiseLayout
     {

@@ -1,13 +1,13 @@
 using System;
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Layout;
-using PelvoTor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
 	/// <summary>
 	/// Implements a wrapper around a System.Windows.Forms.Form to simplify the construction

@@ -1,12 +1,12 @@
 using System.Windows.Forms;
 using System.Drawing;
 
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
 
 using Control = System.Windows.Forms.Control;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
 	#region WinformsBridge
 	/// <summary>
