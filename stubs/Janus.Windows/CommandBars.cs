@@ -23,8 +23,6 @@ namespace Janus.Windows.UI.CommandBars
 
     public enum View { Standard, LargeIcons, Large = LargeIcons }
 
-    public enum DropDownAnimation { None, System, AnimateFromTop, AnimateFromLeft, AnimateFromRight, AnimateFromBottom, RollFromTop }
-
     public enum CommandColors { Background, BottomGradient, CaptionBackGround, CaptionBarInnerText }
 
     public enum DialogType { CustomizeButton, Keyboard, CreateNewToolbar, RenameToolbar }
@@ -523,12 +521,12 @@ namespace Janus.Windows.UI.CommandBars
                         LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
                         break;
                 }
-                if (previous != value && DockChanged != null)
-                    DockChanged(this, new DockStyleEventArgs(value, previous));
+                if (previous != value && DockStyleChanged != null)
+                    DockStyleChanged(this, new DockStyleEventArgs(value, previous));
             }
         }
 
-        public new event DockStyleEventHandler DockChanged;
+        public event DockStyleEventHandler DockStyleChanged;
         public event CommandEventHandler CommandPopup;
         public event CommandEventHandler CommandCloseUp;
 
@@ -863,6 +861,15 @@ namespace Janus.Windows.UI.CommandBars
         protected CheckBox chkScreenTips = new CheckBox();
         protected CheckBox chkShortcutTips = new CheckBox();
 
+        /// <summary>The names the dialog shows for the "all commands" category and the menu animations.</summary>
+        protected string AllCommandsText { get; set; }
+        protected string AnimationTextFade { get; set; }
+        protected string AnimationTextNone { get; set; }
+        protected string AnimationTextRandom { get; set; }
+        protected string AnimationTextSlide { get; set; }
+        protected string AnimationTextSystem { get; set; }
+        protected string AnimationTextUnfold { get; set; }
+
         public CustomizeForm()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -897,11 +904,18 @@ namespace Janus.Windows.UI.CommandBars
         protected Button btnRemove = new Button();
         protected Button btnReset = new Button();
         protected Button btnClose = new Button();
+        protected ListBox lbCurrentShortcut = new ListBox();
+        protected Label lblDescription = new Label();
+        protected ComboBox cboShortcuts = new ComboBox();
+
+        /// <summary>The name the dialog shows for the "all commands" category.</summary>
+        protected string AllCommandsText { get; set; }
 
         public CustomizeKeyboardForm()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            Controls.AddRange(new Control[] { lblCategories, lbCategories, lblCommands, lbCommands, lblCurrentShortcut, lbCurrentShortcuts, lblNewShortcut, txtNewShortcut, lblAssigned, lblInfo1, lblInfo2, grpDescription, btnAssign, btnRemove, btnReset, btnClose });
+            grpDescription.Controls.Add(lblDescription);
+            Controls.AddRange(new Control[] { lblCategories, lbCategories, lblCommands, lbCommands, lblCurrentShortcut, lbCurrentShortcuts, lbCurrentShortcut, lblNewShortcut, txtNewShortcut, cboShortcuts, lblAssigned, lblInfo1, lblInfo2, grpDescription, btnAssign, btnRemove, btnReset, btnClose });
             btnClose.DialogResult = DialogResult.Cancel;
             CancelButton = btnClose;
         }

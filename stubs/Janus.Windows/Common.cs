@@ -14,6 +14,9 @@ namespace Janus.Windows.UI
 
     public enum BackgroundGradientMode { None, Vertical, Horizontal }
 
+    /// <summary>How menus open.</summary>
+    public enum DropDownAnimation { System, None, Unfold, Slide, Fade, Random }
+
     /// <summary>Colours and gradient of a drawn area.</summary>
     public class FormatStyle
     {
@@ -54,6 +57,13 @@ namespace Janus.Windows.Common
         {
             if (container != null)
                 container.Add(this);
+        }
+
+        /// <summary>Shows tips even while the form is not active.</summary>
+        public bool ShowAlways
+        {
+            get { return m_tip.ShowAlways; }
+            set { m_tip.ShowAlways = value; }
         }
 
         public int InitialDelay

@@ -13,6 +13,7 @@ using WinForms = System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
 	/// <summary>
 	/// Slider with its minimum and maximum printed underneath in the chosen unit mode.
 	/// </summary>

@@ -33,6 +33,23 @@ namespace Autodesk.Pelvotor.Gui
 
 
         /// <summary>
+        /// The UI string stored under a resource id (the id itself when there is none).
+        /// </summary>
+        public static string GetResString(string id)
+        {
+            return Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(id);
+        }
+
+        /// <summary>
+        /// The UI string stored under a resource id, or an empty string when there is none.
+        /// </summary>
+        public static string TryGetResString(string id)
+        {
+            string text = GetResString(id);
+            return text == id ? string.Empty : text;
+        }
+
+        /// <summary>
         /// Truncates the specified path by inserting ellipses between elements as needed so that the path remains
         /// in bounds when displayed by the current font. The first and last path element are always displayed.
         /// </summary>

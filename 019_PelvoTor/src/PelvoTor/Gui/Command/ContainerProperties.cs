@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// This struct is used as a property for LogContainerCommand. Specifying a

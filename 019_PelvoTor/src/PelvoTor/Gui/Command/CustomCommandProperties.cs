@@ -1,8 +1,8 @@
 using System;
 
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// Initialization Class used for adding a new command for a statusbar.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// The action of a logical command is specified by passing it an 

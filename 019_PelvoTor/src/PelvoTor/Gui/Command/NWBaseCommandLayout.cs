@@ -1,5 +1,5 @@
 using System;
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// Describes one command for menus and toolbars; only the id is fixed, all other fields are set

@@ -1,8 +1,8 @@
 using System.Drawing;
 
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// Extends the functionality of NWCommandContainerLayout to provide

@@ -1,4 +1,4 @@
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// Named group of commands; the id is fixed at construction.

@@ -1,12 +1,12 @@
 using System;
 using System.Xml;
 using System.Globalization;
-using Autodesk.Pelvotor.Gui.Utilities;
-using Autodesk.Pelvotor.Gui.Events;
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Utilities;
+using PelvoTor.Gui.Events;
+using PelvoTor.Gui.Interface;
 using System.Drawing;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     ///          Represents a generic container node, in the command definition tree.

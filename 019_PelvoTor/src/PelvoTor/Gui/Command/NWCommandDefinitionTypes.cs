@@ -1,7 +1,7 @@
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 using System.Drawing;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {        
     /// <summary>
     ///          A struct used to pass around information about a single command item.

@@ -1,6 +1,6 @@
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// A wrapper for a menubar's structure.

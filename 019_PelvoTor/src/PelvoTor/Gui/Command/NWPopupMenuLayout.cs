@@ -1,4 +1,4 @@
-namespace Autodesk.Pelvotor.Gui.Command
+namespace PelvoTor.Gui.Command
 {
     /// <summary>
     /// Popup menu description: a command container that also carries an accelerator character and

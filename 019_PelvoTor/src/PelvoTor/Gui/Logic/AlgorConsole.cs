@@ -6,7 +6,6 @@ namespace Autodesk.Pelvotor.Gui.Logic
  using System.Windows.Forms;
  using Autodesk.Pelvotor.Gui.Interface;
  using Autodesk.Pelvotor.Gui.Events;
- using PelvoTor.Controls;
  
 #if PELVOTOR_OLDER_COPY // older copy of Autodesk.Pelvotor.Gui.Logic.NWImageCollection (Logic/NWImageCollection.cs); the newer copy is built
  /// <summary>
@@ -596,6 +595,14 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
 	}
 	
+	public LogButton this[ DialogButtonID id] {
+		get { return this[(ButtonID)(int)id]; }
+	}
+
+	public void SetText(DialogButtonID button, string text) {
+		SetText((ButtonID)(int)button, text);
+	}
+
 	public LogButton this[ ButtonID id] {
 			get {
 					return GetButton(id);

@@ -389,6 +389,17 @@ namespace Autodesk.Pelvotor.Gui.Logic
          }
       }
 
+      /// <summary>
+      /// Refreshes the layout; force rebuilds it from the layout description even when nothing
+      /// is marked as changed.
+      /// </summary>
+      public void RefreshLayout(bool force)
+      {
+         if (force)
+            m_update_layout = true;
+         RefreshLayout();
+      }
+
       protected void SetUpdateFlag()
       {
          m_update_layout = true;
@@ -497,7 +508,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
          if (e.Handled)
             return;
 
-         if (sender.HelpFile == string.Empty || sender.HelpID == 0)
+         if (sender.HelpFile == string.Empty || string.IsNullOrEmpty(sender.HelpID))
          {
             ShowHelp();
             e.Handled = true;
@@ -533,13 +544,13 @@ namespace Autodesk.Pelvotor.Gui.Logic
          }
       }
 
-      public override int HelpID
+      public override string HelpID
       {
          get
          {
-            int id = base.HelpID;
-            // A HelpID of 0 means unset and triggers the same fallback.
-            if (id == 0 && this.PhysicalControl != null)
+            string id = base.HelpID;
+            // An empty HelpID means unset and triggers the same fallback.
+            if (string.IsNullOrEmpty(id) && this.PhysicalControl != null)
             {
                PhysControl physCtrl = this.PhysicalControl as PhysControl;
                if (physCtrl == null)

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
-using WinUI = Autodesk.Pelvotor.Gui.WinUI;
 using Layout = Autodesk.Pelvotor.Gui.Layout;
 using Events = Autodesk.Pelvotor.Gui.Events;
 using Command = Autodesk.Pelvotor.Gui.Command;
@@ -49,6 +48,8 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		private LogButton m_cancel_button; // readonly
 		// inser-ee layout
 		private IControlLayout m_insertion_layout;
+		private bool m_allow_resize = true;
+		private System.Collections.Generic.List<ILogicalControl> m_button_row_controls = new System.Collections.Generic.List<ILogicalControl>();
 		// command support
 		private ICommandManager m_command_manager;
 		private string m_command_file;
@@ -114,11 +115,58 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		[SuppressMessage( "Microsoft.Usage", "CA2244:DoNotCallOverridableMethodsInConstructors" )]
 		public void InsertButtonRowControl(ILogicalControl ctrl)
 		{
+			m_button_row_controls.Add(ctrl);
 			m_dlg_container.AddControl(ctrl);
 			if (m_insertion_layout != null)
 				m_insertion_layout.AddControl(ctrl);
 			if (m_init)
-				m_dlg_container.RefreshLayout();
+				m_dlg_container.RefreshLayout(false);
+		}
+
+		/// <summary>
+		/// Whether the user may resize the dialog.
+		/// </summary>
+		public bool AllowResize
+		{
+			get { return m_allow_resize; }
+			set
+			{
+				m_allow_resize = value;
+				OnLogicChanged(this, new Events.LogDialogArgs(Events.LogDialogArgs.EventType.AllowResize, value));
+			}
+		}
+
+		/// <summary>
+		/// The layout that holds the controls inserted into the button row.
+		/// </summary>
+		protected IControlLayout ButtonRowLayout
+		{
+			get { return m_insertion_layout; }
+			set { m_insertion_layout = value; }
+		}
+
+		/// <summary>
+		/// The controls inserted into the button row, in the order they were inserted.
+		/// </summary>
+		protected System.Collections.Generic.IEnumerable<ILogicalControl> ButtonRowControls
+		{
+			get { return m_button_row_controls; }
+		}
+
+		/// <summary>
+		/// True once the physical dialog exists.
+		/// </summary>
+		protected bool IsInitialised
+		{
+			get { return m_init; }
+		}
+
+		/// <summary>
+		/// Lays the dialog's contents out again.
+		/// </summary>
+		protected void RefreshLayout()
+		{
+			m_dlg_container.RefreshLayout(true);
 		}
 
 		public Icon Icon { get { return m_icon; } set { m_icon = value; OnLogicChanged(this, new Events.LogDialogArgs(Events.LogDialogArgs.EventType.Icon, value)); } }
@@ -337,7 +385,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		{
 			if (e.Handled)
 				return;
-			if (sender.HelpFile == string.Empty || sender.HelpID == 0)
+			if (sender.HelpFile == string.Empty || string.IsNullOrEmpty(sender.HelpID))
 			{
 				e.Handled = OverrideHelp();
 				if (!e.Handled)
@@ -351,7 +399,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		{
 			if (!OverrideHelp())
 			{
-				if (HelpFile == string.Empty || HelpID == 0)
+				if (HelpFile == string.Empty || string.IsNullOrEmpty(HelpID))
 				{
 					((IHelp)m_contents).ShowHelp();
 					return;
@@ -359,7 +407,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 				m_dlg_container.ShowHelp();
 			}
 		}
-		private void CreateLayout()
+		protected virtual void CreateLayout()
 		{
 			if (m_button_set == null)
 			{
@@ -379,9 +427,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			buttons.CellProperties = new CellProperties( 1, 0, NWDirection.Right);
 		}
 
-		public virtual void DoCmd(ICommand command) { }
+		public virtual void DoCmd(IBaseCommand command) { }
 
-		public virtual void DoUpdateCmd(ICommand command) { }
+		public virtual void DoUpdateCmd(IBaseCommand command) { }
 
 		public virtual void DoCmdPopup(ICommand command) { }
 
@@ -401,42 +449,42 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
 		public ICommandHandlerManager CommandHandlers { get { return m_handler_manager; } }
 
-		public NWCommandEventHandler FindClickHandler(ICommand command)
+		public Delegate FindExecuteHandler(IBaseCommand command, Type handlerType)
 		{
-			string method_name = command.Id + "_OnCmd";
-			return FindHandler(method_name);
+			string method_name = command.CommandId + "_OnCmd";
+			return FindHandler(method_name, handlerType);
 		}
 
-		public NWCommandEventHandler FindUpdateHandler(ICommand command)
+		public Delegate FindCanExecuteHandler(IBaseCommand command, Type handlerType)
 		{
-			string method_name = command.Id + "_OnCmdUI";
-			return FindHandler(method_name);
+			string method_name = command.CommandId + "_OnCmdUI";
+			return FindHandler(method_name, handlerType);
 		}
 
-		public NWCommandEventHandler FindPopupHandler(ICommand command)
+		public Delegate FindPopupHandler(IPopupMenu command, Type handlerType)
 		{
-			string method_name = command.Id + "_OnPopup";
-			return FindHandler(method_name);
+			string method_name = command.CommandId + "_OnPopup";
+			return FindHandler(method_name, handlerType);
 		}
 
-		public NWCommandEventHandler FindPopupClosedHandler(ICommand command)
+		public Delegate FindPopupClosedHandler(IPopupMenu command, Type handlerType)
 		{
-			string method_name = command.Id + "_OnPopupClosed";
-			return FindHandler(method_name);
+			string method_name = command.CommandId + "_OnPopupClosed";
+			return FindHandler(method_name, handlerType);
 		}
 
-		public NWCommandEventHandler FindInitHandler(ICommand command)
+		public Delegate FindPopupInitHandler(IPopupMenu command, Type handlerType)
 		{
-			string method_name = command.Id + "_Init";
-			return FindHandler(method_name);
+			string method_name = command.CommandId + "_Init";
+			return FindHandler(method_name, handlerType);
 		}
 
-		private NWCommandEventHandler FindHandler(string methodName)
+		private Delegate FindHandler(string methodName, Type handlerType)
 		{
 			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
 			if (method != null)
 			{
-				NWCommandEventHandler myMethod = (NWCommandEventHandler)Delegate.CreateDelegate(typeof(NWCommandEventHandler), this, method);
+				Delegate myMethod = Delegate.CreateDelegate(handlerType, this, method);
 				return myMethod;
 			}
 			return null;

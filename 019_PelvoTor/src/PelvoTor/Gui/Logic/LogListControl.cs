@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Logic
 {

@@ -169,8 +169,7 @@ namespace Autodesk.Pelvotor.Gui.Logic {
       set {
         if (step != value) {
           step = value;
-          OnLogicChanged(this, new Events.StepChangeArgs(step, 
-            Events.StepChangeArgs.EventType.Small));
+          OnLogicChanged(this, new Events.StepChangeArgs(step));
         }
       }
     }

@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Logic
 {

@@ -5,6 +5,7 @@ using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Logic
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
     /// <summary>
     /// Custom EventArgs class carrying unit format settings.
     /// </summary>

@@ -4,13 +4,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.UI.CommandBars;
 using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 {
 	/// <summary>
 	/// A Pelvotor command (inherits from UICommand)
 	/// </summary>
-	public class NWCommand : UICommand, ICommand, IHelp, PelvoTor.api.v0600.IGUICommand
+	public class ToolbarCommand : UICommand, IToolbarCommand, IHelp
 	{
 		/// <summary>
 		/// Any string to be used if a control has not been set - so that 
@@ -22,7 +23,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// Constructor for a virtual command
 		/// </summary>
 		/// <param name="uniqueName">Unique ID</param>
-		public NWCommand(string uniqueName) : base(uniqueName)
+		public ToolbarCommand(string uniqueName) : base(uniqueName)
 		{
 			Init();
 
@@ -31,7 +32,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			// behaves like its base.
 			if (BaseCommand != null)
 			{
-				NWCommand baseCmd = BaseCommand as NWCommand;
+				ToolbarCommand baseCmd = BaseCommand as ToolbarCommand;
 				if (baseCmd != null)
 				{
 					CopyProperties(baseCmd);
@@ -50,7 +51,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// Primary constructor which can be used by all NwCommand facades
 		/// </summary>
 		/// <param name="baseCommand">IUiCommand from which we are deriving</param>
-		public NWCommand(NWCommand baseCommand)
+		public ToolbarCommand(ToolbarCommand baseCommand)
 			: base(baseCommand)
 		{
 			Init();
@@ -61,7 +62,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// Copies values through the property setters, and each setter also writes the same value
 		/// back to the base command.
 		/// </summary>
-		private void CopyProperties(NWCommand baseCommand)
+		private void CopyProperties(ToolbarCommand baseCommand)
 		{
 			this.Icon = baseCommand.Icon;
 			this.Extended = baseCommand.Extended;
@@ -78,14 +79,14 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			this.HelpID = baseCommand.HelpID;
 		}
 
-		public NWCommand(string text, string uniqueName) : base(uniqueName)
+		public ToolbarCommand(string text, string uniqueName) : base(uniqueName)
 		{
 			Init();
 
 			this.Text = text;
 		}
 
-		public NWCommand(string text, string image, Shortcut keyCombo, bool toggleItem, string uniqueName) : 
+		public ToolbarCommand(string text, string image, Shortcut keyCombo, bool toggleItem, string uniqueName) : 
 			base(uniqueName)
 		{
 			Init();
@@ -99,7 +100,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// <summary>
 		/// General purpose constructor for a command renders a menu item or button
 		/// </summary>
-		public NWCommand(string text, char accel, string image, string description, Shortcut keyCombo, 
+		public ToolbarCommand(string text, char accel, string image, string description, Shortcut keyCombo, 
 			bool toggleItem, string group, NWCommandEventHandler action, string uniqueName)
 			: base(uniqueName)
 		{
@@ -190,9 +191,9 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				{
 					// Begin and End bracket the handlers; an exception thrown by a handler skips
 					// EndCommand.
-					clr.LcUCIP.BeginCommand(Id);
+					PelvoTor.clr.LcUCIP.BeginCommand(Id);
 					Activated(this);
-					clr.LcUCIP.EndCommand(Id);
+					PelvoTor.clr.LcUCIP.EndCommand(Id);
 				}
 			}
 		}
@@ -254,7 +255,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				{
 					foreach (UICommand cmd in this.Commands)
 					{
-						NWCommand nwCmd = cmd as NWCommand;
+						ToolbarCommand nwCmd = cmd as ToolbarCommand;
 						if (nwCmd != null)
 						{
 							nwCmd.HelpMode = value;
@@ -267,7 +268,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				}
 				else
 				{
-					NWCommand baseCommand = this.BaseCommand as NWCommand;
+					ToolbarCommand baseCommand = this.BaseCommand as ToolbarCommand;
 					if (baseCommand != null)
 					{
 						baseCommand.HelpMode = value;
@@ -467,10 +468,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			{
 				extended = value;
 				// Derived commands keep their base in step; this and the matching setters below
-				// assume the base is an NWCommand and throw NullReferenceException otherwise.
+				// assume the base is an ToolbarCommand and throw NullReferenceException otherwise.
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.Extended = value;
 				}
 			}
@@ -490,7 +491,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				controlClass = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.ControlClass = value;
 				}
 			}
@@ -510,7 +511,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				controlType = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.ControlType = value;
 				}
 			}
@@ -530,7 +531,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				inputControl = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.InputControl = value;
 				}
 			}
@@ -642,7 +643,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				dynamic = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.IsDynamic = value;
 				}
 			}
@@ -662,7 +663,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				clickhandler = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.ClickHandler = value;
 				}
 			}
@@ -682,7 +683,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				updatehandler = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.UpdateHandler = value;
 				}
 			}
@@ -703,7 +704,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				popuphandler = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.PopupHandler = value;
 				}
 			}
@@ -724,7 +725,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				popupclosedhandler = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.PopupClosedHandler = value;
 				}
 			}
@@ -745,7 +746,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				inithandler = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.InitHandler = value;
 				}
 			}
@@ -765,7 +766,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				data = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.Data = value;
 				}
 			}
@@ -856,14 +857,14 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			get
 			{
 				string retHelpFile = helpFile;
-				NWCommand baseCommand = this.BaseCommand as NWCommand;
+				ToolbarCommand baseCommand = this.BaseCommand as ToolbarCommand;
 
 				if (string.IsNullOrEmpty(retHelpFile) && baseCommand != null)
 				{
 					retHelpFile = baseCommand.HelpFile;
 				}
 
-				// The container walk also runs when there is no NWCommand base, so a root command
+				// The container walk also runs when there is no ToolbarCommand base, so a root command
 				// falls back to the help file of the nearest IHelp control.
 				if (string.IsNullOrEmpty(retHelpFile) || baseCommand == null)
 				{
@@ -884,7 +885,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				helpFile = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.HelpFile = value;
 				}
 			}
@@ -893,16 +894,16 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// <summary>
 		/// Gets or sets help context ID
 		/// </summary>
-		public int HelpID
+		public string HelpID
 		{
 			get
 			{
-				int retHelpId = helpID;
-				NWCommand baseCommand = this.BaseCommand as NWCommand;
+				string retHelpId = helpID;
+				ToolbarCommand baseCommand = this.BaseCommand as ToolbarCommand;
 
-				// Zero means no help ID, and only then is the base command's ID used; the
+				// Empty means no help ID, and only then is the base command's ID used; the
 				// container is not searched.
-				if (retHelpId == 0 && baseCommand != null)
+				if (string.IsNullOrEmpty(retHelpId) && baseCommand != null)
 				{
 					retHelpId = baseCommand.HelpID;
 				}
@@ -914,7 +915,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				helpID = value;
 				if (base.BaseCommand != null)
 				{
-					NWCommand nwCmd = base.BaseCommand as NWCommand;
+					ToolbarCommand nwCmd = base.BaseCommand as ToolbarCommand;
 					nwCmd.HelpID = value;
 				}
 			}
@@ -925,14 +926,14 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// </summary>
 		public virtual void ShowHelp()
 		{
-			NWCommand baseCommand = null;
-			NWCommand currentCommand = this.BaseCommand as NWCommand;
+			ToolbarCommand baseCommand = null;
+			ToolbarCommand currentCommand = this.BaseCommand as ToolbarCommand;
 			// Help is always shown by the root of the base chain, so overrides registered on
 			// derived instances are not raised.
 			while (currentCommand != null)
 			{
 				baseCommand = currentCommand;
-				currentCommand = currentCommand.BaseCommand as NWCommand;
+				currentCommand = currentCommand.BaseCommand as ToolbarCommand;
 			}
 
 			if (baseCommand != null)
@@ -958,6 +959,60 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		/// </summary>
 		public event OverrideHelpHandler OverrideHelpEvent;
 
+		public bool TryShowHelpForHighlight()
+		{
+			return false;
+		}
+
+		public bool TryShowHelpAtScreenPoint(Point screenPos)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The text shown as the command's tooltip.
+		/// </summary>
+		public string ToolTip
+		{
+			get { return base.ToolTipText; }
+		}
+
+		/// <summary>
+		/// Drives the command's input control from its logical command.
+		/// </summary>
+		public IToolbarControlAdapter ControlAdapter { get; set; }
+
+		public bool AllowCustomize
+		{
+			get { return base.ShowInCustomizeDialog; }
+			set { base.ShowInCustomizeDialog = value; }
+		}
+
+		public NWCommandEventHandler ButtonMenuUpdateHandler { get; set; }
+
+		/// <summary>
+		/// The manager that made this command, through which dynamic items are set up.
+		/// </summary>
+		internal ToolbarManager ToolbarManager { get; set; }
+
+		/// <summary>
+		/// A command shown with an input control has the key id + AppendedControl + control class.
+		/// </summary>
+		public static readonly string AppendedControl = "_Control_";
+
+		/// <summary>
+		/// The command id of a key, without any control suffix.
+		/// </summary>
+		public static string StripControlId(string key)
+		{
+			if (string.IsNullOrEmpty(key))
+			{
+				return key;
+			}
+			int location = key.IndexOf(AppendedControl, StringComparison.Ordinal);
+			return location < 0 ? key : key.Substring(0, location);
+		}
+
 		private string iconfile;
 		private NWCommandEventHandler popupclosedhandler;
 		private bool helpMode;
@@ -972,14 +1027,14 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		private NWCommandEventHandler inithandler;
 		private object data;
 		private string helpFile;
-		private int helpID;
+		private string helpID;
 
-		void ICommand.Expand()
+		void IToolbarCommand.Expand()
 		{
 			base.Expand();
 		}
 
-		void ICommand.Collapse()
+		void IToolbarCommand.Collapse()
 		{
 			base.Collapse();
 		}

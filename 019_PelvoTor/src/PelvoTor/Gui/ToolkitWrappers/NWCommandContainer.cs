@@ -4,9 +4,9 @@ using Janus.Windows.UI.CommandBars;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Drawing;
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace PelvoTor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Base for toolbars and menu bars. Items are copies of commands registered in the

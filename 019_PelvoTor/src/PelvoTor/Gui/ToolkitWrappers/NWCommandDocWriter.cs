@@ -6,13 +6,13 @@ using System.Globalization;
 
 using Janus.Windows.UI.CommandBars;
 
-using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Utilities;
+using PelvoTor.Gui.Command;
+using PelvoTor.Gui.Interface;
+using PelvoTor.Gui.Utilities;
 
 using Shortcut = System.Windows.Forms.Shortcut;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace PelvoTor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Writes the NWCommandDocument to xml

@@ -17,17 +17,22 @@ using PelvoTor.clr;
 using System.Xml;
 
 using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+
     /// <summary>
     /// Wraps a Janus UICommandManager for one form. It builds commands, popups and bars from
     /// ICommandLayout definitions, and routes click, popup and update events to per-command
     /// handlers or to the ICommandLinker.
     /// </summary>
-    public sealed class NWCommandManager : ICommandManager, ICommandCreator, IDisposable
+    public sealed class ToolbarManager : IToolbarManager, IDisposable
     {
-        public NWCommandManager(Form commandContainer)
+        public ToolbarManager(Form commandContainer)
         {
             m_parent_form = commandContainer;
             // The form may not implement ICommandLinker, so Linker can be null here.
@@ -265,8 +270,8 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         private void OnCommandMouseHover(object sender, Janus.Windows.UI.CommandBars.CommandEventArgs e)
         {
-            // Commands that are not NWCommand instances never raise the hover or leave events.
-            NWCommand cmd = e.Command as NWCommand;
+            // Commands that are not ToolbarCommand instances never raise the hover or leave events.
+            ToolbarCommand cmd = e.Command as ToolbarCommand;
             if (cmd != null && CommandMouseHover != null)
             {
                 CommandMouseHover(cmd);
@@ -275,7 +280,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         
         private void OnCommandMouseLeave(object sender, Janus.Windows.UI.CommandBars.CommandEventArgs e)
         {
-            NWCommand cmd = e.Command as NWCommand;
+            ToolbarCommand cmd = e.Command as ToolbarCommand;
             if (cmd != null && CommandMouseLeave != null)
             {
                 CommandMouseLeave(cmd);
@@ -398,30 +403,30 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             get { return JanusCommandManager.Commands.Count; }
         }
 
-        public ICommand GetCommand(int index)
+        public IToolbarCommand GetToolbarCommand(int index)
         {
             // Out-of-range indexes return null instead of throwing. The result is also null when
-            // the entry at that index is not an NWCommand.
+            // the entry at that index is not an ToolbarCommand.
             if (index >= 0 && index < JanusCommandManager.Commands.Count)
             {
-                return JanusCommandManager.Commands[index] as NWCommand;
+                return JanusCommandManager.Commands[index] as ToolbarCommand;
             }
             return null;
         }
 
-        public ICommand GetCommand(string uniqueName)
+        public IToolbarCommand GetToolbarCommand(string uniqueName)
         {
-            // Returns null both for unknown names and for commands that are not NWCommand.
+            // Returns null both for unknown names and for commands that are not ToolbarCommand.
             if (JanusCommandManager.Commands.Contains(uniqueName))
             {
-                return JanusCommandManager.Commands[uniqueName] as NWCommand;
+                return JanusCommandManager.Commands[uniqueName] as ToolbarCommand;
             }
             return null;
         }
 
         public void ShowCommand(string commandId, bool show)
         {
-            ICommand xCommand = GetCommand(commandId);
+            IToolbarCommand xCommand = GetToolbarCommand(commandId);
             if (xCommand != null)
             {
                 xCommand.Visible = show;
@@ -513,28 +518,20 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         #region Create new commands, menus and toolbars from scratch
         /// <summary>
         /// For an unknown id, the command is built by the linker's creator if there is one,
-        /// otherwise as a plain NWCommand, and it is then registered. For a known id, the existing
+        /// otherwise as a plain ToolbarCommand, and it is then registered. For a known id, the existing
         /// instance is returned unchanged.
         /// </summary>
-        public ICommand CreateCommand(string uniqueName)
+        public ToolbarCommand CreateCommand(string uniqueName)
         {
-            ICommand cmd = null;
+            ToolbarCommand cmd = null;
             if (!JanusCommandManager.Commands.Contains(uniqueName))
             {
-                // Linker must not be null at this point.
-                if (Linker.CommandCreator != null)
-                {
-                    cmd = Linker.CommandCreator.CreateCommand(uniqueName);
-                }
-                else
-                {
-                    cmd = new NWCommand(uniqueName);
-                }
-                InitializeCommand(cmd);
+                cmd = new ToolbarCommand(uniqueName);
+                InitializeCommand(cmd, null);
             }
             else
             {
-                cmd = JanusCommandManager.Commands[uniqueName] as NWCommand;
+                cmd = JanusCommandManager.Commands[uniqueName] as ToolbarCommand;
             }
             // The accelerator is taken from the first character of the resource string "<id>_acc".
             // It is reapplied even to an existing command, so it overwrites accelerators that were
@@ -548,17 +545,18 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         }
 
         /// <summary>
-        /// Only NWCommand instances are registered. Any other ICommand is silently ignored and
+        /// Only ToolbarCommand instances are registered. Any other ICommand is silently ignored and
         /// never gets event wiring.
         /// </summary>
-        public void InitializeCommand(ICommand command)
+        public void InitializeCommand(ToolbarCommand command, IBaseCommand logicalCommand)
         {
-            NWCommand cmd = command as NWCommand;
+            ToolbarCommand cmd = command;
             if (cmd == null)
             {
                 return;
             }
             JanusCommandManager.Commands.Add(cmd);
+            cmd.ToolbarManager = this;
             cmd.Activated += new NWCommandEventHandler(this.OnCmd);
             cmd.BeforePopup += new NWCommandEventHandler(this.OnPopup);
             cmd.PopupClosed += new NWCommandEventHandler(this.OnPopupClosed);
@@ -566,40 +564,45 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             // SetCommandProperties later fills in the text only if this lookup left it empty.
             cmd.Text = NWString.TryGetResString(cmd.Id);
             cmd.StatusBarInfo = NWString.TryGetResString(cmd.Id + "_info");
+            if (logicalCommand != null)
+            {
+                SetCommandProperties(cmd, logicalCommand);
+            }
         }
 
         /// <summary>
         /// The given text replaces any resource text for the command.
         /// </summary>
-        public ICommand CreateCommand(string text, string uniqueName)
+        public ToolbarCommand CreateCommand(string text, string uniqueName)
         {
-            ICommand cmd = CreateCommand(uniqueName);
+            ToolbarCommand cmd = CreateCommand(uniqueName);
             cmd.Text = text;
             return cmd;
         }
 
         /// <summary>
         /// Returns the existing command under this id when there is one. If that command is not an
-        /// NWPopupMenu, the result is null.
+        /// ToolbarPopupMenu, the result is null.
         /// </summary>
-        private NWPopupMenu CreatePopupMenu(string popupId)
+        private ToolbarPopupMenu CreatePopupMenu(string popupId)
         {
-            NWPopupMenu cmd = null;
+            ToolbarPopupMenu cmd = null;
             if (!JanusCommandManager.Commands.Contains(popupId))
             {
-                cmd = new NWPopupMenu(popupId);
+                cmd = new ToolbarPopupMenu(popupId);
                 InitializePopup(cmd);
             }
             else
             {
-                cmd = JanusCommandManager.Commands[popupId] as NWPopupMenu;
+                cmd = JanusCommandManager.Commands[popupId] as ToolbarPopupMenu;
             }
             return cmd;
         }
 
-        private void InitializePopup(NWPopupMenu popup)
+        internal void InitializePopup(ToolbarPopupMenu popup)
         {
             JanusCommandManager.Commands.Add(popup);
+            popup.ToolbarManager = this;
             popup.Activated += new NWCommandEventHandler(this.OnCmd);
             popup.BeforePopup += new NWCommandEventHandler(this.OnPopup);
             popup.PopupClosed += new NWCommandEventHandler(this.OnPopupClosed);
@@ -613,11 +616,11 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         }
 
         /// <summary>
-        /// Non-NWToolbar arguments are ignored.
+        /// Non-Toolbar arguments are ignored.
         /// </summary>
         private void AddToolbar(IToolbar toolbar, DockPosition dockPos, int row)
         {
-            NWToolbar tb = toolbar as NWToolbar;
+            Toolbar tb = toolbar as Toolbar;
             if (tb == null)
             {
                 return;
@@ -664,7 +667,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         private IToolbar AddToolbar(string title, DockPosition dockPos, int row)
         {
-            NWToolbar tb = new NWToolbar(title);
+            Toolbar tb = new Toolbar(title);
             AddToolbar(tb, dockPos, row);
             return tb;
         }
@@ -693,7 +696,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         #endregion
 
         #region Base command layout functionality
-        public ICommandLayout BaseCommandLayout
+        public IToolbarLayout BaseToolbarLayout
         {
             get 
             {
@@ -711,14 +714,14 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// </summary>
         public void InitBaseLayout()
         {
-            if (BaseCommandLayout != null && Linker != null)
+            if (BaseToolbarLayout != null)
             {
                 // While this flag is set, LoadCommandBar removes empty bars and remembers their
                 // ids in m_hidden_bars.
                 m_initialising = true;
-                LoadCommands(BaseCommandLayout, Linker.CommandHandlers);
-                LoadPopups(BaseCommandLayout, Linker.CommandHandlers);
-                LoadCommandBars(BaseCommandLayout);
+                LoadCommands(BaseToolbarLayout);
+                LoadPopups(BaseToolbarLayout);
+                LoadCommandBars(BaseToolbarLayout);
                 // This timestamp is compared with a saved layout's date in LoadCommandLayout to
                 // decide whether the base layout must be merged into that custom layout.
                 m_baseline_date = DateTime.Now;
@@ -727,9 +730,9 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 UpdateFakeToolbars();
                 SystemEvents.UserPreferenceChanged += new UserPreferenceChangedEventHandler(OnUserPreferenceChanged);
                 m_initialising = false;
-                if (CommandLayoutLoaded != null)
+                if (ToolbarLayoutLoaded != null)
                 {
-                    CommandLayoutLoaded(this, new EventArgs());
+                    ToolbarLayoutLoaded(this, new EventArgs());
                 }
             }
         }
@@ -748,6 +751,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         #region Customizing command layout
         public void CustomizeCommands()
         {
+            if (BeginCommandCustomize != null)
+            {
+                BeginCommandCustomize(this, new EventArgs());
+            }
             JanusCommandManager.ShowCustomizeDialog();
         }
 
@@ -771,7 +778,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 ClearCommandBars();
                 UpdateCommandOptions(m_base_layout);
-                LoadPopups(m_base_layout, Linker.CommandHandlers);
+                LoadPopups(m_base_layout);
                 LoadCommandBars(m_base_layout);
             }
 
@@ -780,13 +787,13 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             JanusCommandManager.RightRebar.ResumeLayout();
             JanusCommandManager.BottomRebar.ResumeLayout();
 
-            if (CommandLayoutLoaded != null)
+            if (ToolbarLayoutLoaded != null)
             {
-                CommandLayoutLoaded(this, new EventArgs());
+                ToolbarLayoutLoaded(this, new EventArgs());
             }
         }
 
-        public void AddCommandLayout(ICommandLayout addCommands)
+        public void AddToolbarLayout(IToolbarLayout addCommands)
         {
             m_base_layout.Add(ref addCommands);
         }
@@ -797,12 +804,12 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// run has the current base layout merged into it, and layoutUpdated then reports true so
         /// the caller can save the merged result.
         /// </summary>
-        public void LoadCommandLayout(ICommandLayout commandLayout, DateTime layoutDate, out bool layoutUpdated)
+        public void LoadToolbarLayout(IToolbarLayout commandLayout, DateTime layoutDate, out bool layoutUpdated)
         {
             layoutUpdated = false;
             if ((layoutDate <= m_baseline_date) && (m_base_layout != null))
             {
-                ICommandLayout layout = m_base_layout;
+                IToolbarLayout layout = m_base_layout;
                 commandLayout.UpdateCustomLayout(ref layout);
                 layoutUpdated = true;
             }
@@ -811,12 +818,12 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             ClearCommandBars();
 
             UpdateCommandOptions(commandLayout);
-            LoadPopups(commandLayout, Linker.CommandHandlers);
+            LoadPopups(commandLayout);
             LoadCommandBars(commandLayout);
 
-            if (CommandLayoutLoaded != null)
+            if (ToolbarLayoutLoaded != null)
             {
-                CommandLayoutLoaded(this, new EventArgs());
+                ToolbarLayoutLoaded(this, new EventArgs());
             }
         }
 
@@ -827,19 +834,19 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// </summary>
         public XmlDocument SaveCustomLayout()
         {
-            NWCommandDocument doc = null;
+            LegacyToolbarDocument doc = null;
             MemoryStream opStream = new MemoryStream();
-            NWCommandDocWriter writer = null;
+            LegacyToolbarDocWriter writer = null;
             try
             {
                 // Create new document
-                writer = new NWCommandDocWriter(opStream, JanusCommandManager);
-                bool written = writer.WriteCustomDocument(BaseCommandLayout);
+                writer = new LegacyToolbarDocWriter(opStream, JanusCommandManager);
+                bool written = writer.WriteCustomDocument(BaseToolbarLayout);
                 if (written)
                 {
                     writer.Flush();
                     opStream.Position = 0;
-                    doc = new NWCommandDocument(opStream);
+                    doc = new LegacyToolbarDocument(opStream);
                 }
             }
             catch (Exception ee)
@@ -867,26 +874,26 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// </summary>
         private void ResetCommandProperties()
         {
-            foreach (ICommandCategory category in m_base_layout.CategoryList)
+            foreach (IBaseCommand installed in CommandManager.Commands)
             {
-                // Categories are filtered by the permission "commands.<category id>", so commands
-                // in denied categories are never created or touched.
-                if (LcOpSecurity.Check("commands." + category.Id))
+                BaseCommand logical = installed as BaseCommand;
+                if (logical != null && LcOpSecurity.Check("commands." + logical.Category))
                 {
-                    foreach (IBaseCommandLayout installed in category.CommandList)
+                    string id = installed.CommandId;
+                    IToolbarCommand command = GetToolbarCommand(id);
+                    if (command == null)
                     {
-                        string id = installed.Id;
-                        // get the existing command
-                        ICommand command = GetCommand(id);
-                        Shortcut key = Shortcut.None;
-                        if (!String.IsNullOrEmpty(installed.Shortcut))
-                        {
-                            key = (Shortcut)Enum.Parse(typeof(Shortcut), installed.Shortcut);
-                        }
-                        if (command.Shortcut != key)
-                        {
-                            command.Shortcut = key;
-                        }
+                        continue;
+                    }
+                    Shortcut key = Shortcut.None;
+                    IToggleCommand toggle = installed as IToggleCommand;
+                    if (toggle != null && toggle.Shortcut != null)
+                    {
+                        key = toggle.Shortcut.ToWinFormsShortcut();
+                    }
+                    if (command.Shortcut != key)
+                    {
+                        command.Shortcut = key;
                     }
                 }
             }
@@ -896,30 +903,15 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// Unlike the reset, this only sets shortcuts that the custom layout names. Empty entries
         /// keep the base value that was just restored.
         /// </summary>
-        private void UpdateCommandProperties(ICommandLayout customLayout)
+        private void UpdateCommandProperties(IToolbarLayout customLayout)
         {
+            // Shortcuts are the logical commands' own, so a custom layout keeps them as well.
             ResetCommandProperties();
-            foreach (ICommandCategory category in customLayout.CategoryList)
-            {
-                if (LcOpSecurity.Check("commands." + category.Id))
-                {
-                    foreach (IBaseCommandLayout installed in category.CommandList)
-                    {
-                        string id = installed.Id;
-                        // get the existing command
-                        ICommand command = GetCommand(id);
-                        if (!String.IsNullOrEmpty(installed.Shortcut))
-                        {
-                            command.Shortcut = (Shortcut)Enum.Parse(typeof(Shortcut), installed.Shortcut);
-                        }
-                    }
-                }
-            }
         }
 
-        private void UpdateCommandOptions(ICommandLayout commandLayout)
+        private void UpdateCommandOptions(IToolbarLayout commandLayout)
         {
-            JanusCommandManager.View = commandLayout.Options.LargeIcons ? View.LargeIcons : View.Standard;
+            JanusCommandManager.View = commandLayout.Options.LargeIcons ? Janus.Windows.UI.CommandBars.View.LargeIcons : Janus.Windows.UI.CommandBars.View.Standard;
             JanusCommandManager.AlwaysShowFullMenus = commandLayout.Options.FullMenus;
             // FullMenuDelay switches the full-menu delay between 5000 ms and -1.
             JanusCommandManager.ShowFullMenuDelay = commandLayout.Options.FullMenuDelay ? 5000 : -1;
@@ -932,57 +924,35 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// The display category name is the resource string for the category id, or the id itself
         /// when there is no resource.
         /// </summary>
-        private void LoadCommands(ICommandLayout commandLayout, ICommandHandler container)
+        private void LoadCommands(IToolbarLayout commandLayout)
         {
-            foreach (ICommandCategory category in commandLayout.CategoryList)
+            foreach (IBaseCommand installed in CommandManager.Commands)
             {
-                if (LcOpSecurity.Check("commands." + category.Id))
+                BaseCommand logical = installed as BaseCommand;
+                if (logical == null || installed is PopupMenu)
                 {
-                    string categoryName = NWString.TryGetResString(category.Id);
+                    continue;
+                }
+                if (LcOpSecurity.Check("commands." + logical.Category))
+                {
+                    string categoryName = NWString.TryGetResString(logical.Category);
                     if (String.IsNullOrEmpty(categoryName))
                     {
-                        categoryName = category.Id;
+                        categoryName = logical.Category;
                     }
-                    // The empty flag is set only for a newly created category. A category with the
-                    // same display name that already existed is never removed.
-                    bool empty = true;
                     if (!CommandCategoryExists(categoryName))
                     {
                         UICommandCategory commandCategory = new UICommandCategory(categoryName);
-                        commandCategory.Tag = category.Id;
+                        commandCategory.Tag = logical.Category;
                         JanusCommandManager.Categories.Add(commandCategory);
                     }
-                    else
-                    {
-                        empty = false;
-                    }
-                    foreach (IBaseCommandLayout installed in category.CommandList)
-                    {
-                        string id = installed.Id;
+                    string id = installed.CommandId;
 
-                        // create the command if we need to
-                        NWCommand newCommand = CreateCommand(id) as NWCommand;
-                        // set the custom commands
-                        SetEventHandlers(newCommand, container);
+                    ToolbarCommand newCommand = CreateCommand(id) as ToolbarCommand;
+                    SetEventHandlers(newCommand);
 
-                        // fill in other parameters
-                        newCommand.Category = categoryName;
-                        SetCommandProperties(newCommand, installed);
-                        empty = false;
-                        // Extended commands also get an "<id>_Extension" drop-down twin, which
-                        // toolbars show instead of the plain command.
-                        if (newCommand.Extended)
-                        {
-                            CreateDropDownButtonCommand(newCommand, installed, container);
-                        }
-                    }
-                    // A new category that received no commands is removed again.
-                    if (empty)
-                    {
-                        // Category is empty, remove it
-                        UICommandCategory emptyCategory = JanusCommandManager.Categories[categoryName];
-                        JanusCommandManager.Categories.Remove(emptyCategory);
-                    }
+                    newCommand.Category = categoryName;
+                    SetCommandProperties(newCommand, installed);
                 }
             }
         }
@@ -991,102 +961,79 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// Resource text already set by CreateCommand wins. Otherwise the layout text is used, and
         /// the command id is the last fallback.
         /// </summary>
-        private void SetCommandProperties(NWCommand newCommand, IBaseCommandLayout cmdLayout)
+        private void SetCommandProperties(ToolbarCommand newCommand, IBaseCommand cmdLayout)
         {
             if (String.IsNullOrEmpty(newCommand.Text))
             {
-                // prefer the texts in the layout over the resource strings
                 if (!String.IsNullOrEmpty(cmdLayout.Text))
                 {
                     newCommand.Text = cmdLayout.Text;
                 }
                 else
                 {
-                    newCommand.Text = cmdLayout.Id;
+                    newCommand.Text = cmdLayout.CommandId;
                 }
             }
-            SetAccelerator(newCommand, cmdLayout.Accelerator);
-            if (!String.IsNullOrEmpty(cmdLayout.Icon))
+            ToggleCommand toggle = cmdLayout as ToggleCommand;
+            if (toggle != null)
             {
-                string path = String.Empty;
-                // only apply the icon if we can find it
-                if (File.Exists(cmdLayout.Icon))
+                SetAccelerator(newCommand, toggle.Accelerator);
+                string icon = toggle.Icon == null ? null : toggle.Icon.OriginalString;
+                if (!String.IsNullOrEmpty(icon))
                 {
-                    newCommand.Icon = cmdLayout.Icon;
+                    string path = String.Empty;
+                    // only apply the icon if we can find it
+                    if (File.Exists(icon))
+                    {
+                        newCommand.Icon = icon;
+                    }
+                    else if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir,
+                        icon, out path, 60u))
+                    {
+                        newCommand.Icon = path;
+                    }
+                    else
+                    {
+                        // Write the name of the missing icon to a log file in the current user's profile
+                        DisplaySettings.LogMissingImage(icon);
+                    }
                 }
-                else if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir,
-                    cmdLayout.Icon, out path, 60u))
+                if (toggle.Shortcut != null)
                 {
-                    newCommand.Icon = path;
+                    newCommand.Shortcut = toggle.Shortcut.ToWinFormsShortcut();
                 }
-				else
-				{
-					// Write the name of the missing icon to a log file in the current user's profile
-					DisplaySettings.LogMissingImage(cmdLayout.Icon);
-				}
-            }
-            if (!String.IsNullOrEmpty(cmdLayout.Shortcut))
-            {
-                newCommand.Shortcut = (Shortcut)Enum.Parse(typeof(Shortcut), cmdLayout.Shortcut);
-            }
-            // A toggle is applied only to Instance commands. Control commands get their type from
-            // the lines below.
-            if (newCommand.CommandType == CommandType.Instance)
-            {
-                newCommand.Toggle = cmdLayout.Toggle;
+                newCommand.Toggle = toggle.Toggles;
             }
             newCommand.HelpFile = cmdLayout.HelpFile;
-			// Linker must not be null here.
-			newCommand.HelpID = this.Linker.TranslateHelpId(cmdLayout.HelpID);
-            newCommand.ControlClass = cmdLayout.ControlClass;
-            newCommand.ControlType = cmdLayout.ControlType;
-            // The control is built only after HelpFile and HelpID are set, because
-            // LoadControlCommand passes both on to the created control.
-            if (!String.IsNullOrEmpty(newCommand.ControlClass))
-            {
-                LoadControlCommand(newCommand);
-            }
-            if (!String.IsNullOrEmpty(newCommand.ControlClass))
-            {
-                // Commands with a control class become either StandAlone or Control. Commands
-                // without one keep their existing type.
-                if (newCommand.ControlType == ControlCommandType.Standalone)
-                {
-                    newCommand.CommandType = CommandType.StandAlone;
-                }
-                else
-                {
-                    newCommand.CommandType = CommandType.Control;
-                }
-            }
-            newCommand.Extended = cmdLayout.Extended;
+            newCommand.HelpID = cmdLayout.HelpID;
         }
 
         /// <summary>
         /// The twin command copies the handlers and looks of the source command. Its children are
         /// the extension commands, each created if needed and wired to the handler container.
         /// </summary>
-        private void CreateDropDownButtonCommand(NWCommand command, IBaseCommandLayout cmdLayout, ICommandHandler container)
+        private void CreateDropDownButtonCommand(ToolbarCommand command, IEnumerable<string> extensionCommands)
         {
-            if (cmdLayout.ExtensionCommands.Count > 0)
+            List<string> extensions = new List<string>(extensionCommands);
+            if (extensions.Count > 0)
             {
-                NWCommand extCommand = CreateCommand(command.Id + "_Extension") as NWCommand;
-                // sourceCommand must be of type NWCommand to use this!
+                ToolbarCommand extCommand = CreateCommand(command.Id + "_Extension") as ToolbarCommand;
+                // sourceCommand must be of type ToolbarCommand to use this!
                 // so assume whatever is passed in to this function is correct
                 extCommand.CustomizeContent = false;
                 CopyCommandProperties(extCommand, command);
 
                 // have to customise all the command children too
-                foreach (ICommandRef extCmd in cmdLayout.ExtensionCommands)
+                foreach (string extCmd in extensions)
                 {
-                    NWCommand subCommand = CreateCommand(extCmd.Id) as NWCommand;
-                    SetEventHandlers(subCommand, container);
+                    ToolbarCommand subCommand = CreateCommand(extCmd) as ToolbarCommand;
+                    SetEventHandlers(subCommand);
                     extCommand.Commands.Add(subCommand);
                 }
             }
         }
 
-        private void CopyCommandProperties(NWCommand toCmd, NWCommand fromCmd)
+        private void CopyCommandProperties(ToolbarCommand toCmd, ToolbarCommand fromCmd)
         {
             toCmd.ClickHandler = fromCmd.ClickHandler;
             toCmd.InitHandler = fromCmd.InitHandler;
@@ -1116,7 +1063,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// yet. Under Chinese or Japanese, the layout value always overwrites it, even with '\0'.
         /// Under other cultures, it is never applied.
         /// </summary>
-        private void SetAccelerator(ICommand command, char defaultAccel)
+        private void SetAccelerator(IToolbarCommand command, char defaultAccel)
         {
             if ((command.Accelerator.Equals('\0') &&
                  System.Windows.Forms.Application.CurrentCulture.TwoLetterISOLanguageName.Equals("en", StringComparison.OrdinalIgnoreCase)) ||
@@ -1131,19 +1078,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// With no handler container, a command keeps its handlers and is not added to the update
         /// list.
         /// </summary>
-        private void SetEventHandlers(ICommand command, ICommandHandler container)
+        private void SetEventHandlers(IToolbarCommand command)
         {
-            if (container == null)
-            {
-                return;
-            }
-            command.ClickHandler = container.FindClickHandler(command);
-            command.InitHandler = container.FindInitHandler(command);
-            command.PopupHandler = container.FindPopupHandler(command);
-            command.PopupClosedHandler = container.FindPopupClosedHandler(command);
-            command.UpdateHandler = container.FindUpdateHandler(command);
             // A command wired more than once appears in the update list more than once, and its
-            // update handler then runs once per entry on every idle pass.
+            // update runs once per entry on every idle pass.
             updateCommandList.Add(command);
         }
 
@@ -1152,19 +1090,19 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// in the list. Accelerators are assigned only afterwards, when every menu's items are
         /// known.
         /// </summary>
-        private void LoadPopups(ICommandLayout layout, ICommandHandler container)
+        private void LoadPopups(IToolbarLayout layout)
         {
             // First go through all the commands and create menus,
             // to resolve dependencies
             foreach (IPopupMenuLayout popup in layout.PopupList)
             {
-                AddPopup(popup, layout, container);
+                AddPopup(popup, layout);
             }
             // Now go about ascertaining the Accelerators for the
             // popupmenus, if they didn't get one
             foreach (IPopupMenuLayout popup in layout.PopupList)
             {
-                NWPopupMenu popupMenu = JanusCommandManager.Commands[popup.Id] as NWPopupMenu;
+                ToolbarPopupMenu popupMenu = JanusCommandManager.Commands[popup.Id] as ToolbarPopupMenu;
                 if (popupMenu != null)
                 {
                     DefineCommandAccelerators(popupMenu as IMenu);
@@ -1172,13 +1110,13 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
         }
 
-        private NWPopupMenu AddPopup(IPopupMenuLayout popupLayout, ICommandLayout cmdLayout, ICommandHandler container)
+        private ToolbarPopupMenu AddPopup(IPopupMenuLayout popupLayout, IToolbarLayout cmdLayout)
         {
-            NWPopupMenu popupMenu = GetMenu(popupLayout.Id) as NWPopupMenu;
+            ToolbarPopupMenu popupMenu = GetMenu(popupLayout.Id) as ToolbarPopupMenu;
             if (popupMenu == null)
             {
                 popupMenu = CreatePopupMenu(popupLayout.Id);
-                SetEventHandlers(popupMenu, container);
+                SetEventHandlers(popupMenu);
             }
             // The popup is emptied before it is refilled, so reloading a layout does not duplicate
             // its items.
@@ -1187,7 +1125,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             // Text might come from an external definition
             if (String.IsNullOrEmpty(popupMenu.Text))
             {
-                popupMenu.Text = popupLayout.Text;
+                popupMenu.Text = NWString.GetResString(popupLayout.Id);
             }
             if (!String.IsNullOrEmpty(popupLayout.Icon))
             {
@@ -1212,18 +1150,20 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             // the items that still have no accelerator.
             SetAccelerator(popupMenu, popupLayout.Accelerator);
 
-            AddCommandList(popupMenu, popupLayout.Commands, cmdLayout, container);
+            AddCommandList(popupMenu, popupLayout.Commands, cmdLayout);
             return popupMenu;
         }
 
-        private void AddCommandList(ICommandContainer parent, CommandRefCollection commandList, 
-            ICommandLayout cmdLayout, ICommandHandler container)
+        private void AddCommandList(ICommandContainer parent, IEnumerable<ICommandRefDefinition> commandList, 
+            IToolbarLayout cmdLayout)
         {
-            foreach (ICommandRef command in commandList)
+            int commandCount = 0;
+            foreach (ICommandRefDefinition command in commandList)
             {
-                ICommandRef customizedCommand = null;
+                commandCount++;
+                ICommandRefDefinition customizedCommand = null;
                 
-                switch (command.CommandType)
+                switch (RefType(command, cmdLayout))
                 {
                     case NWCommandType.Separator:
                         // A separator is never the first item of a container.
@@ -1234,7 +1174,6 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                         break;
                         
                     case NWCommandType.Placeholder:
-                    case NWCommandType.Custom:
                         // Custom entries reserve a slot just like placeholders.
                         parent.AddPlaceholder();
                         break;
@@ -1242,66 +1181,50 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                     // An Undefined reference takes its definition from the layout, first as a
                     // command and then as a popup. If neither exists, the reference is skipped,
                     // but its custom style and text still override the definition.
-                    case NWCommandType.Undefined: // defined only in current commands
-                        IBaseCommandLayout cmdInfo = cmdLayout.GetCommand(command.Id);
-                        if (cmdInfo != null)
-                        {
-                            customizedCommand = new NWCommandRef(cmdInfo);
-                        }
-                        else if (cmdLayout.PopupList.Contains(command.Id))
-                        {
-                            customizedCommand = new NWCommandRef(cmdLayout.PopupList[command.Id]);
-                        }
-                        if (customizedCommand != null)
-                        {
-                            customizedCommand.CustomStyle = command.CustomStyle;
-                            customizedCommand.CustomText = command.CustomText;
-                        }
-                        break;
                         
                     case NWCommandType.Command:
-                    case NWCommandType.Popup:
+                    case NWCommandType.PopupCommand:
                         customizedCommand = command;
                         break;
                 }
                 if (customizedCommand != null)
                 {
-                    switch (customizedCommand.CommandType)
+                    IToolbarCommandRef customizedRef = customizedCommand as IToolbarCommandRef;
+                    string customText = customizedRef == null ? string.Empty : customizedRef.CustomText;
+                    NWCommandStyle customStyle = customizedRef == null ? NWCommandStyle.NONE : customizedRef.CustomStyle;
+                    switch (RefType(customizedCommand, cmdLayout))
                     {
-                        case NWCommandType.Popup:
-                            NWPopupMenu pmenu = GetMenu(customizedCommand.Id) as NWPopupMenu;
+                        case NWCommandType.PopupCommand:
+                            ToolbarPopupMenu pmenu = GetMenu(customizedCommand.Id) as ToolbarPopupMenu;
                             if (pmenu == null)
                             {
                                 pmenu = this.CreatePopupMenu(customizedCommand.Id);
-                                if (container != null)
-                                {
-                                    SetEventHandlers(pmenu, container);
-                                }
+                                SetEventHandlers(pmenu);
                             }
-                            NWCommand refCommand = null;
+                            ToolbarCommand refCommand = null;
                             IMenu parentMenu = parent as IMenu;
                             if (parentMenu != null)
                             {
-                                refCommand = parentMenu.AddPopupMenu(pmenu) as NWCommand;
+                                refCommand = parentMenu.AddPopupMenu(pmenu) as ToolbarCommand;
                             }
                             else
                             {
                                 parent.AddItem(pmenu);
-                                refCommand = parent.GetCommand(pmenu.Id) as NWCommand;
+                                refCommand = parent.GetCommand(pmenu.Id) as ToolbarCommand;
                             }
-                            if (!String.IsNullOrEmpty(customizedCommand.CustomText))
+                            if (!String.IsNullOrEmpty(customText))
                             {
                                 // Custom text with no '&' mnemonic clears the accelerator, so the
                                 // user's text does not get an accelerator it never marked.
-                                if (!customizedCommand.CustomText.Contains("&"))
+                                if (!customText.Contains("&"))
                                 {
                                     refCommand.Accelerator = (char)0;
                                 }
-                                refCommand.Text = customizedCommand.CustomText;
+                                refCommand.Text = customText;
                             }
-                            if (customizedCommand.CustomStyle != NWCommandStyle.Unspecified)
+                            if (customStyle != NWCommandStyle.NONE)
                             {
-                                switch (customizedCommand.CustomStyle)
+                                switch (customStyle)
                                 {
                                     case NWCommandStyle.ImageOnly:
                                         refCommand.CommandStyle = CommandStyle.ImageOnly;
@@ -1309,7 +1232,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                                     case NWCommandStyle.TextOnly:
                                         refCommand.CommandStyle = CommandStyle.TextOnlyInMenus;
                                         break;
-                                    case NWCommandStyle.ImageAndText:
+                                    case NWCommandStyle.TextOnTop:
                                         refCommand.CommandStyle = CommandStyle.ImageAndText;
                                         break;
                                 }
@@ -1322,27 +1245,31 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                             // Menus show the plain command, with the extension items flattened in
                             // after it.
                             IToolbar tb = parent as IToolbar;
-                            if (tb != null && GetCommand(customizedCommand.Id + "_Extension") != null)
+                            if (tb != null && GetToolbarCommand(customizedCommand.Id + "_Extension") != null)
                             {
                                 customID = customizedCommand.Id + "_Extension";
                             }
 
-                            if (String.IsNullOrEmpty(customizedCommand.CustomText))
+                            if (customizedRef != null && !String.IsNullOrEmpty(customizedRef.ControlClass))
+                            {
+                                customID = LoadControlCommand(customizedCommand.Id, customizedRef).Id;
+                            }
+                            if (String.IsNullOrEmpty(customText))
                             {
                                 parent.AddItem(customID);
                             }
                             else
                             {
-                                parent.AddItem(customID, customizedCommand.CustomText);
-                                if (!customizedCommand.CustomText.Contains("&"))
+                                parent.AddItem(customID, customText);
+                                if (!customText.Contains("&"))
                                 {
                                     parent.GetCommand(customID).Accelerator = (char)0;
                                 }
                             }
-                            NWCommand cmd = parent.GetCommand(customID) as NWCommand;
-                            if (customizedCommand.CustomStyle != NWCommandStyle.Unspecified)
+                            ToolbarCommand cmd = parent.GetCommand(customID) as ToolbarCommand;
+                            if (customStyle != NWCommandStyle.NONE)
                             {
-                                switch (customizedCommand.CustomStyle)
+                                switch (customStyle)
                                 {
                                     case NWCommandStyle.ImageOnly:
                                         cmd.CommandStyle = CommandStyle.ImageOnly;
@@ -1350,21 +1277,21 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                                     case NWCommandStyle.TextOnly:
                                         cmd.CommandStyle = CommandStyle.TextOnlyInMenus;
                                         break;
-                                    case NWCommandStyle.ImageAndText:
+                                    case NWCommandStyle.TextOnTop:
                                         cmd.CommandStyle = CommandStyle.ImageAndText;
                                         break;
                                 }
                             }
 
                             IMenu menu = parent as IMenu;
-                            if (menu != null && GetCommand(customizedCommand.Id + "_Extension") != null)
+                            if (menu != null && GetToolbarCommand(customizedCommand.Id + "_Extension") != null)
                             {
                                 // ExtendMenuItem returns the number of items it added, including
                                 // its leading separator. For example, 3 extension commands give 4.
                                 int extCommands = ExtendMenuItem(menu, customizedCommand);
                                 // Check if we need a separator after this
                                 // is always added for the extended commands
-                                if (extCommands > 0 && (menu.Count - extCommands) < commandList.Count)
+                                if (extCommands > 0 && (menu.Count - extCommands) < commandCount)
                                 {
                                     menu.AddSeparator();
                                 }
@@ -1377,11 +1304,32 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         /// <summary>
         /// The extension commands are added as direct items of the menu rather than as a submenu.
-        /// Entries that are not NWCommand are resolved through their BaseCommand.
+        /// Entries that are not ToolbarCommand are resolved through their BaseCommand.
         /// </summary>
-        private int ExtendMenuItem(IMenu menu, ICommandRef cmdRef)
+        /// <summary>
+        /// What a command reference of a layout stands for: a separator, a placeholder, a popup
+        /// menu of the layout or of the command manager, or a command.
+        /// </summary>
+        private static NWCommandType RefType(ICommandRefDefinition command, IToolbarLayout cmdLayout)
         {
-            NWCommand cmd = GetCommand(cmdRef.Id + "_Extension") as NWCommand;
+            if (command is SeparatorRef)
+            {
+                return NWCommandType.Separator;
+            }
+            if (command is PlaceholderRef)
+            {
+                return NWCommandType.Placeholder;
+            }
+            if (command is IPopupMenuDefinition || cmdLayout.GetPopupMenu(command.Id) != null || CommandManager.FindMenu(command.Id) != null)
+            {
+                return NWCommandType.PopupCommand;
+            }
+            return NWCommandType.Command;
+        }
+
+        private int ExtendMenuItem(IMenu menu, ICommandRefDefinition cmdRef)
+        {
+            ToolbarCommand cmd = GetToolbarCommand(cmdRef.Id + "_Extension") as ToolbarCommand;
             int extCommands = cmd.Commands.Count;
             if (extCommands > 0)
             {
@@ -1389,10 +1337,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 // add this item directly to avoid extra menu levels
                 for (int cc = 0; cc < extCommands; cc++)
                 {
-                    NWCommand cc_cmd = cmd.Commands[cc] as NWCommand;
+                    ToolbarCommand cc_cmd = cmd.Commands[cc] as ToolbarCommand;
                     if(cc_cmd ==null)
                     {
-                        cc_cmd = cmd.Commands[cc].BaseCommand as NWCommand;
+                        cc_cmd = cmd.Commands[cc].BaseCommand as ToolbarCommand;
                     }
                     if (cc_cmd != null)
                     {
@@ -1407,7 +1355,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// <summary>
         /// Fills in accelerators for menu items that have none, choosing characters not yet used in
         /// the menu. Lookups test both cases. It is skipped for Chinese and Japanese cultures, and
-        /// for menu types other than NWPopupMenu and NWMenuBar.
+        /// for menu types other than ToolbarPopupMenu and NWMenuBar.
         /// </summary>
         private void DefineCommandAccelerators(IMenu menu)
         {
@@ -1418,24 +1366,24 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 return;
             }
             UICommandCollection commandList = null;
-            if (menu.GetType().Equals(typeof(NWPopupMenu)))
+            if (menu.GetType().Equals(typeof(ToolbarPopupMenu)))
             {
-                commandList = ((NWPopupMenu)menu).Commands;
+                commandList = ((ToolbarPopupMenu)menu).Commands;
             }
-            else if (menu.GetType().Equals(typeof(NWMenuBar)))
+            else if (menu.GetType().Equals(typeof(MenuBar)))
             {
-                commandList = ((NWMenuBar)menu).Commands;
+                commandList = ((MenuBar)menu).Commands;
             }
             if (commandList == null)
             {
                 return;
             }
-            SortedList<char, ICommand> slAccels = new SortedList<char, ICommand>();
-            List<ICommand> commands = new List<ICommand>();
+            SortedList<char, IToolbarCommand> slAccels = new SortedList<char, IToolbarCommand>();
+            List<IToolbarCommand> commands = new List<IToolbarCommand>();
             for (int i = 0; i < commandList.Count; i++)
             {
                 UICommand command = commandList[i];
-                ICommand c = command as ICommand;
+                IToolbarCommand c = command as IToolbarCommand;
                 if (c != null)
                 {
                     if (!c.Accelerator.Equals('\0'))
@@ -1456,7 +1404,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             string noAccel = "aeiouAEIOU";
             for (int i = 0; i < commands.Count; i++)
             {
-                ICommand c = commands[i];
+                IToolbarCommand c = commands[i];
                 // Ellipses, '+', '-' and '_' are removed before splitting into words. For example,
                 // "Save-As..." becomes the single word "SaveAs".
                 string tt = c.Text.Replace("...", String.Empty);
@@ -1557,7 +1505,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             return false;
         }
 
-        private void LoadCommandBars(ICommandLayout layout)
+        private void LoadCommandBars(IToolbarLayout layout)
         {
             foreach (ICommandBarLayout bar in layout.CommandBarList)
             {
@@ -1565,15 +1513,15 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
         }
 
-        private void LoadCommandBar(ICommandBarLayout barLayout, ICommandLayout cmdLayout)
+        private void LoadCommandBar(ICommandBarLayout barLayout, IToolbarLayout cmdLayout)
         {
             // do we expect the user to specify their own command bars?
             if (!String.IsNullOrEmpty(barLayout.Id))
             {
-                NWCommandContainer xCommandBar = null;
+                LegacyCommandContainer xCommandBar = null;
                 if (JanusCommandManager.CommandBars.Contains(barLayout.Id))
                 {
-                    xCommandBar = JanusCommandManager.CommandBars[barLayout.Id] as NWCommandContainer;
+                    xCommandBar = JanusCommandManager.CommandBars[barLayout.Id] as LegacyCommandContainer;
                     xCommandBar.Commands.Clear();
                 }
                 else
@@ -1582,24 +1530,25 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                     // xCommandBar stays null when it is added.
                     switch (barLayout.BarType)
                     {
-                        case NWCommandType.Menu:
-                            xCommandBar = new NWMenuBar(barLayout.Id);
+                        case NWCommandType.MenuCommand:
+                            xCommandBar = new MenuBar(barLayout.Id);
                             break;
 
                         case NWCommandType.Toolbar:
-                            xCommandBar = new NWToolbar(barLayout.Id);
+                            xCommandBar = new Toolbar(barLayout.Id);
                             break;
 
                     }
                     JanusCommandManager.CommandBars.Add(xCommandBar);
                     xCommandBar.CommandManager = JanusCommandManager;
+                    xCommandBar.ToolbarManager = this;
                     xCommandBar.DockStyleChanged +=new DockStyleEventHandler(this.OnCommandBarMoved);
                 }
                 if (xCommandBar != null)
                 {
-                    AddCommandList(xCommandBar, barLayout.Commands, cmdLayout, null);
+                    AddCommandList(xCommandBar, barLayout.Commands, cmdLayout);
                     // post process some of the (menu) bar commands to remove empty popupmenus
-                    NWMenuBar commandMenu = xCommandBar as NWMenuBar;
+                    MenuBar commandMenu = xCommandBar as MenuBar;
                     if (commandMenu != null)
                     {
                         commandMenu.RemoveEmptyPopupMenus();
@@ -1710,7 +1659,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
                     // Menu bars get implicit accelerators and are always locked in place and not
                     // closable.
-                    if (barLayout.BarType == NWCommandType.Menu)
+                    if (barLayout.BarType == NWCommandType.MenuCommand)
                     {
                         // Define any Accelerators implicitly
                         DefineCommandAccelerators(xCommandBar as IMenu);
@@ -1726,7 +1675,36 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// Creates the hosted control for a control command once. Later calls return at once while
         /// InputControl is set.
         /// </summary>
-        private NWCommand LoadControlCommand(NWCommand controlCmd)
+        private ToolbarCommand LoadControlCommand(string commandId, IToolbarCommandRef commandRef)
+        {
+            string controlId = commandId + ToolbarCommand.AppendedControl + commandRef.ControlClass;
+            ToolbarCommand controlCmd = GetToolbarCommand(controlId) as ToolbarCommand;
+            if (controlCmd == null)
+            {
+                controlCmd = CreateCommand(controlId);
+                IBaseCommand logical = CommandManager.FindCommand(commandId);
+                if (logical != null)
+                {
+                    SetCommandProperties(controlCmd, logical);
+                }
+                SetEventHandlers(controlCmd);
+            }
+            controlCmd.ControlClass = commandRef.ControlClass;
+            controlCmd.ControlType = commandRef.ControlType;
+            LoadControlCommand(controlCmd);
+            // Commands with a control class become either StandAlone or Control.
+            if (controlCmd.ControlType == ControlCommandType.Standalone)
+            {
+                controlCmd.CommandType = CommandType.StandAlone;
+            }
+            else
+            {
+                controlCmd.CommandType = CommandType.Control;
+            }
+            return controlCmd;
+        }
+
+        private ToolbarCommand LoadControlCommand(ToolbarCommand controlCmd)
         {
             if (controlCmd == null || string.IsNullOrEmpty(controlCmd.ControlClass))
             {
@@ -1831,7 +1809,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             return controlCmd;
         }
 
-        public void InvokeCommand(ICommand cmd)
+        public void InvokeCommand(IToolbarCommand cmd)
         {
             OnCmd(cmd);
         }
@@ -1839,7 +1817,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// <summary>
         /// A command without its own click handler is passed to the linker's DoCmd.
         /// </summary>
-        private void OnCmd(ICommand command)
+        private void OnCmd(IToolbarCommand command)
         {
             if (command == null)
             {
@@ -1847,7 +1825,17 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
             if (command.ClickHandler == null)
             {
-                Linker.DoCmd(command);
+                // Without a click handler the logical command of the same id runs.
+                IBaseCommand logical = CommandManager.FindCommand(ToolbarCommand.StripControlId(command.Id));
+                IToggleCommand toggle = logical as IToggleCommand;
+                if (toggle != null)
+                {
+                    toggle.Execute(command, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIP_EXECUTION_TOOLBAR);
+                }
+                else if (logical != null && Linker != null)
+                {
+                    Linker.DoCmd(logical);
+                }
                 return;
             }
             command.ClickHandler(command);
@@ -1866,11 +1854,11 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 OverrideUpdates.UpdateCommands(updateCommandList);
                 return;
             }
-            foreach (ICommand command in updateCommandList)
+            foreach (IToolbarCommand command in updateCommandList)
             {
                 if (command.UpdateHandler == null)
                 {
-                    Linker.DoUpdateCmd(command);
+                    UpdateFromLogicalCommand(command);
                 }
                 else
                 {
@@ -1881,6 +1869,32 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 {
                     command.Enabled = false;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Brings a toolbar command in line with its logical command: its control through the
+        /// control adapter, otherwise its enabled and checked state.
+        /// </summary>
+        private void UpdateFromLogicalCommand(IToolbarCommand command)
+        {
+            if (command.ControlAdapter != null)
+            {
+                command.ControlAdapter.Update();
+                return;
+            }
+            IBaseCommand logical = CommandManager.FindCommand(ToolbarCommand.StripControlId(command.Id));
+            IToggleCommand toggle = logical as IToggleCommand;
+            if (toggle != null)
+            {
+                bool on;
+                int configId;
+                command.Enabled = toggle.CanExecute(command, out on, out configId);
+                command.On = on;
+            }
+            else if (logical != null && Linker != null)
+            {
+                Linker.DoUpdateCmd(logical);
             }
         }
 
@@ -1913,7 +1927,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 if (value == null)
                 {
                     // re-enable all the commands
-                    foreach (ICommand command in updateCommandList)
+                    foreach (IToolbarCommand command in updateCommandList)
                     {
                         command.Enabled = true;
                     }
@@ -1927,7 +1941,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// <summary>
         /// A popup without its own handler is passed to the linker's DoCmdPopup.
         /// </summary>
-        private void OnPopup(ICommand command)
+        private void OnPopup(IToolbarCommand command)
         {
             if (command == null)
             {
@@ -1935,7 +1949,11 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
             if (command.PopupHandler == null)
             {
-                Linker.DoCmdPopup(command);
+                PopupMenu logical = CommandManager.FindMenu(command.Id) as PopupMenu;
+                if (logical != null)
+                {
+                    logical.Initialize();
+                }
                 return;
             }
             command.PopupHandler(command);
@@ -1944,7 +1962,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// <summary>
         /// A popup without its own close handler is passed to the linker's DoPopupClosed.
         /// </summary>
-        private void OnPopupClosed(ICommand command)
+        private void OnPopupClosed(IToolbarCommand command)
         {
             if (command == null)
             {
@@ -1952,11 +1970,86 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
             if (command.PopupClosedHandler == null)
             {
-                Linker.DoPopupClosed(command);
                 return;
             }
             command.PopupClosedHandler(command);
         }
+
+        #region Handlers, colours and visibility
+
+        /// <summary>
+        /// Binds a click handler to a toolbar command; false when no command has the id.
+        /// </summary>
+        public bool AddCommandHandler(string commandId, NWCommandEventHandler clickHandler)
+        {
+            IToolbarCommand command = GetToolbarCommand(commandId);
+            if (command == null)
+            {
+                return false;
+            }
+            command.ClickHandler = clickHandler;
+            return true;
+        }
+
+        public bool AddCommandHandlers(string commandId, NWCommandEventHandler clickHandler, NWCommandEventHandler updateHandler)
+        {
+            IToolbarCommand command = GetToolbarCommand(commandId);
+            if (command == null)
+            {
+                return false;
+            }
+            command.ClickHandler = clickHandler;
+            command.UpdateHandler = updateHandler;
+            return true;
+        }
+
+        public bool AddPopupMenuHandlers(string commandId, NWCommandEventHandler updateHandler, NWCommandEventHandler popupHandler, NWCommandEventHandler popupClosedHandler)
+        {
+            IToolbarCommand command = GetToolbarCommand(commandId);
+            if (command == null)
+            {
+                return false;
+            }
+            command.UpdateHandler = updateHandler;
+            command.PopupHandler = popupHandler;
+            command.PopupClosedHandler = popupClosedHandler;
+            return true;
+        }
+
+        /// <summary>
+        /// True while a menu of the menu bar is open.
+        /// </summary>
+        public bool MainMenuActive
+        {
+            get { return LegacyCommandContainer.ActiveCommandBar is MenuBar; }
+        }
+
+        /// <summary>
+        /// Paints the rebars with the application's colours.
+        /// </summary>
+        public void SetToolbarColors(ApplicationColorPalette colors)
+        {
+            JanusCommandManager.LeftRebar.BackColor = colors.RebarLeftColor;
+            JanusCommandManager.TopRebar.BackColor = colors.RebarLeftColor;
+            JanusCommandManager.RightRebar.BackColor = colors.RebarRightColor;
+            JanusCommandManager.BottomRebar.BackColor = colors.RebarRightColor;
+        }
+
+        public void ShowToolbars(bool bShow)
+        {
+            m_toolbars_visible = bShow;
+            foreach (IToolbar toolbar in Toolbars)
+            {
+                toolbar.Visible = bShow;
+            }
+        }
+
+        public bool ToolbarsVisible
+        {
+            get { return m_toolbars_visible; }
+        }
+
+        #endregion
 
         #region Event definitions
         public event NWCommandEventHandler CommandMouseHover;
@@ -1965,7 +2058,9 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         public event NWCommandBarEventHandler CommandBarMoved;
         // Sent after the commandmanager has reloaded the command layout
         // This means that all custom commands are valid at this point
-        public event EventHandler CommandLayoutLoaded;
+        public event EventHandler ToolbarLayoutLoaded;
+        // Sent when the user starts customizing the command bars
+        public event EventHandler BeginCommandCustomize;
         #endregion
 
         #region Local declarations
@@ -1978,8 +2073,8 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// Holds every command wired by SetEventHandlers or CopyCommandProperties. Nothing removes
         /// entries, so commands remain listed after their bars are cleared.
         /// </summary>
-        private List<ICommand> updateCommandList = new List<ICommand>();
-        private ICommandLayout m_base_layout;
+        private List<IToolbarCommand> updateCommandList = new List<IToolbarCommand>();
+        private IToolbarLayout m_base_layout;
         private int m_top_rowcount;
         private int m_bottom_rowcount;
         private int m_left_rowcount;
@@ -1991,6 +2086,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// </summary>
         private List<string> m_hidden_bars = new List<string>();
         private IOverrideCommandUpdate m_override_updates;
+        private bool m_toolbars_visible = true;
         #endregion
     }
 }

@@ -1,4 +1,3 @@
-using PelvoTor.Core;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Janus.Windows.UI.CommandBars;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Janus.Windows.UI.CommandBars;
 
-using Autodesk.Pelvotor.Gui.Resources.Language;
 
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {

@@ -5,14 +5,12 @@ using System.ComponentModel;
 using Janus.Windows.UI.Dock;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Layout;
-using PelvoTor.Controls;
 using Autodesk.Pelvotor.Gui.Dock;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
 using Janus.Windows.Common;
 using PelvoTor.clr;
-using Autodesk.Pelvotor.Gui.Interface.ToolkitWrappers;
 
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
@@ -679,7 +677,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
             if (m_close_arg_handler != null)
             {
-                m_close_arg_handler(this, new DockWindowClosedArgs(Closed));
+                m_close_arg_handler(this, new DockWindowClosedArgs(this, Closed));
             }
         }
 
@@ -868,7 +866,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             InnerContainer.Controls.Add(ctrl);
             // Fill docking is set after the add so the control follows later resizes of the inner
             // container.
-            ctrl.Dock = DockStyle.Fill;
+            ctrl.Dock = System.Windows.Forms.DockStyle.Fill;
 
             InnerContainer.ResumeLayout(false);
             ResumeLayout(false);
@@ -1144,6 +1142,43 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         #endregion
 
+        #region IDockWindow auto-hide members
+
+        public bool Autohide
+        {
+            get { return AutoHide; }
+        }
+
+        public bool AutohideActive
+        {
+            get { return AutoHideActive; }
+            set { AutoHideActive = value; }
+        }
+
+        public event EventHandler AutohideChanged;
+
+        public event CancelEventHandler AutohideActiveChanging;
+
+        public DefaultPositionCallback DefaultPosition { get; set; }
+
+        internal void OnAutohideChanged(object sender, PanelActionEventArgs e)
+        {
+            if (e.Panel == this && AutohideChanged != null)
+            {
+                AutohideChanged(this, new EventArgs());
+            }
+        }
+
+        internal void OnAutohideActiveChanging(object sender, CancelEventArgs e)
+        {
+            if (sender == this && AutohideActiveChanging != null)
+            {
+                AutohideActiveChanging(this, e);
+            }
+        }
+
+        #endregion
+
         #region Help System
         string m_helpFile = null;
         /// <summary>
@@ -1169,8 +1204,8 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
         }
 
-        int m_helpID = 0;
-        public int HelpID
+        string m_helpID = string.Empty;
+        public string HelpID
         {
             get
             {
@@ -1191,7 +1226,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         {
             // An active command bar that handles the help request takes precedence over everything
             // else.
-            if (NWCommandContainer.ActiveCommandBar != null && NWCommandContainer.ActiveCommandBar.RequestHelp() == true)
+            if (LegacyToolbars.LegacyCommandContainer.ActiveCommandBar != null && LegacyToolbars.LegacyCommandContainer.ActiveCommandBar.RequestHelp() == true)
             {
                 return;
             }
@@ -1207,6 +1242,16 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 NWHelp.ShowHelp(this);
             }
+        }
+
+        public bool TryShowHelpForHighlight()
+        {
+            return false;
+        }
+
+        public bool TryShowHelpAtScreenPoint(Point screenPos)
+        {
+            return false;
         }
 
         public event OverrideHelpHandler OverrideHelpEvent

@@ -1,9 +1,9 @@
 using System.Drawing;
 using Janus.Windows.UI.CommandBars;
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 using System.Collections.Generic;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace PelvoTor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Menu bar with text and image items. Popups and dynamic items are registered in the

@@ -5,12 +5,12 @@ using System.Drawing;
 using System.Collections.ObjectModel;
 
 using Janus.Windows.UI.CommandBars;
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 #endregion
 
-#region Autodesk.Pelvotor.Gui.ToolkitWrappers namespace
+#region PelvoTor.Gui.ToolkitWrappers namespace
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace PelvoTor.Gui.ToolkitWrappers
 {
   /// <summary>
   /// This class implements the PelvoTor IMenu interface

@@ -1,7 +1,7 @@
 using Janus.Windows.UI.CommandBars;
-using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.Gui.Interface;
 
-namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
+namespace PelvoTor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Toolbar preset: text-only commands, docked at the top, with Name equal to the unique Key.

@@ -1,5 +1,5 @@
-namespace PelvoTor.Gui.ToolkitWrappers {
-    using PelvoTor.Gui.Interface;
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers {
+    using Autodesk.Pelvotor.Gui.Interface;
     using Janus.Windows.UI.Dock;
     using Janus.Windows.UI;
 
@@ -45,11 +45,10 @@ namespace PelvoTor.Gui.ToolkitWrappers {
         public static DropDownAnimation GetDropDownAnimation(NWDropDownStyle style) {
             switch (style) {
                 case NWDropDownStyle.None: { return DropDownAnimation.None; }
-                case NWDropDownStyle.AnimatedFromTop: { return DropDownAnimation.AnimateFromTop; }
-                case NWDropDownStyle.AnimatedFromLeft: { return DropDownAnimation.AnimateFromLeft; }
-                case NWDropDownStyle.AnimatedFromRight: { return DropDownAnimation.AnimateFromRight; }
-                case NWDropDownStyle.AnimatedFromBottom: { return DropDownAnimation.AnimateFromBottom; }
-                case NWDropDownStyle.RollFromTop: { return DropDownAnimation.RollFromTop; }
+                case NWDropDownStyle.Unfold: { return DropDownAnimation.Unfold; }
+                case NWDropDownStyle.Slide: { return DropDownAnimation.Slide; }
+                case NWDropDownStyle.Fade: { return DropDownAnimation.Fade; }
+                case NWDropDownStyle.Random: { return DropDownAnimation.Random; }
             }
 
             return default(DropDownAnimation);
@@ -61,11 +60,10 @@ namespace PelvoTor.Gui.ToolkitWrappers {
         public static NWDropDownStyle GetDropDownStyle(DropDownAnimation anim) {
             switch (anim) {
                 case DropDownAnimation.None: { return NWDropDownStyle.None; }
-                case DropDownAnimation.AnimateFromTop: { return NWDropDownStyle.AnimatedFromTop; }
-                case DropDownAnimation.AnimateFromLeft: { return NWDropDownStyle.AnimatedFromLeft; }
-                case DropDownAnimation.AnimateFromRight: { return NWDropDownStyle.AnimatedFromRight; }
-                case DropDownAnimation.AnimateFromBottom: { return NWDropDownStyle.AnimatedFromBottom; }
-                case DropDownAnimation.RollFromTop: { return NWDropDownStyle.RollFromTop; }
+                case DropDownAnimation.Unfold: { return NWDropDownStyle.Unfold; }
+                case DropDownAnimation.Slide: { return NWDropDownStyle.Slide; }
+                case DropDownAnimation.Fade: { return NWDropDownStyle.Fade; }
+                case DropDownAnimation.Random: { return NWDropDownStyle.Random; }
             }
 
             return NWDropDownStyle.None;

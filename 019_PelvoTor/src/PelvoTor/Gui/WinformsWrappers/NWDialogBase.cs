@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Layout;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.LegacyToolbars;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
@@ -46,7 +47,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 			this.AutoScaleDimensions = new SizeF(6F, 13F);
 			// The command manager needs the form at construction, so every dialog owns one even
 			// when no command file is set.
-			m_command_manager = new NWCommandManager(this);
+			m_command_manager = new ToolbarManager(this);
 			m_command_manager.AllowCustomizeCommands = false;
 		}
 
@@ -248,11 +249,20 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 		
 		#region Methods
 		/// <summary>
+		/// Whether the user may resize the dialog: a sizable border, or a fixed dialog border.
+		/// </summary>
+		public bool AllowResize
+		{
+			get { return FormBorderStyle == FormBorderStyle.Sizable; }
+			set { FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedDialog; }
+		}
+
+		/// <summary>
 		/// The ICommandManager instance that manages this dialogs commands.
 		/// By default this manager is not configured to use command files,
 		/// see the CommandFile property.
 		/// </summary>
-		public ICommandManager CommandManager
+		public IToolbarManager CommandManager
 		{
 			get { return m_command_manager; }
 		}
@@ -272,13 +282,13 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 				if (System.IO.File.Exists(value))
 				{
 					m_command_file = value;
-					NWCommandDocument doc = new NWCommandDocument(value);
+					LegacyToolbarDocument doc = new LegacyToolbarDocument(value);
 					// A parse failure is reported to the user rather than thrown, but the failing
 					// path has already been stored in m_command_file.
 					try
 					{
-						ICommandLayout comLayout = doc.GetLayout();
-						m_command_manager.BaseCommandLayout = comLayout;
+						IToolbarLayout comLayout = doc.GetLayout();
+						m_command_manager.BaseToolbarLayout = comLayout;
 					}
 					catch (Exception exc)
 					{
@@ -394,7 +404,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 		#endregion
 
 		#region Native Properties
-		NWCommandManager m_command_manager;
+		ToolbarManager m_command_manager;
 		private string m_command_file;
 		IControlCreator m_contents;
 		System.Windows.Forms.Control m_existing_contents = null;

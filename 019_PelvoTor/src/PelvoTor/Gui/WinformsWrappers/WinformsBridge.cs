@@ -173,29 +173,29 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 		/// </summary>
 		/// <param name="result"> The WinForms dialog result </param>
 		/// <returns> The PelvoTor messagebox result </returns>
-		public static NWMessageBox.Result GetMessageBoxResult( DialogResult result )
+		public static NWDialogResult GetMessageBoxResult( DialogResult result )
 		{
 			switch ( result )
 			{
 				case DialogResult.OK :
-					return NWMessageBox.Result.OK;
+					return NWDialogResult.OK;
 				case DialogResult.Yes :
-					return NWMessageBox.Result.Yes;
+					return NWDialogResult.Yes;
 				case DialogResult.Retry :
-					return NWMessageBox.Result.Retry;
+					return NWDialogResult.Retry;
 				case DialogResult.Cancel :
-					return NWMessageBox.Result.Cancel;
+					return NWDialogResult.Cancel;
 				// An unmapped result also falls back to None.
 				case DialogResult.None :
-					return NWMessageBox.Result.None;
+					return NWDialogResult.None;
 				case DialogResult.Ignore :
-					return NWMessageBox.Result.Ignore;
+					return NWDialogResult.Ignore;
 				case DialogResult.No :
-					return NWMessageBox.Result.No;
+					return NWDialogResult.No;
 				case DialogResult.Abort :
-					return NWMessageBox.Result.Abort;
+					return NWDialogResult.Abort;
 				default:
-					return NWMessageBox.Result.None;
+					return NWDialogResult.None;
 			}
 		}
 
@@ -204,26 +204,44 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 		/// </summary>
 		/// <param name="buttons"> PelvoTor message box buttons </param>
 		/// <returns> Winforms message box buttons </returns>
-		public static MessageBoxButtons GetMessageBoxButtons( NWMessageBox.Buttons buttons )
+		public static MessageBoxButtons GetMessageBoxButtons( DialogButtons buttons )
 		{
 			switch ( buttons )
 			{
-				case NWMessageBox.Buttons.AbortRetryIgnore :
+				case DialogButtons.AbortRetryIgnore :
 					return MessageBoxButtons.AbortRetryIgnore;
-				case NWMessageBox.Buttons.Ok :
+				case DialogButtons.OK :
 					return MessageBoxButtons.OK;
-				case NWMessageBox.Buttons.OkCancel :
+				case DialogButtons.OKCancel :
 					return MessageBoxButtons.OKCancel;
-				case NWMessageBox.Buttons.RetryCancel :
+				case DialogButtons.RetryCancel :
 					return MessageBoxButtons.RetryCancel;
-				case NWMessageBox.Buttons.YesNo :
+				case DialogButtons.YesNo :
 					return MessageBoxButtons.YesNo;
-				case NWMessageBox.Buttons.YesNoCancel :
+				case DialogButtons.YesNoCancel :
 					return MessageBoxButtons.YesNoCancel;
 				// An unknown button set falls back to a single OK button, so a message box is
 				// always shown with at least one button.
 				default :
 					return MessageBoxButtons.OK;
+			}
+		}
+
+		/// <summary>
+		/// Gets the WinForms default button from the given PelvoTor button id.
+		/// </summary>
+		/// <param name="button"> PelvoTor dialog button id </param>
+		/// <returns> Winforms message box default button </returns>
+		public static MessageBoxDefaultButton GetMessageBoxDefaultButton( DialogButtonID button )
+		{
+			switch ( button )
+			{
+				case DialogButtonID.Button2 :
+					return MessageBoxDefaultButton.Button2;
+				case DialogButtonID.Button3 :
+					return MessageBoxDefaultButton.Button3;
+				default :
+					return MessageBoxDefaultButton.Button1;
 			}
 		}
 

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Linq;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
+using Color = System.Drawing.Color;
 
 namespace  Autodesk.Pelvotor.Gui.Command
 {
@@ -727,12 +728,16 @@ namespace  Autodesk.Pelvotor.Gui.Command
 	/// <inheritdoc/>
 	public class SeparatorRef : CommandRefDefinition
 	{
+		public SeparatorRef() : base(CommandRefTypes.Separator.ToString() + Count++) { }
+
 		static private int Count { get; set; }
 	}
 
 	/// <inheritdoc/>
 	public class PlaceholderRef : CommandRefDefinition
 	{
+		public PlaceholderRef() : base(CommandRefTypes.Placeholder.ToString() + Count++) { }
+
 		static private int Count { get; set; }
 	}
 

@@ -14,9 +14,9 @@ namespace Autodesk.Pelvotor.Gui.Command
     /// </summary>
     public class SimpleExecuteCommand : IExecuteCommand, IBaseCommand, IHelp
     {
-        private ICommand m_bound_cmd = null;
+        private System.Windows.Input.ICommand m_bound_cmd = null;
         
-        public SimpleExecuteCommand(string id, ICommand bound_cmd)
+        public SimpleExecuteCommand(string id, System.Windows.Input.ICommand bound_cmd)
         {
             CommandId = id;
             m_bound_cmd = bound_cmd;

@@ -10,6 +10,8 @@ namespace Autodesk.Pelvotor.Gui.Dock
 	/// </summary>
 	public class NWDockGroup : CollectionBase, IDockGroup, IDock
 	{
+		public bool LimitSize { get; set; }
+
         public NWDockGroup(string name)
         {
             Name = name;

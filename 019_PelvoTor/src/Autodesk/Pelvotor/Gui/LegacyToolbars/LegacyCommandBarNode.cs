@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Plugins;
 using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars

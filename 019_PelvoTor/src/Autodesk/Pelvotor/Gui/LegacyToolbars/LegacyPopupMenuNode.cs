@@ -3,7 +3,6 @@ using System.Xml;
 using System.Drawing;
 
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Plugins;
 using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars

@@ -9,13 +9,7 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.EventHandlers;
-using Autodesk.Pelvotor.Gui.GlobalParameters;
 using Autodesk.Pelvotor.Gui.Logic;
-using Autodesk.Pelvotor.Gui.CustomGuiElement.Command;
-using Autodesk.Pelvotor.Gui.CustomGuiElement.Generic;
-using Autodesk.Pelvotor.Gui.Options.AdvancedSettings;
-using Autodesk.Pelvotor.Api.Internal;
 using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars

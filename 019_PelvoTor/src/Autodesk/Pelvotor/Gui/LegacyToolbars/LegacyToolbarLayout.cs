@@ -375,7 +375,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
             if (existingCmdRef != null) {
               // Modify button state.
-              if (cmdRef.Accelerator != Keys.None && String.IsNullOrEmpty (existingCmdRef.CustomText)) {
+              if (cmdRef.Accelerator != (char)Keys.None && String.IsNullOrEmpty (existingCmdRef.CustomText)) {
                 existingCmdRef.Accelerator = cmdRef.Accelerator;
               }
 

@@ -8,7 +8,6 @@ using Autodesk.Pelvotor.Api.Plugins;
 using System.Collections;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.Options;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Events;
-using Autodesk.Pelvotor.Gui.Plugins;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 

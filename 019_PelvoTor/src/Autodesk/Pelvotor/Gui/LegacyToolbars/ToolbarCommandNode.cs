@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Plugins;
 using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars

@@ -15,9 +15,7 @@ using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
 
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
-using Autodesk.Pelvotor.Gui.WPFWrappers;
 
-using Autodesk.Pelvotor.Gui.Physical.Internal;
 
 namespace Autodesk.Pelvotor.Gui.Physical
 {

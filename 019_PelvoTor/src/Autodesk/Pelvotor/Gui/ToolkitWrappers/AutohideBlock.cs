@@ -23,10 +23,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 return;
             
             m_window = window;
-            if(m_window.AutoHide)
+            if(m_window.Autohide)
             {
                 // The slid-out state is recorded so Dispose can show it again.
-                m_autohide_active = m_window.AutoHideActive;
+                m_autohide_active = m_window.AutohideActive;
                 m_window.AutohideActiveChanging += new CancelEventHandler(OnAutohideActiveChanging);
             }
         }
@@ -38,7 +38,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         public void Dispose()
         {
-            if(null != m_window && m_window.AutoHide)
+            if(null != m_window && m_window.Autohide)
             {
                 m_window.AutohideActiveChanging -= new CancelEventHandler(OnAutohideActiveChanging);
 
