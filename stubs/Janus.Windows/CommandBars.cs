@@ -895,7 +895,7 @@ namespace Janus.Windows.UI.CommandBars
         protected Label lblAssigned = new Label();
         protected Label lblInfo1 = new Label();
         protected Label lblInfo2 = new Label();
-        protected GroupBox grpDescription = new GroupBox();
+        protected Janus.Windows.EditControls.UIGroupBox grpDescription = new Janus.Windows.EditControls.UIGroupBox();
         protected ListBox lbCategories = new ListBox();
         protected ListBox lbCommands = new ListBox();
         protected ListBox lbCurrentShortcuts = new ListBox();

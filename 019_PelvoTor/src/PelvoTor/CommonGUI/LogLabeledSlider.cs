@@ -5,7 +5,8 @@ using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui.Events;
-using PelvoTor.clr;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
 using System.Runtime.CompilerServices;
 
 using WinForms = System.Windows.Forms;
@@ -13,18 +14,17 @@ using WinForms = System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
-    using LcOaUnit = PelvoTor.clr.LcOaUnit;
 	/// <summary>
 	/// Slider with its minimum and maximum printed underneath in the chosen unit mode.
 	/// </summary>
 	public class LogLabeledSlider : LogComposite
 	{
-		private LcOaUnit.Angular	m_angular_working	= LcOaUnit.Angular.kDegrees;
-		private LcOaUnit.Angular	m_angular_display	= LcOaUnit.Angular.kDegrees;
+		private LcOaUnitAngular	m_angular_working	= LcOaUnitAngular.Degrees;
+		private LcOaUnitAngular	m_angular_display	= LcOaUnitAngular.Degrees;
 		private bool				m_updating;
-		private eUnitType			m_mode;
-		private LcOaUnit.Linear		m_linear_working;
-		private LcOaUnit.Linear		m_linear_display;
+		private UnitType			m_mode;
+		private Units		m_linear_working;
+		private Units		m_linear_display;
 		private LogSlider			m_slider;
 		private LogLabel			m_min_label, m_max_label;
 
@@ -125,8 +125,9 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		public double LargeStepSize
 		{
-			get { return m_slider.LargeStepSize; }
-			set { m_slider.LargeStepSize = value; }
+			// The newer slider has one step for keyboard and page moves (PhysSlider sets both).
+			get { return m_slider.StepSize; }
+			set { m_slider.StepSize = value; }
 		}
 
 		public bool ShowTicks
@@ -190,13 +191,13 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 			switch (Mode)
 			{
-			case eUnitType.None:
+			case UnitType.None:
 				text = Convert.ToDouble(inputVal).ToString();
 				break;
-			case eUnitType.Linear:
+			case UnitType.Linear:
 				text = UnitUtils.PrintLocalisedNumber(Convert.ToDouble(inputVal), LinearWorkingUnit, LinearDisplayUnit);
 				break;
-			case eUnitType.Angular:
+			case UnitType.Angular:
 				// Angles are printed as if the value is in degrees; AngularWorkingUnit is not used
 				// in this conversion.
 				text = UnitUtils.PrintLocalisedNumberAngular(Convert.ToDouble(inputVal), AngularDisplayUnit);
@@ -206,7 +207,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			return text;
 		}
 
-		public eUnitType Mode
+		public UnitType Mode
 		{
 			get { return m_mode; }
 			// Changing the mode does not redraw the labels; set a unit or the range afterwards to
@@ -214,7 +215,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			set { m_mode = value; }
 		}
 
-		public LcOaUnit.Linear LinearWorkingUnit
+		public Units LinearWorkingUnit
 		{
 			get { return m_linear_working; }
 			set
@@ -231,7 +232,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			}
 		}
 
-		public LcOaUnit.Linear LinearDisplayUnit
+		public Units LinearDisplayUnit
 		{
 			get { return m_linear_display; }
 			set
@@ -247,7 +248,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			}
 		}
 
-        public LcOaUnit.Angular AngularWorkingUnit
+        public LcOaUnitAngular AngularWorkingUnit
         {
             get { return m_angular_working; }
             set
@@ -263,7 +264,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             }
         }
 
-        public LcOaUnit.Angular AngularDisplayUnit
+        public LcOaUnitAngular AngularDisplayUnit
         {
             get { return m_angular_display; }
             set

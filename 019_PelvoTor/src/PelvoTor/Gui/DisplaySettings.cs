@@ -1,5 +1,8 @@
 namespace Autodesk.Pelvotor.Gui
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
+    using LcUSysError = PelvoTor.clr.LcUSysError;
     using System;
     using System.Drawing;
     using Microsoft.Win32;
@@ -119,6 +122,14 @@ namespace Autodesk.Pelvotor.Gui
                 m_dlg_font = SystemFonts.IconTitleFont;
         }
 
+        /// <summary>
+        /// The menu font of the user's interface settings (PopupMenu gives it to context menus).
+        /// </summary>
+        public static Font MenuFont
+        {
+            get { return SystemFonts.MenuFont; }
+        }
+
         private static Font m_dlg_font;
         public static Font DialogFont
         {
@@ -191,7 +202,7 @@ namespace Autodesk.Pelvotor.Gui
             // Abort posts the message as an error-severity report; otherwise it is only logged.
             // The message text is the same either way.
             if (abort)
-                LcUError.PostWideString(LcUSysError.Severity.LCUERROR_ERROR, ret_msg);
+                LcUError.PostWideString(LcUSysError.Severity.eERROR, ret_msg);
             else
                 LcUError.LogWideString(ret_msg);
 

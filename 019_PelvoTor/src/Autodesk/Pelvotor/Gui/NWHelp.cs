@@ -8,6 +8,11 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUSession = PelvoTor.clr.LcUSession;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+    using LcUOption = PelvoTor.clr.LcUOption;
     public class NWHelp
     {
         #region Interface

@@ -528,7 +528,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
                if (physCtrl == null)
                   return helpFile;
 
-               Control baseCtrl = physCtrl.BaseControl as Control;
+               Control baseCtrl = physCtrl.BaseControlObject as Control;
                if (baseCtrl != null)
                {
                   IHelp helpCtrl = NWHelp.GetHelp(baseCtrl);

@@ -276,13 +276,37 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
 		public void Show()
 		{
+			if (!OnDialogOpening())
+				return;
 			InitializeDialog();
 			OnLogicChanged(this, new Events.LogDialogArgs(Events.LogDialogArgs.EventType.Show));
+		}
+
+		/// <summary>
+		/// Raised before the dialog opens (Show or ShowModal); setting Cancel keeps it closed
+		/// (NWMessageBox routes its PreMessageBox event through this).
+		/// </summary>
+		public event System.ComponentModel.CancelEventHandler DialogOpening;
+
+		/// <summary>
+		/// Whether the caller asked for a Help button (NWMessageBox sets it when a help file or
+		/// topic is given); the help request itself goes through HelpFile/HelpID.
+		/// </summary>
+		public bool ShowHelpButton { get; set; }
+
+		private bool OnDialogOpening()
+		{
+			System.ComponentModel.CancelEventArgs cea = new System.ComponentModel.CancelEventArgs();
+			if (DialogOpening != null)
+				DialogOpening(this, cea);
+			return !cea.Cancel;
 		}
 
 		[SuppressMessage( "Microsoft.Usage", "CA2244:DoNotCallOverridableMethodsInConstructors" )]
 		public NWDialogResult ShowModal()
 		{
+			if (!OnDialogOpening())
+				return NWDialogResult.Cancel;
 			InitializeDialog();
 			OnLogicChanged(this, new Events.LogDialogArgs(Events.LogDialogArgs.EventType.ShowModal));
 			return m_result;

@@ -19,8 +19,8 @@ namespace Autodesk.Pelvotor.Gui.Logic
         private eUnitType m_mode;
         private LcOaUnit.Linear m_linear_working;
         private LcOaUnit.Linear m_linear_display;
-        private LcOaUnit.Angular m_angular_working = LcOaUnit.Angular.Degrees;
-        private LcOaUnit.Angular m_angular_display = LcOaUnit.Angular.Degrees;
+        private LcOaUnit.Angular m_angular_working = LcOaUnit.Angular.eDEGREES;
+        private LcOaUnit.Angular m_angular_display = LcOaUnit.Angular.eDEGREES;
 
         #endregion
 

@@ -14,6 +14,7 @@ using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
+	using LcUResource = PelvoTor.clr.LcUResource;
 	/// <summary> Implementation of the IDockWindow interface </summary>
     public class NWDockWindow : UIPanel, IDockWindow, IDock, IHelp
     {
@@ -677,7 +678,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             }
             if (m_close_arg_handler != null)
             {
-                m_close_arg_handler(this, new DockWindowClosedArgs(this, Closed));
+                m_close_arg_handler(new DockWindowClosedArgs(this, Closed));
             }
         }
 

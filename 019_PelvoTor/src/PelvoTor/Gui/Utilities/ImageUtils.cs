@@ -47,6 +47,20 @@ namespace Autodesk.Pelvotor.Gui.Utilities
     }
 
     /// <summary>
+    /// Loads the image a command's icon Uri names (LogCommandButton shows it); a file Uri or a
+    /// relative one is looked up like LoadImages does. Null when there is none or it is not found.
+    /// </summary>
+    public static Image ImageFromUri(Uri icon)
+    {
+      if (icon == null)
+        return null;
+      string file = icon.IsAbsoluteUri ? (icon.IsFile ? icon.LocalPath : null) : icon.OriginalString;
+      if (string.IsNullOrEmpty(file))
+        return null;
+      return LoadImages(new string[] { file })[0];
+    }
+
+    /// <summary>
     /// Loads an image from an .ico file
     /// </summary>
     /// <param name="image_file">path to the icon file</param>

@@ -33,6 +33,16 @@ public class ManipPopup
 	protected static void PopupI(Point pos, PopupClose closeCallback,
 		Control ctrl)
 	{
+		PopupI(pos, closeCallback, ctrl, true);
+	}
+
+	/// <summary>
+	/// As above; focus says whether the shown control takes the focus (the newer SliderPopup
+	/// asks for it, the newer ColorPopup opens its picker itself and does not).
+	/// </summary>
+	protected static void PopupI(Point pos, PopupClose closeCallback,
+		Control ctrl, bool focus)
+	{
 		m_dropdown = new Form();
 		m_dropdown.Location = pos;
 		m_dropdown.SizeGripStyle = SizeGripStyle.Hide;
@@ -67,7 +77,8 @@ public class ManipPopup
 		m_dropdown.ClientSize = size;
 		m_dropdown.Show();
 		ctrl.Show();
-		ctrl.Focus();
+		if (focus)
+			ctrl.Focus();
 	}
 
 	// handle stuff changing in the list

@@ -5,6 +5,9 @@ using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUSysError = PelvoTor.clr.LcUSysError;
     /// <summary>
     /// Borderless, top-most pop-up that fades in, stays for a set interval, then hides itself;
     /// closing is cancelled unless CanClose is set.
@@ -181,7 +184,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             // returned, so a missing file will fail in Bitmap.FromFile.
             if (!LcUResource.FindDataFile(DisplaySettings.ImageSubDir, imageFileName, out file, 60u))
             {
-                LcUError.PostWideString(LcUSysError.Severity.SevError, string.Format("Error loading Balloon Tip image: {0}", imageFileName));
+                LcUError.PostWideString(LcUSysError.Severity.eERROR, string.Format("Error loading Balloon Tip image: {0}", imageFileName));
             }
             Image bmp = Bitmap.FromFile(file);
             return bmp;

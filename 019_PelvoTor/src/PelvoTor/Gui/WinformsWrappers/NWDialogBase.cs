@@ -293,7 +293,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 					catch (Exception exc)
 					{
 						string str = string.Format(NWString.GetResString("GenericGUI_ParsingError{0}InFile{1}"), "\n\n" + exc.ToString(), value);
-						PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.ERROR_UI, str);
+						PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.eERROR, str);
 					}
 				}
 			}

@@ -113,6 +113,19 @@ namespace Autodesk.Pelvotor.Gui.Command
             }
         }
 
+        /// <summary>
+        /// Gives OverrideHelpEvent handlers the help request (PopupMenu asks on F1 over a menu
+        /// item); true when one of them handled it.
+        /// </summary>
+        public bool TryOverrideHelpEvent()
+        {
+            if (OverrideHelpEvent == null)
+                return false;
+            OverrideHelpArgs args = new OverrideHelpArgs();
+            OverrideHelpEvent(this, args);
+            return args.Handled;
+        }
+
         public bool TryShowHelpForHighlight()
         {
             return false;

@@ -6,6 +6,10 @@ using Microsoft.Win32;
 
 namespace Autodesk.Pelvotor.Gui.Command
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcUOption = PelvoTor.clr.LcUOption;
+    using LcUExOptionSet = PelvoTor.clr.LcUExOptionSet;
+    using LcUOptInt32RangeValidator = PelvoTor.clr.LcUOptInt32RangeValidator;
     /// <summary>
     /// An item of the host-side registry MRU list.
     /// </summary>

@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Command
 {
+    using LcUCIP = PelvoTor.clr.LcUCIP;
     //
     // Summary:
     //     Execute (button) command with support for an inner ICommand class

@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Gui.Dock
 {
+    using LcUError = PelvoTor.clr.LcUError;
     /// <summary>
     /// Parses a docking-layout XML file or stream into the layout tree. Windows are deserialized
     /// with XmlSerializer, while groups are read by hand node by node.

@@ -103,7 +103,12 @@ namespace Autodesk.Pelvotor.Gui.Events
          /// Enum constant for InputMaskChanged event type.
          /// </summary>
          
-         InputMaskChanged
+         InputMaskChanged,
+
+         /// <summary>
+         /// Enum constant for ShowInvalid event type (older LogEditControl).
+         /// </summary>
+         ShowInvalid
       };
 
       #endregion

@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 {
+  using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
   /// <summary>
   /// Control adapter that interfaces with a LogFormatNumericSpin gui control.
   /// Used to corresponds to the IFloatCommand.

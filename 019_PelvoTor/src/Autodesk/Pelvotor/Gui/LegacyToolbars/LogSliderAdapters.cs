@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 {
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
     /// <summary>
     /// Connects a LogSlider to an IFloatCommand. Slider drags are sent to the command as Start,
     /// Change and End events, and Update copies the command's value back to the slider.

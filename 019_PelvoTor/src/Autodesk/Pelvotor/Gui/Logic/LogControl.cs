@@ -426,13 +426,13 @@ namespace Autodesk.Pelvotor.Gui.Logic
         {
             switch (e.Type)
             {
-                case NWKeyArgs.EventType.Down:
+                case NWKeyArgs.EventType.KeyDown:
                     if (this.KeyDown != null)
                     {
                         this.KeyDown(this, e);
                     }
                     break;
-                case NWKeyArgs.EventType.Up:
+                case NWKeyArgs.EventType.KeyUp:
                     if (this.KeyUp != null)
                     {
                         this.KeyUp(this, e);

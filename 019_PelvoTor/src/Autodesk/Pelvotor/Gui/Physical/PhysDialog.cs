@@ -247,20 +247,20 @@ namespace Autodesk.Pelvotor.Gui.Physical
          catch(System.IO.IOException ioe)
          {
             string format = "Failed to save dialog layout for {0} - Cannot open file {1}: \n{2}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.Name, layoutFilename, ioe.ToString()));
          }
          catch(System.Runtime.InteropServices.ExternalException ee)
          {
             string format = "Failed to save dialog layout for {0} - Cannot run csc.exe:\n{1}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.Name, ee.ToString()));
          }
          catch(System.Exception e)
          {
             // The other handlers name the dialog by Name, but this one uses the window text.
             string format = "Failed to save dialog layout for {0} - {1} is corrupt: {2}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.baseControl.Text, layoutFilename, e.ToString()));
          }
       }
@@ -305,19 +305,19 @@ namespace Autodesk.Pelvotor.Gui.Physical
          catch(System.IO.IOException ioe)
          {
             string format = "{0} dialog layout not loaded - Cannot open file {1}: \n{2}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.Name, layoutFilename, ioe.ToString()));
          }
          catch(System.Runtime.InteropServices.ExternalException ee)
          {
             string format = "{0} dialog layout not loaded - Cannot run csc.exe:\n{1}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.Name, ee.ToString()));
          }
          catch(System.Exception e)
          {
             string format = "{0} dialog layout not loaded - {1} is corrupt: \n{2}\n";
-            Pelvotor.Api.Interop.LcUError.LogWideString(
+            PelvoTor.clr.LcUError.LogWideString(
                string.Format(format, this.Name, layoutFilename, e.ToString()));
          }
       }

@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
          {
             switch(ce.Type)
             {
-               case Autodesk.Pelvotor.Gui.Events.EditControlArgs.EventType.SetValidator :
+               case Autodesk.Pelvotor.Gui.Events.EditControlArgs.EventType.ValidatorChanged :
                   this.Validator = (ce.Value as Utilities.IInputValidator);
                   break;
 

@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
+  using LcUResource = PelvoTor.clr.LcUResource;
   using System.ComponentModel;
   using System.Drawing;
   using System.Windows.Forms;

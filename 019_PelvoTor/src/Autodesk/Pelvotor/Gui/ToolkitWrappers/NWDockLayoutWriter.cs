@@ -19,6 +19,7 @@ using Microsoft.CSharp;
 
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
+	using LcUError = PelvoTor.clr.LcUError;
 	/// <summary>
 	/// Writes the panel manager's docking layout as indented XML: one root node, groups recursing
 	/// into their panels.

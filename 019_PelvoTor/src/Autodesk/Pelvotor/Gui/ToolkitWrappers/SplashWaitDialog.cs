@@ -8,6 +8,8 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUSession = PelvoTor.clr.LcUSession;
     /// <summary>
     /// MICFC helper class for new wait dialog.
     /// </summary>
