@@ -735,17 +735,17 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 
           // Node names are matched case-insensitively against the enum member names. Any
           // unrecognised node is treated as a single named control.
-          if (currNode.LocalName.Equals(ControlLayoutType.Component.ToString(), StringComparison.OrdinalIgnoreCase))
+          if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutReference.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddComposite(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Winforms.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSpacer.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             Control winform = new Control();
             winform.AutoSize = true;
             AddWinformsControl(parent, winform, logicalComposite, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Panel.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutScrollPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             //Add a panel to the tab/parent
             Panel panel = new Panel();
@@ -774,7 +774,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             UpdateParentSize(logicalComposite, parent, panel);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Grid.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutGrid.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             TableLayoutPanel gridLayout = new TableLayoutPanel();
             if (!logicalComposite.InternalSpacing)
@@ -802,11 +802,11 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             UpdateGridLayout(gridLayout);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Flow.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutFlowPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddFlowPanel(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Splitter.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSplitPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddSplitterPanel(logicalComposite, parent, currNode);
           }

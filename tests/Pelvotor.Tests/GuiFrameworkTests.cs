@@ -1,0 +1,137 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Physical;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    /// <summary>
+    /// The GUI framework (019): logical controls made physical by the control factory and laid out
+    /// from a layout XML, the command system read from a command XML, and the message box. WinForms,
+    /// under Xvfb.
+    /// </summary>
+    public class GuiFrameworkTests
+    {
+        // A dialog whose contents are Log* controls: ControlInit registers the physical controls, the
+        // contents' layout file places them in a grid, and a logical change reaches the physical one.
+        // (No button row: Mono's WinForms lacks Control.LogicalToDeviceUnits, which PhysButton calls.)
+        [Fact]
+        public void LogDialogLaysOutFactoryMadeControlsFromItsLayoutXml()
+        {
+            ControlInit.Init();
+            var contents = new LogContainer { Name = "gftContents" };
+            var caption = new LogLabel { Name = "gftCaption", Text = "Run" };
+            var option = new LogCheckBox { Name = "gftOption", Text = "Option" };
+            contents.AddControl(caption);
+            contents.AddControl(option);
+            contents.LayoutFile = WriteTemp(".xml",
+                "<ComponentList><GUIComponent NameID='gftContents'><kControlLayoutGrid><Controls>" +
+                "<Label NameID='gftCaption'><CellProperties><StartX>1</StartX><StartY>0</StartY></CellProperties></Label>" +
+                "<CheckBox NameID='gftOption'><CellProperties><StartX>0</StartX><StartY>1</StartY></CellProperties></CheckBox>" +
+                "</Controls></kControlLayoutGrid></GUIComponent></ComponentList>");
+
+            var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
+            dialog.Show();
+            try
+            {
+                Control form = ((PhysControl)dialog.PhysicalControl).BaseCtrl;
+                Control captionLabel = Descendants(form).Single(c => c is Label && c.Text == "Run");
+                Control optionBox = Descendants(form).Single(c => c is CheckBox && c.Text == "Option");
+                var grid = (TableLayoutPanel)captionLabel.Parent;
+                Assert.Same(grid, optionBox.Parent);
+                Assert.Equal(new TableLayoutPanelCellPosition(1, 0), grid.GetCellPosition(captionLabel));
+                Assert.Equal(new TableLayoutPanelCellPosition(0, 1), grid.GetCellPosition(optionBox));
+
+                caption.Text = "Go";
+                Assert.Equal("Go", captionLabel.Text);
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
+        // A command XML gives the commands and popup menus; a handler bound by id runs when the
+        // command is run by id, after its can-execute handler lets it.
+        [Fact]
+        public void CommandXmlGivesCommandsWhoseBoundHandlersRun()
+        {
+            string file = WriteTemp(".xml",
+                "<CommandDefinition>" +
+                "<Category ID='GftCategory'><Command ID='GftRun'><Toggle>true</Toggle></Command><Command ID='GftStop'/></Category>" +
+                "<PopupMenu ID='GftMenu'><CommandList><CommandRef CommandID='GftStop'/><CommandRef CommandID='GftRun'/></CommandList></PopupMenu>" +
+                "</CommandDefinition>");
+
+            CommandManager.AddCommands(CommandDocument.LoadFile(file).GetCommandStructureDefinition());
+
+            var run = (ToggleCommand)CommandManager.FindCommand("GftRun");
+            Assert.True(run.Toggles);
+            Assert.Equal(new[] { "GftStop", "GftRun" },
+                CommandManager.FindMenu("GftMenu").Commands.Select(c => c.CommandId).ToArray());
+
+            int runs = 0;
+            bool enabled = false;
+            CommandManager.AddCommandHandlers("GftRun",
+                new CommandExecuteHandler(cmd => runs++),
+                new CommandCanExecuteHandler(cmd => cmd.Enabled = enabled));
+            Assert.False(CommandManager.OnExecuteCommand("GftRun"));
+            enabled = true;
+            Assert.True(CommandManager.OnExecuteCommand("GftRun"));
+            Assert.Equal(1, runs);
+        }
+
+        // A PreMessageBox listener may stop a message box from opening (batch use): the box built
+        // for the message does not show, ShowModal returns, and PostMessageBox still follows.
+        [Fact]
+        public void MessageBoxCancelledByPreMessageBoxReturnsWithoutShowing()
+        {
+            object opening = null;
+            int posts = 0;
+            CancelEventHandler pre = (s, e) => { opening = s; e.Cancel = true; };
+            EventHandler post = (s, e) => posts++;
+            NWMessageBox.PreMessageBox += pre;
+            NWMessageBox.PostMessageBox += post;
+            try
+            {
+                NWMessageBox.Initialise();
+                NWDialogResult result = NWMessageBox.Show("Saved", "Framework test", DialogButtons.OKCancel,
+                    NWMessageBox.Icon.Warning, "Details", "More text");
+
+                Assert.NotEqual(NWDialogResult.OK, result);
+                var dialog = Assert.IsAssignableFrom<LogDialog>(opening);
+                Assert.Equal("Framework test", dialog.Title);
+                Assert.Null(dialog.PhysicalControl);
+                Assert.Equal(1, posts);
+            }
+            finally
+            {
+                NWMessageBox.PreMessageBox -= pre;
+                NWMessageBox.PostMessageBox -= post;
+            }
+        }
+
+        private static string WriteTemp(string extension, string text)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+    }
+}
