@@ -31,11 +31,12 @@ namespace Pelvotor.Tests
             var option = new LogCheckBox { Name = "gftOption", Text = "Option" };
             contents.AddControl(caption);
             contents.AddControl(option);
+            string grid = ControlLayoutType.kControlLayoutGrid.ToString();
             contents.LayoutFile = WriteTemp(".xml",
-                "<ComponentList><GUIComponent NameID='gftContents'><kControlLayoutGrid><Controls>" +
+                "<ComponentList><GUIComponent NameID='gftContents'><" + grid + "><Controls>" +
                 "<Label NameID='gftCaption'><CellProperties><StartX>1</StartX><StartY>0</StartY></CellProperties></Label>" +
                 "<CheckBox NameID='gftOption'><CellProperties><StartX>0</StartX><StartY>1</StartY></CellProperties></CheckBox>" +
-                "</Controls></kControlLayoutGrid></GUIComponent></ComponentList>");
+                "</Controls></" + grid + "></GUIComponent></ComponentList>");
 
             var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
             dialog.Show();
@@ -44,10 +45,10 @@ namespace Pelvotor.Tests
                 Control form = ((PhysControl)dialog.PhysicalControl).BaseCtrl;
                 Control captionLabel = Descendants(form).Single(c => c is Label && c.Text == "Run");
                 Control optionBox = Descendants(form).Single(c => c is CheckBox && c.Text == "Option");
-                var grid = (TableLayoutPanel)captionLabel.Parent;
-                Assert.Same(grid, optionBox.Parent);
-                Assert.Equal(new TableLayoutPanelCellPosition(1, 0), grid.GetCellPosition(captionLabel));
-                Assert.Equal(new TableLayoutPanelCellPosition(0, 1), grid.GetCellPosition(optionBox));
+                var table = (TableLayoutPanel)captionLabel.Parent;
+                Assert.Same(table, optionBox.Parent);
+                Assert.Equal(new TableLayoutPanelCellPosition(1, 0), table.GetCellPosition(captionLabel));
+                Assert.Equal(new TableLayoutPanelCellPosition(0, 1), table.GetCellPosition(optionBox));
 
                 caption.Text = "Go";
                 Assert.Equal("Go", captionLabel.Text);
