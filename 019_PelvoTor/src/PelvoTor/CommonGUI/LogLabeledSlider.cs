@@ -1,29 +1,30 @@
 using System;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Utilities;
-using PelvoTor.Gui.Events;
-using PelvoTor.clr;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Utilities;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
 using System.Runtime.CompilerServices;
 
 using WinForms = System.Windows.Forms;
 
 
-namespace PelvoTor.CommonGUI
+namespace Autodesk.Pelvotor.Gui.Common
 {
 	/// <summary>
 	/// Slider with its minimum and maximum printed underneath in the chosen unit mode.
 	/// </summary>
 	public class LogLabeledSlider : LogComposite
 	{
-		private LcOaUnit.Angular	m_angular_working	= LcOaUnit.Angular.kDegrees;
-		private LcOaUnit.Angular	m_angular_display	= LcOaUnit.Angular.kDegrees;
+		private LcOaUnitAngular	m_angular_working	= LcOaUnitAngular.Degrees;
+		private LcOaUnitAngular	m_angular_display	= LcOaUnitAngular.Degrees;
 		private bool				m_updating;
-		private eUnitType			m_mode;
-		private LcOaUnit.Linear		m_linear_working;
-		private LcOaUnit.Linear		m_linear_display;
+		private UnitType			m_mode;
+		private Units		m_linear_working;
+		private Units		m_linear_display;
 		private LogSlider			m_slider;
 		private LogLabel			m_min_label, m_max_label;
 
@@ -124,8 +125,9 @@ namespace PelvoTor.CommonGUI
 
 		public double LargeStepSize
 		{
-			get { return m_slider.LargeStepSize; }
-			set { m_slider.LargeStepSize = value; }
+			// The newer slider has one step for keyboard and page moves (PhysSlider sets both).
+			get { return m_slider.StepSize; }
+			set { m_slider.StepSize = value; }
 		}
 
 		public bool ShowTicks
@@ -189,13 +191,13 @@ namespace PelvoTor.CommonGUI
 
 			switch (Mode)
 			{
-			case eUnitType.None:
+			case UnitType.None:
 				text = Convert.ToDouble(inputVal).ToString();
 				break;
-			case eUnitType.Linear:
+			case UnitType.Linear:
 				text = UnitUtils.PrintLocalisedNumber(Convert.ToDouble(inputVal), LinearWorkingUnit, LinearDisplayUnit);
 				break;
-			case eUnitType.Angular:
+			case UnitType.Angular:
 				// Angles are printed as if the value is in degrees; AngularWorkingUnit is not used
 				// in this conversion.
 				text = UnitUtils.PrintLocalisedNumberAngular(Convert.ToDouble(inputVal), AngularDisplayUnit);
@@ -205,7 +207,7 @@ namespace PelvoTor.CommonGUI
 			return text;
 		}
 
-		public eUnitType Mode
+		public UnitType Mode
 		{
 			get { return m_mode; }
 			// Changing the mode does not redraw the labels; set a unit or the range afterwards to
@@ -213,7 +215,7 @@ namespace PelvoTor.CommonGUI
 			set { m_mode = value; }
 		}
 
-		public LcOaUnit.Linear LinearWorkingUnit
+		public Units LinearWorkingUnit
 		{
 			get { return m_linear_working; }
 			set
@@ -230,7 +232,7 @@ namespace PelvoTor.CommonGUI
 			}
 		}
 
-		public LcOaUnit.Linear LinearDisplayUnit
+		public Units LinearDisplayUnit
 		{
 			get { return m_linear_display; }
 			set
@@ -246,7 +248,7 @@ namespace PelvoTor.CommonGUI
 			}
 		}
 
-        public LcOaUnit.Angular AngularWorkingUnit
+        public LcOaUnitAngular AngularWorkingUnit
         {
             get { return m_angular_working; }
             set
@@ -262,7 +264,7 @@ namespace PelvoTor.CommonGUI
             }
         }
 
-        public LcOaUnit.Angular AngularDisplayUnit
+        public LcOaUnitAngular AngularDisplayUnit
         {
             get { return m_angular_display; }
             set

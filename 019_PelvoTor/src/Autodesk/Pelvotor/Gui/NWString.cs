@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Gui.Interface.Native;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// Methods for manipulation strings related to the complete Pelvotor GUI framework.
     /// </summary>
@@ -31,6 +32,23 @@ namespace Autodesk.Pelvotor.Gui
             }
         }
 
+
+        /// <summary>
+        /// The UI string stored under a resource id (the id itself when there is none).
+        /// </summary>
+        public static string GetResString(string id)
+        {
+            return Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(id);
+        }
+
+        /// <summary>
+        /// The UI string stored under a resource id, or an empty string when there is none.
+        /// </summary>
+        public static string TryGetResString(string id)
+        {
+            string text = GetResString(id);
+            return text == id ? string.Empty : text;
+        }
 
         /// <summary>
         /// Truncates the specified path by inserting ellipses between elements as needed so that the path remains

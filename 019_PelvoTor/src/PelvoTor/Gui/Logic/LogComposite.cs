@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Layout;
-using PelvoTor.Gui.Physical;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.Physical;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
    /// <summary>
    /// A composite represents a series of sub windows/controls arranged in some 
@@ -389,6 +389,17 @@ namespace PelvoTor.Gui.Logic
          }
       }
 
+      /// <summary>
+      /// Refreshes the layout; force rebuilds it from the layout description even when nothing
+      /// is marked as changed.
+      /// </summary>
+      public void RefreshLayout(bool force)
+      {
+         if (force)
+            m_update_layout = true;
+         RefreshLayout();
+      }
+
       protected void SetUpdateFlag()
       {
          m_update_layout = true;
@@ -497,7 +508,7 @@ namespace PelvoTor.Gui.Logic
          if (e.Handled)
             return;
 
-         if (sender.HelpFile == string.Empty || sender.HelpID == 0)
+         if (sender.HelpFile == string.Empty || string.IsNullOrEmpty(sender.HelpID))
          {
             ShowHelp();
             e.Handled = true;
@@ -517,7 +528,7 @@ namespace PelvoTor.Gui.Logic
                if (physCtrl == null)
                   return helpFile;
 
-               Control baseCtrl = physCtrl.BaseControl as Control;
+               Control baseCtrl = physCtrl.BaseControlObject as Control;
                if (baseCtrl != null)
                {
                   IHelp helpCtrl = NWHelp.GetHelp(baseCtrl);
@@ -533,13 +544,13 @@ namespace PelvoTor.Gui.Logic
          }
       }
 
-      public override int HelpID
+      public override string HelpID
       {
          get
          {
-            int id = base.HelpID;
-            // A HelpID of 0 means unset and triggers the same fallback.
-            if (id == 0 && this.PhysicalControl != null)
+            string id = base.HelpID;
+            // An empty HelpID means unset and triggers the same fallback.
+            if (string.IsNullOrEmpty(id) && this.PhysicalControl != null)
             {
                PhysControl physCtrl = this.PhysicalControl as PhysControl;
                if (physCtrl == null)

@@ -1,7 +1,8 @@
 using System;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
 /// <summary>
 /// A list item in an NWListBox

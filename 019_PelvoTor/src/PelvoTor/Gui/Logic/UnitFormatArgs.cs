@@ -3,8 +3,9 @@ using System;
 using PelvoTor.clr;
 
 
-namespace PelvoTor.Gui.Logic
+namespace Autodesk.Pelvotor.Gui.Logic
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
     /// <summary>
     /// Custom EventArgs class carrying unit format settings.
     /// </summary>
@@ -18,8 +19,8 @@ namespace PelvoTor.Gui.Logic
         private eUnitType m_mode;
         private LcOaUnit.Linear m_linear_working;
         private LcOaUnit.Linear m_linear_display;
-        private LcOaUnit.Angular m_angular_working = LcOaUnit.Angular.Degrees;
-        private LcOaUnit.Angular m_angular_display = LcOaUnit.Angular.Degrees;
+        private LcOaUnit.Angular m_angular_working = LcOaUnit.Angular.eDEGREES;
+        private LcOaUnit.Angular m_angular_display = LcOaUnit.Angular.eDEGREES;
 
         #endregion
 

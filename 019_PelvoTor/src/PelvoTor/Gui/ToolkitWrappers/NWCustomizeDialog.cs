@@ -1,10 +1,9 @@
-using PelvoTor.Core;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Janus.Windows.UI.CommandBars;
 
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
   #region NWCustomizeDialog 
 

@@ -4,9 +4,8 @@ using System.Windows.Forms;
 
 using Janus.Windows.UI.CommandBars;
 
-using PelvoTor.Gui.Resources.Language;
 
-namespace PelvoTor.Gui.ToolkitWrappers
+namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 {
     /// <summary>
     /// Janus unlocalizable string overrides

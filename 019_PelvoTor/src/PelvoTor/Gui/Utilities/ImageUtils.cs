@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 
-namespace PelvoTor.Gui.Utilities
+namespace Autodesk.Pelvotor.Gui.Utilities
 {
   public static class ImageUtils
   {
@@ -44,6 +44,20 @@ namespace PelvoTor.Gui.Utilities
       }
 
       return results;
+    }
+
+    /// <summary>
+    /// Loads the image a command's icon Uri names (LogCommandButton shows it); a file Uri or a
+    /// relative one is looked up like LoadImages does. Null when there is none or it is not found.
+    /// </summary>
+    public static Image ImageFromUri(Uri icon)
+    {
+      if (icon == null)
+        return null;
+      string file = icon.IsAbsoluteUri ? (icon.IsFile ? icon.LocalPath : null) : icon.OriginalString;
+      if (string.IsNullOrEmpty(file))
+        return null;
+      return LoadImages(new string[] { file })[0];
     }
 
     /// <summary>

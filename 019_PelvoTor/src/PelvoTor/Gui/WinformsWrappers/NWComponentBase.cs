@@ -5,19 +5,17 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Janus.Windows.Common;
-using PelvoTor.Api;
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Actions;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Physical;
-using PelvoTor.Gui.Layout;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Physical;
+using Autodesk.Pelvotor.Gui.Layout;
 using System.Xml;
 using System.IO;
 using System.Globalization;
 using System.Drawing;
 
-namespace PelvoTor.Gui.WinformsWrappers
+namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 {
   /// <summary>
   /// Initializes a new instance of <see cref="NWComponentBase">NWComponentBase</see> class. 
@@ -737,17 +735,17 @@ namespace PelvoTor.Gui.WinformsWrappers
 
           // Node names are matched case-insensitively against the enum member names. Any
           // unrecognised node is treated as a single named control.
-          if (currNode.LocalName.Equals(ControlLayoutType.Component.ToString(), StringComparison.OrdinalIgnoreCase))
+          if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutReference.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddComposite(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Winforms.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSpacer.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             Control winform = new Control();
             winform.AutoSize = true;
             AddWinformsControl(parent, winform, logicalComposite, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Panel.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutScrollPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             //Add a panel to the tab/parent
             Panel panel = new Panel();
@@ -776,7 +774,7 @@ namespace PelvoTor.Gui.WinformsWrappers
             UpdateParentSize(logicalComposite, parent, panel);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Grid.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutGrid.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             TableLayoutPanel gridLayout = new TableLayoutPanel();
             if (!logicalComposite.InternalSpacing)
@@ -804,11 +802,11 @@ namespace PelvoTor.Gui.WinformsWrappers
             UpdateGridLayout(gridLayout);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Flow.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutFlowPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddFlowPanel(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.Splitter.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSplitPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddSplitterPanel(logicalComposite, parent, currNode);
           }

@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Command
 {
+    using LcUCIP = PelvoTor.clr.LcUCIP;
     //
     // Summary:
     //     Execute (button) command with support for an inner ICommand class
@@ -14,9 +15,9 @@ namespace Autodesk.Pelvotor.Gui.Command
     /// </summary>
     public class SimpleExecuteCommand : IExecuteCommand, IBaseCommand, IHelp
     {
-        private ICommand m_bound_cmd = null;
+        private System.Windows.Input.ICommand m_bound_cmd = null;
         
-        public SimpleExecuteCommand(string id, ICommand bound_cmd)
+        public SimpleExecuteCommand(string id, System.Windows.Input.ICommand bound_cmd)
         {
             CommandId = id;
             m_bound_cmd = bound_cmd;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Events;
-using Autodesk.Pelvotor.Gui.Plugins;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 
@@ -11,6 +10,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 {
+  using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
   /// <summary>
   /// Control adapter that interfaces with a LogFormatNumericSpin gui control.
   /// Used to corresponds to the IFloatCommand.
