@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Forms;
-using PelvoTor.Gui.Events;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Events;
 
-namespace PelvoTor.CommonGUI
+namespace Autodesk.Pelvotor.Gui.Common
 {
   /// <summary>
   /// Generic combo items sublcass - so you have a tree of items, does not have
@@ -13,7 +13,7 @@ namespace PelvoTor.CommonGUI
   /// to an empty SavedItemsTree
   /// </summary>
   public class SavedItemsCombo<SavedType> : LogTreeCombo
-    where SavedType : PelvoTor.clr.LcOpSavedItem
+    where SavedType : SavedItem
   {
     // ------------------------------------------------------- Constructors
 

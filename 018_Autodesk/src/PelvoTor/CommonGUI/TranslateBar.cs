@@ -1,13 +1,9 @@
-using PelvoTor.clr;
+using Autodesk.Pelvotor.Api;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Utilities;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Logic.Events;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Logic;
 
-namespace PelvoTor.CommonGUI
+namespace Autodesk.Pelvotor.Gui.Common
 {
     public class TranslateBar : EntryControlBar
     {
@@ -18,7 +14,7 @@ namespace PelvoTor.CommonGUI
         {}
 
         public TranslateBar (bool checkbox)
-            : base (NWString.GetResString("GenericGUI_Bar_Translate"), checkbox)
+            : base (Api.Application.Resources.GetStringSafe("GenericGUI_Bar_Translate"), checkbox)
         {
             Init();
         }
@@ -46,11 +42,11 @@ namespace PelvoTor.CommonGUI
             m_translate = AddVecBar(VecEntryControl.XYZLabels);
         }
 
-        public LcLVec3f Value
+        public Vector3D Value
         {
             get
             {
-                LcLVec3f val = m_translate.Value;
+                Vector3D val = m_translate.Value;
 
                 return val;
             }

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Reflection;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.WinformsWrappers;
-using PelvoTor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.WinformsWrappers;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-namespace PelvoTor.CommonGUI.LogicGrid
+namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 {
-  public partial class LogicGrid<ConditionType> : LogComposite, ICommandHandler where ConditionType : PelvoTor.clr.LcOpBoolLineItem
+  public partial class LogicGrid<ConditionType> : LogComposite, ICommandHandler where ConditionType : Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem
   {
     // *************************************
     // Events
@@ -103,13 +103,13 @@ namespace PelvoTor.CommonGUI.LogicGrid
       {
         string commandFile = "LogicGridCommands.xml";
         string filename;
-        if (PelvoTor.clr.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
+        if (Autodesk.Pelvotor.Api.Interop.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
         {
           NWCommandDocument doc = new NWCommandDocument(filename);
           NWForm.ApplicationMainWnd.AddCommandLayout(doc.GetLayout());
           // Only the grid that first loads the layout becomes the command handler, and only if the
           // security check passes.
-          if (PelvoTor.clr.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
+          if (Autodesk.Pelvotor.Api.Interop.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
           {
             NWForm.ApplicationMainWnd.AddCommandHandler(this);
           }
@@ -118,7 +118,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
         else if (!LogicGridStatics.MenuWarningIssued)
         {
           String encoded = String.Format("Failed to find command file, {0} \n", commandFile);
-          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.kWarning, encoded);
+          Autodesk.Pelvotor.Api.Interop.LcUError.PostWideString(Autodesk.Pelvotor.Api.Interop.LcUSysError.Severity.kWarning, encoded);
           LogicGridStatics.MenuWarningIssued = true;
         }
       }
@@ -369,11 +369,11 @@ namespace PelvoTor.CommonGUI.LogicGrid
         }
         else
         {
-          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd;
+          Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType op = Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd;
           // OR is matched by its display text against Items[1]. Any other non-empty text is taken
           // as AND.
           if (String.Equals(combo.Value.ToString(), combo.Items[1].ToString(), StringComparison.OrdinalIgnoreCase))
-            op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr;
+            op = Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr;
 
           container.SetOperator(op);
         }
@@ -435,13 +435,13 @@ namespace PelvoTor.CommonGUI.LogicGrid
       // check first that the operand types have not been screwed up
       if (oldIndex == m_grid.Rows.Count - 1)  // need to copy the and or data across
       {
-        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex - 1], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
       }
       else if (newIndex == m_grid.Rows.Count - 1)
       {
-        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[newIndex], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
       }
 
       // Suppresses OnCellValueChanged, OnDeleteRow and OnSelectionChanged while rows are copied
@@ -495,7 +495,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
         // if I deleted last row we must make sure the row that is now last does not have an operator on it!
         if (e.RowIndex > 0 && e.RowIndex == m_grid.Rows.Count)  // we have deleted last row
         {
-          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+          SetOperator(m_grid.Rows[e.RowIndex - 1], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
         }
       }
 
@@ -664,14 +664,14 @@ namespace PelvoTor.CommonGUI.LogicGrid
     /// With no operator the cell gets "", which is not in the column's items. An OpType other than
     /// AND or OR leaves the cell unchanged.
     /// </summary>
-    private void SetOperator(DataGridViewRow row, bool hasOperator, PelvoTor.clr.LcOpBoolEval.OpType operand)
+    private void SetOperator(DataGridViewRow row, bool hasOperator, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType operand)
     {
       DataGridViewComboBoxCell cell = row.Cells[m_operand_column.Index] as DataGridViewComboBoxCell;
       if (!hasOperator)
         cell.Value = "";
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd)
+      else if (operand == Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd)
         cell.Value = cell.Items[0];
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr)
+      else if (operand == Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr)
         cell.Value = cell.Items[1];
     }
 
@@ -773,7 +773,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
 
     private void OnHelpRequested(object sender, HelpEventArgs args)
     {
-      OnHelpRequested(this, new PelvoTor.Gui.Interface.HelpRequestArgs(args.MousePos));
+      OnHelpRequested(this, new Autodesk.Pelvotor.Gui.Interface.HelpRequestArgs(args.MousePos));
     }
     // *************************************
     // Data Bindings
@@ -918,7 +918,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       // The popup menu is fetched once and kept in ContextMenu.
       if (this.ContextMenu == null)
       {
-        PelvoTor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
+        Autodesk.Pelvotor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
         this.ContextMenu = comm_man.GetMenu("LogicGrid_PopupMenu");
       }
       base.ShowContextMenu(pos);
@@ -928,7 +928,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
     /// Setting an open bracket clears any close bracket on the row. These commands change only the
     /// cells, so m_updating is not set and CellValueChanged updates the item.
     /// </summary>
-    public void LogicGrid_OpenBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetClosedBracket(m_grid.SelectedRows[0], false);
       SetOpenBracket(m_grid.SelectedRows[0], true);
@@ -936,7 +936,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();    
     }
 
-    public void LogicGrid_OpenBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasOpenBracket(m_grid.SelectedRows[0]);
@@ -950,7 +950,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
     
-    public void LogicGrid_CloseBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], true);
@@ -958,7 +958,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();
 
     }
-    public void LogicGrid_CloseBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasCloseBracket(m_grid.SelectedRows[0]);
@@ -972,7 +972,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
 
 
 
-    public void LogicGrid_NoBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], false);
@@ -980,19 +980,19 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();
       
     }
-    public void LogicGrid_NoBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
     }
 
-    public void LogicGrid_LogicalAND_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalAND_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       // AND and OR are enabled only on rows that are not last, matching the cancel in
       // m_grid_CellBeginEdit.
@@ -1006,14 +1006,14 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_LogicalOR_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
+      SetOperator(m_grid.SelectedRows[0], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalOR_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index < this.m_grid.Rows.Count - 1;
       cmd.On = cmd.Enabled && HasOrOperator(m_grid.SelectedRows[0]);
@@ -1026,14 +1026,14 @@ namespace PelvoTor.CommonGUI.LogicGrid
     }
 
 
-    public void LogicGrid_LogicalNOT_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetNegated(m_grid.SelectedRows[0], !IsNegated(m_grid.SelectedRows[0]));
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalNOT_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Visible = this.m_negated_column.Visible;
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
@@ -1046,25 +1046,25 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_NoOperator_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_NoOperator_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       // Clearing the operator is allowed only on the last row.
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index == this.m_grid.Rows.Count - 1;
     }
 
-    public void LogicGrid_TestLogic_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       VerifyLogic(true);
     }
 
-    public void LogicGrid_TestLogic_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0;
     }

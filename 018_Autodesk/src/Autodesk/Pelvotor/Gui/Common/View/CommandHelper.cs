@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
   {
     private static bool s_updating = false;
 
-    public static void Execute(IInputElement sender, ICommand cmd, object param, IInputElement target)
+    public static void Execute(IInputElement sender, ICommand cmd, object param, IInputElement target = null)
     {
       // While a CanExecute check is running, Execute returns silently, so a command cannot run
       // from inside an enabled-state check.
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       }
     }
 
-    public static bool CanExecute(IInputElement sender, ICommand cmd, object param, IInputElement target)
+    public static bool CanExecute(IInputElement sender, ICommand cmd, object param, IInputElement target = null)
     {
       try
       {
