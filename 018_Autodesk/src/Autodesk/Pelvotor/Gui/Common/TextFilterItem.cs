@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Gui.Common
     /// <summary>
     /// Item in the selection filter list
     /// </summary>
-    class TextFilterItem
+    public class TextFilter
     {
         #region Construction
 
@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Gui.Common
         /// Constructor
         /// </summary>
         /// <param name="text">String used by this filter item to include/exclude items from view</param>
-        public TextFilterItem(String text)
+        public TextFilter(String text)
         {
             FilterText = text;
             // Smart case: filter text containing any uppercase letter matches case-sensitively,

@@ -6,12 +6,12 @@ namespace Autodesk.Pelvotor.Gui.Common.View
   /// <summary>
   /// A column header that also names the property its column is bound to.
   /// </summary>
-  public interface IDataGridBoundColumnHeader : IDataGridColumnHeader
+  public interface IBindingDataGridColumn : IDataGridColumn
   {
     string Property { get; }
   }
 
-  public interface IDataGridColumnHeader
+  public interface IDataGridColumn
   {
     string Header { get; }
   }

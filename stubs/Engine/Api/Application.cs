@@ -1,0 +1,31 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.Application, the host's static entry point: the main
+// document, the UI string resources and the user's custom colours.
+using System;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public static class Application
+    {
+        private static Document s_mainDocument;
+        private static int[] s_customColors = new int[16];
+
+        public static ApplicationResources Resources { get; } = new ApplicationResources();
+
+        public static Document MainDocument
+        {
+            get { return s_mainDocument ?? (s_mainDocument = new Document()); }
+            internal set { s_mainDocument = value; }
+        }
+
+        /// <summary>A copy of the custom colour slots (0x00BBGGRR each).</summary>
+        public static int[] GetCustomColors()
+        {
+            return (int[])s_customColors.Clone();
+        }
+
+        public static void SetCustomColors(int[] colors)
+        {
+            s_customColors = (int[])colors.Clone();
+        }
+    }
+}

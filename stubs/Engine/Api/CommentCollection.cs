@@ -1,0 +1,9 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.CommentCollection, the comments on a saved item.
+using System.Collections.ObjectModel;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class CommentCollection : Collection<object>
+    {
+    }
+}

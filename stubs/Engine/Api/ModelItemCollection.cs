@@ -1,0 +1,20 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.ModelItemCollection, a list of model items.
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class ModelItemCollection : Collection<ModelItem>
+    {
+        public ModelItem First
+        {
+            get { return this.FirstOrDefault(); }
+        }
+
+        /// <summary>The engine paths of the items' fragments: the stand-in has no geometry, so none.</summary>
+        public Interop.LcOaPathLinkVector InternalGetPaths()
+        {
+            return new Interop.LcOaPathLinkVector();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.RuleCollection, the rules of a rule set.
+using System.Collections.ObjectModel;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class RuleCollection : Collection<Rule>
+    {
+    }
+}

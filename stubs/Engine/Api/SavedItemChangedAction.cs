@@ -1,0 +1,14 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.SavedItemChangedAction, the kind of change to a saved-item tree.
+namespace Autodesk.Pelvotor.Api
+{
+    public enum SavedItemChangedAction
+    {
+        Insert,
+        Remove,
+        Replace,
+        Move,
+        Edit,
+        EditInPlace,
+        Reset
+    }
+}

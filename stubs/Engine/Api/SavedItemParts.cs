@@ -1,0 +1,15 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.SavedItemParts, which parts of a saved item an edit changed.
+using System;
+
+namespace Autodesk.Pelvotor.Api
+{
+    [Flags]
+    public enum SavedItemParts
+    {
+        None = 0,
+        DisplayName = 1,
+        Comments = 2,
+        ApiObject = 4,
+        All = 7
+    }
+}
