@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Gui.Utilities
             return MemberName(property.Body);
         }
 
-        private static string MemberName(Expression body)
+        private static string MemberName(System.Linq.Expressions.Expression body)
         {
             // Value-type members reached through Func<..., object> come wrapped in a conversion.
             if (body is UnaryExpression unary && unary.NodeType == ExpressionType.Convert)

@@ -78,7 +78,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             if (!_contentLoaded)
             {
                 _contentLoaded = true;
-                Uri resourceLocator = new Uri("/pelvotor.gui.common;component/wpf/resource%20dictionaries/iconshelper.xaml", UriKind.Relative);
+                Uri resourceLocator = new Uri("/Pelvotor;component/wpf/resource%20dictionaries/iconshelper.xaml", UriKind.Relative);
                 Application.LoadComponent(this, resourceLocator);
             }
         }

@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             if (!_contentLoaded)
             {
                 _contentLoaded = true;
-                Uri resourceLocator = new Uri("/pelvotor.gui.common;component/wpf/custom%20controls/searchbox.xaml", UriKind.Relative);
+                Uri resourceLocator = new Uri("/Pelvotor;component/wpf/custom%20controls/searchbox.xaml", UriKind.Relative);
                 Application.LoadComponent(this, resourceLocator);
             }
         }
