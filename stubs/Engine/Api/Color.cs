@@ -14,6 +14,12 @@ namespace Autodesk.Pelvotor.Api
         public double G { get; private set; }
         public double B { get; private set; }
 
+        /// <summary>Channel 0, 1 or 2 (red, green, blue).</summary>
+        public double this[int index]
+        {
+            get { return ToVector3D()[index]; }
+        }
+
         public static Color FromByteRGB(byte r, byte g, byte b)
         {
             return new Color(r / 255.0, g / 255.0, b / 255.0);

@@ -1,13 +1,20 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.SavedItem, the base of saved viewpoints, selection sets,
 // folders and the other items kept in a document's saved-item trees. Keeps what callers set on it.
+// Like the other API objects it is a NativeHandle: each item owns a small engine block.
 using System;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public abstract class SavedItem
+    public abstract class SavedItem : NativeHandle
     {
-        protected SavedItem()
+        private static NativeHandleInit s_noHandle;
+
+        protected unsafe SavedItem()
+            : base(ref s_noHandle)
         {
+            m_handle = (IntPtr)NativeObjects.New<long>();
+            m_ownership = NativeHandleOwnership.Owned;
             Comments = new CommentCollection();
         }
 

@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class VariantData
+    public class VariantData : IDisposable
     {
         private object m_value;
 
@@ -93,6 +93,10 @@ namespace Autodesk.Pelvotor.Api
         public override int GetHashCode()
         {
             return DataType.GetHashCode() ^ (m_value == null ? 0 : m_value.GetHashCode());
+        }
+
+        public void Dispose()
+        {
         }
 
         public override string ToString()

@@ -7,6 +7,7 @@ namespace Autodesk.Pelvotor.Api.Controls
     public class ViewControl : Control
     {
         public DocumentControl DocumentControl { get; set; }
+        public View View { get; } = new View();
         public bool AllowCurrentSelectionDrag { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Gui.Common.ColumnChooser
   {
     private CustomAction m_action;
 
-    public CustomActionVM(CustomAction action)
+    public CustomActionVM(CustomAction action) : base("CustomActionVM")
     {
       m_action = action;
     }

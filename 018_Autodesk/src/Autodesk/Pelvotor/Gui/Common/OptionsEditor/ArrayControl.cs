@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {

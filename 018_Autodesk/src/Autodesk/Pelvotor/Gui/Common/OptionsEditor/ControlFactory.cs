@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
   /// <summary>
