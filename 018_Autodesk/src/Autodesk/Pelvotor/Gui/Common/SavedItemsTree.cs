@@ -454,5 +454,13 @@ namespace Autodesk.Pelvotor.Gui.Common
       m_pos = -1;
     }
 
+    /// <summary>
+    /// The root's child at the current position (null when that child is not a SavedType).
+    /// </summary>
+    private SavedType CurrentI
+    {
+      get { return GetRoot().Children[m_pos] as SavedType; }
+    }
+
   }
 }

@@ -77,6 +77,40 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
       }
     }
 
+    /// <summary>
+    /// Walks the children of parent_group depth first, in tree order, writing the path of every
+    /// shown row from index i on (over the old rows while any are left, then appended), so the
+    /// list stays in path order. A folder's children are shown unless its stored GUI state is
+    /// collapsed. path holds the parent's path on entry and is left as it was.
+    /// </summary>
+    void UpdateI(GroupItem parent_group, SavedItemPathInt path, ref int i, ref int old_count)
+    {
+      if (parent_group == null)
+        return;
+
+      for (int child_no= 0; child_no != parent_group.Children.Count; ++child_no)
+      {
+        var child= parent_group.Children[child_no] as SavedType;
+        if (child == null)
+          continue;
+
+        path.PushBack(child_no);
+        if (i < old_count)
+          m_entries[i]= path.Copy();
+        else
+          m_entries.Add(path.Copy());
+        ++i;
+
+        var group= child as GroupItem;
+        if (group != null && m_iface.IsFolder(child)
+          && LcOpSavedItem.GetGuiExpanded(child) != LcOpSavedItemGuiState.eGuiCollapsed)
+        {
+          UpdateI(group, path, ref i, ref old_count);
+        }
+        path.PopBack();
+      }
+    }
+
     public void Dispose()
     {
     }

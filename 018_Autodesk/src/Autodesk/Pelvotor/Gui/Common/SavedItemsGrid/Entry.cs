@@ -259,6 +259,13 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
       return Copy();
     }
 
+    public override bool Replace(SavedItem @with)
+    {
+      // Only a detached copy of this entry's item type can replace it (see EditReplace).
+      var item= @with as SavedType;
+      return item != null && EditReplace(ref item);
+    }
+
     public ISavedItemElement<SavedType> Element
     {
       get
