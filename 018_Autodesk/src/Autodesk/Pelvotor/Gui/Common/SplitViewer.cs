@@ -185,7 +185,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			res.Width = Width / 2;
 			res.Height = Height;
 
-			res.WindowDockStyle = Syncfusion.Windows.Forms.Tools.DockingStyle.Right;
+			res.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Right;
 
 			return res;
 		}
@@ -202,7 +202,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			res.Width = Width;
 			res.Height = Height / 2;
 
-			res.WindowDockStyle = Syncfusion.Windows.Forms.Tools.DockingStyle.Bottom;
+			res.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Bottom;
 
 			return res;
 		}
