@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
+using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
+using Autodesk.Pelvotor.Gui.Logic;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    /// <summary>
+    /// Gui.Common (018): the options editor over an option set, and the saved-items grid over a tree
+    /// of saved items. Both are WinForms and run under Xvfb.
+    /// </summary>
+    public class GuiCommonTests
+    {
+        // The options editor builds a page for an option set, as OptionsEditorDlg does for a set
+        // outside the live tree; a value typed into the page and confirmed with OK reaches the set.
+        [Fact]
+        public void OptionsEditorWritesAnEditedValueBackToTheOptionSet()
+        {
+            var set = new LcUExOptionSet();
+            set.DefineInt32("count", 5);
+
+            InternalNameSettings.Initialise();
+            var factory = new ControlFactory();
+            CustomControls.Register(factory);
+            var editor = new EditorDlg("", factory, EditFlags.eNONE, new OptionRoot(set), null);
+            editor.LoadStartOption();
+
+            IntControl count = FindControl<IntControl>(editor.CurrentPage);
+            Assert.Equal("5", count.MyControl.Text);
+
+            count.MyControl.Text = "7";
+            Assert.True(((IFocusedControl)count).CommitSelection());
+            editor.OkClicked(editor, new CancelEventArgs());
+
+            Assert.Equal(7, set.GetInt32("count"));
+        }
+
+        // The grid shows one row per item, a folder's children below it; collapsing the folder
+        // from the keyboard hides them.
+        [Fact]
+        public void SavedItemsGridShowsTheTreeAndCollapsesAFolder()
+        {
+            var root = new FolderItem { DisplayName = "root" };
+            var folder = new FolderItem { DisplayName = "views" };
+            folder.Children.Add(new FolderItem { DisplayName = "front" });
+            folder.Children.Add(new FolderItem { DisplayName = "back" });
+            root.Children.Add(folder);
+            root.Children.Add(new FolderItem { DisplayName = "plan" });
+
+            var grid = new Grid<SavedItem>();
+            grid.Interface = new TreeSource(root);
+            grid.Update();
+
+            Assert.Equal(new[] { "views", "front", "back", "plan" }, RowNames(grid));
+
+            grid.Selection = folder;
+            grid.KeyPressed(Keys.Left);
+
+            Assert.Equal(new[] { "views", "plan" }, RowNames(grid));
+        }
+
+        private static List<string> RowNames(Grid<SavedItem> grid)
+        {
+            var names = new List<string>();
+            for (int row = 0; ; ++row)
+            {
+                Entry entry = grid.EntryAt(row);
+                if (entry == null)
+                    return names;
+                names.Add(entry.CopyI().DisplayName);
+            }
+        }
+
+        private static T FindControl<T>(ControlHandle handle) where T : ControlHandle
+        {
+            if (handle is T found)
+                return found;
+            if (handle is SetControlHandle<LogContainer> set)
+            {
+                IEnumerator<ControlHandleLayout> children = set.ControlEnumerator;
+                while (children.MoveNext())
+                {
+                    T inner = FindControl<T>(children.Current.ControlHandle);
+                    if (inner != null)
+                        return inner;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>What a caller of the grid supplies: the tree to show and how to change it.</summary>
+        private sealed class TreeSource : IUpdateGrid<SavedItem>, ISavedItemElement<SavedItem>
+        {
+            private readonly GroupItem m_root;
+
+            public TreeSource(GroupItem root)
+            {
+                m_root = root;
+            }
+
+            public void UpdateFrom(SavedItem item, RowEntry row) { }
+            public void ColumnChanged(EntryT<SavedItem> item, RowEntry row, int column) { }
+            public bool IsFolder(SavedItem item) { return item is FolderItem; }
+            public Icon ImageFor(SavedItem item) { return null; }
+            public IEnumerator<SavedItem> GetRootItems() { return m_root.Children.GetEnumerator(); }
+            public ISavedItemElement<SavedItem> GetElementInterface() { return this; }
+            public void DeletePressed() { }
+            public LcOpKernel GetState() { return null; }
+            public void FinishedUpdating() { }
+
+            public bool ReplaceElement(SavedItem oldElement, SavedItem newElement) { return false; }
+            public bool MoveItem(GroupItem parent, int index, SavedItem item) { return false; }
+            public bool InsertItem(GroupItem parent, int index, SavedItem item) { return false; }
+
+            public SavedItem GetItem(LcUInt32Vector path)
+            {
+                SavedItem item = m_root;
+                for (int level = 0; level != path.Size(); ++level)
+                    item = ((GroupItem)item).Children[(int)path.ItemAt(level)];
+                return item;
+            }
+
+            public SavedItem Copy(SavedItem from) { return from.CreateCopy(); }
+        }
+    }
+}
