@@ -25,6 +25,19 @@ namespace Autodesk.Pelvotor.Api
             m_items.AddRange(items);
         }
 
+        /// <summary>The chosen items.</summary>
+        public ModelItemCollection SelectedItems
+        {
+            get { return GetSelectedItems(null); }
+        }
+
+        public Selection CreateCopy()
+        {
+            var copy = new Selection();
+            copy.CopyFrom(this);
+            return copy;
+        }
+
         public ModelItemCollection GetSelectedItems(Document document)
         {
             var items = new ModelItemCollection();

@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Gui.Common
           // is still shown as text.
           if(m_tree.SelectedItem != value)
           {
-            Text = value.GetName();
+            Text = value.DisplayName;
           }
         }
       }

@@ -229,7 +229,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		public void SetUnitsLinear (Units unit)
 		{
-			Units world_unit = Units.Meters;
+			Units world_unit = Autodesk.Pelvotor.Api.Units.Meters;
 			if (UseFileUnits)
 			{
 				world_unit = UnitWatcher.LinearFileUnits;

@@ -134,7 +134,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         /// <typeparam name="ChildType">Type of object to look for.</typeparam>
         /// <param name="visual">Subtree to search.</param>
         /// <returns>The first child of the requested object type, or null.</returns>
-        public static ChildType FindVisualChild<ChildType>( DependencyObject visual )
+        public static ChildType FindVisualChild<ChildType>( this DependencyObject visual )
           where ChildType : DependencyObject
         {
             // This is a pre-order depth-first search, so the first match in document order wins,

@@ -30,6 +30,12 @@ namespace Autodesk.Pelvotor.Gui.Common.View
     /// </summary>
     internal static readonly RoutedCommand ProxyCommand;
 
+    /// <summary>Raised by an item view when its check box is toggled (see RoutedCommandHandler).</summary>
+    public static readonly RoutedCommand ItemChecked = new RoutedCommand("ItemChecked", typeof(RoutedCommands));
+
+    /// <summary>Raised by an item view when it is double clicked (see RoutedCommandHandler).</summary>
+    public static readonly RoutedCommand DoubleClicked = new RoutedCommand("DoubleClicked", typeof(RoutedCommands));
+
     static RoutedCommands()
     {
       // Reuses the built-in Copy text and name so menus show the standard label while commands
