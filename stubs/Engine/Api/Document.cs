@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Api
         }
 
         /// <summary>The engine document behind this one (none in the stand-in until one is set).</summary>
-        public Interop.LcOwDocument State { get; set; }
+        public PelvoTor.clr.LcOwDocument State { get; set; }
 
         public ObservableCollection<object> Models { get; private set; }
         public Selection CurrentSelection { get; private set; }

@@ -12,9 +12,9 @@ namespace Autodesk.Pelvotor.Api
         }
 
         /// <summary>The engine paths of the items' fragments: the stand-in has no geometry, so none.</summary>
-        public Interop.LcOaPathLinkVector InternalGetPaths()
+        public PelvoTor.clr.LcOaPathLinkVector InternalGetPaths()
         {
-            return new Interop.LcOaPathLinkVector();
+            return new PelvoTor.clr.LcOaPathLinkVector();
         }
     }
 }

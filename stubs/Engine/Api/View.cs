@@ -4,6 +4,6 @@ namespace Autodesk.Pelvotor.Api
     public class View
     {
         /// <summary>The engine viewer behind the view (none until the engine makes one).</summary>
-        public Interop.LcOwViewer Viewer { get; set; }
+        public PelvoTor.clr.LcOwViewer Viewer { get; set; }
     }
 }

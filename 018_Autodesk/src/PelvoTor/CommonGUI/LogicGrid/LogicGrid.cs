@@ -13,7 +13,7 @@ using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
 namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 {
-  public partial class LogicGrid<ConditionType> : LogComposite, ICommandHandler where ConditionType : Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem
+  public partial class LogicGrid<ConditionType> : LogComposite, ICommandHandler where ConditionType : PelvoTor.clr.LcOpBoolLineItem
   {
     // *************************************
     // Events
@@ -103,13 +103,13 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       {
         string commandFile = "LogicGridCommands.xml";
         string filename;
-        if (Autodesk.Pelvotor.Api.Interop.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
+        if (PelvoTor.clr.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
         {
           NWCommandDocument doc = new NWCommandDocument(filename);
           NWForm.ApplicationMainWnd.AddCommandLayout(doc.GetLayout());
           // Only the grid that first loads the layout becomes the command handler, and only if the
           // security check passes.
-          if (Autodesk.Pelvotor.Api.Interop.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
+          if (PelvoTor.clr.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
           {
             NWForm.ApplicationMainWnd.AddCommandHandler(this);
           }
@@ -118,7 +118,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         else if (!LogicGridStatics.MenuWarningIssued)
         {
           String encoded = String.Format("Failed to find command file, {0} \n", commandFile);
-          Autodesk.Pelvotor.Api.Interop.LcUError.PostWideString(Autodesk.Pelvotor.Api.Interop.LcUSysError.Severity.kWarning, encoded);
+          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.kWarning, encoded);
           LogicGridStatics.MenuWarningIssued = true;
         }
       }
@@ -369,11 +369,11 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         }
         else
         {
-          Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType op = Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd;
+          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd;
           // OR is matched by its display text against Items[1]. Any other non-empty text is taken
           // as AND.
           if (String.Equals(combo.Value.ToString(), combo.Items[1].ToString(), StringComparison.OrdinalIgnoreCase))
-            op = Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr;
+            op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr;
 
           container.SetOperator(op);
         }
@@ -435,13 +435,13 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       // check first that the operand types have not been screwed up
       if (oldIndex == m_grid.Rows.Count - 1)  // need to copy the and or data across
       {
-        SetOperator(m_grid.Rows[oldIndex], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[oldIndex - 1], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
       }
       else if (newIndex == m_grid.Rows.Count - 1)
       {
-        SetOperator(m_grid.Rows[oldIndex], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[newIndex], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
       }
 
       // Suppresses OnCellValueChanged, OnDeleteRow and OnSelectionChanged while rows are copied
@@ -495,7 +495,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         // if I deleted last row we must make sure the row that is now last does not have an operator on it!
         if (e.RowIndex > 0 && e.RowIndex == m_grid.Rows.Count)  // we have deleted last row
         {
-          SetOperator(m_grid.Rows[e.RowIndex - 1], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
         }
       }
 
@@ -664,14 +664,14 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     /// With no operator the cell gets "", which is not in the column's items. An OpType other than
     /// AND or OR leaves the cell unchanged.
     /// </summary>
-    private void SetOperator(DataGridViewRow row, bool hasOperator, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType operand)
+    private void SetOperator(DataGridViewRow row, bool hasOperator, PelvoTor.clr.LcOpBoolEval.OpType operand)
     {
       DataGridViewComboBoxCell cell = row.Cells[m_operand_column.Index] as DataGridViewComboBoxCell;
       if (!hasOperator)
         cell.Value = "";
-      else if (operand == Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd)
         cell.Value = cell.Items[0];
-      else if (operand == Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr)
         cell.Value = cell.Items[1];
     }
 
@@ -987,7 +987,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_LogicalAND_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
@@ -1008,7 +1008,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_LogicalOR_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalOr);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
 
       m_grid.RefreshEdit();
     }
@@ -1048,7 +1048,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_NoOperator_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], false, Autodesk.Pelvotor.Api.Interop.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }

@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Runtime;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using NWDrawing = System.Drawing;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui;

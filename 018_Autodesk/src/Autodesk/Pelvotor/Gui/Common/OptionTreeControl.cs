@@ -2,6 +2,7 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Controls;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 

@@ -3,6 +3,7 @@ using System.Drawing;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
 using AppRes = Autodesk.Pelvotor.Api.Application.Resources;
@@ -116,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			double[] ret = new double[3];
 			for (int i = 0; i != 3; ++i)
 			{
-				ret[i] = Autodesk.Pelvotor.Api.Interop.LcOaUnit.Convert((double)(vec[(int)i]), from, to);
+				ret[i] = PelvoTor.clr.LcOaUnit.Convert((double)(vec[(int)i]), from, to);
 			}
 			return new Vector3D(ret[0], ret[1], ret[2]);
 		}

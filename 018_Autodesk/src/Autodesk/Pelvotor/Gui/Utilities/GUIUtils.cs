@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Color = Autodesk.Pelvotor.Api.Color;
 using IDataObject = System.Windows.IDataObject;
 

@@ -10,15 +10,15 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		private delegate void ApplyPolicy
 		(
 			Option													option,
-			Autodesk.Pelvotor.Api.Interop.LcUExOptionSet			set,
-			Autodesk.Pelvotor.Api.Interop.LcUOptionLock			olock
+			PelvoTor.clr.LcUExOptionSet			set,
+			PelvoTor.clr.LcUOptionLock			olock
 		);
 		// A (set + policy) relationship is stored in Undo data.
 		// Applying the undo involves reading back the set, and implementing the policy accordingly.
 		private struct SetWithPolicy
 		{
 			public ApplyPolicy									m_policy;           // defines how to restore a set.
-			public Autodesk.Pelvotor.Api.Interop.LcUExOptionSet				m_set_from;         // stores the data set in exported subgroup form.
+			public PelvoTor.clr.LcUExOptionSet				m_set_from;         // stores the data set in exported subgroup form.
 		}
 		public delegate void OptionChanged							(Option opt);
 
@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			{
 				if (string.IsNullOrEmpty(message))
 				{
-					using (Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+					using (PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 					{
 						message = string.Format(Pelvotor.Api.Application.Resources.GetStringSafe("OptionsEditor_ErrorOpt{0}"), option.GetFullyQualifiedName(olock));
 					}
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			// The undo point must exist before the write. If the write fails, the set is still
 			// marked as changed, so HasChanges becomes true.
 			BackupSet(option);				// create an undo point
-			using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
 				// The restart list and OptionUpdated only see successful writes; Update runs
 				// either way so controls can show the rejected value.
@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		public int SetDatas( System.Collections.Generic.KeyValuePair<Option,Autodesk.Pelvotor.Api.VariantData>[] values )
 		{
 			int num_set = 0;
-			using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
 				foreach (System.Collections.Generic.KeyValuePair<Option, Autodesk.Pelvotor.Api.VariantData> pair in values)
 				{
@@ -98,12 +98,12 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			}
 		}
 		// Submits all options in the given subset to the given option set for updating in one go (inc seting up undo)
-		public int SubmitSet( Option destSet, Autodesk.Pelvotor.Api.Interop.LcUExOptionSet setCopy )
+		public int SubmitSet( Option destSet, PelvoTor.clr.LcUExOptionSet setCopy )
 		{
 			int num_changed = 0;
-			using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
-				Autodesk.Pelvotor.Api.Interop.LcUOptionSet destSetOption = destSet.GetAsSet(olock);
+				PelvoTor.clr.LcUOptionSet destSetOption = destSet.GetAsSet(olock);
 				string ownerpath = destSet.GetFullyQualifiedName(olock);
 				BackupSet(destSet);				// create an undo point
 
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 				for (int i = 0; i != numSub; ++i)
 				{
-					Autodesk.Pelvotor.Api.Interop.LcUOptionSet subSetCopy = setCopy.GetSubOptions(i);
+					PelvoTor.clr.LcUOptionSet subSetCopy = setCopy.GetSubOptions(i);
 					// Nested subsets are rejected with an exception, and the options already set
 					// in this loop stay set.
 					if (subSetCopy != null)
@@ -238,7 +238,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		{
 			get
 			{
-				using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+				using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 				{
 					System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
 
@@ -261,9 +261,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 			if (ss == null)
 				return false;
-			using( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
-				Autodesk.Pelvotor.Api.Interop.LcUOptionSet subset = ss.GetAsSet(olock);					
+				PelvoTor.clr.LcUOptionSet subset = ss.GetAsSet(olock);					
 				// A plain data option has no set of its own, so help starts from its parent set.
 				if (subset == null)
 					subset       = ss.GetParentSet(olock);
@@ -295,7 +295,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			// forgets the snapshot.
 			Option key = Option.CreateHandle(path, m_root);
 			m_undo_sets.Remove(key);
-			using (Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock())
+			using (PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock())
 			{
 				// Any invalid control whose full name contains path as a substring is cleared,
 				// including ones outside the subtree whose names merely contain it.
@@ -333,13 +333,13 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		// throws away all changes since last discard/apply
 		public void DiscardChanges()
 		{
-			using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
 				foreach ( System.Collections.Generic.KeyValuePair<Option,SetWithPolicy> pair in m_undo_sets )
 				{
 					ApplyPolicy policy = pair.Value.m_policy;
 					Option option = pair.Key;                        
-					Autodesk.Pelvotor.Api.Interop.LcUExOptionSet by_set = pair.Value.m_set_from;
+					PelvoTor.clr.LcUExOptionSet by_set = pair.Value.m_set_from;
 					// Restores each backed-up set from its snapshot. An exception from a policy
 					// leaves the remaining sets unrestored and the undo list uncleared.
 					policy( option, by_set, olock );
@@ -374,10 +374,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 				// discarding would only go back to an intermediate state.
 				if ( !m_undo_sets.TryGetValue( path, out by_set ) )        // otherwise we already have it
 				{
-					using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+					using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 					{
 						by_set                               = new SetWithPolicy();
-						Autodesk.Pelvotor.Api.Interop.LcUOptionSet set_from               = path.GetAsSet( olock ); 
+						PelvoTor.clr.LcUOptionSet set_from               = path.GetAsSet( olock ); 
 						Autodesk.Pelvotor.Api.Interop.LcUOptionSetCopyFlag	flags = Autodesk.Pelvotor.Api.Interop.LcUOptionSetCopyFlag.eLocalOnly;
 					
 						// Arrays are restored by resizing and rewriting elements. Other sets are
@@ -405,17 +405,17 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		}
 		// used by ApplyArrayPolicy
 		// try to restore first element in set to empty ( its empty value, so not a real restoration of data, just of structure)
-		private static bool TryGenerateFirstArrayElement( Autodesk.Pelvotor.Api.Interop.LcUOptionSet srcSet, Autodesk.Pelvotor.Api.Interop.LcUExOptionSet destSet )
+		private static bool TryGenerateFirstArrayElement( PelvoTor.clr.LcUOptionSet srcSet, PelvoTor.clr.LcUExOptionSet destSet )
 		{
 			// Only applies when the destination has no elements, since otherwise an ordinary
 			// insert should have worked.
 			if ( destSet == null || destSet.GetNumOptions() != 0 )
 				return false;
-			Autodesk.Pelvotor.Api.Interop.LcUOptionSet subSet = srcSet.GetSubOptions( 0);					// we have an array - check out the 1st element
-			Autodesk.Pelvotor.Api.Interop.LcUOptionData				data   = new Autodesk.Pelvotor.Api.Interop.LcUOptionData();
+			PelvoTor.clr.LcUOptionSet subSet = srcSet.GetSubOptions( 0);					// we have an array - check out the 1st element
+			PelvoTor.clr.LcUOptionData				data   = new PelvoTor.clr.LcUOptionData();
 			if ( subSet != null )				// if its got subsets, we can copy from the source too
 			{
-				Autodesk.Pelvotor.Api.Interop.LcUExOptionSet subSetCopy = subSet.Copy();
+				PelvoTor.clr.LcUExOptionSet subSetCopy = subSet.Copy();
 				data.SetSubOptions( subSetCopy );
 			}
 			else
@@ -431,9 +431,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			return true;
 		}
 		// similar to the above but does array elements. Don't use use SetData from variant unless variant is real variant (i.e. removes subsets)
-		private static void ApplyArrayPolicy( Option option, Autodesk.Pelvotor.Api.Interop.LcUExOptionSet src_set, Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock )
+		private static void ApplyArrayPolicy( Option option, PelvoTor.clr.LcUExOptionSet src_set, PelvoTor.clr.LcUOptionLock olock )
 		{
-			Autodesk.Pelvotor.Api.Interop.LcUOptionSet dest_set = option.GetAsSet( olock );
+			PelvoTor.clr.LcUOptionSet dest_set = option.GetAsSet( olock );
 			int numElements  = src_set.GetNumOptions();
 			int existing     = dest_set.GetNumOptions();
 			int difference = existing - numElements;
@@ -460,7 +460,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 						// Only a failed first insert into an empty array may fall back to building
 						// an element from the snapshot; any later failure, or a non-empty target,
 						// throws.
-						if ( i != 0 || !TryGenerateFirstArrayElement( src_set, dest_set as Autodesk.Pelvotor.Api.Interop.LcUExOptionSet ) )
+						if ( i != 0 || !TryGenerateFirstArrayElement( src_set, dest_set as PelvoTor.clr.LcUExOptionSet ) )
 							throw new System.Exception( "Can't restore state of array " + option.GetFullyQualifiedName( olock ) );
 					}
 				}
@@ -470,10 +470,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			for ( int i = 0; i != numElements; ++i )
 			{
 				Autodesk.Pelvotor.Api.VariantData data = new Autodesk.Pelvotor.Api.VariantData();
-				Autodesk.Pelvotor.Api.Interop.LcUOptionSet src_opt  =  src_set.GetValue( i, data );
+				PelvoTor.clr.LcUOptionSet src_opt  =  src_set.GetValue( i, data );
 				if ( src_opt != null )                 // subset value
 				{
-					Autodesk.Pelvotor.Api.Interop.LcUOptionSet dest_opt = dest_set.GetSubOptions( i );
+					PelvoTor.clr.LcUOptionSet dest_opt = dest_set.GetSubOptions( i );
 					if ( dest_opt.SetValues( src_opt ) != Autodesk.Pelvotor.Api.Interop.LcUOptionSetMergeStatus.eOk )
 						throw new System.Exception( "DiscardChanges: set mismatch in " + option + " element " + i );
 				}
@@ -488,9 +488,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		}
 
 		// restores values of items in the set, but doesn't add/remove them (hence SetData not SetValues
-		private static void ApplySetPolicy( Option option, Autodesk.Pelvotor.Api.Interop.LcUExOptionSet src_set, Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock )
+		private static void ApplySetPolicy( Option option, PelvoTor.clr.LcUExOptionSet src_set, PelvoTor.clr.LcUOptionLock olock )
 		{									
-			Autodesk.Pelvotor.Api.Interop.LcUOptionSet dest_set = option.GetAsSet( olock );
+			PelvoTor.clr.LcUOptionSet dest_set = option.GetAsSet( olock );
 			int numGood      =  src_set.GetNumOptions();
 			for ( int i = 0; i != numGood; ++i )
 			{
@@ -520,9 +520,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			// The array is backed up before the insert or remove so discarding can restore its old
 			// length.
 			BackupSet( setFrom );
-			using ( Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock() )
+			using ( PelvoTor.clr.LcUOptionLock olock = new PelvoTor.clr.LcUOptionLock() )
 			{
-				Autodesk.Pelvotor.Api.Interop.LcUOptionSet set               = setFrom.GetAsSet(olock );
+				PelvoTor.clr.LcUOptionSet set               = setFrom.GetAsSet(olock );
 				bool rc;
 				if ( func == eArrayFunc.eAdd )
 				{
@@ -538,9 +538,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		}  
 		// Local ONLY set data function (change manager handles undo). ownerpath is the set that contains the option (parent for data, parent or
 		// itself for set)
-		private bool SetDataAtI( Option option, Autodesk.Pelvotor.Api.VariantData data, string ownerpath, Autodesk.Pelvotor.Api.Interop.LcUOptionLock olock, out string message )
+		private bool SetDataAtI( Option option, Autodesk.Pelvotor.Api.VariantData data, string ownerpath, PelvoTor.clr.LcUOptionLock olock, out string message )
 		{
-			Autodesk.Pelvotor.Api.Interop.LcUOptionSet parentSet                = option.GetParentSet( olock );
+			PelvoTor.clr.LcUOptionSet parentSet                = option.GetParentSet( olock );
 			bool rc          = parentSet.SetValue( option.Index, data, out message );
 			// Only options flagged for restart are collected, by user name and without duplicates,
 			// for ShowRestartWarning.

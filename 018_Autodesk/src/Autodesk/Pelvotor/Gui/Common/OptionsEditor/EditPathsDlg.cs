@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Application = Autodesk.Pelvotor.Api.Application;
 

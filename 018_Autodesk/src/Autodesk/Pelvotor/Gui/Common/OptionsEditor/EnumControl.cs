@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Commands;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;

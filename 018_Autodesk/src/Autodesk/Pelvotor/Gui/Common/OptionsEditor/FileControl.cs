@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 using Application = Autodesk.Pelvotor.Api.Application;
 

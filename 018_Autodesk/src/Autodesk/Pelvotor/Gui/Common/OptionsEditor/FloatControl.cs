@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 using Application = Autodesk.Pelvotor.Api.Application;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {

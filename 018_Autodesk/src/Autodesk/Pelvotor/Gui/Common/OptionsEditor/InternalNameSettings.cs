@@ -1,5 +1,6 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
     public static class InternalNameSettings

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;

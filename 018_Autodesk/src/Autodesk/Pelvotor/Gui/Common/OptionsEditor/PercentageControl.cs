@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {

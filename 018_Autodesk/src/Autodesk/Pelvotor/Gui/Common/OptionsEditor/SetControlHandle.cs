@@ -1,5 +1,6 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Controls;

@@ -1,4 +1,5 @@
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.ObjectModel;

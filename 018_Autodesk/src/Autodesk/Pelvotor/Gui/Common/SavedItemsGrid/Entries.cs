@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Plugins;
 
 

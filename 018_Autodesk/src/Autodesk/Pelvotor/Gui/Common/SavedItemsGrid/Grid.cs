@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 using System.Drawing.Drawing2D;
 

@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         /// </summary>
         bool MoveItem(GroupItem parent, int index, SavedType item);
         bool InsertItem(GroupItem parent, int index, SavedType item);
-        SavedType GetItem(Autodesk.Pelvotor.Api.Interop.LcUInt32Vector path);
+        SavedType GetItem(PelvoTor.clr.LcUInt32Vector path);
         SavedType Copy(SavedType from);
     }
 }

@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         ISavedItemElement<SavedType> GetElementInterface();
 
         void DeletePressed();
-        Autodesk.Pelvotor.Api.Interop.LcOpKernel GetState();
+        PelvoTor.clr.LcOpKernel GetState();
         /// <summary>
         /// Called once the grid has finished an update pass.
         /// </summary>

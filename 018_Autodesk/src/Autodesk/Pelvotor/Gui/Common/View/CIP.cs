@@ -1,4 +1,5 @@
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

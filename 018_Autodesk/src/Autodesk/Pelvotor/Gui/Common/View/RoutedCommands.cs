@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {

@@ -6,6 +6,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {

@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using System.Windows.Markup;
 using System.Windows;
 

@@ -22,7 +22,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
             // "Segoe UI" is passed to the resource lookup along with the requested name.
-            string fontName = Autodesk.Pelvotor.Api.Interop.LcUResource.FindString(Name, "Segoe UI");
+            string fontName = PelvoTor.clr.LcUResource.FindString(Name, "Segoe UI");
             // Any exception from FontFamily construction is swallowed, so a bad name never stops
             // XAML loading. A parameterless FontFamily is returned instead.
             try

@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 		/// </summary>
 		public override object ProvideValue(IServiceProvider serviceProvider)
 		{
-			return Api.Interop.LcUResource.FindString(Name, Fallback);
+			return PelvoTor.clr.LcUResource.FindString(Name, Fallback);
 		}
 	}
 
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 		/// </summary>
 		public override object ProvideValue(IServiceProvider serviceProvider)
 		{
-			var string_translation = Api.Interop.LcUResource.FindString(Name, Fallback);
+			var string_translation = PelvoTor.clr.LcUResource.FindString(Name, Fallback);
 			return Gui.Command.CommandManager.RemoveAccelerator(string_translation);
 		}
 	}

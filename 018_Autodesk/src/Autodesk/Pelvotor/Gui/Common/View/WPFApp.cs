@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Syncfusion.SfSkinManager;
 using Syncfusion.Themes.SystemTheme.WPF;
