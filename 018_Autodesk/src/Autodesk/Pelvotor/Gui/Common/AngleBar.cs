@@ -1,11 +1,11 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+   using PelvoTor.clr;
    /// <summary>
    /// Specialized EntryControlBar class to control angles
    /// </summary>

@@ -6,7 +6,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Runtime;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using NWDrawing = System.Drawing;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui;
@@ -14,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Editing bar for a ClipPlaneSet: one list row per plane, plus direction, distance and enabled
 	/// fields for the selected row. Distances are stored in file units and shown in display units.

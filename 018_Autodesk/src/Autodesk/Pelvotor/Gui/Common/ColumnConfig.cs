@@ -1,10 +1,10 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+   using PelvoTor.clr;
    public class ColumnConfig
    {
       public ColumnConfig(string basePath, string[] columnHeaders, string[] defaultOrder)

@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Common;
 
 /// Common things for fragments
@@ -15,6 +14,7 @@ using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Functionality for retrieving model fragments.
     /// </summary>

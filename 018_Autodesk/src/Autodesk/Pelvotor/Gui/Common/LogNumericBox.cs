@@ -1,9 +1,9 @@
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Specialised text box containing a floating point number.
     /// </summary>

@@ -2,13 +2,13 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Tree of option sets for the current profile. Branches get a "(placeholder)" child and are
     /// filled only when expanded; pathNodes maps fully qualified paths to nodes so each path is

@@ -1,9 +1,9 @@
 using System;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+  using PelvoTor.clr;
   // ------------------------------------------------------- SavedItemPathInt
 
   /// <summary>

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Controls;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -13,6 +12,7 @@ using System.ComponentModel;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+  using PelvoTor.clr;
   /// <summary>
   /// This class is a wrapper of the PelvoTor LogTreeControl (aka SavedItemsTree).
   /// The 'SavedType' template is used to indicate that the tree is populated with saved items

@@ -2,12 +2,12 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Floating point control with validation-on-change.
     /// </summary>

@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
 
@@ -8,6 +7,7 @@ using AppRes = Autodesk.Pelvotor.Api.Application.Resources;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Three numeric boxes read and written as a Vector3D, scaled by the current bar mode.
     /// </summary>

@@ -3,13 +3,13 @@ using System.Drawing;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
 using AppRes = Autodesk.Pelvotor.Api.Application.Resources;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
 
 	public static class VecUtils
 	{

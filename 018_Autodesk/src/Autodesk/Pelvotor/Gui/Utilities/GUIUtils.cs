@@ -6,12 +6,12 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Color = Autodesk.Pelvotor.Api.Color;
 using IDataObject = System.Windows.IDataObject;
 
 namespace Autodesk.Pelvotor.Gui.Utilities
 {
+   using PelvoTor.clr;
    /// <summary>
    /// Contains a synchonisation lock that can be queries using the
    /// IsLocked property

@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
@@ -9,6 +8,7 @@ using Color = System.Drawing.Color;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Editor for a set option shown as an array of entries, hosting one grid, pane-list or
   /// single-record panel below an optional toolbar.

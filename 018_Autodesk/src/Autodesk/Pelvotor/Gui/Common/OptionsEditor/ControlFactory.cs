@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using System;
@@ -9,6 +8,7 @@ using System.Drawing;
 using Color = System.Drawing.Color;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Builds one editor control per option: a registered custom handler first, then a panel or array
   /// editor for sets, then a control chosen by data type. Profile filtering and admin locks are

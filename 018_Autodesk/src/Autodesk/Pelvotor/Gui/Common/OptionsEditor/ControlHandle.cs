@@ -1,11 +1,11 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using System;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Ties one option to its logical control and routes focus changes and edits through the shared
   /// ChangeManager.

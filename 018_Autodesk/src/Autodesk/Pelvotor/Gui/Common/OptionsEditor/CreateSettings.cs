@@ -1,11 +1,11 @@
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using System;
 using System.Collections.Generic;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Per-build context. It owns an option lock that is released on Dispose, and the profile filter
   /// is fixed when the settings are created.

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Commands;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -12,6 +11,7 @@ using IOPath = System.IO.Path;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Hosts the option-dialog control handles and the table that maps option type names to them.
 	/// </summary>

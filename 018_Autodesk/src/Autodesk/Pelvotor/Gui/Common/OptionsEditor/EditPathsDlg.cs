@@ -5,12 +5,12 @@ using System.IO;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Dialog for editing a semicolon-separated list of folders, one per row; the list always ends
     /// with a blank row so there is somewhere to type a new path.

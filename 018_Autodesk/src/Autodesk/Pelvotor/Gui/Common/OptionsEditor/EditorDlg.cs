@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
@@ -14,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
  
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	#region EditorDlg
 
 	public class EditorDlg : LogContainer, IDisposable

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Commands;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -16,6 +15,7 @@ using Autodesk.Pelvotor.Internal.Api.UI.Logic.Options;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Drop-down for an option whose value is one of a list of named constants.
     /// </summary>

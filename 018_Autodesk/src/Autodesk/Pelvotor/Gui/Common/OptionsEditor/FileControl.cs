@@ -6,12 +6,12 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Control paired that allows the user to type or browse for a file.  The text box contains the file name, the
     /// button brings up a open file dialog.

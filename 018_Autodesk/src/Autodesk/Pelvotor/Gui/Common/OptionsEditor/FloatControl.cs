@@ -7,12 +7,12 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Simple control that allows for floats and integers to be entered on the control.  Can work in a variety of modes - degrees, length, simple numbers.
     /// </summary>

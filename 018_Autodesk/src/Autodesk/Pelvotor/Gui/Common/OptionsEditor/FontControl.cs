@@ -6,12 +6,12 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Allows the user to browse to a font.
     /// </summary>

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Lays out the options of a set side by side in a single grid row, optionally framed by a
     /// group box when the parent set flags it.

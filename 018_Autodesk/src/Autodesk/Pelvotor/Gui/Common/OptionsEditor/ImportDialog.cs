@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public class ImportDialog
     {
         /// <summary>

@@ -3,12 +3,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Text box for a whole-number option that clamps entries to the range stored on the parent
     /// set.

@@ -1,8 +1,8 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public static class InternalNameSettings
     {
         public enum Names { eUserNames, eInternalNames, eUserAndInternalNames };

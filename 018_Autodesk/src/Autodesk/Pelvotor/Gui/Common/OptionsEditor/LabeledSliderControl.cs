@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -9,6 +8,7 @@ using Autodesk.Pelvotor.Gui.UnitConverter;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public class LabeledSliderControl : OptionDataHandle<LabeledSliderPair>
     {
         private bool m_is_refreshing;

@@ -1,10 +1,10 @@
 using System.Drawing;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Builds lock icons that show and toggle the per-option user lock flag.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -14,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public class OptionsEditorDlg : LogDialog
     {
         private static bool s_has_test_data = false;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Shows one bordered sub-panel per element of the option set, laid out in a row, and keeps
     /// that list in step with the set's current element count on each refresh.

@@ -1,10 +1,10 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
 
     /// <summary>
     /// Slider over an option stored as a fraction from 0 to 1, shown and typed as a percentage from

@@ -1,10 +1,10 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
 
     /// <summary>
     /// Edits a point option stored as a set with linear floats x, y and z, shown in the user's

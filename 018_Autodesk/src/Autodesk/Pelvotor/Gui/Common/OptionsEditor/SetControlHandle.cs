@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Controls;
@@ -9,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 using System.Windows.Forms;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Base for option-set panels that lay out one child control per option, each with an optional
 	/// label, and keep them in insertion order.

@@ -1,12 +1,12 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
 using System.Drawing;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	public class SpinnerIntControl : OptionDataHandle<LogNumericSpin>, IFocusedControl
 	{
 		/// <summary>

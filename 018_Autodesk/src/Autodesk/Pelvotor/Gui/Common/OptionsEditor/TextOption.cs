@@ -1,9 +1,9 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Logic;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	public class TextOption : OptionDataHandle<LogTextBox>, IFocusedControl
 	{
 		public TextOption(Option data, CreateSettings settings) : base(data, settings)

@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.ObjectModel;
@@ -10,6 +9,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Gui.Common.RulesControl
 {
+   using PelvoTor.clr;
    /// <summary>
    /// View model for the rules list; forwards double-click, enable and delete actions to
    /// host-supplied commands, passing the rule's index in Rules rather than the rule itself.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 {
+  using PelvoTor.clr;
   partial class Entries<SavedType>: System.IDisposable
     where SavedType: Autodesk.Pelvotor.Api.SavedItem
   {

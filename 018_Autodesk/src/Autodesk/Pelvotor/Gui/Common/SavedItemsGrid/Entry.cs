@@ -3,12 +3,12 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Api.Plugins;
 
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 {
+  using PelvoTor.clr;
   public abstract class Entry
   {
     private int m_depth;

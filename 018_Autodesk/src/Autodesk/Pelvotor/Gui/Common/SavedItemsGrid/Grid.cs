@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 using System.Drawing.Drawing2D;
 
@@ -19,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Command;
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 {
+    using PelvoTor.clr;
     public partial class Grid<SavedType> : LogComposite, IGridBase, IKeypressNavigator where SavedType : SavedItem
     {
         public Grid()

@@ -1,11 +1,11 @@
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Class to attach commands id to elements and fire them freely
     /// </summary>

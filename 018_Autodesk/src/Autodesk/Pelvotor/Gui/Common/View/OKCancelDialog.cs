@@ -3,13 +3,13 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using System.Linq;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Base window for dialogs with OK, Cancel and optional Apply and Help commands. It also
     /// exposes its window handle so Windows Forms code can use it as an owner.

@@ -1,9 +1,9 @@
 using System.Windows.Input;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Central registration of application related actions to simplify use of abstraction
   /// of both commandes and command bindings for the roamer gui

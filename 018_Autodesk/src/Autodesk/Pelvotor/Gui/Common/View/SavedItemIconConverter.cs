@@ -6,10 +6,10 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     [MarkupExtensionReturnType(typeof(SavedItemIconConverter))]
     public class SavedItemIconConverterExtension : MarkupExtension
     {

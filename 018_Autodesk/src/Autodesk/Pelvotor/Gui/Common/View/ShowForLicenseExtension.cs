@@ -1,11 +1,11 @@
 using System;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using System.Windows.Markup;
 using System.Windows;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Visibility is computed once when the XAML is loaded, so a licence change afterwards does not
     /// update the element.

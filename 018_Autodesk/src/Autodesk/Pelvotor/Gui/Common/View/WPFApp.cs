@@ -4,13 +4,13 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api.Interop;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Syncfusion.SfSkinManager;
 using Syncfusion.Themes.SystemTheme.WPF;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     ///     WPFApp class to set WPF properties on scaling, timing, hw acceleration etc.
     /// </summary>
