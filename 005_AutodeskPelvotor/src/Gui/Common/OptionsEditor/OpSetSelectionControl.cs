@@ -5,12 +5,12 @@ using PelvotorApi = Autodesk.Pelvotor.Api;
 using PelvotorLogic = Autodesk.Pelvotor.Gui.Logic;
 using PelvotorCommand = Autodesk.Pelvotor.Gui.Command;
 using PelvotorInterface = Autodesk.Pelvotor.Gui.Interface;
-using LcUOptionSet = Autodesk.Pelvotor.Api.Interop.LcUOptionSet;
-using LcUOptionLock = Autodesk.Pelvotor.Api.Interop.LcUOptionLock;
-using LcOpOptionSet = Autodesk.Pelvotor.Api.Interop.LcOpOptionSet;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
+    using LcUOptionLock = PelvoTor.clr.LcUOptionLock;
+    using LcOpOptionSet = PelvoTor.clr.LcOpOptionSet;
     /// <summary>
     /// Editor for a find-selection option: the left button stores a selection into the option, the
     /// right button copies the stored selection back into the document.

@@ -5,6 +5,7 @@ using System.Drawing;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+   using PelvoTor.clr;
    /// <summary>
    /// Option editor control that lets the user pick a saved item from a tree and stores the item's
    /// path in the parent option set.

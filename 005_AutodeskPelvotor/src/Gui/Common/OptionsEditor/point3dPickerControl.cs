@@ -3,6 +3,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     using Autodesk.Pelvotor.Api;
     using Autodesk.Pelvotor.Api.Controls;
     using Autodesk.Pelvotor.Api.Interop;
+    using PelvoTor.clr;
     using Autodesk.Pelvotor.Gui.Logic;
     using System;
 

@@ -9,6 +9,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using Application = System.Windows.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
