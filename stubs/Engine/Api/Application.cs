@@ -1,15 +1,11 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Application, the host's static entry point: the main
 // document, the UI string resources and the user's custom colours.
-using System;
-
 namespace Autodesk.Pelvotor.Api
 {
     public static class Application
     {
         private static Document s_mainDocument;
         private static int[] s_customColors = new int[16];
-
-        public static ApplicationResources Resources { get; } = new ApplicationResources();
 
         public static Document MainDocument
         {
@@ -26,6 +22,18 @@ namespace Autodesk.Pelvotor.Api
         public static void SetCustomColors(int[] colors)
         {
             s_customColors = (int[])colors.Clone();
+        }
+
+        /// <summary>
+        /// The host's UI string table. The translated string files are not in the tree, so a
+        /// string reads back as its key.
+        /// </summary>
+        public static class Resources
+        {
+            public static string GetStringSafe(string key)
+            {
+                return key;
+            }
         }
     }
 }
