@@ -426,6 +426,57 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       }
     }
 
+    /// <summary>
+    /// The condition of the selected row, or null when no row is selected.
+    /// </summary>
+    public ConditionType SelectedItem
+    {
+      get
+      {
+        int index = SelectedIndex;
+        return index < 0 ? null : GetItem(m_grid.Rows[index]);
+      }
+    }
+
+    /// <summary>
+    /// The condition a row shows (kept in the row's Tag by AddItem and UpdateItem).
+    /// </summary>
+    private ConditionType GetItem(DataGridViewRow row)
+    {
+      return row.Tag as ConditionType;
+    }
+
+    /// <summary>
+    /// Checks that the rows make one expression: there is a row, every row holds a condition,
+    /// brackets pair up in order, and every row but the last joins the next with an operator.
+    /// With report set the result is shown to the user.
+    /// </summary>
+    private PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult VerifyLogic(bool report)
+    {
+      var result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK;
+      int open = 0;
+      if (m_grid.Rows.Count == 0)
+        result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_EMPTY;
+      for (int i = 0; i != m_grid.Rows.Count && result == PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK; ++i)
+      {
+        ConditionType item = GetItem(m_grid.Rows[i]);
+        if (item == null)
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_NO_CONDITION;
+        else if (item.HasOpenBracket())
+          ++open;
+        if (item != null && item.HasClosedBracket() && --open < 0)
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_TOO_MANY_CLOSED;
+        else if (item != null && item.HasOperator() == (i == m_grid.Rows.Count - 1))
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_INCORRECT_OP;
+      }
+      if (result == PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK && open > 0)
+        result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_TOO_MANY_OPEN;
+
+      if (report)
+        NWMessageBox.Show(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("LogicGrid_Verify_" + result));
+      return result;
+    }
+
     public void MoveItem(int oldIndex, int newIndex)
     {
       if (oldIndex == newIndex)

@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
             m_list.Location = new Point(10, 10);
             m_list.Size = new Size(440, 170);
-            m_list.View = View.Details;
+            m_list.View = System.Windows.Forms.View.Details;
             m_list.MultiSelect = false;
             m_list.FullRowSelect = true;
             m_list.LabelEdit = true;

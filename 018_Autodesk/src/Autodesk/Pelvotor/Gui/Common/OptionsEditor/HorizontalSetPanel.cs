@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;

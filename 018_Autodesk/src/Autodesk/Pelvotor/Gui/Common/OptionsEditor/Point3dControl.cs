@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             n_val.DefineLinearFloat("x", value[0]);
             n_val.DefineLinearFloat("y", value[1]);
             n_val.DefineLinearFloat("z", value[2]);
-            var success = (changeManager.SubmitSet(option, n_val) == ChangeState.kACCEPT_CHANGE);
+            var success = (changeManager.SubmitSet(option, n_val) > 0);
             // A rejected point marks the control as invalid.
             changeManager.SetIsInvalid(control, !success);
         }

@@ -3,7 +3,6 @@ using Autodesk.Pelvotor.Api.Interop;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Controls;
-using Autodesk.Pelvotor.Gui.Generic.Resources;
 using Autodesk.Pelvotor.Gui.Logic;
 using System.Windows.Forms;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
