@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -122,7 +122,7 @@ namespace Pelvotor.Tests
             {
                 SavedItem item = m_root;
                 for (int level = 0; level != path.Size(); ++level)
-                    item = ((GroupItem)item).Children[(int)path.ItemAt(level)];
+                    item = ((GroupItem)item).Children[path.ItemAt(level)];
                 return item;
             }
 
