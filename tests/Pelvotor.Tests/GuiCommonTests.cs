@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
-using PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -11,6 +10,8 @@ using Xunit;
 
 namespace Pelvotor.Tests
 {
+    using PelvoTor.clr;
+
     /// <summary>
     /// Gui.Common (018): the options editor over an option set, and the saved-items grid over a tree
     /// of saved items. Both are WinForms and run under Xvfb.
