@@ -1,12 +1,41 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Application, the host's one open document.
+// Engine stand-in: Autodesk.Pelvotor.Api.Application, the host's static entry point: its one open
+// document, the UI string resources and the user's custom colours.
 namespace Autodesk.Pelvotor.Api
 {
     public static class Application
     {
-        private static readonly Document s_document = new Document();
+        private static Document s_document = new Document();
+        private static int[] s_customColors = new int[16];
 
-        public static Document MainDocument { get { return s_document; } }
+        public static Document MainDocument
+        {
+            get { return s_document; }
+            internal set { s_document = value; }
+        }
 
         public static Document ActiveDocument { get { return s_document; } }
+
+        /// <summary>A copy of the custom colour slots (0x00BBGGRR each).</summary>
+        public static int[] GetCustomColors()
+        {
+            return (int[])s_customColors.Clone();
+        }
+
+        public static void SetCustomColors(int[] colors)
+        {
+            s_customColors = (int[])colors.Clone();
+        }
+
+        /// <summary>
+        /// The host's UI string table. The translated string files are not in the tree, so a
+        /// string reads back as its key.
+        /// </summary>
+        public static class Resources
+        {
+            public static string GetStringSafe(string key)
+            {
+                return key;
+            }
+        }
     }
 }

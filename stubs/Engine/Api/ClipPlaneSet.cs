@@ -1,5 +1,6 @@
-// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). Plain: a handle only.
+// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). The planes live in the native block's state.
 using System;
+using System.Collections.Generic;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
@@ -7,6 +8,22 @@ namespace Autodesk.Pelvotor.Api
     public class ClipPlaneSet : NativeHandle
     {
         protected ClipPlaneSet(ref NativeHandleInit init) : base(ref init) { }
+
+        private ClipPlaneSet(NativeHandleInit init) : base(ref init) { }
+
+        public unsafe ClipPlaneSet()
+            : this(new NativeHandleInit(NativeObjects.New<long>(), NativeHandleOwnership.Owned, null)) { }
+
+        private unsafe List<ClipPlane> Planes
+        {
+            get { return NativeObjects.State<List<ClipPlane>>(m_handle.ToPointer()); }
+        }
+
+        public int Size() { return Planes.Count; }
+
+        public ClipPlane Get(int index) { return Planes[index]; }
+
+        public void Add(ClipPlane plane) { Planes.Add(plane); }
 
         public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {

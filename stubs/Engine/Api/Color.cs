@@ -43,5 +43,10 @@ namespace Autodesk.Pelvotor.Api
         public double R { get { return Values.R; } }
         public double G { get { return Values.G; } }
         public double B { get { return Values.B; } }
+
+        /// <summary>Channel 0, 1 or 2 (red, green, blue).</summary>
+        public double this[int index] { get { return ToVector3D()[index]; } }
+
+        public Vector3D ToVector3D() { return new Vector3D(R, G, B); }
     }
 }

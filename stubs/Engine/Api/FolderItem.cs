@@ -8,6 +8,10 @@ namespace Autodesk.Pelvotor.Api
     {
         protected FolderItem(ref NativeHandleInit init) : base(ref init) { }
 
+        private FolderItem(NativeHandleInit init) : base(ref init) { }
+
+        public FolderItem() : this(NewBlock(typeof(FolderItem))) { }
+
         public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
             return new FolderItem(ref reserved);

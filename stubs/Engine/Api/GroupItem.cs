@@ -2,6 +2,7 @@
 // item with ordered children (kept in the native item's state, SavedItem.State).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
@@ -20,15 +21,28 @@ namespace Autodesk.Pelvotor.Api
             return Wrap(handle, ownership, parent, typeof(GroupItem)) as GroupItem;
         }
 
-        public IList<SavedItem> Children
+        // The children as a collection; an item put in it (or taken out) joins (leaves) the group.
+        public SavedItemCollection Children
         {
             get
             {
                 var children = new List<SavedItem>();
                 foreach (IntPtr child in Item.Children)
                     children.Add(SavedItem.InternalCreator(child, NativeHandleOwnership.NotOwned, this));
-                return children.AsReadOnly();
+                return new SavedItemCollection(this, children);
             }
+        }
+
+        public override bool IsGroup { get { return true; } }
+
+        /// <summary>Renames this item, if another child of the group has its name, to "Name 1", "Name 2" ….</summary>
+        public void MakeDisplayNameUnique(GroupItem group)
+        {
+            string baseName = DisplayName ?? string.Empty;
+            string name = baseName;
+            for (int n = 1; group.Children.Any(c => c.m_handle != m_handle && c.DisplayName == name); ++n)
+                name = baseName + " " + n;
+            DisplayName = name;
         }
 
         // Puts the native item at index among this group's children (the engine's insert).
@@ -36,6 +50,14 @@ namespace Autodesk.Pelvotor.Api
         {
             StateOf(item.m_handle).Parent = m_handle;
             Item.Children.Insert(Math.Max(0, Math.Min(index, Item.Children.Count)), item.m_handle);
+        }
+
+        // Takes the native item out of this group's children.
+        internal void Detach(SavedItem item)
+        {
+            Item.Children.Remove(item.m_handle);
+            if (StateOf(item.m_handle).Parent == m_handle)
+                StateOf(item.m_handle).Parent = IntPtr.Zero;
         }
     }
 }

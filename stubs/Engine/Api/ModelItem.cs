@@ -17,6 +17,21 @@ namespace Autodesk.Pelvotor.Api
         {
         }
 
+        public unsafe ModelItem(string displayName)
+            : this(new NativeHandleInit(NativeObjects.New<global::LcOaModelItem>(), NativeHandleOwnership.Owned, null))
+        {
+            DisplayName = displayName;
+        }
+
+        public string DisplayName { get; private set; }
+        public ModelGeometry Geometry { get; set; }
+
+        /// <summary>The geometry of this item, or null: the stand-in's items have no children to search.</summary>
+        public ModelGeometry FindFirstGeometry()
+        {
+            return Geometry;
+        }
+
         public static unsafe ModelItem InternalCustomCreator(IntPtr handleIn, NativeHandle parent)
         {
             if (handleIn == IntPtr.Zero)

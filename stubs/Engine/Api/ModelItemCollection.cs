@@ -24,6 +24,17 @@ namespace Autodesk.Pelvotor.Api
             AddRange(items);
         }
 
+        public ModelItem First
+        {
+            get { return Count == 0 ? null : this[0]; }
+        }
+
+        /// <summary>The engine paths of the items' fragments: the stand-in has no geometry, so none.</summary>
+        public PelvoTor.clr.LcOaPathLinkVector InternalGetPaths()
+        {
+            return new PelvoTor.clr.LcOaPathLinkVector();
+        }
+
         public static ModelItemCollection InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
         {
             if (handleIn == IntPtr.Zero)

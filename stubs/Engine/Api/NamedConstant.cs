@@ -14,6 +14,19 @@ namespace Autodesk.Pelvotor.Api
             DisplayName = displayName ?? string.Empty;
         }
 
+        public NamedConstant(int value, string name)
+            : this(value, name, name)
+        {
+        }
+
+        public NamedConstant(int value, string name, string displayName)
+            : this(name, displayName)
+        {
+            Value = value;
+        }
+
+        public int Value { get; private set; }
+
         public string Name { get; private set; }
 
         public string DisplayName { get; private set; }

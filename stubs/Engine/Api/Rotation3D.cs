@@ -62,6 +62,15 @@ namespace Autodesk.Pelvotor.Api
                 D * r.D - A * r.A - B * r.B - C * r.C);
         }
 
+        public EulerAngleResult ToEulerAngles()
+        {
+            double x = Math.Atan2(2 * (D * A + B * C), 1 - 2 * (A * A + B * B));
+            double sinY = 2 * (D * B - C * A);
+            double y = Math.Abs(sinY) >= 1 ? Math.PI / 2 * Math.Sign(sinY) : Math.Asin(sinY);
+            double z = Math.Atan2(2 * (D * C + A * B), 1 - 2 * (B * B + C * C));
+            return new EulerAngleResult(x, y, z);
+        }
+
         public Vector3D Rotate(Vector3D v)
         {
             var p = new Rotation3D(v.X, v.Y, v.Z, 0);

@@ -11,6 +11,16 @@ namespace Autodesk.Pelvotor.Api
         {
         }
 
+        public unsafe Rule()
+            : this(new NativeHandleInit(NativeObjects.New<global::LcOpRule>(), NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        public string DisplayName { get; set; }
+        public bool IsEnabled { get; set; }
+        /// <summary>Whether the plug-in that implements the rule is loaded.</summary>
+        public bool IsImplemented { get; set; }
+
         public static Rule InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
         {
             if (handleIn == IntPtr.Zero)

@@ -22,6 +22,7 @@ namespace Autodesk.Pelvotor.Api
             public readonly List<IntPtr> Children = new List<IntPtr>();
             // The most derived wrapper class of the native item (the engine's run-time type).
             public Type Kind;
+            public readonly CommentCollection Comments = new CommentCollection();
         }
 
         protected SavedItem(ref NativeHandleInit init) : base(ref init) { }
@@ -90,11 +91,17 @@ namespace Autodesk.Pelvotor.Api
             get { return Wrap(Item.Parent, NativeHandleOwnership.NotOwned, null, typeof(GroupItem)) as GroupItem; }
         }
 
+        public CommentCollection Comments { get { return Item.Comments; } }
+
+        public virtual bool IsGroup { get { return false; } }
+
         public virtual SavedItem CreateCopy()
         {
             State from = Item;
             IntPtr copy = NewNative<global::LcOpSavedItem>(from.Kind ?? GetType(), from.Name);
             StateOf(copy).Guid = from.Guid;
+            foreach (var comment in from.Comments)
+                StateOf(copy).Comments.Add(comment);
             foreach (IntPtr child in from.Children)
             {
                 var childCopy = InternalCreator(child, NativeHandleOwnership.NotOwned, null).CreateCopy();

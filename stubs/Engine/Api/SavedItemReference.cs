@@ -8,6 +8,26 @@ namespace Autodesk.Pelvotor.Api
     {
         protected SavedItemReference(ref NativeHandleInit init) : base(ref init) { }
 
+        private SavedItemReference(NativeHandleInit init) : base(ref init) { }
+
+        public unsafe SavedItemReference()
+            : this(new NativeHandleInit(NativeObjects.New<global::LcOpElementItemPath>(), NativeHandleOwnership.Owned, null)) { }
+
+        public SavedItemReference(string savedItemId) : this() { SavedItemId = savedItemId; }
+
+        /// <summary>The saved item's id (its guid within the tree it was made for).</summary>
+        public string SavedItemId { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            return obj is SavedItemReference other && other.SavedItemId == SavedItemId;
+        }
+
+        public override int GetHashCode()
+        {
+            return SavedItemId == null ? 0 : SavedItemId.GetHashCode();
+        }
+
         public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
             return new SavedItemReference(ref reserved);

@@ -81,6 +81,40 @@ namespace Autodesk.Pelvotor.Api
             State.Sources.AddRange(sources);
         }
 
+        public void CopyFrom(Selection other)
+        {
+            Clear();
+            if (other == null)
+                return;
+            State.All = other.State.All;
+            State.Items.AddRange(other.State.Items);
+            State.Sources.AddRange(other.State.Sources);
+        }
+
+        public void CopyFrom(System.Collections.Generic.IEnumerable<ModelItem> items)
+        {
+            Clear();
+            State.Items.AddRange(items);
+        }
+
+        /// <summary>The chosen items.</summary>
+        public ModelItemCollection SelectedItems
+        {
+            get { return GetSelectedItems(null); }
+        }
+
+        public Selection CreateCopy()
+        {
+            var copy = new Selection();
+            copy.CopyFrom(this);
+            return copy;
+        }
+
+        public ModelItemCollection GetSelectedItems(Document document)
+        {
+            return new ModelItemCollection(State.Items);
+        }
+
         public void SelectAll()
         {
             Clear();

@@ -49,6 +49,22 @@ namespace Autodesk.Pelvotor.Api
         public double Y { get { return Values.Y; } }
         public double Z { get { return Values.Z; } }
 
+        public double this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return X;
+                    case 1: return Y;
+                    case 2: return Z;
+                    default: throw new ArgumentOutOfRangeException(nameof(index));
+                }
+            }
+        }
+
+        public Point3D ToPos() { return new Point3D(X, Y, Z); }
+
         public double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
 
         public double Dot(Vector3D v) { return X * v.X + Y * v.Y + Z * v.Z; }

@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Reflection;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Events;
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.WinformsWrappers;
-using PelvoTor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.WinformsWrappers;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-namespace PelvoTor.CommonGUI.LogicGrid
+namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 {
   public partial class LogicGrid<ConditionType> : LogComposite, ICommandHandler where ConditionType : PelvoTor.clr.LcOpBoolLineItem
   {
@@ -426,6 +426,57 @@ namespace PelvoTor.CommonGUI.LogicGrid
       }
     }
 
+    /// <summary>
+    /// The condition of the selected row, or null when no row is selected.
+    /// </summary>
+    public ConditionType SelectedItem
+    {
+      get
+      {
+        int index = SelectedIndex;
+        return index < 0 ? null : GetItem(m_grid.Rows[index]);
+      }
+    }
+
+    /// <summary>
+    /// The condition a row shows (kept in the row's Tag by AddItem and UpdateItem).
+    /// </summary>
+    private ConditionType GetItem(DataGridViewRow row)
+    {
+      return row.Tag as ConditionType;
+    }
+
+    /// <summary>
+    /// Checks that the rows make one expression: there is a row, every row holds a condition,
+    /// brackets pair up in order, and every row but the last joins the next with an operator.
+    /// With report set the result is shown to the user.
+    /// </summary>
+    private PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult VerifyLogic(bool report)
+    {
+      var result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK;
+      int open = 0;
+      if (m_grid.Rows.Count == 0)
+        result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_EMPTY;
+      for (int i = 0; i != m_grid.Rows.Count && result == PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK; ++i)
+      {
+        ConditionType item = GetItem(m_grid.Rows[i]);
+        if (item == null)
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_NO_CONDITION;
+        else if (item.HasOpenBracket())
+          ++open;
+        if (item != null && item.HasClosedBracket() && --open < 0)
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_TOO_MANY_CLOSED;
+        else if (item != null && item.HasOperator() == (i == m_grid.Rows.Count - 1))
+          result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_INCORRECT_OP;
+      }
+      if (result == PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_OK && open > 0)
+        result = PelvoTor.clr.LcOpBoolLineItemSet.VerificationResult.eVERIFY_TOO_MANY_OPEN;
+
+      if (report)
+        NWMessageBox.Show(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("LogicGrid_Verify_" + result));
+      return result;
+    }
+
     public void MoveItem(int oldIndex, int newIndex)
     {
       if (oldIndex == newIndex)
@@ -773,7 +824,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
 
     private void OnHelpRequested(object sender, HelpEventArgs args)
     {
-      OnHelpRequested(this, new PelvoTor.Gui.Interface.HelpRequestArgs(args.MousePos));
+      OnHelpRequested(this, new Autodesk.Pelvotor.Gui.Interface.HelpRequestArgs(args.MousePos));
     }
     // *************************************
     // Data Bindings
@@ -918,7 +969,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       // The popup menu is fetched once and kept in ContextMenu.
       if (this.ContextMenu == null)
       {
-        PelvoTor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
+        Autodesk.Pelvotor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
         this.ContextMenu = comm_man.GetMenu("LogicGrid_PopupMenu");
       }
       base.ShowContextMenu(pos);
@@ -928,7 +979,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
     /// Setting an open bracket clears any close bracket on the row. These commands change only the
     /// cells, so m_updating is not set and CellValueChanged updates the item.
     /// </summary>
-    public void LogicGrid_OpenBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetClosedBracket(m_grid.SelectedRows[0], false);
       SetOpenBracket(m_grid.SelectedRows[0], true);
@@ -936,7 +987,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();    
     }
 
-    public void LogicGrid_OpenBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasOpenBracket(m_grid.SelectedRows[0]);
@@ -950,7 +1001,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
     
-    public void LogicGrid_CloseBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], true);
@@ -958,7 +1009,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();
 
     }
-    public void LogicGrid_CloseBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasCloseBracket(m_grid.SelectedRows[0]);
@@ -972,7 +1023,7 @@ namespace PelvoTor.CommonGUI.LogicGrid
 
 
 
-    public void LogicGrid_NoBracket_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], false);
@@ -980,19 +1031,19 @@ namespace PelvoTor.CommonGUI.LogicGrid
       m_grid.RefreshEdit();
       
     }
-    public void LogicGrid_NoBracket_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
     }
 
-    public void LogicGrid_LogicalAND_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalAND_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       // AND and OR are enabled only on rows that are not last, matching the cancel in
       // m_grid_CellBeginEdit.
@@ -1006,14 +1057,14 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_LogicalOR_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalOR_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index < this.m_grid.Rows.Count - 1;
       cmd.On = cmd.Enabled && HasOrOperator(m_grid.SelectedRows[0]);
@@ -1026,14 +1077,14 @@ namespace PelvoTor.CommonGUI.LogicGrid
     }
 
 
-    public void LogicGrid_LogicalNOT_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetNegated(m_grid.SelectedRows[0], !IsNegated(m_grid.SelectedRows[0]));
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalNOT_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Visible = this.m_negated_column.Visible;
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
@@ -1046,25 +1097,25 @@ namespace PelvoTor.CommonGUI.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_NoOperator_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_NoOperator_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       // Clearing the operator is allowed only on the last row.
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index == this.m_grid.Rows.Count - 1;
     }
 
-    public void LogicGrid_TestLogic_OnCmd(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       VerifyLogic(true);
     }
 
-    public void LogicGrid_TestLogic_OnCmdUI(PelvoTor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0;
     }

@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+   using PelvoTor.clr;
    /// <summary>
    /// Specialized EntryControlBar class to control angles
    /// </summary>

@@ -13,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Editing bar for a ClipPlaneSet: one list row per plane, plus direction, distance and enabled
 	/// fields for the selected row. Distances are stored in file units and shown in display units.

@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+   using PelvoTor.clr;
    public class ColumnConfig
    {
       public ColumnConfig(string basePath, string[] columnHeaders, string[] defaultOrder)

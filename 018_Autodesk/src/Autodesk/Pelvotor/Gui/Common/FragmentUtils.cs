@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Functionality for retrieving model fragments.
     /// </summary>

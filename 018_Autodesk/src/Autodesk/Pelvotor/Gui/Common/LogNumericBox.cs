@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Specialised text box containing a floating point number.
     /// </summary>

@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// This is the base class for all controls on our code-base that require access to
     /// a view window.

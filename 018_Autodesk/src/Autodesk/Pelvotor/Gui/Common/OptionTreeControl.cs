@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Tree of option sets for the current profile. Branches get a "(placeholder)" child and are
     /// filled only when expanded; pathNodes maps fully qualified paths to nodes so each path is

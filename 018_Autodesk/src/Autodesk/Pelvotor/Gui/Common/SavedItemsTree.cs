@@ -12,6 +12,7 @@ using System.ComponentModel;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+  using PelvoTor.clr;
   /// <summary>
   /// This class is a wrapper of the PelvoTor LogTreeControl (aka SavedItemsTree).
   /// The 'SavedType' template is used to indicate that the tree is populated with saved items
@@ -452,6 +453,14 @@ namespace Autodesk.Pelvotor.Gui.Common
     public virtual void Reset()
     {
       m_pos = -1;
+    }
+
+    /// <summary>
+    /// The root's child at the current position (null when that child is not a SavedType).
+    /// </summary>
+    private SavedType CurrentI
+    {
+      get { return GetRoot().Children[m_pos] as SavedType; }
     }
 
   }

@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Floating point control with validation-on-change.
     /// </summary>

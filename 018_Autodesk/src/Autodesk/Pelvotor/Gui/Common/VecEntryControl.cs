@@ -7,6 +7,7 @@ using AppRes = Autodesk.Pelvotor.Api.Application.Resources;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Three numeric boxes read and written as a Vector3D, scaled by the current bar mode.
     /// </summary>
@@ -229,7 +230,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		public void SetUnitsLinear (Units unit)
 		{
-			Units world_unit = Units.Meters;
+			Units world_unit = Autodesk.Pelvotor.Api.Units.Meters;
 			if (UseFileUnits)
 			{
 				world_unit = UnitWatcher.LinearFileUnits;

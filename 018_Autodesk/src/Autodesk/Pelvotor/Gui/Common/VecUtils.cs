@@ -9,6 +9,7 @@ using AppRes = Autodesk.Pelvotor.Api.Application.Resources;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
 
 	public static class VecUtils
 	{
@@ -116,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			double[] ret = new double[3];
 			for (int i = 0; i != 3; ++i)
 			{
-				ret[i] = Autodesk.Pelvotor.Api.Interop.LcOaUnit.Convert((double)(vec[(int)i]), from, to);
+				ret[i] = PelvoTor.clr.LcOaUnit.Convert((double)(vec[(int)i]), from, to);
 			}
 			return new Vector3D(ret[0], ret[1], ret[2]);
 		}

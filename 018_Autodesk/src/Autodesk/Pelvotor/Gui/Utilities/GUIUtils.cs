@@ -11,6 +11,7 @@ using IDataObject = System.Windows.IDataObject;
 
 namespace Autodesk.Pelvotor.Gui.Utilities
 {
+   using PelvoTor.clr;
    /// <summary>
    /// Contains a synchonisation lock that can be queries using the
    /// IsLocked property

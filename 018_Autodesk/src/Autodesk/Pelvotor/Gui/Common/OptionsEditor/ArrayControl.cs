@@ -4,9 +4,11 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Editor for a set option shown as an array of entries, hosting one grid, pane-list or
   /// single-record panel below an optional toolbar.

@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Shows a list-valued option as a table: one row per list element, one column per field of the
     /// element, or a single column when elements are plain values.

@@ -5,8 +5,10 @@ using Autodesk.Pelvotor.Gui.Logic;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Builds one editor control per option: a registered custom handler first, then a panel or array
   /// editor for sets, then a control chosen by data type. Profile filtering and admin locks are

@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 using System;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Ties one option to its logical control and routes focus changes and edits through the shared
   /// ChangeManager.

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Per-build context. It owns an option lock that is released on Dispose, and the profile filter
   /// is fixed when the settings are created.

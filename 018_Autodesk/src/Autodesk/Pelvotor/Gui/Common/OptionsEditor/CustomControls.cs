@@ -11,6 +11,7 @@ using IOPath = System.IO.Path;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Hosts the option-dialog control handles and the table that maps option type names to them.
 	/// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
@@ -9,6 +10,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Dialog for editing a semicolon-separated list of folders, one per row; the list always ends
     /// with a blank row so there is somewhere to type a new path.
@@ -34,7 +36,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
             m_list.Location = new Point(10, 10);
             m_list.Size = new Size(440, 170);
-            m_list.View = View.Details;
+            m_list.View = System.Windows.Forms.View.Details;
             m_list.MultiSelect = false;
             m_list.FullRowSelect = true;
             m_list.LabelEdit = true;

@@ -13,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
  
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	#region EditorDlg
 
 	public class EditorDlg : LogContainer, IDisposable

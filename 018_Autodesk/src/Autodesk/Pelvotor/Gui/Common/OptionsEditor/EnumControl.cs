@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Internal.Api.UI.Logic.Options;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Drop-down for an option whose value is one of a list of named constants.
     /// </summary>

@@ -11,6 +11,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Control paired that allows the user to type or browse for a file.  The text box contains the file name, the
     /// button brings up a open file dialog.

@@ -12,6 +12,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Simple control that allows for floats and integers to be entered on the control.  Can work in a variety of modes - degrees, length, simple numbers.
     /// </summary>

@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Text box for a whole-number option that clamps entries to the range stored on the parent
     /// set.

@@ -2,6 +2,7 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public static class InternalNameSettings
     {
         public enum Names { eUserNames, eInternalNames, eUserAndInternalNames };

@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.UnitConverter;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public class LabeledSliderControl : OptionDataHandle<LabeledSliderPair>
     {
         private bool m_is_refreshing;

@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Builds lock icons that show and toggle the per-option user lock flag.
     /// </summary>

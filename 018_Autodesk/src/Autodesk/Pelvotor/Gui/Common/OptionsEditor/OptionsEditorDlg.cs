@@ -13,6 +13,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     public class OptionsEditorDlg : LogDialog
     {
         private static bool s_has_test_data = false;

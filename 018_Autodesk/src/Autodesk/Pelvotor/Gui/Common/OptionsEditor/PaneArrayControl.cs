@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Shows one bordered sub-panel per element of the option set, laid out in a row, and keeps
     /// that list in step with the set's current element count on each refresh.

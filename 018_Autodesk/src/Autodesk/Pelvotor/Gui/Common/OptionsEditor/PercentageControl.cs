@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+    using PelvoTor.clr;
 
     /// <summary>
     /// Slider over an option stored as a fraction from 0 to 1, shown and typed as a percentage from

@@ -3,11 +3,11 @@ using Autodesk.Pelvotor.Api.Interop;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Api.Controls;
-using Autodesk.Pelvotor.Gui.Generic.Resources;
 using Autodesk.Pelvotor.Gui.Logic;
 using System.Windows.Forms;
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	/// <summary>
 	/// Base for option-set panels that lay out one child control per option, each with an optional
 	/// label, and keep them in insertion order.

@@ -6,6 +6,7 @@ using System.Drawing;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
+	using PelvoTor.clr;
 	public class SpinnerIntControl : OptionDataHandle<LogNumericSpin>, IFocusedControl
 	{
 		/// <summary>

@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 {
+  using PelvoTor.clr;
   public abstract class Entry
   {
     private int m_depth;
@@ -257,6 +258,13 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
     public override SavedItem CopyI()
     {
       return Copy();
+    }
+
+    public override bool Replace(SavedItem @with)
+    {
+      // Only a detached copy of this entry's item type can replace it (see EditReplace).
+      var item= @with as SavedType;
+      return item != null && EditReplace(ref item);
     }
 
     public ISavedItemElement<SavedType> Element

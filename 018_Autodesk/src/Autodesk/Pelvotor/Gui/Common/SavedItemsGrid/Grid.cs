@@ -18,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Command;
 
 namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 {
+    using PelvoTor.clr;
     public partial class Grid<SavedType> : LogComposite, IGridBase, IKeypressNavigator where SavedType : SavedItem
     {
         public Grid()

@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Class to attach commands id to elements and fire them freely
     /// </summary>

@@ -9,9 +9,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using Application = System.Windows.Application;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     public class IconsHelper : UserControl, IComponentConnector
     {
         private bool _contentLoaded;
@@ -78,7 +80,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             if (!_contentLoaded)
             {
                 _contentLoaded = true;
-                Uri resourceLocator = new Uri("/pelvotor.gui.common;component/wpf/resource%20dictionaries/iconshelper.xaml", UriKind.Relative);
+                Uri resourceLocator = new Uri("/Pelvotor;component/wpf/resource%20dictionaries/iconshelper.xaml", UriKind.Relative);
                 Application.LoadComponent(this, resourceLocator);
             }
         }

@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Base window for dialogs with OK, Cancel and optional Apply and Help commands. It also
     /// exposes its window handle so Windows Forms code can use it as an owner.

@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+  using PelvoTor.clr;
   /// <summary>
   /// Central registration of application related actions to simplify use of abstraction
   /// of both commandes and command bindings for the roamer gui
@@ -29,6 +30,12 @@ namespace Autodesk.Pelvotor.Gui.Common.View
     /// attached regardless of command class and allows the underlying command to be used
     /// </summary>
     internal static readonly RoutedCommand ProxyCommand;
+
+    /// <summary>Raised by an item view when its check box is toggled (see RoutedCommandHandler).</summary>
+    public static readonly RoutedCommand ItemChecked = new RoutedCommand("ItemChecked", typeof(RoutedCommands));
+
+    /// <summary>Raised by an item view when it is double clicked (see RoutedCommandHandler).</summary>
+    public static readonly RoutedCommand DoubleClicked = new RoutedCommand("DoubleClicked", typeof(RoutedCommands));
 
     static RoutedCommands()
     {

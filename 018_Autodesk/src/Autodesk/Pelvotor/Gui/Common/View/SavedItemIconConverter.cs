@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     [MarkupExtensionReturnType(typeof(SavedItemIconConverter))]
     public class SavedItemIconConverterExtension : MarkupExtension
     {

@@ -5,6 +5,7 @@ using System.Windows;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Visibility is computed once when the XAML is loaded, so a licence change afterwards does not
     /// update the element.

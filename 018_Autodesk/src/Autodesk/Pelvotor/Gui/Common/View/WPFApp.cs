@@ -10,6 +10,7 @@ using Syncfusion.Themes.SystemTheme.WPF;
 
 namespace Autodesk.Pelvotor.Gui.Common.View
 {
+    using PelvoTor.clr;
     /// <summary>
     ///     WPFApp class to set WPF properties on scaling, timing, hw acceleration etc.
     /// </summary>
