@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
         private void RightControl_Clicked(object sender, EventArgs e)
         {
-            Point3D point = OdViewDll.Bridge.PickPoint();
+            Point3D point = PelvoTor.OdViewDll.Bridge.PickPoint();
             // A null result, when no point was picked, leaves the option unchanged.
             if (point != null)
             {

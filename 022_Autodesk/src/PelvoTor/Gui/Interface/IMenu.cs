@@ -4,9 +4,6 @@ namespace Autodesk.Pelvotor.Gui.Interface
   public interface IMenu : ICommandContainer
   {
     string Text { get; set; }
-    void Show(Point pos);
-    void Show(Point pos, string title);
-    bool IsDynamic { get; set; }
   }
 #if OLDER_COPY // older copy of IToolbar: the newer one (IToolbar.cs) is built
   public interface IToolbar : ICommandContainer
