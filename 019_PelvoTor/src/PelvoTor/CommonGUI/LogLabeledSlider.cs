@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			IControlLayoutItem item = layout.AddControl(m_slider);
 			// The slider spans both columns of row 0; the two labels share row 1, minimum on the
 			// left and maximum on the right.
-			item.CellProperties = new CellProperties(0, 0, 2, 1, AlignH.Centre, AlignV.Bottom, NWDirection.Horizontal);
+			item.CellProperties = new CellProperties(0, 0, 2, 1, AlignH.Center, AlignV.Bottom, NWDirection.Horizontal);
 
 			// Text
 			item = layout.AddControl(m_min_label);

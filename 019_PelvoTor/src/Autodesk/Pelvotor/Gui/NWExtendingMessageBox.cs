@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.Gui
 			AddControl(m_image);
 			AddControl(m_text);
 
-			var row_layout = Layout.AddFlowPanel(LayoutDirection.Horizontal, false);
+			var row_layout = Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
 			row_layout.LayoutProperties.Dock = DockPosition.Fill;
 
 			// The spacer stretches horizontally and takes up spare width in the row beside the
@@ -88,10 +88,10 @@ namespace Autodesk.Pelvotor.Gui
 			IControlLayoutItem spacer = row_layout.AddSpacer();
 			spacer.LayoutProperties.Resize = NWDirection.Horizontal;
 
-			var message_layout = row_layout.AddFlowPanel(LayoutDirection.Vertical, false);
+			var message_layout = row_layout.AddFlowPanel(LayoutDirection.TopDown, false);
 			// The icon stays at the top while the text is centred vertically in its own cell.
 			message_layout.AddControl(m_image).LayoutProperties.VerticalAlignment = AlignV.Top;
-			message_layout.AddControl(m_text).LayoutProperties.VerticalAlignment = AlignV.Middle;
+			message_layout.AddControl(m_text).LayoutProperties.VerticalAlignment = AlignV.Center;
 		}
         #endregion Constructors
 

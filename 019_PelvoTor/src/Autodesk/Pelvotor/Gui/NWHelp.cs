@@ -173,7 +173,7 @@ namespace Autodesk.Pelvotor.Gui
             if (DevelopmentLicense)
             {
                 HelpTopicControl control = new HelpTopicControl(topicId);
-                LogDialog dlg = new LogDialog(control, DialogButtons.ok, "Topic ID");
+                LogDialog dlg = new LogDialog(control, DialogButtons.OK, "Topic ID");
                 dlg.ShowModal();
 
                 // Set again after the modal dialog, because showing it can let another help
@@ -579,7 +579,7 @@ namespace Autodesk.Pelvotor.Gui
             // Grid layout: an empty filler cell at (0,0), then the label and text box side by side
             // in row 1.
             IControlLayout layoutPanel = Layout.AddGridPanel();
-            layoutPanel.LayoutProperties.Dock = DockPosition.Generic;
+            layoutPanel.LayoutProperties.Dock = DockPosition.None;
 
             LogLabel empty_column_filler = new LogLabel();
             // A single space gives the filler a size so the first row and column are not
@@ -591,10 +591,10 @@ namespace Autodesk.Pelvotor.Gui
             layoutItem.CellProperties = new CellProperties(0, 0, NWDirection.None);
 
             IControlLayoutItem labelLayoutItem = layoutPanel.AddControl(m_label);
-            labelLayoutItem.CellProperties = new CellProperties(1, 1, 1, 1, AlignH.NONE, AlignV.CENTER, NWDirection.None);
+            labelLayoutItem.CellProperties = new CellProperties(1, 1, 1, 1, AlignH.None, AlignV.Center, NWDirection.None);
 
             IControlLayoutItem textLayoutItem = layoutPanel.AddControl(m_text);
-            textLayoutItem.CellProperties = new CellProperties(2, 1, 1, 1, AlignH.NONE, AlignV.NONE, NWDirection.Right);
+            textLayoutItem.CellProperties = new CellProperties(2, 1, 1, 1, AlignH.None, AlignV.None, NWDirection.Horizontal);
         }
 
         LogLabel m_label = new LogLabel();

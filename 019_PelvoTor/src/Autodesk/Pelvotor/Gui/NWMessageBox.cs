@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <param name="caption">Specifies the title text to be used on the MsgBox</param>
         public static NWDialogResult Show(string msg, String caption)
         {
-            return Show(msg, caption, DialogButtons.Ok);
+            return Show(msg, caption, DialogButtons.OK);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.Gui
         {
             // Passing string.Empty as the extension button text keeps the localized 'Show Details'
             // label, and the extension overload always shows that button.
-            return Show(msg, caption, DialogButtons.Ok, NWMessageBox.Icon.Warning, DialogButtonID.Button1, string.Empty, extensionText);
+            return Show(msg, caption, DialogButtons.OK, NWMessageBox.Icon.Warning, DialogButtonID.Button1, string.Empty, extensionText);
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <param name="icon">The icon type to display.</param>
         public static NWDialogResult Show(string msg, NWMessageBox.Icon icon)
         {
-            return Show(msg, DefaultCaption, DialogButtons.Ok, icon);
+            return Show(msg, DefaultCaption, DialogButtons.OK, icon);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <param name="extensionText">Additional details to be displayed in a label under the 'Show Details' button.</param>
         public static NWDialogResult Show(string msg, NWMessageBox.Icon icon, string extensionText)
         {
-            return Show(msg, DefaultCaption, DialogButtons.Ok, icon, DialogButtonID.Button1, string.Empty, extensionText);
+            return Show(msg, DefaultCaption, DialogButtons.OK, icon, DialogButtonID.Button1, string.Empty, extensionText);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <param name="icon">The icon type to display.</param>
         public static NWDialogResult Show(string msg, string caption, NWMessageBox.Icon icon)
         {
-            return Show(msg, caption, DialogButtons.Ok, icon);
+            return Show(msg, caption, DialogButtons.OK, icon);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <param name="extensionText">Additional details to be displayed in a label under the 'Show Details' button.</param>
         public static NWDialogResult Show(string msg, string caption, NWMessageBox.Icon icon, string extensionText)
         {
-            return Show(msg, caption, DialogButtons.Ok, icon, DialogButtonID.Button1, string.Empty, extensionText);
+            return Show(msg, caption, DialogButtons.OK, icon, DialogButtonID.Button1, string.Empty, extensionText);
         }
 
         /// <summary>
@@ -300,8 +300,8 @@ namespace Autodesk.Pelvotor.Gui
             // PreMessageBox-through-DialogOpening route.
             switch (buttons)
             {
-                case DialogButtons.Ok:
-                case DialogButtons.OkCancel:
+                case DialogButtons.OK:
+                case DialogButtons.OKCancel:
                 case DialogButtons.YesNo:
                 case DialogButtons.YesNoCancel:
                 case DialogButtons.RetryCancel:
@@ -628,7 +628,7 @@ namespace Autodesk.Pelvotor.Gui
             // A cancelled box returns NotInvoked and never raises PostMessageBox, unlike the
             // custom dialog path.
             if (evt.Cancel == true)
-                return NWDialogResult.NotInvoked;
+                return NWDialogResult.None;
 
             MessageBoxButtons wfbuttons = WinformsWrappers.WinformsBridge.GetMessageBoxButtons(buttons);
             MessageBoxIcon wfIcon = WinformsWrappers.WinformsBridge.GetMessageBoxIcon(icon);

@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	  
 	  private LogButton m_dialog_accept = null, m_dialog_cancel = null;
 
-	  private LayoutDirection direction = LayoutDirection.Vertical;
+	  private LayoutDirection direction = LayoutDirection.TopDown;
 	  
 	  public LogDialogButtons() {
 			  InitControls();
@@ -191,19 +191,19 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			  switch (this.Buttons) {
 					// Ok still labels button2 "Cancel" and leaves it visible. Clicking it raises
 					// CancelClicked.
-					case DialogButtons.Ok :
+					case DialogButtons.OK :
 							button1.Text = NWString.GetResString("GenericGUI_OK");
 							button2.Text = NWString.GetResString("GenericGUI_Cancel");
 							button3.Hidden = true;
 							break;
 
-					case DialogButtons.OkCancelHelp :
+					case DialogButtons.OKCancelHelp :
 							button1.Text = NWString.GetResString("GenericGUI_OK");
 							button2.Text = NWString.GetResString("GenericGUI_Cancel");
 							button3.Text = NWString.GetResString("GenericGUI_Help");
 							break;
 
-					case DialogButtons.OkCancelApply :
+					case DialogButtons.OKCancelApply :
 							button1.Text = NWString.GetResString("GenericGUI_OK");
 							button2.Text = NWString.GetResString("GenericGUI_Cancel");
 							button3.Text = NWString.GetResString("GenericGUI_Apply");
@@ -314,7 +314,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	  /// </summary>
 	  public NWOrientation Direction {
 		  get {
-			  if( direction == LayoutDirection.Vertical) {
+			  if( direction == LayoutDirection.TopDown) {
 					  return NWOrientation.Vertical;
 			  }
 
@@ -323,11 +323,11 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		  set {
 			  switch( value) {
 						case NWOrientation.Vertical:
-							direction = LayoutDirection.Vertical;
+							direction = LayoutDirection.TopDown;
 							break;
 
 						case NWOrientation.Horizontal:
-							direction = LayoutDirection.Horizontal;
+							direction = LayoutDirection.LeftToRight;
 							break;
 						}
 		  }
@@ -340,9 +340,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	private void OnButton1Clicked(object sender, EventArgs e) {
 			switch(Buttons) {
 
-				case DialogButtons.Ok :
-				case DialogButtons.OkCancelHelp :
-				case DialogButtons.OkCancelApply:
+				case DialogButtons.OK :
+				case DialogButtons.OKCancelHelp :
+				case DialogButtons.OKCancelApply:
 					OnOK(e);
 					break;
 
@@ -365,9 +365,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	private void OnButton2Clicked(object sender, EventArgs e) {
 			switch(Buttons) {
 
-				case DialogButtons.Ok :
-				case DialogButtons.OkCancelHelp :
-				case DialogButtons.OkCancelApply:
+				case DialogButtons.OK :
+				case DialogButtons.OKCancelHelp :
+				case DialogButtons.OKCancelApply:
 				case DialogButtons.ApplyCancelHelp:
 					OnCancel(e);
 					break;
@@ -391,17 +391,17 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
 			switch(Buttons) {
 
-				case DialogButtons.Ok :
+				case DialogButtons.OK :
 					break;
 
-				case DialogButtons.OkCancelApply:
+				case DialogButtons.OKCancelApply:
 					OnApply(e);
 					break;
 
 				case DialogButtons.YesNo :
 					break;
 
-				case DialogButtons.OkCancelHelp :
+				case DialogButtons.OKCancelHelp :
 				case DialogButtons.AcceptRejectHelp:
 				case DialogButtons.ApplyCancelHelp:
 					OnHelp(e);
@@ -473,9 +473,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	public LogButton OK {
 			get {
 					switch(Buttons) {
-							case DialogButtons.Ok:
-							case DialogButtons.OkCancelHelp:
-							case DialogButtons.OkCancelApply:
+							case DialogButtons.OK:
+							case DialogButtons.OKCancelHelp:
+							case DialogButtons.OKCancelApply:
 									return this[ButtonID.Button1];
 
 							default:
@@ -486,9 +486,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	public LogButton Cancel {
 			get {
 					switch (Buttons) {
-							case DialogButtons.Ok:
-							case DialogButtons.OkCancelHelp:
-							case DialogButtons.OkCancelApply:
+							case DialogButtons.OK:
+							case DialogButtons.OKCancelHelp:
+							case DialogButtons.OKCancelApply:
 							case DialogButtons.ApplyCancelHelp:
 									return this[ButtonID.Button2];
 
@@ -527,7 +527,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	public LogButton Help {
 			get {
 					switch (Buttons) {
-							case DialogButtons.OkCancelHelp:
+							case DialogButtons.OKCancelHelp:
 							case DialogButtons.AcceptRejectHelp:
 							case DialogButtons.ApplyCancelHelp:
 									return this[ButtonID.Button3];
@@ -566,7 +566,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	public LogButton Apply {
 			get {
 					switch (Buttons) {
-							case DialogButtons.OkCancelApply:
+							case DialogButtons.OKCancelApply:
 									return this[ButtonID.Button3];
 							case DialogButtons.ApplyCancelHelp:
 									return this[ButtonID.Button1];

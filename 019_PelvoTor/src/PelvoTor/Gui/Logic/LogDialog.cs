@@ -349,7 +349,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			System.ComponentModel.CancelEventArgs cea = new System.ComponentModel.CancelEventArgs();
 			if (ApplyClicked != null)
 				ApplyClicked(this, e);
-			if (!cea.Cancel && ButtonSet.Buttons == DialogButtons.OKApplyCancel)
+			if (!cea.Cancel && ButtonSet.Buttons == DialogButtons.OKCancelApply)
 			{ // only close when there's an apply button
 				m_result = NWDialogResult.OK;
 				Close();
@@ -438,7 +438,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 				m_dlg_container.Layout.AddControl(m_contents).LayoutProperties.Dock = DockPosition.Fill;
 				return;
 			}
-			ISplitLayout split = m_dlg_container.Layout.AddSplitPanel(NWOrientation.Vertical, SplitPane.Bottom, true) ;
+			ISplitLayout split = m_dlg_container.Layout.AddSplitPanel(NWOrientation.Vertical, SplitPane.Pane2, true) ;
 			split.LayoutProperties.Dock = DockPosition.Fill;
 			IControlLayoutItem content = split.Pane1.AddControl(m_contents);
 			content.LayoutProperties.Dock = DockPosition.Fill;
@@ -446,9 +446,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			IControlLayout button_container = split.Pane2.AddGridPanel();
 			button_container.LayoutProperties.Dock = DockPosition.Fill;
 			m_insertion_layout = button_container.AddFlowPanel(LayoutDirection.RightToLeft, false);
-			m_insertion_layout.CellProperties = new CellProperties( 0, 0, NWDirection.Right | NWDirection.Left);
+			m_insertion_layout.CellProperties = new CellProperties( 0, 0, NWDirection.Horizontal | NWDirection.Horizontal);
 			IControlLayoutItem buttons = button_container.AddControl((ILogicalComposite)m_button_set);
-			buttons.CellProperties = new CellProperties( 1, 0, NWDirection.Right);
+			buttons.CellProperties = new CellProperties( 1, 0, NWDirection.Horizontal);
 		}
 
 		public virtual void DoCmd(IBaseCommand command) { }

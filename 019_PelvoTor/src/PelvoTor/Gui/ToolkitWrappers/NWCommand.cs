@@ -1018,7 +1018,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 		private bool helpMode;
 		private bool extended;
 		private string controlClass;
-		private ControlCommandType controlType = ControlCommandType.Generic;
+		private ControlCommandType controlType = ControlCommandType.Undefined;
 		private object inputControl;
 		private bool dynamic;
 		private NWCommandEventHandler clickhandler;

@@ -300,7 +300,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             ICommandContainer contain = sender as ICommandContainer;
             if (contain != null && CommandBarMoved != null)
             {
-                CommandBarMoved(contain, new NWCommandBarEventArgs(NWCommandBarEventType.Positioned,
+                CommandBarMoved(contain, new NWCommandBarEventArgs(NWCommandBarEventType.DockPosition,
                     currentPos, previousPos));
             }
         }
@@ -1182,8 +1182,8 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     // command and then as a popup. If neither exists, the reference is skipped,
                     // but its custom style and text still override the definition.
                         
-                    case NWCommandType.Command:
-                    case NWCommandType.PopupCommand:
+                    case NWCommandType.BaseCommand:
+                    case NWCommandType.PopupMenu:
                         customizedCommand = command;
                         break;
                 }
@@ -1191,10 +1191,10 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 {
                     IToolbarCommandRef customizedRef = customizedCommand as IToolbarCommandRef;
                     string customText = customizedRef == null ? string.Empty : customizedRef.CustomText;
-                    NWCommandStyle customStyle = customizedRef == null ? NWCommandStyle.NONE : customizedRef.CustomStyle;
+                    NWCommandStyle customStyle = customizedRef == null ? NWCommandStyle.Default : customizedRef.CustomStyle;
                     switch (RefType(customizedCommand, cmdLayout))
                     {
-                        case NWCommandType.PopupCommand:
+                        case NWCommandType.PopupMenu:
                             ToolbarPopupMenu pmenu = GetMenu(customizedCommand.Id) as ToolbarPopupMenu;
                             if (pmenu == null)
                             {
@@ -1222,7 +1222,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                                 }
                                 refCommand.Text = customText;
                             }
-                            if (customStyle != NWCommandStyle.NONE)
+                            if (customStyle != NWCommandStyle.Default)
                             {
                                 switch (customStyle)
                                 {
@@ -1232,14 +1232,14 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                                     case NWCommandStyle.TextOnly:
                                         refCommand.CommandStyle = CommandStyle.TextOnlyInMenus;
                                         break;
-                                    case NWCommandStyle.TextOnTop:
+                                    case NWCommandStyle.TextImage:
                                         refCommand.CommandStyle = CommandStyle.ImageAndText;
                                         break;
                                 }
                             }
                             break;
 
-                        case NWCommandType.Command:
+                        case NWCommandType.BaseCommand:
                             string customID = customizedCommand.Id;
                             // Toolbars show the "<id>_Extension" drop-down twin when there is one.
                             // Menus show the plain command, with the extension items flattened in
@@ -1267,7 +1267,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                                 }
                             }
                             ToolbarCommand cmd = parent.GetCommand(customID) as ToolbarCommand;
-                            if (customStyle != NWCommandStyle.NONE)
+                            if (customStyle != NWCommandStyle.Default)
                             {
                                 switch (customStyle)
                                 {
@@ -1277,7 +1277,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                                     case NWCommandStyle.TextOnly:
                                         cmd.CommandStyle = CommandStyle.TextOnlyInMenus;
                                         break;
-                                    case NWCommandStyle.TextOnTop:
+                                    case NWCommandStyle.TextImage:
                                         cmd.CommandStyle = CommandStyle.ImageAndText;
                                         break;
                                 }
@@ -1322,9 +1322,9 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             }
             if (command is IPopupMenuDefinition || cmdLayout.GetPopupMenu(command.Id) != null || CommandManager.FindMenu(command.Id) != null)
             {
-                return NWCommandType.PopupCommand;
+                return NWCommandType.PopupMenu;
             }
-            return NWCommandType.Command;
+            return NWCommandType.BaseCommand;
         }
 
         private int ExtendMenuItem(IMenu menu, ICommandRefDefinition cmdRef)
@@ -1530,7 +1530,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     // xCommandBar stays null when it is added.
                     switch (barLayout.BarType)
                     {
-                        case NWCommandType.MenuCommand:
+                        case NWCommandType.Menu:
                             xCommandBar = new MenuBar(barLayout.Id);
                             break;
 
@@ -1659,7 +1659,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
                     // Menu bars get implicit accelerators and are always locked in place and not
                     // closable.
-                    if (barLayout.BarType == NWCommandType.MenuCommand)
+                    if (barLayout.BarType == NWCommandType.Menu)
                     {
                         // Define any Accelerators implicitly
                         DefineCommandAccelerators(xCommandBar as IMenu);
@@ -1693,7 +1693,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             controlCmd.ControlType = commandRef.ControlType;
             LoadControlCommand(controlCmd);
             // Commands with a control class become either StandAlone or Control.
-            if (controlCmd.ControlType == ControlCommandType.Standalone)
+            if (controlCmd.ControlType == ControlCommandType.Embedded)
             {
                 controlCmd.CommandType = CommandType.StandAlone;
             }

@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 // find panels by string.
                 Id = panelID; // needed for layout serialization
 
-                DisplayTitleBar = TriStateBool.On;
+                DisplayTitleBar = TriStateBool.True;
             }
 
             InnerContainer = panelContainer;
@@ -523,13 +523,13 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 switch(value)
                 {
-                    case TriStateBool.Off:
+                    case TriStateBool.False:
                         CaptionVisible = Janus.Windows.UI.InheritableBoolean.False;
                         break;
-                    case TriStateBool.On:
+                    case TriStateBool.True:
                         CaptionVisible = Janus.Windows.UI.InheritableBoolean.True;
                         break;
-                    case TriStateBool.Inherit:
+                    case TriStateBool.Default:
                         CaptionVisible = Janus.Windows.UI.InheritableBoolean.Default;
                         break;
                     default:
@@ -540,17 +540,17 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 if (this.CaptionVisible == Janus.Windows.UI.InheritableBoolean.False)
                 { 
-                    return TriStateBool.Off;
+                    return TriStateBool.False;
                 }
                 else if (this.CaptionVisible == Janus.Windows.UI.InheritableBoolean.True)
                 {
-                    return TriStateBool.On;
+                    return TriStateBool.True;
                 }
                 else if (this.CaptionVisible == Janus.Windows.UI.InheritableBoolean.Default)
                 {
-                    return TriStateBool.Inherit;
+                    return TriStateBool.Default;
                 }
-                return TriStateBool.Inherit;
+                return TriStateBool.Default;
             }
         }
 
@@ -560,13 +560,13 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 switch(value)
                 {
-                    case TriStateBool.Off:
+                    case TriStateBool.False:
                         BorderPanel = Janus.Windows.UI.InheritableBoolean.False;
                         break;
-                    case TriStateBool.On:
+                    case TriStateBool.True:
                         BorderPanel = Janus.Windows.UI.InheritableBoolean.True;
                         break;
-                    case TriStateBool.Inherit:
+                    case TriStateBool.Default:
                         BorderPanel = Janus.Windows.UI.InheritableBoolean.Default;
                         break;
                     default:
@@ -577,17 +577,17 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             {
                 if (this.BorderPanel == Janus.Windows.UI.InheritableBoolean.False)
                 { 
-                    return TriStateBool.Off;
+                    return TriStateBool.False;
                 }
                 else if (this.BorderPanel == Janus.Windows.UI.InheritableBoolean.True)
                 {
-                    return TriStateBool.On;
+                    return TriStateBool.True;
                 }
                 else if (this.BorderPanel == Janus.Windows.UI.InheritableBoolean.Default)
                 {
-                    return TriStateBool.Inherit;
+                    return TriStateBool.Default;
                 }
-                return TriStateBool.Inherit;
+                return TriStateBool.Default;
             }
         }
 
@@ -616,10 +616,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
             switch(groupType)
             {
-                case DockGroupType.Horizontal:
+                case DockGroupType.HorizontalTile:
                     createpanel.CreateGroup(PanelGroupStyle.HorizontalTiles, nwwnd);
                     break;
-                case DockGroupType.Vertical:
+                case DockGroupType.VerticalTile:
                     createpanel.CreateGroup(PanelGroupStyle.VerticalTiles, nwwnd);
                     break;
                 case DockGroupType.Tab:

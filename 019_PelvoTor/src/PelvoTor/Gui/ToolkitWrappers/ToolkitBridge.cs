@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers {
                 case PanelDockStyle.Left: { return DockPosition.Left; }
                 case PanelDockStyle.Right: { return DockPosition.Right; }
                 case PanelDockStyle.Top: { return DockPosition.Top; }
-                case PanelDockStyle.Fill: { return DockPosition.Default; }
+                case PanelDockStyle.Fill: { return DockPosition.Fill; }
             }
 
             return DockPosition.None;
@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers {
                 case DockPosition.Left: { return PanelDockStyle.Left; }
                 case DockPosition.Right: { return PanelDockStyle.Right; }
                 case DockPosition.Top: { return PanelDockStyle.Top; }
-                case DockPosition.Default: { return PanelDockStyle.Fill; }
+                case DockPosition.Fill: { return PanelDockStyle.Fill; }
             }
 
             return PanelDockStyle.Left;

@@ -735,17 +735,17 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 
           // Node names are matched case-insensitively against the enum member names. Any
           // unrecognised node is treated as a single named control.
-          if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutReference.ToString(), StringComparison.OrdinalIgnoreCase))
+          if (currNode.LocalName.Equals(ControlLayoutType.ControlRef.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddComposite(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSpacer.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.Spacer.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             Control winform = new Control();
             winform.AutoSize = true;
             AddWinformsControl(parent, winform, logicalComposite, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutScrollPanel.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.Panel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             //Add a panel to the tab/parent
             Panel panel = new Panel();
@@ -774,7 +774,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             UpdateParentSize(logicalComposite, parent, panel);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutGrid.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.GridPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             TableLayoutPanel gridLayout = new TableLayoutPanel();
             if (!logicalComposite.InternalSpacing)
@@ -802,11 +802,11 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             UpdateGridLayout(gridLayout);
 
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutFlowPanel.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.FlowPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddFlowPanel(logicalComposite, parent, currNode);
           }
-          else if (currNode.LocalName.Equals(ControlLayoutType.kControlLayoutSplitPanel.ToString(), StringComparison.OrdinalIgnoreCase))
+          else if (currNode.LocalName.Equals(ControlLayoutType.SplitterPanel.ToString(), StringComparison.OrdinalIgnoreCase))
           {
             AddSplitterPanel(logicalComposite, parent, currNode);
           }
@@ -1255,7 +1255,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           }
           else if (node.LocalName.Equals(NWControlLayoutWriter.FixedPaneNode, StringComparison.OrdinalIgnoreCase))
           {
-            if (node.InnerText.Equals(SplitPane.First.ToString(), StringComparison.OrdinalIgnoreCase))
+            if (node.InnerText.Equals(SplitPane.Pane1.ToString(), StringComparison.OrdinalIgnoreCase))
               splitter.FixedPanel = FixedPanel.Panel1;
             else
               splitter.FixedPanel = FixedPanel.Panel2;
@@ -1465,10 +1465,10 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           case NWDirection.Both:
             ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             break;
-          case NWDirection.Horiz:
+          case NWDirection.Horizontal:
             ctrl.Anchor |= (AnchorStyles.Left | AnchorStyles.Right);
             break;
-          case NWDirection.Vert:
+          case NWDirection.Vertical:
             ctrl.Anchor |= (AnchorStyles.Top | AnchorStyles.Bottom);
             break;
         }
@@ -1549,23 +1549,23 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           ctrl.Dock = DockStyle.Fill;
           StoreControlBehaviour(ctrl, NWDirection.Both);
           break;
-        case NWDirection.Horiz:
+        case NWDirection.Horizontal:
           if (vertAlignment == VerticalAlignment.Top)
             ctrl.Dock = DockStyle.Top;
           if (vertAlignment == VerticalAlignment.Bottom)
             ctrl.Dock = DockStyle.Bottom;
           if (vertAlignment == VerticalAlignment.Center)
             ctrl.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-          StoreControlBehaviour(ctrl, NWDirection.Horiz);
+          StoreControlBehaviour(ctrl, NWDirection.Horizontal);
           break;
-        case NWDirection.Vert:
+        case NWDirection.Vertical:
           if (horizAlignment == HorizontalAlignment.Left)
             ctrl.Dock = DockStyle.Left;
           if (horizAlignment == HorizontalAlignment.Right)
             ctrl.Dock = DockStyle.Right;
           if (horizAlignment == HorizontalAlignment.Center)
             ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-          StoreControlBehaviour(ctrl, NWDirection.Vert);
+          StoreControlBehaviour(ctrl, NWDirection.Vertical);
           break;
         case NWDirection.None:
           switch (horizAlignment)
@@ -1644,7 +1644,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             ctrl = gridLayout.GetControlFromPosition(m, l);
             // The indexer throws KeyNotFoundException for any control placed without cell
             // properties, because only SetCellLayout records its behaviour.
-            if (ctrl != null && (behaviour[ctrl] == NWDirection.Vert || behaviour[ctrl] == NWDirection.Both))
+            if (ctrl != null && (behaviour[ctrl] == NWDirection.Vertical || behaviour[ctrl] == NWDirection.Both))
             {
               expandVert = true;
 
@@ -1705,7 +1705,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           for (int j = 0; j < gridLayout.RowCount && !fillHoriz; j++)
           {
             ctrl = gridLayout.GetControlFromPosition(k, j);
-            if (ctrl != null && (behaviour[ctrl] == NWDirection.Horiz || behaviour[ctrl] == NWDirection.Both))
+            if (ctrl != null && (behaviour[ctrl] == NWDirection.Horizontal || behaviour[ctrl] == NWDirection.Both))
             {
               fillHoriz = true;
 

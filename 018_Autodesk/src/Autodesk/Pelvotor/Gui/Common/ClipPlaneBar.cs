@@ -471,7 +471,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 				current = new Vector3D(0.0, 1.0, 0.0);
 			}
 			VecEntryControl control = new VecEntryControl();
-			LogDialog dialog = new LogDialog(control, DialogButtons.OKAndCancel, Application.Resources.GetStringSafe("GenericGUI_DefineUpVector"));
+			LogDialog dialog = new LogDialog(control, DialogButtons.OKCancel, Application.Resources.GetStringSafe("GenericGUI_DefineUpVector"));
 			control.SetCaptions(VecEntryControl.XYZLabels);
 			control.Value = current;
 			if(dialog.ShowModal() == NWDialogResult.OK)

@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Gui.Common
       {
          InternalSpacing = false;
 
-         IControlLayout barLayout = this.Layout.AddFlowPanel(LayoutDirection.Horizontal, true);
+         IControlLayout barLayout = this.Layout.AddFlowPanel(LayoutDirection.LeftToRight, true);
          m_bar_layout = barLayout;
 
          // Images are loaded once and shared by all toolbars.
@@ -81,9 +81,9 @@ namespace Autodesk.Pelvotor.Gui.Common
          // The file name doubles as the control name.
          btn.Name = s_imagefiles[pos]; // to support snap codepath, we don't localize this string
          AddControl(btn);
-         btn.Style = ButtonStyle.ImageOnly;
+         btn.Style = ButtonStyle.Button;
          IControlLayoutItem itm = buttonLayout.AddControl(btn);
-         itm.LayoutProperties.VerticalAlignment = AlignV.Centre;
+         itm.LayoutProperties.VerticalAlignment = AlignV.Center;
 
          // Images are indexed by the same position as the enum and file list, so the three must
          // stay in step.

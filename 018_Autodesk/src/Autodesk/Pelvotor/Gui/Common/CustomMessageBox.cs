@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
       public CustomMessageBoxCtrl()
       {
-         IControlLayout layout = Layout.AddFlowPanel(LayoutDirection.Horizontal, false);
+         IControlLayout layout = Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
          layout.AddControl(m_icon);
          // Each child is added to both the layout and the container.
          AddControl(m_icon);

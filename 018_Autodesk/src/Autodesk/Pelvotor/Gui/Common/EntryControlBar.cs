@@ -136,7 +136,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			{
 				if(m_checkbox != null)
 				{
-					m_checkbox.CheckState = value ? NWCheckState.Checked : NWCheckState.Cleared;
+					m_checkbox.CheckState = value ? NWCheckState.Checked : NWCheckState.Unchecked;
 				}
 			}
 		}
@@ -191,7 +191,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 		{
 			// Changes are forwarded only while capture is checked, unless SendChangeAlways is set
 			// or no checkbox exists.
-			if(this.SendChangeAlways || m_checkbox == null || m_checkbox.CheckState != NWCheckState.Cleared)
+			if(this.SendChangeAlways || m_checkbox == null || m_checkbox.CheckState != NWCheckState.Unchecked)
 			{
 				if(ControlChanged != null)
 				{

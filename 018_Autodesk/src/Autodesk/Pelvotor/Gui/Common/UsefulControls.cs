@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 	public delegate bool Validator(double value);
         public SingleFloatControl()
         {
-            IControlLayout flow = Layout.AddFlowPanel(LayoutDirection.Horizontal, false);
+            IControlLayout flow = Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
             m_control = new LogNumericBox();
             AddControl(m_control);
             flow.AddControl(m_control);
@@ -252,19 +252,19 @@ namespace Autodesk.Pelvotor.Gui.Common
             m_controls = new Control[nControls];
             m_captions = new LogLabel[nControls];
 
-            IControlLayout flow = Layout.AddFlowPanel(LayoutDirection.Horizontal, false);
+            IControlLayout flow = Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
             for (int i = 0; i != nControls; ++i)
             {
                 LogLabel c = new LogLabel();
                 AddControl(c);
                 m_captions[i] = c;
                 IControlLayoutItem item = flow.AddControl(c);
-                item.LayoutProperties.VerticalAlignment = AlignV.Centre;
+                item.LayoutProperties.VerticalAlignment = AlignV.Center;
 
 		Control ctrl = LogicalControlBuilder<Control>.Build();
 		AddControl(ctrl);
 		IControlLayoutItem item2 = flow.AddControl(ctrl);
-                item2.LayoutProperties.VerticalAlignment = AlignV.Centre;
+                item2.LayoutProperties.VerticalAlignment = AlignV.Center;
 
                 SetUpEvents(ctrl);
                 m_controls[i] = ctrl;
@@ -272,7 +272,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             m_unit_label = new LogLabel();
             AddControl(m_unit_label);
             var unitItem = flow.AddControl(m_unit_label);
-            unitItem.LayoutProperties.VerticalAlignment = AlignV.Centre;
+            unitItem.LayoutProperties.VerticalAlignment = AlignV.Center;
             m_init = false;
         }
 

@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Gui.Command
 
                 // Only unit-aware commands follow unit changes; switching to NoUnits unsubscribes
                 // so the display stops being refreshed.
-                if (m_mode == UnitType.NoUnits)
+                if (m_mode == UnitType.None)
                     UnitWatcher.UnitsChanged -= OnUnitsChanged;
                 else
                     UnitWatcher.UnitsChanged += OnUnitsChanged;
@@ -226,9 +226,9 @@ namespace Autodesk.Pelvotor.Gui.Command
         {
             switch (UnitMode)
             {
-                case UnitType.LinearUnits:
+                case UnitType.Linear:
                     return LcOaUnit.Convert(internal_value, UnitWatcher.LinearFileUnits, UnitWatcher.LinearDisplayUnits);
-                case UnitType.AngularUnits:
+                case UnitType.Angular:
                     return LcOaUnit.Convert(internal_value, UnitWatcher.AngularFileUnits, UnitWatcher.AngularDisplayUnits);
             }
             // NoUnits and any other mode pass the value through unchanged.
@@ -240,9 +240,9 @@ namespace Autodesk.Pelvotor.Gui.Command
         {
             switch (UnitMode)
             {
-                case UnitType.LinearUnits:
+                case UnitType.Linear:
                     return LcOaUnit.Convert(display_value, UnitWatcher.LinearDisplayUnits, UnitWatcher.LinearFileUnits);
-                case UnitType.AngularUnits:
+                case UnitType.Angular:
                     return LcOaUnit.Convert(display_value, UnitWatcher.AngularDisplayUnits, UnitWatcher.AngularFileUnits);
             }
             return display_value;

@@ -84,13 +84,13 @@ namespace Autodesk.Pelvotor.Gui.Dock
                 {
                     switch (GroupType)
                     {
-                        case DockGroupType.Horizontal:
+                        case DockGroupType.HorizontalTile:
                             if (child.Size.Width > size.Width)
                                 size.Width = child.Size.Width;
                             if (child.Size.Height > size.Height)
                                 size.Height = child.Size.Height;
                             break;
-                        case DockGroupType.Vertical:
+                        case DockGroupType.VerticalTile:
                             size.Height = size.Height + child.Size.Height;
                             if (child.Size.Width > size.Width)
                                 size.Width = child.Size.Width;
@@ -105,7 +105,7 @@ namespace Autodesk.Pelvotor.Gui.Dock
             }
 
             // Only horizontal groups reserve room for a scrollbar below their contents.
-            if (GroupType == DockGroupType.Horizontal)
+            if (GroupType == DockGroupType.HorizontalTile)
                 size.Height += SystemInformation.HorizontalScrollBarHeight;
 
             // Frame and caption are always added, even when every child is closed, so an empty

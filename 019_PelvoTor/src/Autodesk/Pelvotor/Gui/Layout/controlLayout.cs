@@ -132,14 +132,14 @@ namespace Autodesk.Pelvotor.Gui.Layout
     /// </summary>
     public IControlLayoutItem AddSpacer()
     {
-      NWControlLayoutItem layoutItem = new NWControlLayoutItem(ControlLayoutType.kControlLayoutSpacer);
+      NWControlLayoutItem layoutItem = new NWControlLayoutItem(ControlLayoutType.Spacer);
       Add(layoutItem);
       return layoutItem;
     }
 
     public IControlLayout AddScrollPanel()
     {
-      NWControlLayout layout = new NWControlLayout(ControlLayoutType.kControlLayoutScrollPanel);
+      NWControlLayout layout = new NWControlLayout(ControlLayoutType.Panel);
       Add(layout);
       return layout;
     }
@@ -283,7 +283,7 @@ namespace Autodesk.Pelvotor.Gui.Layout
     public NWControlLayoutItem(ILogicalControl logic)
       : this(logic.Name)
     {
-      m_type = ControlLayoutType.kControlLayoutControl;
+      m_type = ControlLayoutType.SimpleControl;
     }
 
     protected NWControlLayoutItem(ILogicalControl logic, ControlLayoutType itemType)
@@ -339,7 +339,7 @@ namespace Autodesk.Pelvotor.Gui.Layout
   public class NWControlLayoutRef : NWControlLayoutItem
   {
     public NWControlLayoutRef(ILogicalComposite component)
-      : base(component, ControlLayoutType.kControlLayoutReference)
+      : base(component, ControlLayoutType.ControlRef)
     {
       componentType = component.GetType().Name;
     }
@@ -561,7 +561,7 @@ namespace Autodesk.Pelvotor.Gui.Layout
 
         // Children of a grid write cell placement; every other container writes dock and alignment
         // properties.
-        if (container.LayoutType == ControlLayoutType.kControlLayoutGrid)
+        if (container.LayoutType == ControlLayoutType.GridPanel)
         {
           AddCellProperties(control);
         }
@@ -578,7 +578,7 @@ namespace Autodesk.Pelvotor.Gui.Layout
       WriteElementString(SplitNode, layout.Split.ToString());
       // Defaults are left out: the directional fixed pane and a splitter that is not fixed write
       // no element.
-      if (layout.FixedPane != SplitPane.kSplitPaneDirectional)
+      if (layout.FixedPane != SplitPane.None)
       {
         WriteElementString(FixedPaneNode, layout.FixedPane.ToString());
       }
@@ -627,11 +627,11 @@ namespace Autodesk.Pelvotor.Gui.Layout
   public class NWFlowLayout : NWControlLayout, IFlowLayout
   {
     public NWFlowLayout()
-      : base(ControlLayoutType.kControlLayoutFlowPanel)
+      : base(ControlLayoutType.FlowPanel)
     { }
 
     public NWFlowLayout(LayoutDirection dir, bool wrapping)
-      : base(ControlLayoutType.kControlLayoutFlowPanel)
+      : base(ControlLayoutType.FlowPanel)
     {
       Flow = dir;
       Wrap = wrapping; 
@@ -661,11 +661,11 @@ namespace Autodesk.Pelvotor.Gui.Layout
   public class NWGridLayout : NWControlLayout, IGridLayout
   {
     public NWGridLayout()
-      : base(ControlLayoutType.kControlLayoutGrid)
+      : base(ControlLayoutType.GridPanel)
     { }
 
     public NWGridLayout(bool equalColumns, bool equalRows)
-      : base(ControlLayoutType.kControlLayoutGrid)
+      : base(ControlLayoutType.GridPanel)
     { 
       EqualColumns = equalColumns;
       EqualRows = equalRows;
@@ -696,12 +696,12 @@ namespace Autodesk.Pelvotor.Gui.Layout
   public class NWSplitLayout : NWControlLayoutItem, ISplitLayout
   {
     public NWSplitLayout()
-      : base(ControlLayoutType.kControlLayoutSplitPanel)
+      : base(ControlLayoutType.SplitterPanel)
     {
     }
 
     public NWSplitLayout(NWOrientation splitterDir, SplitPane fixPane, bool fixSplitter)
-      : base(ControlLayoutType.kControlLayoutSplitPanel)
+      : base(ControlLayoutType.SplitterPanel)
     {
       Split = splitterDir;
       FixedPane = fixPane;
@@ -745,8 +745,8 @@ namespace Autodesk.Pelvotor.Gui.Layout
     #region Private Members
     NWControlLayout pane1 = new NWControlLayout("Pane1");
     NWControlLayout pane2 = new NWControlLayout("Pane2");
-    NWOrientation split = NWOrientation.kVertical;
-    SplitPane fixedPane = SplitPane.kSplitPaneDirectional;
+    NWOrientation split = NWOrientation.Vertical;
+    SplitPane fixedPane = SplitPane.None;
     bool fixedSplitter = false;
     #endregion
   }

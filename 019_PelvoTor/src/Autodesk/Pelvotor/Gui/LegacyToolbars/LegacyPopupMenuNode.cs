@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
         {
           m_properties.Id = Element.Attributes[LegacyToolbarDocument.IdAttribute].Value;
           m_properties.Accelerator = '\x0';
-          m_properties.ButtonMenuStyle = ButtonMenuStyle.SplitDropDown;
+          m_properties.ButtonMenuStyle = ButtonMenuStyle.Standard;
           m_properties.AllowCustomize = true;
           m_properties.Icon = string.Empty;
 

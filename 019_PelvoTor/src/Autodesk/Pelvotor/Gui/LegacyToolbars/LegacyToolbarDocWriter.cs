@@ -445,11 +445,11 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 // as a drop-down list.
                 if (command.CommandType == CommandType.UIButton)
                 {
-                    this.WriteAttributeString(LegacyToolbarDocument.ControlTypeAttribute, ControlCommandType.Expander.ToString());
+                    this.WriteAttributeString(LegacyToolbarDocument.ControlTypeAttribute, ControlCommandType.Popup.ToString());
                 }
                 else
                 {
-                    this.WriteAttributeString(LegacyToolbarDocument.ControlTypeAttribute, ControlCommandType.DropDownList.ToString());
+                    this.WriteAttributeString(LegacyToolbarDocument.ControlTypeAttribute, ControlCommandType.Embedded.ToString());
                 }
             }
 
@@ -552,7 +552,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     switch (command.CommandStyle)
                     {
                         case CommandStyle.Text: style = NWCommandStyle.TextOnly; break;
-                        case CommandStyle.TextImage: style = NWCommandStyle.TextOnTop; break;
+                        case CommandStyle.TextImage: style = NWCommandStyle.TextImage; break;
                         case CommandStyle.Image: style = NWCommandStyle.ImageOnly; break;
                     }
 

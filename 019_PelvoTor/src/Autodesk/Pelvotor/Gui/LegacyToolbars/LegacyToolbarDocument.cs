@@ -343,16 +343,16 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 // Check to see if this command is a popup command
                 if (IsPopupMenu(props.Id))
                 {
-                    refType = NWCommandType.PopupCommand;
+                    refType = NWCommandType.PopupMenu;
                 }
                 else if (CommandManager.FindCommand(props.Id) != null) // See if the command is registered.
                 {
-                    refType = NWCommandType.Command;
+                    refType = NWCommandType.BaseCommand;
                 }
                 else
                 {
                     // Command not found
-                    refType = NWCommandType.Unknown;
+                    refType = NWCommandType.Undefined;
                 }
             }
             else if (commandRef.LocalName.Equals(Separator, StringComparison.OrdinalIgnoreCase))
@@ -585,7 +585,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             // Look for menus
             foreach (XmlNode menuNode in MenuList)
             {
-                AddCommandBarLayout( menuNode, NWCommandType.MenuCommand, parentLayout );
+                AddCommandBarLayout( menuNode, NWCommandType.Menu, parentLayout );
             }
 
             // Look for toolbars
@@ -606,7 +606,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             ICommandBarLayout cmdLayout = null;
             switch (barType)
             {
-                case NWCommandType.MenuCommand:
+                case NWCommandType.Menu:
                     {
                         MenuBarLayout menuLayout = new MenuBarLayout(id);
                         cmdLayout = menuLayout;
@@ -643,13 +643,13 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             // Assumes a CommandList child exists; a bar or popup without one makes this throw.
             foreach (XmlNode tempRef in commandListNode)
             {
-                NWCommandType refType = NWCommandType.Unknown;
+                NWCommandType refType = NWCommandType.Undefined;
                 ToolbarCommandProperties cmdProps = ToolbarCommandProps(tempRef, ref refType);
 
                 ICommandRefDefinition cmdDef = null;
                 switch (refType)
                 {
-                    case NWCommandType.Command:
+                    case NWCommandType.BaseCommand:
                         cmdDef = new ToolbarCommandRef(cmdProps.Id)
                         {
                             CustomText = cmdProps.CustomText,
@@ -660,7 +660,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                         };
                         break;
 
-                    case NWCommandType.PopupCommand:
+                    case NWCommandType.PopupMenu:
                         {
                             // Look for popup command definition
                             if (FindPopupMenu( cmdProps.Id ) == null)

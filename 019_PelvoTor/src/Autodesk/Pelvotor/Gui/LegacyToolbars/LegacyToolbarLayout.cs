@@ -387,7 +387,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                   continue;
 
                 existingCmdRef.ControlClass = String.Empty;
-                existingCmdRef.ControlType = ControlCommandType.DropDownList;
+                existingCmdRef.ControlType = ControlCommandType.Embedded;
               }
               else {
                 if (!String.IsNullOrEmpty (existingCmdRef.ControlClass))

@@ -81,7 +81,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
         m_logCmd.Execute(
           this,
           newValue,
-          NumericCommandEventType.ChangeValue,
+          NumericCommandEventType.Change,
           LcUCIPExecutionContext.LcUCIPExecutionContext_MouseControl);
       }
     }

@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             else
             {
                 if (m_logCmd != null)
-                    m_logCmd.Execute( this, result, NumericCommandEventType.KeyboardInput, LcUCIPExecutionContext.LcUCIPExecutionContext_Ribbon);
+                    m_logCmd.Execute( this, result, NumericCommandEventType.Change, LcUCIPExecutionContext.LcUCIPExecutionContext_Ribbon);
             }
         }
 
@@ -158,7 +158,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     {
                         switch(Mode)
                         {
-                            case UnitType.Normal:
+                            case UnitType.None:
                                 {
                                     double parsedVal;
                                     if (double.TryParse(input, out parsedVal))
@@ -198,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
             switch ( Mode )
             {
-                case UnitType.Normal: // Use the complete precision
+                case UnitType.None: // Use the complete precision
                     sRet = UnitWatcher.ValueToString( inputVal );
                     break;
                 case UnitType.Linear:

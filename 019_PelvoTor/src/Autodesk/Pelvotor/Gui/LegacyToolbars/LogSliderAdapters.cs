@@ -56,22 +56,22 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
         {
             // Only the left button starts and ends a drag. Other buttons send nothing to the
             // command.
-            if (m_change_guard || (e.Button != NWMouseButton.NWMouseLeft))
+            if (m_change_guard || (e.Button != NWMouseButton.Left))
                 return;
             double new_value = m_slider.Value;
 
             if (m_logCmd != null)
-                m_logCmd.Execute(this, new_value, NumericCommandEventType.Start, LcUCIPExecutionContext.Mouse);
+                m_logCmd.Execute(this, new_value, NumericCommandEventType.BeginChange, LcUCIPExecutionContext.Mouse);
         }
 
         void m_slider_MouseUp(object sender, NWMouseArgs e)
         {
-            if (m_change_guard || (e.Button != NWMouseButton.NWMouseLeft))
+            if (m_change_guard || (e.Button != NWMouseButton.Left))
                 return;
             double new_value = m_slider.Value;
 
             if (m_logCmd != null)
-                m_logCmd.Execute(this, new_value, NumericCommandEventType.End, LcUCIPExecutionContext.Mouse);
+                m_logCmd.Execute(this, new_value, NumericCommandEventType.EndChange, LcUCIPExecutionContext.Mouse);
         }
 
         void m_slider_ValueChanged(double newValue)
@@ -135,23 +135,23 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
         void m_slider_MouseDown(object sender, NWMouseArgs e)
         {
-            if (m_change_guard || (e.Button != NWMouseButton.NWMouseLeft))
+            if (m_change_guard || (e.Button != NWMouseButton.Left))
                 return;
             // The cast truncates, so a slider value of 2.9 is sent as 2.
             int new_value = (int)m_slider.Value;
 
             if (m_logCmd != null)
-                m_logCmd.Execute(this, new_value, NumericCommandEventType.Start, LcUCIPExecutionContext.Mouse);
+                m_logCmd.Execute(this, new_value, NumericCommandEventType.BeginChange, LcUCIPExecutionContext.Mouse);
         }
 
         void m_slider_MouseUp(object sender, NWMouseArgs e)
         {
-            if (m_change_guard || (e.Button != NWMouseButton.NWMouseLeft))
+            if (m_change_guard || (e.Button != NWMouseButton.Left))
                 return;
             int new_value = (int)m_slider.Value;
 
             if (m_logCmd != null)
-                m_logCmd.Execute(this, new_value, NumericCommandEventType.End, LcUCIPExecutionContext.Mouse);
+                m_logCmd.Execute(this, new_value, NumericCommandEventType.EndChange, LcUCIPExecutionContext.Mouse);
         }
 
         void m_slider_ValueChanged(double newValue)

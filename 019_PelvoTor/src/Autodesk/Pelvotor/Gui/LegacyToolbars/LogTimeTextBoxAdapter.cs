@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             if ( m_logCmd != null )
             {
                 // The value is sent as an EndEdit from the UI context.
-                m_logCmd.Execute( this, val, NumericCommandEventType.EndEdit, LcUCIPExecutionContext.LcUCIPExecutionContext_UI );
+                m_logCmd.Execute( this, val, NumericCommandEventType.EndChange, LcUCIPExecutionContext.LcUCIPExecutionContext_UI );
             }
         }
         #endregion

@@ -8,6 +8,6 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
   /// </summary>
   public class MenuBarLayout : LegacyCommandBarLayout
   {
-    public MenuBarLayout(string id) : base(id, NWCommandType.MENU_BAR) { }
+    public MenuBarLayout(string id) : base(id, NWCommandType.Menu) { }
   }
 }

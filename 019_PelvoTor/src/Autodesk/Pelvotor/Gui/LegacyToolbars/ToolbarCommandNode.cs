@@ -28,9 +28,9 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
         {
           m_properties.Id = Element.Attributes[LegacyToolbarDocument.CommandRefId].Value;
           m_properties.CustomText = string.Empty;
-          m_properties.Style = NWCommandStyle.Any;
+          m_properties.Style = NWCommandStyle.Default;
           m_properties.ControlClass = string.Empty;
-          m_properties.ControlType = ControlCommandType.Checkbox;
+          m_properties.ControlType = ControlCommandType.Embedded;
           m_properties.AllowCustomize = true;
 
           if (Element.Attributes[LegacyToolbarDocument.CustomTextAttribute] != null)
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             }
             catch
             {
-              m_properties.ControlType = ControlCommandType.Checkbox;
+              m_properties.ControlType = ControlCommandType.Embedded;
             }
           }
 
@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             catch
             {
               // An unknown style name falls back to Any.
-              m_properties.Style = NWCommandStyle.Any;
+              m_properties.Style = NWCommandStyle.Default;
             }
           }
 

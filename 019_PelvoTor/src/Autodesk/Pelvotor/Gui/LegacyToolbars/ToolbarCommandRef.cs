@@ -17,9 +17,9 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
       CustomText = string.Empty;
       // A zero character means the entry has no accelerator key.
       Accelerator = (char)0;
-      CustomStyle = NWCommandStyle.NONE;
+      CustomStyle = NWCommandStyle.Default;
       ControlClass = string.Empty;
-      ControlType = ControlCommandType.DEFAULT;
+      ControlType = ControlCommandType.Undefined;
     }
 
     /// <summary>

@@ -9,6 +9,6 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
   public class ToolbarLayout : LegacyCommandBarLayout
   {
     public ToolbarLayout(string id) : 
-      base(id, NWCommandType.TOOLBAR) { }
+      base(id, NWCommandType.Toolbar) { }
   }
 }

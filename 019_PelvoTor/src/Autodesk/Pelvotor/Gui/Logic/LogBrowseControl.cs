@@ -74,10 +74,10 @@ namespace Autodesk.Pelvotor.Gui.Logic
             grid.LayoutProperties.Dock = DockPosition.Fill;
 
             IControlLayoutItem layoutItem = grid.AddControl(m_SelectionBox);
-            layoutItem.CellProperties = new CellProperties(0, 0, NWDirection.North);
+            layoutItem.CellProperties = new CellProperties(0, 0, NWDirection.Vertical);
 
             layoutItem = grid.AddControl(m_BrowseButton);
-            layoutItem.CellProperties = new CellProperties(1, 0, NWDirection.North);
+            layoutItem.CellProperties = new CellProperties(1, 0, NWDirection.Vertical);
         }
 
         #endregion

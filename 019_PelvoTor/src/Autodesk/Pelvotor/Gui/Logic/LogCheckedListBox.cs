@@ -97,7 +97,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
             }
 
             // transition back to unchecked
-            if (newState == NWCheckState.NWUnchecked)
+            if (newState == NWCheckState.Unchecked)
             {
                 // Removing the entry is what makes the item read as unchecked again; GetCheckState
                 // falls back to NWUnchecked.
@@ -107,7 +107,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
             }
 
             // transition to Checked or Indeterminate
-            if (oldState == NWCheckState.NWUnchecked)
+            if (oldState == NWCheckState.Unchecked)
             {
                 // Add is only reached when the key is absent, because an unchecked item has no
                 // entry.
@@ -150,7 +150,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
             {
                 // An out-of-range index returns NWThreeState, which SetCheckState never stores, so
                 // callers can tell it apart from a real item state.
-                return NWCheckState.NWThreeState;
+                return NWCheckState.Indeterminate;
             }
             return GetCheckState(m_items[index]);
         }
@@ -167,7 +167,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
                 return (NWCheckState)checkedItems[item];
             }
             // Any item without an entry, including one not in the list, reports unchecked.
-            return NWCheckState.NWUnchecked;
+            return NWCheckState.Unchecked;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
     {
         public LogCommandButton()
         {
-            Style = ButtonStyle.ToolBar;
+            Style = ButtonStyle.Button;
 
             Clicked += new EventHandler(OnCmdButtonClicked);
         }

@@ -455,13 +455,13 @@ namespace Autodesk.Pelvotor.Gui.Logic
         {
             switch (e.Type)
             {
-                case NWMouseArgs.EventType.Down:
+                case NWMouseArgs.EventType.ButtonDown:
                     if (this.MouseDown != null)
                     {
                         this.MouseDown(this, e);
                     }
                     break;
-                case NWMouseArgs.EventType.Up:
+                case NWMouseArgs.EventType.ButtonUp:
                     if (this.MouseUp != null)
                     {
                         this.MouseUp(this, e);
@@ -480,7 +480,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
                         this.MouseClick(this, e);
                     }
                     break;
-                case NWMouseArgs.EventType.DoubleClick:
+                case NWMouseArgs.EventType.DblClick:
                     if (this.MouseDoubleClick != null)
                     {
                         this.MouseDoubleClick(this, e);

@@ -52,12 +52,12 @@ namespace Autodesk.Pelvotor.Gui.Logic
       // Add child
       IControlLayoutItem cl = root.AddControl(ChildControl);
       // Child spans both columns of row 0.
-      cl.CellProperties = new CellProperties(0, 0, 2, 1, AlignH.None, AlignV.None, NWDirection.Down);
+      cl.CellProperties = new CellProperties(0, 0, 2, 1, AlignH.None, AlignV.None, NWDirection.Vertical);
 
       // Row 1 has two cells: the flow panel of extra controls on the left, the button set on the
       // right.
       ButtonRowLayout = root.AddFlowPanel(LayoutDirection.LeftToRight, false);
-      ButtonRowLayout.CellProperties = new CellProperties(0, 1, 1, 1, AlignH.None, AlignV.Bottom, NWDirection.Down);
+      ButtonRowLayout.CellProperties = new CellProperties(0, 1, 1, 1, AlignH.None, AlignV.Bottom, NWDirection.Vertical);
 
       foreach (ILogicalControl control in ButtonRowControls)
       {
@@ -66,20 +66,20 @@ namespace Autodesk.Pelvotor.Gui.Logic
         if (control != ButtonSet)
         {
           IControlLayoutItem temp = ButtonRowLayout.AddControl(control);
-          temp.LayoutProperties.VerticalAlignment = AlignV.Middle;
+          temp.LayoutProperties.VerticalAlignment = AlignV.Center;
         }
       }
 
       if (ButtonSet != null)
       {
         IControlLayoutItem ButtonsLayout = root.AddControl(ButtonSet);
-        ButtonsLayout.CellProperties = new CellProperties(1, 1, 1, 1, AlignH.Right, AlignV.Bottom, NWDirection.Right);
+        ButtonsLayout.CellProperties = new CellProperties(1, 1, 1, 1, AlignH.Right, AlignV.Bottom, NWDirection.Horizontal);
       }
 
       // Extension goes in row 2 across both columns, under the buttons, so opening it extends the
       // dialog downward.
       IControlLayoutItem extensionLayout = root.AddControl(ExtensionArea);
-      extensionLayout.CellProperties = new CellProperties(0, 2, 2, 1, AlignH.None, AlignV.None, NWDirection.Up);
+      extensionLayout.CellProperties = new CellProperties(0, 2, 2, 1, AlignH.None, AlignV.None, NWDirection.Vertical);
       m_init_layout = false;
     }
 

@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
       : base(sortedList)
     {
       // Multi-extended selection by default; the derived list is sorted unless false is passed.
-      SelectionMode = NWSelectionMode.MultiExtended;
+      SelectionMode = NWSelectionMode.Multi;
     }
 
     /// <summary>

@@ -48,12 +48,12 @@ namespace Autodesk.Pelvotor.Gui.Logic
             grid.LayoutProperties.Dock = DockPosition.Fill;
 
             IControlLayoutItem layoutItem = grid.AddControl(m_left_ctrl);
-            layoutItem.CellProperties = new CellProperties(0, 0, 1, 1, AlignH.Left, AlignV.Centre);
+            layoutItem.CellProperties = new CellProperties(0, 0, 1, 1, AlignH.Left, AlignV.Center);
 
             layoutItem = grid.AddControl(m_right_ctrl);
             // The right control is aligned right and the left one left, leaving the space between
             // them on the left side where the width is trimmed.
-            layoutItem.CellProperties = new CellProperties(1, 0, 1, 1, AlignH.Right, AlignV.Centre, NWDirection.East);
+            layoutItem.CellProperties = new CellProperties(1, 0, 1, 1, AlignH.Right, AlignV.Center, NWDirection.Horizontal);
         }
         
         /// <summary>

@@ -123,7 +123,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
     /// </summary>
     public event CheckArgs.Handler CheckEvent;
 
-    private ButtonStyle m_style = ButtonStyle.Default;
+    private ButtonStyle m_style = ButtonStyle.Normal;
     private NWCheckState m_checkState = NWCheckState.Unchecked;
   }
 }

@@ -107,7 +107,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
             {
                 CheckBox cBox = baseControl as CheckBox;
 
-                if (value == ButtonStyle.CheckBox)
+                if (value == ButtonStyle.Normal)
                 {
                     cBox.Appearance = Appearance.Normal;
                 }
@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 CheckBox cBox = baseControl as CheckBox;
 
                 if (cBox.Appearance == Appearance.Normal)
-                    return ButtonStyle.CheckBox;
+                    return ButtonStyle.Normal;
                 else
                     return ButtonStyle.Button;
             }

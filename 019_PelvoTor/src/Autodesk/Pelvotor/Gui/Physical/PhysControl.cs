@@ -545,7 +545,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     protected virtual void OnMouseEnter(Object sender, EventArgs e)
     {
       NWMouseArgs nwma = new NWMouseArgs();
-      nwma.Type = NWMouseArgs.EventType.MouseEnter;
+      nwma.Type = NWMouseArgs.EventType.Enter;
 
       // Enter, leave and hover carry no mouse details of their own, so modifiers and buttons are
       // read from the current input state.
@@ -564,7 +564,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     protected virtual void OnMouseLeave(Object sender, EventArgs e)
     {
       NWMouseArgs nwma = new NWMouseArgs();
-      nwma.Type = NWMouseArgs.EventType.MouseLeave;
+      nwma.Type = NWMouseArgs.EventType.Leave;
 
       WinformsBridge.SetEventModifiers(nwma);
       WinformsBridge.SetEventButtons(nwma);
@@ -581,7 +581,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     protected virtual void OnMouseHover(Object sender, EventArgs e)
     {
       NWMouseArgs nwma = new NWMouseArgs();
-      nwma.Type = NWMouseArgs.EventType.MouseHover;
+      nwma.Type = NWMouseArgs.EventType.Hover;
 
       WinformsBridge.SetEventModifiers(nwma);
       WinformsBridge.SetEventButtons(nwma);
@@ -598,7 +598,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseDown;
+      nwma.Type = NWMouseArgs.EventType.ButtonDown;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -613,7 +613,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseUp;
+      nwma.Type = NWMouseArgs.EventType.ButtonUp;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -627,7 +627,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseMove;
+      nwma.Type = NWMouseArgs.EventType.Move;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -641,7 +641,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseWheel;
+      nwma.Type = NWMouseArgs.EventType.Wheel;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -656,7 +656,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseClick;
+      nwma.Type = NWMouseArgs.EventType.Click;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -671,7 +671,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
     {
       NWMouseArgs nwma = WinformsBridge.DefineMouseEvent(baseControl, e);
 
-      nwma.Type = NWMouseArgs.EventType.MouseDoubleClick;
+      nwma.Type = NWMouseArgs.EventType.DblClick;
 
       OnBaseControlEvent(this, nwma);
     }
@@ -943,7 +943,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
             newCursor = Cursors.WaitCursor;
             break;
           }
-        case CursorStyle.Pointing:  
+        case CursorStyle.Hand:  
           {
             newCursor = Cursors.Hand; 
             break;

@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
 
                     // Only Extended mode pushes every pre-selected item; the other modes get just
                     // the single SelectedItem from the base Init.
-                    if (logicBox.SelectionMode == NWSelectionMode.Extended)
+                    if (logicBox.SelectionMode == NWSelectionMode.Multi)
                     {
                         for (int i = 0; i < logicBox.SelectedItems.Length; i++)
                         {
@@ -238,13 +238,13 @@ namespace Autodesk.Pelvotor.Gui.Physical
             ListBox box = baseControl as ListBox;
 
             switch (newMode) {
-                case NWSelectionMode.Extended:
+                case NWSelectionMode.Multi:
                     box.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
                     break;
-                case NWSelectionMode.Multiple:
+                case NWSelectionMode.Multi:
                     box.SelectionMode = System.Windows.Forms.SelectionMode.None;
                     break;
-                case NWSelectionMode.Single:
+                case NWSelectionMode.One:
                     box.SelectionMode = System.Windows.Forms.SelectionMode.One;
                     break;
             }

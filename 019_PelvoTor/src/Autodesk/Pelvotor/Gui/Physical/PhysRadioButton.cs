@@ -109,7 +109,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
 
         // Only Button appearance maps to Toggle; any other appearance reports Normal.
         if (radio.Appearance == Appearance.Button)
-          return ButtonStyle.Toggle;
+          return ButtonStyle.Button;
 
         return ButtonStyle.Normal;
       }
@@ -118,7 +118,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
         RadioButton radio = baseControl as RadioButton;
 
         // Any style except Toggle yields the normal radio appearance.
-        if (value == ButtonStyle.Toggle)
+        if (value == ButtonStyle.Button)
           radio.Appearance = Appearance.Button;
         else
           radio.Appearance = Appearance.Normal;

@@ -198,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
             NWTrackBar pCtrl = baseControl as NWTrackBar;
             switch (newOrientation)
             {
-                case NWOrientation.Horiztonal:
+                case NWOrientation.Horizontal:
                     pCtrl.Orientation = System.Windows.Forms.Orientation.Horizontal;
                     break;
 

@@ -795,9 +795,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
             switch (result.Location)
             {
                 case TreeViewHitTestLocations.AboveClientArea:
-                    return NWLocation.Above;
+                    return NWLocation.AboveClientArea;
                 case TreeViewHitTestLocations.BelowClientArea:
-                    return NWLocation.Below;
+                    return NWLocation.BelowClientArea;
                 case TreeViewHitTestLocations.Image:
                     return NWLocation.Image;
                 case TreeViewHitTestLocations.Indent:
@@ -805,13 +805,13 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 case TreeViewHitTestLocations.Label:
                     return NWLocation.Label;
                 case TreeViewHitTestLocations.LeftOfClientArea:
-                    return NWLocation.Left;
+                    return NWLocation.LeftOfClientArea;
                 case TreeViewHitTestLocations.None:
                     return NWLocation.None;
                 case TreeViewHitTestLocations.PlusMinus:
                     return NWLocation.PlusMinus;
                 case TreeViewHitTestLocations.RightOfClientArea:
-                    return NWLocation.Right;
+                    return NWLocation.RightOfClientArea;
                 case TreeViewHitTestLocations.RightOfLabel:
                     return NWLocation.RightOfLabel;
                 case TreeViewHitTestLocations.StateImage:

@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			Id = Guid.NewGuid();
 			Name = name;
 
-			GroupType = DockGroupType.DockMaximised;
+			GroupType = DockGroupType.Tab;
 			this.Size = new Size(20, 20);
 			this.FloatingSize = this.Size;
 			this.AllowDrop = true;
@@ -54,26 +54,26 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				switch (GroupStyle)
 				{
 					case PanelGroupStyle.Tab:
-						return DockGroupType.DockMaximised;
+						return DockGroupType.Tab;
 					case PanelGroupStyle.HorizontalTiles:
-						return DockGroupType.DockOnTop;
+						return DockGroupType.HorizontalTile;
 					case PanelGroupStyle.VerticalTiles:
-						return DockGroupType.DockStacked;
+						return DockGroupType.VerticalTile;
 					default:
-						return DockGroupType.DockMaximised;
+						return DockGroupType.Tab;
 				}
 			}
 			set
 			{
 				switch (value)
 				{
-					case DockGroupType.DockMaximised:
+					case DockGroupType.Tab:
 						GroupStyle = PanelGroupStyle.Tab;
 						break;
-					case DockGroupType.DockOnTop:
+					case DockGroupType.HorizontalTile:
 						GroupStyle = PanelGroupStyle.HorizontalTiles;
 						break;
-					case DockGroupType.DockStacked:
+					case DockGroupType.VerticalTile:
 						GroupStyle = PanelGroupStyle.VerticalTiles;
 						break;
 					// Unmapped values leave GroupStyle unchanged.
@@ -89,12 +89,12 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			{
 				// Floating wins over DockStyle, which can still hold the last docked side.
 				if (DockState == PanelDockState.Floating)
-					return DockPosition.DockAsFloating;
+					return DockPosition.Floating;
 				return ToolkitBridge.GetPanelDockPos(DockStyle);
 			}
 			set
 			{
-				if (value == DockPosition.DockAsFloating)
+				if (value == DockPosition.Floating)
 				{
 					UndockPanel();
 				}

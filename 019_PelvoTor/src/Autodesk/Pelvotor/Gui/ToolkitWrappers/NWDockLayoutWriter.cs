@@ -130,7 +130,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 			WriteElementString(NWDockLayoutDocument.FloatSizeNode, Converter.SizeToString(panel.FloatingSize, out s));
 
 			// Any state other than Docked, such as floating, is saved as DockAsFloating.
-			DockPosition dp = DockPosition.DockAsFloating;
+			DockPosition dp = DockPosition.Floating;
 			if(panel.DockState == PanelDockState.Docked)
 			{
 				dp = ToolkitBridge.GetPanelDockPos(panel.DockStyle);
@@ -152,23 +152,23 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
 			WriteGenericPanelInfo(group);
 
-			DockGroupType dgType = DockGroupType.DockMaximised;
+			DockGroupType dgType = DockGroupType.Tab;
 			// Same mapping as NWDockGroupControl.GroupType; other styles stay DockMaximised.
 			switch(group.GroupStyle)
 			{
 				case(PanelGroupStyle.Tab):
-					dgType = DockGroupType.DockMaximised;
+					dgType = DockGroupType.Tab;
 					break;
 				case(PanelGroupStyle.HorizontalTiles):
-					dgType = DockGroupType.DockOnTop;
+					dgType = DockGroupType.HorizontalTile;
 					break;
 				case(PanelGroupStyle.VerticalTiles):
-					dgType = DockGroupType.DockStacked;
+					dgType = DockGroupType.VerticalTile;
 					break;
 			}
 			this.WriteElementString(NWDockLayoutDocument.GroupTypeNode, dgType.ToString());
 			
-			if(dgType == DockGroupType.DockMaximised)
+			if(dgType == DockGroupType.Tab)
 			{
 				// Tab index of the selected panel, in invariant culture; IndexOf gives -1 when
 				// none is selected.

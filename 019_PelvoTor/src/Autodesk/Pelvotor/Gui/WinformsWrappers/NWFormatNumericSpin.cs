@@ -27,7 +27,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
                 {
                     switch (Mode)
                     {
-                        case UnitType.Plain:
+                        case UnitType.None:
                         {
                             decimal t;
                             // Text that does not parse as a plain decimal leaves Value unchanged.
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 
             switch( Mode )
             {
-                case UnitType.Plain:
+                case UnitType.None:
                     s = UnitWatcher.ValueToString(d);
                     break;
                 case UnitType.Linear:

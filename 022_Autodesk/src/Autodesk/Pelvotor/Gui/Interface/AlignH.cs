@@ -8,5 +8,8 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		Left = 0,
 		Center = 1,
 		Right = 2,
+		// No alignment (the cell's own layout), and stretched across the cell: named by the layout callers.
+		None = 3,
+		Fill = 4,
 	}
 }

@@ -8,5 +8,9 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		Top = 0,
 		Center = 1,
 		Bottom = 2,
+		// No alignment, stretched across the cell, and on the text baseline: named by the layout callers.
+		None = 3,
+		Fill = 4,
+		Baseline = 5,
 	}
 }

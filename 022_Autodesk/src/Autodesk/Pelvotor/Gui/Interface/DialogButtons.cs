@@ -18,5 +18,9 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		RetryCancel = 9,
 		AbortRetryIgnore = 10,
 		None = 11,
+		// A lone Cancel button, a lone Close button, and buttons the dialog lays out itself: named by the dialog callers.
+		Cancel = 12,
+		Close = 13,
+		ExplicitLayout = 14,
 	}
 }

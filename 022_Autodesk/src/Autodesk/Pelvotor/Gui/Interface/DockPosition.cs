@@ -15,5 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		Left = 4,
 		Right = 8,
 		Fill = 16,
+		// Undocked, in a window of its own: named by the dock and command bar callers.
+		Floating = 32,
 	}
 }

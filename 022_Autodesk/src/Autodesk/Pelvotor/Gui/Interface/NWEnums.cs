@@ -247,6 +247,10 @@ namespace Autodesk.Pelvotor.Gui.Interface
         /// Notifies the command that the control is giving up the focus, after an upcoming change has been accepted or rejected.
         /// </summary>
         EndChange,
+        /// <summary>
+        /// A change reported after a delay (the control's value settled): named by the numeric commands.
+        /// </summary>
+        DelayedEvent,
     }
 
     /// <summary>

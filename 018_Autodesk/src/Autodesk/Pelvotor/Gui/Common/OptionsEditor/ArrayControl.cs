@@ -233,7 +233,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       LogButton new_button = new LogButton();
       MyControl.AddControl(new_button);
       IControlLayoutItem item = buttonLayout.AddControl(new_button);
-      item.CellProperties = new CellProperties(pos, 0, 1, 1, AlignH.Fill, AlignV.Fill, NWDirection.Right);
+      item.CellProperties = new CellProperties(pos, 0, 1, 1, AlignH.Fill, AlignV.Fill, NWDirection.Horizontal);
 
       new_button.Image = image;
       m_buttons[pos] = new_button;

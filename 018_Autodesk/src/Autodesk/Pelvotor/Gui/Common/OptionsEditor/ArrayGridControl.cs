@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
             m_grid_view = new ArrayGridView();
             MyControl.AddControl(m_grid_view);
-            MyControl.Layout.AddControl(m_grid_view).LayoutProperties.Dock = DockPosition.fill;
+            MyControl.Layout.AddControl(m_grid_view).LayoutProperties.Dock = DockPosition.Fill;
 
             // Only one row high at first; rows are added once the columns exist.
             var grid = GridView;

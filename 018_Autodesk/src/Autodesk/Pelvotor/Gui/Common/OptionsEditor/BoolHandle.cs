@@ -27,7 +27,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             // written back as a user change.
             m_is_refreshing = true;
             bool isSet = this.Option.GetAsData(settings.Lock, stateSettings).ToBoolean();
-            MyControl.CheckState = isSet ? NWCheckState.On : NWCheckState.Off;
+            MyControl.CheckState = isSet ? NWCheckState.Checked : NWCheckState.Unchecked;
             m_is_refreshing = false;
         }
 
@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         {
             if (!m_is_refreshing)
             {
-                VariantData new_val = VariantData.FromBoolean(newState == NWCheckState.On);
+                VariantData new_val = VariantData.FromBoolean(newState == NWCheckState.Checked);
                 SetData(new_val);
             }
         }

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     private ChangeManager m_change_manager;
     private Option m_option;
     private string m_labelText;
-    private AlignV m_align_label = AlignV.eCENTER;
+    private AlignV m_align_label = AlignV.Center;
     private bool m_locked;
     public Option Option
     {

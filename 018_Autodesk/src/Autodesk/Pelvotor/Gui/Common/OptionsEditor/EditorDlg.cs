@@ -144,7 +144,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 				dlg.SelectedPaths = m_export_prev_selection;
 			}
 
-			if (dlg.ShowModal() == NWDialogResult.eOK)
+			if (dlg.ShowModal() == NWDialogResult.OK)
 			{
 				LcUExOptionSet xml_options = dlg.SelectionToSet();
 				m_export_prev_selection = dlg.SelectedPaths;
@@ -173,14 +173,14 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 			if (HasTree)
 			{
-				ISplitLayout hlayout = Layout.AddSplitPanel(NWOrientation.eHORIZONTAL, SplitPane.eFIRST, false);
-				hlayout.LayoutProperties.Dock = DockPosition.eFILL;
-				hlayout.Pane1.AddControl(m_tree).LayoutProperties.Dock = DockPosition.eFILL;
-				hlayout.Pane2.AddControl(m_main_panel).LayoutProperties.Dock = DockPosition.eFILL;
+				ISplitLayout hlayout = Layout.AddSplitPanel(NWOrientation.Horizontal, SplitPane.Pane1, false);
+				hlayout.LayoutProperties.Dock = DockPosition.Fill;
+				hlayout.Pane1.AddControl(m_tree).LayoutProperties.Dock = DockPosition.Fill;
+				hlayout.Pane2.AddControl(m_main_panel).LayoutProperties.Dock = DockPosition.Fill;
 			}
 			else
 			{
-				Layout.AddControl(m_main_panel).LayoutProperties.Dock = DockPosition.eFILL;
+				Layout.AddControl(m_main_panel).LayoutProperties.Dock = DockPosition.Fill;
 				MakePathPage(m_single_root_option);
 			}
 		}
@@ -253,8 +253,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			if (tb)
 			{
 				NWDialogResult result = NWMessageBox.Show(Application.Resources.GetStringSafe("OptionsEditor_LocksChangedWarning"),
-				                                        DialogButtons.eOKCANCEL);
-				if (result == NWDialogResult.eCANCEL)
+				                                        DialogButtons.OKCancel);
+				if (result == NWDialogResult.Cancel)
 				{
 					e.Cancel = true;
 					return;
@@ -388,7 +388,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 				string message = Application.Resources.GetStringSafe("RoamerGUI_OptionsHaveErrorsPage{0}");
 				message = string.Format(message, m_change_manager.InvalidControlList);
 
-				if (NWMessageBox.Show(message, DialogButtons.eOKCANCEL) == NWDialogResult.eOK)
+				if (NWMessageBox.Show(message, DialogButtons.OKCancel) == NWDialogResult.OK)
 				{
 					using (LcUOptionLock olock = new LcUOptionLock())
 					{
@@ -460,9 +460,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			if (parent != null)
 				parent.AddControl(container);
 
-			container.Layout.AddControl(handle.Control).LayoutProperties.Dock = DockPosition.eFILL;
-			IControlLayout bottom_layout = container.Layout.AddFlowPanel(LayoutDirection.eRIGHT_TO_LEFT, false);
-			bottom_layout.LayoutProperties.Dock = DockPosition.eBOTTOM;
+			container.Layout.AddControl(handle.Control).LayoutProperties.Dock = DockPosition.Fill;
+			IControlLayout bottom_layout = container.Layout.AddFlowPanel(LayoutDirection.RightToLeft, false);
+			bottom_layout.LayoutProperties.Dock = DockPosition.Bottom;
 
 			int num_buttons = 0;
 			LcUOptionSet this_set = opt.GetAsSet(olock);
@@ -522,7 +522,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		private void Defaults_Clicked(object sender, EventArgs e)
 		{
 			string message = Application.Resources.GetStringSafe("RoamerGui_OptionsDefaultsWarning");
-			if (NWMessageBox.Show(message, string.Empty, DialogButtons.eOKCANCEL) == NWDialogResult.eOK)
+			if (NWMessageBox.Show(message, string.Empty, DialogButtons.OKCancel) == NWDialogResult.OK)
 			{
 				// Like TryApplyChanges, this uses m_tree and expects a tree with a selected node.
 				Option sel_opt = ((NWTreeNodeData<Option>)m_tree.SelectedNode).Data;

@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         private void tree_MouseClick(object sender, NWMouseArgs e)
         {
             // Only a click on the state icon toggles export; a click on the label does not.
-            if (m_tree.GetNodeLocation(e.Position) == NWLocation.StateIcon)
+            if (m_tree.GetNodeLocation(e.Position) == NWLocation.StateImage)
             {
                 ITreeNode t = m_tree.GetNodeAt(e.Position);
                 NodeChecked(t);

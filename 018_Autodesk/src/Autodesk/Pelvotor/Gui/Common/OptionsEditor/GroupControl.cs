@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             LogGroupBox group = new LogGroupBox();
             container.AddControl(group);
             IControlLayoutItem group_layout = container.Layout.AddControl(group);
-            group_layout.LayoutProperties.Dock = DockPosition.DOCK_FILLED;
+            group_layout.LayoutProperties.Dock = DockPosition.Fill;
             group.Text = optSet.GetUserName(fromSettings.Lock);
             // The inner panel is parented to the group box contents rather than the outer
             // container, so its controls appear inside the frame.

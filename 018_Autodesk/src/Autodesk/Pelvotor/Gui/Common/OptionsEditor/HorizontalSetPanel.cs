@@ -29,7 +29,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 container.AddControl(group);
                 IControlLayoutItem group_layout =
                     container.Layout.AddControl(group);
-                group_layout.LayoutProperties.Dock = DockPosition.DOCK_FILLED;
+                group_layout.LayoutProperties.Dock = DockPosition.Fill;
                 m_horizontal_grid = group.Contents.Layout.AddGridPanel();
                 // Remember where child controls belong, so AddControl can also place them in the
                 // group box rather than only in the outer container.
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             {
             // Docking the grid makes it fill whichever parent was chosen above.
             IControlLayoutItem grid_layout = (IControlLayoutItem)m_horizontal_grid;
-            grid_layout.LayoutProperties.Dock = DockPosition.DOCK_FILLED;
+            grid_layout.LayoutProperties.Dock = DockPosition.Fill;
             }
 
             bool equal_columns = false;
@@ -109,9 +109,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                         // all others keep a fixed size.
                         bool opt_is_string = handle_layout.ControlHandle.ShouldStretch();
                         NWDirection resize = opt_is_string
-                            ? NWDirection.NW_HORIZONTAL : NWDirection.NW_NONE;
+                            ? NWDirection.Horizontal : NWDirection.None;
 
-                        if (resize == NWDirection.NW_HORIZONTAL)
+                        if (resize == NWDirection.Horizontal)
                         {
                             neither_option_is_string = true;
                         }
@@ -120,9 +120,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                         // control, both in column i.
                         if (handle_layout.Label != null)
                         {
-                            IControlLayout type = m_horizontal_grid.AddFlowPanel(LayoutDirection.V_VERTICAL, false);
+                            IControlLayout type = m_horizontal_grid.AddFlowPanel(LayoutDirection.TopDown, false);
                             CellProperties layout = new CellProperties(i, 0, 1, 1,
-                                AlignH.ALIGN_LEFT, AlignV.ALIGN_BASELINE, resize);
+                                AlignH.Left, AlignV.Baseline, resize);
                             // we don't set any column widths now
                             IControlLayoutItem type_layout = type;
                             type_layout.CellProperties = layout;
@@ -136,7 +136,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                             IControlLayoutItem control_layout =
                                 m_horizontal_grid.AddControl(handle_layout.Control);
                             CellProperties layout = new CellProperties(i, 0, 1, 1,
-                                AlignH.ALIGN_LEFT, AlignV.ALIGN_BASELINE, resize);
+                                AlignH.Left, AlignV.Baseline, resize);
                             control_layout.CellProperties = layout;
                         }
 

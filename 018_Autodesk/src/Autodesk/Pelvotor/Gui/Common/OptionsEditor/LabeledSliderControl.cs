@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         public LabeledSliderControl(Option opt, CreateSettings settings)
             : base(opt, settings)
         {
-            AlignLabel = AlignV.ALIGN_BASELINE;
+            AlignLabel = AlignV.Baseline;
             LogLabeledSlider slider = MyControl.LeftControl;
             SetRange(settings);
             UpdateUnits();
@@ -38,13 +38,13 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             switch (value.DataType)
             {
                 case VariantDataType.DoubleLength:
-                    slider.Mode = UnitType.UNIT_LINEAR;
+                    slider.Mode = UnitType.Linear;
                     break;
                 case VariantDataType.Double:
-                    slider.Mode = UnitType.UNIT_NONE;
+                    slider.Mode = UnitType.None;
                     break;
                 case VariantDataType.DoubleAngle:
-                    slider.Mode = UnitType.UNIT_ANGULAR;
+                    slider.Mode = UnitType.Angular;
                     break;
                 default:
                     break;
@@ -138,7 +138,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             {
                 switch (slider.Mode)
                 {
-                    case UnitType.UNIT_NONE:
+                    case UnitType.None:
                         double number = 0.0;
                         if (double.TryParse(input, out number))
                         {
@@ -149,11 +149,11 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                             parsed = false;
                         }
                         break;
-                    case UnitType.UNIT_LINEAR:
+                    case UnitType.Linear:
                         output = UnitUtils.ReadLocalisedNumber(input,
                             slider.LinearWorkingUnit, slider.LinearDisplayUnit);
                         break;
-                    case UnitType.UNIT_ANGULAR:
+                    case UnitType.Angular:
                         output = UnitUtils.ReadLocalisedNumber(input,
                             slider.AngularWorkingUnit, slider.AngularDisplayUnit);
                         break;

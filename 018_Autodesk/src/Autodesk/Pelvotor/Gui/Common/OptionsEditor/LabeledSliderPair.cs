@@ -12,15 +12,15 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         protected override void CreateLayout()
         {
             IGridLayout grid = Layout.AddGridPanel();
-            grid.LayoutProperties.Dock = DockPosition.DOCK_FILLED;
+            grid.LayoutProperties.Dock = DockPosition.Fill;
 
             IControlLayoutItem left = grid.AddControl(LeftControl);
             left.CellProperties = new CellProperties(0, 0, 1, 1,
-                AlignH.ALIGN_CENTRE, AlignV.ALIGN_BASELINE, NWDirection.NW_HORIZONTAL);
+                AlignH.Center, AlignV.Baseline, NWDirection.Horizontal);
 
             IControlLayoutItem right = grid.AddControl(RightControl);
             right.CellProperties = new CellProperties(1, 0, 1, 1,
-                AlignH.ALIGN_RIGHT, AlignV.ALIGN_BASELINE, NWDirection.NW_NONE);
+                AlignH.Right, AlignV.Baseline, NWDirection.None);
         }
     }
 }

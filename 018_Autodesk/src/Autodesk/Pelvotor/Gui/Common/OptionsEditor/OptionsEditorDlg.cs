@@ -136,7 +136,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         }
 
         private OptionsEditorDlg(EditorDlg dlg, IDialogParent parent, EditFlags flags)
-          : base(dlg, DialogButtons.CLOSE, "", "RoamerGUI_OptionsDialog", parent)
+          : base(dlg, DialogButtons.Close, "", "RoamerGUI_OptionsDialog", parent)
         {
             // 500x350 is in logical units. It is scaled to device pixels only when the parent is a
             // Control, so on a 200% display it becomes 1000x700.
@@ -160,7 +160,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             m_dlg = dlg;
 
             LogContainer extra = new LogContainer();
-            IControlLayout extras = extra.Layout.AddFlowPanel(LayoutDirection.HORIZONTAL, false);
+            IControlLayout extras = extra.Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
             // Export and Import are extra buttons placed in a horizontal row beside the standard
             // button row.
             AddExtraButton("RoamerGUI_FileDialogExport", "OptionsEditor_ExportTooltip", extra, extras).Clicked += Export_Clicked;

@@ -114,7 +114,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 this.m_child_controls.Add(panel);
                 panel.MyControl.ShowBorder = true;
                 IControlLayoutItem item = this.m_flow_layout.AddControl(panel.Control);
-                item.LayoutProperties.Resize = NWDirection.NWHORIZONTAL;
+                item.LayoutProperties.Resize = NWDirection.Horizontal;
             }
         }
 
@@ -123,8 +123,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             Option root = this.Option;
             LogContainer cont = this.MyControl;
 
-            this.m_flow_layout = cont.Layout.AddFlowPanel(LayoutDirection.LAYOUT_ROW, false);
-            this.m_flow_layout.LayoutProperties.Dock = DockPosition.DOCK_FILL;
+            this.m_flow_layout = cont.Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
+            this.m_flow_layout.LayoutProperties.Dock = DockPosition.Fill;
 
             using (CreateSettings settings = new CreateSettings(fromSettings, cont))
             {
@@ -283,7 +283,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             ChangeManager cm = fromSettings.ChangeManager;
 
             IControlLayout grid = cont.Layout.AddGridPanel();
-            grid.LayoutProperties.Dock = DockPosition.DOCK_FILL;
+            grid.LayoutProperties.Dock = DockPosition.Fill;
 
             using (CreateSettings settings = new CreateSettings(fromSettings, cont))
             {
@@ -328,18 +328,18 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     if (make_control != null)
                     {
                         added_control = true;
-                        NWDirection dir = make_control.ControlHandle.ShouldStretch() ? NWDirection.NWHORIZONTAL : NWDirection.NWNONE;
+                        NWDirection dir = make_control.ControlHandle.ShouldStretch() ? NWDirection.Horizontal : NWDirection.None;
                         AlignV align = make_control.ControlHandle.AlignLabel;
 
                         if (make_control.Label != null)
                         {
                             make_control.Label.AutoSize = false;
-                            make_control.Label.AlignText = AlignH.ALIGNH_RIGHT;
+                            make_control.Label.AlignText = AlignH.Right;
                             IControlLayoutItem label_item = grid.AddControl(make_control.Label);
-                            label_item.CellProperties = new CellProperties(1, real_idx, 1, 1, AlignH.ALIGNH_RIGHT, align, NWDirection.NWNONE);
+                            label_item.CellProperties = new CellProperties(1, real_idx, 1, 1, AlignH.Right, align, NWDirection.None);
 
                             IControlLayoutItem control_item = grid.AddControl(make_control.Control);
-                            control_item.CellProperties = new CellProperties(2, real_idx, 1, 1, AlignH.ALIGNH_LEFT, AlignV.ALIGNV_TOP, dir);
+                            control_item.CellProperties = new CellProperties(2, real_idx, 1, 1, AlignH.Left, AlignV.Top, dir);
 
                         }
                         else
@@ -350,12 +350,12 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                             if (pane_opt)
                             {
                                 IControlLayoutItem item1 = grid.AddControl(make_control.Control);
-                                item1.CellProperties = new CellProperties(1, real_idx, 2, 1, AlignH.ALIGNH_LEFT, AlignV.ALIGNV_TOP, dir);
+                                item1.CellProperties = new CellProperties(1, real_idx, 2, 1, AlignH.Left, AlignV.Top, dir);
                             }
                             else
                             {
                                 IControlLayoutItem item2 = grid.AddControl(make_control.Control);
-                                item2.CellProperties = new CellProperties(0, real_idx, 3, 1, AlignH.ALIGNH_LEFT, AlignV.ALIGNV_TOP, dir);
+                                item2.CellProperties = new CellProperties(0, real_idx, 3, 1, AlignH.Left, AlignV.Top, dir);
                             }
                         }
                     }
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     LogSpacer spacer = grid.AddSpacer();
                     // The spacer goes in the row after the last option and stretches vertically to
                     // take up the remaining height.
-                    spacer.CellProperties = new CellProperties(0, num_opts, NWDirection.NWVERTICAL);
+                    spacer.CellProperties = new CellProperties(0, num_opts, NWDirection.Vertical);
                 }
 
                 if (setOption.HasCustomOption())
@@ -531,7 +531,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 this.m_child_control = panel;
                 panel.MyControl.ShowBorder = true;
                 IControlLayoutItem control_layout = layout.AddControl(panel.Control);
-                control_layout.LayoutProperties.Dock = DockPosition.DOCK_TOP;
+                control_layout.LayoutProperties.Dock = DockPosition.Top;
             }
         }
 

@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         {
             // Only a button becoming checked writes its value; unchecking is ignored, because
             // another button in the group then sets its own value.
-            if (!this.m_is_refreshing && newState == NWCheckState.NWCHECK_CHECKED)
+            if (!this.m_is_refreshing && newState == NWCheckState.Checked)
                 SetData(this.m_data);
         }
 

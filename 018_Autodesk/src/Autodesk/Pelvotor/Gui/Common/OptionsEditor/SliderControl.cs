@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			LogSlider slider = MyControl.LeftControl;
 			slider.Minimum = 0.0;
 			slider.Maximum = BAR_FACTOR;
-			slider.Orientation = Interface.NWOrientation.eOrientationHorizontal;
+			slider.Orientation = Interface.NWOrientation.Horizontal;
 			slider.ValueChanged += new DoubleValueChangedArgs.Handler(slider_ValueChanged);
 			slider.StepSize = 1;
 

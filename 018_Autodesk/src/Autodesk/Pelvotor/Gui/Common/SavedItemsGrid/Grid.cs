@@ -43,14 +43,14 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 
             // Setup Header layout
             var header_props = grid_props.AddControl(m_columns);
-            header_props.CellProperties = new CellProperties(0, 0, NWDirection.North);
+            header_props.CellProperties = new CellProperties(0, 0, NWDirection.Vertical);
 
             m_grid = new GridControlI<SavedType>(this);
             m_grid.Name = "SavedItemsGridEX";
             AddControl(m_grid);
 
             var gridev_props = grid_props.AddControl(m_grid);
-            gridev_props.CellProperties = new CellProperties(0, 1, NWDirection.East);
+            gridev_props.CellProperties = new CellProperties(0, 1, NWDirection.Horizontal);
 
             // The scrollbar spans both the header row and the grid body.
             m_scroll.Size = new System.Drawing.Size(m_scroll.Width, m_grid.Height + m_columns.Height);
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             scroll_props.CellProperties = new CellProperties(row: 0, rowSpan: 2,
                                                              column: 1, columnSpan: 1,
                                                              alignH: AlignH.Right, alignV: AlignV.Fill,
-                                                             vSpan: NWDirection.South);
+                                                             vSpan: NWDirection.Vertical);
 
             m_grid.Paint += m_grid_Paint;
 
@@ -839,7 +839,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             ClickRow(current_row, e);
 
             NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-            args.Type = NWMouseArgs.EventType.eMouseClick;
+            args.Type = NWMouseArgs.EventType.Click;
 
             OnMouseEvent(args);
             m_interface.FinishedUpdating();

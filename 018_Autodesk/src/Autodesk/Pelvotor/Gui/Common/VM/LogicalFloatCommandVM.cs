@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM {
         private string ConvertToString(double inputVal) {
             var convertedValue = string.Empty;
             switch (m_nw_command.UnitMode) {
-                case Interface.UnitType.Unitless:
+                case Interface.UnitType.None:
                     convertedValue  = UnitWatcher.ValueToString(inputVal);
                     break;
                 case Interface.UnitType.Linear:
