@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
     using LcUError = PelvoTor.clr.LcUError;
     using LcUResource = PelvoTor.clr.LcUResource;
     using LcUSession = PelvoTor.clr.LcUSession;

@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Gui.Interface.Native;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
     using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// Methods for manipulation strings related to the complete Pelvotor GUI framework.

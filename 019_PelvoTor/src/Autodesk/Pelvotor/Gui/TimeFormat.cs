@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
     using LcUStringBufferFormat = PelvoTor.clr.LcUStringBufferFormat;
     /// <summary>
     /// Methods for formatting animation times.

@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
   using System;
   using Autodesk.Pelvotor.Api;
   using Autodesk.Pelvotor.Api.Interop;

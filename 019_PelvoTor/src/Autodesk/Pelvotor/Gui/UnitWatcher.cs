@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Unit state of the open model and of the user's display preferences.
     /// Angles are held in degrees (UnitUtils converts from degrees); lengths in the document's units.

@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Common
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Wraps BeginProgress/EndProgress on a document so a using block always ends the progress,
     /// even when an exception is thrown.

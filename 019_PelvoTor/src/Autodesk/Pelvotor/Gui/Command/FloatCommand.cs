@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Command
 {
+    using PelvoTor.clr;
     /// <summary>
     /// A double-valued command whose value is kept in file units and converted to display units at
     /// the UI boundary, clamped to optional min and max limits.

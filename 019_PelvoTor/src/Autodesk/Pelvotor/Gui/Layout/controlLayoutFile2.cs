@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Layout
 {
+    using PelvoTor.clr;
   /// <summary>
   /// This class represents an XML document that is used to store the layout of dialogs.
   /// </summary>

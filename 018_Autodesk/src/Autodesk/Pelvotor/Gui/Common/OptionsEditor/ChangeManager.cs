@@ -378,7 +378,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 					{
 						by_set                               = new SetWithPolicy();
 						PelvoTor.clr.LcUOptionSet set_from               = path.GetAsSet( olock ); 
-						Autodesk.Pelvotor.Api.Interop.LcUOptionSetCopyFlag	flags = Autodesk.Pelvotor.Api.Interop.LcUOptionSetCopyFlag.eLocalOnly;
+						LcUOptionSetCopyFlag	flags = LcUOptionSetCopyFlag.eLocalOnly;
 					
 						// Arrays are restored by resizing and rewriting elements. Other sets are
 						// restored value by value and keep their lock state in the snapshot.
@@ -392,7 +392,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 						{
 							// store sets whole, copy them all back.
 							by_set.m_policy                      = ApplySetPolicy;										
-							flags                                |= Autodesk.Pelvotor.Api.Interop.LcUOptionSetCopyFlag.eIncludeLock;	// save whether it is currently locked, to catch case of unlock then lock
+							flags                                |= LcUOptionSetCopyFlag.eIncludeLock;	// save whether it is currently locked, to catch case of unlock then lock
 						}
 						// The snapshot is a copy taken before the caller changes anything, which
 						// is why every edit path calls BackupSet before writing.
@@ -474,7 +474,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 				if ( src_opt != null )                 // subset value
 				{
 					PelvoTor.clr.LcUOptionSet dest_opt = dest_set.GetSubOptions( i );
-					if ( dest_opt.SetValues( src_opt ) != Autodesk.Pelvotor.Api.Interop.LcUOptionSetMergeStatus.eOk )
+					if ( dest_opt.SetValues( src_opt ) != LcUOptionSetMergeStatus.eOk )
 						throw new System.Exception( "DiscardChanges: set mismatch in " + option + " element " + i );
 				}
 				else
@@ -599,13 +599,13 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			}
 		}
 		// return the current profile, worked out using the mode.
-		public Autodesk.Pelvotor.Api.Interop.LcUOptionSetProfile CurrentProfile 
+		public LcUOptionSetProfile CurrentProfile 
 		{ 
 			get 
 			{ 
 				// Advanced mode works against the personal profile, and normal mode against the
 				// default one.
-				return (IsAdvanced) ?   Autodesk.Pelvotor.Api.Interop.LcUOptionSetProfile.ePersonal : Autodesk.Pelvotor.Api.Interop.LcUOptionSetProfile.eDefault;
+				return (IsAdvanced) ?   LcUOptionSetProfile.ePersonal : LcUOptionSetProfile.eDefault;
 			} 
 		}
 		#endregion

@@ -320,7 +320,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             int unchecks = 0;
 
             // This value is computed but not used further on.
-            bool props_only = (m_tree.ChangeManager.CurrentProfile != Autodesk.Pelvotor.Api.Interop.LcUOptionSetProfile.eDefault);
+            bool props_only = (m_tree.ChangeManager.CurrentProfile != LcUOptionSetProfile.eDefault);
 
             int N = me.GetNumOptions();
             for (int i = 0; i != N; ++i)
