@@ -7,7 +7,7 @@ namespace PelvoTor.clr {
 /// Managed wrapper over the native unit facility; everything public is static and forwards to the
 /// native layer, so instances only exist to satisfy the factory protocol.
 /// </summary>
-public class LcOaUnit : NWBase {
+public partial class LcOaUnit : NWBase {
  	public LcOaUnit(System.ValueType init) : base(init) { }
 	public static NWBase nwiFactory(System.ValueType init) { return new LcOaUnit(init); }
 

@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
     // !SECURITY: Service provider for various authorisation components
     // </summary>
 
-    public class LcOpSecurity : NWBase {
+    public partial class LcOpSecurity : NWBase {
         public LcOpSecurity(System.ValueType init) : base (init) {}
 
         public static NWBase nwiFactory(System.ValueType init) { return (NWBase) new LcOpSecurity(init); }

@@ -23,7 +23,7 @@ namespace PelvoTor.clr
     //
     // The format of the variable resource parts of the tokens
     // provided from the resource files follow standard C printf() conventions.
-    public class LcUResource : NWBase
+    public partial class LcUResource : NWBase
  	{
 		public LcUResource(ValueType init) : base(init) 
 		{

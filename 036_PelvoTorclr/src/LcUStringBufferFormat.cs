@@ -7,7 +7,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// A wrapper only: it has no operations of its own beyond creation, lifetime and disposal.
     /// </summary>
-    public class LcUStringBufferFormat : NWBase
+    public partial class LcUStringBufferFormat : NWBase
 	{
 		public LcUStringBufferFormat(ValueType init) : base(init) 
 		{

@@ -19,8 +19,8 @@ namespace Autodesk.Pelvotor.Gui.Common
 	/// </summary>
 	public class LogLabeledSlider : LogComposite
 	{
-		private LcOaUnitAngular	m_angular_working	= LcOaUnitAngular.Degrees;
-		private LcOaUnitAngular	m_angular_display	= LcOaUnitAngular.Degrees;
+		private LcOaUnitAngular	m_angular_working	= LcOaUnitAngular.eDEGREES;
+		private LcOaUnitAngular	m_angular_display	= LcOaUnitAngular.eDEGREES;
 		private bool				m_updating;
 		private UnitType			m_mode;
 		private Units		m_linear_working;

@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Gui
     public static string PrintLocalisedNumberAngular(double v, LcOaUnitAngular display_unit)
     {
       // Do display unit conversion first as it's cheaper
-      v = LcOaUnit.Convert(v, LcOaUnitAngular.LcOaUnitAngular_DEG, display_unit);
+      v = LcOaUnit.Convert(v, LcOaUnitAngular.eDEGREES, display_unit);
       string display_string;
       LcOaUnit.PrettyPrint(v, display_unit, out display_string);
       return display_string;
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Gui
       // The preference is read on every call, so a change to the angular unit preference shows up
       // on the next call.
       LcOaUnitAngular display_unit = LcOaUnitProps.GetAngularUnitPref();
-      v = LcOaUnit.Convert(v, LcOaUnitAngular.LcOaUnitAngular_DEG, display_unit);
+      v = LcOaUnit.Convert(v, LcOaUnitAngular.eDEGREES, display_unit);
       LcOaUnit.PrettyPrint(v, display_unit, out display_string);
       return display_string;
     }

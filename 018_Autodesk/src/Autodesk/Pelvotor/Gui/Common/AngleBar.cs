@@ -42,12 +42,12 @@ namespace Autodesk.Pelvotor.Gui.Common
             LcOaUnitAngular angularUnits = LcOaUnitProps.GetAngularUnitPref();
             // Anything other than whole degrees is converted from DegN2 to DegN0, whatever the
             // preferred unit is.
-            if (angularUnits != LcOaUnitAngular.DegN0)
+            if (angularUnits != LcOaUnitAngular.eDEGREES)
             {
                angle = LcOaUnit.Convert(
                   angle,
-                  LcOaUnitAngular.DegN2,
-                  LcOaUnitAngular.DegN0);
+                  LcOaUnitAngular.eRADIANS,
+                  LcOaUnitAngular.eDEGREES);
             }
             return angle;
          }
@@ -61,11 +61,11 @@ namespace Autodesk.Pelvotor.Gui.Common
                out unit);
             // The label shows the preferred unit's abbreviation, refreshed on each set.
             m_angle.Label = unit;
-            if (angularUnits != LcOaUnitAngular.DegN0)
+            if (angularUnits != LcOaUnitAngular.eDEGREES)
             {
                value = LcOaUnit.Convert(value, 
-                  LcOaUnitAngular.DegN0, 
-                  LcOaUnitAngular.DegN2);
+                  LcOaUnitAngular.eDEGREES, 
+                  LcOaUnitAngular.eRADIANS);
             }
             m_angle.Value = value;
          }

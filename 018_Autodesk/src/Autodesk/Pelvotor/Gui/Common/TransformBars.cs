@@ -159,7 +159,7 @@ namespace Autodesk.Pelvotor.Gui.Common
         private VecEntryControl m_rotate;
         private VecEntryControl m_centre;
         private VecEntryControl m_axis;
-        private LcOaUnitAngular m_angular_unit = LcOaUnitAngular.LC_OA_ANGULAR_DEGREES;
+        private LcOaUnitAngular m_angular_unit = LcOaUnitAngular.eDEGREES;
     }
 
     /// <summary>

@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 				        case eBarMode.Angular:
 					        // Angles come back in degrees whatever unit the user sees.
-					        val = UnitUtils.ReadLocalisedNumber (this.Controls[(int)idx].Text, LcOaUnitAngular.Degrees, m_angular_unit);
+					        val = UnitUtils.ReadLocalisedNumber (this.Controls[(int)idx].Text, LcOaUnitAngular.eDEGREES, m_angular_unit);
 					        break;
 			        }
 

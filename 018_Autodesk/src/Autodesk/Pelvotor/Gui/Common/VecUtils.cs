@@ -211,7 +211,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 		{
 			Vector3D ret = RotationXYZ(rot);
 			// The Euler angles come in degrees, so they are converted only from degrees.
-			ret = ScaleUnits(ret, LcOaUnitAngular.Degrees, unit);
+			ret = ScaleUnits(ret, LcOaUnitAngular.eDEGREES, unit);
 
 			return ret;
 		}
@@ -224,7 +224,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 		/// <returns>A rotation built from the vector converted to Api's internal degrees format</returns>
 		public static Rotation3D RotationFromXYZUnit(Vector3D rotvec, LcOaUnitAngular unit)
 		{
-			Vector3D degs = ScaleUnits(rotvec, unit, LcOaUnitAngular.Degrees);
+			Vector3D degs = ScaleUnits(rotvec, unit, LcOaUnitAngular.eDEGREES);
 			return RotationFromXYZ(degs);
 		}
 	}

@@ -335,7 +335,7 @@ namespace Autodesk.Pelvotor.Gui.Layout
     public static void ReportError( string filepath )
     {
       string sError = Api.Application.Resources.GetStringSafe( "GenericGUI_WorkspaceFailed" );
-      LcUError.PostWideString( LcUSysErrorSeverity.eLcUSysErrorError, sError );
+      LcUError.PostWideString( LcUSysErrorSeverity.eERROR, sError );
       NWMessageBox.Show( sError );
     }
 

@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 case VariantDataType.DoubleAngle:
                     LcOaUnitAngular ua = LcOaUnitProps.GetAngularUnitPref();
                     LcOaUnit.GetUnitAbbreviation(ua, LcOaUnitProps.GetAngularFormatPref(), out abbrev);
-                    val = LcOaUnit.Convert(val, LcOaUnitAngular.kDegrees, ua);
+                    val = LcOaUnit.Convert(val, LcOaUnitAngular.eDEGREES, ua);
                     LcOaUnit.PrettyPrint(val, ua, out to_display);
                     break;
             }
@@ -183,7 +183,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 case VariantDataType.DoubleAngle:
                     double angr = LcOaUnit.ParseInput(text);
                     LcOaUnitAngular ang = LcOaUnitProps.GetAngularUnitPref();
-                    return LcOaUnit.Convert(angr, ang, LcOaUnitAngular.kDegrees);
+                    return LcOaUnit.Convert(angr, ang, LcOaUnitAngular.eDEGREES);
             }
             // Reached for any type other than the three double variants.
             throw new Exception("Not float");

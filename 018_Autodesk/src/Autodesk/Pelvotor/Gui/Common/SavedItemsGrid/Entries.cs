@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 
         var group= child as GroupItem;
         if (group != null && m_iface.IsFolder(child)
-          && LcOpSavedItem.GetGuiExpanded(child) != LcOpSavedItemGuiState.eGuiCollapsed)
+          && LcOpSavedItem.GetGuiExpanded(child) != LcOpSavedItemGuiState.eFLAG_GUI_COLLAPSED)
         {
           UpdateI(group, path, ref i, ref old_count);
         }

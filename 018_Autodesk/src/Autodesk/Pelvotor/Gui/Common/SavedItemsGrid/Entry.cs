@@ -240,7 +240,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
       if (replaced && (item == null))
       {
         var message= "EntryT.EditReplace: Failed to find " + m_path.ToString();
-        LcUError.PostWideString(LcUSysErrorSeverity.UE_ERROR, message);
+        LcUError.PostWideString(LcUSysErrorSeverity.eERROR, message);
       }
       return replaced;
     }

@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             var isfolder = m_interface.IsFolder(item);
             ret.IsFolder = isfolder;
             ret.IsExpandable = isfolder;
-            ret.IsExpanded = isfolder && (LcOpSavedItem.GetGuiExpanded(item) != LcOpSavedItemGuiState.eGuiCollapsed);
+            ret.IsExpanded = isfolder && (LcOpSavedItem.GetGuiExpanded(item) != LcOpSavedItemGuiState.eFLAG_GUI_COLLAPSED);
             ret.Icon = m_interface.ImageFor(item);
             return ret;
         }
@@ -795,7 +795,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             {
                 // isexpanded holds the state from before the key press, so the stored GUI state
                 // becomes its opposite before the rebuild.
-                LcOpSavedItemGuiState newstate = isexpanded ? LcOpSavedItemGuiState.eGuiCollapsed : LcOpSavedItemGuiState.eGuiExpanded;
+                LcOpSavedItemGuiState newstate = isexpanded ? LcOpSavedItemGuiState.eFLAG_GUI_COLLAPSED : LcOpSavedItemGuiState.eFLAG_GUI_EXPANDED;
                 LcOpSavedItem.SetGuiExpanded(selent.Item, newstate);
                 Update();
             }
@@ -863,7 +863,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                     if (ent.IsExpandable && ((depth_pos >= 0) && (depth_pos < 12)))
                     {
                         SavedType item = ent.ItemT;
-                        LcOpSavedItemGuiState oppstate = ent.IsExpanded ?  LcOpSavedItemGuiState.eGuiCollapsed : LcOpSavedItemGuiState.eGuiExpanded;
+                        LcOpSavedItemGuiState oppstate = ent.IsExpanded ?  LcOpSavedItemGuiState.eFLAG_GUI_COLLAPSED : LcOpSavedItemGuiState.eFLAG_GUI_EXPANDED;
                         LcOpSavedItem.SetGuiExpanded(item, oppstate);
                         this.Update();
                         return; // Don't do anything with the selection
