@@ -5,7 +5,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// Static entry points for marking commands, plug-ins and actions for usage tracking.
     /// </summary>
-    unsafe public class LcUCIP: NWBase
+    unsafe public partial class LcUCIP: NWBase
     {
         public LcUCIP(System.ValueType init):base(init)
         {

@@ -5,6 +5,7 @@ namespace Autodesk.Pelvotor.OdViewDll
     using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Gui.Command;
     using Autodesk.Pelvotor.Gui.Interface;
+    using IGUICommand = PelvoTor.api.v0600.IGUICommand;
     #endregion
 
     /// <summary>

@@ -27,14 +27,20 @@ namespace Autodesk.Pelvotor.Api
         }
 
         /// <summary>
-        /// The host's UI string table. The translated string files are not in the tree, so a
-        /// string reads back as its key.
+        /// The host's UI string table: the engine's resource strings (PelvoTor.clr.LcUResource). The
+        /// translated string files are not in the tree, so a string that was never added reads back as
+        /// its key (GetStringSafe) or as null (TryGetString).
         /// </summary>
         public static class Resources
         {
             public static string GetStringSafe(string key)
             {
-                return key;
+                return PelvoTor.clr.LcUResource.FindString(key, key);
+            }
+
+            public static string TryGetString(string key)
+            {
+                return PelvoTor.clr.LcUResource.FindString(key, null);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Document: its models, current selection and current
+// Engine stand-in: Autodesk.Pelvotor.Api.Document: its units, models, current selection and current
 // comments. Its State is the document's kernel, the PelvoTor.clr document wrapper (036 LcOwDocument)
 // over its native document.
 using System.Collections.ObjectModel;
@@ -26,6 +26,23 @@ namespace Autodesk.Pelvotor.Api
             }
             set { m_state = value; }
         }
+
+        private Units m_units = Units.Meters;
+
+        /// <summary>The document's linear units (the model's); UnitsChanged tells when they change.</summary>
+        public Units Units
+        {
+            get { return m_units; }
+            internal set
+            {
+                if (m_units == value)
+                    return;
+                m_units = value;
+                UnitsChanged?.Invoke(this, System.EventArgs.Empty);
+            }
+        }
+
+        public event System.EventHandler UnitsChanged;
 
         public ObservableCollection<object> Models { get; private set; }
         public Selection CurrentSelection { get; private set; }

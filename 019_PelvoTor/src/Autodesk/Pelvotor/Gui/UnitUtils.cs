@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Gui
     /// <returns></returns>
     public static string PrintLocalisedNumber(double v, Units v_unit)
     {
-      var display_unit = LcOaUnitProps.GetLinearUnitPref();
+      var display_unit = (Units)LcOaUnitProps.GetLinearUnitPref();
 
       // Do display unit conversion first as it's cheaper
       v = LcOaUnit.Convert(v, v_unit, display_unit);

@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <summary>Units the user reads lengths in.</summary>
         public static Units LinearDisplayUnits
         {
-            get { return LcOaUnitProps.GetLinearUnitPref(); }
+            get { return (Units)LcOaUnitProps.GetLinearUnitPref(); }
         }
 
         /// <summary>Units the model's angles are held in.</summary>

@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		private bool m_updating = false;
 		private bool m_text_changing = false;
-		private Units m_disp_unit = LcOaUnitProps.GetLinearUnitPref();
+		private Units m_disp_unit = (Units)LcOaUnitProps.GetLinearUnitPref();
 		private string m_disp_unit_ext;
 		private Units m_file_unit = UnitWatcher.LinearFileUnits;
 		private LcOaUnitLinearDisplayFormat m_disp_format = LcOaUnitProps.GetLinearFormatPref();

@@ -448,7 +448,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             m_vec_control.InternalSpacing = true;
             SetLabels(VecEntryControl.XYZLabels);
             m_vec_control.UseFileUnits = true;
-            var linearUnits = LcOaUnitProps.GetLinearUnitPref();
+            var linearUnits = (Autodesk.Pelvotor.Api.Units)LcOaUnitProps.GetLinearUnitPref();
             m_vec_control.SetUnitsLinear(linearUnits);
             AllowResize = false;
         }

@@ -310,7 +310,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 					break;
 
 				case eBarMode.Linear:
-					SetUnitsLinear (LcOaUnitProps.GetLinearUnitPref ());
+					SetUnitsLinear ((Units)LcOaUnitProps.GetLinearUnitPref ());
 					break;
 			}
 		}

@@ -241,7 +241,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 case NWSelectionMode.Multi:
                     box.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
                     break;
-                case NWSelectionMode.Multi:
+                case NWSelectionMode.None:
                     box.SelectionMode = System.Windows.Forms.SelectionMode.None;
                     break;
                 case NWSelectionMode.One:

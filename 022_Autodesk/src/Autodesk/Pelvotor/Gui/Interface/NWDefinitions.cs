@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		/// Constructs an CellProperties using the arguments specified.
 		/// </summary>
 		public CellProperties( int startCellX, int startCellY, int spanX, int spanY, 
-			AlignH h, AlignV v, NWDirection fill )
+			AlignH h = default(AlignH), AlignV v = default(AlignV), NWDirection fill = default(NWDirection) )
 		{
 			StartX			  = startCellX;
 			StartY			  = startCellY;

@@ -61,10 +61,10 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             AddControl(m_scroll);
 
             var scroll_props = grid_props.AddControl(m_scroll);
-            scroll_props.CellProperties = new CellProperties(row: 0, rowSpan: 2,
-                                                             column: 1, columnSpan: 1,
-                                                             alignH: AlignH.Right, alignV: AlignV.Fill,
-                                                             vSpan: NWDirection.Vertical);
+            scroll_props.CellProperties = new CellProperties(startCellY: 0, spanY: 2,
+                                                             startCellX: 1, spanX: 1,
+                                                             h: AlignH.Right, v: AlignV.Fill,
+                                                             fill: NWDirection.Vertical);
 
             m_grid.Paint += m_grid_Paint;
 

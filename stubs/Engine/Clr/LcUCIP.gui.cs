@@ -1,0 +1,13 @@
+// Engine stand-in: the usage-tracking BeginCommand that also records where a command was started
+// (PelvoTor.clr.LcUCIP, partial), as the newer GUI commands call it. Usage tracking keeps no
+// context in the stand-in, so it begins the command as the one-argument form does.
+namespace PelvoTor.clr
+{
+    public partial class LcUCIP
+    {
+        public static void BeginCommand(string command_name, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext context)
+        {
+            BeginCommand(command_name);
+        }
+    }
+}
