@@ -9,7 +9,7 @@ namespace PelvoTor.clr
 /// paths and elements using the LcOaUAppInterface::EditLevelItemGetPath
 /// function.
 /// </remarks>
- public class LcOpElementItemPath : NWBase 
+ public partial class LcOpElementItemPath : NWBase 
 {
 #region Constructor
 public LcOpElementItemPath( ValueType init ) : base( init ) {}

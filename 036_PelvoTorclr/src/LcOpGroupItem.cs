@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// Saved item that holds an ordered list of child items.
 /// </summary>
-public class LcOpGroupItem : LcOpSavedItem {
+public partial class LcOpGroupItem : LcOpSavedItem {
 	public LcOpGroupItem(ValueType init) : base(init) {}
 
 	public static NWBase nwiFactory(ValueType init) {

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Base wrapper for saved views, folders and groups; several members read native fields directly.
 /// </summary>
-public class LcOpSavedItem : NWBase {
+public partial class LcOpSavedItem : NWBase {
 	public LcOpSavedItem(ValueType init) : base(init) {}
 
 	public static NWBase nwiFactory(ValueType init) {

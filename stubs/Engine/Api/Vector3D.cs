@@ -65,6 +65,14 @@ namespace Autodesk.Pelvotor.Api
 
         public Point3D ToPos() { return new Point3D(X, Y, Z); }
 
+        public Point3D ToPoint3D() { return ToPos(); }
+
+        /// <summary>Whether each component is within tolerance of other's.</summary>
+        public bool TolerantEquals(Vector3D other, double tolerance)
+        {
+            return Math.Abs(X - other.X) <= tolerance && Math.Abs(Y - other.Y) <= tolerance && Math.Abs(Z - other.Z) <= tolerance;
+        }
+
         public double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
 
         public double Dot(Vector3D v) { return X * v.X + Y * v.Y + Z * v.Z; }

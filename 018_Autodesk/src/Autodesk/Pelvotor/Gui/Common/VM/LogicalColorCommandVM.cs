@@ -38,14 +38,14 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
                 if (m_command is null)
                 {
                     m_command = new DelegateCommand<System.Drawing.Color?>(
-                        o => { if (o != null) m_nw_command.Execute(null, (System.Drawing.Color)o); },
+                        o => { if (o != null) m_nw_command.Execute(null, (System.Drawing.Color)o, LcUCIPExecutionContext.UserInterface); },
                         o =>
                         {
                             Color c = Color.Empty;
                             int whatever = 0;
-                            // CanExecute also returns the command's current colour through ref.
+                            // CanExecute also returns the command's current colour through out.
                             // The int returned alongside it is ignored.
-                            bool rtn = m_nw_command.CanExecute(null, ref c, ref whatever);
+                            bool rtn = m_nw_command.CanExecute(null, out c, out whatever);
                             // Every CanExecute query refreshes Color as a side effect, so the
                             // bound colour follows the command state.
                             Color = c;

@@ -118,7 +118,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM {
                     // rewrite image_uri to a located path.
                     var found_image = File.Exists(image_uri);
                     if (!found_image) {
-                        found_image = ImageUtils.FindImage(icons[count], ref image_uri);
+                        found_image = ImageUtils.FindImage(icons[count], out image_uri);
                     }
                     // When no image is found ImageUri stays null and the item shows text only.
                     if (found_image) {

@@ -896,7 +896,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
             // removes.
             if (SelectedSavedItems.Any(i => i.IsGroup))
             {
-                return SelectedSavedItems.SelectMany(c => {
+                return SelectedSavedItems.SelectMany<SavedItemRep<ImplVM>, SavedItemLeafVM<ImplVM>>(c => {
                     if (c.IsGroup)
                     {
                         return (c as SavedItemNodeVM<ImplVM>).Flatten();
