@@ -8,7 +8,7 @@ namespace PelvoTor.clr
 /// LcOpKernel that represents the global kernel containing state,
 /// commands and tools.
 /// </remarks>
- public class LcOpKernel : LcOpState
+ public partial class LcOpKernel : LcOpState
 {
 #region Constructor
 public LcOpKernel( ValueType init ) : base( init ) {}

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Gui.Runtime;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Interop;
 using NWDrawing = System.Drawing;

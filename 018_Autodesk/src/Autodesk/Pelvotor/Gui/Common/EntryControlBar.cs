@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Pelvotor.Gui.Runtime;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Api;

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Api.Interop.ComApi;
-using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.Layout

@@ -12,7 +12,6 @@ using System.Drawing.Drawing2D;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
 using Autodesk.Pelvotor.Gui.Logic;
-using Autodesk.Pelvotor.Gui.Logic.Extensions;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Command;
 

@@ -904,7 +904,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
 
                     var single = new System.Collections.Generic.List<SavedItemLeafVM<ImplVM>>();
                     single.Add(c as SavedItemLeafVM<ImplVM>);
-                    return single.AsEnumerable();
+                    return System.Linq.Enumerable.AsEnumerable(single);
                 });
             }
 
