@@ -1,7 +1,7 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Application, the host's one open document.
 namespace Autodesk.Pelvotor.Api
 {
-    public static class Application
+    public static partial class Application
     {
         private static readonly Document s_document = new Document();
 
