@@ -2,7 +2,7 @@
 // document, the UI string resources and the user's custom colours.
 namespace Autodesk.Pelvotor.Api
 {
-    public static class Application
+    public static partial class Application
     {
         private static Document s_document = new Document();
         private static int[] s_customColors = new int[16];
