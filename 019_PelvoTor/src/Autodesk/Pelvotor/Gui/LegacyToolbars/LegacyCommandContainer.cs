@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Cursor = System.Windows.Forms.Cursor;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Interface;

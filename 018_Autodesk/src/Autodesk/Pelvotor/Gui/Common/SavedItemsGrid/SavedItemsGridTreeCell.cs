@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Graphics = System.Drawing.Graphics;
 using Color = System.Drawing.Color;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
