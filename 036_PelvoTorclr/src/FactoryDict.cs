@@ -82,7 +82,9 @@ namespace PelvoTor.clr
                 }
                 foreach (Type type in types)
                 {
-                    MethodInfo method = type.GetMethod("nwiFactory");
+                    MethodInfo method;
+                    try { method = type.GetMethod("nwiFactory"); }
+                    catch (TypeLoadException) { continue; }  // a screen whose framework is absent, as above
 
                     if (null != method)
                     {

@@ -347,25 +347,50 @@ internal partial class Module1
 
     private sealed class Int32Vector { public readonly System.Collections.Generic.List<int> Items = new System.Collections.Generic.List<int>(); }
 
-    internal static unsafe int dsd(LcUInt32Vector* vector, int to_find) { return NativeObjects.State<Int32Vector>(vector).Items.IndexOf(to_find); }
+    // The item count is also kept in the block's end word (end = begin + 4 * count), which the
+    // wrapper's Size reads and its Clear moves back to begin: the managed items follow that count.
+    private static unsafe System.Collections.Generic.List<int> Int32Items(LcUInt32Vector* vector)
+    {
+        var items = NativeObjects.State<Int32Vector>(vector).Items;
+        int* words = (int*)vector;
+        int count = (words[1] - words[0]) / 4;
+        if (count >= 0 && count < items.Count)
+            items.RemoveRange(count, items.Count - count);
+        return items;
+    }
+
+    private static unsafe void Int32End(LcUInt32Vector* vector, int count)
+    {
+        int* words = (int*)vector;
+        words[1] = words[0] + 4 * count;
+    }
+
+    internal static unsafe int dsd(LcUInt32Vector* vector, int to_find) { return Int32Items(vector).IndexOf(to_find); }
 
     internal static unsafe int dse(LcUInt32Vector* vector, int index)
     {
-        var items = NativeObjects.State<Int32Vector>(vector).Items;
+        var items = Int32Items(vector);
         return index >= 0 && index < items.Count ? items[index] : 0;
     }
 
     internal static unsafe void dsg(LcUInt32Vector* vector, int size)
     {
-        var items = NativeObjects.State<Int32Vector>(vector).Items;
+        var items = Int32Items(vector);
         if (size < items.Count)
             items.RemoveRange(size, items.Count - size);
         while (items.Count < size)
             items.Add(0);
+        Int32End(vector, items.Count);
     }
 
     internal static unsafe void dsh(LcUInt32Vector* vector, int n) { }
-    internal static unsafe void dsi(LcUInt32Vector* vector, int x) { NativeObjects.State<Int32Vector>(vector).Items.Add(x); }
+
+    internal static unsafe void dsi(LcUInt32Vector* vector, int x)
+    {
+        var items = Int32Items(vector);
+        items.Add(x);
+        Int32End(vector, items.Count);
+    }
 
     // ---- the session ----
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Logic;
 using Xunit;
@@ -13,35 +12,11 @@ namespace Pelvotor.Tests
     using PelvoTor.clr;
 
     /// <summary>
-    /// Gui.Common (018): the options editor over an option set, and the saved-items grid over a tree
-    /// of saved items. Both are WinForms and run under Xvfb.
+    /// Gui.Common (018): the saved-items grid over a tree of saved items (WinForms, runs under Xvfb).
+    /// The options editor is out of the build until the engine option-set API is written.
     /// </summary>
     public class GuiCommonTests
     {
-        // The options editor builds a page for an option set, as OptionsEditorDlg does for a set
-        // outside the live tree; a value typed into the page and confirmed with OK reaches the set.
-        [Fact]
-        public void OptionsEditorWritesAnEditedValueBackToTheOptionSet()
-        {
-            var set = new LcUExOptionSet();
-            set.DefineInt32("count", 5);
-
-            InternalNameSettings.Initialise();
-            var factory = new ControlFactory();
-            CustomControls.Register(factory);
-            var editor = new EditorDlg("", factory, EditFlags.eNONE, new OptionRoot(set), null);
-            editor.LoadStartOption();
-
-            IntControl count = FindControl<IntControl>(editor.CurrentPage);
-            Assert.Equal("5", count.MyControl.Text);
-
-            count.MyControl.Text = "7";
-            Assert.True(((IFocusedControl)count).CommitSelection());
-            editor.OkClicked(editor, new CancelEventArgs());
-
-            Assert.Equal(7, set.GetInt32("count"));
-        }
-
         // The grid shows one row per item, a folder's children below it; collapsing the folder
         // from the keyboard hides them.
         [Fact]
@@ -76,23 +51,6 @@ namespace Pelvotor.Tests
                     return names;
                 names.Add(entry.CopyI().DisplayName);
             }
-        }
-
-        private static T FindControl<T>(ControlHandle handle) where T : ControlHandle
-        {
-            if (handle is T found)
-                return found;
-            if (handle is SetControlHandle<LogContainer> set)
-            {
-                IEnumerator<ControlHandleLayout> children = set.ControlEnumerator;
-                while (children.MoveNext())
-                {
-                    T inner = FindControl<T>(children.Current.ControlHandle);
-                    if (inner != null)
-                        return inner;
-                }
-            }
-            return null;
         }
 
         /// <summary>What a caller of the grid supplies: the tree to show and how to change it.</summary>

@@ -31,7 +31,7 @@ namespace Pelvotor.Tests
             var option = new LogCheckBox { Name = "gftOption", Text = "Option" };
             contents.AddControl(caption);
             contents.AddControl(option);
-            string grid = ControlLayoutType.kControlLayoutGrid.ToString();
+            string grid = ControlLayoutType.GridPanel.ToString();
             contents.LayoutFile = WriteTemp(".xml",
                 "<ComponentList><GUIComponent NameID='gftContents'><" + grid + "><Controls>" +
                 "<Label NameID='gftCaption'><CellProperties><StartX>1</StartX><StartY>0</StartY></CellProperties></Label>" +

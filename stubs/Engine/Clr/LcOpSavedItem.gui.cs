@@ -65,9 +65,12 @@ namespace PelvoTor.clr
         /// <summary>Makes this vector a copy of from.</summary>
         public void SetFrom(LcUInt32Vector from)
         {
+            var items = new int[from.Size()];
+            for (int i = 0; i != items.Length; ++i)
+                items[i] = from.ItemAt(i);
             Clear();
-            for (int i = 0, n = from.Size(); i != n; ++i)
-                PushBack(from.ItemAt(i));
+            foreach (int item in items)
+                PushBack(item);
         }
 
         /// <summary>Compares element by element; a vector that is a prefix of the other comes first.</summary>
