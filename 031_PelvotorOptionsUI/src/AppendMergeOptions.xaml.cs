@@ -10,6 +10,7 @@ using System.Resources;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     // The view model backing the AppendMergeOptions control.
     internal class AppendMergeOptionsVM : BaseVM
     {

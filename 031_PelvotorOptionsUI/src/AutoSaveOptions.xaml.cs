@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// A view model which wraps an existing structure of options data.
     /// The View binds to properties exposed on this view model.

@@ -13,6 +13,7 @@ using Autodesk.Pelvotor.Gui.Generic;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// The view model backing the ColorOption control.
     /// </summary>

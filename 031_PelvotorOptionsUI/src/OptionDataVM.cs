@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// A class representing the leaf node of an option set hierarchy: an option set's option data,
     /// e.g. a single boolean value or a set of predefined integer values

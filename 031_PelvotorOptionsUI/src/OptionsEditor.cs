@@ -16,10 +16,12 @@ using System.Windows.Input;
 using System.Windows.Markup;
 
 using Forms = System.Windows.Forms;
+using SizeChangedEventArgs = System.Windows.SizeChangedEventArgs;
 
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Single editing interface for all application options
     /// </summary>

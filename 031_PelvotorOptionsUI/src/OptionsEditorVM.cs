@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// View-Model for the Options Editor control
     /// </summary>

@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// OptionsExport is used to configure a new option-set file.
     /// It is a copy of OptionsRoot but as it's role is different

@@ -6,6 +6,7 @@ using Microsoft.Win32;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     public partial class OptionsExport : OKCancelDialog
     {
         public OptionsExport()

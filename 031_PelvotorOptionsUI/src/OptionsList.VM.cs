@@ -9,6 +9,7 @@ using Syncfusion.Windows.Shared;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// View-model for an option set. Its Data is built lazily, and FilteredData is the subset
     /// currently shown under the text filter.

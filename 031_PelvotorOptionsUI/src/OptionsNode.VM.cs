@@ -7,6 +7,7 @@ using System.Windows.Input;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Base for option view-models. It is bound to the entry at m_parent_idx in m_parent and keeps
     /// a dotted path built from its ancestors' names.

@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.OdViewDll;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Root of the options tree. It collects restart and lock warnings and pushes value changes to
     /// the kernel.

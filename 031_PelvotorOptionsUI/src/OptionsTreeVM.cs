@@ -8,12 +8,13 @@ using System.Windows.Markup;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     //////////////////////////////////////////
     // Represents an item in the Tree View at the left of the Options dialog
     class OptionsTreeVM : OptionsListVM
     {
         // Native m_options we are scraping for columns
-        protected Autodesk.Pelvotor.Api.Interop.LcUOptionSet m_options = null;
+        protected PelvoTor.clr.LcUOptionSet m_options = null;
         // The child options of the previous options
         private List<OptionsTreeVM> m_children;
 
@@ -50,7 +51,7 @@ namespace Pelvotor.Options.UI
         protected OptionsTreeVM() : base() { }
 
         // Initialize the options we use to read the columns from
-        private OptionsTreeVM(Autodesk.Pelvotor.Api.Interop.LcUOptionSet parent_options, OptionsTreeVM parent, int parent_idx)
+        private OptionsTreeVM(PelvoTor.clr.LcUOptionSet parent_options, OptionsTreeVM parent, int parent_idx)
             : base(parent_options, parent, parent_idx)
         {
             // m_options is this node's own sub-option set, fetched from the parent's set at
@@ -108,7 +109,7 @@ namespace Pelvotor.Options.UI
         {
             // The option lock is held while the native set is enumerated and the child list is
             // rebuilt.
-            using (var m_lock = new Autodesk.Pelvotor.Api.Interop.LcUOptionLock())
+            using (var m_lock = new PelvoTor.clr.LcUOptionLock())
             {
                 // Replacing the list drops the placeholder child; calling this again rebuilds
                 // every child from scratch.
@@ -117,10 +118,10 @@ namespace Pelvotor.Options.UI
                 if (m_parent != null)
                 {
                     // Ignore deprecated options
-                    var flags = (Autodesk.Pelvotor.Api.Interop.OptionFlags)m_options.GetMyFlags();    
+                    var flags = (OptionFlags)m_options.GetMyFlags();    
                     // A deprecated node returns with an empty child list and without raising
                     // FilteredChildren, so m_filtered_children still holds the previous list.
-                    if (flags.HasFlag(Autodesk.Pelvotor.Api.Interop.OptionFlags.OPTION_FLAG_DEPRECATED))
+                    if (flags.HasFlag(OptionFlags.OPTION_FLAG_DEPRECATED))
                         return;
                 }
                 var profile = GetRoot().Profile;

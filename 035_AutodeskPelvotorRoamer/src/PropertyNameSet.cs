@@ -9,6 +9,7 @@ using Serial = Autodesk.Pelvotor.Roamer.Serialisation;
 
 namespace Autodesk.Pelvotor.Roamer
 {
+    using PelvoTor.clr;
     public class PropertyName : IEquatable<PropertyName>
     {
         public NamedConstant Category { get; set; }
@@ -290,7 +291,7 @@ namespace Autodesk.Pelvotor.Roamer
             try
             {                
                 // find all the property set files
-                section = LcUResource.OpenSection(PropertyNameSet.PropertySetsDirectory, (uint)(LcUResourceSearchDir.IncludeStandardDirs | LcUResourceSearchDir.AppData | LcUResourceSearchDir.PackageContents | LcUResourceSearchDir.WriteAllowed));
+                section = LcUResource.OpenSection(PropertyNameSet.PropertySetsDirectory, (uint)LcUResource.FindFlag.eFIND_ALL);
                 while (section.IsValid())
                 {
                     section.GetFullNameW(out var filename);
@@ -633,8 +634,8 @@ namespace Autodesk.Pelvotor.Roamer.Serialisation
             else if (Data.DataType == global::Autodesk.Pelvotor.Api.VariantDataType.DoubleAngle)
             {
                 // Angles are always written as decimal degrees, whatever Units holds.
-                writer.WriteAttributeString("Units", global::Autodesk.Pelvotor.Api.Interop.LcOaUnitAngular.Decimal_Degrees.ToString());
-                writer.WriteAttributeString("UnitsId", ((int)global::Autodesk.Pelvotor.Api.Interop.LcOaUnitAngular.Decimal_Degrees).ToString());
+                writer.WriteAttributeString("Units", LcOaUnitAngular.eDEGREES.ToString());
+                writer.WriteAttributeString("UnitsId", ((int)LcOaUnitAngular.eDEGREES).ToString());
             }
             // The true flag matches the one passed to ReadFromXml, so the content can be read back
             // the same way it was written.

@@ -7,7 +7,7 @@ namespace PelvoTor.clr
     // Maintains some state for an LcUResource::nextToken iterator.
     // Not used when directly interpreting the return from a call to
     // LcUResource::findString.
-    public class LcUResourceSectionHandle : NWBase
+    public partial class LcUResourceSectionHandle : NWBase
 	{
 		/// <summary>
 		/// Wraps a native iterator handle. Its ownership comes from the NWInit value passed in.

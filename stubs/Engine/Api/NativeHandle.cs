@@ -11,6 +11,12 @@ namespace Autodesk.Pelvotor.Api
         internal NativeHandleOwnership m_ownership;
         internal NativeHandle m_parent;
 
+        // For the stand-in's value types that are NativeHandles in the host API but keep their value
+        // managed (NamedConstant): no native block.
+        protected NativeHandle()
+        {
+        }
+
         protected NativeHandle(ref NativeHandleInit init)
         {
             m_handle = init.Handle;

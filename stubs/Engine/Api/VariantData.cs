@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class VariantData : IDisposable
+    public partial class VariantData : IDisposable
     {
         private object m_value;
 
@@ -43,7 +43,8 @@ namespace Autodesk.Pelvotor.Api
             get
             {
                 return DataType == VariantDataType.Double || DataType == VariantDataType.DoubleLength
-                    || DataType == VariantDataType.DoubleAngle;
+                    || DataType == VariantDataType.DoubleAngle || DataType == VariantDataType.DoubleArea
+                    || DataType == VariantDataType.DoubleVolume;
             }
         }
 

@@ -11,6 +11,18 @@ namespace Autodesk.Pelvotor.Api
         DateTime,
         DoubleLength,
         DoubleAngle,
-        NamedConstant
+        NamedConstant,
+        // the kinds 031's options editor and 035's property sets read and write
+        IdentifierString,
+        DoubleArea,
+        DoubleVolume,
+        Point3D,
+        Point2D,
+        Nat32,
+        Int64,
+        Nat64,
+        RGBColor,
+        UInt,
+        OptionID
     }
 }
