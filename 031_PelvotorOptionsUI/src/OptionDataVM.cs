@@ -83,7 +83,7 @@ namespace Pelvotor.Options.UI
         /// True only when the option set marks this entry as needing an application restart before
         /// the change takes effect.
         /// </summary>
-        public bool NeedsRestart { get { return (m_parent.GetFlags(m_parent_idx) & LcUOptionSetOptionFlag.eNEEDS_RESTART) != 0; } }
+        public bool NeedsRestart { get { return (m_parent.GetFlags(m_parent_idx) & LcUOptionSetFlag.eFLAG_RESTART_NEEDED) != 0; } }
 
 
         #endregion

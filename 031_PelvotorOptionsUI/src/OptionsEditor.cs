@@ -85,11 +85,11 @@ namespace Pelvotor.Options.UI
         /// <param name="flags">How the editor should be presented</param>
         public static OptionsEditor Create(string path, EditFlags flags)
         {
-            var profile = LcUOptionSetProfile.eNORMAL_USER_OPTIONS;
+            var profile = LcUOptionSetProfile.ePROFILE_NORMAL;
 
             if ( flags.HasFlag(EditFlags.eADVANCED_OPTIONS) )
             {
-                profile = LcUOptionSetProfile.eADVANCED_USER_OPTIONS;
+                profile = LcUOptionSetProfile.ePROFILE_HIDDEN;
             }
 
             var vm = new OptionsEditorVM(path, profile);
@@ -112,7 +112,7 @@ namespace Pelvotor.Options.UI
         /// <summary>
         /// Create a new option editor showing the complete option set hierarchy
         /// </summary>
-        public OptionsEditor() : this ( new OptionsEditorVM(null, LcUOptionSetProfile.eNORMAL_USER_OPTIONS) )
+        public OptionsEditor() : this ( new OptionsEditorVM(null, LcUOptionSetProfile.ePROFILE_NORMAL) )
         {
         }
         

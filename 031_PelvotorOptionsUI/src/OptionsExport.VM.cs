@@ -101,7 +101,7 @@ namespace Pelvotor.Options.UI
                     var sub_value = m_parent.GetSubOptions(m_parent_idx);
                     // Internal option sets, or entries with no sub-set, are shown as leaves with
                     // no children.
-                    if (((System.Object)sub_value == (System.Object)null) || ((sub_value.GetMyFlags() & LcUOptionSetFlag.Internal) != 0))
+                    if (((System.Object)sub_value == (System.Object)null) || ((sub_value.GetMyFlags() & LcUOptionSetMyFlag.eFLAG_ARRAY) != 0))
                         return;
                 }
 

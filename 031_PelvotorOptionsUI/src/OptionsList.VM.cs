@@ -118,9 +118,9 @@ namespace Pelvotor.Options.UI
                 m_is_custom = sub_value.HasCustomOption();
                 m_help_id = sub_value.GetHelpId();
 
-                bool internal_options = (sub_value.GetMyFlags() & LcUOptionSetFlag.Internal) != 0;
+                bool internal_options = (sub_value.GetMyFlags() & LcUOptionSetMyFlag.eFLAG_ARRAY) != 0;
                 OptionsTreeVM root = GetTreeNode();
-                LcUOptionSetProfile profile = LcUOptionSetProfile.None;
+                LcUOptionSetProfile profile = LcUOptionSetProfile.ePROFILE_NORMAL;
                 // Without a tree node the profile stays None, so only entries tagged None pass.
                 if (((System.Object)root != (System.Object)null))
                 {
@@ -134,7 +134,7 @@ namespace Pelvotor.Options.UI
                     var subProfile = sub_value.GetProfile(n);
                     // Entries tagged with a different profile are skipped. Entries tagged None
                     // apply to every profile.
-                    if (subProfile != profile && subProfile != LcUOptionSetProfile.None)
+                    if (subProfile != profile && subProfile != LcUOptionSetProfile.ePROFILE_NORMAL)
                     {
                         // Not valid for us
                         continue;
@@ -153,7 +153,7 @@ namespace Pelvotor.Options.UI
                             ReportVMCreated(child);
                         }
                     }
-                    else if (internal_options || (sub_value.GetFlags(n) & LcUOptionSetFlag.Section) != 0)
+                    else if (internal_options || (sub_value.GetFlags(n) & LcUOptionSetFlag.eFLAG_COMPOSITE) != 0)
                     {
                         if (sub.HasOptionsForProfile(profile) || sub.HasSubOptionsForProfile(profile))
                         {
@@ -165,7 +165,7 @@ namespace Pelvotor.Options.UI
                 }
 
                 // User options are sorted by name
-                if ((sub_value.GetMyFlags() & LcUOptionSetFlag.Ordered) == 0)
+                if ((sub_value.GetMyFlags() & LcUOptionSetMyFlag.eFLAG_ORDERED) == 0)
                 {
                     m_data = m_data.OrderBy(c => c.DisplayName).ToList();
                 }
@@ -176,7 +176,7 @@ namespace Pelvotor.Options.UI
         {
             // Sets flagged NotBindable that have not been built yet are treated as empty instead
             // of being built.
-            if (m_data == null && (m_parent.GetSubOptions(m_parent_idx).GetMyFlags() & LcUOptionSetFlag.NotBindable) != 0)
+            if (m_data == null && (m_parent.GetSubOptions(m_parent_idx).GetMyFlags() & LcUOptionSetMyFlag.eFLAG_CUSTOM_OPTION) != 0)
             {
                 // Can't bind this option set, so treat as empty when filtering
                 FilteredData = new List<OptionNodeVM>();

@@ -87,11 +87,11 @@ namespace Pelvotor.Options.UI
         /// </summary>
         public bool IsPermaLocked
         {
-            get { return !CanEditLocks && m_parent.GetUserFlags(m_parent_idx).HasFlag(LcUOptionSetUserFlag.UIReadOnly); }
+            get { return !CanEditLocks && m_parent.GetUserFlags(m_parent_idx).HasFlag(LcUOptionSetUserFlag.eFLAG_LOCKED); }
         }
         public bool IsEditableLocked
         {
-            get { return CanEditLocks && m_parent.GetUserFlags(m_parent_idx).HasFlag(LcUOptionSetUserFlag.UIReadOnly); }
+            get { return CanEditLocks && m_parent.GetUserFlags(m_parent_idx).HasFlag(LcUOptionSetUserFlag.eFLAG_LOCKED); }
         }
         public abstract void Reload();
         public abstract void Revert();
@@ -112,9 +112,9 @@ namespace Pelvotor.Options.UI
             var flags = m_parent.GetUserFlags(m_parent_idx);
 
             // toggle
-            bool new_lock_state = ((flags & LcUOptionSetUserFlag.UIReadOnly) == 0);
+            bool new_lock_state = ((flags & LcUOptionSetUserFlag.eFLAG_LOCKED) == 0);
 
-            var new_flags = (flags & ~LcUOptionSetUserFlag.UIReadOnly) | (new_lock_state ? LcUOptionSetUserFlag.UIReadOnly : 0);
+            var new_flags = (flags & ~LcUOptionSetUserFlag.eFLAG_LOCKED) | (new_lock_state ? LcUOptionSetUserFlag.eFLAG_LOCKED : 0);
             m_parent.SetUserFlags(m_parent_idx, new_flags);
 
             OnPropertyChanged("IsEditableLocked");

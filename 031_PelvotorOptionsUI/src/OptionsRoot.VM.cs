@@ -13,6 +13,7 @@ using Autodesk.Pelvotor.OdViewDll;
 namespace Pelvotor.Options.UI
 {
     using PelvoTor.clr;
+    using PelvoTor.OdViewDll;
     /// <summary>
     /// Root of the options tree. It collects restart and lock warnings and pushes value changes to
     /// the kernel.

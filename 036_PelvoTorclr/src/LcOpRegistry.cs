@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
     // !OPTIONS: Registry of installed plugins and options sets
     // </summary>
 
-    public class LcOpRegistry : NWBase {
+    public partial class LcOpRegistry : NWBase {
         public LcOpRegistry(System.ValueType init) : base (init) {}
 
         public static NWBase nwiFactory(System.ValueType init) { return (NWBase) new LcOpRegistry(init); }

@@ -6,7 +6,7 @@ namespace PelvoTor.clr {
 /// Wraps a native 12-byte vector of three 32-bit words; the first two are the begin and end
 /// addresses of 4-byte elements.
 /// </summary>
-public class LcUNameRefPtrVector : NWBase
+public partial class LcUNameRefPtrVector : NWBase
 {
        
     #region Constructors and admin methods

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// Managed wrapper over a native option set. Each path or section string is copied to unmanaged
 /// ANSI memory for one call and freed once that call returns.
 /// </summary>
-public class LcUOptionSet : NWBase {
+public partial class LcUOptionSet : NWBase {
 	/// <summary>
 	/// Include and exclude bits come in pairs: 0x1/0x2, 0x4/0x8 and so on. eCOPY_ALL is the absence
 	/// of every bit, so a bitwise AND cannot detect it.

@@ -33,3 +33,18 @@ namespace Autodesk.Pelvotor.Api
         public ulong ToNat64() { return Expect<ulong>(VariantDataType.Nat64); }
     }
 }
+
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class VariantData
+    {
+        // For the engine stand-in: the value held, and filling a VariantData the caller passes in.
+        internal object RawValue { get { return m_value; } }
+
+        internal void Assign(VariantDataType type, object value)
+        {
+            DataType = type;
+            m_value = value;
+        }
+    }
+}
