@@ -8,6 +8,8 @@ namespace Pelvotor.Tests
     using PelvoTor.api;
     using PelvoTor.core.utils.plugins;
 
+    // Sets PELVOTOR_USER_DATA_DIR: not in parallel with the other tests that set it.
+    [Collection("PELVOTOR_USER_DATA_DIR")]
     public class PluginManagerTests
     {
         public class SampleEventPlugin : PelvoTor.api.v0600.IEventPlugin
