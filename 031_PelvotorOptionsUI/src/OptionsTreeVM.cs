@@ -118,10 +118,10 @@ namespace Pelvotor.Options.UI
                 if (m_parent != null)
                 {
                     // Ignore deprecated options
-                    var flags = (OptionFlags)m_options.GetMyFlags();    
+                    var flags = (Autodesk.Pelvotor.Api.Interop.OptionFlags)m_options.GetMyFlags();    
                     // A deprecated node returns with an empty child list and without raising
                     // FilteredChildren, so m_filtered_children still holds the previous list.
-                    if (flags.HasFlag(OptionFlags.OPTION_FLAG_DEPRECATED))
+                    if (flags.HasFlag(Autodesk.Pelvotor.Api.Interop.OptionFlags.OPTION_FLAG_DEPRECATED))
                         return;
                 }
                 var profile = GetRoot().Profile;

@@ -48,10 +48,10 @@ namespace Autodesk.Pelvotor.Gui.Common
         public LinearUnitVm(string uid, bool compact = false, int dimensions = 1)
             : base(uid, compact)
         {
-            Dimensions = dimensions;
+            m_dimensions = dimensions;
         }
 
-        public int Dimensions { get; }
+        protected readonly int m_dimensions;
 
         public Units SourceUnits { get; set; }
     }
