@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui;
 
 namespace Pelvotor.Options.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// A class representing the leaf node of an option set hierarchy: an option set's option data,
     /// e.g. a single boolean value or a set of predefined integer values
@@ -82,7 +83,7 @@ namespace Pelvotor.Options.UI
         /// True only when the option set marks this entry as needing an application restart before
         /// the change takes effect.
         /// </summary>
-        public bool NeedsRestart { get { return (m_parent.GetFlags(m_parent_idx) & LcUOptionSetOptionFlag.eNEEDS_RESTART) != 0; } }
+        public bool NeedsRestart { get { return (m_parent.GetFlags(m_parent_idx) & LcUOptionSetFlag.eFLAG_RESTART_NEEDED) != 0; } }
 
 
         #endregion
