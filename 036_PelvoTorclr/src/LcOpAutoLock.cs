@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Wraps a native auto-lock; state is read straight from native memory at fixed byte offsets.
 /// </summary>
-public class LcOpAutoLock : NWBase {
+public partial class LcOpAutoLock : NWBase {
 	public LcOpAutoLock(ValueType init) : base(init) {}
 
 	public static NWBase nwiFactory(ValueType init) {

@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.Api
         /// translated string files are not in the tree, so a string that was never added reads back as
         /// its key (GetStringSafe) or as null (TryGetString).
         /// </summary>
-        public static class Resources
+        public static partial class Resources
         {
             public static string GetStringSafe(string key)
             {

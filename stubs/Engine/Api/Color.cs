@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Color : NativeHandle
+    public partial class Color : NativeHandle
     {
         protected Color(ref NativeHandleInit init) : base(ref init) { }
 

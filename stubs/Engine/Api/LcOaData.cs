@@ -5,7 +5,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 {
     using PelvoTor.clr;
 
-    public static class LcOaData
+    public static partial class LcOaData
     {
         public static bool ConvertAndPrettyPrint(VariantData value, Units linearUnits, LcOaUnit.Angular angularUnits, out string output, bool withUnits)
         {

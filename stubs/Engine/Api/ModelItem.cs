@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class ModelItem : NativeHandle
+    public partial class ModelItem : NativeHandle
     {
         protected ModelItem(ref NativeHandleInit init)
             : base(ref init)

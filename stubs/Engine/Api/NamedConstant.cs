@@ -1,7 +1,7 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.NamedConstant, an internal name with a display name.
 namespace Autodesk.Pelvotor.Api
 {
-    public class NamedConstant
+    public partial class NamedConstant
     {
         public NamedConstant(string name)
             : this(name, name)

@@ -9,6 +9,12 @@ namespace Autodesk.Pelvotor.Api
         Move,
         Edit,
         EditInPlace,
-        Reset
+        Reset,
+
+        // The render plug-in's names for the same changes.
+        Added = Insert,
+        Removed = Remove,
+        Replaced = Replace,
+        Moved = Move
     }
 }

@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class VariantData : IDisposable
+    public partial class VariantData : IDisposable
     {
         private object m_value;
 

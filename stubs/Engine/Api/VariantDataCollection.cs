@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class VariantDataCollection : Collection<object>
+    public class VariantDataCollection : Collection<VariantData>
     {
     }
 }

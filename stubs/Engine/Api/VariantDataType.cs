@@ -11,6 +11,9 @@ namespace Autodesk.Pelvotor.Api
         DateTime,
         DoubleLength,
         DoubleAngle,
-        NamedConstant
+        NamedConstant,
+        DoubleArea,
+        DoubleVolume,
+        IdentifierString
     }
 }

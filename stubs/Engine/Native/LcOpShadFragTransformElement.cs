@@ -2,7 +2,7 @@
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
-public struct LcOpShadFragTransformElement
+public partial struct LcOpShadFragTransformElement
 {
     private long value;
 }

@@ -1,0 +1,20 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Document: its information (whose Changed the plug-ins watch
+// for a new or reloaded document), its active sheet (the stand-in document has one 3D model sheet)
+// and its views (the windows showing it; none without a main window).
+using System.Collections.ObjectModel;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class Document
+    {
+        private readonly DocumentInfo m_info = new DocumentInfo();
+        private readonly SheetInfo m_active_sheet = new SheetInfo(SheetType.StandardView);
+        private readonly Collection<View> m_views = new Collection<View>();
+
+        public DocumentInfo DocumentInfo { get { return m_info; } }
+
+        public SheetInfo ActiveSheet { get { return m_active_sheet; } }
+
+        public Collection<View> Views { get { return m_views; } }
+    }
+}

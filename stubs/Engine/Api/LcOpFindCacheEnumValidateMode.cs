@@ -1,0 +1,10 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcOpFindCacheEnumValidateMode, whether the find cache
+// re-reads the document (Always) or answers from what it read before (Never).
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public enum LcOpFindCacheEnumValidateMode
+    {
+        Lc_FCVM_Never,
+        Lc_FCVM_Always
+    }
+}

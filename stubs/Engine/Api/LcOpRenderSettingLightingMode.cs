@@ -1,0 +1,8 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcOpRenderSettingLightingMode, a setting of the renderer
+// that the render settings view model reads and writes whole; no caller names a value of it.
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public enum LcOpRenderSettingLightingMode
+    {
+    }
+}

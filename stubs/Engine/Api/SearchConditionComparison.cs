@@ -1,0 +1,22 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.SearchConditionComparison, how a find condition compares
+// an item's property with a value (or tests that the item has the category or property).
+namespace Autodesk.Pelvotor.Api
+{
+    public enum SearchConditionComparison
+    {
+        HasCategory,
+        NotHasCategory,
+        HasProperty,
+        NotHasProperty,
+        Equal,
+        NotEqual,
+        NumericLessThan,
+        NumericLessThanOrEqual,
+        NumericGreaterThan,
+        NumericGreaterThanOrEqual,
+        DisplayStringContains,
+        DisplayStringWildcard,
+        DateTimeWithinDay,
+        DateTimeWithinWeek
+    }
+}
