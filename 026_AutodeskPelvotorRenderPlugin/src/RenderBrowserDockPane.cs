@@ -20,6 +20,9 @@ using Autodesk.Pelvotor.RenderPlugin.View;
 #pragma warning disable 618
 namespace Autodesk.Pelvotor.RenderPlugin
 {
+    using LcUSession = PelvoTor.clr.LcUSession;
+    using LcUOption = PelvoTor.clr.LcUOption;
+
     /// <summary>
     /// WPF dock pane that hosts the render tabs window. Its minimum size equals its default size of
     /// 510 by 295.

@@ -14,6 +14,9 @@ using Forms = System.Windows.Forms;
 #pragma warning disable 618
 namespace Autodesk.Pelvotor.RenderPlugin
 {
+    using LcUSession = PelvoTor.clr.LcUSession;
+    using LcUOption = PelvoTor.clr.LcUOption;
+
     /// <summary>
     /// Class providing command handling for the Render Material Browser.
     /// </summary>

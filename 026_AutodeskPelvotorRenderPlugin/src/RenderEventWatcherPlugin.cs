@@ -14,6 +14,9 @@ using Autodesk.Pelvotor.RenderPlugin.Framework;
 #pragma warning disable 618
 namespace Autodesk.Pelvotor.RenderPlugin
 {
+    using LcUSession = PelvoTor.clr.LcUSession;
+    using LcUOption = PelvoTor.clr.LcUOption;
+
 	[Plugin("RenderEventWatcherPlugin", "Pelvotor", SupportsIsSelfEnabled = true)]
 	[PluginLicense("3e06b14f822f039e99850f660023df3252fa85508eef9cba4a5788f0f17ebea789fa55044568bd92b8efba9af059f4aa")]
 

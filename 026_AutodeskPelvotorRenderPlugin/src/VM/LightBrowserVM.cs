@@ -7,7 +7,6 @@ using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Drawing = System.Drawing;
-using Windows = System.Windows;
 using WinForms = System.Windows.Forms;
 using Autodesk.Pelvotor.RenderPlugin.View;
 using Autodesk.Pelvotor.Gui.Common.View;
@@ -17,6 +16,9 @@ using Autodesk.Pelvotor.Gui.Generic;
 
 namespace Autodesk.Pelvotor.RenderPlugin.VM
 {
+  using Windows = System.Windows;
+  using LcOwDocument = PelvoTor.clr.LcOwDocument;
+
   public class LightBrowserVM : BaseVM
   {
     public LightBrowserVM()

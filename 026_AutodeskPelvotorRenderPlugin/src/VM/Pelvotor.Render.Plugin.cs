@@ -8,6 +8,8 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
     using System;
     using System.Linq.Expressions;
     using Interop = Autodesk.Pelvotor.Api.Interop;
+    using LcOpState = PelvoTor.clr.LcOpState;
+    using LcOpAutoLock = PelvoTor.clr.LcOpAutoLock;
 
     /// <summary>
     /// View model for the render panel tabs. It forwards toggles and commands to native render
@@ -254,7 +256,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 }
                 else
                 {
-                    LcOpLightsElement le = LcOpLightsElement.Get((Interop.LcOpState)Application.MainDocument.State);
+                    LcOpLightsElement le = LcOpLightsElement.Get((LcOpState)Application.MainDocument.State);
                     // Without a lights element there is nothing to look up, so the method returns
                     // before raising the change notification.
                     if ((NativeHandle)le == null)

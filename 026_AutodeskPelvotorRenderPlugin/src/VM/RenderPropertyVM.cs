@@ -6,6 +6,9 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.RenderPlugin.VM
 {
+  using LcOwDocument = PelvoTor.clr.LcOwDocument;
+  using LcOpAutoLock = PelvoTor.clr.LcOpAutoLock;
+
   /// <summary>
   /// Binds render settings stored in the main document; each setter wraps the change in an edit so
   /// it becomes one undo step.

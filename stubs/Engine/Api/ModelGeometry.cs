@@ -1,7 +1,19 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.ModelGeometry, the geometry of a model item.
+// Host API stand-in: Autodesk.Pelvotor.Api.ModelGeometry, the geometry of a model item (a native
+// handle, as callers test it against null through NativeHandle).
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
 namespace Autodesk.Pelvotor.Api
 {
-    public class ModelGeometry
+    public class ModelGeometry : NativeHandle
     {
+        public unsafe ModelGeometry()
+            : this(new NativeHandleInit(NativeObjects.New<long>(), NativeHandleOwnership.Owned, null))
+        {
+        }
+
+        private ModelGeometry(NativeHandleInit init)
+            : base(ref init)
+        {
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin
     [PluginLicense("PLUGIN_LICENSE_KEY")]
     [RibbonTab("ID_TabAppearanceProfiler")]
     [Command("AppearanceProfiler_Play")]
-    [Command("AppearanceProfilerCombo")]
+    [Command("AppearanceProfiler_Combo")]
     public class AppearanceProfilerCommandHandlerPlugin : CommandHandlerPlugin
     {
         public AppearanceProfilerCommandHandlerPlugin()

@@ -67,9 +67,8 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin
 
         public static String TryGetPluginString(string name,string Id = "AutoAppearanceDockPane.Pelvotor")
         {
-            var resources = Application.Resources;
             var key = Id + ("." + name);
-            return resources.TryGetString(key);
+            return Application.Resources.TryGetString(key);
         }
     }
 

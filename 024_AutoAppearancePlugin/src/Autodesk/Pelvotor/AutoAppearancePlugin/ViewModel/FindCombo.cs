@@ -6,6 +6,8 @@ using NamedConstant = Autodesk.Pelvotor.Api.NamedConstant;
 
 namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel 
 {
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
+
     public abstract class FindComboItem
     {
         public abstract string DisplayName { get; }
@@ -34,7 +36,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
         {
             var lunits = LcOaUnitProps.GetLinearUnitPref();
             string str;
-            LcOaData.ConvertAndPrettyPrint(value, units, LcOaUnitAngular.Decimal, out str, true);
+            LcOaData.ConvertAndPrettyPrint(value, units, LcOaUnitAngular.eDEGREES, out str, true);
             return str ?? "";
         }
     }

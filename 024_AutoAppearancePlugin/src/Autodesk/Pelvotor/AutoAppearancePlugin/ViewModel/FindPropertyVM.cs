@@ -13,6 +13,9 @@ using Autodesk.Pelvotor.Utilities;
 
 namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
 {
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
+    using LcOpState = PelvoTor.clr.LcOpState;
+
     /// <summary>
     /// Holds the four linked lists (category, property, value, condition) and their selected
     /// indices. Selecting in one list reloads the list after it, so the lists are filled in that
@@ -495,7 +498,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                     // If Values[1] is "Load more", instance is null and the text is parsed as a
                     // display string.
                     VariantDataType DT = instance?.DataType ?? VariantDataType.DisplayString;
-                    Units units = LcOaUnitProps.GetLinearUnitPref();
+                    Units units = (Units)LcOaUnitProps.GetLinearUnitPref();
                     // Management of some other odd-ball cases
                     if (String.IsNullOrWhiteSpace(ValueFreeText))
                     {
