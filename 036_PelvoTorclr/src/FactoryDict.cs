@@ -82,7 +82,16 @@ namespace PelvoTor.clr
                 }
                 foreach (Type type in types)
                 {
-                    MethodInfo method = type.GetMethod("nwiFactory");
+                    MethodInfo method;
+                    try
+                    {
+                        method = type.GetMethod("nwiFactory");
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // A screen whose fields are of the absent framework's types cannot load.
+                        continue;
+                    }
 
                     if (null != method)
                     {

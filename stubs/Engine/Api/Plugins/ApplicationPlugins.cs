@@ -50,8 +50,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
             var added = new List<PluginRecord>();
             foreach (var type in types)
             {
-                if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters
-                    || !typeof(Plugin).IsAssignableFrom(type) || !type.IsDefined(typeof(PluginAttribute), false))
+                if (!IsPluginClass(type))
                     continue;
                 var record = CreateRecord(type);
                 if (FindPlugin(record.Id) != null)
@@ -63,6 +62,20 @@ namespace Autodesk.Pelvotor.Api.Plugins
             {
                 if (record is EventWatcherPluginRecord || record is RenderPluginRecord)
                     record.TryLoadPlugin();
+            }
+        }
+
+        private static bool IsPluginClass(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters
+                    && typeof(Plugin).IsAssignableFrom(type) && type.IsDefined(typeof(PluginAttribute), false);
+            }
+            catch (Exception e) when (e is TypeLoadException || e is System.IO.FileNotFoundException)
+            {
+                // A class whose fields are of types that cannot load here (WPF ones under Mono) is left out.
+                return false;
             }
         }
 

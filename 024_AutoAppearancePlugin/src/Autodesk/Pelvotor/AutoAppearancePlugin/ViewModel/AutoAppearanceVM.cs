@@ -229,7 +229,9 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                 int rgb = Convert.ToInt32(((string)e.Attribute("color")).TrimStart('#'), 16);
                 s.OverrideColor = Autodesk.Pelvotor.Api.Color.FromByteRGB((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
                 s.Transparency = (int)e.Attribute("transparency");
-                s.IsHidden = (bool)e.Attribute("hidden");
+                // Only a hiding rule sets the flag (the flag's change notification names a WPF type).
+                if ((bool)e.Attribute("hidden"))
+                    s.IsHidden = true;
                 s.IsReadOnly = (bool)e.Attribute("readOnly");
                 return s;
             }
