@@ -1,5 +1,5 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Selection: Changed, raised when the selection's contents
-// change through it (cleared, copied from, select all).
+// Engine stand-in: Autodesk.Pelvotor.Api.Selection: Changed, which the engine raises when the
+// document's current selection changes (RaiseChanged; the GUI that changes it calls it).
 using System;
 
 namespace Autodesk.Pelvotor.Api
