@@ -1,11 +1,11 @@
+// The program's own missing class CustomColorUtils (no file held it), written from its callers (the
+// colour dialogs of the rendering plug-in, TimeLiner, options, ribbon colour gallery, background
+// settings): a WinForms colour dialog starts with the user's custom colours kept by the application,
+// and the ones the user leaves in it are kept again. Both hold 0x00BBGGRR values.
 using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Generic
 {
-    /// <summary>
-    /// The custom colour slots shared by every colour dialog the program opens: a dialog starts with
-    /// the application's slots, and the slots a user fills in are kept for the next one.
-    /// </summary>
     public static class CustomColorUtils
     {
         public static void SetCustomColors(ColorDialog dialog)
