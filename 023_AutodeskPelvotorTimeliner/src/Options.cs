@@ -5,6 +5,10 @@ using Autodesk.Pelvotor.Gui.InteropHelper;
 
 namespace Autodesk.Pelvotor.Timeliner
 {
+  using LcUOption = PelvoTor.clr.LcUOption;
+  using LcUOptValueEnabler = PelvoTor.clr.LcUOptValueEnabler;
+  using LcUOptInt32RangeValidator = PelvoTor.clr.LcUOptInt32RangeValidator;
+
   static class Options
   {
     private static readonly string m_option_root = "tools.lctimeliner";
@@ -31,20 +35,20 @@ namespace Autodesk.Pelvotor.Timeliner
       LcUOption.DefineName(m_option_date_format, new NamedConstant(0, "DATE_FORMAT_NAME"));
       LcUOption.DefineBoolean(m_option_enable_time, false);
       // Seconds can only be edited while "enable_time" is true.
-      LcUOption.DefineBoolean(m_option_enable_seconds, false, LcUOptionSetProfile.None, LcUOptionSetFlag.None, "", new LcUOptValueEnabler("enable_time", VariantData.FromBoolean(true)));
+      LcUOption.DefineBoolean(m_option_enable_seconds, false, LcUOptionSetProfile.ePROFILE_NORMAL, 0, "", new LcUOptValueEnabler("enable_time", VariantData.FromBoolean(true)));
       LcUOption.DefineBoolean(m_option_auto_select_attached, false);
       // Temp profile: this setting is not meant to persist in the user's saved profile.
-      LcUOption.DefineBoolean(m_option_allow_edit_invalid_dates, false, LcUOptionSetProfile.Temp);
+      LcUOption.DefineBoolean(m_option_allow_edit_invalid_dates, false, LcUOptionSetProfile.ePROFILE_HIDDEN);
 
       // Hours are limited to 0..23 by the validator; the defaults give a 9 to 17 working day.
       // Nothing here checks that start is before end.
-      LcUOption.DefineInt32(m_option_working_hours_start, 9, LcUOptionSetProfile.None, LcUOptionSetFlag.None, "", new LcUOptInt32RangeValidator(0, 23));
-      LcUOption.DefineInt32(m_option_working_hours_end, 17, LcUOptionSetProfile.None, LcUOptionSetFlag.None, "", new LcUOptInt32RangeValidator(0, 23));
+      LcUOption.DefineInt32(m_option_working_hours_start, 9, LcUOptionSetProfile.ePROFILE_NORMAL, 0, "", new LcUOptInt32RangeValidator(0, 23));
+      LcUOption.DefineInt32(m_option_working_hours_end, 17, LcUOptionSetProfile.ePROFILE_NORMAL, 0, "", new LcUOptInt32RangeValidator(0, 23));
 
-      LcUOption.DefineBoolean(m_option_report_import_warnings, true, LcUOptionSetProfile.None, LcUOptionSetFlag.None, "");
+      LcUOption.DefineBoolean(m_option_report_import_warnings, true, LcUOptionSetProfile.ePROFILE_NORMAL, 0, "");
 
       LcUOption.SetHelpIdForSet(m_option_root, "option_TOOLS_TIMELINER");
-      LcUOption.DefineSetFlags(m_option_root, LcUOptionSetMyFlag.NoEditValues);
+      LcUOption.DefineSetFlags(m_option_root, LcUOptionSetUserFlag.eFLAG_LOCKED);
     }
 
     /// <summary>

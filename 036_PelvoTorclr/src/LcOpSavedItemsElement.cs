@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
 /// Base wrapper for elements that keep a list of saved items, such as saved views and selection
 /// sets.
 /// </summary>
-public class LcOpSavedItemsElement : LcOpDeltaElement {
+public partial class LcOpSavedItemsElement : LcOpDeltaElement {
   public LcOpSavedItemsElement(ValueType init) : base(init) {
   }
   public new static NWBase nwiFactory(ValueType init) {

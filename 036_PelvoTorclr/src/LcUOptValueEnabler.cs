@@ -5,7 +5,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// Wrapper for a native LcUOptValueEnabler; it only wraps existing native pointers.
     /// </summary>
-    unsafe public class LcUOptValueEnabler: LcUOptionValidator
+    unsafe public partial class LcUOptValueEnabler: LcUOptionValidator
     {
         public LcUOptValueEnabler(System.ValueType init):base(init)
         {

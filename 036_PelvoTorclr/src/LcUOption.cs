@@ -7,7 +7,7 @@ namespace PelvoTor.clr
 	/// path. Every path and class name is marshalled as an ANSI string into unmanaged memory, and
 	/// that memory is freed after the native call returns.
 	/// </summary>
-	public class LcUOption : NWBase
+	public partial class LcUOption : NWBase
 	{
 		public LcUOption(ValueType init) : base(init)
 		{

@@ -26,7 +26,7 @@ namespace PelvoTor.clr {
     /// nwiRuntimeChecks, calls into the native object through Module1, and keeps this wrapper alive
     /// until the native call has returned.
     /// </summary>
-    public unsafe class LcUExOptionSet
+    public unsafe partial class LcUExOptionSet
     : global::PelvoTor.clr.LcUOptionSet
     {
         public LcUExOptionSet() : 

@@ -99,7 +99,7 @@ namespace Autodesk.Pelvotor.Timeliner
                 if (!BrowseForFile(dataSource))
                 {
                     throw new TimelinerDataSourceProviderException(
-                      TimelinerDataSourceProviderExceptionStatus.DataSourceError, "");
+                      TimelinerDataSourceProviderExceptionStatus.Error, "");
                 }
             }
 
@@ -114,7 +114,7 @@ namespace Autodesk.Pelvotor.Timeliner
                 return ImportTasksFromReader(dataSource, reader);
             }
             throw new TimelinerDataSourceProviderException(
-              TimelinerDataSourceProviderExceptionStatus.DataSourceError, "");
+              TimelinerDataSourceProviderExceptionStatus.Error, "");
         }
 
         /// <summary>

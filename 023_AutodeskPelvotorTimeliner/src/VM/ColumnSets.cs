@@ -8,6 +8,8 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Timeliner.VM
 {
+  using LcOpState = PelvoTor.clr.LcOpState;
+  using ColumnChooser = Autodesk.Pelvotor.Gui.Common.ColumnChooser;
   /*****************************************************************************
   * ColumnSets
   *

@@ -293,19 +293,19 @@ namespace Autodesk.Pelvotor.Timeliner.VM
             // same order as the document lists; unknown actions are ignored.
             switch (args.Action)
             {  
-                case SavedItemChangedAction.ItemAdded: 
+                case SavedItemChangedAction.Insert: 
                     AddItem(args);
                     break;
-                case SavedItemChangedAction.ItemChanged: 
+                case SavedItemChangedAction.Edit: 
                     EditItem(args);
                     break;
-                case SavedItemChangedAction.ItemRemoved: 
+                case SavedItemChangedAction.Remove: 
                     RemoveItem(args);
                     break;
-                case SavedItemChangedAction.ItemMoved: 
+                case SavedItemChangedAction.Move: 
                     MoveItem(args);
                     break;
-                case SavedItemChangedAction.ItemReplaced: 
+                case SavedItemChangedAction.Replace: 
                     ReplaceItem(args);
                     break;
                 case SavedItemChangedAction.Reset: 

@@ -9,6 +9,8 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Timeliner.VM
 {
+  using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+
   public class TabsWindowVM : BaseVM
   {
     private bool m_has_models;

@@ -11,7 +11,6 @@ namespace Autodesk.Pelvotor.Timeliner.View
   using Autodesk.Pelvotor.Api.Timeliner;
 
   using Autodesk.Pelvotor.Timeliner.VM;
-  using Autodesk.Pelvotor.Timeliner.VM.Appearance;
 
   /// <summary>
   /// Interaction logic for AppearanceDialog.xaml

@@ -102,7 +102,7 @@ namespace Autodesk.Pelvotor.Timeliner
             List<string> row_values = new List<string>();
 
             string value;
-            while (reader.ReadNextField(out value) == Autodesk.Pelvotor.Api.Interop.LcUCsvReaderEResult.kSuccess)
+            while (reader.ReadNextField(out value) == Autodesk.Pelvotor.Api.Interop.LcUCsvReaderEResult.OK)
             {
                 row_values.Add(value);
             }
@@ -306,7 +306,7 @@ namespace Autodesk.Pelvotor.Timeliner
                 {
                     root_task = null;
                     result.RootTask = null;
-                    throw new TimelinerDataSourceProviderException(TimelinerDataSourceProviderExceptionStatus.Cancelled);
+                    throw new TimelinerDataSourceProviderException(TimelinerDataSourceProviderExceptionStatus.ErrorUserCancelled);
                 }
 
                 // include the task root
@@ -320,7 +320,7 @@ namespace Autodesk.Pelvotor.Timeliner
                 string ide_str = string.Format("CSV Data Source error reading '{0}' at line {1}: {2}\n", dataSource.ProjectIdentifier, row_number, ide.Message);
 
                 // Log it so it's available for INTERNAL usage (Not for developers)
-                Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString(ide_str);
+                PelvoTor.clr.LcUError.LogWideString(ide_str);
 
                 throw new TimelinerDataSourceProviderException(TimelinerDataSourceProviderExceptionStatus.FileReadOrDecompress, ide_str);
             }

@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SavedItemReference : NativeHandle
+    public partial class SavedItemReference : NativeHandle
     {
         protected SavedItemReference(ref NativeHandleInit init) : base(ref init) { }
 

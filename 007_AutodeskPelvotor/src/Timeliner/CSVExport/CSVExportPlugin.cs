@@ -9,6 +9,8 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Timeliner.CSVExport
 {
+	using LcOpState = PelvoTor.clr.LcOpState;
+
 	/// <summary>
 	/// Export Interface.
 	/// </summary>
@@ -70,7 +72,7 @@ namespace Autodesk.Pelvotor.Timeliner.CSVExport
 						case LcOpPluginExportStatus.eExportRequiresSave:
 							NWMessageBox.Show (string.Format (GetStringSafe ("CSV_Access_Fail{0}"), 
 														       sFileName), 
-											   NWMessageBox.Icon.Stop);
+											   NWMessageBox.Icon.Error);
 							bStatus = false;
 							break;
 

@@ -15,6 +15,8 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Timeliner.MSProjectXML
 {
+    using LcUOption = PelvoTor.clr.LcUOption;
+
     [Plugin("MSProjectXMLExportPlugin", "Pelvotor",
      DisplayName = "Export MS Project XML (non-localized)"
      )]

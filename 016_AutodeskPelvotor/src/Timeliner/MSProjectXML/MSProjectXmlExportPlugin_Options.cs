@@ -5,6 +5,9 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Timeliner.MSProjectXML
 {
+    using LcUOption = PelvoTor.clr.LcUOption;
+    using LcUExOptionSet = PelvoTor.clr.LcUExOptionSet;
+
     [Plugin("MSProjectXMLExportPlugin_Options", "Pelvotor")]
     [PluginLicense("YOUR_PLUGIN_LICENSE_KEY")]
     public class MSProjectXmlExportPlugin_Options : EventWatcherPlugin

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Drw = System.Drawing;
 using Win = System.Windows.Forms;
-using ILOG.Views.Windows.Forms.TreeTable;
+using static ILOG.Views.Windows.Forms.TreeTable;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {

@@ -1,7 +1,7 @@
 using System;
 using Autodesk.Pelvotor.Api;
 using Win = System.Windows.Forms;
-using ILOG.Views.Windows.Forms.TreeTable;
+using ILOG.Views.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
             }
         }
 
-        protected override Win.Control WrappedGetEditorControl(Table table, AnimationBehavior value, bool isSelected, int row, int column)
+        protected override Win.Control WrappedGetEditorControl(TreeTable table, AnimationBehavior value, bool isSelected, int row, int column)
         {
             // The combo box is shared, so each edit first loads the current cell's value.
             TypedValue = value;

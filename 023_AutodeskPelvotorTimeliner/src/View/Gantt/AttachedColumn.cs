@@ -10,6 +10,8 @@ using static ILOG.Views.Windows.Forms.TreeTable;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {
+    using Cursor = System.Windows.Forms.Cursor;
+    using Graphics = System.Drawing.Graphics;
     // A column in Timeliner's Gantt Chart which displays an elements name or a selection set's icon and name.
     class AttachedColumn : GanttTableColumn<TimelinerSelection>, IGanttTableColumnMouseClick, IGanttTableColumnMouseMove
     {
@@ -223,7 +225,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
                 {
                     if (ImageUtils.FindImage("SavedItem_Selection_Set.png", out string path))
                     {
-                        m_selectionSetImage = ImageUtils.LoadImageOrIcon(path);
+                        m_selectionSetImage = Image.FromFile(path);
                     }
                 }
                 return m_selectionSetImage;
@@ -239,7 +241,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
                 {
                     if (ImageUtils.FindImage("SavedItem_Search_Set.png", out string path))
                     {
-                        m_searchSetImage = ImageUtils.LoadImageOrIcon(path);
+                        m_searchSetImage = Image.FromFile(path);
                     }
                 }
                 return m_searchSetImage;

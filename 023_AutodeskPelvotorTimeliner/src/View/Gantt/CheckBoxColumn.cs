@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using Drw = System.Drawing;
 using Win = System.Windows.Forms;
-using ILOG.Views.Windows.Forms.TreeTable;
+using static ILOG.Views.Windows.Forms.TreeTable;
 using Autodesk.Pelvotor.Timeliner.VM.Gantt;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt

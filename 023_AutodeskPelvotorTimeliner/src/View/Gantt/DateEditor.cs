@@ -8,6 +8,8 @@ using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {
+    using LcUCIP = PelvoTor.clr.LcUCIP;
+
     // An editing control which displays an editable Calendar.  Inherits ColumnCellEditor<DateTime>
     class DateEditor : ColumnCellEditor<DateTime>
     {

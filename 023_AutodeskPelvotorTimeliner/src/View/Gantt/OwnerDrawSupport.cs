@@ -7,6 +7,7 @@ using System.Drawing;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {
+    using Graphics = System.Drawing.Graphics;
     // Functions which assist by owner-drawing
     class OwnerDrawSupport
     {
@@ -76,9 +77,10 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         /// Update the color of the text in an owner-drawn cell so that it appears gray depending on the activity's IsActiveInSimulation state.
         public static void UpdateForeground(TreeTable table, int rowIndex, ref Brush foreground)
         {
-            // The text is grayed when IsActiveInSimulation is true. The table must be an
-            // ActivityTable and the activity a GanttChartActivity, or the casts fail.
-            if (((GanttChartActivity)((ActivityTable)table).GetActivityAt(rowIndex)).IsActiveInSimulation == true)
+            // The text is grayed when the activity is not active in the simulation (itself or through
+            // its parent). The table must be an ActivityTable and the activity a GanttChartActivity,
+            // or the casts fail.
+            if (((GanttChartActivity)((ActivityTable)table).GetActivityAt(rowIndex)).IsActiveInSimulation != GanttChartActivity.ActiveSimulationStatus.eACTIVE)
                 foreground = SystemBrushes.GrayText;
         }
 

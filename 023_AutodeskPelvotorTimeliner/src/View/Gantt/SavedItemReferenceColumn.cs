@@ -4,6 +4,7 @@ using ILOG.Views.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 {
+    using Graphics = System.Drawing.Graphics;
     #region SavedItemReferenceColumn
     internal class SavedItemReferenceColumn : GanttTableColumn<SavedItemReference>
     {
@@ -15,7 +16,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         {
 
             string display_value;
-            if ((NativeHandle)Api.Interop.LcOpSavedItemsElement.GetItem((Api.Interop.LcOpState)Api.Application.MainDocument.State, val)
+            if ((NativeHandle)PelvoTor.clr.LcOpSavedItemsElement.GetItem((PelvoTor.clr.LcOpState)Api.Application.MainDocument.State, val)
                 == (NativeHandle)null)
             {
                 display_value = "";

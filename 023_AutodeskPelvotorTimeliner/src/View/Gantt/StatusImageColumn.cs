@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Pelvotor.Api.Timeliner;
 using Autodesk.Pelvotor.Timeliner.VM.Gantt;
-using Autodesk.Pelvotor.Timeliner.VM.GanttVM;
+using static Autodesk.Pelvotor.Timeliner.VM.GanttVM;
 using ILOG.Views.Gantt.Windows.Forms;
 using ILOG.Views.Windows.Forms;
 using System;

@@ -142,6 +142,18 @@ namespace Autodesk.Pelvotor.Api.Timeliner
             }
         }
 
+        /// <summary>Two wrappers are the same task when they stand over the same native task.</summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as TimelinerTask;
+            return other != null && other.m_handle == m_handle;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_handle.GetHashCode();
+        }
+
         /// <summary>A copy of this task and all its children.</summary>
         public override SavedItem CreateCopy()
         {

@@ -173,8 +173,8 @@ namespace Autodesk.Pelvotor.Timeliner
 
                 Microsoft.Office.Interop.MSProject.Application msProject;
                 {
-                    // Get Microsoft Project application interface's class guid from registry
-                    Type type = Marshal.GetTypeFromCLSID(new Guid("36D27C48-A1E8-11D3-BA55-00C04F72F325"));
+                    // The Microsoft Project application class (no COM registry here: the interop's own class)
+                    Type type = typeof(Microsoft.Office.Interop.MSProject.Application);
 
                     // Try to create MSProject interface
                     msProject = (Microsoft.Office.Interop.MSProject.Application) Activator.CreateInstance(type);
@@ -338,10 +338,10 @@ namespace Autodesk.Pelvotor.Timeliner
 
             Microsoft.Office.Interop.MSProject.Application msProject;
 
-            // Get Microsoft Project application interface's class guid from registry
+            // The Microsoft Project application class (no COM registry here: the interop's own class)
             try
             {
-                Type type = Marshal.GetTypeFromCLSID(new Guid("36D27C48-A1E8-11D3-BA55-00C04F72F325"));
+                Type type = typeof(Microsoft.Office.Interop.MSProject.Application);
 
                 // Try to create MSProject interface
                 msProject = (Microsoft.Office.Interop.MSProject.Application) Activator.CreateInstance(type);
@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Timeliner
             }
             catch (COMException exception)
             {
-                Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString(
+                PelvoTor.clr.LcUError.LogWideString(
                     String.Format(
                         "Exception importing tasks from MS Project: {0}\n",
                         exception.Message

@@ -27,12 +27,12 @@ namespace Autodesk.Pelvotor.Gui.Common
          {
             // A width of -1 means not yet stored.
             opt.DefineFloat("width:" + header, -1,
-            LcUOptionSetProfile.Default);
+            LcUOptionSetProfile.ePROFILE_NORMAL);
          }
          // The default order is the headers themselves when none is given.
-         opt.DefineWideString("order", ArraytoString(setDefaultOrder), LcUOptionSetProfile.Default);
+         opt.DefineWideString("order", ArraytoString(setDefaultOrder), LcUOptionSetProfile.ePROFILE_NORMAL);
          LcUOption.DefineSet(m_base_path, opt,
-            LcUOptionSetProfile.Default);
+            LcUOptionSetProfile.ePROFILE_NORMAL);
       }
 
       /// <summary>

@@ -1,0 +1,24 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Interop.AbortOnException, the action forms (no result) the Gantt
+// activities run their edits through; the stand-in calls the action and lets an exception pass.
+using System;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public static partial class AbortOnException
+    {
+        public static void CallAction(Action action)
+        {
+            action();
+        }
+
+        public static void CallAction<TArg>(Action<TArg> action, TArg arg)
+        {
+            action(arg);
+        }
+
+        public static void CallAction<TArg1, TArg2>(Action<TArg1, TArg2> action, TArg1 arg1, TArg2 arg2)
+        {
+            action(arg1, arg2);
+        }
+    }
+}

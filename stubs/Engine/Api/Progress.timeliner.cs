@@ -1,0 +1,19 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.Progress, the members a long operation reports through: how
+// far it is (0 to 1) and whether the user cancelled it (no one can here: there is no progress bar).
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class Progress
+    {
+        /// <summary>The fraction done, 0 to 1, as last reported.</summary>
+        public double Fraction { get; private set; }
+
+        public bool IsCanceled { get; internal set; }
+
+        /// <summary>Reports the fraction done; false when the user cancelled.</summary>
+        public bool Update(double fraction)
+        {
+            Fraction = fraction;
+            return !IsCanceled;
+        }
+    }
+}
