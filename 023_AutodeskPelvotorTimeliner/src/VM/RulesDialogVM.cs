@@ -15,6 +15,12 @@ using Plugin = Autodesk.Pelvotor.Api.Plugins.Plugin;
 
 namespace Autodesk.Pelvotor.Timeliner.VM
 {
+    using Bridge = PelvoTor.OdViewDll.Bridge;
+    using LcOpState = PelvoTor.clr.LcOpState;
+    using LcRmRules = Autodesk.Pelvotor.Roamer.Interop.LcRmRules;
+    using LcUCIP = PelvoTor.clr.LcUCIP;
+    using LcUResource = PelvoTor.clr.LcUResource;
+
     /// <summary>
     /// Implements a VM for the rules modal dialog.
     /// </summary>
@@ -88,7 +94,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM
             m_rules = new RuleCollection ();
 
             // The rules file lives in a TimeLiner subfolder of the per-user data directory.
-            string content_dir = LcUResource.GetDataSearchDir (LcUResourceSearchDir.eUserData);
+            string content_dir = LcUResource.GetDataSearchDir (LcUResource.SearchDir.eDIR_USER);
             m_timeliner_dir = Path.Combine (content_dir, m_timeliner_sub_folder);
 
             m_content_file_path = Path.Combine (m_timeliner_dir, m_content_file_name);

@@ -2,7 +2,7 @@
 // application (commands, picking, view state). No part holds it; called members only.
 namespace PelvoTor.OdViewDll
 {
-    public static class Bridge
+    public static partial class Bridge
     {
         /// <summary>
         /// Lets the user pick a point in the model view. The stand-in has no 3D view to pick in, so no

@@ -1,22 +1,21 @@
+// The program's own missing class CustomColorUtils (no file held it), written from its callers (the
+// colour dialogs of the rendering plug-in, TimeLiner, options, ribbon colour gallery, background
+// settings): a WinForms colour dialog starts with the user's custom colours kept by the application,
+// and the ones the user leaves in it are kept again. Both hold 0x00BBGGRR values.
 using System.Windows.Forms;
-using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Generic
 {
-    /// <summary>
-    /// The user's custom colours shared by every colour dialog of the program: a dialog is given them
-    /// before it opens, and the ones the user made in it are kept when it closes with OK.
-    /// </summary>
     public static class CustomColorUtils
     {
         public static void SetCustomColors(ColorDialog dialog)
         {
-            dialog.CustomColors = Application.GetCustomColors();
+            dialog.CustomColors = Autodesk.Pelvotor.Api.Application.GetCustomColors();
         }
 
         public static void SaveCustomColorSelections(ColorDialog dialog)
         {
-            Application.SetCustomColors(dialog.CustomColors);
+            Autodesk.Pelvotor.Api.Application.SetCustomColors(dialog.CustomColors);
         }
     }
 }

@@ -1,0 +1,49 @@
+// Engine stand-in: Autodesk.Pelvotor.Roamer.Interop.LcRmRules reading and writing a rule set as an XML file
+// (each rule's name, whether it is enabled and whether its plug-in is loaded), so what is written is what
+// is read back.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using Autodesk.Pelvotor.Api;
+
+namespace Autodesk.Pelvotor.Roamer.Interop
+{
+    public partial class LcRmRules
+    {
+        /// <summary>Adds the rules of the file to rules; false when the file cannot be read as rules.</summary>
+        public static bool ReadFromXml(RuleCollection rules, string fileName)
+        {
+            XDocument document;
+            try
+            {
+                document = XDocument.Load(fileName);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is XmlException || e is ArgumentException || e is NotSupportedException)
+            {
+                return false;
+            }
+            if (document.Root == null || document.Root.Name != "Rules")
+                return false;
+            foreach (var element in document.Root.Elements("Rule"))
+            {
+                rules.Add(new Rule
+                {
+                    DisplayName = (string)element.Attribute("name") ?? string.Empty,
+                    IsEnabled = (bool?)element.Attribute("enabled") ?? false,
+                    IsImplemented = (bool?)element.Attribute("implemented") ?? false,
+                });
+            }
+            return true;
+        }
+
+        public static void WriteToXml(RuleCollection rules, string fileName)
+        {
+            new XDocument(new XElement("Rules", rules.Select(rule => new XElement("Rule",
+                new XAttribute("name", rule.DisplayName ?? string.Empty),
+                new XAttribute("enabled", rule.IsEnabled),
+                new XAttribute("implemented", rule.IsImplemented))))).Save(fileName);
+        }
+    }
+}
