@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Forms.Integration;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
@@ -24,9 +23,9 @@ namespace Autodesk.Pelvotor.Timeliner.VM
   /// <summary>
   /// The Gantt view of a tab (tasks or simulate): a table of the TimeLiner's tasks with the columns of a
   /// column order, and their bars over time (planned, actual, or both, per DateMode). The WinForms chart
-  /// is made when a view first hosts it.
+  /// is made when a view first asks for it.
   /// </summary>
-  public class GanttVM : BaseVM, IWindowsFormsVM
+  public class GanttVM : BaseVM
   {
     /// <summary>
     /// The columns a Gantt table can show: each names its header text and the task field it shows.
@@ -265,11 +264,6 @@ namespace Autodesk.Pelvotor.Timeliner.VM
         }
         return m_chart;
       }
-    }
-
-    public void HostView(WindowsFormsHost host)
-    {
-      host.Child = Chart;
     }
 
     /// <summary>The images and texts of the task statuses (blank images: the status art is not in the files).</summary>

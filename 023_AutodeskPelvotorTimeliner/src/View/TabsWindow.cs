@@ -29,9 +29,7 @@ namespace Autodesk.Pelvotor.Timeliner.View
         var gantt = tab is TasksTabVM ? ((TasksTabVM)tab).Gantt : tab is SimulateTabVM ? ((SimulateTabVM)tab).Gantt : null;
         if (gantt != null)
         {
-          var host = new WindowsFormsHost();
-          gantt.HostView(host);
-          panel.Children.Add(host);
+          panel.Children.Add(new WindowsFormsHost { Child = gantt.Chart });
         }
         tabs.Items.Add(new TabItem { Header = tab.Header, Content = panel, DataContext = tab });
       }
