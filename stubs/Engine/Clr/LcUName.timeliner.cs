@@ -1,5 +1,5 @@
-// Engine stand-in: PelvoTor.clr.LcUName, a name with its number: made from a host NamedConstant and given
-// back as one (GetPtr).
+// Engine stand-in: PelvoTor.clr.LcUName, a name with its number made from a host NamedConstant (GetPtr,
+// in LcUName.031.cs, gives it back as one).
 using System;
 using System.Runtime.InteropServices;
 
@@ -16,12 +16,6 @@ namespace PelvoTor.clr
                 Marshal.FreeHGlobal((IntPtr)name);
                 nwiInit(ptr, NWInit.EPtrType.eOWN, null);
             }
-        }
-
-        /// <summary>The name as the host's NamedConstant (its number, internal name and user's name).</summary>
-        public Autodesk.Pelvotor.Api.NamedConstant GetPtr()
-        {
-            return new Autodesk.Pelvotor.Api.NamedConstant(GetInt(), GetName(), GetUserNameW());
         }
     }
 }
