@@ -82,7 +82,16 @@ namespace PelvoTor.clr
                 }
                 foreach (Type type in types)
                 {
-                    MethodInfo method = type.GetMethod("nwiFactory");
+                    MethodInfo method;
+                    try
+                    {
+                        method = type.GetMethod("nwiFactory");
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // A screen deriving from another screen of the absent framework.
+                        continue;
+                    }
 
                     if (null != method)
                     {
