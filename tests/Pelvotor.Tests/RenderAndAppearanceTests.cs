@@ -54,7 +54,7 @@ namespace Pelvotor.Tests
             try
             {
                 profile.SaveTo(file);
-                var loaded = AppearanceProfileVM.LoadFrom(file, LcUResourceSearchDir.eDIR_INSTALL);
+                var loaded = AppearanceProfileVM.LoadFrom(file, PelvoTor.clr.LcUResource.SearchDir.eDIR_INSTALL);
 
                 Assert.Equal("Structure", loaded.Name);
                 Assert.Equal(file, loaded.Filename);
