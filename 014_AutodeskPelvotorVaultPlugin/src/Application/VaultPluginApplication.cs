@@ -173,7 +173,7 @@ namespace Autodesk.Pelvotor.VaultPlugin.Application
 			AddIn.Workflow.Entry.Startup(true);
 		}
 
-		public void OnActivateDocument(bool saved)
+		public void OnActivateDocument(bool saved = false)
 		{
 			// A document with no file name has nothing to track on the server, so the context is
 			// deactivated.

@@ -116,11 +116,11 @@ namespace Autodesk.Pelvotor.VaultPlugin.Framework
 
             // The combined native-format entry is only offered when all three native read
             // permissions pass. Otherwise the list would advertise formats that cannot be opened.
-            if (Autodesk.Pelvotor.Api.Interop.LcOpSecurity.Check("nwd_read")
-                && Autodesk.Pelvotor.Api.Interop.LcOpSecurity.Check("nwf_read")
-                && Autodesk.Pelvotor.Api.Interop.LcOpSecurity.Check("nwc_read"))
+            if (global::PelvoTor.clr.LcOpSecurity.Check("nwd_read")
+                && global::PelvoTor.clr.LcOpSecurity.Check("nwf_read")
+                && global::PelvoTor.clr.LcOpSecurity.Check("nwc_read"))
             {
-                string all_lorravex_filter = Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("odview_lorravex_file_filter_description");
+                string all_lorravex_filter = global::PelvoTor.clr.LcUResource.FindString("odview_lorravex_file_filter_description");
                 string nwd = "*.nwd;*.nwf;*.nwc";
                 m_all_supported_formats.Add(new FileFormats(all_lorravex_filter, "All Pelvotor Files", nwd, nwd));
             }

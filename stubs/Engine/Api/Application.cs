@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api
         public static Document MainDocument
         {
             get { return s_document; }
-            internal set { s_document = value; }
+            internal set { ChangeMainDocument(value); }
         }
 
         public static Document ActiveDocument { get { return s_document; } }

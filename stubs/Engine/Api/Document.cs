@@ -5,13 +5,13 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Document
+    public partial class Document
     {
         private PelvoTor.clr.LcOwDocument m_state;
 
         public Document()
         {
-            Models = new ObservableCollection<object>();
+            Models = new DocumentParts.DocumentModels(this);
             CurrentSelection = new Selection();
             CurrentComments = new DocumentCurrentComments();
         }
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api
 
         public event System.EventHandler UnitsChanged;
 
-        public ObservableCollection<object> Models { get; private set; }
+        public DocumentParts.DocumentModels Models { get; private set; }
         public Selection CurrentSelection { get; private set; }
         public DocumentCurrentComments CurrentComments { get; private set; }
     }

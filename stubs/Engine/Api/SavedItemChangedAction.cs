@@ -9,6 +9,8 @@ namespace Autodesk.Pelvotor.Api
         Move,
         Edit,
         EditInPlace,
-        Reset
+        Reset,
+        Cleared,
+        Saved
     }
 }

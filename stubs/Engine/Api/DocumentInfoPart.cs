@@ -1,0 +1,16 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.DocumentParts.DocumentInfoPart, the part of a document that tells
+// when the document as a whole changes (cleared, saved).
+using System;
+
+namespace Autodesk.Pelvotor.Api.DocumentParts
+{
+    public class DocumentInfoPart
+    {
+        public event EventHandler<SavedItemChangedEventArgs> Changed;
+
+        internal void RaiseChanged(SavedItemChangedEventArgs e)
+        {
+            Changed?.Invoke(this, e);
+        }
+    }
+}
