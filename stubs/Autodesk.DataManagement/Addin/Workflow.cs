@@ -50,8 +50,8 @@ namespace Autodesk.DataManagement.Addin.Workflow
     public class Download : Framework.Currency.Workflow
     {
         /// <summary>
-        /// Each file of the provider's list gets its version (a local path that is a folder gets the file in
-        /// it). A local copy that differs is replaced only when the provider agrees: a read-only (older) one,
+        /// Each file of the provider's list gets its version (a list entry naming the file's local folder gets
+        /// the file in it). A local copy that differs is replaced only when the provider agrees: a read-only (older) one,
         /// one checked out to the user, or one with local edits each ask their own question.
         /// </summary>
         public override Result Execute(object context)
@@ -71,7 +71,8 @@ namespace Autodesk.DataManagement.Addin.Workflow
                     var record = version != null ? connection.Store.FindByMasterId(version.MasterId) : connection.FindLocal(file.FullPathName);
                     if (record == null)
                         throw new SoapException(file.Name + " is not in the vault.", new System.Xml.XmlQualifiedName("1013"));
-                    string local = Directory.Exists(file.FullPathName) ? Path.Combine(file.FullPathName, record.Name) : file.FullPathName;
+                    // A list entry may name the local folder of the file rather than the file.
+                    string local = LocalPath.Same(file.FullPathName, connection.ToLocal(record.FolderPath)) ? Path.Combine(file.FullPathName, record.Name) : file.FullPathName;
                     IFile target = new Framework.Services.File(local);
                     bool wasCheckedOutToMe = connection.IsCheckedOutToMe(record) && LocalPath.Same(record.CheckOutSpec ?? string.Empty, local);
                     if (options.Action == DownloadOptions.Actions.Check_Out)
