@@ -7,11 +7,11 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class Document
     {
-        private readonly DocumentInfo m_info = new DocumentInfo();
+        private readonly DocumentParts.DocumentInfoPart m_info = new DocumentParts.DocumentInfoPart();
         private readonly SheetInfo m_active_sheet = new SheetInfo(SheetType.StandardView);
         private readonly Collection<View> m_views = new Collection<View>();
 
-        public DocumentInfo DocumentInfo { get { return m_info; } }
+        public DocumentParts.DocumentInfoPart DocumentInfo { get { return m_info; } }
 
         public SheetInfo ActiveSheet { get { return m_active_sheet; } }
 

@@ -10,6 +10,8 @@ namespace Autodesk.Pelvotor.Api
         Edit,
         EditInPlace,
         Reset,
+        Cleared,
+        Saved,
 
         // The render plug-in's names for the same changes.
         Added = Insert,

@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
         /// </summary>
         public void RunRules(IEnumerable<SelectorListItemVM> spec)
         {
-            DocumentModels models = Application.MainDocument.Models;
+            Api.DocumentParts.DocumentModels models = Application.MainDocument.Models;
             List<ModelItem> items = models.RootItemDescendantsAndSelf.ToList();
             foreach (SelectorListItemVM rule in spec)
             {
@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                 combo.CurrentItem = m_rule_sets.IndexOf(m_current);
         }
 
-        private void OnModelsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnModelsChanged(object sender, EventArgs e)
         {
             OnPropertyChanged(nameof(HasModels));
         }
