@@ -60,6 +60,16 @@ namespace Autodesk.Pelvotor.Api.DocumentParts
             RaiseChanged();
         }
 
+        public bool Remove(Model model)
+        {
+            if (!m_models.Contains(model))
+                return false;
+            CollectionChanging?.Invoke(m_document, EventArgs.Empty);
+            m_models.Remove(model);
+            RaiseChanged();
+            return true;
+        }
+
         internal void Clear()
         {
             if (m_models.Count == 0)
