@@ -6,5 +6,11 @@ namespace Autodesk.Windows
     {
         /// <summary>The keyboard shortcut shown with the tooltip.</summary>
         public string Shortcut { get; set; }
+
+        /// <summary>The tooltip's heading, the command's name.</summary>
+        public string Title { get; set; }
+
+        /// <summary>The tooltip's text below the heading.</summary>
+        public object Content { get; set; }
     }
 }
