@@ -379,6 +379,29 @@ namespace Autodesk.Windows
         public object Maximum { get; set; }
 
         public object Change { get; set; }
+
+        /// <summary>The value as the box shows it.</summary>
+        public string ValueText => ConvertToString(Value, System.Globalization.CultureInfo.CurrentCulture);
+
+        /// <summary>Sets the value from what was typed into the box; text that reads as no value is ignored.</summary>
+        public void SetValueFromText(string text)
+        {
+            object value = ConvertFromString(text, System.Globalization.CultureInfo.CurrentCulture);
+            if (value != null)
+            {
+                Value = value;
+            }
+        }
+
+        protected virtual string ConvertToString(object value, System.Globalization.CultureInfo info)
+        {
+            return value == null ? string.Empty : Convert.ToString(value, info);
+        }
+
+        protected virtual object ConvertFromString(string stringValue, System.Globalization.CultureInfo info)
+        {
+            return double.TryParse(stringValue, System.Globalization.NumberStyles.Float, info, out double d) ? (object)d : null;
+        }
     }
 
     /// <summary>A slider with an optional text box beside it.</summary>

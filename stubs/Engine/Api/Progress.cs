@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Progress
+    public partial class Progress
     {
         private readonly Stack<string> m_operations = new Stack<string>();
 

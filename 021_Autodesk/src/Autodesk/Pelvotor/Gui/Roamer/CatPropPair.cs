@@ -9,9 +9,6 @@ using System.Xml.Schema;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 
-using Autodesk.Internal.PelvotorGui;
-using Autodesk.Internal.Framework;
-using Autodesk.Internal.PelvotorStateManager;
 
 
 

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 
-using Autodesk.Internal.PelvotorGui;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {

@@ -9,12 +9,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
    /// Home-screen entry shown when the coordination-issues add-in is absent; it never loads a frame
    /// and only renders the error page.
    /// </summary>
-   public class PlaceholderCoordinationIssesPlugin : HomeScreenExtensionPlugin
+   public class PlaceholderCoordinationIssesPlugin : Api.Plugins.HomeScreenExtensionPlugin
    {
       public override string GetErrorHtml(HomeScreenError error)
       {
          // The session file name decides which product page the button links to.
-         string sessionFile = Autodesk.Pelvotor.Api.Interop.LcUSession.GetWideString("sessionfile");
+         string sessionFile = PelvoTor.clr.LcUSession.GetWideString("sessionfile");
 
          // Only the exact value "NAVMAN" selects "man"; any other session file, including an empty
          // one, selects "sim".

@@ -1,6 +1,6 @@
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer.PropsPanel;
-using Autodesk.Pelvotor.Gui.Roamer.PropsPanel.Settings;
+using static Autodesk.Pelvotor.Gui.Roamer.PropsPanel.Settings;
 using System;
 using System.ComponentModel;
 using System.Windows.Controls;

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using Autodesk.Windows;
+using ICommand = System.Windows.Input.ICommand;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Api.Interop;

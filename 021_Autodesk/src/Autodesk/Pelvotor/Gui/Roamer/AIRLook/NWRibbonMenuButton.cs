@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Windows;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 {
