@@ -19,13 +19,16 @@ using Forms = System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+  using LcOpDB = PelvoTor.clr.LcOpDB;
+  using LcUResource = PelvoTor.clr.LcUResource;
   internal static class LangHelper
   {
     private const LcUResourceLocaleInfoType LanguageCodeInfo = (LcUResourceLocaleInfoType)2;
 
     public static string GetAppStoreLanguage()
     {
-      LcUResource.PelvotorLanguage(out var str1, out var str2, LanguageCodeInfo);
+      string str1 = null, str2 = null;
+      LcUResource.PelvotorLanguage(ref str1, ref str2, LanguageCodeInfo);
       string upperInvariant1 = str1.ToUpperInvariant();
       string upperInvariant2 = str2.ToUpperInvariant();
       string appStoreLanguage;

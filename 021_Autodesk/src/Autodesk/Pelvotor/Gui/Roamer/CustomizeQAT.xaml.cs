@@ -239,7 +239,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         .ToHashSet();
       if (existing_command_ids.Contains(ribbon_item.Id))
       {
-        NWMessageBox.Show(Pelvotor.Api.Interop.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ItemExists", "This command already exists in the Quick Access Toolbar.***"));
+        NWMessageBox.Show(global::PelvoTor.clr.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ItemExists", "This command already exists in the Quick Access Toolbar.***"));
         return;
       }
 
@@ -252,14 +252,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // child below.
       if (m_vm.SelectedButton is QATButtonVM && existing_split_children_ids.Contains(ribbon_item.Id))
       {
-        NWMessageBox.Show(Pelvotor.Api.Interop.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ItemExistsAsSplitChild", "This command already exists in the Quick Access Toolbar as a child of a split button.***"));
+        NWMessageBox.Show(global::PelvoTor.clr.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ItemExistsAsSplitChild", "This command already exists in the Quick Access Toolbar as a child of a split button.***"));
         return;
       }
 
       // Don't let adding a split button if any of it's children buttons are already present.
       if (m_vm.SelectedButton is QATSplitButtonVM split_button && split_button.Children.Any(child => existing_command_ids.Contains(child.Item.Id) || existing_split_children_ids.Contains(child.Item.Id)))
       {
-        NWMessageBox.Show(Pelvotor.Api.Interop.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ChildExists", "A child of this split button already exists in the Quick Access Toolbar.***"));
+        NWMessageBox.Show(global::PelvoTor.clr.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ChildExists", "A child of this split button already exists in the Quick Access Toolbar.***"));
         return;
       }
 

@@ -97,7 +97,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     private void BuildCommandTree(RibbonTabCollection tabs)
     {
       // Since the application tab is not part of the ribbon bar's contextual tabs, we must always create it separately from the other tabs.
-      string application_tab_title = Pelvotor.Api.Interop.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ApplicationTab", "Application***");
+      string application_tab_title = global::PelvoTor.clr.LcUResource.FindString("RoamerGUI_UIStrings_CustomizeQAT_ApplicationTab", "Application***");
       List<QATTabVM> all_tabs = new List<QATTabVM>();
       // Separators are dropped because this list feeds the command picker, where only commands can
       // be chosen.

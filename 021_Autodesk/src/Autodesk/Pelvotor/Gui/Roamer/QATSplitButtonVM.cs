@@ -4,6 +4,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
   using System.Collections.Generic;
   using System.Linq;
   using Autodesk.Pelvotor.Gui.Command;
+  using Autodesk.Pelvotor.Gui.Interface;
   using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
   using Autodesk.Windows;
 

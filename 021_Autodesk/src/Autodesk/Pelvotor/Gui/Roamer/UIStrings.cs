@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
   /// <summary>
   /// Each property looks up its text by its own member name through ResolveString, so renaming a
   /// property changes the resource key it reads and silently falls back to the default text.

@@ -472,7 +472,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             this.Initialized += new EventHandler(NWRibbonFloatSlider_Initialized);
             // Plain numbers are parsed until Mode is set otherwise; the command's UnitMode is not
             // applied to this slider.
-            this.Mode = Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER;
+            this.Mode = Autodesk.Pelvotor.Gui.Interface.UnitType.None;
         }
 
         public NWRibbonSliderControl SliderControl
@@ -502,7 +502,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             // handlers.
             floatcmd.Execute(this,
               newValue,
-              Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.lcNUMERICEVENT_DRAG,
+              Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.Change,
               Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIPExecutionContextUi);
         }
 
@@ -574,7 +574,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             {
                 floatcmd.Execute(this,
                   this.Value,
-                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.lcNUMERICEVENT_END,
+                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.EndChange,
                   Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIPExecutionContextUi);
             }
         }
@@ -588,7 +588,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             {
                 floatcmd.Execute(this,
                   this.Value,
-                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.lcNUMERICEVENT_BEGIN,
+                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.BeginChange,
                   Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIPExecutionContextUi);
             }
         }
@@ -667,7 +667,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 {
                     switch (this.Mode)
                     {
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.None:
                             double tmp;
                             // TryParse uses the current culture, so the decimal separator follows
                             // the user's locale.
@@ -677,13 +677,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                                 success = true;
                             }
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_LINEAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Linear:
                             // Linear and angular parsing is taken as successful; a NaN result is
                             // filtered out just below.
                             val = UnitWatcher.StringToLinearDisplayValue(this.TextBox1Text);
                             success = true;
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_ANGULAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Angular:
                             val = UnitWatcher.StringToAngularDisplayValue(this.TextBox1Text);
                             success = true;
                             break;
@@ -752,7 +752,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             if (floatcmd == null) { return; }
             floatcmd.Execute(this,
               newValue,
-              Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.lcNUMERICEVENT_DRAG,
+              Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.Change,
               Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIPExecutionContextUi);
         }
 
@@ -839,13 +839,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 string stringValue = String.Empty;
                 switch (this.m_mode)
                 {
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.None:
                         stringValue = UnitWatcher.ValueToString(val);
                         break;
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_LINEAR:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.Linear:
                         stringValue = UnitWatcher.LinearDisplayValueToString(val);
                         break;
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_ANGULAR:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.Angular:
                         stringValue = UnitWatcher.AngularDisplayValueToString(val);
                         break;
                 }
@@ -865,7 +865,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 {
                     switch (this.m_mode)
                     {
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.None:
                             double newVal;
                             // TryParse uses the current culture.
                             if (Double.TryParse(stringValue, out newVal))
@@ -873,10 +873,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                                 possibleDoubleValue = newVal;
                             }
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_LINEAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Linear:
                             possibleDoubleValue = UnitWatcher.StringToLinearDisplayValue(stringValue);
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_ANGULAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Angular:
                             possibleDoubleValue = UnitWatcher.StringToAngularDisplayValue(stringValue);
                             break;
                     }
@@ -1077,7 +1077,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 // A typed value is sent as a single DRAG event, with no BEGIN or END around it.
                 floatcmd.Execute(this,
                   (double)possibleDoubleValue,
-                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.lcNUMERICEVENT_DRAG,
+                  Autodesk.Pelvotor.Gui.Interface.NumericCommandEventType.Change,
                   Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.lcUCIPExecutionContextUi);
             }
         }
@@ -1124,13 +1124,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 string stringValue = String.Empty;
                 switch (this.m_mode)
                 {
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.None:
                         stringValue = UnitWatcher.ValueToString(val);
                         break;
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_LINEAR:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.Linear:
                         stringValue = UnitWatcher.LinearDisplayValueToString(val);
                         break;
-                    case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_ANGULAR:
+                    case Autodesk.Pelvotor.Gui.Interface.UnitType.Angular:
                         stringValue = UnitWatcher.AngularDisplayValueToString(val);
                         break;
                 }
@@ -1149,17 +1149,17 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 {
                     switch (this.m_mode)
                     {
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_NUMBER:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.None:
                             double newVal;
                             if (Double.TryParse(source, out newVal))
                             {
                                 possibleDoubleValue = newVal;
                             }
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_LINEAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Linear:
                             possibleDoubleValue = UnitWatcher.StringToLinearDisplayValue(source);
                             break;
-                        case Autodesk.Pelvotor.Gui.Interface.UnitType.lcUNITTYPE_ANGULAR:
+                        case Autodesk.Pelvotor.Gui.Interface.UnitType.Angular:
                             possibleDoubleValue = UnitWatcher.StringToAngularDisplayValue(source);
                             break;
                     }

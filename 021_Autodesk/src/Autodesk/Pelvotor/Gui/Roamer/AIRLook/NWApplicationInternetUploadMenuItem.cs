@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Resources;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 {

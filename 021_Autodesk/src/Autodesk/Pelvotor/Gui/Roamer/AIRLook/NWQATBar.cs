@@ -6,11 +6,11 @@ using Autodesk.Windows;
 using Autodesk.Windows.ToolBars;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.Controls;
 using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// A static command item container which holds command items that can be added to a menu.
     /// </summary>

@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             Initialized += new EventHandler(NWRibbonMenuButton_Initialized);
 
             //Retrieve the font style and push it into the style setup
-            string sFont = Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("GenericGUI_DialogFont_FontFamily", "");
+            string sFont = global::PelvoTor.clr.LcUResource.FindString("GenericGUI_DialogFont_FontFamily", "");
 
             // The dialog font is applied to menu items only when the resource gives a font family.
             if (!String.IsNullOrEmpty(sFont))

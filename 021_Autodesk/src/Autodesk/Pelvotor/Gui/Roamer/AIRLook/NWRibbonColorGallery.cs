@@ -189,7 +189,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             // here.
             int prefcallerinfo = 0;
 
-            bool canExec = cmd.CanExecute(this, ref current_color, ref prefcallerinfo);
+            bool canExec = cmd.CanExecute(this, out current_color, out prefcallerinfo);
             // The colour is taken only when the command can execute; otherwise the previous swatch
             // stays.
             if (canExec)

@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
                 return;
             }
 
-            cmd.Execute(this, newValue, NumericCommandEventType.InteractiveInput, LcUCIPExecutionContext.eGUI);
+            cmd.Execute(this, newValue, NumericCommandEventType.Change, LcUCIPExecutionContext.eGUI);
         }
 
         #endregion Event

@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Windows;
+using CommandManager = Autodesk.Pelvotor.Gui.Command.CommandManager;
 using ICommand = System.Windows.Input.ICommand;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook

@@ -17,6 +17,8 @@ using Autodesk.Pelvotor.Gui.Common.View;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 {
+   using LcUResource = PelvoTor.clr.LcUResource;
+   using LcUSession = PelvoTor.clr.LcUSession;
    public static class NWRibbonUtil
    {
       private static Dictionary<RibbonItem, string> m_default_text_list = new Dictionary<RibbonItem, string>();
@@ -26,6 +28,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
       private static List<RibbonItem> m_idleUpdateMenuItems = null;
       private static List<RibbonItem> m_idleUpdateHelpItems = null;
       private static bool m_is_resource_merged = false;
+
+      /// <summary>
+      /// The application's resources, where the merged ribbon resources and tooltips are looked up.
+      /// </summary>
+      internal static ResourceDictionary Resources
+      {
+         get { return Application.Current.Resources; }
+      }
 
       /// <summary>
       /// Contains undo cached tooltip
