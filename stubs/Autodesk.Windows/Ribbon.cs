@@ -229,7 +229,6 @@ namespace Autodesk.Windows
 
     public class RibbonButton : RibbonCommandItem
     {
-        public System.Windows.Controls.Orientation Orientation { get; set; }
     }
 
     public class RibbonToggleButton : RibbonButton
@@ -416,7 +415,12 @@ namespace Autodesk.Windows
 
         public double Maximum { get; set; } = 100.0;
 
-        public System.Windows.Visibility TextBox1Visibility { get; set; } = System.Windows.Visibility.Collapsed;
+        public System.Windows.Visibility TextBox1Visibility
+        {
+            get => m_text_box1_visibility is System.Windows.Visibility v ? v : System.Windows.Visibility.Collapsed;
+            set => m_text_box1_visibility = value;
+        }
+        private object m_text_box1_visibility;
 
         public string TextBox1Text { get => m_text_box1_text; set { if (m_text_box1_text != value) { m_text_box1_text = value; NotifyPropertyChanged("TextBox1Text"); } } }
     }
