@@ -1,10 +1,10 @@
 using System;
 
-using PelvoTor.OdViewDll;
+using Autodesk.Pelvotor.OdViewDll;
 
-using PelvoTor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     /// <summary>
     /// Links a toolbar id and a name to the Guid of the docking window layout that hosts it. All

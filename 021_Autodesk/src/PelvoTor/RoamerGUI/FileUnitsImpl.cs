@@ -1,4 +1,4 @@
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     public partial class MainWindow
     {

@@ -1,4 +1,4 @@
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     /// <summary>
     /// Each member maps a command, window or message to the numeric topic id of its help page.

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
 	public enum HelpRoamer
 	{

@@ -8,24 +8,29 @@ using System.ComponentModel;
 
 using Janus.Windows.UI.Dock;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.Dock;
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Layout;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Events;
-using NW = PelvoTor.Gui.ToolkitWrappers;
-using PelvoTor.CommonGUI;
-using PelvoTor.CommonGUI.RoamerGUI;
-using PelvoTor.CommonGUI.OptionsEditor;
-using PelvoTor.OdViewDll;
-using PelvoTor.clr;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Dock;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Layout;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Events;
+using NW = Autodesk.Pelvotor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.Common;
+using Autodesk.Pelvotor.Gui.Roamer;
+#if WINFORMS_OPTIONS_EDITOR // the WinForms options editor (018 Gui.Common.OptionsEditor) is out of the build
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
+#endif
+using Autodesk.Pelvotor.OdViewDll;
 using clr = PelvoTor.clr;
-using PelvoTor.RoamerGUI.MFC;
+using Autodesk.Pelvotor.Gui.Roamer.MFC;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
+using PelvoTor.clr;
+using Autodesk.Pelvotor.Gui.LegacyToolbars;
+using ICommand = Autodesk.Pelvotor.Gui.Interface.IToolbarCommand;
+
 public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, ICommandCreator
 {
     // status bar controls dealt with in here
@@ -48,7 +53,9 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     /// </summary>
     public Dictionary<string, DockBarPlugin> pluginList = new Dictionary<string, DockBarPlugin>();
 
+#if STATE_WATCHER // 019's StateWatcher and MRUFileList are out of the build (the engine's state-watch layer and registry classes are missing)
     private StateWatcher m_option_watcher = null;
+#endif
 
     // Dock windows
     private IDockWindow commentsWnd;
@@ -99,7 +106,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     /// for OnCreateControl, because they need the window handle.
     /// </summary>
     public MainWindow()
-        : base(string.Empty)
+        : base()
     {
         // Called first so the native side is ready before any resource lookup or command handler
         // below touches it.
@@ -120,11 +127,11 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         }
 
         // Set up the location to read and store workspace files
-        string dataDir = LcUResource.GetDataSearchDir(clr.LcUResource.SearchDir.eProductRootDir);
+        string dataDir = LcUResource.GetDataSearchDir(clr.LcUResource.SearchDir.eDIR_USER);
         // Workspaces and the last-session layout both live under the product root data directory;
         // the dialog layout file shares the session file.
         WorkspaceDir = dataDir + "\\Workspaces";
-        SessionWorkspace = dataDir + "\\LastSession" + PelvoTor.Gui.Layout.Workspace.FileExtension;
+        SessionWorkspace = dataDir + "\\LastSession" + Gui.Layout.Workspace.FileExtension;
         LogDialog.DialogLayoutFile = SessionWorkspace;
 
         string defaultWorkspace = string.Empty;
@@ -175,7 +182,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // Add Object Maniupulation Toolbar commands
         if (LcOpSecurity.Check("commands.RoamerGUI_ObjManipCategory"))
         {
-            AddCommandHandler(new ObjManipToolbar());
+            AddCommandHandler(new ObjManipCommands());
         }
 
         // DragEnter and DragOver share a handler. Setting the Copy effect there is what lets the
@@ -187,7 +194,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // help related
         NWHelp.DefaultHelpFile = "roamer.chm";
         base.HelpFile = NWHelp.DefaultHelpFile;
-        base.HelpID = (int)HelpRoamer.helpHomePage;
+        base.HelpID = "helpHomePage";
 
         // The viewer must exist before RegisterDockWindow below, because a saved layout may name
         // its docking IDs.
@@ -231,12 +238,14 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         return false;
     }
 
+#if OLDER_MESSAGE_BOX // the older NWMessageBox.Result/Buttons are gone from the newer NWMessageBox (019), and nothing routes message boxes through the main window
     public override NWMessageBox.Result ShowMessageBox(string msg, string caption, NWMessageBox.Buttons buttons, NWMessageBox.Icon icon)
     {
         // Routed through the native side so message boxes match the native dialogs.
         Bridge.EMsgBoxResult result = Bridge.MessageBox(msg, MessageBoxBridge.GetMessageBoxButtons(buttons), MessageBoxBridge.GetMessageBoxIcon(icon));
         return MessageBoxBridge.GetMessageBoxResult(result);
     }
+#endif
 
     protected override void OnCreateControl()
     {
@@ -256,7 +265,9 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         Bridge.TooltipHandler = new MFC.MFCTooltipInterface();
 
         // needed for a number of classes
+#if OLDER_FILE_UNITS // UnitUtils.FileUnitInterface stands only in the older UnitUtils copies (019, 018), out of the build; the newer UnitUtils takes the document's units
         CommonGUI.UnitUtils.FileUnitInterface = new FileUnitsImpl();
+#endif
 
         // lay out the controls
         if (LoadLayoutOnStartup)
@@ -309,57 +320,57 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
         if (!LcOpSecurity.Check("nw_publish"))
         {
-            CommandManager.ShowCommand("RoamerGUI_FILE_PUBLISH", false);
+            ToolbarManager.ShowCommand("RoamerGUI_FILE_PUBLISH", false);
         }
 
         // Save is hidden only when neither file format can be written.
         if (!LcOpSecurity.Check("nwd_write") && !LcOpSecurity.Check("nwf_write"))
         {
-            CommandManager.ShowCommand("RoamerGUI_FILE_SAVE", false);
-            CommandManager.ShowCommand("RoamerGUI_FILE_SAVE_AS", false);
+            ToolbarManager.ShowCommand("RoamerGUI_FILE_SAVE", false);
+            ToolbarManager.ShowCommand("RoamerGUI_FILE_SAVE_AS", false);
         }
 
         if (!LcOpSecurity.Check("lcodpdbmfc"))
         {
-            CommandManager.ShowCommand("RoamerGUI_DataTools", false);
+            ToolbarManager.ShowCommand("RoamerGUI_DataTools", false);
         }
 
         if (!SessionSettings.FeatureStatsGraphs())
         {
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_TIME_GRAPH", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_RATE_GRAPH", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_MEM_ALLOC_GRAPH", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_MEM_USAGE_GRAPH", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_TIME_GRAPH", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_RATE_GRAPH", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_MEM_ALLOC_GRAPH", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_MEM_USAGE_GRAPH", false);
         }
 
         if (!SessionSettings.FeatureDisplayStatus())
         {
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_FRAME_AVG", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_TIME_AVG", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_RATE_AVG", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_MEM_ALLOC_CALC", false);
-            CommandManager.ShowCommand("RoamerGUI_OM_STATS_MEM_USAGE_CALC", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_FRAME_AVG", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_TIME_AVG", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_RATE_AVG", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_MEM_ALLOC_CALC", false);
+            ToolbarManager.ShowCommand("RoamerGUI_OM_STATS_MEM_USAGE_CALC", false);
             // The Status Display menu is hidden only when it has nothing left, meaning both the
             // averages and the graphs are off.
             if (!SessionSettings.FeatureStatsGraphs())
             {
-                CommandManager.ShowCommand("RoamerGUI_StatusDisplayMenu", false);
+                ToolbarManager.ShowCommand("RoamerGUI_StatusDisplayMenu", false);
             }
         }
 
         if (!SessionSettings.FeatureSpeedBench())
         {
-            CommandManager.ShowCommand("RoamerGUI_SPEED_BENCHMARK", false);
+            ToolbarManager.ShowCommand("RoamerGUI_SPEED_BENCHMARK", false);
         }
 
         if (!SessionSettings.FeatureSpeedTime())
         {
-            CommandManager.ShowCommand("RoamerGUI_SPEED_TIME_ANIM", false);
+            ToolbarManager.ShowCommand("RoamerGUI_SPEED_TIME_ANIM", false);
         }
 
         if (!LcOpSecurity.Check("customize_gui"))
         {
-            CommandManager.AllowCustomizeCommands = false;
+            ToolbarManager.AllowCustomizeCommands = false;
         }
     }
 
@@ -368,12 +379,12 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 	/// A command id that doesn't name an ECmdId member makes Enum.Parse throw ArgumentException,
 	/// and the command is then ignored.
 	/// </summary>
-	public override void DoCmd(PelvoTor.Gui.Interface.ICommand command)
+	public override void DoCmd(IBaseCommand command)
 	{
 		try
 		{
 			// Case-sensitive parse, so command ids must match the enum member names exactly.
-			OdViewDll.Bridge.ECmdId id = (OdViewDll.Bridge.ECmdId)Enum.Parse(typeof(OdViewDll.Bridge.ECmdId), command.Id);
+			OdViewDll.Bridge.ECmdId id = (OdViewDll.Bridge.ECmdId)Enum.Parse(typeof(OdViewDll.Bridge.ECmdId), command.CommandId);
 
 			OdViewDll.Bridge.DoCmd(id);
 		}
@@ -383,7 +394,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 		}
 	}
 
-    public override ICommandCreator CommandCreator
+    public ICommandCreator CommandCreator
     {
         get
         {
@@ -404,8 +415,8 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     /// </summary>
     public ICommand CreateCommand(string uniqueName)
     {
-        NW.NWCommand command = null;
-        if (CommandManager.GetCommand(uniqueName) == null)
+        ToolbarCommand command = null;
+        if (ToolbarManager.GetToolbarCommand(uniqueName) == null)
         {
             // create the command
             command = new MFC.MFCCommand(uniqueName);
@@ -413,7 +424,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         else
         {
             // get the existing command
-            command = CommandManager.GetCommand(uniqueName) as NW.NWCommand;
+            command = ToolbarManager.GetToolbarCommand(uniqueName) as ToolbarCommand;
         }
 
         return command;
@@ -444,7 +455,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
         Bridge.TooltipHandler = null;
         // The CLR exit result becomes the process error code.
-        ErrorCode = PelvoTor.OdViewDll.InitDll.ExitCLR();
+        ErrorCode = OdViewDll.InitDll.ExitCLR();
     }
 
     protected override void OnActivateApp(bool active)
@@ -472,7 +483,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // behind it.
         if (StartUpWarning && !Bridge.IsSplashScreenDisplayed())
         {
-            PelvoTor.Gui.Layout.Workspace.ReportStartUpError();
+            Gui.Layout.Workspace.ReportStartUpError();
             StartUpWarning = false;
         }
 
@@ -567,13 +578,13 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
                 Keys modifiers = ModifierKeys;
                 Keys keyData = modifiers | keyCode;
 
-                for (int index = 0; index < CommandManager.CommandCount; ++index)
+                for (int index = 0; index < ToolbarManager.CommandCount; ++index)
                 {
-                    ICommand command = CommandManager.GetCommand(index);
-                    if (keyData == command.Shortcut)
+                    ICommand command = ToolbarManager.GetToolbarCommand(index);
+                    if (keyData == (Keys)command.Shortcut)
                     {
                         if (command.Enabled)
-                            CommandManager.InvokeCommand(command);
+                            ToolbarManager.InvokeCommand(command);
 
                         return true;
                     }
@@ -597,7 +608,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             MFCControl mfcControl = window.Contents as MFCControl;
             if (mfcControl != null)
             {
-                mfcControl.Activate();
+                mfcControl.Activate(true);
             }
         }
     }
@@ -797,6 +808,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     #region Optionset handling
 
+#if WINFORMS_OPTIONS_EDITOR // the WinForms options editor (018 Gui.Common.OptionsEditor: OptionsEditorDlg, ControlFactory, CtrlGenT) is out of the build
     public void RoamerGUI_EditOptions_OnCmd(ICommand command)
     {
         // Holding shift also shows the shared option pages.
@@ -829,6 +841,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // Let any op option sets use the picker control.
         CustomControlGenerator.CtrlGenT<Point3dPickerControl>.AddControl(factory, "point3d", ControlFactory.eLevel.eStandard);
     }
+#endif
 
     public void RoamerGUI_EditOptions_OnCmdUI(ICommand command)
     {
@@ -840,7 +853,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     public void RoamerGUI_CustomizeCommands_OnCmd(ICommand command)
     {
-        CommandManager.CustomizeCommands();
+        ToolbarManager.CustomizeCommands();
     }
 
     public void RoamerGUI_CustomizeCommands_OnCmdUI(ICommand command)
@@ -857,6 +870,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     // Refresh the GUI status when an option item is changed.
     private void OptionWatchInit()
     {
+#if STATE_WATCHER // 019's StateWatcher and MRUFileList are out of the build (the engine's state-watch layer and registry classes are missing)
         if (m_option_watcher == null)
         {
             m_option_watcher = new StateWatcher();
@@ -864,13 +878,16 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             // Every global options change reapplies the MRU length.
             m_option_watcher.OnNotify += (elementClass, part, access, watcher) => { GlobalOptionsRefresh();  };
         }
+#endif
     }
 
     private void GlobalOptionsRefresh()
     {
+#if STATE_WATCHER
         // Update the mru count.
         MRUFileList fileList = MRUFileList.GetMRUFileList();
         fileList.MaxLength = MruState.FileCount;
+#endif
     }
 
     #endregion
@@ -956,7 +973,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         if (tiltWnd != null)
         {
             // The tilt bar docks only at the left or right and never auto-hides.
-            tiltWnd.DisableDocking = DockPosition.eTop | DockPosition.eBottom;
+            tiltWnd.DisableDocking = DockPosition.Top | DockPosition.Bottom;
             tiltWnd.CanAutoHide = false;
         }
         propertiesWnd = CreateMfcDockWindow(propertiesCtrl, NWString.GetResString("RoamerGUI_Properties"), new Guid("{5449343B-2B07-4898-BDDE-54C73256D4AA}"), false, true);
@@ -984,7 +1001,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
         // The viewer is attached again after docking, because the constructor added it directly to
         // Controls.
-        m_docked_view.DisplayTitleBar = TriStateBool.eFalse;
+        m_docked_view.DisplayTitleBar = TriStateBool.False;
         m_docked_view.Viewer = roamerView;
         AddDockWindow(m_docked_view);
 
@@ -1004,6 +1021,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     /// </summary>
     private void LoadPlugin(string pluginName, ref IDockWindow wnd, string defaultTitle)
     {
+#if OLDER_PLUGIN_DB // LcOpDB.GetPluginByName, LcOpExportPlugin.GetUserString and LcOpPluginEnum.Caps.eExportAny stand in no PelvoTor.clr wrapper (the older engine plug-in DB)
         if (pluginList.ContainsKey(pluginName))
         {
             DockBarPlugin theItem = pluginList[pluginName];
@@ -1027,6 +1045,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             }
             wnd = CreateMfcDockWindow(ctrl, userString, theItem.DockWindowID, false, true);
         }
+#endif
     }
 
     protected override void LoadSafeDockLayout()
@@ -1057,11 +1076,11 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             IDockWindowLayout wndLayout = layout.Add(commentsWnd);
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
-            wndLayout.DockPosition = DockPosition.eBottom;
+            wndLayout.DockPosition = DockPosition.Bottom;
         }
 
-        IDockGroupLayout group = layout.CreateGroup(DockGroupType.eTabbed);
-        group.DockPosition = DockPosition.eLeft;
+        IDockGroupLayout group = layout.CreateGroup(DockGroupType.Tab);
+        group.DockPosition = DockPosition.Left;
 
         if (selectionTreeWnd != null)
         {
@@ -1086,11 +1105,11 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             IDockWindowLayout wndLayout = layout.Add(tiltWnd);
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
-            wndLayout.DockPosition = DockPosition.eRight;
+            wndLayout.DockPosition = DockPosition.Right;
         }
 
-        IDockGroupLayout rightGroup = layout.CreateGroup(DockGroupType.eTabbed);
-        rightGroup.DockPosition = DockPosition.eRight;
+        IDockGroupLayout rightGroup = layout.CreateGroup(DockGroupType.Tab);
+        rightGroup.DockPosition = DockPosition.Right;
 
         if (propertiesWnd != null)
         {
@@ -1116,7 +1135,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             IDockWindowLayout wndLayout = layout.Add(clashWnd);
             wndLayout.Closed = true;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
         }
 
         if (timelinerWnd != null)
@@ -1124,7 +1143,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             IDockWindowLayout wndLayout = layout.Add(timelinerWnd);
             wndLayout.Closed = true;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
         }
 
         if (presenterWnd != null)
@@ -1132,14 +1151,14 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             IDockWindowLayout wndLayout = layout.Add(presenterWnd);
             wndLayout.Closed = true;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
         }
 
         if (findCommentsWnd != null)
         {
             IDockWindowLayout wndLayout = layout.Add(findCommentsWnd);
             wndLayout.Closed = true;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
         }
 
@@ -1147,7 +1166,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             IDockWindowLayout wndLayout = layout.Add(findItemsWnd);
             wndLayout.Closed = true;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
         }
 
@@ -1155,7 +1174,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             IDockWindowLayout wndLayout = layout.Add(measureWnd);
             wndLayout.Closed = true;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
         }
 
@@ -1163,7 +1182,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             IDockWindowLayout wndLayout = layout.Add(redlineWnd);
             wndLayout.Closed = true;
-            wndLayout.DockPosition = DockPosition.eNone;
+            wndLayout.DockPosition = DockPosition.None;
             wndLayout.FloatingLocation = floatingLocation = floatingLocation + offset;
         }
 
@@ -1171,7 +1190,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         if (m_docked_view != null)
         {
             IDockWindowLayout wndLayout =  layout.Add(m_docked_view);
-            wndLayout.DockPosition = DockPosition.eFill;
+            wndLayout.DockPosition = DockPosition.Fill;
         }
 
         return layout;
@@ -1211,7 +1230,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     {
         if (window != null)
         {
-            window.HelpID = (int)value;
+            window.HelpID = value.ToString();
 
             if (!string.IsNullOrEmpty(helpFile))
             {
@@ -1478,7 +1497,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             statusControls[(int)Pane.ePANE_MEM_ALLOC] = MakeLabel(labelBarWidth);
             statusControls[(int)Pane.ePANE_MEM_USAGE] = MakeLabel(labelBarWidth);
 
-            OdViewDll.StatusBar.SetStatusBarControls(statusControls, (PelvoTor.Gui.ToolkitWrappers.NWForm)this);
+            OdViewDll.StatusBar.SetStatusBarControls(statusControls, (NW.NWForm)this);
         }
     }
 
@@ -2093,7 +2112,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     public void RoamerGUI_OM_VIEW_SECTION_BAR_OnCmd(ICommand command)
     {
-        IToolbar toolbar = CommandManager.GetToolbar("RoamerGUI_SectioningToolbar");
+        IToolbar toolbar = ToolbarManager.GetToolbar("RoamerGUI_SectioningToolbar");
         if (toolbar != null)
         {
             toolbar.Visible = !toolbar.Visible;
@@ -2102,7 +2121,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     public void RoamerGUI_OM_VIEW_SECTION_BAR_OnCmdUI(ICommand command)
     {
-        IToolbar toolbar = CommandManager.GetToolbar("RoamerGUI_SectioningToolbar");
+        IToolbar toolbar = ToolbarManager.GetToolbar("RoamerGUI_SectioningToolbar");
         if (toolbar != null)
         {
             command.On = toolbar.Visible;
@@ -2263,8 +2282,8 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     {
         SaveFileDialog dlg = new SaveFileDialog();
         dlg.Title = NWString.GetResString("RoamerGUI_SaveWorkspace_DlgTitle");
-        dlg.DefaultExt = PelvoTor.Gui.Layout.Workspace.FileExtension.TrimStart('.');
-        dlg.Filter = "Workspace files (*" + PelvoTor.Gui.Layout.Workspace.FileExtension + ")|*" + PelvoTor.Gui.Layout.Workspace.FileExtension;
+        dlg.DefaultExt = Gui.Layout.Workspace.FileExtension.TrimStart('.');
+        dlg.Filter = "Workspace files (*" + Gui.Layout.Workspace.FileExtension + ")|*" + Gui.Layout.Workspace.FileExtension;
         dlg.AddExtension = true;
         dlg.InitialDirectory = WorkspaceDir;
         dlg.OverwritePrompt = true;
@@ -2278,8 +2297,8 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     {
         OpenFileDialog dlg = new OpenFileDialog();
         dlg.Title = NWString.GetResString("RoamerGUI_LoadWorkspace_DlgTitle");
-        dlg.DefaultExt = PelvoTor.Gui.Layout.Workspace.FileExtension.TrimStart('.');
-        dlg.Filter = "Workspace files (*" + PelvoTor.Gui.Layout.Workspace.FileExtension + ")|*" + PelvoTor.Gui.Layout.Workspace.FileExtension + "|All files (*.*)|*.*";
+        dlg.DefaultExt = Gui.Layout.Workspace.FileExtension.TrimStart('.');
+        dlg.Filter = "Workspace files (*" + Gui.Layout.Workspace.FileExtension + ")|*" + Gui.Layout.Workspace.FileExtension + "|All files (*.*)|*.*";
         dlg.AddExtension = true;
         dlg.InitialDirectory = WorkspaceDir;
         dlg.CheckFileExists = true;
@@ -2291,7 +2310,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     public void RoamerGUI_WorkspaceMenu_OnCmd(ICommand command)
     {
-        IToolbar toolbar = CommandManager.GetToolbar("RoamerGUI_WorkspaceToolbar");
+        IToolbar toolbar = ToolbarManager.GetToolbar("RoamerGUI_WorkspaceToolbar");
         // Assumes the workspace toolbar exists and contains this command.
         ICommand menuCommand = toolbar.GetCommand(command.Id);
         menuCommand.Expand();
@@ -2367,7 +2386,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         LoadWorkspace(command.Id);
     }
 
-    private void LoadWorkspace(string filepath)
+    public void LoadWorkspace(string filepath)
     {
         if (m_docked_view != null && m_docked_view != SplitViewer.ActiveView)
         {
@@ -2378,7 +2397,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // which stops the fallback from looping.
         if (!LoadSavedLayout(filepath) && !filepath.Equals(DefaultWorkspace, StringComparison.OrdinalIgnoreCase))
         {
-            PelvoTor.Gui.Layout.Workspace.ReportError(filepath);
+            Gui.Layout.Workspace.ReportError(filepath);
             LoadDefaultWorkspace();
         }
 
@@ -2431,6 +2450,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
     #region ExportBarPlugin
     protected void ActivateHelpTool(string pluginName)
     {
+#if OLDER_PLUGIN_DB // LcOpDB.GetPluginByName, LcOpExportPlugin.GetUserString and LcOpPluginEnum.Caps.eExportAny stand in no PelvoTor.clr wrapper (the older engine plug-in DB)
         clr.LcOwApplication theApp = PelvoTor.clr.LcOwApplication.Application();
         clr.LcOwDocument myDoc = theApp.EditDocuments().ItemAt(0);
 
@@ -2439,6 +2459,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             ExportPluginCommands.DoExport(theTool, clr.LcOpPluginEnum.Caps.eExportAny);
         }
+#endif
     }
 
     /// <summary>
@@ -2450,6 +2471,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         // uncheck it by default.
         command.On = false;
 
+#if OLDER_PLUGIN_DB // LcOpDB.GetPluginByName, LcOpExportPlugin.GetUserString and LcOpPluginEnum.Caps.eExportAny stand in no PelvoTor.clr wrapper (the older engine plug-in DB)
         clr.LcOwApplication theApp = PelvoTor.clr.LcOwApplication.Application();
         clr.LcOwDocument myDoc = theApp.EditDocuments().ItemAt(0);
 
@@ -2464,6 +2486,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             command.Enabled = theTool.CanExport(clr.LcOpPluginEnum.Caps.eExportAny, myDoc);
         }
+#endif
     }
 
     #endregion
@@ -2674,6 +2697,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     public void RoamerGUI_RecentFiles_OnPopup(ICommand command)
     {
+#if OLDER_MRU_LIST // the older MRUFileList (019) is out of the build; the newer MRUFileCommands fill the recent files
         IMenu menu = command as IMenu;
         if (menu != null)
         {
@@ -2704,6 +2728,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             }
 
         }
+#endif
     }
 
     public void OpenRecentFile(ICommand command)

@@ -1,7 +1,7 @@
-using PelvoTor.Gui;
-using PelvoTor.OdViewDll;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.OdViewDll;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using MFCMessageBoxResult = Bridge.EMsgBoxResult;
     using MFCMessageBoxButtons = Bridge.EMsgBoxButtons;

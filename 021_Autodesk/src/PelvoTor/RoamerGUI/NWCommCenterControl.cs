@@ -8,11 +8,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Janus.Windows.ExplorerBar;
 using PelvoTor.clr;
-using PelvoTor.OdViewDll;
-using PelvoTor.Gui;
+using Autodesk.Pelvotor.OdViewDll;
+using Autodesk.Pelvotor.Gui;
 
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     ///The comm center panel that is inserted in to the AutoStitch window
 

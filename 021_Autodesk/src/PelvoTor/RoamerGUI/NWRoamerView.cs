@@ -3,21 +3,21 @@ using System.Drawing;
 
 using System.Windows.Forms;
 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Command;
-using PelvoTor.Gui.Interface;
-using PelvoTor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Command;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
-using PelvoTor.OdViewDll;
+using Autodesk.Pelvotor.OdViewDll;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
     /// <summary>
     /// Viewer control that takes part in the help system. Help goes first to the active command
     /// bar, then to the override handlers, then to NWHelp.
     /// </summary>
     [System.CLSCompliant(false)]
-    public class NWRoamerView : PelvoTor.controls.Viewer, IHelp
+    public class NWRoamerView : Autodesk.Pelvotor.Api.Controls.ViewControl, IHelp
     {
         private string    helpFile;
         private int       helpID;
@@ -60,10 +60,10 @@ namespace PelvoTor.RoamerGUI
         /// <summary>
         /// Re-exposes the base Document with new.
         /// </summary>
-        public new PelvoTor.controls.Document Document
+        public new Autodesk.Pelvotor.Api.Controls.DocumentControl Document
         {
-            get { return base.Document; }
-            set { base.Document = value; }
+            get { return base.DocumentControl; }
+            set { base.DocumentControl = value; }
         }
 
         public IViewer DockingParent
@@ -119,9 +119,9 @@ namespace PelvoTor.RoamerGUI
         {
            // If the active command bar handles the request, the override handlers and the default
            // help are both skipped.
-           if (NWCommandContainer.ActiveCommandBar != null)
+           if (Autodesk.Pelvotor.Gui.LegacyToolbars.LegacyCommandContainer.ActiveCommandBar != null)
            {
-               if (NWCommandContainer.ActiveCommandBar.RequestHelp())
+               if (Autodesk.Pelvotor.Gui.LegacyToolbars.LegacyCommandContainer.ActiveCommandBar.RequestHelp())
                    return;
             }
             OverrideHelpArgs args = new OverrideHelpArgs();
@@ -131,6 +131,23 @@ namespace PelvoTor.RoamerGUI
             // The default help is shown only when no override handler set Handled.
             if (!args.Handled)
                 NWHelp.ShowHelp(this);
+        }
+
+        // The newer IHelp names help topics by string and asks the view for help at a point.
+        string IHelp.HelpID
+        {
+            get { return HelpID.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+            set { int id; HelpID = int.TryParse(value, out id) ? id : 0; }
+        }
+
+        public bool TryShowHelpForHighlight()
+        {
+            return false;
+        }
+
+        public bool TryShowHelpAtScreenPoint(Point screenPos)
+        {
+            return false;
         }
      
         #endregion

@@ -1,12 +1,12 @@
 using System.Drawing;
 using PelvoTor.clr;
-using PelvoTor.Gui;
-using PelvoTor.Gui.ToolkitWrappers;
-using PelvoTor.Gui.Logic;
-using PelvoTor.Gui.Interface;
-using PelvoTor.CommonGUI.OptionsEditor;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.ToolkitWrappers;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
 	/// <summary>
 	/// Bridges the host framework's context-menu requests to this form's command manager.

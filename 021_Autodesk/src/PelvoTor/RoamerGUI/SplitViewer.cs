@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace PelvoTor.RoamerGUI
+namespace Autodesk.Pelvotor.Gui.Roamer
 {
-	using PelvoTor.Gui;
-	using PelvoTor.Gui.Interface;
-	using PelvoTor.Gui.ToolkitWrappers;
+	using Autodesk.Pelvotor.Gui;
+	using Autodesk.Pelvotor.Gui.Interface;
+	using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
 	/// <summary>
 	/// A dockable window holding one view of the shared document.
@@ -138,16 +138,16 @@ namespace PelvoTor.RoamerGUI
 			// View 0 is shown without a title bar, and every other view shows one.
 			if (viewNumber == 0)
 			{
-				DisplayTitleBar = TriStateBool.TRI_FALSE;
+				DisplayTitleBar = TriStateBool.False;
 			}
 			else
 			{
-				DisplayTitleBar = TriStateBool.TRI_TRUE;
+				DisplayTitleBar = TriStateBool.True;
 			}
-			ShowBorder = TriStateBool.TRI_FALSE;
+			ShowBorder = TriStateBool.False;
 
 			NWRoamerView roamerView = new NWRoamerView();
-			roamerView.Document = NWDocument.Document;
+			roamerView.Document = Autodesk.Pelvotor.Gui.Common.NWDocument.DocumentControl;
 			roamerView.DockingParent = this;
 			Viewer = roamerView;
 		}
@@ -228,7 +228,7 @@ namespace PelvoTor.RoamerGUI
 				roamerView = value;
 				InnerContainer.Controls.Clear();
 				InnerContainer.Controls.Add(roamerView);
-				roamerView.Dock = DockStyle.Fill;
+				roamerView.Dock = System.Windows.Forms.DockStyle.Fill;
 			}
 		}
 
@@ -261,19 +261,19 @@ namespace PelvoTor.RoamerGUI
 			// If we're just a single floating element without any groups or docks, there's a bug
 			// with the render window (it doesn't render correctly), so just create a new dock rather
 			// than a group
-			if (Dock == DockPosition.FLOATING)
+			if (Dock == DockPosition.Floating)
 			{
 				// A floating window is not grouped; the new window is docked to the right at half
 				// this window's width.
 				newWindow.Width = this.Width/2;
 				NWForm.ApplicationMainWnd.AddDockWindow(newWindow);
-				newWindow.Dock = DockPosition.RIGHT;
+				newWindow.Dock = DockPosition.Right;
 			}
 			else
 			{
 				// SPLIT_HORIZONTAL places the two views side by side, which matches the vertical
 				// split this method names.
-				CreateGroup(DockGroupType.SPLIT_HORIZONTAL, newWindow);
+				CreateGroup(DockGroupType.HorizontalTile, newWindow);
 			}
 
 			splittingActiveView = false;
@@ -298,17 +298,17 @@ namespace PelvoTor.RoamerGUI
 			}
 
 			// See comment in SplitVertical above for the reason for this extra step
-			if (Dock == DockPosition.FLOATING)
+			if (Dock == DockPosition.Floating)
 			{
 				// The new window is docked to the bottom at half this window's height.
 				newWindow.Height = this.Height/2;
 				NWForm.ApplicationMainWnd.AddDockWindow(newWindow);
-				newWindow.Dock = DockPosition.BOTTOM;
+				newWindow.Dock = DockPosition.Bottom;
 			}
 			else
 			{
 				// SPLIT_VERTICAL stacks the two views one above the other.
-				CreateGroup(DockGroupType.SPLIT_VERTICAL, newWindow);
+				CreateGroup(DockGroupType.VerticalTile, newWindow);
 			}
 
 			splittingActiveView = false;

@@ -50,8 +50,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
             var added = new List<PluginRecord>();
             foreach (var type in types)
             {
-                if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters
-                    || !typeof(Plugin).IsAssignableFrom(type) || !type.IsDefined(typeof(PluginAttribute), false))
+                if (!IsPluginType(type))
                     continue;
                 var record = CreateRecord(type);
                 if (FindPlugin(record.Id) != null)
@@ -63,6 +62,25 @@ namespace Autodesk.Pelvotor.Api.Plugins
             {
                 if (record is EventWatcherPluginRecord || record is RenderPluginRecord)
                     record.TryLoadPlugin();
+            }
+        }
+
+        // A [Plugin] class; a type whose fields or bases cannot load here (e.g. WPF ones under Mono) is
+        // left out too.
+        private static bool IsPluginType(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters
+                    && typeof(Plugin).IsAssignableFrom(type) && type.IsDefined(typeof(PluginAttribute), false);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return false;
             }
         }
 

@@ -4,16 +4,16 @@ using System.Windows.Forms;
 using System.IO;
 
 using PelvoTor.clr;
-using PelvoTor.OdViewDll;
-using PelvoTor.RoamerGUI;
+using Autodesk.Pelvotor.OdViewDll;
+using Autodesk.Pelvotor.Gui.Roamer;
 using PelvoTor; 
-using PelvoTor.Gui;
-using PelvoTor.Gui.Interface;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Interface;
 
 
 #pragma warning disable 0673
 
-namespace PelvoTor.RoamerGUI.AutoRecover
+namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 {
     /// <summary>
     /// Base for auto-save and crash recovery. Subclasses supply the registry, the timer, dialogs,

@@ -1,25 +1,25 @@
 using System;
 
-using PelvoTor.Gui.ToolkitWrappers;
-using PelvoTor.OdViewDll;
+using Autodesk.Pelvotor.Gui.LegacyToolbars;
+using Autodesk.Pelvotor.OdViewDll;
 
-namespace PelvoTor.RoamerGUI.MFC
+namespace Autodesk.Pelvotor.Gui.Roamer.MFC
 {
     /// <summary>
     /// Command that can show help by topic id from the bridge command enum before falling back to
     /// the base help.
     /// </summary>
-    public class MFCCommand : NWCommand
+    public class MFCCommand : ToolbarCommand
     {
         public MFCCommand( String uniqueName) : base( uniqueName ){}
-        public MFCCommand(NWCommand baseCommand) : base( baseCommand ) {}
+        public MFCCommand(ToolbarCommand baseCommand) : base( baseCommand ) {}
         public MFCCommand( string text, String uniqueName ) : base( uniqueName ) { }
 
         public override void ShowHelp()
         {
             // The bridge lookup is used only when no explicit HelpID is set and a help file is
             // known.
-            if (HelpID == 0)
+            if (string.IsNullOrEmpty(HelpID))
             {
                 if (!String.IsNullOrEmpty(HelpFile))
                 {

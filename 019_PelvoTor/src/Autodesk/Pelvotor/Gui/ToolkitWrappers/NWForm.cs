@@ -19,7 +19,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
     /// <summary>
     /// The application's main window base.
     /// </summary>
-    public class NWForm : Form, IDialogParent, ICommandLinker, IMessageFilter
+    public partial class NWForm : Form, IDialogParent, ICommandLinker, IMessageFilter
     {
         private static NWForm s_application_main_wnd;
         private static Form s_deactivated_active_form;

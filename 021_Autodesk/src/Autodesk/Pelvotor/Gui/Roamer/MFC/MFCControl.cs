@@ -47,6 +47,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer.MFC
       /// <summary>
       /// Assumes a handle was found; with Loaded false, m_handle is null here.
       /// </summary>
+      public void AutohideActiveChanged(object sender, DockWindowAutohideArgs e)
+      {
+         if (!Bridge.Closing)
+         {
+            m_handle.ShowWindow(e.Active);
+         }
+      }
+
       public void ClosedChanged(DockWindowClosedArgs e)
       {
          // DiamondUI can ask us to change the window state after the main Pelvotor

@@ -5,20 +5,21 @@ namespace Autodesk.Pelvotor.Gui.Roamer.MFC
 
    using Autodesk.Pelvotor.Gui.Interface;
    using Autodesk.Pelvotor.OdViewDll;
+   using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 
    /// <summary>
    /// Shows one tooltip at a time on the nearest dock window that contains the control.
    /// </summary>
    public class MFCTooltipInterface: ITooltipCB
    {
-      IDockWindow m_last_tipwnd = null;
+      NWDockWindow m_last_tipwnd = null;
 
       public void Trigger(string text, Control owner)
       {
          // Hides the previous tooltip first, even when no dock window is found below.
          Clear();
          
-         IDockWindow tip_owner = null;
+         NWDockWindow tip_owner = null;
          // Walks up the parents until one is a dock window; if none is found, nothing is shown.
          while (tip_owner == null)
          {
@@ -26,7 +27,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.MFC
             {
                return;
             }
-            tip_owner = owner as IDockWindow;
+            tip_owner = owner as NWDockWindow;
             owner = owner.Parent;
          }
 
