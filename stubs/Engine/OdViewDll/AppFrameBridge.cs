@@ -1,5 +1,5 @@
-// Engine stand-in: Autodesk.Pelvotor.OdViewDll.AppFrameBridge, the native application frame: its colour
-// themes and the heartbeat the idle monitor sends. No part holds it; called members only.
+// Engine stand-in: Autodesk.Pelvotor.OdViewDll.AppFrameBridge, the bridge to the native application
+// frame around the ribbon; the GUI names its colour themes. No part holds it; called members only.
 namespace Autodesk.Pelvotor.OdViewDll
 {
     public static partial class AppFrameBridge
@@ -8,14 +8,6 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
             dark,
             light,
-        }
-
-        /// <summary>The last heartbeat: whether the user was active.</summary>
-        public static bool LastHeartBeat { get; private set; }
-
-        public static void HeartBeat(bool active)
-        {
-            LastHeartBeat = active;
         }
     }
 }

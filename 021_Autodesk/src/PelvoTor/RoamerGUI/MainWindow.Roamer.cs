@@ -108,10 +108,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
         }
 
-        /// <summary>Selects the item the quick find found; nothing when it found none.</summary>
+        /// <summary>Tells the panels the item the quick find found (the engine selected it).</summary>
         public void OnQuickItemFound(Autodesk.Pelvotor.Api.NamedConstant item)
         {
+            QuickItemFound?.Invoke(this, item);
         }
+
+        /// <summary>Raised with the item a quick find found (null when none), for the panels that show it.</summary>
+        public event EventHandler<Autodesk.Pelvotor.Api.NamedConstant> QuickItemFound;
 
         protected override void OnDockWndClosedChanged(object sender, EventArgs e)
         {
@@ -134,6 +138,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         private void ActivateEventPlugins()
         {
+            Autodesk.Pelvotor.Api.Application.RaiseGuiCreated();
+
             foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
             {
                 PelvoTor.api.v0600.IEventPlugin events = plugin.PluginInterface as PelvoTor.api.v0600.IEventPlugin;

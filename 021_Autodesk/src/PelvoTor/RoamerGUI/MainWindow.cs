@@ -185,6 +185,9 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             AddCommandHandler(new ObjManipCommands());
         }
 
+        // The newer command handlers, added the same way.
+        AddRoamerCommandHandlers();
+
         // DragEnter and DragOver share a handler. Setting the Copy effect there is what lets the
         // drop through to MainWindow_DragDrop.
         DragDrop += new DragEventHandler(MainWindow_DragDrop); 
@@ -995,6 +998,9 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         LoadPlugin("lcodpclash", ref clashWnd, clr.LcUResource.FindString("clash"));
         LoadPlugin("lcodptimeliner", ref timelinerWnd, clr.LcUResource.FindString("timeliner"));
         LoadPlugin("lcodplw", ref presenterWnd, clr.LcUResource.FindString("presenter"));
+
+        // The newer panels, ribbon and status bar.
+        CreateRoamerDockWindows();
         #endregion
 
         #region Viewer Windows

@@ -183,6 +183,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// </summary>
         public void LoadStartingLayout()
         {
+            EnsureDockingControl();
             LoadDefaultCommands();
             CreateDockLayout();
 
@@ -337,6 +338,32 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         #endregion
 
         #region Dock windows
+
+        private UserControl m_docking_control;
+
+        /// <summary>The area of the window the dock windows dock in (all of it but the status bar).</summary>
+        public UserControl DockingControl
+        {
+            get
+            {
+                EnsureDockingControl();
+                return m_docking_control;
+            }
+        }
+
+        private void EnsureDockingControl()
+        {
+            if (m_docking_control != null)
+            {
+                return;
+            }
+            m_docking_control = new UserControl();
+            m_docking_control.Name = "DockingControl";
+            m_docking_control.Dock = DockStyle.Fill;
+            Controls.Add(m_docking_control);
+            m_docking_control.BringToFront();
+            m_panel_manager.ContainerControl = m_docking_control;
+        }
 
         /// <summary>
         /// A dock window for a holder's control: limitSize keeps it at the control's size, autoScroll

@@ -1,0 +1,132 @@
+// What the main window makes that no file made (the newer window is not in the files), written from
+// the classes' own constructors and callers: the newer command handlers, added as the older window adds
+// its own; the panel holders' dock windows, the ribbon and its quick access toolbar, and the status bar
+// controls, made as the older window makes its dock windows. WPF does not run everywhere the window
+// does (not under Mono): the WPF screens are made only where WPF can be hosted in the window.
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+
+using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
+
+namespace Autodesk.Pelvotor.Gui.Roamer
+{
+    public partial class MainWindow
+    {
+        /// <summary>The newer command handlers, added as the older window adds its own.</summary>
+        private void AddRoamerCommandHandlers()
+        {
+            AddCommandHandler(new FileCommands(this));
+            AddCommandHandler(new ViewCommands(this));
+            AddCommandHandler(new EditCommands(this));
+            AddCommandHandler(new ToolCommands(this));
+            AddCommandHandler(new HelpCommands(this));
+            AddCommandHandler(new MeasureCommands());
+            AddCommandHandler(new RedlineCommands());
+            AddCommandHandler(new AutoCAMCommands());
+            AddCommandHandler(new GridsLevelCommands());
+            AddCommandHandler(new MultiSheetCommands());
+            AddCommandHandler(new CivilAlignmentCommands());
+            AddCommandHandler(new SavedViewpointCommands());
+            AddCommandHandler(new ViewpointCommands());
+            AddCommandHandler(new Autodesk.Pelvotor.Roamer.UI.QuickPropertiesCommands());
+            AddCommandHandler(HomeScreenCommands.Instance);
+        }
+
+        /// <summary>Whether WPF can be hosted in the window (not under Mono).</summary>
+        public static bool CanHostWpf
+        {
+            get
+            {
+                return Type.GetType("Mono.Runtime") == null
+                    && Type.GetType("System.Windows.Forms.Integration.ElementHost, WindowsFormsIntegration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
+            }
+        }
+
+        /// <summary>The panel holders' dock windows, the ribbon and the status bar controls.</summary>
+        private void CreateRoamerDockWindows()
+        {
+            Autodesk.Pelvotor.Api.Application.Gui.MainWindow = this;
+            new HomeScreen(this);
+            if (CanHostWpf)
+            {
+                CreateWpfScreens();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateWpfScreens()
+        {
+            MeasurePanelHolder.Instance.CreateDockWindow(this);
+            CivilAlignmentPanelHolder.Instance.CreateDockWindow(this);
+            SectionPlaneSettingsDockWindow.Instance.CreateDockWindow(this);
+            PropertiesPanelHolder.Instance.CreateDockWindow(this);
+
+            new NWRibbonControl();
+            m_qat_bar = new NWQATBar();
+
+            StatusBarControls statusBarControls = new StatusBarControls();
+            m_status_bar_controls = statusBarControls;
+            System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost();
+            host.Child = statusBarControls;
+            host.Dock = DockStyle.Fill;
+            StatusBar = true;
+            StatusBarControl.Controls.Add(host);
+        }
+
+        // Kept untyped: the window's fields must load where WPF does not.
+        private object m_status_bar_controls;
+        private object m_qat_bar;
+
+        /// <summary>The quick access toolbar; null where the ribbon is not shown.</summary>
+        public NWQATBar QATBar
+        {
+            get { return m_qat_bar as NWQATBar; }
+        }
+
+        /// <summary>Adds a control to the left of the status bar.</summary>
+        public void AddWPFStatusControl(System.Windows.FrameworkElement control)
+        {
+            StatusBarControls statusBarControls = m_status_bar_controls as StatusBarControls;
+            if (statusBarControls != null)
+            {
+                statusBarControls.AddControl(control);
+            }
+        }
+
+        /// <summary>Whether the window shows its ribbon.</summary>
+        public static bool RibbonVisible
+        {
+            get { return NWRibbonControl.Instance != null && NWRibbonControl.Instance.IsVisible; }
+        }
+
+        /// <summary>Brings the ribbon tab of an id to the front.</summary>
+        public static void SetActiveTab(string id)
+        {
+            NWRibbonControl ribbon = NWRibbonControl.Instance;
+            Autodesk.Windows.RibbonTab tab = ribbon == null ? null : ribbon.Tabs.FirstOrDefault(t => t.Id == id);
+            if (tab != null)
+            {
+                tab.IsVisible = true;
+                ribbon.ActiveTab = tab;
+            }
+        }
+
+        /// <summary>Shows (and brings to the front) or hides a contextual ribbon tab.</summary>
+        public static void ShowContextualTab(string id, bool show)
+        {
+            NWRibbonControl ribbon = NWRibbonControl.Instance;
+            Autodesk.Windows.RibbonTab tab = ribbon == null ? null : ribbon.Tabs.FirstOrDefault(t => t.Id == id);
+            if (tab == null)
+            {
+                return;
+            }
+            tab.IsVisible = show;
+            if (show)
+            {
+                ribbon.ActiveTab = tab;
+            }
+        }
+    }
+}
