@@ -5,7 +5,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class AbortOnException
+    public static partial class AbortOnException
     {
         public static TResult CallFunc<TResult>(Func<TResult> func)
         {

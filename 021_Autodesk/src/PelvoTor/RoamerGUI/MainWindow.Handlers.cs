@@ -1,7 +1,7 @@
 // What the main window makes that no file made (the newer window is not in the files), written from
 // the classes' own constructors and callers: the newer command handlers, added as the older window adds
-// its own; the panel holders' dock windows, the ribbon and its quick access toolbar, and the status bar
-// controls, made as the older window makes its dock windows. WPF does not run everywhere the window
+// its own; the panel holders' dock windows, the ribbon and its quick access toolbar, made as the older
+// window makes its dock windows; the WPF controls others put in the status bar. WPF does not run everywhere the window
 // does (not under Mono): the WPF screens are made only where WPF can be hosted in the window.
 using System;
 using System.Linq;
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
         }
 
-        /// <summary>The panel holders' dock windows, the ribbon and the status bar controls.</summary>
+        /// <summary>The panel holders' dock windows and the ribbon.</summary>
         private void CreateRoamerDockWindows()
         {
             Autodesk.Pelvotor.Api.Application.Gui.MainWindow = this;
@@ -65,18 +65,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
             new NWRibbonControl();
             m_qat_bar = new NWQATBar();
-
-            StatusBarControls statusBarControls = new StatusBarControls();
-            m_status_bar_controls = statusBarControls;
-            System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost();
-            host.Child = statusBarControls;
-            host.Dock = DockStyle.Fill;
-            StatusBar = true;
-            StatusBarControl.Controls.Add(host);
         }
 
         // Kept untyped: the window's fields must load where WPF does not.
-        private object m_status_bar_controls;
         private object m_qat_bar;
 
         /// <summary>The quick access toolbar; null where the ribbon is not shown.</summary>
@@ -85,14 +76,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             get { return m_qat_bar as NWQATBar; }
         }
 
-        /// <summary>Adds a control to the left of the status bar.</summary>
+        /// <summary>Adds a (WPF) control to the left of the status bar.</summary>
         public void AddWPFStatusControl(System.Windows.FrameworkElement control)
         {
-            StatusBarControls statusBarControls = m_status_bar_controls as StatusBarControls;
-            if (statusBarControls != null)
-            {
-                statusBarControls.AddControl(control);
-            }
+            System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost();
+            host.Child = control;
+            host.AutoSize = true;
+            host.Dock = DockStyle.Left;
+            StatusBar = true;
+            StatusBarControl.Controls.Add(host);
         }
 
         /// <summary>Whether the window shows its ribbon.</summary>

@@ -132,13 +132,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private readonly Dictionary<DockPanePlugin, IDockWindow> m_plugin_panes = new Dictionary<DockPanePlugin, IDockWindow>();
 
         /// <summary>
-        /// Starts the plug-ins once the commands and dock windows exist: the event plug-ins of the
-        /// plug-in manager, and the host's add-ins and command handlers (a command each) and dock
-        /// panes (a dock window each). They are let go when the window closes.
+        /// Starts the plug-ins once the commands and dock windows exist (and the idle monitor): the
+        /// event plug-ins of the plug-in manager, and the host's add-ins and command handlers (a
+        /// command each) and dock panes (a dock window each). They are let go when the window closes.
         /// </summary>
         private void ActivateEventPlugins()
         {
             Autodesk.Pelvotor.Api.Application.RaiseGuiCreated();
+            IdleMonitor.Initialize(this);
 
             foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
             {
@@ -192,6 +193,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     }
                 }
                 host.UnloadAll();
+                IdleMonitor.Terminate();
             };
         }
 

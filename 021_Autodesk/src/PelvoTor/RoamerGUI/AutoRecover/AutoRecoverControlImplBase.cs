@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 
-using PelvoTor.clr;
 using Autodesk.Pelvotor.OdViewDll;
 using Autodesk.Pelvotor.Gui.Roamer;
-using PelvoTor; 
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 
@@ -15,6 +13,8 @@ using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 {
+    using PelvoTor.clr;
+
     /// <summary>
     /// Base for auto-save and crash recovery. Subclasses supply the registry, the timer, dialogs,
     /// settings and the actual save and load. This class decides when to save, how to name and
@@ -123,16 +123,16 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
         protected abstract int GetNumOldCopiesToKeep();
 
         protected abstract bool IsModalDialogActive();
-        protected abstract PelvoTor.Gui.Interface.NWDialogResult PromptMessageBox(
+        protected abstract Autodesk.Pelvotor.Gui.Interface.NWDialogResult PromptMessageBox(
             string msg,
             string caption,
-            PelvoTor.Gui.Interface.DialogButtons buttons,
-            PelvoTor.Gui.NWMessageBox.Icon icon);
-        protected abstract PelvoTor.Gui.Interface.NWDialogResult PromptCustomMessageBox(
+            Autodesk.Pelvotor.Gui.Interface.DialogButtons buttons,
+            Autodesk.Pelvotor.Gui.NWMessageBox.Icon icon);
+        protected abstract Autodesk.Pelvotor.Gui.Interface.NWDialogResult PromptCustomMessageBox(
             string msg,
             string caption,
             string button1_text,
-            PelvoTor.Gui.NWMessageBox.Icon icon);
+            Autodesk.Pelvotor.Gui.NWMessageBox.Icon icon);
 
         protected abstract void PostSaveMessage();
         protected abstract bool IsFirstIdle();
@@ -551,8 +551,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                                 PromptMessageBox(
                                     msg,
                                     caption,
-                                    PelvoTor.Gui.Interface.DialogButtons.OK,
-                                    PelvoTor.Gui.NWMessageBox.Icon.Warning);
+                                    Autodesk.Pelvotor.Gui.Interface.DialogButtons.OK,
+                                    Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Warning);
                             }
                         }
 
@@ -594,8 +594,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                                     PromptMessageBox(
                                         msg,
                                         caption,
-                                        PelvoTor.Gui.Interface.DialogButtons.OK,
-                                        PelvoTor.Gui.NWMessageBox.Icon.Warning);
+                                        Autodesk.Pelvotor.Gui.Interface.DialogButtons.OK,
+                                        Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Warning);
                                 }                                
 
                                 // inform the user that this is on the ragged edge
@@ -611,8 +611,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                                     PromptMessageBox(
                                         msg,
                                         caption,
-                                        PelvoTor.Gui.Interface.DialogButtons.OK,
-                                        PelvoTor.Gui.NWMessageBox.Icon.Warning);
+                                        Autodesk.Pelvotor.Gui.Interface.DialogButtons.OK,
+                                        Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Warning);
                                 }
                             }
                         }
@@ -626,8 +626,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                         PromptMessageBox(
                             msg,
                             caption,
-                            PelvoTor.Gui.Interface.DialogButtons.OK,
-                            PelvoTor.Gui.NWMessageBox.Icon.Warning);
+                            Autodesk.Pelvotor.Gui.Interface.DialogButtons.OK,
+                            Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Warning);
                         
                         break;
                     }
@@ -778,10 +778,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
             NWDialogResult result = PromptMessageBox(
                 msg,
                 caption,
-                PelvoTor.Gui.Interface.DialogButtons.YesNo,
-                PelvoTor.Gui.NWMessageBox.Icon.Hand);
+                Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo,
+                Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Hand);
 
-            return result == PelvoTor.Gui.Interface.NWDialogResult.Yes;
+            return result == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes;
         }
         
         /// <summary>
@@ -799,10 +799,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                 NWDialogResult result = PromptMessageBox(
                     msg,
                     caption,
-                    PelvoTor.Gui.Interface.DialogButtons.YesNo,
-                    PelvoTor.Gui.NWMessageBox.Icon.Hand);
+                    Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo,
+                    Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Hand);
                 
-                if (result == PelvoTor.Gui.Interface.NWDialogResult.Yes) {
+                if (result == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes) {
                     
                     if (PromptForSaveFilename(ref filename)) {
                         return FilenameCheck.CheckResult.ACCEPTED;
@@ -873,8 +873,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                 PromptMessageBox(
                     msg,
                     caption,
-                    PelvoTor.Gui.Interface.DialogButtons.OK,
-                    PelvoTor.Gui.NWMessageBox.Icon.Warning);
+                    Autodesk.Pelvotor.Gui.Interface.DialogButtons.OK,
+                    Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Warning);
             }
         }
 

@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     s_instance.StartTimer();
                 }
 
-                Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString("IdleMonitor: Initialized\n");
+                PelvoTor.clr.LcUError.LogWideString("IdleMonitor: Initialized\n");
             }
             // The count rises even when no instance was made, but Terminate returns early without
             // an instance, so the count is never lowered then.
@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             {
                 s_instance.Dispose();
             }
-            Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString("IdleMonitor: Terminated\n");
+            PelvoTor.clr.LcUError.LogWideString("IdleMonitor: Terminated\n");
         }
 
         /**
@@ -130,12 +130,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             StopTimer();
             if (s_hearbeat_suspended)
             {
-                if (Api.Interop.LcOpSecurity.ResumeHeartbeat())
+                if (PelvoTor.clr.LcOpSecurity.ResumeHeartbeat())
                 {
                     Autodesk.Pelvotor.OdViewDll.AppFrameBridge.HeartBeat(true);
                     s_hearbeat_suspended = false;
 
-                    Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString("IdleMonitor: ResumeHeartbeat\n");
+                    PelvoTor.clr.LcUError.LogWideString("IdleMonitor: ResumeHeartbeat\n");
                 }
             }
 
@@ -155,12 +155,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 StopTimer();
                 if (s_hearbeat_suspended)
                 {
-                    if (Api.Interop.LcOpSecurity.ResumeHeartbeat())
+                    if (PelvoTor.clr.LcOpSecurity.ResumeHeartbeat())
                     {
                         Autodesk.Pelvotor.OdViewDll.AppFrameBridge.HeartBeat(true);
                         s_hearbeat_suspended = false;
 
-                        Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString("IdleMonitor: ResumeHeartbeat\n");
+                        PelvoTor.clr.LcUError.LogWideString("IdleMonitor: ResumeHeartbeat\n");
                     }
                 }
             }
@@ -213,12 +213,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     {
                         // The flag is set only when the suspension succeeds, so a failed suspend
                         // leaves later resume calls skipped.
-                        if (Api.Interop.LcOpSecurity.SuspendHeartbeat())
+                        if (PelvoTor.clr.LcOpSecurity.SuspendHeartbeat())
                         {
                             Autodesk.Pelvotor.OdViewDll.AppFrameBridge.HeartBeat(false);
                             s_hearbeat_suspended = true;
 
-                            Autodesk.Pelvotor.Api.Interop.LcUError.LogWideString("IdleMonitor: SuspendHeartbeat\n");
+                            PelvoTor.clr.LcUError.LogWideString("IdleMonitor: SuspendHeartbeat\n");
                         }
                     }
                 }
