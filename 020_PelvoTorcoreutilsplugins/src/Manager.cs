@@ -116,16 +116,38 @@ namespace PelvoTor.core.utils.plugins
 
 		private static void LoadFromAssembly(System.Reflection.Assembly asm, Attribute attribLoading, string DataDir)
 		{
-			Type[] asms = asm.GetTypes();
+			Type[] asms;
+			try
+			{
+				asms = asm.GetTypes();
+			}
+			catch (System.Reflection.ReflectionTypeLoadException e)
+			{
+				// The program's assembly also holds screens whose framework may be absent (WPF
+				// under Mono); the types that loaded are scanned.
+				asms = Array.FindAll(e.Types, t => t != null);
+			}
 			foreach (Type tt in asms)
 			{
 				// Only types carrying the same attribute type as attribLoading are instantiated.
 				// Each one needs a public parameterless constructor.
-				if (tt.GetCustomAttributes(attribLoading.GetType(), false).Length > 0)
+				if (HasAttribute(tt, attribLoading.GetType()))
 				{
 					object a2 = Activator.CreateInstance(tt);
 					FactoryLoad(attribLoading, asm, a2, DataDir);
 				}
+			}
+		}
+
+		private static bool HasAttribute(Type type, Type attribute)
+		{
+			try
+			{
+				return type.GetCustomAttributes(attribute, false).Length > 0;
+			}
+			catch (TypeLoadException)
+			{
+				return false;
 			}
 		}
 
