@@ -69,6 +69,46 @@ namespace Pelvotor.Tests
             Assert.Null(MainWindow.GetInstance());
         }
 
+        // A command of the window's command file reaches its handler through the window's command
+        // system and does its work on the document: sectioning on enables the clip planes. (The
+        // sectioning handler is one the window adds behind a licence check, refused here: the test
+        // adds it as the window does.)
+        [Fact]
+        public void CommandOfTheCommandFileReachesItsHandlerThroughTheMainWindow()
+        {
+            const string id = "RoamerGUI_OM_SECTION_MASTER_ENABLE";
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-commands-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "Layout"));
+            File.WriteAllText(Path.Combine(dir, "Layout", "RoamerCommands.xml"),
+                "<CommandDefinition><Category ID='RoamerGUI_SectioningCategory'>" +
+                "<Command ID='" + id + "'><Toggle>true</Toggle></Command></Category></CommandDefinition>");
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            var model = new object();
+            document.Models.Add(model);
+            MainWindow window = null;
+            try
+            {
+                MainWindow.StartUp();
+                window = new MainWindow();
+                window.Show();
+                Assert.NotNull(CommandManager.FindCommand(id));
+
+                var handler = new SectionBarCommands();
+                window.AddCommandHandler(handler);
+                Assert.Same(handler, ((BaseCommand)CommandManager.FindCommand(id)).ExecuteHandler.Target);
+                Assert.True(CommandManager.OnExecuteCommand(id));
+                Assert.True(document.CurrentViewpoint.Value.ClipPlanes.Enabled);
+            }
+            finally
+            {
+                window?.Close();
+                document.Models.Remove(model);
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+            }
+        }
+
         // An add-in of the plug-in host is a command of the main window: running it runs the add-in.
         [Fact]
         public void AddInPluginRunsAsACommandOfTheMainWindow()

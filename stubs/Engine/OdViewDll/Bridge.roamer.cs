@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.OdViewDll
             NWCMD_REDLINE_PEN, NWCMD_REDLINE_TAG, NWCMD_REDLINE_TEXT, NWCMD_REVIEW_LINKS_ADDLINKS,
             NWCMD_TAGS_MNU_CURRENT, NWCMD_TAGS_MNU_FIND, NWCMD_TAGS_MNU_FIND_FIRST, NWCMD_TAGS_MNU_FIND_LAST,
             NWCMD_TAGS_MNU_NEXT, NWCMD_TAGS_MNU_PREV,
-            SAVEMESSAGE, appAbout, appHelp, ecmdFileAppend, ecmdFileCloseAll, ecmdFileMergeLast,
+            SAVEMESSAGE, appAbout, appHelp, ecmdFileAppend, ecmdFileCloseAll, ecmdFileMergeLast, eID_CMD_ZOOM_EXTENTS,
         }
 
         public enum EMsgBoxResult { None, Ok, Cancel, Abort, Retry, Ignore, Yes, No, Timeout }
@@ -71,6 +71,10 @@ namespace Autodesk.Pelvotor.OdViewDll
 
         /// <summary>Updates a command's state from its native command: there is none, so the state stays.</summary>
         public static void DoUpdateCmdUI(ECmdId id, IToolbarCommand command)
+        {
+        }
+
+        public static void DoUpdateCmdUI(ECmdId id, IBaseCommand command)
         {
         }
 

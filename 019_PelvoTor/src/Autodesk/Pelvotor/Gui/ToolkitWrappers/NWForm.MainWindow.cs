@@ -80,23 +80,28 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         }
 
         /// <summary>
-        /// Ties every command that has no handler yet to the first added handler that has one for
-        /// it; bar commands also to the window's own "_OnCmd"/"_OnCmdUI" methods.
+        /// Ties each command to the first added handler that has a method for it (commands the
+        /// handlers have none for keep theirs); bar commands that have no handler yet also to the
+        /// window's own "_OnCmd"/"_OnCmdUI" methods.
         /// </summary>
         public void BindCommandHandlers()
         {
             foreach (BaseCommand command in CommandManager.Commands.OfType<BaseCommand>().ToList())
             {
                 Type[] types;
-                if (command.ExecuteHandler != null || !s_handler_types.TryGetValue(command.GetType(), out types))
+                if (!s_handler_types.TryGetValue(command.GetType(), out types))
                 {
                     continue;
                 }
                 Delegate execute = m_command_handlers.FindExecuteHandler(command, types[0]);
                 Delegate canExecute = m_command_handlers.FindCanExecuteHandler(command, types[1]);
-                if (execute != null || canExecute != null)
+                if (execute != null)
                 {
-                    CommandManager.AddCommandHandlers(command.CommandId, execute, canExecute);
+                    command.ExecuteHandler = execute;
+                }
+                if (canExecute != null)
+                {
+                    command.CanExecuteHandler = canExecute;
                 }
             }
 
