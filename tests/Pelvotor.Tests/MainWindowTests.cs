@@ -43,10 +43,13 @@ namespace Pelvotor.Tests
     public class MainWindowTests
     {
         // Main opens the main window (the start, then the window, run until it closes) and returns the
-        // window's ErrorCode.
+        // window's ErrorCode; the window keeps its dock layout for the next start.
         [Fact]
         public void MainRunsTheMainWindowUntilItIsClosed()
         {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-main-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
             MainWindow seen = null;
             bool visible = false;
             var timer = new Timer { Interval = 200 };
@@ -59,7 +62,17 @@ namespace Pelvotor.Tests
             };
             timer.Start();
 
-            object code = typeof(MainWindow).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            object code;
+            try
+            {
+                code = typeof(MainWindow).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                Assert.True(File.Exists(Path.Combine(dir, "LastSession.xml")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+            }
 
             Assert.True(visible);
             Assert.NotNull(seen.StatusBarControl);

@@ -15,6 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             StartUp();
             System.Windows.Forms.Application.Run(new MainWindow());
+            DarkSky.Unintialize();
             return ErrorCode;
         }
 

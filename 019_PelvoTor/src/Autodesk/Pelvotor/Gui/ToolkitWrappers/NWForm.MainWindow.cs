@@ -477,6 +477,16 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             Close();
         }
 
+        /// <summary>Keeps the dock layout in the session workspace for the next start.</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(SessionWorkspace))
+            {
+                SaveCurrentLayout(SessionWorkspace);
+            }
+            base.OnFormClosed(e);
+        }
+
         protected override void OnShown(EventArgs e)
         {
             if (ShowMaximized)
