@@ -10,15 +10,5 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             action();
         }
-
-        public static void CallAction<TArg>(Action<TArg> action, TArg arg)
-        {
-            action(arg);
-        }
-
-        public static void CallAction<TArg1, TArg2>(Action<TArg1, TArg2> action, TArg1 arg1, TArg2 arg2)
-        {
-            action(arg1, arg2);
-        }
     }
 }

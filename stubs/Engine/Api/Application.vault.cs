@@ -22,6 +22,10 @@ namespace Autodesk.Pelvotor.Api
             {
                 get { return "Pelvotor"; }
             }
+
+            public static int RuntimeMajor { get; set; }
+
+            public static int RuntimeMinor { get; set; }
         }
 
         private static void ChangeMainDocument(Document document)
