@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using PelvoTor.clr;
     [DataContract]
     internal class QuickPropertiesSettings
     {

@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// Target handler subtype with no extra members; it only registers its own factory and type
 	/// name.
 	/// </summary>
-	public	class LcOpSwigTargetHandler : LcOpTargetHandler
+	public	partial class LcOpSwigTargetHandler : LcOpTargetHandler
 	{
 		public LcOpSwigTargetHandler(ValueType init) : base(init)
 		{

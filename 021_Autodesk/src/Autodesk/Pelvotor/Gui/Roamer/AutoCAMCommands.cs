@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Implementation of AutoCAMCommands
   /// </summary>

@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     // A view model for viewing a Civil Alignment
     public class CivilAlignmentVM : BaseVM
     {

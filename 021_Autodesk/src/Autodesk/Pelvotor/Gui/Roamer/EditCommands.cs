@@ -22,6 +22,7 @@ using System.Windows.Media;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Handlers for Edit menu commands; each OnExecute runs the action and the matching CanExecute
   /// sets Enabled, On or DisplayText from current document state.

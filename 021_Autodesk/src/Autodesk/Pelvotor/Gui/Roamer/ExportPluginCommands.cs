@@ -11,6 +11,7 @@ using LorravexApp = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
    /// <summary>
    /// Stored on each command so the handlers can find their plugin again; Index is the position in
    /// the plugin database when the command was made.
@@ -111,7 +112,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           }
       }
 
-      static void pluginCmd_Execute(Autodesk.Pelvotor.Gui.Command.Command command)
+      static void pluginCmd_Execute(ToggleCommand command)
       {
          PluginData pluginData = (PluginData)command.Data;
          // Relies on the plugin database keeping the same order as when the command was made;
@@ -122,7 +123,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          DoExport(exporter, exportType);
       }
 
-      static void pluginCmd_CanExecute(Autodesk.Pelvotor.Gui.Command.Command command)
+      static void pluginCmd_CanExecute(ToggleCommand command)
       {
          PluginData pluginData = (PluginData)command.Data;
          LcOpExportPlugin exporter = LcOpDB.GetPlugin(pluginData.Index) as LcOpExportPlugin;
@@ -135,7 +136,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       static void pluginCmd_ShowHelp(IHelp sender, OverrideHelpArgs e)
       {
          // Determine the name of the plugin we're running
-         Autodesk.Pelvotor.Gui.Command.Command command = sender as Autodesk.Pelvotor.Gui.Command.Command;
+         ToggleCommand command = sender as Autodesk.Pelvotor.Gui.Command.Command;
          PluginData pluginData = (PluginData)command.Data;
          LcOpExportPlugin exporter = LcOpDB.GetPlugin(pluginData.Index) as LcOpExportPlugin;
 

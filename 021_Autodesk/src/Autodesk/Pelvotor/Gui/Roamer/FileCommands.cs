@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Handlers for File menu commands, plus lighting settings and scene statistics.
     /// </summary>

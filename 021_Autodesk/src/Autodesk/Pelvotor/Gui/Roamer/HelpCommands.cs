@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Menu handlers for the Help commands; CanExecute methods for online items are enabled only
     /// when downloads are allowed.

@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Command handler for the measure commands. Each command has an OnExecute and a CanExecute
   /// method, and the handler name is the command name with that suffix added.

@@ -19,6 +19,7 @@ using PointMore = Autodesk.Pelvotor.Gui.Roamer.PointInfoExtraVM;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public partial class MeasurePanel : UserControl
     {
         /// <summary>

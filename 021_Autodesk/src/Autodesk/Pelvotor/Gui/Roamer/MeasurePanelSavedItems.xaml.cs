@@ -20,6 +20,7 @@ using Microsoft.Win32;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public partial class MeasurePanelSavedItems : UserControl
     {
         private MeasurePanelVM m_data;

@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     #region OMBarGizmoHandler
     /// <summary>
     /// Drives the move, rotate and scale gizmos for the current selection. Dragging previews the
@@ -60,7 +61,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
         }
 
-        public override bool CanSnapToFragment(Api.Interop.LcOaFragment fragment)
+        public override bool CanSnapToFragment(LcOaFragment fragment)
         {
             var selection = Application.MainDocument.State.GetSelection();
             // Refuses snapping onto the selected items themselves, so the moving objects cannot

@@ -5,9 +5,7 @@ using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Api.Interop.LcOpRoot;
-using Autodesk.Pelvotor.Api.Interop.LcOpKernel;
-using Autodesk.Pelvotor.Api.Interop.LcLUtils;
+using static PelvoTor.clr.LcOpKernel;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -20,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public class ObjManipToolbar : NWCommandHandler
     {
         public ObjManipToolbar()

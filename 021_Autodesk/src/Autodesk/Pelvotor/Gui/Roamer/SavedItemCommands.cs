@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
 	
 	 ///<summary> Data about a Saved Item, built from the command's Data 
     ///   object in the dynamic menu commands</summary>

@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Saved measurement data view model
   /// </summary>

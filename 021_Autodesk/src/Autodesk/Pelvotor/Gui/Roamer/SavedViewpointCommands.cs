@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
 	
     ///<summary>Command handlers for the saved viewpoint commands</summary>	
     public class SavedViewpointCommands : NWCommandHandler

@@ -13,6 +13,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public class SectionBarCommands : NWCommandHandler
     {
         /// <summary>

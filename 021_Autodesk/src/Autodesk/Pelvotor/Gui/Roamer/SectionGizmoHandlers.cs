@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Implementation of the c++ LcOpGizmoTool target handler interface.  This is the base class for the gizmo handlers.
   /// </summary>

@@ -15,6 +15,7 @@ using CommandManager = Autodesk.Pelvotor.Gui.Command.CommandManager;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
 	public partial class SectionPlaneSettingsControl : UserControl
 	{
 		#region Declarations

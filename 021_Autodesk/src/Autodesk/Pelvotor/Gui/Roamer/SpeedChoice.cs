@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   public class SpeedChoice
   {
     public enum SpeedUnits

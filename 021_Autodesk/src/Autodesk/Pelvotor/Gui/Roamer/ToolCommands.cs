@@ -19,6 +19,7 @@ using Application=Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   /// <summary>
   /// Handler methods are paired by name as _OnExecute and _CanExecute for each command id, so the
   /// method names must match the command ids exactly.

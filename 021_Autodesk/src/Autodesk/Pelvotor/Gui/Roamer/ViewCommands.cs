@@ -12,6 +12,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     internal class ViewCommands : NWCommandHandler
     {
         MainWindow m_win;

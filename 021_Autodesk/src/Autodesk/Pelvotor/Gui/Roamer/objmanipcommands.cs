@@ -28,6 +28,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
   public class ObjManipCommands : Autodesk.Pelvotor.Gui.Command.NWCommandHandler
   {
     private const float TRANSP_SCALE = 100;
