@@ -13,6 +13,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Roamer.UI
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
     [DataContract]
     internal class QuickPropertiesSettings
     {

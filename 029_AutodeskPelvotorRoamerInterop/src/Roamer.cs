@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Interop
    /// <summary>
    /// Wrapper over native roamer utilities; only the static selection-resolution query is exposed.
    /// </summary>
-   public unsafe class LcRmUtils : NativeHandle
+   public unsafe partial class LcRmUtils : NativeHandle
    {
       #region Constructor
       [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -7,7 +7,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// Wraps a native plane of 32 bytes; the distance is the double at byte offset 24.
     /// </summary>
-    public class LcLPlane3f : NWBase
+    public partial class LcLPlane3f : NWBase
     {
         // Constructors, destructor.
         #region Constructors, destructor

@@ -6,7 +6,7 @@ using System;
 /// Wraps a native camera; the accessors read its fields straight from native memory at fixed byte
 /// offsets.
 /// </summary>
-public class LcNvCamera : NWBase {
+public partial class LcNvCamera : NWBase {
   public unsafe LcNvCamera() : base((System.ValueType)null) {
     bool autodispose = false;
     try {

@@ -5,7 +5,7 @@ using System;
 /// <summary>
 /// Navigation helper that embeds a viewpoint at byte offset 352 of its native object.
 /// </summary>
-public class LcNvNavBase : NWBase {
+public partial class LcNvNavBase : NWBase {
   public unsafe LcNvNavBase() : base((System.ValueType)null) {
     bool autodispose = false;
     try {

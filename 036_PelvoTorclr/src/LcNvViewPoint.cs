@@ -5,7 +5,7 @@ using System;
 /// <summary>
 /// Wraps a native viewpoint whose first int is a bit mask of the Parts that have been set.
 /// </summary>
-public class LcNvViewPoint : NWBase {
+public partial class LcNvViewPoint : NWBase {
   public unsafe LcNvViewPoint() : base((System.ValueType)null) {
     bool autodispose = false;
     try {

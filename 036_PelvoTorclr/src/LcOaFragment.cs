@@ -10,7 +10,7 @@ namespace PelvoTor.clr {
 	///<para>API version:  0.6.0</para>
 	///</summary>
 	///<nwdocexport category="VerifyAvoid:Protected,Pelvotor.API.Interop.LcOaFragment"/>
-	public class LcOaFragment : NWBase
+	public partial class LcOaFragment : NWBase
 	{
 		///<summary>
 		///<para>Used by the Factory to create objects. Do not call directly

@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
 	/// <summary>
 	/// Wrapper for a drawing partition; only the linear unit field is exposed here.
 	/// </summary>
-	public class LcOaPartition : LcOaGroup {
+	public partial class LcOaPartition : LcOaGroup {
 		public LcOaPartition(System.ValueType init) : base(init) { }
 		public static NWBase nwiFactory(System.ValueType init) { return new LcOaPartition(init); }
 

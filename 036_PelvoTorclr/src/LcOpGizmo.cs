@@ -9,7 +9,7 @@ namespace PelvoTor.clr
 	/// their native memory; instances built from an init value take whatever ownership that value
 	/// carries.
 	/// </summary>
-	public class LcOpGizmo : NWBase
+	public partial class LcOpGizmo : NWBase
 	{
 		public unsafe LcOpGizmo() : base((System.ValueType) null)
 		{

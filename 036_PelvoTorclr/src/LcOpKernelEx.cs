@@ -8,7 +8,7 @@ namespace PelvoTor.clr
 /// LcOpKernelEx This class contains some additional methods for the 
 ///  kernel.
 /// </remarks>
- public class LcOpKernelEx : LcOpKernelTool
+ public partial class LcOpKernelEx : LcOpKernelTool
 {
 #region Constructor
 public LcOpKernelEx( ValueType init ) : base( init ) {}

@@ -50,6 +50,9 @@ public enum Tool
 /// </summary>
 public enum GizmoType
   {
+  eSECTION_GIZMO_SCALE = 8,
+  eSECTION_GIZMO_ROTATE = 7,
+  eSECTION_GIZMO_TRANSLATE = 6,
   eANIMATOR_GIZMO_SCALE = 5,
   eANIMATOR_GIZMO_ROTATE = 4,
   eANIMATOR_GIZMO_TRANSLATE = 3,

@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class BoundingBox3D : NativeHandle
+    public partial class BoundingBox3D : NativeHandle
     {
         protected BoundingBox3D(ref NativeHandleInit init) : base(ref init) { }
 

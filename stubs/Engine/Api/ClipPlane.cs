@@ -2,7 +2,7 @@
 // origin along it, and whether it is on.
 namespace Autodesk.Pelvotor.Api
 {
-    public class ClipPlane
+    public partial class ClipPlane
     {
         public ClipPlane(UnitVector3D normal, double distance)
         {

@@ -1,11 +1,11 @@
-// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). The planes live in the native block's state.
+// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). The planes (and the rest of the set, see ClipPlaneSet.021cmd.cs) live in the native block's state.
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class ClipPlaneSet : NativeHandle
+    public partial class ClipPlaneSet : NativeHandle
     {
         protected ClipPlaneSet(ref NativeHandleInit init) : base(ref init) { }
 
@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api
 
         private unsafe List<ClipPlane> Planes
         {
-            get { return NativeObjects.State<List<ClipPlane>>(m_handle.ToPointer()); }
+            get { return Contents.Planes; }
         }
 
         public int Size() { return Planes.Count; }

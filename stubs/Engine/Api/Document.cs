@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Document
+    public partial class Document
     {
         private PelvoTor.clr.LcOwDocument m_state;
 

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class ModelItemCollection : NativeCollection<ModelItem>
+    public partial class ModelItemCollection : NativeCollection<ModelItem>
     {
         private ModelItemCollection(NativeHandleInit init)
             : base(ref init)

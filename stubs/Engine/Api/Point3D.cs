@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Point3D : NativeHandle
+    public partial class Point3D : NativeHandle
     {
         protected Point3D(ref NativeHandleInit init) : base(ref init) { }
 

@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Rotation3D : NativeHandle
+    public partial class Rotation3D : NativeHandle
     {
         protected Rotation3D(ref NativeHandleInit init) : base(ref init) { }
 

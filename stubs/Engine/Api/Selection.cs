@@ -7,7 +7,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Selection : NativeHandle
+    public partial class Selection : NativeHandle
     {
         internal sealed class Contents
         {

@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Transform3D : NativeHandle
+    public partial class Transform3D : NativeHandle
     {
         private Transform3D(NativeHandleInit init)
             : base(ref init)

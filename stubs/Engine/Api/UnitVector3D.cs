@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class UnitVector3D : Vector3D
+    public partial class UnitVector3D : Vector3D
     {
         protected UnitVector3D(ref NativeHandleInit init) : base(ref init) { }
 

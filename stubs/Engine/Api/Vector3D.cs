@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Vector3D : NativeHandle
+    public partial class Vector3D : NativeHandle
     {
         protected Vector3D(ref NativeHandleInit init) : base(ref init) { }
 

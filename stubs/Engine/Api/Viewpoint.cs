@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Viewpoint : NativeHandle
+    public partial class Viewpoint : NativeHandle
     {
         private Viewpoint(NativeHandleInit init)
             : base(ref init)

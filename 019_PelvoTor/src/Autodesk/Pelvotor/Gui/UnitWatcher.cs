@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Gui
     /// Unit state of the open model and of the user's display preferences.
     /// Angles are held in degrees (UnitUtils converts from degrees); lengths in the document's units.
     /// </summary>
-    public static class UnitWatcher
+    public static partial class UnitWatcher
     {
         private static EventHandler s_units_changed;
 

@@ -10,6 +10,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Implementation of AutoCAMCommands
   /// </summary>

@@ -9,6 +9,7 @@ using System.Linq;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     // A view model for viewing a Civil Alignment
     public class CivilAlignmentVM : BaseVM
     {

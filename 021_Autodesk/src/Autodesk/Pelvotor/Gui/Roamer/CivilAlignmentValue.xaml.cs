@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// View model behind one length input: it keeps the limits in metres and re-expresses them in the
   /// value's source units whenever those units change.

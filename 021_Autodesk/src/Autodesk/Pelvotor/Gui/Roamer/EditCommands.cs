@@ -23,6 +23,8 @@ using System.Windows.Media;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Handlers for Edit menu commands; each OnExecute runs the action and the matching CanExecute
   /// sets Enabled, On or DisplayText from current document state.

@@ -12,6 +12,7 @@ using LorravexApp = Autodesk.Pelvotor.Api.Application;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
    /// <summary>
    /// Stored on each command so the handlers can find their plugin again; Index is the position in
    /// the plugin database when the command was made.

@@ -13,6 +13,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Handlers for File menu commands, plus lighting settings and scene statistics.
     /// </summary>

@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
 
     public abstract class GizmoUtils
     {
@@ -180,7 +181,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // gizmo is switched off, not only the one passed in.
             if (!active)
             {
-                (doc as LcOpKernelTool).SetGizmoType(LcOpKernelToolGizmoType.GIZTYPE_NONE);
+                (doc as LcOpKernelTool).SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
             }
             else
             {

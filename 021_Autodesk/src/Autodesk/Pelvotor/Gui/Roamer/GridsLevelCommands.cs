@@ -15,6 +15,7 @@ using WP = System.Windows.Controls.Primitives;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Ribbon handlers for grid display, grid location readout, level rendering, active system and
     /// level selection, and above/below sectioning at the locked level. Section state lives in this

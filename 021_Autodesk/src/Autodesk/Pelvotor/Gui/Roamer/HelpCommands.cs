@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Menu handlers for the Help commands; CanExecute methods for online items are enabled only
     /// when downloads are allowed.

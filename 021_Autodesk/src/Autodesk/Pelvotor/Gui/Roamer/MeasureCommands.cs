@@ -7,6 +7,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Command handler for the measure commands. Each command has an OnExecute and a CanExecute
   /// method, and the handler name is the command name with that suffix added.

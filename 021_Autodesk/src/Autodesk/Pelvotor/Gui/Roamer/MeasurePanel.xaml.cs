@@ -20,6 +20,7 @@ using PointMore = Autodesk.Pelvotor.Gui.Roamer.PointInfoExtraVM;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     public partial class MeasurePanel : UserControl
     {
         /// <summary>

@@ -21,6 +21,7 @@ using Microsoft.Win32;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     public partial class MeasurePanelSavedItems : UserControl
     {
         private MeasurePanelVM m_data;

@@ -9,6 +9,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
     #region OMBarGizmoHandler
     /// <summary>
     /// Drives the move, rotate and scale gizmos for the current selection. Dragging previews the
@@ -29,12 +31,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         public void RegisterGizmos()
         {
-            GizmoUtils.InitTargetHandlers(this, LcOpKernelToolGizmoType.kMove, LcOpKernelToolGizmoType.kRotate, LcOpKernelToolGizmoType.kScale);
+            GizmoUtils.InitTargetHandlers(this, LcOpKernelToolGizmoType.eGIZMO_TRANSLATE, LcOpKernelToolGizmoType.eGIZMO_ROTATE, LcOpKernelToolGizmoType.eGIZMO_SCALE);
         }
 
         public void DeregisterGizmos()
         {
-            GizmoUtils.TermTargetHandlers(this, LcOpKernelToolGizmoType.kMove, LcOpKernelToolGizmoType.kRotate, LcOpKernelToolGizmoType.kScale);
+            GizmoUtils.TermTargetHandlers(this, LcOpKernelToolGizmoType.eGIZMO_TRANSLATE, LcOpKernelToolGizmoType.eGIZMO_ROTATE, LcOpKernelToolGizmoType.eGIZMO_SCALE);
         }
         #endregion
 

@@ -19,6 +19,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     public class ObjManipToolbar : NWCommandHandler
     {
         public ObjManipToolbar()
@@ -185,7 +186,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_ObjSnap_OnExecute(ToggleCommand command)
         {
-            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eKTGT_OM_ROTATE);
+            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eGIZMO_ROTATE);
             if (gizmo == null)
                 return;
 
@@ -197,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_ObjSnap_CanExecute(ToggleCommand command)
         {
-            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eKTGT_OM_ROTATE);
+            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eGIZMO_ROTATE);
             if (gizmo == null)
                 return;
 
@@ -331,9 +332,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 0);
@@ -371,9 +372,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 1);
@@ -418,9 +419,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 2);
@@ -485,7 +486,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 0);
             }
             else if (Mode == EditMode.eNONE)
@@ -532,7 +533,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 1);
             }
             else if (Mode == EditMode.eNONE)
@@ -577,7 +578,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 2);
             }
             else if (Mode == EditMode.eNONE)
@@ -740,7 +741,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 0);
             }
             else
@@ -779,7 +780,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 1);
             }
             else
@@ -818,7 +819,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 2);
             }
             else
@@ -925,17 +926,17 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private UnitType GetUnitType(VecEntryControl bar)
         {
-            UnitType unit = UnitType.Custom;
+            UnitType unit = UnitType.None;
             switch (bar.BarMode)
             {
                 case VecEntryControl.eBarMode.eTRANSLATE:
-                    unit = UnitType.Length;
+                    unit = UnitType.Linear;
                     break;
                 case VecEntryControl.eBarMode.eROTATE:
                     unit = UnitType.Angular;
                     break;
                 case VecEntryControl.eBarMode.eSCALE:
-                    unit = UnitType.Custom;
+                    unit = UnitType.None;
                     break;
                 default:
                     break;
@@ -1003,7 +1004,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // before the bar is refreshed.
             if (this.Mode == mode)
             {
-                state.SetGizmoType(LcOpKernelToolGizmoType.eKTGT_OM_NONE);
+                state.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
             }
             else
             {
@@ -1273,9 +1274,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private static bool IsObjManipMode(LcOpKernelToolGizmoType gizmo)
         {
-            return gizmo == LcOpKernelToolGizmoType.eKTGT_OM_TRANSLATE
-                || gizmo == LcOpKernelToolGizmoType.eKTGT_OM_ROTATE
-                || gizmo == LcOpKernelToolGizmoType.eKTGT_OM_SCALE;
+            return gizmo == LcOpKernelToolGizmoType.eGIZMO_TRANSLATE
+                || gizmo == LcOpKernelToolGizmoType.eGIZMO_ROTATE
+                || gizmo == LcOpKernelToolGizmoType.eGIZMO_SCALE;
         }
 
         private VecEntryControl MakeVecBarFromLayout(string prefix)

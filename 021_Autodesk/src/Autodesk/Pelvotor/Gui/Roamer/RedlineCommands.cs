@@ -7,6 +7,7 @@ using System.Drawing;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Handlers for the redline commands. Each OnExecute pushes a change into the main document,
     /// and each CanExecute copies the current state back into the command so the control matches

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
 	
 	 ///<summary> Data about a Saved Item, built from the command's Data 
     ///   object in the dynamic menu commands</summary>

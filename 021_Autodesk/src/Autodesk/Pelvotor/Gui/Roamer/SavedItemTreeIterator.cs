@@ -8,6 +8,7 @@ using System.Collections.Generic;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Adapts a SavedItem for a tree view; children are built lazily and every getter tolerates a
     /// missing or disposed item.

@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// Saved measurement data view model
   /// </summary>

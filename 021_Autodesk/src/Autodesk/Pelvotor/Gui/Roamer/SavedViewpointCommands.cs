@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui.Common;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
 	
     ///<summary>Command handlers for the saved viewpoint commands</summary>	
     public class SavedViewpointCommands : NWCommandHandler

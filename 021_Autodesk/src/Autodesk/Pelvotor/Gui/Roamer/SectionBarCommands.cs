@@ -14,6 +14,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
     public class SectionBarCommands : NWCommandHandler
     {
         /// <summary>
@@ -535,7 +537,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Rotate (ClipTopPlane) and translate (ClipPlane) always count as ours. Scale
             // (ClipLeftPlane) counts only when allow_scale is true. The & binds tighter than ||,
             // so allow_scale gates only the scale test.
-            return gizmoType == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipTopPlane || gizmoType == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipLeftPlane & allow_scale || gizmoType == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipPlane;
+            return gizmoType == LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE || gizmoType == LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE & allow_scale || gizmoType == LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE;
         }
 
         /// <summary>
@@ -577,7 +579,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // active. The scale gizmo is not counted here because allow_scale is false.
             if (SectionBarCommands.IsOurGizmo(false))
                 return;
-            GizmoUtils.SetGizmoActive(LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipPlane, true);
+            GizmoUtils.SetGizmoActive(LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE, true);
         }
 
         /// <summary>
@@ -667,7 +669,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             clipVol.Range = BoundingBox3D.Empty;
             if (SectionBarCommands.IsOurGizmo(true))
                 return;
-            GizmoUtils.SetGizmoActive(LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipPlane, true);
+            GizmoUtils.SetGizmoActive(LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE, true);
         }
 
         private int CountActiveClipPlanes(ClipPlaneSet cps)
@@ -736,7 +738,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
             else
             {
-                cmd.UnitMode = UnitType.UnitLinear;
+                cmd.UnitMode = UnitType.Linear;
                 cmd.Enabled = true;
                 cmd.Value = SectionBarCommands.GetCurrentPlaneBoxPos()[ord_idx];
             }
@@ -793,7 +795,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
             else
             {
-                cmd.UnitMode = UnitType.UnitAngle;
+                cmd.UnitMode = UnitType.Angular;
                 cmd.Enabled = true;
                 Transform3D transform = clipPlaneSet.GetTransform(clipPlaneSet.CurrentPlaneIndex);
                 cmd.Value = this.FactorTransformToEulerAngles(transform)[ord_idx];
@@ -822,7 +824,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
             else
             {
-                cmd.UnitMode = UnitType.UnitLinear;
+                cmd.UnitMode = UnitType.Linear;
                 cmd.Enabled = true;
                 cmd.Value = SectionBarCommands.GetClipVolSize()[ord_idx];
             }
@@ -1489,7 +1491,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 // Moving and rotating require sectioning on, plus either box mode or an enabled
                 // current plane.
                 cmd.Enabled = clipPlaneSet.Enabled && (SectionBarCommands.GetCurrentPlane().Enabled || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox);
-                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipPlane;
+                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE;
             }
         }
 
@@ -1498,7 +1500,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             // The gizmo state is read before toggling, because the toggle changes it.
             bool flag = SectionBarCommands.IsOurGizmo(true);
-            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipPlane);
+            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE);
             // A plane is fetched into view only when the section gizmo is first switched on in
             // plane mode, not when switching between section gizmos or in box mode.
             if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !flag)
@@ -1516,7 +1518,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             else
             {
                 cmd.Enabled = clipPlaneSet.Enabled && (SectionBarCommands.GetCurrentPlane().Enabled || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox);
-                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipTopPlane;
+                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE;
             }
         }
 
@@ -1524,7 +1526,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             bool flag = SectionBarCommands.IsOurGizmo(true);
-            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipTopPlane);
+            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE);
             if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !flag)
                 SectionBarCommands.OptionalFetchPlaneGizmo();
         }
@@ -1541,13 +1543,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             {
                 // Scaling exists only for the section box.
                 cmd.Enabled = clipPlaneSet.Enabled && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox;
-                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipLeftPlane;
+                cmd.On = ((LcOpKernelTool)Autodesk.Pelvotor.Api.Application.MainDocument.State).GetGizmoType() == LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE;
             }
         }
 
         public void RoamerGUI_OM_SECTION_SCALE_OnExecute(ToggleCommand cmd)
         {
-            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.LcOpKernelToolGizmoType_ClipLeftPlane);
+            GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE);
         }
 
         private static string[] m_enable_command_names = new string[6]

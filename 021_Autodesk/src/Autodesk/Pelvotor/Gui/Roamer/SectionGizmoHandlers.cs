@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// Implementation of the c++ LcOpGizmoTool target handler interface.  This is the base class for the gizmo handlers.
   /// </summary>
@@ -83,7 +84,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       {
         // In plane mode the scale gizmo is never offered, and no gizmo is offered while the
         // current plane is disabled. Box mode has no such restriction.
-        if ( (( LcOpKernelTool ) Application.MainDocument.State).GetGizmoType( ) == LcOpKernelToolGizmoType.SCALE ||
+        if ( (( LcOpKernelTool ) Application.MainDocument.State).GetGizmoType( ) == LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE ||
              !SectionBarCommands.CurrentPlaneEnabled( ) )
         {
           return false;
@@ -159,13 +160,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       switch ( GetGizmoType( ) )
       {
-        case LcOpKernelToolGizmoType.TRANSLATION:
+        case LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE:
           return LcUResource.FindString( clip_plane_set.Mode == ClipPlaneSetMode.Box ? "RoamerGUI_Section_Undo_Box_Translate" : "RoamerGUI_Section_Undo_Plane_Translate" );
 
-        case LcOpKernelToolGizmoType.ROTATION:
+        case LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE:
           return LcUResource.FindString( clip_plane_set.Mode == ClipPlaneSetMode.Box ? "RoamerGUI_Section_Undo_Box_Rotate" : "RoamerGUI_Section_Undo_Plane_Rotate" );
 
-        case LcOpKernelToolGizmoType.SCALE:
+        case LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE:
           return LcUResource.FindString( "RoamerGUI_Section_Undo_Box_Scale" );
       }
 
@@ -308,7 +309,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// </summary>
     protected override LcOpKernelToolGizmoType GetGizmoType( )
     {
-      return LcOpKernelToolGizmoType.TRANSLATION;
+      return LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE;
     }
 
     #region Translate specific code
@@ -473,7 +474,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// </summary>
     protected override LcOpKernelToolGizmoType GetGizmoType( )
     {
-      return LcOpKernelToolGizmoType.ROTATION;
+      return LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE;
     }
 
     #region Rotate-specific code
@@ -566,7 +567,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// </summary>
     protected override LcOpKernelToolGizmoType GetGizmoType( )
     {
-      return LcOpKernelToolGizmoType.SCALE;
+      return LcOpKernelToolGizmoType.eSECTION_GIZMO_SCALE;
     }
 
     #region Scale-specific code

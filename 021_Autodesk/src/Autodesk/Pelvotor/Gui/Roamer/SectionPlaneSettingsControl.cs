@@ -16,6 +16,7 @@ using CommandManager = Autodesk.Pelvotor.Gui.Command.CommandManager;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
 	public partial class SectionPlaneSettingsControl : UserControl
 	{
 		#region Declarations
@@ -53,7 +54,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		#region Initialization
 		public SectionPlaneSettingsControl()
 		{
-			using (m_gui_lock.Lock())
+			using (new ChangeLock(m_gui_lock))
 			{
 				InitializeComponent();
 				// Memoized by path and width, so the six reselect buttons share one decoded image
@@ -261,9 +262,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
 			// A held lock means this control caused the change. Rewriting the checkboxes and
 			// combos here would fire their handlers again.
-			if (m_gui_lock.IsLocked) return;
+			if (m_gui_lock.IsLocked()) return;
 
-			using (m_gui_lock.Lock())
+			using (new ChangeLock(m_gui_lock))
 			{
 				// Every row is cleared first, so only the current plane's row keeps the highlight.
 				for (int loop = 0; loop < m_rectangles.Length; ++loop)
@@ -312,8 +313,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
 		private void Enable(int idx, bool enabled)
 		{
-			if (m_gui_lock.IsLocked) return;
-			using (m_gui_lock.Lock())
+			if (m_gui_lock.IsLocked()) return;
+			using (new ChangeLock(m_gui_lock))
 				SectionBarCommands.Instance.SetSectionEnable(idx, enabled);
 		}
 		#endregion
@@ -335,8 +336,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
 		private void LinkSectionPlanes_Checked(object sender, RoutedEventArgs e)
 		{
-			if (m_gui_lock.IsLocked) return;
-			using (m_gui_lock.Lock())
+			if (m_gui_lock.IsLocked()) return;
+			using (new ChangeLock(m_gui_lock))
 				SectionBarCommands.Instance.LinkSectionPlanes(LinkSectionPlanes.IsChecked.Value);
 		}
 
@@ -366,7 +367,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		{
 			// Ignores selection changes made while the lock is held, such as the ones made in
 			// ForceSyncGUIToState.
-			if (m_gui_lock.IsLocked) return;
+			if (m_gui_lock.IsLocked()) return;
 			if (combo.SelectedIndex == -1)
 				// the caller is an artifact of changing the items in the combo
 				return;
@@ -374,7 +375,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 			// The combo Tag comes from XAML as the text "0" to "5", so it is parsed. The other
 			// rows' tags are ints set in the constructor.
 			int idx = int.Parse(combo.Tag.ToString());
-			using (m_gui_lock.Lock())
+			using (new ChangeLock(m_gui_lock))
 			{
 				// Marks picking before AlignPlane runs, so cmbo_SelectionChanged reverts any combo
 				// change made during the pick. Tab stops are turned back on afterwards.

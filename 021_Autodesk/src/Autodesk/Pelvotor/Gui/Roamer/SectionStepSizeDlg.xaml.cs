@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Accepts only a parsed distance in the range (0, Max]; zero, negatives, unparsable
             // text and anything above Max are rejected.
             if (UnitWatcher.StringToValue(StepSizeEditbox.Text,
-                        UnitType.Distance, out candidate)
+                        UnitType.Linear, out candidate)
                         && candidate <= Max && candidate > 0)
             {
                 StepSizeEditbox.Background = m_orig_textbox_brush;

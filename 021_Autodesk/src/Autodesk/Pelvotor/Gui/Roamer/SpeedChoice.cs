@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Api;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   public class SpeedChoice
   {
     public enum SpeedUnits

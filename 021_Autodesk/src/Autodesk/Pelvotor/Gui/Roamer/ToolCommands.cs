@@ -20,6 +20,8 @@ using Application=Autodesk.Pelvotor.Api.Application;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Handler methods are paired by name as _OnExecute and _CanExecute for each command id, so the
   /// method names must match the command ids exactly.

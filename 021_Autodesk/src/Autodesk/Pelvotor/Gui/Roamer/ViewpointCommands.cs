@@ -10,6 +10,7 @@ using NwRmUtils = Autodesk.Pelvotor.Api.Interop.LcRmUtils;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// Command handlers for the viewpoint panel. Each CanExecute refreshes a control's value, range,
   /// step and enabled state from the current viewpoint, and each OnExecute writes the edited value

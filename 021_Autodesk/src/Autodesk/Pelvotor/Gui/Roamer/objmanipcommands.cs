@@ -29,6 +29,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   public class ObjManipCommands : Autodesk.Pelvotor.Gui.Command.NWCommandHandler
   {
     private const float TRANSP_SCALE = 100;
@@ -349,8 +351,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (command.Enabled != m_objbar_enable)
         command.Enabled = m_objbar_enable;
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
 
       UpdateFloatCommandValue(command, m_centre_bar_vec, 0);
     }
@@ -381,8 +383,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (command.Enabled != m_objbar_enable)
         command.Enabled = m_objbar_enable;
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
 
       UpdateFloatCommandValue(command, m_centre_bar_vec, 1);
     }
@@ -420,8 +422,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         command.Enabled = m_objbar_enable;
       }
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
       
       UpdateFloatCommandValue(command, m_centre_bar_vec, 2);
     }
@@ -487,7 +489,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -517,7 +519,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -547,7 +549,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -581,7 +583,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -611,7 +613,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -641,7 +643,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -675,7 +677,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -705,7 +707,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -735,7 +737,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -834,17 +836,17 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private UnitType GetUnitType(VecEntryControl bar)
     {
-      UnitType unitType = UnitType.eUnitless;
+      UnitType unitType = UnitType.None;
       switch (bar.BarMode)
       {
         case VecEntryControl.eBarMode.eMETRIC_DIST:
-          unitType = UnitType.eDISTANCE;
+          unitType = UnitType.Linear;
           break;
         case VecEntryControl.eBarMode.eMETRIC_ANGLE:
-          unitType = UnitType.eAngle;
+          unitType = UnitType.Angular;
           break;
         case VecEntryControl.eBarMode.eMETRIC_UNITLESS:
-          unitType = UnitType.eUnitless;
+          unitType = UnitType.None;
           break;
         default:
           break;
@@ -908,7 +910,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (this.Mode == mode)
       {
         // Turn the mode off if it's pressed again
-        doc.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_AUTO);
+        doc.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
       }
       else
       {

@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Gui.InteropHelper;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Status bar gauges. Each value getter also refreshes the matching state icon, so raising a
     /// value's change notification updates both the value and its icon.

@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Managed wrapper over a native section pick result; the viewer and fragment it returns are
 	/// created with this object as their parent.
 	/// </summary>
-	public class LcRmSectionPickReturn : NativeHandle
+	public partial class LcRmSectionPickReturn : NativeHandle
 	{
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

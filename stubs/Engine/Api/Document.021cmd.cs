@@ -1,0 +1,19 @@
+// Host API stand-in: the parts of Autodesk.Pelvotor.Api.Document that the command handlers call: its
+// current viewpoint, whether it holds any model, and the kind of its active sheet.
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class Document
+    {
+        private DocumentCurrentViewpoint m_current_viewpoint;
+
+        public DocumentCurrentViewpoint CurrentViewpoint
+        {
+            get { return m_current_viewpoint ?? (m_current_viewpoint = new DocumentCurrentViewpoint(this)); }
+        }
+
+        /// <summary>True while no model is loaded.</summary>
+        public bool IsClear { get { return Models.Count == 0; } }
+
+        public SheetType ActiveSheetType { get; internal set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Engine stand-in: the viewer's navigator and its interactive (drag) mode (PelvoTor.clr.LcOaViewer,
+// partial).
+namespace PelvoTor.clr
+{
+    public partial class LcOaViewer
+    {
+        public unsafe LcNvNavigator GetNavigator()
+        {
+            return new LcNvNavigator(new NWInit(ViewerSide.Of(Handle.ToPointer()).Navigator, NWInit.EPtrType.eDOES_NOT_OWN, null));
+        }
+
+        public unsafe void StartInteractive() { ViewerSide.Of(Handle.ToPointer()).Interactive = true; }
+
+        public unsafe void EndInteractive() { ViewerSide.Of(Handle.ToPointer()).Interactive = false; }
+    }
+}
