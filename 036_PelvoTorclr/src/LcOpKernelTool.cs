@@ -7,7 +7,7 @@ namespace PelvoTor.clr
 /// </summary> <remarks>
 /// An OpKernel representing a kernel with support for tools.
 /// </remarks>
- public class LcOpKernelTool : LcOpKernel
+ public partial class LcOpKernelTool : LcOpKernel
 {
 #region Constructor
 public LcOpKernelTool( ValueType init ) : base( init ) {}
@@ -20,6 +20,8 @@ public static new NWBase nwiFactory( ValueType init ) { return new LcOpKernelToo
 /// </summary>
 public enum Tool
   {
+  eTOOL_MEASURE_SINGLE_POINT = 307,
+  eTOOL_REDLINE_ARROW = 209,
   eTOOL_MEASURE_END = 306,
   eTOOL_MEASURE_AREA = 305,
   eTOOL_MEASURE_ANGLE = 304,

@@ -4,7 +4,7 @@ namespace PelvoTor.clr {
 /// <summary>
 /// Saved views element; item counting and path building come from LcOpSavedItemsElement.
 /// </summary>
-public class LcOpSavedViewsElement : LcOpSavedItemsElement {
+public partial class LcOpSavedViewsElement : LcOpSavedItemsElement {
   public LcOpSavedViewsElement(ValueType init) : base(init) {
   }
   public new static NWBase nwiFactory(ValueType init) {

@@ -5,3 +5,4 @@ global using LcOpPluginEnumCaps = PelvoTor.clr.LcOpPluginEnum.Caps;
 global using LcOpPluginEnumExportStatus = PelvoTor.clr.LcOpPluginEnum.ExportStatus;
 global using LcOpPluginEnumPluginType = PelvoTor.clr.LcOpPluginEnum.PluginType;
 global using LcOpSavedItemTypesType = PelvoTor.clr.LcOpSavedItemTypes.Type;
+global using LcOpMeasureToolMeasureAlong = PelvoTor.clr.LcOpMeasureTool.MeasureAlong;

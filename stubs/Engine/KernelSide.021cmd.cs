@@ -1,12 +1,15 @@
 // Engine stand-in helper: what the engine keeps for a kernel (document) that the command handlers reach
-// through the wrappers: its current view (with the section planes), its viewer and partition, its gizmo,
-// measure and redline tools. Kept beside the kernel's native block (SideState).
+// through the wrappers: its current view (with the section planes), its saved views and the one now
+// current, its viewer and partition, its gizmo tool. Kept beside the kernel's native block (SideState).
 internal sealed unsafe class KernelSide
 {
     public Autodesk.Pelvotor.Api.Viewpoint CurrentView = new Autodesk.Pelvotor.Api.Viewpoint();
     public global::LcOaViewer* Viewer = NativeObjects.New<global::LcOaViewer>();
     public global::LcOaPartition* Partition = NativeObjects.New<global::LcOaPartition>();
     public PelvoTor.clr.LcOpGizmoTool GizmoTool = new PelvoTor.clr.LcOpGizmoTool();
+    public Autodesk.Pelvotor.Api.FolderItem SavedViews = new Autodesk.Pelvotor.Api.FolderItem();
+    public Autodesk.Pelvotor.Api.SavedItem CurrentSavedView;
+    public global::LcOpSavedViewsElement* SavedViewsElement = NativeObjects.New<global::LcOpSavedViewsElement>();
 
     public static KernelSide Of(PelvoTor.clr.NWBase kernel)
     {

@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SavedViewpoint : SavedItem
+    public partial class SavedViewpoint : SavedItem
     {
         protected SavedViewpoint(ref NativeHandleInit init)
             : base(ref init)

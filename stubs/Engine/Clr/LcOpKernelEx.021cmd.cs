@@ -1,4 +1,5 @@
-// Engine stand-in: the kernel's gizmo tool (PelvoTor.clr.LcOpKernelEx, partial); one per kernel.
+// Engine stand-in: the kernel's gizmo tool (PelvoTor.clr.LcOpKernelEx, partial), one per kernel, and the
+// current saved view set from a host API saved item.
 namespace PelvoTor.clr
 {
     public partial class LcOpKernelEx
@@ -13,6 +14,18 @@ namespace PelvoTor.clr
         public LcOpGizmoTool EditGizmoTool()
         {
             return GetGizmoTool();
+        }
+    }
+}
+
+namespace PelvoTor.clr
+{
+    public partial class LcOpKernelEx
+    {
+        /// <summary>Makes a saved viewpoint the current view (the host API's saved item form).</summary>
+        public void SetCurrentSavedView(Autodesk.Pelvotor.Api.SavedItem view)
+        {
+            new LcOpCurrentSavedView(this).Set(view);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Engine stand-in: the state's accessors that the command handlers call (PelvoTor.clr.LcOpState,
-// partial): its partition, its viewer and the clip planes of its current view.
+// partial): its partition, its viewer, the clip planes of its current view, and how many files (models)
+// are loaded into it: those of the host document over it.
 namespace PelvoTor.clr
 {
     public partial class LcOpState
@@ -12,6 +13,12 @@ namespace PelvoTor.clr
         public unsafe LcOaViewer GetViewer()
         {
             return new LcOaViewer(new NWInit(KernelSide.Of(this).Viewer, NWInit.EPtrType.eDOES_NOT_OWN, null));
+        }
+
+        public int GetFileCount()
+        {
+            Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            return document.State.Handle == Handle ? document.Models.Count : 0;
         }
 
         public Autodesk.Pelvotor.Api.ClipPlaneSet GetCurrentClipPlaneSet()

@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Tool = PelvoTor.clr.LcOpKernelTool.Tool;
     using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
@@ -89,72 +90,72 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_OM_MEASURE_PT_TO_PT_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasurePointToPoint);
+      PickTool(command, Tool.eTOOL_MEASURE_POINT_TO_POINT);
     }
 
     public void RoamerGUI_OM_MEASURE_PT_TO_PT_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasurePointToPoint);
+      CheckTool(command, Tool.eTOOL_MEASURE_POINT_TO_POINT);
     }
 
     public void RoamerGUI_OM_MEASURE_PT_TO_MANY_PT_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasurePointToMultPoint);
+      PickTool(command, Tool.eTOOL_MEASURE_POINT_TO_MANY_POINTS);
     }
 
     public void RoamerGUI_OM_MEASURE_PT_TO_MANY_PT_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasurePointToMultPoint);
+      CheckTool(command, Tool.eTOOL_MEASURE_POINT_TO_MANY_POINTS);
     }
 
     public void RoamerGUI_OM_MEASURE_PT_STRING_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasurePointString);
+      PickTool(command, Tool.eTOOL_MEASURE_POINT_STRING);
     }
 
     public void RoamerGUI_OM_MEASURE_PT_STRING_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasurePointString);
+      CheckTool(command, Tool.eTOOL_MEASURE_POINT_STRING);
     }
 
     public void RoamerGUI_OM_MEASURE_ACCUM_PT_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasureAccumulate);
+      PickTool(command, Tool.eTOOL_MEASURE_ACCUMULATIVE_POINTS);
     }
 
     public void RoamerGUI_OM_MEASURE_ACCUM_PT_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasureAccumulate);
+      CheckTool(command, Tool.eTOOL_MEASURE_ACCUMULATIVE_POINTS);
     }
 
     public void RoamerGUI_OM_MEASURE_ANGLE_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasureAngle);
+      PickTool(command, Tool.eTOOL_MEASURE_ANGLE);
     }
 
     public void RoamerGUI_OM_MEASURE_ANGLE_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasureAngle);
+      CheckTool(command, Tool.eTOOL_MEASURE_ANGLE);
     }
 
     public void RoamerGUI_OM_MEASURE_AREA_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasureArea);
+      PickTool(command, Tool.eTOOL_MEASURE_AREA);
     }
 
     public void RoamerGUI_OM_MEASURE_AREA_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasureArea);
+      CheckTool(command, Tool.eTOOL_MEASURE_AREA);
     }
 
     public void RoamerGUI_OM_MEASURE_SINGLE_OnExecute(ToggleCommand command)
     {
-      PickTool(command, Tool.eMeasureSingle);
+      PickTool(command, Tool.eTOOL_MEASURE_SINGLE_POINT);
     }
 
     public void RoamerGUI_OM_MEASURE_SINGLE_CanExecute(ToggleCommand command)
     {
-      CheckTool(command, Tool.eMeasureSingle);
+      CheckTool(command, Tool.eTOOL_MEASURE_SINGLE_POINT);
     }
 
     public void RoamerGUI_MEASURE_SHORTESTDIST_OnExecute(ToggleCommand command)
@@ -293,7 +294,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         LcOpMeasureTool measureTool = state.GetMeasureTool();
         if (measureTool != null)
         {
-          bool flag = measureTool.IsActive() && state.GetTool() != Tool.eMeasureSingle;
+          bool flag = measureTool.IsActive() && state.GetTool() != Tool.eTOOL_MEASURE_SINGLE_POINT;
           if (checkmodel)
           {
             flag = flag && Application.MainDocument.ActiveSheetType == SheetType.eModel;
@@ -326,7 +327,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             measureTool.SetLockMode(mode);
           }
           // After the lock change, focus is handed back to the viewer when it is an LcOwViewer.
-          LcOwViewer state2 = state.GetViewer() as LcOwViewer;
+          LcOwViewer state2 = ((object)state.GetViewer()) as LcOwViewer;
           if (state2 != null)
           {
             state2.DoMySetFocus();

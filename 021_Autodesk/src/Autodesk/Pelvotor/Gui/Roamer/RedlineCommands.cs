@@ -7,6 +7,7 @@ using System.Drawing;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
+    using Tool = PelvoTor.clr.LcOpKernelTool.Tool;
     using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Handlers for the redline commands. Each OnExecute pushes a change into the main document,
@@ -170,12 +171,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
         public void RoamerGUI_REDLINE_TEXT_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineText);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_TEXT);
         }
 
         public void RoamerGUI_REDLINE_TEXT_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineText);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_TEXT);
         }
         /// <summary>
         /// Sets the tag tool directly, with the same effect as SetRedlineTool.
@@ -185,77 +186,77 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOwDocument opDoc = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             if (opDoc != null)
             {
-                opDoc.SetTool(Tool.RedlineTag);
+                opDoc.SetTool(Tool.eTOOL_REDLINE_TAG);
             }
         }
 
         public void RoamerGUI_REDLINE_TAG_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineTag);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_TAG);
         }
         public void RoamerGUI_REDLINE_PEN_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlinePen);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_PEN);
         }
 
         public void RoamerGUI_REDLINE_PEN_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlinePen);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_PEN);
         }
         public void RoamerGUI_REDLINE_LINE_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineLine);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_LINE);
         }
 
         public void RoamerGUI_REDLINE_LINE_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineLine);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_LINE);
         }
 
         public void RoamerGUI_REDLINE_ARROW_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineArrow);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_ARROW);
         }
 
         public void RoamerGUI_REDLINE_ARROW_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineArrow);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_ARROW);
         }
         public void RoamerGUI_REDLINE_LINE_STRING_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineLineString);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_LINESTRING);
         }
 
         public void RoamerGUI_REDLINE_LINE_STRING_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineLineString);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_LINESTRING);
         }
         public void RoamerGUI_REDLINE_ELLIPSE_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineEllipse);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_ELLIPSE);
         }
 
         public void RoamerGUI_REDLINE_ELLIPSE_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineEllipse);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_ELLIPSE);
         }
         public void RoamerGUI_REDLINE_CLOUD_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineCloud);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_CLOUD);
         }
 
         public void RoamerGUI_REDLINE_CLOUD_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineCloud);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_CLOUD);
         }
         public void RoamerGUI_REDLINE_ERASE_OnExecute(ToggleCommand command)
         {
-            this.SetRedlineTool(Tool.RedlineErase);
+            this.SetRedlineTool(Tool.eTOOL_REDLINE_ERASE);
         }
 
         public void RoamerGUI_REDLINE_ERASE_CanExecute(ToggleCommand command)
         {
-            this.UpdateRedlineTool(command, Tool.RedlineErase);
+            this.UpdateRedlineTool(command, Tool.eTOOL_REDLINE_ERASE);
         }
     
         #endregion

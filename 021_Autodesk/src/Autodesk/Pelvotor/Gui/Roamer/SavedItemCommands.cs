@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         	NamedHelpIds helpid = 0;
         	switch (type)
         	{
-        		case LcOpSavedItemTypesType.eSavedItem_View:
+        		case LcOpSavedItemTypesType.eTYPE_VIEW:
         			{  // saved views
         				LcOpSavedViewsElement svelem =
         					LcOpSavedViewsElement.Get(scene);
@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         				helpid = NamedHelpIds.eHelpViewCtxtMenu;
         			}
         			break;
-        		case LcOpSavedItemTypesType.eSavedItem_SelectionSet:
+        		case LcOpSavedItemTypesType.eTYPE_SELECTION_SET:
         			{  // selection sets
         				folder =
         					Autodesk.Pelvotor.Api.Application.MainDocument.SelectionSets.RootItem;
@@ -180,7 +180,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             
 			switch (data.m_type)
     		{
-    			case LcOpSavedItemTypesType.eSavedItem_View:
+    			case LcOpSavedItemTypesType.eTYPE_VIEW:
     				{  // saved views
     					LcOpSavedViewsElement svelem =
     						LcOpSavedViewsElement.Get(scene);
@@ -211,7 +211,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     				}
     				break;
     				
-    			case LcOpSavedItemTypesType.eSavedItem_SelectionSet:
+    			case LcOpSavedItemTypesType.eTYPE_SELECTION_SET:
     				{  // selection sets
     					
     					FolderItem folder =

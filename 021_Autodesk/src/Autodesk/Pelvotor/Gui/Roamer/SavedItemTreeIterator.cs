@@ -150,42 +150,42 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Unlisted image types leave the file name empty before the lookup.
             switch (savedItemImageType)
             {
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageAnimation:
+                case LcOpSavedItemCommentImage.eIMAGE_ANIMATION:
                     {
                         savedItemImageFile = "SavedItem_Animation.ico";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageCamera:
+                case LcOpSavedItemCommentImage.eIMAGE_ORTHOGRAPHIC:
                     {
                         savedItemImageFile = "SavedItem_Viewpoint_Orthographic.ico";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImagePerspective:
+                case LcOpSavedItemCommentImage.eIMAGE_PERSPECTIVE:
                     {
                         savedItemImageFile = "SavedItem_Viewpoint_Perspective.ico";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageQuery:
+                case LcOpSavedItemCommentImage.eIMAGE_SEARCH_SET:
                     {
                         savedItemImageFile = "SavedItem_Search_Set.png";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageSelectionSet:
+                case LcOpSavedItemCommentImage.eIMAGE_SELECTION_SET:
                     {
                         savedItemImageFile = "SavedItem_Selection_Set.png";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageSQViewpoint:
+                case LcOpSavedItemCommentImage.eIMAGE_CUT:
                     {
                         savedItemImageFile = "SavedItem_Cut.ico";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageStandard:
+                case LcOpSavedItemCommentImage.eIMAGE_FOLDER:
                     {
                         savedItemImageFile = "SavedItem_Folder.png";
                         break;
                     }
-                case LcOpSavedItemCommentImage.kLcOpSavedItemCommentImageTab:
+                case LcOpSavedItemCommentImage.eIMAGE_TAG:
                     {
                         savedItemImageFile = "SavedItem_Tab.ico";
                         break;

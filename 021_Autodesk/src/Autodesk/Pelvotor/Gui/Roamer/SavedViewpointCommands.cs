@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         	if (m_viewpoints_context_open)
         		return;
         	
-        	SavedItemCommands.BuildDynamicMenu(LcOpSavedItemTypesType.eSavedItem_View, menu);
+        	SavedItemCommands.BuildDynamicMenu(LcOpSavedItemTypesType.eTYPE_VIEW, menu);
 
 			m_viewpoints_context_open = true;       	
         }
@@ -103,7 +103,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 	        		SavedViewpointAnimation anim = saved_item.Parent as SavedViewpointAnimation;
 	        		// Views and cuts inside an animation select the animation node in the combo,
 	        		// not the item itself.
-	        		if (anim != null && ((LcOpSavedItem.GetSavedItemType(saved_item) == (int)LcOpSavedItemTypesType.eSavedItem_View) ||
+	        		if (anim != null && ((LcOpSavedItem.GetSavedItemType(saved_item) == (int)LcOpSavedItemTypesType.eTYPE_VIEW) ||
 	        		                     (LcOpSavedItem.GetSavedItemType(saved_item) == AnimationCutItemType)))
 	        		{
 	        			cmd.SelectedItem = iter.GetTreeIterator(anim);
