@@ -25,6 +25,8 @@ public class LcUOptionSet : NWBase {
 	}
 	
 	public enum Flag : int {
+		Default=0x0,
+		InUI=0x10,
 		eFLAG_RESTART_NEEDED=0x8,
 		eFLAG_LOCAL_NAME=0x4,
 		eFLAG_COMPOSITE=0x2,
@@ -65,6 +67,7 @@ public class LcUOptionSet : NWBase {
 	}
 	
 	public enum MyFlag : int {
+		CanUserModify=0x80,
 		eFLAG_ORDERED=0x1,
 		eFLAG_ARRAY=0x2,
 		eFLAG_CUSTOM_OPTION=0x4,
@@ -76,6 +79,7 @@ public class LcUOptionSet : NWBase {
 	
 	public enum Profile : int {
 		ePROFILE_NORMAL=0x0,
+		Default=ePROFILE_NORMAL,
 		ePROFILE_HIDDEN=0x1,
 	}
 	

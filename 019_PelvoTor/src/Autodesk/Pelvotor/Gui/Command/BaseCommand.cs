@@ -76,12 +76,15 @@ namespace Autodesk.Pelvotor.Gui.Command
         /// <summary>Runs the can-execute handler; false when there is none.</summary>
         protected abstract bool DoUpdate();
 
+        /// <summary>The id the engine's usage tracking counts the command under (its own id when unset); commands made on the fly share one.</summary>
+        public string CIPCommandId { get; set; }
+
         /// <summary>Runs the command, bracketed for the engine's usage tracking.</summary>
         protected void ExecuteCommand(EventArgs e, LcUCIPExecutionContext context)
         {
-            PelvoTor.clr.LcUCIP.BeginCommand(CommandId);
+            PelvoTor.clr.LcUCIP.BeginCommand(CIPCommandId ?? CommandId);
             DoCmd(e);
-            PelvoTor.clr.LcUCIP.EndCommand(CommandId);
+            PelvoTor.clr.LcUCIP.EndCommand(CIPCommandId ?? CommandId);
         }
 
         /// <summary>Lets the can-execute handler set the state, then reports whether the command can run.</summary>
