@@ -1,5 +1,6 @@
 // Host API stand-in: the parts of Autodesk.Pelvotor.Api.Document that the command handlers call: its
-// current viewpoint, its saved viewpoints and selection sets, whether it holds any model, and the kind
+// current viewpoint and measurement, its saved viewpoints and selection sets, what it knows about a point,
+// its title, whether it holds any model, and the kind
 // of its active sheet.
 namespace Autodesk.Pelvotor.Api
 {
@@ -12,6 +13,7 @@ namespace Autodesk.Pelvotor.Api
             get { return m_current_viewpoint ?? (m_current_viewpoint = new DocumentCurrentViewpoint(this)); }
         }
 
+        private DocumentParts.DocumentCurrentMeasurement m_current_measurement;
         private DocumentSavedViewpoints m_saved_viewpoints;
         private DocumentSelectionSets m_selection_sets;
 
@@ -24,6 +26,20 @@ namespace Autodesk.Pelvotor.Api
         {
             get { return m_selection_sets ?? (m_selection_sets = new DocumentSelectionSets()); }
         }
+
+        public DocumentParts.DocumentCurrentMeasurement CurrentMeasurement
+        {
+            get { return m_current_measurement ?? (m_current_measurement = new DocumentParts.DocumentCurrentMeasurement(this)); }
+        }
+
+        /// <summary>What the document knows about a point (the properties of the item there): no geometry is loaded, so nothing.</summary>
+        public System.Collections.Generic.IEnumerable<PointInfo> GetPointInfo(Point3D point)
+        {
+            return new PointInfo[0];
+        }
+
+        /// <summary>The document's title (its file's name): the stand-in reads no files, so none.</summary>
+        public string Title { get { return string.Empty; } }
 
         /// <summary>True while no model is loaded.</summary>
         public bool IsClear { get { return Models.Count == 0; } }

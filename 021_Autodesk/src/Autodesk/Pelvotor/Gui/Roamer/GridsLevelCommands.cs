@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using Pelvotor.Roamer.UI;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.Flex;
 using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
 using WP = System.Windows.Controls.Primitives;
 

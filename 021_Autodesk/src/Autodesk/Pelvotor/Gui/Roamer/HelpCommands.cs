@@ -5,7 +5,6 @@ using System.IO;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common;
-using Autodesk.Pelvotor.Gui.Controls;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;

@@ -8,7 +8,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.TUR;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
-using Autodesk.Pelvotor.Gui.Driver.Helpers;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Generic;
 using Autodesk.Pelvotor.Gui.Roamer;

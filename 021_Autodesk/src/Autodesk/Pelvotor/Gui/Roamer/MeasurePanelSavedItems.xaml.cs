@@ -14,7 +14,6 @@ using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
-using Autodesk.Pelvotor.Gui.TUR;
 
 using Microsoft.Win32;
 
@@ -164,7 +163,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             };
             Func<double, double> Ang = delegate (double x)
             {
-                return LcOaUnit.Convert(x, LcOaUnitAngular.LOUA_Radian, UnitWatcher.AngularDisplayUnits);
+                return LcOaUnit.Convert(x, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularDisplayUnits);
             };
             Func<double, double> Area = delegate (double x)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Interop;
 using static PelvoTor.clr.LcOpKernel;
@@ -10,8 +9,6 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
-using Autodesk.Pelvotor.Gui.AdWindows;
-using Autodesk.Pelvotor.Gui.General;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 

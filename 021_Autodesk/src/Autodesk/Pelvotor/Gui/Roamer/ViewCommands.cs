@@ -1,9 +1,7 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Options;
 using Autodesk.Pelvotor.Gui.Roamer;
-using Autodesk.Pelvotor.Roamer.Export;
 using Autodesk.Pelvotor.Roamer.UI;
 using Autodesk.Pelvotor.Roamer.UI.PropSets;
 using System;

@@ -104,16 +104,16 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       float_command.HasMaxRange = true;
       // Angular speed is limited to 0 to 1000 degrees, converted into file units.
-      float_command.MaxRange = LcOaUnit.Convert(1000, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange = LcOaUnit.Convert(1000, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       float_command.HasMinRange = true;
-      float_command.MinRange = LcOaUnit.Convert(0, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MinRange = LcOaUnit.Convert(0, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       // The step is 1 degree in degree display and 0.1 radian in radian display. Any other display
       // unit leaves the previous step in place.
-      if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.Degrees)
+      if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.eDEGREES)
         float_command.Step = LcOaUnit.Convert(1, UnitWatcher.AngularDisplayUnits, UnitWatcher.AngularFileUnits);
-      else if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.Radians)
+      else if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.eRADIANS)
         float_command.Step = LcOaUnit.Convert(0.1, UnitWatcher.AngularDisplayUnits, UnitWatcher.AngularFileUnits);
 
       LcOwDocument state = Application.MainDocument.State;
@@ -180,8 +180,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       float_command.HasMinRange = true;
       // These limits apply to the horizontal angle shown in the field: 0.1 to 179 degrees,
       // converted to file units.
-      float_command.MaxRange    = LcOaUnit.Convert(179.0, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.MinRange    = LcOaUnit.Convert(0.1  , LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange    = LcOaUnit.Convert(179.0, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.MinRange    = LcOaUnit.Convert(0.1  , LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       LcOwDocument owDocument = Application.MainDocument.State;
       if (null == owDocument)
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       float_command.Enabled = true;
 
-      double heightInDegrees = LcOaUnit.Convert(camera.GetHeightField(), LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double heightInDegrees = LcOaUnit.Convert(camera.GetHeightField(), LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       // The camera stores a vertical angle in radians, but the field shows the horizontal angle,
       // which depends on the current aspect ratio.
       float_command.Value = VerticalFOVtoHorizontal(heightInDegrees);
@@ -286,7 +286,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         if (null != camera)
         {
           double vertical = HorizontalFOVtoVertical(newVal);
-          vertical = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+          vertical = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
           camera.SetHeightField(vertical);
         }
       }
@@ -403,14 +403,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       float_command.HasMaxRange = true;
       float_command.HasMinRange = true;
       // Roll ranges from -180 to 180 degrees with a 1 degree step, all converted to file units.
-      float_command.MaxRange = LcOaUnit.Convert(180, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.MinRange = LcOaUnit.Convert(-180, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.Step = LcOaUnit.Convert(1, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange = LcOaUnit.Convert(180, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.MinRange = LcOaUnit.Convert(-180, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.Step = LcOaUnit.Convert(1, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       LcOwDocument owDocument = Application.MainDocument.State;
       LcOaViewer viewer = owDocument.GetViewer();
       double roll = NwRmUtils.GetRollWorld(viewer);
-      float_command.Value = LcOaUnit.Convert(roll, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      float_command.Value = LcOaUnit.Convert(roll, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       // Roll is disabled whenever the tool keeps the world up direction. This check comes before
       // the sheet check.
       if (NwRmUtils.IsToolWorldUpBased(viewer))
@@ -427,7 +427,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         return;
       LcOwDocument owDocument = Application.MainDocument.State;
       LcOaViewer viewer = owDocument.GetViewer();
-      double roll = LcOaUnit.Convert(e.NewValue, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double roll = LcOaUnit.Convert(e.NewValue, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       NwRmUtils.SetRollWorld(viewer, roll);
     }
     #endregion
@@ -551,7 +551,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       NwRmUtils.SetCameraPosition(viewer, pos);
       NwRmUtils.SetLookAtPoint(viewer, lookat);
 
-      roll = LcOaUnit.Convert(roll, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      roll = LcOaUnit.Convert(roll, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       NwRmUtils.SetRollWorld(viewer, roll);
     }
     /// <summary>
@@ -564,11 +564,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     {
       LcOwDocument owDocument = Application.MainDocument.State;
       double aspect = owDocument.GetViewer().GetAspectMappedCamera().GetAspectRatio();
-      double height = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double height = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       double how_height = (double)Math.Tan(height / 2.0);
       how_height *= aspect;
       double how_angle = (double)(Math.Atan(how_height) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       return result;
     }
     /// <summary>
@@ -580,11 +580,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     {
       LcOwDocument owDocument = Application.MainDocument.State;
       double aspect = owDocument.GetViewer().GetAspectMappedCamera().GetAspectRatio();
-      double length = LcOaUnit.Convert(horizontal, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double length = LcOaUnit.Convert(horizontal, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       double how_length = (double)Math.Tan(length / 2.0);
       how_length /= aspect;
       double how_angle = (double)(Math.Atan(how_length) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       return result;
     }
     /// <summary>
