@@ -6,3 +6,5 @@ global using LcOpPluginEnumExportStatus = PelvoTor.clr.LcOpPluginEnum.ExportStat
 global using LcOpPluginEnumPluginType = PelvoTor.clr.LcOpPluginEnum.PluginType;
 global using LcOpSavedItemTypesType = PelvoTor.clr.LcOpSavedItemTypes.Type;
 global using LcOpMeasureToolMeasureAlong = PelvoTor.clr.LcOpMeasureTool.MeasureAlong;
+global using LcNvViewPointParts = PelvoTor.clr.LcNvViewPoint.Parts;
+global using ViewpointProjection = PelvoTor.clr.LcNvCamera.Projection;

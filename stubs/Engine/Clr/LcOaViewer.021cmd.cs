@@ -1,5 +1,5 @@
-// Engine stand-in: the viewer's navigator and its interactive (drag) mode (PelvoTor.clr.LcOaViewer,
-// partial).
+// Engine stand-in: the viewer's navigator, its camera as mapped to the window's aspect (the navigator's
+// camera: no window is drawn) and its interactive (drag) mode (PelvoTor.clr.LcOaViewer, partial).
 namespace PelvoTor.clr
 {
     public partial class LcOaViewer
@@ -7,6 +7,11 @@ namespace PelvoTor.clr
         public unsafe LcNvNavigator GetNavigator()
         {
             return new LcNvNavigator(new NWInit(ViewerSide.Of(Handle.ToPointer()).Navigator, NWInit.EPtrType.eDOES_NOT_OWN, null));
+        }
+
+        public LcNvCamera GetAspectMappedCamera()
+        {
+            return GetNavigator().GetViewPoint().GetCamera();
         }
 
         public unsafe void StartInteractive() { ViewerSide.Of(Handle.ToPointer()).Interactive = true; }

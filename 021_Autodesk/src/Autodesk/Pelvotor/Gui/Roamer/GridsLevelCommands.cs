@@ -794,7 +794,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 return false;
             }
 
-            if (_camera.GetProjection() == ViewpointProjection.ePerspective)
+            if (_camera.GetProjection() == ViewpointProjection.ePERSPECTIVE)
             {
                 return true;
             }

@@ -109,14 +109,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
             switch (e.EventType)
             {
-                case NumericCommandEventType.BeginEdit:
+                case NumericCommandEventType.BeginChange:
                     // Indicate that user is manually changing the transparency in the right panel
                     m_transparency_changing = true;
                     break;
                 // The viewer is switched to interactive mode once per drag, on the first value
                 // change after BeginEdit, so a value set without a BeginEdit is applied without
                 // interactive mode.
-                case NumericCommandEventType.ValueChanged:
+                case NumericCommandEventType.Change:
                     // To get a smooth performance, we need to set the viewer in interactivemode
                     if (m_transparency_changing && !m_transparency_viewer_is_interactive)
                     {
@@ -133,7 +133,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                         LcRmObjectManipulation.SetCurrentTransparency(e.NewValue / TRANSP_SCALE);
                     }
                     break;
-                case NumericCommandEventType.EndEdit:
+                case NumericCommandEventType.EndChange:
                     // Indicate that user is no longer changing the transparency
                     m_transparency_changing = false;
                     // To get a smooth performance, we needed to set the viewer in interactive mode

@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           LcNvViewPoint lcNvViewPoint = lcNvNavigator.GetViewPoint();
           // A viewpoint that has no stored linear speed shows the navigator's default instead, so
           // the field always shows the speed currently in use.
-          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.LinearSpeed))
+          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.eLINEAR_SPEED))
             float_command.Value = lcNvNavigator.GetDefaultLinearSpeed();
           else
             float_command.Value = lcNvViewPoint.GetLinearSpeed();
@@ -125,7 +125,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           LcNvViewPoint lcNvViewPoint = lcNvNavigator.GetViewPoint();
           // As with linear speed, the navigator default is shown when the viewpoint stores no
           // angular speed.
-          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.AngularSpeed))
+          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.eANGULAR_SPEED))
             float_command.Value = lcNvNavigator.GetDefaultAngularSpeed();
           else
             float_command.Value = lcNvViewPoint.GetAngularSpeed();
@@ -198,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       // Field of view only applies to perspective cameras. In other projections the field is
       // disabled and its value is not refreshed.
-      if (camera.GetProjection() != ViewpointProjection.Perspective)
+      if (camera.GetProjection() != ViewpointProjection.ePERSPECTIVE)
       {
         float_command.Enabled = false;
         return;
@@ -244,10 +244,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // without entering interactive mode.
       switch (e.EventType)
       {
-      case NumericCommandEventType.StartScroll:
+      case NumericCommandEventType.BeginChange:
         m_fov_changing = true;
         break;
-      case NumericCommandEventType.Scroll:
+      case NumericCommandEventType.Change:
         // Checking m_viewer_is_interactive keeps StartInteractive from being called again for
         // every Scroll event in the same drag.
         if (m_fov_changing && !m_viewer_is_interactive)
@@ -257,7 +257,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
         ChangeFOVByCurrent(e.NewValue, navigator);
         break;
-      case NumericCommandEventType.EndScroll:
+      case NumericCommandEventType.EndChange:
         m_fov_changing = false;
         // EndInteractive is called only if StartInteractive ran, so every start has exactly one
         // matching end.

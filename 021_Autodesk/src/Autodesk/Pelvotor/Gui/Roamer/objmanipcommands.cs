@@ -141,11 +141,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       switch (e.EventType)
       {
-        case NumericCommandEventType.BeginSlide:
+        case NumericCommandEventType.BeginChange:
           m_transparency_changing = true;
           break;
 
-        case NumericCommandEventType.Sliding:
+        case NumericCommandEventType.Change:
           // The viewer is switched to interactive once per drag, on the first Sliding event, and
           // not on BeginSlide. A drag that never moves therefore leaves the viewer untouched.
           if (m_transparency_changing &&
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           }
           break;
 
-        case NumericCommandEventType.EndSlide:
+        case NumericCommandEventType.EndChange:
           m_transparency_changing = false;
           // The viewer leaves interactive mode only if this drag entered it, which keeps the Start
           // and End calls paired.
