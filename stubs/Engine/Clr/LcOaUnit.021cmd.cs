@@ -1,6 +1,6 @@
 // Engine stand-in: more forms of the engine's unit conversion and printing (PelvoTor.clr.LcOaUnit,
 // partial): a conversion applied power times (areas, volumes), with the target given as the engine's
-// linear unit; printing with the unit symbol after the value.
+// linear unit; printing with the unit symbol after the value; the symbol of a unit raised to a power.
 namespace PelvoTor.clr
 {
     public partial class LcOaUnit
@@ -17,14 +17,20 @@ namespace PelvoTor.clr
             return Convert(v, from, (Autodesk.Pelvotor.Api.Units)to, power);
         }
 
+        public static void GetUnitAbbreviation(Linear units, LinearDisplayFormat format, out string abbreviation, int power)
+        {
+            GetUnitAbbreviation(units, format, out abbreviation);
+            abbreviation += power == 2 ? "\u00b2" : power == 3 ? "\u00b3" : "";
+        }
+
         public static void PrettyPrint(double value, Linear units, out string text, bool withUnits, int power = 1)
         {
             PrettyPrint(value, units, out text);
             if (!withUnits)
                 return;
             string abbreviation;
-            GetUnitAbbreviation(units, LcOaUnitProps.GetLinearFormatPref(), out abbreviation);
-            text += " " + abbreviation + (power == 2 ? "\u00b2" : power == 3 ? "\u00b3" : "");
+            GetUnitAbbreviation(units, LcOaUnitProps.GetLinearFormatPref(), out abbreviation, power);
+            text += " " + abbreviation;
         }
 
         public static void PrettyPrint(double value, Angular units, out string text, bool withUnits)

@@ -551,7 +551,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       NwRmUtils.SetCameraPosition(viewer, pos);
       NwRmUtils.SetLookAtPoint(viewer, lookat);
 
-      roll = LcOaUnit.Convert(roll, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       NwRmUtils.SetRollWorld(viewer, roll);
     }
     /// <summary>
