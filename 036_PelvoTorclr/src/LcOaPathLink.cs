@@ -9,7 +9,7 @@ namespace PelvoTor.clr {
 	///
 	///<para>API version:  0.6.0</para>
 	///</summary>
-	public class LcOaPathLink : NWBase
+	public partial class LcOaPathLink : NWBase
 	{
 		///<summary>
 		///<para> Used by the Factory to create objects. Do not call directly

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Wraps a native element class exposing an internal name and a user-facing name.
 /// </summary>
-public class LcOpElementClass : NWBase {
+public partial class LcOpElementClass : NWBase {
 	public LcOpElementClass(ValueType init) : base(init) {}
 
 	public static NWBase nwiFactory(ValueType init) {

@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// Element wrapper created only from an existing native pointer; it has no constructor that
 	/// allocates.
 	/// </summary>
-	public	class LcOpShadFragTransformElement : LcOpElement
+	public	partial class LcOpShadFragTransformElement : LcOpElement
 	{
 		public LcOpShadFragTransformElement(ValueType init) : base(init)
 		{

@@ -4,7 +4,7 @@ namespace PelvoTor.clr {
 /// <summary>
 /// Managed wrapper over the native state watcher; the native object is reached through m_nwi_ptr.
 /// </summary>
-public class LcOpSwigStateWatcher : LcOpStateWatcher {
+public partial class LcOpSwigStateWatcher : LcOpStateWatcher {
   public LcOpSwigStateWatcher(ValueType init) : base(init) {
   }
   /// <summary>

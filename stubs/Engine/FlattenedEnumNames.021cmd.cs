@@ -8,3 +8,4 @@ global using LcOpSavedItemTypesType = PelvoTor.clr.LcOpSavedItemTypes.Type;
 global using LcOpMeasureToolMeasureAlong = PelvoTor.clr.LcOpMeasureTool.MeasureAlong;
 global using LcNvViewPointParts = PelvoTor.clr.LcNvViewPoint.Parts;
 global using ViewpointProjection = PelvoTor.clr.LcNvCamera.Projection;
+global using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;

@@ -64,6 +64,12 @@ namespace Autodesk.Pelvotor.Api
 
         public void Clear()
         {
+            ClearState();
+            OnChanged();
+        }
+
+        private void ClearState()
+        {
             State.All = false;
             State.Items = new ModelItemCollection();
             State.Sources = new SelectionSourceCollection();
@@ -71,30 +77,35 @@ namespace Autodesk.Pelvotor.Api
 
         public void CopyFrom(ModelItemCollection items)
         {
-            Clear();
+            ClearState();
             State.Items.AddRange(items);
+            OnChanged();
         }
 
         public void CopyFrom(SelectionSourceCollection sources)
         {
-            Clear();
+            ClearState();
             State.Sources.AddRange(sources);
+            OnChanged();
         }
 
         public void CopyFrom(Selection other)
         {
-            Clear();
-            if (other == null)
-                return;
-            State.All = other.State.All;
-            State.Items.AddRange(other.State.Items);
-            State.Sources.AddRange(other.State.Sources);
+            ClearState();
+            if (other != null)
+            {
+                State.All = other.State.All;
+                State.Items.AddRange(other.State.Items);
+                State.Sources.AddRange(other.State.Sources);
+            }
+            OnChanged();
         }
 
         public void CopyFrom(System.Collections.Generic.IEnumerable<ModelItem> items)
         {
-            Clear();
+            ClearState();
             State.Items.AddRange(items);
+            OnChanged();
         }
 
         /// <summary>The chosen items.</summary>
@@ -117,8 +128,9 @@ namespace Autodesk.Pelvotor.Api
 
         public void SelectAll()
         {
-            Clear();
+            ClearState();
             State.All = true;
+            OnChanged();
         }
     }
 }

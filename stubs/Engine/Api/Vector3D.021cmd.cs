@@ -63,3 +63,14 @@ namespace Autodesk.Pelvotor.Api
         public BoundingBox3D BoundingBox(bool ignoreHidden) { return BoundingBox3D.Empty; }
     }
 }
+
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class ModelItemCollection
+    {
+        public bool IsContained(ModelItem item)
+        {
+            return item != null && Contains(item);
+        }
+    }
+}

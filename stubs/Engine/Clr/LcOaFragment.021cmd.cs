@@ -5,5 +5,10 @@ namespace PelvoTor.clr
     public partial class LcOaFragment
     {
         public Autodesk.Pelvotor.Api.BoundingBox3D GetLocalBox() { return Autodesk.Pelvotor.Api.BoundingBox3D.Empty; }
+
+        public unsafe LcOaPathLink GetFragPath()
+        {
+            return new LcOaPathLink(new NWInit(NativeObjects.New<global::LcOaPathLink>(), NWInit.EPtrType.eOWN, null));
+        }
     }
 }

@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui
 {
+    using PelvoTor.clr;
     /// <summary>
     /// State Watcher class
     /// </summary>
@@ -65,7 +66,7 @@ namespace Autodesk.Pelvotor.Gui
             else
             {
                 // Null elements and elements with no shadowed part produce no notification at all.
-                if (elData != null && elData.GetShadowedPart() != LcOpStatePart.None)
+                if (elData != null && elData.GetShadowedPart() != LcOpStatePart.ePART_NONE)
                 {
                     // Forwarding through Notify means OnNotify subscribers still hear element
                     // changes when no OnNotifyElem subscriber exists.
@@ -98,7 +99,7 @@ namespace Autodesk.Pelvotor.Gui
             {
                 // Without a subscriber, any state event is treated as a change to every state
                 // part.
-                Notify(LcOpStatePart.All, access);
+                Notify(LcOpStatePart.ePART_ALL, access);
             }
         }
 

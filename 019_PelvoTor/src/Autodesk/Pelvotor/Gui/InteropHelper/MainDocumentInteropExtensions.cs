@@ -5,6 +5,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Gui.InteropHelper
 {
+    using PelvoTor.clr;
     /// <summary>
     /// Static events raised by state watchers on the main document.
     /// </summary>
@@ -21,7 +22,7 @@ namespace Autodesk.Pelvotor.Gui.InteropHelper
         /// </summary>
         public static event EventHandler<EventArgs> GlobalOptionsChanging
         {
-            add => EventStateWatcher.Add(ref m_global_options_changing_watcher, value, Application.MainDocument, LcOpStatePart.lcOP_STATE_PART_GLOBAL_OPTIONS, true);
+            add => EventStateWatcher.Add(ref m_global_options_changing_watcher, value, Application.MainDocument, LcOpStatePart.ePART_GLOBAL_PROPS, true);
             remove => EventStateWatcher.Remove(ref m_global_options_changing_watcher, value);
         }
         #endregion
@@ -30,7 +31,7 @@ namespace Autodesk.Pelvotor.Gui.InteropHelper
 
         public static event EventHandler<EventArgs> GlobalOptionsChanged
         {
-            add => EventStateWatcher.Add(ref m_global_options_changed_watcher, value, Application.MainDocument, LcOpStatePart.lcOP_STATE_PART_GLOBAL_OPTIONS, false);
+            add => EventStateWatcher.Add(ref m_global_options_changed_watcher, value, Application.MainDocument, LcOpStatePart.ePART_GLOBAL_PROPS, false);
             remove => EventStateWatcher.Remove(ref m_global_options_changed_watcher, value);
         }
 
@@ -50,7 +51,7 @@ namespace Autodesk.Pelvotor.Gui.InteropHelper
         {
             add
             {
-                EventStateWatcher.Add(ref m_frag_part_changing_watcher, value, Application.MainDocument, LcOpStatePart.lcOP_STATE_PART_SHADFRAG, true);
+                EventStateWatcher.Add(ref m_frag_part_changing_watcher, value, Application.MainDocument, LcOpStatePart.ePART_FRAG_ALL, true);
                 EventStateWatcher.Add(ref m_frag_element_changing_watcher, value, Application.MainDocument, LcOpShadFragTransformElement.GetClass(), true);
             }
             remove
@@ -71,7 +72,7 @@ namespace Autodesk.Pelvotor.Gui.InteropHelper
         {
             add
             {
-                EventStateWatcher.Add(ref m_frag_part_changed_watcher, value, Application.MainDocument, LcOpStatePart.lcOP_STATE_PART_SHADFRAG, false);
+                EventStateWatcher.Add(ref m_frag_part_changed_watcher, value, Application.MainDocument, LcOpStatePart.ePART_FRAG_ALL, false);
                 EventStateWatcher.Add(ref m_frag_element_changed_watcher, value, Application.MainDocument, LcOpShadFragTransformElement.GetClass(), false);
             }
             remove

@@ -926,13 +926,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             UnitType unit = UnitType.None;
             switch (bar.BarMode)
             {
-                case VecEntryControl.eBarMode.eTRANSLATE:
+                case VecEntryControl.eBarMode.Linear:
                     unit = UnitType.Linear;
                     break;
-                case VecEntryControl.eBarMode.eROTATE:
+                case VecEntryControl.eBarMode.Angular:
                     unit = UnitType.Angular;
                     break;
-                case VecEntryControl.eBarMode.eSCALE:
+                case VecEntryControl.eBarMode.NoScale:
                     unit = UnitType.None;
                     break;
                 default:
@@ -951,7 +951,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 Application.MainDocument.CurrentSelection.Changed += new EventHandler<EventArgs>(OnSelectionChanged);
 
                 m_trans_watcher = new StateWatcher();
-                m_trans_watcher.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.eSTATE_PART_TRANS_RES);
+                m_trans_watcher.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.ePART_FRAG_TRANSFORM);
                 m_trans_watcher.AddWatch(LcOpShadFragTransformElement.GetClass());
                 m_trans_watcher.OnNotify += (part, access) => this.UpdateChangedTransform();
                 this.UpdateSelection();

@@ -776,7 +776,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         command.Enabled = false;
       }
 
-      Units unit = LcOaUnitProps.GetLinearUnitPref();
+      Units unit = (Units)LcOaUnitProps.GetLinearUnitPref();
       string unit_abbr;
       LcOaUnit.GetUnitAbbreviation(unit,
                                    LcOaUnitProps.GetLinearFormatPref(),
@@ -839,13 +839,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       UnitType unitType = UnitType.None;
       switch (bar.BarMode)
       {
-        case VecEntryControl.eBarMode.eMETRIC_DIST:
+        case VecEntryControl.eBarMode.Linear:
           unitType = UnitType.Linear;
           break;
-        case VecEntryControl.eBarMode.eMETRIC_ANGLE:
+        case VecEntryControl.eBarMode.Angular:
           unitType = UnitType.Angular;
           break;
-        case VecEntryControl.eBarMode.eMETRIC_UNITLESS:
+        case VecEntryControl.eBarMode.NoScale:
           unitType = UnitType.None;
           break;
         default:
@@ -1063,7 +1063,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     // ========================================================================
     private void TranslateBarChanged()
     {
-      Units linUnit = LcOaUnitProps.GetLinearUnitPref();
+      Units linUnit = (Units)LcOaUnitProps.GetLinearUnitPref();
       Vector3D control_vec = new Vector3D(m_bar_vec[0], m_bar_vec[1], m_bar_vec[2]);
 
       Transform3D current_trans = LcRmObjectManipulation.GetCurrentTransform();
@@ -1217,7 +1217,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private Transform3D GetTransform()
     {
-      Transform3D cur = Pelvotor.Roamer.Interop.LcRmObjectManipulation.GetCurrentTransform();
+      Transform3D cur = LcRmObjectManipulation.GetCurrentTransform();
       return cur;
     }
     #endregion

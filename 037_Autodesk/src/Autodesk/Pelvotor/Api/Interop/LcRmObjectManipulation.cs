@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// <summary>
 	/// Wrapper for native object manipulation; its operations are static and need no instance.
 	/// </summary>
-	public class LcRmObjectManipulation : NativeHandle
+	public partial class LcRmObjectManipulation : NativeHandle
 	{
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
