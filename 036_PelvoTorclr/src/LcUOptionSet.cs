@@ -80,6 +80,7 @@ public class LcUOptionSet : NWBase {
 	public enum Profile : int {
 		ePROFILE_NORMAL=0x0,
 		Default=ePROFILE_NORMAL,
+		Global=ePROFILE_NORMAL,
 		ePROFILE_HIDDEN=0x1,
 	}
 	
