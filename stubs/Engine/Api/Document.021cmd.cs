@@ -1,6 +1,6 @@
 // Host API stand-in: the parts of Autodesk.Pelvotor.Api.Document that the command handlers call: its
 // current viewpoint and measurement, its saved viewpoints and selection sets, what it knows about a point,
-// its title, whether it holds any model, and the kind
+// its title, its sheets (DocumentInfo) and which is current, whether it holds any model, and the kind
 // of its active sheet.
 namespace Autodesk.Pelvotor.Api
 {
@@ -14,6 +14,7 @@ namespace Autodesk.Pelvotor.Api
         }
 
         private DocumentParts.DocumentCurrentMeasurement m_current_measurement;
+        private DocumentInfo m_document_info;
         private DocumentSavedViewpoints m_saved_viewpoints;
         private DocumentSelectionSets m_selection_sets;
 
@@ -40,6 +41,20 @@ namespace Autodesk.Pelvotor.Api
 
         /// <summary>The document's title (its file's name): the stand-in reads no files, so none.</summary>
         public string Title { get { return string.Empty; } }
+
+        public DocumentInfo DocumentInfo
+        {
+            get { return m_document_info ?? (m_document_info = new DocumentInfo(this)); }
+        }
+
+        /// <summary>Makes the sheet with the id current; false when the document has no such sheet.</summary>
+        public bool TrySetActiveSheet(string sheetId)
+        {
+            if (DocumentInfo.IndexOfSheetId(sheetId) < 0)
+                return false;
+            DocumentInfo.CurrentSheetId = sheetId;
+            return true;
+        }
 
         /// <summary>True while no model is loaded.</summary>
         public bool IsClear { get { return Models.Count == 0; } }

@@ -1,0 +1,48 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.DocumentInfo, what the document holds at its top: one sheet
+// per model loaded (the stand-in loads each model as one 3D sheet), and which sheet is current.
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public class DocumentInfo
+    {
+        private readonly Document m_document;
+        private string m_current_sheet_id;
+
+        internal DocumentInfo(Document document)
+        {
+            m_document = document;
+        }
+
+        /// <summary>The sheets, in the order the models were loaded.</summary>
+        public ReadOnlyCollection<object> Children
+        {
+            get
+            {
+                return m_document.Models.Select((model, i) => (object)new SheetInfo("sheet" + (i + 1))).ToList().AsReadOnly();
+            }
+        }
+
+        /// <summary>The current sheet's id: the first sheet's until another is made current.</summary>
+        public string CurrentSheetId
+        {
+            get
+            {
+                if (m_current_sheet_id != null && IndexOfSheetId(m_current_sheet_id) >= 0)
+                    return m_current_sheet_id;
+                return Children.Count > 0 ? ((SheetInfo)Children[0]).Id : null;
+            }
+            internal set { m_current_sheet_id = value; }
+        }
+
+        public int IndexOfSheetId(string id)
+        {
+            var children = Children;
+            for (int i = 0; i < children.Count; i++)
+                if (((SheetInfo)children[i]).Id == id)
+                    return i;
+            return -1;
+        }
+    }
+}
