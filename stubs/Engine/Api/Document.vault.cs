@@ -12,7 +12,6 @@ namespace Autodesk.Pelvotor.Api
     public partial class Document
     {
         private string m_file_name = string.Empty;
-        private DocumentInfoPart m_document_info;
 
         /// <summary>The file the document was opened from or saved to; empty for a new document.</summary>
         public string FileName

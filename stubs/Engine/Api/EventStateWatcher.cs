@@ -1,46 +1,59 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Interop.EventStateWatcher, the engine's watch on a part of a
-// document's state (or on an element class) that calls its handlers before or after a change. Add
-// makes the watcher on the first handler, Remove drops it with the last; Raise is the engine telling
-// the watchers of a part that it changes (the stand-in engine has no change notifications of its own).
+// Host API stand-in: Autodesk.Pelvotor.Internal.ApiImplementation.EventStateWatcher, the host's bridge from
+// the engine's state watchers to .NET events: one watcher per event, on a document's state, watching a
+// state part (before or after it is written), an element class or a state event; its handlers are called
+// when the engine reports a change, and it stops watching when its last handler is removed.
 using System;
-using System.Collections.Generic;
 
-namespace Autodesk.Pelvotor.Api.Interop
+namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
-    public sealed class EventStateWatcher
+    using PelvoTor.clr;
+
+    public class EventStateWatcher : LcOpSwigStateWatcher
     {
-        private static readonly List<EventStateWatcher> s_watchers = new List<EventStateWatcher>();
-
         private EventHandler<EventArgs> m_handlers;
-        private readonly object m_watched;
-        private readonly bool m_before;
+        private readonly object m_sender;
 
-        private EventStateWatcher(Document document, object watched, bool before)
+        private EventStateWatcher(Api.Document document)
         {
-            Document = document;
-            m_watched = watched;
-            m_before = before;
+            m_sender = document;
         }
 
-        public Document Document { get; private set; }
-
-        public static void Add(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Document document, LcOpStatePart part, bool before)
-        {
-            AddWatched(ref watcher, handler, document, part, before);
-        }
-
-        public static void Add(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Document document, PelvoTor.clr.LcOpElementClass elementClass, bool before)
-        {
-            AddWatched(ref watcher, handler, document, elementClass, before);
-        }
-
-        private static void AddWatched(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Document document, object watched, bool before)
+        public static void Add(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Api.Document document, LcOpPluginEnum.Part part, bool before)
         {
             if (watcher == null)
             {
-                watcher = new EventStateWatcher(document, watched, before);
-                lock (s_watchers)
-                    s_watchers.Add(watcher);
+                watcher = new EventStateWatcher(document);
+                if (before)
+                {
+                    watcher.BeginWatch(document.State, LcOpPluginEnum.Part.ePART_NONE);
+                    watcher.AddPreWriteWatch(part);
+                }
+                else
+                {
+                    watcher.BeginWatch(document.State, part);
+                }
+            }
+            watcher.m_handlers += handler;
+        }
+
+        public static void Add(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Api.Document document, LcOpElementClass elementClass, bool before)
+        {
+            if (watcher == null)
+            {
+                watcher = new EventStateWatcher(document);
+                watcher.BeginWatch(document.State, LcOpPluginEnum.Part.ePART_NONE);
+                watcher.AddWatch(elementClass);
+            }
+            watcher.m_handlers += handler;
+        }
+
+        public static void Add(ref EventStateWatcher watcher, EventHandler<EventArgs> handler, Api.Document document, LcOpStateEvent stateEvent)
+        {
+            if (watcher == null)
+            {
+                watcher = new EventStateWatcher(document);
+                watcher.BeginWatch(document.State, LcOpPluginEnum.Part.ePART_NONE);
+                watcher.AddWatch(stateEvent);
             }
             watcher.m_handlers += handler;
         }
@@ -52,20 +65,23 @@ namespace Autodesk.Pelvotor.Api.Interop
             watcher.m_handlers -= handler;
             if (watcher.m_handlers == null)
             {
-                lock (s_watchers)
-                    s_watchers.Remove(watcher);
+                watcher.EndWatch();
+                watcher.Dispose();
                 watcher = null;
             }
         }
 
-        /// <summary>Calls the handlers of the watchers on the part (before or after its change).</summary>
-        internal static void Raise(LcOpStatePart part, bool before)
+        private void Raise()
         {
-            List<EventStateWatcher> watchers;
-            lock (s_watchers)
-                watchers = s_watchers.FindAll(w => w.m_before == before && Equals(w.m_watched, part));
-            foreach (var w in watchers)
-                w.m_handlers?.Invoke(w.Document, EventArgs.Empty);
+            EventHandler<EventArgs> handlers = m_handlers;
+            if (handlers != null)
+                handlers(m_sender, EventArgs.Empty);
         }
+
+        public override void Notify(LcOpPluginEnum.Part parts, LcOpStateAccess access) { Raise(); }
+
+        public override void NotifyElement(LcOpElementClass elData, LcOpPluginEnum.Part undoFlags, LcOpStateAccess access) { Raise(); }
+
+        public override void NotifyEvent(LcOpStateEvent evnt, LcOpStateAccess access) { Raise(); }
     }
 }

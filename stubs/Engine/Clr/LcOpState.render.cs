@@ -9,7 +9,6 @@ namespace PelvoTor.clr
 
     public partial class LcOpState
     {
-        private static readonly Dictionary<IntPtr, LcOaViewer> s_viewers = new Dictionary<IntPtr, LcOaViewer>();
 
         /// <summary>Opens an edit of the document (the kernel's edit scope; other states have none).</summary>
         public void BeginEdit(string userDesc)
@@ -20,21 +19,6 @@ namespace PelvoTor.clr
         public void EndEdit()
         {
             (this as LcOpKernel)?.EndEdit();
-        }
-
-        /// <summary>The document's viewer (one per document).</summary>
-        public unsafe LcOaViewer GetViewer()
-        {
-            lock (s_viewers)
-            {
-                LcOaViewer viewer;
-                if (!s_viewers.TryGetValue((IntPtr)Handle, out viewer))
-                {
-                    viewer = NativeHandleImpl.WrapOlder<LcOaViewer>((IntPtr)NativeObjects.New<global::LcOaViewer>());
-                    s_viewers[(IntPtr)Handle] = viewer;
-                }
-                return viewer;
-            }
         }
     }
 }

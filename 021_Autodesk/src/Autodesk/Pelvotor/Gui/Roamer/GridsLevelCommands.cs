@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using Pelvotor.Roamer.UI;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Command;
-using Autodesk.Pelvotor.Gui.Flex;
 using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
 using WP = System.Windows.Controls.Primitives;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Ribbon handlers for grid display, grid location readout, level rendering, active system and
     /// level selection, and above/below sectioning at the locked level. Section state lives in this
@@ -794,7 +794,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 return false;
             }
 
-            if (_camera.GetProjection() == ViewpointProjection.ePerspective)
+            if (_camera.GetProjection() == ViewpointProjection.ePERSPECTIVE)
             {
                 return true;
             }

@@ -5,7 +5,6 @@ using System.IO;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common;
-using Autodesk.Pelvotor.Gui.Controls;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
@@ -14,6 +13,8 @@ using Autodesk.Pelvotor.Roamer.UI;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Menu handlers for the Help commands; CanExecute methods for online items are enabled only
     /// when downloads are allowed.

@@ -8,7 +8,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.TUR;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 
@@ -19,6 +18,8 @@ using PointMore = Autodesk.Pelvotor.Gui.Roamer.PointInfoExtraVM;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     public partial class MeasurePanel : UserControl
     {
         /// <summary>

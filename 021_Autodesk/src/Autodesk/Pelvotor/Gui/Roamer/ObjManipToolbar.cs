@@ -2,24 +2,21 @@ using System;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Api.Interop.LcOpRoot;
-using Autodesk.Pelvotor.Api.Interop.LcOpKernel;
-using Autodesk.Pelvotor.Api.Interop.LcLUtils;
+using static PelvoTor.clr.LcOpKernel;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
-using Autodesk.Pelvotor.Gui.AdWindows;
-using Autodesk.Pelvotor.Gui.General;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
     public class ObjManipToolbar : NWCommandHandler
     {
         public ObjManipToolbar()
@@ -112,14 +109,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
             switch (e.EventType)
             {
-                case NumericCommandEventType.BeginEdit:
+                case NumericCommandEventType.BeginChange:
                     // Indicate that user is manually changing the transparency in the right panel
                     m_transparency_changing = true;
                     break;
                 // The viewer is switched to interactive mode once per drag, on the first value
                 // change after BeginEdit, so a value set without a BeginEdit is applied without
                 // interactive mode.
-                case NumericCommandEventType.ValueChanged:
+                case NumericCommandEventType.Change:
                     // To get a smooth performance, we need to set the viewer in interactivemode
                     if (m_transparency_changing && !m_transparency_viewer_is_interactive)
                     {
@@ -136,7 +133,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                         LcRmObjectManipulation.SetCurrentTransparency(e.NewValue / TRANSP_SCALE);
                     }
                     break;
-                case NumericCommandEventType.EndEdit:
+                case NumericCommandEventType.EndChange:
                     // Indicate that user is no longer changing the transparency
                     m_transparency_changing = false;
                     // To get a smooth performance, we needed to set the viewer in interactive mode
@@ -186,7 +183,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_ObjSnap_OnExecute(ToggleCommand command)
         {
-            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eKTGT_OM_ROTATE);
+            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eGIZMO_ROTATE);
             if (gizmo == null)
                 return;
 
@@ -198,7 +195,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_ObjSnap_CanExecute(ToggleCommand command)
         {
-            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eKTGT_OM_ROTATE);
+            LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eGIZMO_ROTATE);
             if (gizmo == null)
                 return;
 
@@ -332,9 +329,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 0);
@@ -372,9 +369,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 1);
@@ -419,9 +416,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
 
             // Update unit mode - will apply conversion on Value
-            if (command.UnitMode != UnitType.Length)
+            if (command.UnitMode != UnitType.Linear)
             {
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
             }
 
             this.UpdateFloatCommandValue(command, m_centre_bar_vec, 2);
@@ -486,7 +483,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 0);
             }
             else if (Mode == EditMode.eNONE)
@@ -533,7 +530,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 1);
             }
             else if (Mode == EditMode.eNONE)
@@ -578,7 +575,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Length;
+                command.UnitMode = UnitType.Linear;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 2);
             }
             else if (Mode == EditMode.eNONE)
@@ -741,7 +738,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 0);
             }
             else
@@ -780,7 +777,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 1);
             }
             else
@@ -819,7 +816,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     command.Enabled = false;
                 }
                 command.Visible = true;
-                command.UnitMode = UnitType.Custom;
+                command.UnitMode = UnitType.None;
                 this.UpdateFloatCommandValue(command, m_bar_vec, 2);
             }
             else
@@ -926,17 +923,17 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private UnitType GetUnitType(VecEntryControl bar)
         {
-            UnitType unit = UnitType.Custom;
+            UnitType unit = UnitType.None;
             switch (bar.BarMode)
             {
-                case VecEntryControl.eBarMode.eTRANSLATE:
-                    unit = UnitType.Length;
+                case VecEntryControl.eBarMode.Linear:
+                    unit = UnitType.Linear;
                     break;
-                case VecEntryControl.eBarMode.eROTATE:
+                case VecEntryControl.eBarMode.Angular:
                     unit = UnitType.Angular;
                     break;
-                case VecEntryControl.eBarMode.eSCALE:
-                    unit = UnitType.Custom;
+                case VecEntryControl.eBarMode.NoScale:
+                    unit = UnitType.None;
                     break;
                 default:
                     break;
@@ -954,7 +951,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 Application.MainDocument.CurrentSelection.Changed += new EventHandler<EventArgs>(OnSelectionChanged);
 
                 m_trans_watcher = new StateWatcher();
-                m_trans_watcher.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.eSTATE_PART_TRANS_RES);
+                m_trans_watcher.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.ePART_FRAG_TRANSFORM);
                 m_trans_watcher.AddWatch(LcOpShadFragTransformElement.GetClass());
                 m_trans_watcher.OnNotify += (part, access) => this.UpdateChangedTransform();
                 this.UpdateSelection();
@@ -1004,7 +1001,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // before the bar is refreshed.
             if (this.Mode == mode)
             {
-                state.SetGizmoType(LcOpKernelToolGizmoType.eKTGT_OM_NONE);
+                state.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
             }
             else
             {
@@ -1274,9 +1271,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private static bool IsObjManipMode(LcOpKernelToolGizmoType gizmo)
         {
-            return gizmo == LcOpKernelToolGizmoType.eKTGT_OM_TRANSLATE
-                || gizmo == LcOpKernelToolGizmoType.eKTGT_OM_ROTATE
-                || gizmo == LcOpKernelToolGizmoType.eKTGT_OM_SCALE;
+            return gizmo == LcOpKernelToolGizmoType.eGIZMO_TRANSLATE
+                || gizmo == LcOpKernelToolGizmoType.eGIZMO_ROTATE
+                || gizmo == LcOpKernelToolGizmoType.eGIZMO_SCALE;
         }
 
         private VecEntryControl MakeVecBarFromLayout(string prefix)

@@ -4,6 +4,8 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   public class SpeedChoice
   {
     public enum SpeedUnits

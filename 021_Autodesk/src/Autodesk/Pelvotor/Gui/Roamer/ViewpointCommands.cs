@@ -9,6 +9,8 @@ using NwRmUtils = Autodesk.Pelvotor.Api.Interop.LcRmUtils;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// Command handlers for the viewpoint panel. Each CanExecute refreshes a control's value, range,
   /// step and enabled state from the current viewpoint, and each OnExecute writes the edited value
@@ -53,7 +55,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           LcNvViewPoint lcNvViewPoint = lcNvNavigator.GetViewPoint();
           // A viewpoint that has no stored linear speed shows the navigator's default instead, so
           // the field always shows the speed currently in use.
-          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.LinearSpeed))
+          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.eLINEAR_SPEED))
             float_command.Value = lcNvNavigator.GetDefaultLinearSpeed();
           else
             float_command.Value = lcNvViewPoint.GetLinearSpeed();
@@ -102,16 +104,16 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       float_command.HasMaxRange = true;
       // Angular speed is limited to 0 to 1000 degrees, converted into file units.
-      float_command.MaxRange = LcOaUnit.Convert(1000, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange = LcOaUnit.Convert(1000, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       float_command.HasMinRange = true;
-      float_command.MinRange = LcOaUnit.Convert(0, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MinRange = LcOaUnit.Convert(0, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       // The step is 1 degree in degree display and 0.1 radian in radian display. Any other display
       // unit leaves the previous step in place.
-      if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.Degrees)
+      if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.eDEGREES)
         float_command.Step = LcOaUnit.Convert(1, UnitWatcher.AngularDisplayUnits, UnitWatcher.AngularFileUnits);
-      else if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.Radians)
+      else if (UnitWatcher.AngularDisplayUnits == LcOaUnitAngular.eRADIANS)
         float_command.Step = LcOaUnit.Convert(0.1, UnitWatcher.AngularDisplayUnits, UnitWatcher.AngularFileUnits);
 
       LcOwDocument state = Application.MainDocument.State;
@@ -123,7 +125,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           LcNvViewPoint lcNvViewPoint = lcNvNavigator.GetViewPoint();
           // As with linear speed, the navigator default is shown when the viewpoint stores no
           // angular speed.
-          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.AngularSpeed))
+          if (!lcNvViewPoint.HasPart(LcNvViewPointParts.eANGULAR_SPEED))
             float_command.Value = lcNvNavigator.GetDefaultAngularSpeed();
           else
             float_command.Value = lcNvViewPoint.GetAngularSpeed();
@@ -178,8 +180,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       float_command.HasMinRange = true;
       // These limits apply to the horizontal angle shown in the field: 0.1 to 179 degrees,
       // converted to file units.
-      float_command.MaxRange    = LcOaUnit.Convert(179.0, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.MinRange    = LcOaUnit.Convert(0.1  , LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange    = LcOaUnit.Convert(179.0, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.MinRange    = LcOaUnit.Convert(0.1  , LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       LcOwDocument owDocument = Application.MainDocument.State;
       if (null == owDocument)
@@ -196,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       // Field of view only applies to perspective cameras. In other projections the field is
       // disabled and its value is not refreshed.
-      if (camera.GetProjection() != ViewpointProjection.Perspective)
+      if (camera.GetProjection() != ViewpointProjection.ePERSPECTIVE)
       {
         float_command.Enabled = false;
         return;
@@ -204,7 +206,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       float_command.Enabled = true;
 
-      double heightInDegrees = LcOaUnit.Convert(camera.GetHeightField(), LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double heightInDegrees = LcOaUnit.Convert(camera.GetHeightField(), LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       // The camera stores a vertical angle in radians, but the field shows the horizontal angle,
       // which depends on the current aspect ratio.
       float_command.Value = VerticalFOVtoHorizontal(heightInDegrees);
@@ -242,10 +244,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // without entering interactive mode.
       switch (e.EventType)
       {
-      case NumericCommandEventType.StartScroll:
+      case NumericCommandEventType.BeginChange:
         m_fov_changing = true;
         break;
-      case NumericCommandEventType.Scroll:
+      case NumericCommandEventType.Change:
         // Checking m_viewer_is_interactive keeps StartInteractive from being called again for
         // every Scroll event in the same drag.
         if (m_fov_changing && !m_viewer_is_interactive)
@@ -255,7 +257,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
         ChangeFOVByCurrent(e.NewValue, navigator);
         break;
-      case NumericCommandEventType.EndScroll:
+      case NumericCommandEventType.EndChange:
         m_fov_changing = false;
         // EndInteractive is called only if StartInteractive ran, so every start has exactly one
         // matching end.
@@ -284,7 +286,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         if (null != camera)
         {
           double vertical = HorizontalFOVtoVertical(newVal);
-          vertical = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+          vertical = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
           camera.SetHeightField(vertical);
         }
       }
@@ -401,14 +403,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       float_command.HasMaxRange = true;
       float_command.HasMinRange = true;
       // Roll ranges from -180 to 180 degrees with a 1 degree step, all converted to file units.
-      float_command.MaxRange = LcOaUnit.Convert(180, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.MinRange = LcOaUnit.Convert(-180, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
-      float_command.Step = LcOaUnit.Convert(1, LcOaUnitAngular.Degrees, UnitWatcher.AngularFileUnits);
+      float_command.MaxRange = LcOaUnit.Convert(180, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.MinRange = LcOaUnit.Convert(-180, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
+      float_command.Step = LcOaUnit.Convert(1, LcOaUnitAngular.eDEGREES, UnitWatcher.AngularFileUnits);
 
       LcOwDocument owDocument = Application.MainDocument.State;
       LcOaViewer viewer = owDocument.GetViewer();
       double roll = NwRmUtils.GetRollWorld(viewer);
-      float_command.Value = LcOaUnit.Convert(roll, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      float_command.Value = LcOaUnit.Convert(roll, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       // Roll is disabled whenever the tool keeps the world up direction. This check comes before
       // the sheet check.
       if (NwRmUtils.IsToolWorldUpBased(viewer))
@@ -425,7 +427,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         return;
       LcOwDocument owDocument = Application.MainDocument.State;
       LcOaViewer viewer = owDocument.GetViewer();
-      double roll = LcOaUnit.Convert(e.NewValue, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double roll = LcOaUnit.Convert(e.NewValue, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       NwRmUtils.SetRollWorld(viewer, roll);
     }
     #endregion
@@ -549,7 +551,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       NwRmUtils.SetCameraPosition(viewer, pos);
       NwRmUtils.SetLookAtPoint(viewer, lookat);
 
-      roll = LcOaUnit.Convert(roll, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
       NwRmUtils.SetRollWorld(viewer, roll);
     }
     /// <summary>
@@ -562,11 +563,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     {
       LcOwDocument owDocument = Application.MainDocument.State;
       double aspect = owDocument.GetViewer().GetAspectMappedCamera().GetAspectRatio();
-      double height = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double height = LcOaUnit.Convert(vertical, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       double how_height = (double)Math.Tan(height / 2.0);
       how_height *= aspect;
       double how_angle = (double)(Math.Atan(how_height) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       return result;
     }
     /// <summary>
@@ -578,11 +579,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     {
       LcOwDocument owDocument = Application.MainDocument.State;
       double aspect = owDocument.GetViewer().GetAspectMappedCamera().GetAspectRatio();
-      double length = LcOaUnit.Convert(horizontal, UnitWatcher.AngularFileUnits, LcOaUnitAngular.Radians);
+      double length = LcOaUnit.Convert(horizontal, UnitWatcher.AngularFileUnits, LcOaUnitAngular.eRADIANS);
       double how_length = (double)Math.Tan(length / 2.0);
       how_length /= aspect;
       double how_angle = (double)(Math.Atan(how_length) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.Radians, UnitWatcher.AngularFileUnits);
+      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
       return result;
     }
     /// <summary>

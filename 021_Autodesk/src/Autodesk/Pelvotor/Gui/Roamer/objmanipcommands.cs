@@ -28,6 +28,9 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Roamer.Interop;
   public class ObjManipCommands : Autodesk.Pelvotor.Gui.Command.NWCommandHandler
   {
     private const float TRANSP_SCALE = 100;
@@ -138,11 +141,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
       switch (e.EventType)
       {
-        case NumericCommandEventType.BeginSlide:
+        case NumericCommandEventType.BeginChange:
           m_transparency_changing = true;
           break;
 
-        case NumericCommandEventType.Sliding:
+        case NumericCommandEventType.Change:
           // The viewer is switched to interactive once per drag, on the first Sliding event, and
           // not on BeginSlide. A drag that never moves therefore leaves the viewer untouched.
           if (m_transparency_changing &&
@@ -163,7 +166,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           }
           break;
 
-        case NumericCommandEventType.EndSlide:
+        case NumericCommandEventType.EndChange:
           m_transparency_changing = false;
           // The viewer leaves interactive mode only if this drag entered it, which keeps the Start
           // and End calls paired.
@@ -348,8 +351,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (command.Enabled != m_objbar_enable)
         command.Enabled = m_objbar_enable;
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
 
       UpdateFloatCommandValue(command, m_centre_bar_vec, 0);
     }
@@ -380,8 +383,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (command.Enabled != m_objbar_enable)
         command.Enabled = m_objbar_enable;
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
 
       UpdateFloatCommandValue(command, m_centre_bar_vec, 1);
     }
@@ -419,8 +422,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         command.Enabled = m_objbar_enable;
       }
 
-      if (command.UnitMode != UnitType.eDISTANCE)
-        command.UnitMode = UnitType.eDISTANCE;
+      if (command.UnitMode != UnitType.Linear)
+        command.UnitMode = UnitType.Linear;
       
       UpdateFloatCommandValue(command, m_centre_bar_vec, 2);
     }
@@ -486,7 +489,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -516,7 +519,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -546,7 +549,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eDISTANCE;
+        command.UnitMode = UnitType.Linear;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -580,7 +583,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -610,7 +613,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -640,7 +643,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eAngle;
+        command.UnitMode = UnitType.Angular;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -674,7 +677,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 0);
       }
       else
@@ -704,7 +707,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 1);
       }
       else
@@ -734,7 +737,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         else
           command.Enabled = false;
 
-        command.UnitMode = UnitType.eUnitless;
+        command.UnitMode = UnitType.None;
         UpdateFloatCommandValue(command, m_bar_vec, 2);
       }
       else
@@ -773,7 +776,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         command.Enabled = false;
       }
 
-      Units unit = LcOaUnitProps.GetLinearUnitPref();
+      Units unit = (Units)LcOaUnitProps.GetLinearUnitPref();
       string unit_abbr;
       LcOaUnit.GetUnitAbbreviation(unit,
                                    LcOaUnitProps.GetLinearFormatPref(),
@@ -833,17 +836,17 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private UnitType GetUnitType(VecEntryControl bar)
     {
-      UnitType unitType = UnitType.eUnitless;
+      UnitType unitType = UnitType.None;
       switch (bar.BarMode)
       {
-        case VecEntryControl.eBarMode.eMETRIC_DIST:
-          unitType = UnitType.eDISTANCE;
+        case VecEntryControl.eBarMode.Linear:
+          unitType = UnitType.Linear;
           break;
-        case VecEntryControl.eBarMode.eMETRIC_ANGLE:
-          unitType = UnitType.eAngle;
+        case VecEntryControl.eBarMode.Angular:
+          unitType = UnitType.Angular;
           break;
-        case VecEntryControl.eBarMode.eMETRIC_UNITLESS:
-          unitType = UnitType.eUnitless;
+        case VecEntryControl.eBarMode.NoScale:
+          unitType = UnitType.None;
           break;
         default:
           break;
@@ -907,7 +910,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       if (this.Mode == mode)
       {
         // Turn the mode off if it's pressed again
-        doc.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_AUTO);
+        doc.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
       }
       else
       {
@@ -1060,7 +1063,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     // ========================================================================
     private void TranslateBarChanged()
     {
-      Units linUnit = LcOaUnitProps.GetLinearUnitPref();
+      Units linUnit = (Units)LcOaUnitProps.GetLinearUnitPref();
       Vector3D control_vec = new Vector3D(m_bar_vec[0], m_bar_vec[1], m_bar_vec[2]);
 
       Transform3D current_trans = LcRmObjectManipulation.GetCurrentTransform();
@@ -1214,7 +1217,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private Transform3D GetTransform()
     {
-      Transform3D cur = Pelvotor.Roamer.Interop.LcRmObjectManipulation.GetCurrentTransform();
+      Transform3D cur = LcRmObjectManipulation.GetCurrentTransform();
       return cur;
     }
     #endregion
