@@ -51,6 +51,7 @@ internal sealed class CameraSide
     public Autodesk.Pelvotor.Api.UnitVector3D ViewDir = new Autodesk.Pelvotor.Api.UnitVector3D(0, 0, -1);
     public double FocalDistance = 1;
     public double Roll;
+    public Autodesk.Pelvotor.Api.UnitVector3D Up = Autodesk.Pelvotor.Api.UnitVector3D.UnitZ;
 
     public static unsafe CameraSide Of(void* camera) { return SideState<CameraSide>.Of(camera); }
 }

@@ -10,7 +10,12 @@ namespace Autodesk.Pelvotor.Api
         public static Document MainDocument
         {
             get { return s_document; }
-            internal set { s_document = value; }
+            internal set
+            {
+                MainDocumentChanging?.Invoke(null, System.EventArgs.Empty);
+                s_document = value;
+                MainDocumentChanged?.Invoke(null, System.EventArgs.Empty);
+            }
         }
 
         public static Document ActiveDocument { get { return s_document; } }

@@ -1,7 +1,7 @@
 // Host API stand-in: the parts of Autodesk.Pelvotor.Api.Document that the command handlers call: its
-// current viewpoint and measurement, its saved viewpoints and selection sets, what it knows about a point,
-// its title, its sheets (DocumentInfo) and which is current, whether it holds any model, and the kind
-// of its active sheet.
+// current viewpoint and measurement, its saved viewpoints and selection sets, what it knows about a
+// point, its title, its sheets (DocumentInfo) and which is current, its civil alignments, its active
+// view, whether it holds any model, and the kind of its active sheet.
 namespace Autodesk.Pelvotor.Api
 {
     public partial class Document
@@ -15,6 +15,8 @@ namespace Autodesk.Pelvotor.Api
 
         private DocumentParts.DocumentCurrentMeasurement m_current_measurement;
         private DocumentInfo m_document_info;
+        private DocumentCivilAlignments m_alignments;
+        private View m_active_view;
         private DocumentSavedViewpoints m_saved_viewpoints;
         private DocumentSelectionSets m_selection_sets;
 
@@ -41,6 +43,17 @@ namespace Autodesk.Pelvotor.Api
 
         /// <summary>The document's title (its file's name): the stand-in reads no files, so none.</summary>
         public string Title { get { return string.Empty; } }
+
+        public DocumentCivilAlignments Alignments
+        {
+            get { return m_alignments ?? (m_alignments = new DocumentCivilAlignments()); }
+        }
+
+        /// <summary>The view the document is shown in.</summary>
+        public View ActiveView
+        {
+            get { return m_active_view ?? (m_active_view = new View { Document = this }); }
+        }
 
         public DocumentInfo DocumentInfo
         {

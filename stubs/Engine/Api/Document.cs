@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api
 
         public Document()
         {
-            Models = new ObservableCollection<object>();
+            Models = new DocumentModels();
             CurrentSelection = new Selection();
             CurrentComments = new DocumentCurrentComments();
         }
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api
 
         public event System.EventHandler UnitsChanged;
 
-        public ObservableCollection<object> Models { get; private set; }
+        public DocumentModels Models { get; private set; }
         public Selection CurrentSelection { get; private set; }
         public DocumentCurrentComments CurrentComments { get; private set; }
     }

@@ -43,6 +43,7 @@ namespace Autodesk.Pelvotor.Api
             to.ViewDir = from.ViewDir;
             to.FocalDistance = from.FocalDistance;
             to.Roll = from.Roll;
+            to.Up = from.Up;
         }
     }
 }
