@@ -1,6 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Application's MainDocumentChanging and MainDocumentChanged,
-// told around a change of the main document (the stand-in host keeps one main document, so they are
-// told only if it is replaced).
+// told around a change of the main document, and its options.
 using System;
 
 namespace Autodesk.Pelvotor.Api
@@ -10,5 +9,7 @@ namespace Autodesk.Pelvotor.Api
         public static event EventHandler<EventArgs> MainDocumentChanging;
 
         public static event EventHandler<EventArgs> MainDocumentChanged;
+
+        public static ApplicationOptions Options { get; } = new ApplicationOptions();
     }
 }

@@ -1,7 +1,7 @@
 // Host API stand-in: the parts of Autodesk.Pelvotor.Api.Document that the command handlers call: its
 // current viewpoint and measurement, its saved viewpoints and selection sets, what it knows about a
-// point, its title, its sheets (DocumentInfo) and which is current, its civil alignments, its active
-// view, whether it holds any model, and the kind of its active sheet.
+// point, its title, its sheets (DocumentInfo) and which is current, its civil alignments and grids,
+// its active view, whether it holds any model, and the kind of its active sheet.
 namespace Autodesk.Pelvotor.Api
 {
     public partial class Document
@@ -17,6 +17,7 @@ namespace Autodesk.Pelvotor.Api
         private DocumentInfo m_document_info;
         private DocumentCivilAlignments m_alignments;
         private View m_active_view;
+        private DocumentGrids m_grids;
         private DocumentSavedViewpoints m_saved_viewpoints;
         private DocumentSelectionSets m_selection_sets;
 
@@ -47,6 +48,11 @@ namespace Autodesk.Pelvotor.Api
         public DocumentCivilAlignments Alignments
         {
             get { return m_alignments ?? (m_alignments = new DocumentCivilAlignments()); }
+        }
+
+        public DocumentGrids Grids
+        {
+            get { return m_grids ?? (m_grids = new DocumentGrids()); }
         }
 
         /// <summary>The view the document is shown in.</summary>

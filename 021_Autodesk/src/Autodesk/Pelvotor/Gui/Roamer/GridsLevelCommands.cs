@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Toggles from the value currently stored in the option rather than from command.On,
             // so the readout and the button cannot drift apart.
             bool _value = !IsGridLocationOn();
-            Autodesk.Pelvotor.Api.Interop.LcUOption.SetBoolean("interface.display.hud.show_grid_location", _value);
+            LcUOption.SetBoolean("interface.display.hud.show_grid_location", _value);
         }
 
         public void RoamerGUI_GRIDS_GRID_LOCATION_CanExecute(ToggleCommand command)
@@ -914,7 +914,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private bool IsGridLocationOn()
         {
             bool _value = false;
-            Autodesk.Pelvotor.Api.Interop.LcUOption.TryGetBoolean("interface.display.hud.show_grid_location", ref _value);
+            LcUOption.TryGetBoolean("interface.display.hud.show_grid_location", ref _value);
             return _value;
         }
 
