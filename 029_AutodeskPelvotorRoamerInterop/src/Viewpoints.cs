@@ -5,7 +5,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
-    public class Viewpoints
+    public partial class Viewpoints
     {
         /// <summary>
         /// Must run before the default viewpoint edit command is needed.

@@ -55,3 +55,12 @@ internal sealed class CameraSide
 
     public static unsafe CameraSide Of(void* camera) { return SideState<CameraSide>.Of(camera); }
 }
+
+// What the engine keeps for a partition: the model's front direction (Z up; the front looks along +Y
+// until set from a view).
+internal sealed class PartitionSide
+{
+    public Autodesk.Pelvotor.Api.UnitVector3D Front = new Autodesk.Pelvotor.Api.UnitVector3D(0, -1, 0);
+
+    public static unsafe PartitionSide Of(void* partition) { return SideState<PartitionSide>.Of(partition); }
+}

@@ -1,4 +1,5 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Tool, the tools the callers name.
+// Engine stand-in: Autodesk.Pelvotor.Api.Tool, the tools the callers name (the navigation tools and
+// steering wheels too, which the engine's LcRmAutoCAM takes by value).
 namespace Autodesk.Pelvotor.Api
 {
     public enum Tool
@@ -26,6 +27,23 @@ namespace Autodesk.Pelvotor.Api
         RedlineArrow,
         RedlinePen,
         RedlineErase,
-        RedlineTag
+        RedlineTag,
+        NavigatePan,
+        NavigateZoom,
+        NavigateZoomWindow,
+        NavigateLookAround,
+        NavigateFly,
+        NavigateWalk,
+        NavigateOrbit,
+        NavigateFreeOrbit,
+        NavigateConstrainedOrbit,
+        NavigateStreetLevel,
+        SteeringWheelViewObject,
+        SteeringWheelTourBuilding,
+        SteeringWheelFullNavigation,
+        SteeringWheelMiniViewObject,
+        SteeringWheelMiniTourBuilding,
+        SteeringWheelMiniFullNavigation,
+        SteeringWheelFull2DNavigation
     }
 }

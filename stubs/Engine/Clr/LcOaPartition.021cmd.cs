@@ -1,5 +1,5 @@
-// Engine stand-in: the partition's orientation (PelvoTor.clr.LcOaPartition, partial). Nothing loads a
-// model here, so a partition has the default orientation: Z up, looking along +Y from the front.
+// Engine stand-in: the partition's orientation (PelvoTor.clr.LcOaPartition, partial): Z up; the front
+// direction is kept with the partition (see PartitionSide).
 using Autodesk.Pelvotor.Api;
 
 namespace PelvoTor.clr
@@ -8,6 +8,6 @@ namespace PelvoTor.clr
     {
         public UnitVector3D GetUpVector() { return new UnitVector3D(0, 0, 1); }
 
-        public UnitVector3D GetFrontVector() { return new UnitVector3D(0, -1, 0); }
+        public unsafe UnitVector3D GetFrontVector() { return PartitionSide.Of(Handle.ToPointer()).Front; }
     }
 }

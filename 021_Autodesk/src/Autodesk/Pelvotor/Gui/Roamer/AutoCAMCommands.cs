@@ -374,7 +374,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     public void RoamerGUI_WheelFitToWindow_OnExecute(ToggleCommand command)
     {
       // Fit to window runs the generic zoom-extents command rather than an LcRmAutoCAM call.
-      Bridge.DoCmd(Bridge.ECmdId.eID_CMD_ZOOM_EXTENTS);
+      Bridge.DoCmd(Bridge.ECmdId.eOM_VIEW_ALL);
     }
     
     /// <summary>
@@ -595,7 +595,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         // The command ID must match a command registered with CommandManager. The result is cast
         // to IToggleCommand so it runs through the same toggle path as a user click.
         IToggleCommand toolCommand = CommandManager.FindCommand(command) as IToggleCommand;
-        toolCommand.Execute();
+        toolCommand.Execute(null, LcUCIPExecutionContext.UserInterface);
       }
       else
       {
@@ -792,7 +792,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // The command ID must match the registered fly mode command. The cast result is executed
       // straight away.
       IToggleCommand toolCommand = CommandManager.FindCommand("RoamerGUI_OM_MODE_FLY") as IToggleCommand;
-      toolCommand.Execute();
+      toolCommand.Execute(null, LcUCIPExecutionContext.UserInterface);
     }
 
     /// <summary>

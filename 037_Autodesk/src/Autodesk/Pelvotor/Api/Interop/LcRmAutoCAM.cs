@@ -7,7 +7,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 namespace Autodesk.Pelvotor.Api.Interop
 {
     /// <exclude />
-    public class LcRmAutoCAM
+    public partial class LcRmAutoCAM
             : NativeHandle
     {
         #region Constructors and Destructor
