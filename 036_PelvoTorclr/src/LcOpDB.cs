@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
     // !OPTIONS: Registry of installed plugins and options sets
     // </summary>
 
-    public class LcOpDB : LcOpPluginEnum {
+    public partial class LcOpDB : LcOpPluginEnum {
         public LcOpDB(System.ValueType init) : base (init) {}
 
         public static NWBase nwiFactory(System.ValueType init) { return (NWBase) new LcOpDB(init); }

@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
     // !Class LcOpExportPlugin - plugin for exporting files
     // </summary>
 
-    public class LcOpExportPlugin : LcOpPlugin {
+    public partial class LcOpExportPlugin : LcOpPlugin {
         public LcOpExportPlugin(System.ValueType init) : base (init) {}
 
         public static NWBase nwiFactory(System.ValueType init) { return (NWBase) new LcOpExportPlugin(init); }

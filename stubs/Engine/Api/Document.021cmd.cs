@@ -45,6 +45,9 @@ namespace Autodesk.Pelvotor.Api
         /// <summary>The document's title (its file's name): the stand-in reads no files, so none.</summary>
         public string Title { get { return string.Empty; } }
 
+        /// <summary>The file name suggested for saving or exporting the document: its title.</summary>
+        public string SuggestedFileName { get { return Title; } }
+
         public DocumentCivilAlignments Alignments
         {
             get { return m_alignments ?? (m_alignments = new DocumentCivilAlignments()); }

@@ -52,12 +52,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       /// </summary>
       internal static void LoadImportExportPlugins()
       {
-         AddImportExportCommands(LcOpPluginEnumCaps.LcOpPluginCapsEXPORT, "RoamerGUI_FILE_EXPORT_1_info", NamedHelpIds.LOWER_TASKS_INTERROGATE_REPORT_NWC);
-         AddImportExportCommands(LcOpPluginEnumCaps.LcOpPluginCapsLOADER, "RoamerGUI_FILE_IMPORT_1_info", NamedHelpIds.LOWER_TASKS_HIDE_TRANSLATORS_DOT_DOT_DOT);
+         AddImportExportCommands(LcOpPluginEnumCaps.eCAP_EXPORT_EXPLICIT, "RoamerGUI_FILE_EXPORT_1_info", NamedHelpIds.LOWER_TASKS_INTERROGATE_REPORT_NWC);
+         AddImportExportCommands(LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT, "RoamerGUI_FILE_IMPORT_1_info", NamedHelpIds.LOWER_TASKS_HIDE_TRANSLATORS_DOT_DOT_DOT);
          // Both tool kinds share the same category and command ids are unique per plugin name, so
          // a plugin with several matching caps gets only the command made first.
-         AddImportExportCommands(LcOpPluginEnumCaps.LcOpPluginCapsModelTools, "RoamerGUI_EDIT_TOOL_1_info", NamedHelpIds.RIBBON_EDIT_GROUP_MODEL);
-         AddImportExportCommands(LcOpPluginEnumCaps.LcOpPluginCapsTools, "RoamerGUI_HELP_PLUGIN_1_info", NamedHelpIds.LOWER_TASKS_ADD_PLUGIN_DOT_DOT_DOT);
+         AddImportExportCommands(LcOpPluginEnumCaps.eCAP_EXPORT_TOOL, "RoamerGUI_EDIT_TOOL_1_info", NamedHelpIds.RIBBON_EDIT_GROUP_MODEL);
+         AddImportExportCommands(LcOpPluginEnumCaps.eCAP_EXPORT_CONTEXT_ITEM, "RoamerGUI_HELP_PLUGIN_1_info", NamedHelpIds.LOWER_TASKS_ADD_PLUGIN_DOT_DOT_DOT);
       }
 
       static void AddImportExportCommands(LcOpPluginEnumCaps caps, string statusBarInfoId, NamedHelpIds helpId)
@@ -73,8 +73,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
               LcOpPlugin plugin = LcOpDB.GetPlugin(i);
               // Loaders are export-type plugins too; the caps bits decide which menu a plugin
               // belongs to.
-              if (plugin.GetType() == LcOpPluginEnumPluginType.LcOpPluginTypeEXPORT &&
-                  (plugin.GetCapBits() & caps) != LcOpPluginEnumCaps.LcOpPluginCapsNONE)
+              if (plugin.GetType() == LcOpPluginEnumPluginType.ePLUGIN_EXPORT &&
+                  (plugin.GetCapBits() & caps) != 0)
               {
                   // Create a command definition for this import plugin
                   LcOpExportPlugin exporter = plugin as LcOpExportPlugin;
@@ -88,10 +88,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                       continue;
                   }
 
-                  CommandDefinition cmdDef = new CommandDefinition(commandId);
+                  ToggleCommandDefinition cmdDef = new ToggleCommandDefinition(commandId);
 
                   // Add the command to the page
-                  Autodesk.Pelvotor.Gui.Command.Command cmd = CommandManager.AddCommand(orgId, cmdDef) as Autodesk.Pelvotor.Gui.Command.Command;
+                  ToggleCommand cmd = CommandManager.AddCommand(orgId, cmdDef) as ToggleCommand;
 
                   // The caps passed here, not the plugin's full caps, later decide between the
                   // open and save dialogs in DoExport.
@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       static void pluginCmd_ShowHelp(IHelp sender, OverrideHelpArgs e)
       {
          // Determine the name of the plugin we're running
-         ToggleCommand command = sender as Autodesk.Pelvotor.Gui.Command.Command;
+         ToggleCommand command = sender as ToggleCommand;
          PluginData pluginData = (PluginData)command.Data;
          LcOpExportPlugin exporter = LcOpDB.GetPlugin(pluginData.Index) as LcOpExportPlugin;
 
@@ -163,13 +163,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          string progressText = "RoamerGUI_TitleWorking";
 
          // Prompt the user for options for the operation
-         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsOPTIONS) != LcOpPluginEnumCaps.LcOpPluginCapsNONE)
+         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_DIALOG) != 0)
          {
             using (MakeFrameModal modalWindow = new MakeFrameModal())
             {
                // The options dialog is shown while the main frame is modal; cancelling ends the
                // run with no message.
-               bool result = exporter.Dialog(LcOpPluginEnumCaps.LcOpPluginCapsEXPORT, state);
+               bool result = exporter.Dialog(LcOpPluginEnumCaps.eCAP_EXPORT_EXPLICIT, state);
 
                if (!result)
                {
@@ -183,10 +183,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          string filename = String.Empty;
 
          // Plugins without a user file name their own output through GetExportedFileName.
-         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsUSER_FILE) != 0)
+         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_TO_FILE) != 0)
          {
             System.Windows.Forms.FileDialog dlg = null;
-            if (exportType == LcOpPluginEnumCaps.LcOpPluginCapsLOADER)
+            if (exportType == LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
             {
                dlg = new OpenFileDialog()
                {
@@ -255,7 +255,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
          // perform the export
          LcOpPluginEnumExportStatus exportStatus;
-         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsPROGRESS) != LcOpPluginEnumCaps.LcOpPluginCapsNONE)
+         if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_PROGRESS) != 0)
          {
             string progressMessage = NWString.GetResString(progressText);
             string displayingString = string.Empty;
@@ -265,13 +265,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // exception thrown by Export skips EndProgress and EndActive.
             Autodesk.Pelvotor.Api.Progress progressInfo = state.BeginProgress(LcOpStateProgressEnd.LcOpStateProgressEndNever, displayingString, progressMessage);
 
-            exportStatus = exporter.Export(LcOpPluginEnumCaps.LcOpPluginCapsEXPORT, state, progressInfo, filename);
+            exportStatus = exporter.Export(LcOpPluginEnumCaps.eCAP_EXPORT_EXPLICIT, state, progressInfo, filename);
 
             state.EndProgress();
          }
          else
          {
-            exportStatus = exporter.Export(LcOpPluginEnumCaps.LcOpPluginCapsEXPORT, state, null, filename);
+            exportStatus = exporter.Export(LcOpPluginEnumCaps.eCAP_EXPORT_EXPLICIT, state, null, filename);
          }
 
          Cursor.Current = Cursors.Default;
@@ -285,8 +285,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          {
             // One status value gives different messages for import and export, since a loader
             // reads the file and an exporter writes it.
-            case LcOpPluginEnumExportStatus.LcOpPluginExport_ERROR_FILE_NO_FILE:
-               if (exportType == LcOpPluginEnumCaps.LcOpPluginCapsLOADER)
+            case LcOpPluginEnumExportStatus.eEXPORT_CANT_OPEN:
+               if (exportType == LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
                {
                   ReportFileError("RoamerGUI_LoadCantOpen", filename);
                }
@@ -295,13 +295,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                   ReportFileError("RoamerGUI_SaveCantOpen", filename);
                }
                break;
-            case LcOpPluginEnumExportStatus.LcOpPluginExport_ERROR_FILE_NO_ROOM:
+            case LcOpPluginEnumExportStatus.eEXPORT_NO_ROOM:
                ReportFileError("RoamerGUI_SaveNoRoom", filename);
                break;
-            case LcOpPluginEnumExportStatus.LcOpPluginExport_ERROR_PROGRESS_CANCELED:
-               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsUSER_FILE) != 0)
+            case LcOpPluginEnumExportStatus.eEXPORT_CANCELED:
+               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_TO_FILE) != 0)
                {
-                  if (exportType == LcOpPluginEnumCaps.LcOpPluginCapsLOADER)
+                  if (exportType == LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
                   {
                      statusMessageId = "RoamerGUI_ImportCanceled";
                   }
@@ -322,10 +322,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                }
 
                break;
-            case LcOpPluginEnumExportStatus.LcOpPluginExport_ERROR_NOT_COMPATIBLE:
-               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsUSER_FILE) != 0)
+            case LcOpPluginEnumExportStatus.eEXPORT_NA:
+               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_TO_FILE) != 0)
                {
-                  if (exportType == LcOpPluginEnumCaps.LcOpPluginCapsLOADER)
+                  if (exportType == LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
                   {
                      statusMessageId = "RoamerGUI_ImportNA";
                   }
@@ -339,12 +339,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                   statusMessageId = "RoamerGUI_OperationNA";
                }
                break;
-            case LcOpPluginEnumExportStatus.LcOpPluginExport_OK:
+            case LcOpPluginEnumExportStatus.eEXPORT_OK:
                break;
             default:
-               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.LcOpPluginCapsUSER_FILE) != 0)
+               if ((exporter.GetCapBits() & LcOpPluginEnumCaps.eCAP_EXPORT_TO_FILE) != 0)
                {
-                  if (exportType == LcOpPluginEnumCaps.LcOpPluginCapsLOADER)
+                  if (exportType == LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
                   {
                      statusMessageId = "RoamerGUI_ImportFailed";
                   }
@@ -364,7 +364,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          {
             string message = NWString.GetResString(statusMessageId);
 
-            NWMessageBox.Show(message, NWMessageBox.Icon.INFORMATION);
+            NWMessageBox.Show(message, NWMessageBox.Icon.Information);
          }
 
          // Finish up
@@ -376,7 +376,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          string message = NWString.GetResString(messageId);
 
          message = String.Format(message, filepath);
-         NWMessageBox.Show(message, NWMessageBox.Icon.WARNING);
+         NWMessageBox.Show(message, NWMessageBox.Icon.Warning);
       }
 
 
@@ -405,7 +405,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          {
             // add importers into the menu after the placeholder
             int index = 0;
-            AddExportPlugins(m_import_popup, LcOpPluginEnumCaps.LcOpPluginCapsLOADER, ref index);
+            AddExportPlugins(m_import_popup, LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT, ref index);
 
             m_refresh_imports = false;
          }
@@ -451,7 +451,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          {
             // add export plugins after placeholder
             int index = 0;
-            AddExportPlugins(m_export_popup, LcOpPluginEnumCaps.LcOpPluginCapsEXPORT, ref index);
+            AddExportPlugins(m_export_popup, LcOpPluginEnumCaps.eCAP_EXPORT_EXPLICIT, ref index);
 
             m_refresh_exports = false;
          }
@@ -495,7 +495,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Tool plugins go after the first separator; import and export plugins start at the
             // top.
             int index = m_tools_popup.FindSeparator(0);
-            AddExportPlugins(m_tools_popup, LcOpPluginEnumCaps.LcOpPluginCapsModelTools, ref index);
+            AddExportPlugins(m_tools_popup, LcOpPluginEnumCaps.eCAP_EXPORT_TOOL, ref index);
 
             m_refresh_tools = false;
          }
@@ -536,13 +536,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          for (int i = 0; i < numPlugins; i++)
          {
             LcOpPlugin plugin = LcOpDB.GetPlugin(i);
-            if (plugin.GetType() == LcOpPluginEnumPluginType.LcOpPluginTypeEXPORT && 
-                (plugin.GetCapBits() & caps) != LcOpPluginEnumCaps.LcOpPluginCapsNONE)
+            if (plugin.GetType() == LcOpPluginEnumPluginType.ePLUGIN_EXPORT && 
+                (plugin.GetCapBits() & caps) != 0)
             {
                LcOpExportPlugin exporter = plugin as LcOpExportPlugin;
                
                string commandId = "ID_" + exporter.GetName();
-               Autodesk.Pelvotor.Gui.Command.Command baseCommand = CommandManager.FindCommand(commandId) as Autodesk.Pelvotor.Gui.Command.Command;
+               ToggleCommand baseCommand = CommandManager.FindCommand(commandId) as ToggleCommand;
 
 
                if (baseCommand != null)

@@ -1,0 +1,9 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcOpStateProgressEnd, when a state's progress report ends
+// by itself (never: the caller ends it).
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public enum LcOpStateProgressEnd
+    {
+        LcOpStateProgressEndNever,
+    }
+}
