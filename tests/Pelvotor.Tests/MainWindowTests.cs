@@ -10,7 +10,6 @@ using Xunit;
 
 // The main window, the plug-in manager and the plug-in host are one per process: these tests (and the
 // other GUI tests) do not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Pelvotor.Tests
 {

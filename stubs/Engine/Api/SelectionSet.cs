@@ -33,6 +33,10 @@ namespace Autodesk.Pelvotor.Api
 
         public ModelItemCollection ExplicitModelItems { get { return Side.Items; } }
 
+        public bool HasSearch { get; set; }
+
+        public bool HasExplicitModelItems { get { return Side.Items.Count != 0; } }
+
         public ModelItemCollection GetSelectedItems(Document document)
         {
             return new ModelItemCollection(Side.Items);

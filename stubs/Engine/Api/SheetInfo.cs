@@ -1,4 +1,4 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document and its kind.
+// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document, known by its id, and its kind.
 using Interop = Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
@@ -10,6 +10,15 @@ namespace Autodesk.Pelvotor.Api
         {
             SheetType = type;
         }
+
+        internal SheetInfo(string id)
+            : this(SheetType.StandardView)
+        {
+            Id = id;
+        }
+
+        /// <summary>The sheet's id within its document.</summary>
+        public string Id { get; private set; }
 
         private SheetInfo(Internal.ApiImplementation.NativeHandleInit init)
             : base(ref init)

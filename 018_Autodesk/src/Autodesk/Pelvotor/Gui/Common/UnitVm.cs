@@ -90,7 +90,10 @@ namespace Autodesk.Pelvotor.Gui.Common
             m_power = power ?? 1;
         }
 
-        public Units SourceUnits { get { return UnitWatcher.LinearFileUnits; } }
+        private Units? m_source_units;
+
+        /// <summary>The units the value is held in: the file's linear units unless set.</summary>
+        public Units SourceUnits { get { return m_source_units ?? UnitWatcher.LinearFileUnits; } set { m_source_units = value; } }
 
         public Units DisplayUnits { get { return UnitWatcher.LinearDisplayUnits; } }
 
