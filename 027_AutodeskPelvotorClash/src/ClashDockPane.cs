@@ -8,7 +8,7 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Regions;
 using System.Windows.Threading;
 

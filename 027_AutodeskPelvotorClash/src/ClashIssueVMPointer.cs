@@ -3,7 +3,7 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Clash;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using Document = Autodesk.Pelvotor.Api.Document;
 
 namespace Autodesk.Pelvotor.Clash

@@ -14,64 +14,6 @@ using Autodesk.Pelvotor.Api.DocumentParts;
 
 namespace Autodesk.Pelvotor.Clash
 {
- public interface IClashService : IDisposable
- {
-  GridLevel GetGridLevel(IClashResult result);
-  GridIntersection GetGridIntersection(IClashResult result);
-  bool HasModel { get; }
-  bool ModelHasGridsAndLevels { get; }
-  TestVMCollection Tests { get;  set; }
-  bool IsFilteredBySelection(SavedItem savedItem);
-  void FocusOnCurrentClash();
-  void ViewCurrentIssue(bool isMouseDown);
-  void BeginResultHighlighting();
-  void EndResultHighlighting();
-  void AutoSaveCurrentResultView();
-  void ForceSaveCurrentResultView();
-  bool LoadCurrentResultView();
-  void DeleteResultView(SavedItem item);
-  void DeleteCurrentResultView();
-  void DeleteAllResultViews();
-  bool ViewChangedSinceLoaded();
-  SavedItem ResolveGuid(Guid guid);
-  void TestsEditResultComments(IClashResult issue, CommentCollection comments);
-  void TestsEditDisplayName(SavedItem item, string name);
-  void TestsEditResultDescription(IClashResult issue, string desc);
-  void TestsEditResultStatus(IClashResult issue, ClashResultStatus status, Assignee current_user);
-  void TestsEditResultPriority(IClashResult issue, ClashPriority.Value priority);
-  void TestsEditResultAssignedTo(IClashResult issue, Assignee assignedTo);
-  void TestsEditResultApprovedBy(IClashResult issue, Assignee approvedBy);
-  void TestsEditResultApprovedTime(IClashResult issue, DateTime approvedTime);
-  void TestsEditTestFromCopy(ClashTest oldTest, ClashTest newTest);
-
-  bool TestsCanRunTest(ClashTest test);
-  void TestsRunTest(ClashTest test);
-  void TestsRunAllTests();
-  void TestsClearResults(ClashTest test);
-  void TestsCompactTest(ClashTest test);
-  void TestsCompactAllTests();
-  void TestsMove(GroupItem oldParent, int oldIndex, GroupItem newParent, int newIndex);
-  void TestsRemove(GroupItem parent, SavedItem item);
-  void TestsRemove(ClashTest test);
-  void TestsAddCopy(GroupItem parent, SavedItem item);
-  void TestsInsertCopy(GroupItem parent, int index, SavedItem item);
-  void TestsClear();
-  void TestsEditTest(ClashTest test, Action<ClashTest> update_data, string transactionTextKey);
-  LcClClashDisplaySettings DisplaySettings { get; }
-
-  void AddTest();
-  bool CanImportTests();
-  void ImportTests();
-  bool CanExportTests();
-  void ExportTests();
-  void SortResults(ClashResultSortMode sortBy, ClashSortDirection direction);
-  void SortTests(ClashTestSortMode sortBy, ClashSortDirection direction);
-  bool IsSorting { get; }
-  bool IsDockPaneActive { get; set; }
-  bool IsDockPaneVisible { get; set; }
-  bool IsAnimating { get; }
- }
-
  public class ClashService : IClashService
  {
   private const string ImportCommandId = "NativeExportPluginAdaptor_LcOdpClashTestsImportPlugin_Import.Pelvotor";

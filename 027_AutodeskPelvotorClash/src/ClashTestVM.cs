@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
+using ICommand = System.Windows.Input.ICommand;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;

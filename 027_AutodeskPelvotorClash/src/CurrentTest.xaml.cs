@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Autodesk.Pelvotor.Clash {
   /// <summary>

@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Utilities;
+using Lockable = Autodesk.Pelvotor.Gui.Utilities.Lockable;
 
 namespace Autodesk.Pelvotor.Clash
 {

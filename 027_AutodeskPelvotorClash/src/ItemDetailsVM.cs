@@ -8,13 +8,14 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Clash;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Autodesk.Pelvotor.Gui;
 using System.Windows;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
+using ICommand = System.Windows.Input.ICommand;
 using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Clash

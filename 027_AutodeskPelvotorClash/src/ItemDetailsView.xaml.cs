@@ -5,7 +5,7 @@ using System.Windows.Interop;
 
 using Autodesk.Pelvotor.Api.Interop;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Autodesk.Pelvotor.Clash
 {

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Syncfusion.Data;
 using Syncfusion.Data.Extensions;
 using Syncfusion.UI.Xaml.Grid.Helpers;
@@ -23,6 +23,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Lockable = Autodesk.Pelvotor.Gui.Utilities.Lockable;
 
 
 namespace Autodesk.Pelvotor.Clash

@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.ColumnChooser;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Interface;
+using ICommand = System.Windows.Input.ICommand;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.OdViewDll;
@@ -25,6 +26,7 @@ using Syncfusion.Data;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.TreeGrid;
 using Document = Autodesk.Pelvotor.Api.Document;
+using Lockable = Autodesk.Pelvotor.Gui.Utilities.Lockable;
 
 namespace Autodesk.Pelvotor.Clash
 {

@@ -11,7 +11,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Syncfusion.UI.Xaml.Grid;
 using System;
 using System.Collections.Generic;

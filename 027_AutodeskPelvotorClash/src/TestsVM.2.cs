@@ -8,9 +8,9 @@ using Autodesk.Pelvotor.Gui;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 
 namespace Autodesk.Pelvotor.Clash

@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.ColumnChooser;
 using Autodesk.Pelvotor.Gui.Interface;
+using ICommand = System.Windows.Input.ICommand;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Roamer.UI;
 using Microsoft.Practices.Prism.Commands;
