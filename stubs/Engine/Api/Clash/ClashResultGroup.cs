@@ -15,6 +15,7 @@ namespace Autodesk.Pelvotor.Api.Clash
         public DateTime? CreatedTime { get; set; }
         public string Description { get; set; }
         public double Distance { get; set; }
+        public int Priority { get; set; }
         public Point3D Center { get; set; }
         public bool IsGroup { get { return true; } }
         public ClashResultGroup ParentGroup { get; internal set; }

@@ -14,6 +14,7 @@ namespace Autodesk.Pelvotor.Api.Clash
         DateTime? CreatedTime { get; set; }
         string Description { get; set; }
         double Distance { get; set; }
+        int Priority { get; set; }
         Point3D Center { get; set; }
         bool IsGroup { get; }
         ClashResultGroup ParentGroup { get; }

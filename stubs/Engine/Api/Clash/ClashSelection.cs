@@ -1,0 +1,11 @@
+// Engine stand-in: host API clash test selection (Api.Clash): the items of one side of a test and
+// the primitive types it tests.
+namespace Autodesk.Pelvotor.Api.Clash
+{
+    public class ClashSelection
+    {
+        public ModelItemCollection Selection { get; } = new ModelItemCollection();
+        public PrimitiveTypes PrimitiveTypes { get; set; } = PrimitiveTypes.Triangles;
+        public bool SelfIntersect { get; set; }
+    }
+}
