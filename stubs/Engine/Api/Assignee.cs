@@ -2,7 +2,7 @@
 // known by an internal id (may be empty) and a display name.
 namespace Autodesk.Pelvotor.Api
 {
-    public class Assignee
+    public partial class Assignee
     {
         public Assignee()
         {

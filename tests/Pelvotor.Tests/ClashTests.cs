@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Clash;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    public class ClashTests
+    {
+        // The results grid sorts its "Assigned To" column with the AssigneeComparer: assignees order
+        // by display name, and a result nobody is assigned to sorts ahead of an assigned one.
+        [Fact]
+        public void AssigneeComparerOrdersResultsByAssignee()
+        {
+            var results = new List<Assignee>
+            {
+                new Assignee("id-z", "Zoe"),
+                new Assignee(""),
+                new Assignee("id-a", "Adam"),
+            };
+            IComparer<object> comparer = new AssigneeComparer(x => (Assignee)x);
+
+            var sorted = results.Cast<object>().OrderBy(x => x, comparer).Cast<Assignee>().Select(a => a.DisplayName).ToList();
+
+            Assert.Equal(new[] { "", "Adam", "Zoe" }, sorted);
+        }
+    }
+}
