@@ -25,5 +25,23 @@ namespace Pelvotor.Tests
 
             Assert.Equal(new[] { "", "Adam", "Zoe" }, sorted);
         }
+    
+        // The assign dialog's view model: a typed name is a valid assignment; the person the results
+        // are already assigned to is refused unless notes go with it.
+        [Fact]
+        public void AssignDialogAcceptsNewAssigneeAndRefusesSameOneWithoutNotes()
+        {
+            var vm = new AssignToVM { PreviousAssigned = new Assignee("id-a", "Adam") };
+            Assert.False(vm.DialogIsValid);
+
+            vm.AssigneeString = "Zoe";
+            Assert.True(vm.DialogIsValid);
+            Assert.Equal("Zoe", vm.Assignee.DisplayName);
+
+            vm.AssigneeString = "Adam";
+            Assert.False(vm.DialogIsValid);
+            vm.Notes = "please check";
+            Assert.True(vm.DialogIsValid);
+        }
     }
 }
