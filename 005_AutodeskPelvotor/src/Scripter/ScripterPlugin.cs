@@ -6,6 +6,8 @@ using Autodesk.Pelvotor.Api;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.api;
+using PelvoTor.api.v0600;
 
 namespace Autodesk.Pelvotor.Scripter
 {
@@ -441,7 +443,7 @@ namespace Autodesk.Pelvotor.Scripter
         /// The command file is only supplied when the "animator" security check passes; otherwise
         /// an empty name means no commands are laid out.
         /// </summary>
-        string ICommandLayoutPlugin.CommandFile => LcOpSecurity.Check("animator") ? "ScripterCommands.xml" : string.Empty;
+        string ICommandLayoutPlugin.LayoutFile => LcOpSecurity.Check("animator") ? "ScripterCommands.xml" : string.Empty;
 
         string ICommandLayoutPlugin.HelpFile => NWHelp.DefaultHelpFile;
 
