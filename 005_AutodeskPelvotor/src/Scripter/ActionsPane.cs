@@ -1,6 +1,6 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Events;
+using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
@@ -9,6 +9,7 @@ using System.Drawing;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Group box listing the actions of the current script, with a toolbar. It only raises events;
     /// changing the script is left to the subscribers.
@@ -39,8 +40,8 @@ namespace Autodesk.Pelvotor.Scripter
             gridLayout.LayoutProperties.Dock = DockPosition.Fill;
             // The list's cell takes the spare space, and the toolbar's cell is the second one in
             // the grid.
-            gridLayout.AddControl(m_action_list).CellProperties = new CellProperties(0, 0, NWDirection.NW_DIRECTION_RESIZE);
-            gridLayout.AddControl(m_action_tools).CellProperties = new CellProperties(0, 1, NWDirection.NW_DIRECTION_NS);
+            gridLayout.AddControl(m_action_list).CellProperties = new CellProperties(0, 0, NWDirection.Both);
+            gridLayout.AddControl(m_action_tools).CellProperties = new CellProperties(0, 1, NWDirection.Vertical);
 
 
 
@@ -191,7 +192,7 @@ namespace Autodesk.Pelvotor.Scripter
         void OnActionListMouseDown(object sender, NWMouseArgs e)
         {
             // The context menu is looked up on the first right click and kept after that.
-            if (e.Button == NWMouseButton.NW_MOUSEBUTTON_RIGHT && m_action_list.ContextMenu == null)
+            if (e.Button == NWMouseButton.Right && m_action_list.ContextMenu == null)
             {
                 m_action_list.ContextMenu = CommandManager.FindMenu(ScripterPlugin.Prefix + "ActionsContextMenu");
             }

@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Scripter
 
             // The flow panel places buttons left to right in call order and wraps down, so the
             // call order below is the on-screen order.
-            IControlLayout containerLayout = Layout.AddFlowPanel(LayoutDirection.TOP_LEFT_RIGHT_DOWN, true);
+            IControlLayout containerLayout = Layout.AddFlowPanel(LayoutDirection.LeftToRight, true);
             containerLayout.LayoutProperties.Dock = DockPosition.Fill;
 
             // Each tooltip ID is looked up with the plugin prefix. These IDs are resource keys and

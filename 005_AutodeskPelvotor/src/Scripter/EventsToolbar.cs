@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Automation;
 using Autodesk.Pelvotor.Api.DocumentParts;
@@ -12,6 +11,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// The scripter events toolbar.
     /// </summary>
@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Scripter
 
             // Buttons stack vertically in the order added: the add buttons first, then move up,
             // move down and delete.
-            IControlLayout layout = Layout.AddFlowPanel(LayoutDirection.eVertical, true);
+            IControlLayout layout = Layout.AddFlowPanel(LayoutDirection.TopDown, true);
             layout.LayoutProperties.Dock = DockPosition.Left;
             // The tooltip id is joined to ScripterPlugin.Prefix in AddButton to form the resource
             // key.

@@ -4,10 +4,10 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Save Item enumerator class.
     /// </summary>

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Application = Autodesk.Pelvotor.Api.Application;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;

@@ -1,7 +1,6 @@
 using System.Timers;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Automation;
@@ -14,6 +13,8 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
     /// <summary>
     /// The scripter window plugin. This is responsible for handling the standard window side plugin
     /// functionality of the descripter window - and not the window itself.

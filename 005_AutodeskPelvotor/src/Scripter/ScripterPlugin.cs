@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
@@ -11,6 +10,8 @@ using PelvoTor.api.v0600;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
     /// <summary>
     /// Plugin entry point for the scripting panel: records locale and prefix at startup, enables
     /// and routes the panel's commands, and names the command layout file.
@@ -429,11 +430,11 @@ namespace Autodesk.Pelvotor.Scripter
             }
         }
 
-        void IMultiCommandHandlerPlugin.OnPopup(string cmdId)
+        void IMultiCommandHandlerPlugin.OnPopup(string cmdId, IGUICommand cmd)
         {
         }
 
-        void IMultiCommandHandlerPlugin.OnPopupClosed(string cmdId)
+        void IMultiCommandHandlerPlugin.OnPopupClosed(string cmdId, IGUICommand cmd)
         {
         }
 

@@ -5,10 +5,12 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Utilities;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOpKernel = PelvoTor.clr.LcOpKernel;
+    using LcUInt32Vector = PelvoTor.clr.LcUInt32Vector;
     /// <summary>
     /// Grid of saved script and folder items that acts as its own update interface and its own
     /// item-element interface. Every callback below is therefore handled here and forwarded to the
@@ -71,7 +73,7 @@ namespace Autodesk.Pelvotor.Scripter
         private void SetUpColumns()
         {
             // The stored index is how UpdateFrom and ColumnChanged find the checkbox cell.
-            m_column_active = AddColumn(Application.Resources.GetStringSafe("Animator_ActiveColumn"), 3);
+            m_column_active = AddColumn(Application.Resources.GetStringSafe("Animator_ActiveColumn"), eColumnType.CheckBoxTriState);
 
         }
 
@@ -86,13 +88,13 @@ namespace Autodesk.Pelvotor.Scripter
             switch (LcAnScriptGUI.Instance().IsItemActive(item))
             {
                 case LcAnScriptGUIFolderStatus.kAnScriptGUIFiltered:
-                    row[m_column_active].Value = NWCheckState.NW_UNCHECKED;
+                    row[m_column_active].Value = NWCheckState.Unchecked;
                     break;
                 case LcAnScriptGUIFolderStatus.kAnScriptFilteredIn:
-                    row[m_column_active].Value = NWCheckState.NW_CHECKED;
+                    row[m_column_active].Value = NWCheckState.Checked;
                     break;
                 case LcAnScriptGUIFolderStatus.kAnScriptFilteredMixed:
-                    row[m_column_active].Value = NWCheckState.NW_INDETERMINATE;
+                    row[m_column_active].Value = NWCheckState.Indeterminate;
                     break;
             }
 
@@ -105,7 +107,7 @@ namespace Autodesk.Pelvotor.Scripter
             if (column == m_column_active)
             {
                 // checkbox controlling the active state
-                bool active = (NWCheckState)(row[m_column_active].Value) == NWCheckState.NW_UNCHECKED;
+                bool active = (NWCheckState)(row[m_column_active].Value) == NWCheckState.Unchecked;
 
                 LcAnScriptGUI.Instance().ChangeActiveStatus(true, entry.Item, active);
 

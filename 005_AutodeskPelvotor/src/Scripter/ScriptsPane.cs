@@ -5,13 +5,13 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Group box with the scripts grid and add-script, add-folder and delete buttons. It raises
     /// events for its owner and does no edits itself.
@@ -97,7 +97,7 @@ namespace Autodesk.Pelvotor.Scripter
 
 
             // bottom row for buttons in flow panel
-            IFlowLayout flow = this.Contents.Layout.AddFlowPanel(LayoutDirection.ForceHorizontalResize, false);
+            IFlowLayout flow = this.Contents.Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
             // The buttons sit in a row along the bottom, and the grid fills the space above.
             flow.LayoutProperties.Dock = DockPosition.Bottom;
 
@@ -155,7 +155,7 @@ namespace Autodesk.Pelvotor.Scripter
         {
             // check if we should make/show a context menu
 
-            if ( (e.Button == NWMouseButton.NW_RBUTTON) &&
+            if ( (e.Button == NWMouseButton.Right) &&
                  (m_script_list.ContextMenu == null)  )
             {
                 // pop up the scripts context menu

@@ -11,6 +11,8 @@ using Autodesk.Pelvotor.Gui.Interop.Roamer;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Animator.Interop;
+using PelvoTor.api;
+using PelvoTor.api.v0600;
 
 namespace Autodesk.Pelvotor.Animator.Plugin
 {
@@ -56,7 +58,7 @@ namespace Autodesk.Pelvotor.Animator.Plugin
 
 
 #region "ICmdLayoutPlugin Overrides"
-        string ICommandLayoutPlugin.CommandFile
+        string ICommandLayoutPlugin.LayoutFile
         {
             get
             {

@@ -1,0 +1,105 @@
+// ScripterWnd: the Scripter's window, missing from the files; written from its callers (ScripterDockPanePlugin,
+// ScripterPlugin): the scripts and actions panes, with the commands handed to the scripter back end (LcAnScriptGUI).
+using System;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Gui.Logic;
+
+namespace Autodesk.Pelvotor.Scripter
+{
+    using Autodesk.Pelvotor.Api.Interop;
+    public class ScripterWnd : LogComposite
+    {
+        ScriptsPane m_scripts;
+        ActionsPane m_actions;
+
+        public ScripterWnd(string caption) : base(caption)
+        {
+            m_scripts = new ScriptsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Scripts"));
+            m_actions = new ActionsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Actions"));
+            AddControl(m_scripts);
+            AddControl(m_actions);
+            m_scripts.AddScriptClicked += (s, e) => AddNewScript();
+            m_scripts.AddFolderClicked += (s, e) => AddNewFolder();
+            m_scripts.DeleteScriptClicked += (s, e) => DeleteItem();
+            m_scripts.SelectionChanged += (s, e) => m_actions.UpdateAll(m_scripts.SelectedItem);
+            m_actions.AddAction_PlayAnimation += (s, e) => AddAction_PlayAnimation();
+            m_actions.AddAction_StopAnimation += (s, e) => AddAction_StopAnimation();
+            m_actions.AddAction_ShowViewpoint += (s, e) => AddAction_ShowViewpoint();
+            m_actions.AddAction_Pause += (s, e) => AddAction_Pause();
+            m_actions.AddAction_SendMessage += (s, e) => AddAction_SendMessage();
+            m_actions.AddAction_SetVariable += (s, e) => AddAction_SetVariable();
+            m_actions.AddAction_StoreProperty += (s, e) => AddAction_StoreProperty();
+            m_actions.AddAction_LoadModel += (s, e) => AddAction_LoadModel();
+            m_actions.MoveUpAction += (s, e) => MoveUpAction();
+            m_actions.MoveDownAction += (s, e) => MoveDownAction();
+            m_actions.DeleteAction += (s, e) => DeleteAction();
+        }
+
+        static LcAnScriptGUI Gui => LcAnScriptGUI.Instance();
+        SavedItem Current => m_scripts.SelectedItem;
+
+        public bool ScriptItemSelected => Current != null;
+        public bool ScriptSelected => Current is LcAnScript;
+        public bool IsScriptItemActive => Current != null && Gui.IsItemActive(Current) != LcAnScriptGUIFolderStatus.kAnScriptGUIFiltered;
+        public bool ActionSelected => m_actions.SelectedItem != null;
+        public bool CanMoveUpAction => m_actions.CanMoveUpAction;
+        public bool CanMoveDownAction => m_actions.CanMoveDownAction;
+        // The events pane (EventsPane) is not in this window: no event is ever selected here.
+        public bool EventSelected => m_event_index >= 0;
+        public bool CanMoveUpEvent => m_event_index > 0;
+        public bool CanMoveDownEvent => Current is LcAnScript script && m_event_index >= 0 && m_event_index < script.NumEvents() - 1;
+        int m_event_index = -1;
+
+        public void UpdateAll()
+        {
+            m_scripts.Rebuild();
+            m_actions.UpdateAll(Current);
+        }
+
+        public void ForceIdleUpdate() { m_scripts.Update(); }
+        public void ForceCommitChanges() { }
+
+        public void AddNewScript() { UpdateAll(); }
+        public void AddNewFolder() { UpdateAll(); }
+        public void RenameItem() { m_scripts.PromptRename(); }
+        public void DeleteItem() { if (Current != null && Gui.DeleteItem(true, Current)) UpdateAll(); }
+        public void ActivateScriptItem() { if (Current != null) Gui.ChangeActiveStatus(true, Current, true); }
+        public void DeactivateScriptItem() { if (Current != null) Gui.ChangeActiveStatus(true, Current, false); }
+
+        public void AddEvent_OnStart() { Gui.AddEventOnStart(true, Current); }
+        public void AddEvent_OnTimer() { Gui.AddEventOnTimer(true, Current); }
+        public void AddEvent_OnKeyPress() { Gui.AddEventOnKeyPress(true, Current); }
+        public void AddEvent_OnCollision() { Gui.AddEventOnCollision(true, Current); }
+        public void AddEvent_OnHotspot() { Gui.AddEventOnHotspot(true, Current); }
+        public void AddEvent_OnVariable() { Gui.AddEventOnVariable(true, Current); }
+        public void AddEvent_OnAnimation() { Gui.AddEventOnAnimation(true, Current); }
+        public void AddEvent_OnScript() { Gui.AddEventOnScript(true, Current); }
+        public void MoveUpEvent() { if (EventSelected) Gui.MoveEvent(true, Current, m_event_index, -1); }
+        public void MoveDownEvent() { if (EventSelected) Gui.MoveEvent(true, Current, m_event_index, 1); }
+        public void DeleteEvent() { if (EventSelected) Gui.RemoveEvent(true, Current, m_event_index); }
+
+        public void AddAction_PlayAnimation() { Added(Gui.AddActionPlayAnimation(true, Current)); }
+        public void AddAction_StopAnimation() { Added(Gui.AddActionStopAnimation(true, Current)); }
+        public void AddAction_ShowViewpoint() { Added(Gui.AddActionShowViewpoint(true, Current)); }
+        public void AddAction_Pause() { Added(Gui.AddActionPause(true, Current)); }
+        public void AddAction_SendMessage() { Added(Gui.AddActionSendMessage(true, Current)); }
+        public void AddAction_SetVariable() { Added(Gui.AddActionSetVariable(true, Current)); }
+        public void AddAction_StoreProperty() { Added(Gui.AddActionStoreProperty(true, Current)); }
+        public void AddAction_LoadModel() { Added(Gui.AddActionLoadModel(true, Current)); }
+        public void MoveUpAction() { if (ActionSelected) Added(Gui.MoveAction(true, Current, m_actions.SelectedItemIndex, -1)); }
+        public void MoveDownAction() { if (ActionSelected) Added(Gui.MoveAction(true, Current, m_actions.SelectedItemIndex, 1)); }
+        public void DeleteAction() { if (ActionSelected) Added(Gui.RemoveAction(true, Current, m_actions.SelectedItemIndex)); }
+        public void TestAction() { if (ActionSelected) Gui.TestAction(Current, m_actions.SelectedItemIndex); }
+
+        public void TestAction_CanExecute(Autodesk.Pelvotor.Gui.Command.ToggleCommand cmd)
+        {
+            if (cmd == null) return;
+            cmd.Enabled = ActionSelected;
+        }
+
+        void Added(bool changed)
+        {
+            if (changed) m_actions.UpdateAll(Current);
+        }
+    }
+}
