@@ -1,14 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
+using PelvoTor.api;
+using PelvoTor.api.v0600;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
     /// <summary>
     /// Plugin entry point for the scripting panel: records locale and prefix at startup, enables
     /// and routes the panel's commands, and names the command layout file.
@@ -427,11 +430,11 @@ namespace Autodesk.Pelvotor.Scripter
             }
         }
 
-        void IMultiCommandHandlerPlugin.OnPopup(string cmdId)
+        void IMultiCommandHandlerPlugin.OnPopup(string cmdId, IGUICommand cmd)
         {
         }
 
-        void IMultiCommandHandlerPlugin.OnPopupClosed(string cmdId)
+        void IMultiCommandHandlerPlugin.OnPopupClosed(string cmdId, IGUICommand cmd)
         {
         }
 
@@ -441,7 +444,7 @@ namespace Autodesk.Pelvotor.Scripter
         /// The command file is only supplied when the "animator" security check passes; otherwise
         /// an empty name means no commands are laid out.
         /// </summary>
-        string ICommandLayoutPlugin.CommandFile => LcOpSecurity.Check("animator") ? "ScripterCommands.xml" : string.Empty;
+        string ICommandLayoutPlugin.LayoutFile => LcOpSecurity.Check("animator") ? "ScripterCommands.xml" : string.Empty;
 
         string ICommandLayoutPlugin.HelpFile => NWHelp.DefaultHelpFile;
 
