@@ -2,7 +2,7 @@
 // and Vector3DListUnitVm (no file held them), written from their callers (021's measure panel and civil
 // alignment panel): view models of a value with units. A value is held in its source units (a length in
 // the model's units, an angle in radians) and shown in the units the user chose (UnitWatcher's display
-// units), as text with or without the unit. Read-only view models show a result; the others are edited.
+// units), as text with or without the unit.
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common.VM;
@@ -17,14 +17,14 @@ namespace Autodesk.Pelvotor.Gui.Common
         private bool m_enabled = true;
         private readonly Action<double> m_value_changed;
 
-        protected UnitVm(string name, bool isReadOnly, Action<double> valueChanged)
-            : base(name)
+        protected UnitVm(string uid, bool compact, Action<double> valueChanged)
+            : base(uid)
         {
-            IsReadOnly = isReadOnly;
+            m_compact = compact;
             m_value_changed = valueChanged;
         }
 
-        public bool IsReadOnly { get; private set; }
+        protected readonly bool m_compact;
 
         public bool IsEnabled
         {
@@ -79,18 +79,23 @@ namespace Autodesk.Pelvotor.Gui.Common
         }
     }
 
-    /// <summary>A length (or, with a power of 2, an area) in the model's units.</summary>
+    /// <summary>A length, or an area or volume for 2 or 3 dimensions, held in SourceUnits (the model's units unless set).</summary>
     public class LinearUnitVm : UnitVm
     {
         private readonly int m_power;
+        private Units? m_source_units;
 
-        public LinearUnitVm(string name, bool isReadOnly, int? power = null, Action<double> valueChanged = null)
-            : base(name, isReadOnly, valueChanged)
+        public LinearUnitVm(string uid, bool compact = false, int? dimensions = null, Action<double> valueChanged = null)
+            : base(uid, compact, valueChanged)
         {
-            m_power = power ?? 1;
+            m_power = dimensions ?? 1;
         }
 
-        public Units SourceUnits { get { return UnitWatcher.LinearFileUnits; } }
+        public Units SourceUnits
+        {
+            get { return m_source_units ?? UnitWatcher.LinearFileUnits; }
+            set { m_source_units = value; }
+        }
 
         public Units DisplayUnits { get { return UnitWatcher.LinearDisplayUnits; } }
 
@@ -105,7 +110,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             {
                 string abbreviation;
                 LcOaUnit.GetUnitAbbreviation(DisplayUnits, LcOaUnitProps.GetLinearFormatPref(), out abbreviation);
-                return m_power == 2 ? abbreviation + "\u00b2" : abbreviation;
+                return m_power == 2 ? abbreviation + "\u00b2" : m_power == 3 ? abbreviation + "\u00b3" : abbreviation;
             }
         }
 
@@ -118,8 +123,8 @@ namespace Autodesk.Pelvotor.Gui.Common
     /// <summary>An angle, held in radians.</summary>
     public class AngularUnitVm : UnitVm
     {
-        public AngularUnitVm(string name, bool isReadOnly = true, Action<double> valueChanged = null)
-            : base(name, isReadOnly, valueChanged)
+        public AngularUnitVm(string uid, bool compact = false, Action<double> valueChanged = null)
+            : base(uid, compact, valueChanged)
         {
         }
 
@@ -151,16 +156,13 @@ namespace Autodesk.Pelvotor.Gui.Common
     {
         private bool m_enabled = true;
 
-        public Point3DUnitVm(bool isReadOnly)
+        public Point3DUnitVm(bool compact)
             : base("Point3DUnitVm")
         {
-            IsReadOnly = isReadOnly;
-            X = new LinearUnitVm("X", isReadOnly, null, v => OnCoordinateChanged());
-            Y = new LinearUnitVm("Y", isReadOnly, null, v => OnCoordinateChanged());
-            Z = new LinearUnitVm("Z", isReadOnly, null, v => OnCoordinateChanged());
+            X = new LinearUnitVm("X", compact, null, v => OnCoordinateChanged());
+            Y = new LinearUnitVm("Y", compact, null, v => OnCoordinateChanged());
+            Z = new LinearUnitVm("Z", compact, null, v => OnCoordinateChanged());
         }
-
-        public bool IsReadOnly { get; private set; }
 
         public LinearUnitVm X { get; private set; }
         public LinearUnitVm Y { get; private set; }
