@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public static class CSVUtils
     {
         public static List<List<string>> MakeCSV(List<SavedMeasurementVM> savedMeasurementVMs,
