@@ -141,7 +141,6 @@ namespace Pelvotor.Tests
                 typeof(SectionBarCommands).Assembly.GetType("Autodesk.Pelvotor.Gui.Roamer.ViewpointCommands"), true);
             FloatCommand roll = BindFloat(viewpoint, "RoamerGUI_CameraRoll");
             FloatCommand positionX = BindFloat(viewpoint, "RoamerGUI_CameraPosX");
-            PelvoTor.clr.LcOaViewer viewer = Application.MainDocument.State.GetViewer();
             double value;
             int configId;
 
@@ -150,7 +149,9 @@ namespace Pelvotor.Tests
             Assert.True(positionX.CanExecute(null, out value, out configId));
             positionX.Execute(null, 5.0, NumericCommandEventType.Change, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.UserInterface);
 
-            Assert.Equal(5.0, Autodesk.Pelvotor.Api.Interop.LcRmUtils.GetCameraPosition(viewer).X, 9);
+            // Read back in the fields' (display) units, whatever units other tests left set.
+            Assert.True(positionX.CanExecute(null, out value, out configId));
+            Assert.Equal(5.0, value, 9);
             Assert.True(roll.CanExecute(null, out value, out configId));
             Assert.Equal(10.0, value, 9);
 
