@@ -96,7 +96,7 @@ namespace Pelvotor.Tests
                 "<Command ID='" + id + "'><Toggle>true</Toggle></Command></Category></CommandDefinition>");
             Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
             Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
-            var model = new object();
+            var model = new Autodesk.Pelvotor.Api.Model("x.nwd", new Autodesk.Pelvotor.Api.ModelItem("x"));
             document.Models.Add(model);
             MainWindow window = null;
             try

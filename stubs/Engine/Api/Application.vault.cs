@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api
 
         public static event EventHandler<EventArgs> Idle;
 
-        public static class Version
+        public static partial class Version
         {
             public static string RuntimeProductName
             {

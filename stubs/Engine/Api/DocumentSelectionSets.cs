@@ -2,7 +2,7 @@
 // stand-in document holds none, so a selection source resolves to nothing.
 namespace Autodesk.Pelvotor.Api
 {
-    public class DocumentSelectionSets
+    public partial class DocumentSelectionSets
     {
         public SavedItem ResolveSelectionSource(SelectionSource source)
         {

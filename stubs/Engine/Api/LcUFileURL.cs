@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         Remote,
     }
 
-    public static class LcUFileURL
+    public static partial class LcUFileURL
     {
         public static LcUFileURLURLType GetURLType(string name)
         {

@@ -1,14 +1,20 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.SheetType, the kind of a document's sheet: a 3D model sheet
 // or a 2D sheet. The rendering plug-in names the 3D sheet StandardView, View and kSheetTypeRealistic
-// in different files: one kind under three names.
+// in different files: one kind under three names. The main window's handlers name them again
+// (eModel, eSheetType3D; Sheets, eSheetType2d) and test for an Animation sheet.
 namespace Autodesk.Pelvotor.Api
 {
     public enum SheetType
     {
         StandardView = 1,
         Sheet2D = 2,
+        Animation = 3,
 
         View = StandardView,
-        kSheetTypeRealistic = StandardView
+        kSheetTypeRealistic = StandardView,
+        eModel = StandardView,
+        eSheetType3D = StandardView,
+        Sheets = Sheet2D,
+        eSheetType2d = Sheet2D
     }
 }

@@ -139,9 +139,10 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
         }
 
-        /// <summary>Opens the files (';'-separated): the stand-in reads no 3D file formats.</summary>
-        public static void OpenFiles(string files)
+        /// <summary>Opens the files (';'-separated): the stand-in reads no 3D file formats, so none opens.</summary>
+        public static bool OpenFiles(string files)
         {
+            return false;
         }
 
         public static void DisplayCIPDialog()

@@ -12,16 +12,18 @@ using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
-    public partial class MainWindow
+    public partial class MainWindow : Autodesk.Pelvotor.Api.IApplicationGui
     {
         /// <summary>The newer command handlers, added as the older window adds its own.</summary>
         private void AddRoamerCommandHandlers()
         {
+#if ROAMER_UI // 010's screens, which these handlers open, are not in the build yet
             AddCommandHandler(new FileCommands(this));
             AddCommandHandler(new ViewCommands(this));
             AddCommandHandler(new EditCommands(this));
             AddCommandHandler(new ToolCommands(this));
             AddCommandHandler(new HelpCommands(this));
+#endif
             AddCommandHandler(new MeasureCommands());
             AddCommandHandler(new RedlineCommands());
             AddCommandHandler(new AutoCAMCommands());
@@ -30,9 +32,21 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             AddCommandHandler(new CivilAlignmentCommands());
             AddCommandHandler(new SavedViewpointCommands());
             AddCommandHandler(new ViewpointCommands());
+#if ROAMER_UI
             AddCommandHandler(new Autodesk.Pelvotor.Roamer.UI.QuickPropertiesCommands());
+#endif
             AddCommandHandler(HomeScreenCommands.Instance);
         }
+
+        System.Windows.Forms.IWin32Window Autodesk.Pelvotor.Api.IApplicationGui.MainWindow
+        {
+            get { return this; }
+        }
+
+        // No sign-in service stands here: nothing raises these.
+        public event EventHandler SignedIn;
+
+        public event EventHandler SignedOut;
 
         /// <summary>Whether WPF can be hosted in the window (not under Mono).</summary>
         public static bool CanHostWpf
@@ -47,7 +61,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// <summary>The panel holders' dock windows and the ribbon.</summary>
         private void CreateRoamerDockWindows()
         {
-            Autodesk.Pelvotor.Api.Application.Gui.MainWindow = this;
+            Autodesk.Pelvotor.Api.Application.Gui = this;
             new HomeScreen(this);
             if (CanHostWpf)
             {

@@ -11,6 +11,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
     using Autodesk.Pelvotor.Api.Interop;
+    using LcUOption = PelvoTor.clr.LcUOption;
     using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Implementation of AutoCAMCommands

@@ -37,7 +37,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         AnimateAlignmentCamera m_anim;
         double m_move_increment;
 
-        public static readonly CivilAlignmentVM Instance = new CivilAlignmentVM();
 
         // Flag set when there are civil alignments in scene to view
         public bool HaveAlignments
@@ -215,6 +214,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             new() { Label = "km/h", Units = SpeedChoice.SpeedUnits.KMPerHour },
             new() { Label = "m/s", Units = SpeedChoice.SpeedUnits.MetersPerSecond }
             ];
+
+        // Made after the speed choices: static fields are set in the order they stand, and the constructor reads them.
+        public static readonly CivilAlignmentVM Instance = new CivilAlignmentVM();
 
         // The options for speed units
         public IEnumerable<SpeedChoice> SpeedUnitOptions

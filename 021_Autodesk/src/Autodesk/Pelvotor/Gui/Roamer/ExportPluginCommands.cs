@@ -13,6 +13,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
     using Autodesk.Pelvotor.Api.Interop;
+    using LcOpDB = PelvoTor.clr.LcOpDB;
+    using LcOpPlugin = PelvoTor.clr.LcOpPlugin;
    /// <summary>
    /// Stored on each command so the handlers can find their plugin again; Index is the position in
    /// the plugin database when the command was made.

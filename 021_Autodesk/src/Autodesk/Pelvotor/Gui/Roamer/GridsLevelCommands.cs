@@ -14,6 +14,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
     using Autodesk.Pelvotor.Api.Interop;
+    using LcUOption = PelvoTor.clr.LcUOption;
     /// <summary>
     /// Ribbon handlers for grid display, grid location readout, level rendering, active system and
     /// level selection, and above/below sectioning at the locked level. Section state lives in this

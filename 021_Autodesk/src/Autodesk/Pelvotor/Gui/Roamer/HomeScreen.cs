@@ -5,7 +5,6 @@ using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
-using Autodesk.Pelvotor.Gui.SavedItem;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Microsoft.Web.WebView2.Core;
@@ -25,6 +24,10 @@ using System.Windows.Media.Imaging;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using LcUError = PelvoTor.clr.LcUError;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUSession = PelvoTor.clr.LcUSession;
+
     /// <summary>
     /// Class representing an item in the MRU recent files/pinned list.
     /// Will be marshalled to JavaScript so all Public members will be

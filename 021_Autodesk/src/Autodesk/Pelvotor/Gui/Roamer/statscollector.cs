@@ -16,6 +16,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using PelvoTor.clr;
     using Autodesk.Pelvotor.Api.Interop;
+    using LcUOption = PelvoTor.clr.LcUOption;
+    using LcUOptionSetProfile = PelvoTor.clr.LcUOptionSet.Profile;
     /// <summary>
     /// Status bar gauges. Each value getter also refreshes the matching state icon, so raising a
     /// value's change notification updates both the value and its icon.
