@@ -32,17 +32,17 @@ namespace Pelvotor.Tests
             return command;
         }
 
-        // The section commands reach the main window's Load through NWForm.ApplicationMainWnd.
-        private static void EnsureMainWindow()
+        // The section commands reach the main window's Load through NWForm.ApplicationMainWnd; a window
+        // made here is disposed after the test, so that the next main window is the application's.
+        private static NWForm EnsureMainWindow()
         {
-            if (NWForm.ApplicationMainWnd == null)
-                new NWForm();
+            return NWForm.ApplicationMainWnd == null ? new NWForm() : null;
         }
 
         private static void WithModel(Action test)
         {
             Document document = Application.MainDocument;
-            var model = new object();
+            var model = new Autodesk.Pelvotor.Api.Model("x.nwd", new Autodesk.Pelvotor.Api.ModelItem("x"));
             document.Models.Add(model);
             try
             {
@@ -57,7 +57,7 @@ namespace Pelvotor.Tests
         [Fact]
         public void SectioningOnMakesTheFirstPlaneCutThroughTheLookAtPoint()
         {
-            EnsureMainWindow();
+            using (EnsureMainWindow())
             WithModel(() =>
             {
                 Document document = Application.MainDocument;

@@ -114,6 +114,8 @@ namespace Pelvotor.Tests
             }
             finally
             {
+                if (document.CurrentViewpoint.Value.ClipPlanes.Enabled)
+                    CommandManager.OnExecuteCommand(id);
                 window?.Close();
                 document.Models.Remove(model);
                 Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);

@@ -29,7 +29,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             AddCommandHandler(new AutoCAMCommands());
             AddCommandHandler(new GridsLevelCommands());
             AddCommandHandler(new MultiSheetCommands());
-            AddCommandHandler(new CivilAlignmentCommands());
+            if (CanHostWpf)
+            {
+                // Its view model (WPF) follows the document's models through the WPF dispatcher.
+                AddCivilAlignmentCommands();
+            }
             AddCommandHandler(new SavedViewpointCommands());
             AddCommandHandler(new ViewpointCommands());
 #if ROAMER_UI
@@ -67,6 +71,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             {
                 CreateWpfScreens();
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddCivilAlignmentCommands()
+        {
+            AddCommandHandler(new CivilAlignmentCommands());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
