@@ -282,13 +282,13 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             switch (udf.DataType)
             {
-                case Primavera.Ws.P6.UDFType.UDFTypeDataType.FINISHDATE:
+                case Primavera.Ws.P6.UDFType.UDFTypeDataType.FINISH_DATE:
                     type = typeof(DateTime);
                     field_use = FieldUse.Finish_Forecast;
                     legacy_flags = Legacy_nwETLFieldFlags.FlagNwdateYear;
                     break;
 
-                case Primavera.Ws.P6.UDFType.UDFTypeDataType.STARTDATE:
+                case Primavera.Ws.P6.UDFType.UDFTypeDataType.START_DATE:
                     type = typeof(DateTime);
                     field_use = FieldUse.Start_Forecast;
                     legacy_flags = Legacy_nwETLFieldFlags.FlagNwdateDay;

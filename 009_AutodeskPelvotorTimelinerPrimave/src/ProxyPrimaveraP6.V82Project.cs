@@ -30,7 +30,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         /// <summary>
         /// Which source field should be used for mapping to the task's finish date?
         /// </summary>
-        private string m_idEndField = ActivityFieldType.EarlyEndDate.ToString();
+        private string m_idEndField = ActivityFieldType.EarlyFinishDate.ToString();
         /// <summary>
         /// Which source field should be used for mapping to the base end date?
         /// </summary>

@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         public string InternalName => "Autodesk.Pelvotor.Timeliner.PrimaverP6";
         public string IdentifierFilter => string.Empty;
 
-        public Api.Interop.Timeliner.nwETLIdentifierType IdentifierType => Api.Interop.Timeliner.nwETLIdentifierType.eTLI_ID_AsSpecifiedByUser;
+        public Api.Interop.Timeliner.nwETLIdentifierType IdentifierType => Api.Interop.Timeliner.nwETLIdentifierType.nwETL_PROJECT_NAME;
         public double InternalVersion => 1.0;
     }
 }

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Interop.Timeliner;
 using Autodesk.Pelvotor.Internal.Timeliner;
-using Primavera.Ws.P6;
+using Activity = Primavera.Ws.P6.Activity;
 
 namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
 {
@@ -20,9 +20,9 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
 
         private ProxyPrimaveraP6WSTask[] m_tasks = null;
 
-        private string m_idGUIDField = Activity.ActivityFieldType.id.ToString();
-        private string m_idStartField = Activity.ActivityFieldType.early_start_time.ToString();
-        private string m_idEndField = Activity.ActivityFieldType.early_end_time.ToString();
+        private string m_idGUIDField = Activity.ActivityFieldType.Id.ToString();
+        private string m_idStartField = Activity.ActivityFieldType.EarlyStartDate.ToString();
+        private string m_idEndField = Activity.ActivityFieldType.EarlyFinishDate.ToString();
         /// <summary>
         /// Baseline fields default to empty, which makes BaseStart and BaseEnd return null until a
         /// field is set.

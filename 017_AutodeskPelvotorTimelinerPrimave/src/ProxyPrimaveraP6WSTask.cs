@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api.Interop.Timeliner;
 using Autodesk.Pelvotor.Internal.Timeliner;
-using Primavera.Ws.P6;
+using Activity = Primavera.Ws.P6.Activity;
 
 namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
 {
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             {
                 // The display ID is always the activity id field, independent of the configurable
                 // GUID field.
-                return m_activity[Activity.ActivityFieldType.id.ToString()];
+                return m_activity[Activity.ActivityFieldType.Id.ToString()];
             }
         }
         public string TaskGUID
@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             get
             {
-                return m_activity[Activity.ActivityFieldType.name.ToString()];
+                return m_activity[Activity.ActivityFieldType.Name.ToString()];
             }
         }
         public int OutlineLevel
