@@ -437,8 +437,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
 
         private bool HasLoginCompletedMethod(ref DialogResult result)
         {
-            bool completed = m_connection.HasLoginCompleted;
-            result = (m_connection.CompletionException == null) ? DialogResult.OK : DialogResult.Abort;
+            bool completed = m_connection.HasLoginCompleted || (m_connection.CompletionException != null);
+            result = (m_connection.CompletionException == null && m_connection.IsLoggedIn) ? DialogResult.OK : DialogResult.Abort;
 
             return completed;
         }
@@ -482,6 +482,74 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         //------------------------------------------------------------------------------------------
         // Overrides
         //------------------------------------------------------------------------------------------
+        /// <summary>
+        /// Reads the selected project's WBS, its activities with the values of the fields given (name,
+        /// object id and WBS object id always) and its custom field values, and builds the activity list.
+        /// </summary>
+        public override bool RetrieveActivities(List<BaseProjectField> fields)
+        {
+            IWin32Window parent = Provider.ParentWindow;
+            PleaseWaitDlg please_wait = new PleaseWaitDlg();
+            bool retrieved = false;
+            Provider.LastException = null;
+            try
+            {
+                List<BaseProjectField> read_fields = new List<BaseProjectField>(fields);
+                ProjectProviderPrimaveraP6.AddRequiredFields(read_fields);
+                List<ActivityFieldType> field_types = new List<ActivityFieldType>();
+                foreach (BaseProjectField field in read_fields)
+                {
+                    if (field is ProjectFieldPrimaveraP6)
+                    {
+                        field_types.Add(((ProjectFieldPrimaveraP6)field).FieldTypeP6);
+                    }
+                }
+
+                please_wait.CancelMethod = m_connection.CancelAsynchronousRequest;
+                please_wait.m_lblInfo.Text = Provider.LocaliseString(PleaseWait_RetrievingHierarchy_ID);
+                please_wait.CompletedMethod = HasRetrievingWBSCompleted;
+                m_connection.BeginReadingProjectWBS(m_projectID, new Primavera.Ws.P6.WBS.WBSFieldType[] { Primavera.Ws.P6.WBS.WBSFieldType.ObjectId,
+                                                                                                          Primavera.Ws.P6.WBS.WBSFieldType.Name,
+                                                                                                          Primavera.Ws.P6.WBS.WBSFieldType.ParentObjectId });
+                DialogResult result = please_wait.ShowDialog(parent);
+                if (result == DialogResult.OK)
+                {
+                    please_wait.m_lblInfo.Text = Provider.LocaliseString(PleaseWait_RetrievingActivities_ID);
+                    please_wait.CompletedMethod = HasReadProjectActivitiesCompleted;
+                    m_connection.BeginReadingProjectActivities(m_projectID, field_types.ToArray());
+                    result = please_wait.ShowDialog(parent);
+                }
+                if (result == DialogResult.OK)
+                {
+                    please_wait.m_lblInfo.Text = Provider.LocaliseString(PleaseWait_RetrievingUDFValues_ID);
+                    please_wait.CompletedMethod = HasRetrievingUDFValuesCompleted;
+                    m_connection.BeginReadUDFValues(m_projectID);
+                    result = please_wait.ShowDialog(parent);
+                }
+                if (result == DialogResult.OK)
+                {
+                    m_activities.Clear();
+                    PopulateProjectActivities(read_fields);
+                    retrieved = true;
+                }
+            }
+            catch (System.Web.Services.Protocols.SoapException ex)
+            {
+                Provider.LastException = ex;
+            }
+            catch (TargetInvocationException ex)
+            {
+                Provider.LastException = ex;
+            }
+
+            if (!please_wait.CancelClicked && (Provider.LastException != null))
+            {
+                MessageBox.Show(parent, Provider.LocaliseString(ReadingActivities_FailedText_ID) + "'" + Provider.LastException.GetBaseException().Message + "'",
+                                Provider.LocaliseString(ReadingActivities_FailedTitle_ID), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            return retrieved;
+        }
+
         public override List<BaseProjectField> ProjectFields
         {
             get { return m_fieldList; }

@@ -12,7 +12,7 @@ using System.Reflection;
 
 namespace Autodesk.Pelvotor.Api.Plugins
 {
-    public class ApplicationPlugins
+    public partial class ApplicationPlugins
     {
         private readonly List<PluginRecord> m_records = new List<PluginRecord>();
 
@@ -58,6 +58,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
                 m_records.Add(record);
                 added.Add(record);
             }
+            RegisterTimelinerComPlugins(types, added);
             foreach (var record in added)
             {
                 if (record is EventWatcherPluginRecord || record is RenderPluginRecord)

@@ -7,7 +7,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Plugins
 {
-    public class PluginRecord
+    public partial class PluginRecord
     {
         private readonly Type m_type;
         private readonly PluginAttribute m_attribute;
