@@ -15,13 +15,26 @@ namespace Autodesk.Pelvotor.Api.Plugins
         {
             foreach (var type in types)
             {
-                if (!type.IsClass || type.IsAbstract || !typeof(InwTimeLinerImpl).IsAssignableFrom(type) || !type.IsDefined(typeof(ProgIdAttribute), false))
+                if (!IsTimelinerComClass(type))
                     continue;
                 var record = new TimelinerComPluginRecord(type);
                 if (FindPlugin(record.Id) != null)
                     continue;
                 m_records.Add(record);
                 added.Add(record);
+            }
+        }
+
+        private static bool IsTimelinerComClass(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && type.IsDefined(typeof(ProgIdAttribute), false) && typeof(InwTimeLinerImpl).IsAssignableFrom(type);
+            }
+            catch (Exception e) when (e is TypeLoadException || e is System.IO.FileNotFoundException)
+            {
+                // A class whose fields are of types that cannot load here (WPF ones under Mono) is left out.
+                return false;
             }
         }
     }
