@@ -3,7 +3,8 @@
 // the plug-in the TimeLiner container (the main window's handle). A new data source opens a project through
 // the plug-in (the plug-in's own dialogs ask which) and offers the project's fields, its GUID, start and end
 // fields mapped to the synchronization id and the planned dates. An import reads the project's tasks into a
-// tree by their outline levels: name, display id, GUID, planned dates and the values of the mapped fields.
+// tree by their outline levels: name, display id, GUID, planned dates and the values of the mapped fields;
+// a rebuild (UpdateDataSource, then import) opens the project again.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -114,6 +115,8 @@ namespace Autodesk.Pelvotor.Api.Timeliner
                 parents.Peek().Value.Children.Add(task);
                 parents.Push(new KeyValuePair<int, TimelinerTask>(level, task));
             }
+            // The next import (a rebuild) opens the project again, so it reads what the source holds then.
+            m_projects.Remove(dataSource.ProjectIdentifier ?? "");
             return new TimelinerImportTasksResult { RootTask = root };
         }
 
