@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 
         public void GetMainWindow(out int handle)
         {
-            handle = Application.Gui != null && Application.Gui.MainWindow != null ? Application.Gui.MainWindow.Handle.ToInt32() : 0;
+            handle = Application.Gui != null && Application.Gui.MainWindow != null ? unchecked((int)Application.Gui.MainWindow.Handle.ToInt64()) : 0;
         }
 
         public override bool IsAvailable
