@@ -66,6 +66,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void CreateRoamerDockWindows()
         {
             Autodesk.Pelvotor.Api.Application.Gui = this;
+            Disposed += (sender, e) =>
+            {
+                if (Autodesk.Pelvotor.Api.Application.Gui == this)
+                    Autodesk.Pelvotor.Api.Application.Gui = null;
+            };
             new HomeScreen(this);
             if (CanHostWpf)
             {
