@@ -81,7 +81,7 @@ namespace Pelvotor.Tests
             Assert.Null(MainWindow.GetInstance());
         }
 
-        // A command of the window's command file reaches its handler through the window's command
+        // A command of the window's command file (Layout/RoamerCommands.xml) reaches its handler through the window's command
         // system and does its work on the document: sectioning on enables the clip planes. (The
         // sectioning handler is one the window adds behind a licence check, refused here: the test
         // adds it as the window does.)
@@ -90,10 +90,7 @@ namespace Pelvotor.Tests
         {
             const string id = "RoamerGUI_OM_SECTION_MASTER_ENABLE";
             string dir = Path.Combine(Path.GetTempPath(), "pelvotor-commands-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(dir, "Layout"));
-            File.WriteAllText(Path.Combine(dir, "Layout", "RoamerCommands.xml"),
-                "<CommandDefinition><Category ID='RoamerGUI_SectioningCategory'>" +
-                "<Command ID='" + id + "'><Toggle>true</Toggle></Command></Category></CommandDefinition>");
+            Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
             Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             var model = new Autodesk.Pelvotor.Api.Model("x.nwd", new Autodesk.Pelvotor.Api.ModelItem("x"));
