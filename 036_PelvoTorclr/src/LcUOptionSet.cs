@@ -22,11 +22,20 @@ public partial class LcUOptionSet : NWBase {
 		eCOPY_NOT_COMPOSITE=0x80,
 		eCOPY_DATA=0x100,
 		eCOPY_NOT_DATA=0x200,
+		eLocalOnly=eCOPY_NOT_SUB_OPTIONS,
+		eIncludeLock=0x400,
 	}
 	
 	public enum Flag : int {
 		Default=0x0,
 		InUI=0x10,
+		eNONE=Default,
+		eGROUPED=0x20,
+		eLOCKED=0x40,
+		lcOWNCONTROL=0x80,
+		LcUOPTIONSET_APPLICATION_SETBOX_ATTRIBUTE=0x100,
+		LcUOPTIONSET_APPLICATION_EQUALWIDTH_ATTRIBUTE=0x200,
+		LcUOPTIONSET_APPLICATION_NOSORT_ATTRIBUTE=0x400,
 		eFLAG_RESTART_NEEDED=0x8,
 		eFLAG_LOCAL_NAME=0x4,
 		eFLAG_COMPOSITE=0x2,
@@ -58,6 +67,7 @@ public partial class LcUOptionSet : NWBase {
 	/// </summary>
 	public enum MergeStatus : int {
 		eSTATUS_OK=0x0,
+		eOk=eSTATUS_OK,
 		eSTATUS_FAIL_SET=0x1,
 		eSTATUS_FAIL_INSERT=0x2,
 		eSTATUS_FAIL_REPLACE=0x4,
@@ -75,13 +85,27 @@ public partial class LcUOptionSet : NWBase {
 		eFLAG_ARRAY_FIXED=0x10,
 		eFLAG_NO_CACHE=0x20,
 		eFLAG_NO_GC=0x40,
+		eARRAY=eFLAG_ARRAY,
+		eGROUPED=0x100,
+		eLOCKED=0x200,
+		lcVALUES_ONLY=0x400,
+		lcNO_BUILTIN_TOOLBAR=0x800,
+		ADVANCED_OPTION=0x1000,
 	}
 	
 	public enum Profile : int {
 		ePROFILE_NORMAL=0x0,
 		Default=ePROFILE_NORMAL,
 		Global=ePROFILE_NORMAL,
+		eANY=ePROFILE_NORMAL,
+		eDefault=ePROFILE_NORMAL,
+		eGlobal=ePROFILE_NORMAL,
+		LcUOPTIONSET_PROFILE_CONSOLIDATED_INDEPENDENT=ePROFILE_NORMAL,
+		eNone=-1,
+		NONE=eNone,
 		ePROFILE_HIDDEN=0x1,
+		eINTERMEDIATE=ePROFILE_HIDDEN,
+		ePersonal=ePROFILE_HIDDEN,
 	}
 	
 	public enum ReadFlag : int {
@@ -96,6 +120,9 @@ public partial class LcUOptionSet : NWBase {
 	public enum UserFlag : int {
 		eFLAG_LOCKED=0x10,
 		eFLAG_DEFAULT=0x20,
+		LcUOPTIONSET_USER_LOCKED=eFLAG_LOCKED,
+		lcLOCKED_BY_ADMIN=0x40,
+		eLOCK_LEVEL=lcLOCKED_BY_ADMIN,
 	}
 	
 	public enum WriteFlag : int {

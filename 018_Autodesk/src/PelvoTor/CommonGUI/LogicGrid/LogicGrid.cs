@@ -916,45 +916,45 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     // This might for nicety be better as a separate class - but I have a feeling its important that it be part
     // of the parent (main Browser docking bar in this case)
     // *************************************
-    public NWCommandEventHandler FindClickHandler(ICommand command)
+    public Delegate FindExecuteHandler(IBaseCommand command, Type handlerType)
     {
       // Commands are sent by name: a public instance method called Id plus a suffix with the
-      // NWCommandEventHandler signature. Renaming a handler silently unbinds it.
-      string methodName = command.Id + "_OnCmd";
-      return this.FindHandler(methodName);
+      // handler type's signature. Renaming a handler silently unbinds it.
+      string methodName = command.CommandId + "_OnCmd";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindUpdateHandler(ICommand command)
+    public Delegate FindCanExecuteHandler(IBaseCommand command, Type handlerType)
     {
-      string methodName = command.Id + "_OnCmdUI";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnCmdUI";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindPopupHandler(ICommand command)
+    public Delegate FindPopupHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_OnPopup";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnPopup";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindPopupClosedHandler(ICommand command)
+    public Delegate FindPopupClosedHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_OnPopupClosed";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnPopupClosed";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindInitHandler(ICommand command)
+    public Delegate FindPopupInitHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_Init";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_Init";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    private NWCommandEventHandler FindHandler(string methodName)
+    private Delegate FindHandler(string methodName, Type handlerType)
     {
       MethodInfo memInfo = this.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance);
       if (memInfo != null)
       {
         // CreateDelegate throws if a public method with a matching name has the wrong signature.
-        NWCommandEventHandler eventHandler = (NWCommandEventHandler)System.Delegate.CreateDelegate(typeof(NWCommandEventHandler), this, memInfo);
+        Delegate eventHandler = System.Delegate.CreateDelegate(handlerType, this, memInfo);
         return eventHandler;
       }
 
@@ -979,7 +979,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     /// Setting an open bracket clears any close bracket on the row. These commands change only the
     /// cells, so m_updating is not set and CellValueChanged updates the item.
     /// </summary>
-    public void LogicGrid_OpenBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmd(ToggleCommand cmd)
     {
       SetClosedBracket(m_grid.SelectedRows[0], false);
       SetOpenBracket(m_grid.SelectedRows[0], true);
@@ -987,7 +987,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();    
     }
 
-    public void LogicGrid_OpenBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasOpenBracket(m_grid.SelectedRows[0]);
@@ -1001,7 +1001,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
     
-    public void LogicGrid_CloseBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmd(ToggleCommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], true);
@@ -1009,7 +1009,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();
 
     }
-    public void LogicGrid_CloseBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasCloseBracket(m_grid.SelectedRows[0]);
@@ -1023,7 +1023,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
 
 
-    public void LogicGrid_NoBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmd(ToggleCommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], false);
@@ -1031,19 +1031,19 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();
       
     }
-    public void LogicGrid_NoBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
     }
 
-    public void LogicGrid_LogicalAND_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmd(ToggleCommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalAND_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmdUI(ToggleCommand cmd)
     {
       // AND and OR are enabled only on rows that are not last, matching the cancel in
       // m_grid_CellBeginEdit.
@@ -1057,14 +1057,14 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_LogicalOR_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmd(ToggleCommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalOR_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index < this.m_grid.Rows.Count - 1;
       cmd.On = cmd.Enabled && HasOrOperator(m_grid.SelectedRows[0]);
@@ -1077,14 +1077,14 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     }
 
 
-    public void LogicGrid_LogicalNOT_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmd(ToggleCommand cmd)
     {
       SetNegated(m_grid.SelectedRows[0], !IsNegated(m_grid.SelectedRows[0]));
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalNOT_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Visible = this.m_negated_column.Visible;
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
@@ -1097,25 +1097,25 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_NoOperator_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmd(ToggleCommand cmd)
     {
       SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_NoOperator_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmdUI(ToggleCommand cmd)
     {
       // Clearing the operator is allowed only on the last row.
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index == this.m_grid.Rows.Count - 1;
     }
 
-    public void LogicGrid_TestLogic_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmd(ToggleCommand cmd)
     {
       VerifyLogic(true);
     }
 
-    public void LogicGrid_TestLogic_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0;
     }

@@ -6,12 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Gui.Commands;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
 using Autodesk.Pelvotor.Gui.Common;
-using Autodesk.Pelvotor.Internal.Api.UI.Logic.Options;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {

@@ -4,7 +4,6 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
-using Autodesk.Pelvotor.Gui.UnitConverter;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
