@@ -5,7 +5,7 @@ namespace PelvoTor.clr {
     // !Class LcOpOptionSet - Options set
     // </summary>
 
-    public class LcOpOptionSet : LcUExOptionSet {
+    public partial class LcOpOptionSet : LcUExOptionSet {
         public LcOpOptionSet() : base((System.ValueType)null)
         {
         try {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace PelvoTor.clr
 {
 
-public class LcUOptionData : NWBase
+public partial class LcUOptionData : NWBase
 {
     public unsafe LcUOptionData() : base(null)
     {

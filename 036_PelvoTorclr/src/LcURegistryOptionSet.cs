@@ -5,7 +5,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// Wrapper over a native registry-backed option set; it only wraps existing native pointers.
     /// </summary>
-    unsafe public class LcURegistryOptionSet: LcUOptionSet
+    unsafe public partial class LcURegistryOptionSet: LcUOptionSet
     {
         public LcURegistryOptionSet(System.ValueType init):base(init)
         {

@@ -187,7 +187,7 @@ namespace PelvoTor.clr
         }
 
         /// <summary>A copy of the set, its options and values, that the caller may change.</summary>
-        public unsafe LcUOptionSet Copy()
+        public unsafe LcUExOptionSet Copy()
         {
             EngineOptionSet from = StoreSet;
             var copy = new LcUExOptionSet();

@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
         public override void Refresh(CreateSettings settings, RefreshState stateSettings)
         {
-            this.m_unit = Autodesk.Pelvotor.Api.Interop.LcOaUnitProps.GetLinearUnitPref();
+            this.m_unit = (Units)PelvoTor.clr.LcOaUnitProps.GetLinearUnitPref();
             Point3dControl.UpdateVec(base.MyControl.LeftControl, this.Option, this.m_unit, settings.Lock);
         }
 
@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 Vector3D vector = point.ToVector3D();
                 // The picked point is converted from the model partition's linear units to meters
                 // before it is stored.
-                Vector3D scaled = VecUtils.ScaleUnits(vector, state.GetPartition().GetLinearUnits(), Units.Meters);
+                Vector3D scaled = VecUtils.ScaleUnits(vector, (Units)state.GetPartition().GetLinearUnits(), Units.Meters);
                 Point3dControl.SetPoint(scaled, this.Option, this.ChangeManager, this);
             }
         }

@@ -2,6 +2,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui
 {
+	using LcUError = PelvoTor.clr.LcUError;
 	/// <summary>
 	/// Provides dynamic coarse-grained "safeness" state for 
 	/// processes running in the application.

@@ -63,6 +63,12 @@ namespace Autodesk.Pelvotor.Gui.Logic
             get { return m_root_nodes.Count; }
         }
 
+        /// <summary>The root node at index.</summary>
+        public ITreeNode this[int index]
+        {
+            get { return m_root_nodes[index]; }
+        }
+
         public NWNodeType[] NodeTypes
         {
             get { return m_node_types.ToArray(); }
@@ -121,6 +127,28 @@ namespace Autodesk.Pelvotor.Gui.Logic
         }
 
         /// <summary>Adds a node type (its images); a type already added is not added again.</summary>
+        /// <summary>The node type added under key; null if none was.</summary>
+        public NWNodeType GetNodeType(string key)
+        {
+            return m_node_types.Find(t => t.Key == key);
+        }
+
+        /// <summary>The node under a point of the tree; null where there is none (asked of the physical tree).</summary>
+        public ITreeNode GetNodeAt(System.Drawing.Point p)
+        {
+            var args = new TreeControlArgs(TreeControlArgs.EventType.NodeAtPoint, p, -1);
+            OnLogicChanged(this, args);
+            return args.Value as ITreeNode;
+        }
+
+        /// <summary>The part of a node under a point (label, state image …), asked of the physical tree.</summary>
+        public Autodesk.Pelvotor.Gui.Interface.NWLocation GetNodeLocation(System.Drawing.Point p)
+        {
+            var args = new TreeControlArgs(TreeControlArgs.EventType.LocationOnNode, p, -1);
+            OnLogicChanged(this, args);
+            return args.Value is Autodesk.Pelvotor.Gui.Interface.NWLocation ? (Autodesk.Pelvotor.Gui.Interface.NWLocation)args.Value : Autodesk.Pelvotor.Gui.Interface.NWLocation.None;
+        }
+
         public void AddNodeType(NWNodeType nodeType)
         {
             if (nodeType == null || m_node_types.Contains(nodeType))

@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       {
         // The toolbar goes in Pane1 and the entry panel in Pane2; without a toolbar the panel
         // fills the control's own layout.
-        ISplitLayout split_layout = MyControl.Layout.AddSplitPanel(NWOrientation.Horizontal, SplitPane.Pane1);
+        ISplitLayout split_layout = MyControl.Layout.AddSplitPanel(NWOrientation.Horizontal, SplitPane.Pane1, false);
         split_layout.LayoutProperties.Dock = DockPosition.Fill;
 
         toolbar_layout = split_layout.Pane1.AddFlowPanel(LayoutDirection.RightToLeft, false);

@@ -19,7 +19,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     private ChangeManager m_change_manager;
     private LcUOptionSetProfile m_profile_filter;
     private EventHandler m_advanced_handler;
-    public CreateSettings(ControlFactory factory, ILogicalContainer parent, ChangeManager changeManager, EventHandler advancedButton)
+    public CreateSettings(ControlFactory factory, ILogicalContainer parent, ChangeManager changeManager, EventHandler advancedButton = null)
     {
       this.m_factory = factory;
       this.m_parent = parent;

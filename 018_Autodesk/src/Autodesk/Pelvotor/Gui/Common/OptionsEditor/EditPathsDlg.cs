@@ -345,7 +345,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     //an error occured...let's ask if we should remove it...
                     string format = Application.Resources.GetStringSafe("RoamerGUI_RemoveInvalidPath{0}");
                     string message = string.Format(format, s);
-                    NWMessageBox messageBox = NWMessageBox.Show(message, Application.Resources.GetStringSafe("RoamerGUI_MultiFolderTitle"), Gui.Interface.DialogButtons.YesNoCancel);
+                    Gui.Interface.NWDialogResult messageBox = NWMessageBox.Show(message, Application.Resources.GetStringSafe("RoamerGUI_MultiFolderTitle"), Gui.Interface.DialogButtons.YesNoCancel);
                     switch (messageBox)
                     {
                         case Gui.Interface.NWDialogResult.Cancel:

@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         /// Pops up a dialog where the user can select options to export.
         /// </summary>
         public ExportDialog(Option startPath, OptionTreeControl tree)
-            : base(tree, DialogButtons.OKCancel, Application.Resources.GetStringSafe("RoamerGui_OptionsExportTitle"), "OptionsEditor_ExportDialog")
+            : base(tree, DialogButtons.OKCancel, Application.Resources.GetStringSafe("RoamerGui_OptionsExportTitle"), "OptionsEditor_ExportDialog", null)
         {
             m_tree = tree;
 

@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             switch (var.DataType)
             {
                 case VariantDataType.DoubleLength:
-                    Units u = LcOaUnitProps.GetLinearUnitPref();
+                    Units u = (Units)LcOaUnitProps.GetLinearUnitPref();
                     LcOaUnit.GetUnitAbbreviation(u, LcOaUnitProps.GetLinearFormatPref(), out abbrev);
                     val = LcOaUnit.Convert(val, Units.Meters, u);
                     LcOaUnit.PrettyPrint(val, u, out to_display);
@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 case VariantDataType.Double:
                     return Double.Parse(text);
                 case VariantDataType.DoubleLength:
-                    Units ud = LcOaUnitProps.GetLinearUnitPref();
+                    Units ud = (Units)LcOaUnitProps.GetLinearUnitPref();
                     double d = LcOaUnit.ParseInput(text);
                     d = LcOaUnit.Convert(d, ud, Units.Meters);
                     return d;

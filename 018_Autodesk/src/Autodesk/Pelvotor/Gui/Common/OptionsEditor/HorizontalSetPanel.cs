@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 }
 
                 // sort by typed name
-                if (0 == (set.GetMyFlags() & LcUOptionSetFlag.LcUOPTIONSET_APPLICATION_NOSORT_ATTRIBUTE))
+                if (0 == (set.GetMyFlags() & (LcUOptionSetMyFlag)LcUOptionSetFlag.LcUOPTIONSET_APPLICATION_NOSORT_ATTRIBUTE))
                 {
                     options.Sort(ByName);
                 }

@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             LogLabeledSlider slider = MyControl.LeftControl;
             slider.BeginEditPreferences();
             slider.LinearWorkingUnit = UnitWatcher.LinearFileUnits;
-            slider.LinearDisplayUnit = LcOaUnitProps.GetLinearUnitPref();
+            slider.LinearDisplayUnit = (Units)LcOaUnitProps.GetLinearUnitPref();
             slider.AngularDisplayUnit = LcOaUnitProps.GetAngularUnitPref();
             slider.DecimalPlaces = LcOaUnitProps.GetDecimalPlacesPref();
             slider.EndEditPreferences();

@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 ed.LoadStartOption();
 
                 // The cursor is set back to the arrow before the WaitCursor scope ends.
-                Cursor.Current = Cursors.Arrow;
+                System.Windows.Forms.Cursor.Current = Cursors.Arrow;
                 return dlg;
             }
         }
@@ -107,7 +107,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                         // custom-control hook. The returned dialog is created while the read lock
                         // is still held.
                         OptionsEditorDlg dlg = CreateDlg(path, dlgParent, EditFlags.eNONE, updateKernelHook, null);
-                        Cursor.Current = Cursors.Arrow;
+                        System.Windows.Forms.Cursor.Current = Cursors.Arrow;
                         return dlg;
                     }
                     else

@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 // count leaves the layout as it is.
                 if (Math.Abs(diff_num) > 0)
                 {
-                    this.MyControl.RefreshLayout();
+                    this.MyControl.RefreshLayout(false);
                 }
             }
         }
@@ -363,7 +363,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
                 if (addSpacer == eSpacer.eADD_SPACER)
                 {
-                    LogSpacer spacer = grid.AddSpacer();
+                    IControlLayoutItem spacer = grid.AddSpacer();
                     // The spacer goes in the row after the last option and stretches vertically to
                     // take up the remaining height.
                     spacer.CellProperties = new CellProperties(0, num_opts, NWDirection.Vertical);

@@ -22,7 +22,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         {
             // The unit preference is read again on each refresh so changes to it are picked up;
             // the stored value is also used when the edit is sent back.
-            m_unit = LcOaUnitProps.GetLinearUnitPref();
+            m_unit = (Units)LcOaUnitProps.GetLinearUnitPref();
             Point3dControl.UpdateVec(this.MyControl, this.Option, m_unit, settings.Lock);
         }
 
