@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Gui.Physical;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    using PelvoTor.clr;
+
+    /// <summary>
+    /// 018's WinForms options editor dialog over the live option set, under Xvfb.
+    /// </summary>
+    public class OptionsEditorTests
+    {
+        // Mono's WinForms lacks Control.LogicalToDeviceUnits, which PhysButton calls when it makes
+        // its button; for this test the factory makes the editor's buttons plain.
+        private class MonoButton : PhysButton
+        {
+            protected override void SetBaseControl()
+            {
+                baseControl = new Button();
+            }
+        }
+
+        // The editor opened on a set shows the set's options; ticking the check box of a yes/no
+        // option stores the new value in the option set at once, and closing without OK puts the
+        // old value back.
+        [Fact]
+        public void OptionsEditorShowsASetsOptionsAndAnEditChangesTheOption()
+        {
+            DisplaySettings.Initialise();
+            var physicalTypes = (System.Collections.IDictionary)typeof(NWControlFactory)
+                .GetField("controlTypes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ControlInit.Init());
+            physicalTypes[typeof(LogButton)] = typeof(MonoButton);
+            var set = new LcUExOptionSet();
+            set.DefineBoolean("tidy", false);
+            set.DefineInt32("count", 5);
+            LcUOption.DefineSet("optionseditortests", set);
+
+            // As OptionsEditorDlg.CreateDlg builds it (its own constructor names
+            // Control.LogicalToDeviceUnits, so Mono cannot run it): the editor over the live options,
+            // opened at the set, in a dialog.
+            InternalNameSettings.Initialise();
+            var controls = new ControlFactory();
+            CustomControls.Register(controls);
+            var editor = new EditorDlg("optionseditortests", controls, EditFlags.eNONE, new OptionRoot(null), null);
+            var dialog = new LogDialog(editor, Autodesk.Pelvotor.Gui.Interface.DialogButtons.None, "Options");
+            dialog.Closed += editor.CancelClicked;
+            editor.LoadStartOption();
+            dialog.Show();
+            try
+            {
+                Control form = ((PhysControl)dialog.PhysicalControl).BaseCtrl;
+                // The set is picked in the options tree, as a user clicks it.
+                TreeView tree = Descendants(form).OfType<TreeView>().Single();
+                TreeNode set_node = tree.SelectedNode;
+                tree.SelectedNode = null;
+                tree.SelectedNode = set_node;
+                Assert.Contains(Descendants(form), c => c is Label && c.Text == "count");
+                Assert.Contains(Descendants(form), c => c is TextBox && c.Text == "5");
+                CheckBox tidy = Descendants(form).OfType<CheckBox>().Single();
+                Assert.False(tidy.Checked);
+
+                tidy.CheckState = CheckState.Checked;
+                Assert.True(LcUOption.GetBoolean("optionseditortests.tidy"));
+            }
+            finally
+            {
+                dialog.Close();
+                physicalTypes[typeof(LogButton)] = typeof(PhysButton);
+            }
+            Assert.False(LcUOption.GetBoolean("optionseditortests.tidy"));
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+    }
+}
