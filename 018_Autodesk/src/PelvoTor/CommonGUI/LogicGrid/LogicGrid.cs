@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.Name = "LogicGrid";
       AddControl(m_grid);
       IControlLayoutItem layoutItem = this.Layout.AddControl(m_grid);
-      layoutItem.LayoutProperties.Dock = DockPosition.kDockAll;
+      layoutItem.LayoutProperties.Dock = DockPosition.Fill;
 
       // The command layout is loaded once for all grids. After a failure the warning is posted
       // only once, and each new grid tries the file again.
@@ -105,8 +105,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         string filename;
         if (PelvoTor.clr.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
         {
-          NWCommandDocument doc = new NWCommandDocument(filename);
-          NWForm.ApplicationMainWnd.AddCommandLayout(doc.GetLayout());
+          CommandManager.AddCommands(CommandDocument.LoadFile(filename).GetCommandStructureDefinition());
           // Only the grid that first loads the layout becomes the command handler, and only if the
           // security check passes.
           if (PelvoTor.clr.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
@@ -118,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         else if (!LogicGridStatics.MenuWarningIssued)
         {
           String encoded = String.Format("Failed to find command file, {0} \n", commandFile);
-          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.kWarning, encoded);
+          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.eWARNING, encoded);
           LogicGridStatics.MenuWarningIssued = true;
         }
       }
@@ -369,11 +368,11 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         }
         else
         {
-          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd;
+          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.eAND;
           // OR is matched by its display text against Items[1]. Any other non-empty text is taken
           // as AND.
           if (String.Equals(combo.Value.ToString(), combo.Items[1].ToString(), StringComparison.OrdinalIgnoreCase))
-            op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr;
+            op = PelvoTor.clr.LcOpBoolEval.OpType.eOR;
 
           container.SetOperator(op);
         }
@@ -486,13 +485,13 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       // check first that the operand types have not been screwed up
       if (oldIndex == m_grid.Rows.Count - 1)  // need to copy the and or data across
       {
-        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
+        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
       }
       else if (newIndex == m_grid.Rows.Count - 1)
       {
-        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
+        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
       }
 
       // Suppresses OnCellValueChanged, OnDeleteRow and OnSelectionChanged while rows are copied
@@ -546,7 +545,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         // if I deleted last row we must make sure the row that is now last does not have an operator on it!
         if (e.RowIndex > 0 && e.RowIndex == m_grid.Rows.Count)  // we have deleted last row
         {
-          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
         }
       }
 
@@ -720,9 +719,9 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       DataGridViewComboBoxCell cell = row.Cells[m_operand_column.Index] as DataGridViewComboBoxCell;
       if (!hasOperator)
         cell.Value = "";
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.eAND)
         cell.Value = cell.Items[0];
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.eOR)
         cell.Value = cell.Items[1];
     }
 
@@ -733,7 +732,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseEnter(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseEnter;
+      args.Type = NWMouseArgs.EventType.Enter;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -743,7 +742,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseLeave(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseLeave;
+      args.Type = NWMouseArgs.EventType.Leave;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -752,7 +751,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseHover(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseHover;
+      args.Type = NWMouseArgs.EventType.Hover;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -761,49 +760,49 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseDown(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseDown;
+      args.Type = NWMouseArgs.EventType.ButtonDown;
       OnMouseEvent(args);
     }
 
     private void OnMouseUp(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseUp;
+      args.Type = NWMouseArgs.EventType.ButtonUp;
       OnMouseEvent(args);
     }
 
     private void OnMouseMove(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseMove;
+      args.Type = NWMouseArgs.EventType.Move;
       OnMouseEvent(args);
     }
 
     private void OnMouseWheel(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseWheel;
+      args.Type = NWMouseArgs.EventType.Wheel;
       OnMouseEvent(args);
     }
     
     private void OnMouseClick(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseClick;
+      args.Type = NWMouseArgs.EventType.Click;
       OnMouseEvent(args);
     }
 
     private void OnMouseDoubleClick(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseDoubleClick;
+      args.Type = NWMouseArgs.EventType.DblClick;
       OnMouseEvent(args);
     }
 
     private void OnKeyDown(object sender, KeyEventArgs e)
     {
       NWKeyArgs args = WinformsBridge.DefineKeyEvent(e);
-      args.Type = NWKeyArgs.EventType.kKeyDown;
+      args.Type = NWKeyArgs.EventType.KeyDown;
       OnKeyEvent(args);
       if (args.Suppress)
       {
@@ -814,7 +813,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnKeyUp(object sender, KeyEventArgs e)
     {
       NWKeyArgs args = WinformsBridge.DefineKeyEvent(e);
-      args.Type = NWKeyArgs.EventType.kKeyUp;
+      args.Type = NWKeyArgs.EventType.KeyUp;
       OnKeyEvent(args);
       if (args.Suppress)
       {
@@ -969,8 +968,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       // The popup menu is fetched once and kept in ContextMenu.
       if (this.ContextMenu == null)
       {
-        Autodesk.Pelvotor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
-        this.ContextMenu = comm_man.GetMenu("LogicGrid_PopupMenu");
+        this.ContextMenu = CommandManager.FindMenu("LogicGrid_PopupMenu");
       }
       base.ShowContextMenu(pos);
     }
@@ -1038,7 +1036,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_LogicalAND_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
 
       m_grid.RefreshEdit();
     }
@@ -1059,7 +1057,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_LogicalOR_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.eOR);
 
       m_grid.RefreshEdit();
     }
@@ -1099,7 +1097,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
     public void LogicGrid_NoOperator_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
 
       m_grid.RefreshEdit();
     }
