@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Scripter
             //making it the Child control for the LgoGroupBox
             this.Contents.AddControl(m_page_holder);
             // Fills the group box so the scrolling holder resizes with the pane.
-            this.Contents.Layout.AddControl(m_page_holder).LayoutProperties.Dock = DockPosition.Filling;
+            this.Contents.Layout.AddControl(m_page_holder).LayoutProperties.Dock = DockPosition.Fill;
         }
         #endregion
         #region Methods
