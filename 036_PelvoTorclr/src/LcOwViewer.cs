@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// <summary>
 	/// Document-bound viewer window that is exposed through both viewer interfaces.
 	/// </summary>
-	public class LcOwViewer : LcOmViewer, IViewer, PelvoTor.api.v0000.IViewer
+	public partial class LcOwViewer : LcOmViewer, IViewer, PelvoTor.api.v0000.IViewer
 	{
 		public unsafe LcOwViewer(LcOwDocument doc, int hwnd_parent) : base(null)
 		{

@@ -1162,6 +1162,18 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         public DefaultPositionCallback DefaultPosition { get; set; }
 
+        /// <summary>The kind of window (e.g. "SplitViewer"), set by the window it is.</summary>
+        public string WindowTypeId { get; set; }
+
+        /// <summary>Set on a window that is always shown (the first viewer); set before its child is added.</summary>
+        public bool AlwaysShow { get; set; }
+
+        /// <summary>Set on a window whose title bar display the user may toggle.</summary>
+        public bool CanToggleTitleBarDisplay { get; set; }
+
+        /// <summary>Set on a window made at run time, not docked by default.</summary>
+        public bool IsDynamic { get; set; }
+
         internal void OnAutohideChanged(object sender, PanelActionEventArgs e)
         {
             if (e.Panel == this && AutohideChanged != null)

@@ -160,7 +160,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 				Controls.Clear ();
 
 				Controls.Add (roamerView);
-				roamerView.Dock = DockStyle.Fill;
+				roamerView.Dock = System.Windows.Forms.DockStyle.Fill;
 			}
 		}
 
