@@ -7,13 +7,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 {
     public class LcOpAppStateMonitor : IDisposable
     {
+        // The implementation the engine asks; the stand-in engine runs no process that asks it.
         private static LcOpAppStateMonitor s_impl;
-
-        /// <summary>The registered implementation (SetImpl), or null.</summary>
-        public static LcOpAppStateMonitor Impl
-        {
-            get { return s_impl; }
-        }
 
         public static void SetImpl(LcOpAppStateMonitor impl)
         {
