@@ -13,7 +13,6 @@ namespace Pelvotor.Tests
 
     /// <summary>
     /// Gui.Common (018): the saved-items grid over a tree of saved items (WinForms, runs under Xvfb).
-    /// The options editor is out of the build until the engine option-set API is written.
     /// </summary>
     public class GuiCommonTests
     {

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui;
+using Autodesk.Pelvotor.Gui.Common;
+using ControlInit = Autodesk.Pelvotor.Gui.Common.ControlInit;
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Physical;
@@ -13,7 +16,7 @@ namespace Pelvotor.Tests
     using PelvoTor.clr;
 
     /// <summary>
-    /// 018's WinForms options editor dialog over the live option set, under Xvfb.
+    /// 018's WinForms options editor over the live option set and its saved-items tree, under Xvfb.
     /// </summary>
     public class OptionsEditorTests
     {
@@ -75,6 +78,77 @@ namespace Pelvotor.Tests
                 physicalTypes[typeof(LogButton)] = typeof(PhysButton);
             }
             Assert.False(LcUOption.GetBoolean("optionseditortests.tidy"));
+        }
+
+        // The saved-items tree shows the root items with their children; a deeper level is filled
+        // when its parent opens.
+        [Fact]
+        public void SavedItemsTreeFillsAFoldersChildrenWhenItOpens()
+        {
+            var root = new FolderItem { DisplayName = "root" };
+            var views = new FolderItem { DisplayName = "views" };
+            var front = new FolderItem { DisplayName = "front" };
+            front.Children.Add(new FolderItem { DisplayName = "detail" });
+            views.Children.Add(front);
+            views.Children.Add(new FolderItem { DisplayName = "back" });
+            root.Children.Add(views);
+            root.Children.Add(new FolderItem { DisplayName = "plan" });
+
+            ControlInit.Init();
+            var tree = new SavedItemsTree<SavedItem> { Interface = new TreeSource(root) };
+            var dialog = new LogDialog(tree, Autodesk.Pelvotor.Gui.Interface.DialogButtons.None, "Saved items");
+            tree.Reload();
+            dialog.Show();
+            try
+            {
+                TreeView view = Descendants(((PhysControl)dialog.PhysicalControl).BaseCtrl).OfType<TreeView>().Single();
+                Assert.Equal(new[] { "views", "plan" }, view.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                TreeNode viewsNode = view.Nodes[0];
+                Assert.Equal(new[] { "front", "back" }, viewsNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Empty(viewsNode.Nodes[0].Nodes);
+
+                viewsNode.Expand();
+
+                Assert.Equal(new[] { "detail" }, view.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
+        /// <summary>What a caller of the tree supplies: the items under a root folder, by path.</summary>
+        private sealed class TreeSource : ISavedItemsTree<SavedItem>
+        {
+            private readonly FolderItem m_root;
+
+            public TreeSource(FolderItem root)
+            {
+                m_root = root;
+            }
+
+            private sealed class RootItems : SavedItemEnumerator<SavedItem>
+            {
+                private readonly FolderItem m_root;
+                public RootItems(FolderItem root) { m_root = root; }
+                public override FolderItem GetRoot() { return m_root; }
+            }
+
+            public SavedItemEnumerator<SavedItem> GetRootItems() { return new RootItems(m_root); }
+
+            public SavedItemPathInt MakeItemPath(SavedItem item)
+            {
+                var path = new SavedItemPathInt();
+                LcOpSavedItem.MakePath(item, path);
+                return path;
+            }
+
+            public string GetItemName(SavedItemPathInt itemPath) { return GetElementItem(itemPath).DisplayName; }
+            public bool DisplayItem(SavedItem item) { return true; }
+            public bool DisplayChildren(SavedItem item) { return true; }
+            public bool CanSelectItem(SavedItem item) { return true; }
+            public SavedItem GetElementItem(SavedItemPathInt path) { return LcOpGroupItem.GetChild(m_root, path); }
+            public System.Drawing.Icon GetImage(LcOpSavedItem.CommentImage imageEnum) { return null; }
         }
 
         private static IEnumerable<Control> Descendants(Control parent)
