@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.Name = "LogicGrid";
       AddControl(m_grid);
       IControlLayoutItem layoutItem = this.Layout.AddControl(m_grid);
-      layoutItem.LayoutProperties.Dock = DockPosition.kDockAll;
+      layoutItem.LayoutProperties.Dock = DockPosition.Fill;
 
       // The command layout is loaded once for all grids. After a failure the warning is posted
       // only once, and each new grid tries the file again.
@@ -105,8 +105,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         string filename;
         if (PelvoTor.clr.LcUResource.FindDataFile(DisplaySettings.LayoutSubDir, commandFile, out filename, 60))   // like 60, permissive...
         {
-          NWCommandDocument doc = new NWCommandDocument(filename);
-          NWForm.ApplicationMainWnd.AddCommandLayout(doc.GetLayout());
+          CommandManager.AddCommands(CommandDocument.LoadFile(filename).GetCommandStructureDefinition());
           // Only the grid that first loads the layout becomes the command handler, and only if the
           // security check passes.
           if (PelvoTor.clr.LcOpSecurity.Check("commands.LogicalExpressionsCategory"))
@@ -118,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         else if (!LogicGridStatics.MenuWarningIssued)
         {
           String encoded = String.Format("Failed to find command file, {0} \n", commandFile);
-          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.kWarning, encoded);
+          PelvoTor.clr.LcUError.PostWideString(PelvoTor.clr.LcUSysError.Severity.eWARNING, encoded);
           LogicGridStatics.MenuWarningIssued = true;
         }
       }
@@ -369,11 +368,11 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         }
         else
         {
-          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd;
+          PelvoTor.clr.LcOpBoolEval.OpType op = PelvoTor.clr.LcOpBoolEval.OpType.eAND;
           // OR is matched by its display text against Items[1]. Any other non-empty text is taken
           // as AND.
           if (String.Equals(combo.Value.ToString(), combo.Items[1].ToString(), StringComparison.OrdinalIgnoreCase))
-            op = PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr;
+            op = PelvoTor.clr.LcOpBoolEval.OpType.eOR;
 
           container.SetOperator(op);
         }
@@ -486,13 +485,13 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       // check first that the operand types have not been screwed up
       if (oldIndex == m_grid.Rows.Count - 1)  // need to copy the and or data across
       {
-        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
+        SetOperator(m_grid.Rows[oldIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
       }
       else if (newIndex == m_grid.Rows.Count - 1)
       {
-        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
-        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+        SetOperator(m_grid.Rows[oldIndex], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
+        SetOperator(m_grid.Rows[newIndex], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
       }
 
       // Suppresses OnCellValueChanged, OnDeleteRow and OnSelectionChanged while rows are copied
@@ -546,7 +545,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
         // if I deleted last row we must make sure the row that is now last does not have an operator on it!
         if (e.RowIndex > 0 && e.RowIndex == m_grid.Rows.Count)  // we have deleted last row
         {
-          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+          SetOperator(m_grid.Rows[e.RowIndex - 1], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
         }
       }
 
@@ -720,9 +719,9 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       DataGridViewComboBoxCell cell = row.Cells[m_operand_column.Index] as DataGridViewComboBoxCell;
       if (!hasOperator)
         cell.Value = "";
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.eAND)
         cell.Value = cell.Items[0];
-      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr)
+      else if (operand == PelvoTor.clr.LcOpBoolEval.OpType.eOR)
         cell.Value = cell.Items[1];
     }
 
@@ -733,7 +732,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseEnter(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseEnter;
+      args.Type = NWMouseArgs.EventType.Enter;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -743,7 +742,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseLeave(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseLeave;
+      args.Type = NWMouseArgs.EventType.Leave;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -752,7 +751,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseHover(object sender, EventArgs e)
     {
       NWMouseArgs args = new NWMouseArgs();
-      args.Type = NWMouseArgs.EventType.kMouseHover;
+      args.Type = NWMouseArgs.EventType.Hover;
       WinformsBridge.SetEventModifiers(args);
       WinformsBridge.SetEventButtons(args);
       OnMouseEvent(args);
@@ -761,49 +760,49 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnMouseDown(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseDown;
+      args.Type = NWMouseArgs.EventType.ButtonDown;
       OnMouseEvent(args);
     }
 
     private void OnMouseUp(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseUp;
+      args.Type = NWMouseArgs.EventType.ButtonUp;
       OnMouseEvent(args);
     }
 
     private void OnMouseMove(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseMove;
+      args.Type = NWMouseArgs.EventType.Move;
       OnMouseEvent(args);
     }
 
     private void OnMouseWheel(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseWheel;
+      args.Type = NWMouseArgs.EventType.Wheel;
       OnMouseEvent(args);
     }
     
     private void OnMouseClick(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseClick;
+      args.Type = NWMouseArgs.EventType.Click;
       OnMouseEvent(args);
     }
 
     private void OnMouseDoubleClick(object sender, MouseEventArgs e)
     {
       NWMouseArgs args = WinformsBridge.DefineMouseEvent(m_grid, e);
-      args.Type = NWMouseArgs.EventType.kMouseDoubleClick;
+      args.Type = NWMouseArgs.EventType.DblClick;
       OnMouseEvent(args);
     }
 
     private void OnKeyDown(object sender, KeyEventArgs e)
     {
       NWKeyArgs args = WinformsBridge.DefineKeyEvent(e);
-      args.Type = NWKeyArgs.EventType.kKeyDown;
+      args.Type = NWKeyArgs.EventType.KeyDown;
       OnKeyEvent(args);
       if (args.Suppress)
       {
@@ -814,7 +813,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     private void OnKeyUp(object sender, KeyEventArgs e)
     {
       NWKeyArgs args = WinformsBridge.DefineKeyEvent(e);
-      args.Type = NWKeyArgs.EventType.kKeyUp;
+      args.Type = NWKeyArgs.EventType.KeyUp;
       OnKeyEvent(args);
       if (args.Suppress)
       {
@@ -916,45 +915,45 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     // This might for nicety be better as a separate class - but I have a feeling its important that it be part
     // of the parent (main Browser docking bar in this case)
     // *************************************
-    public NWCommandEventHandler FindClickHandler(ICommand command)
+    public Delegate FindExecuteHandler(IBaseCommand command, Type handlerType)
     {
       // Commands are sent by name: a public instance method called Id plus a suffix with the
-      // NWCommandEventHandler signature. Renaming a handler silently unbinds it.
-      string methodName = command.Id + "_OnCmd";
-      return this.FindHandler(methodName);
+      // handler type's signature. Renaming a handler silently unbinds it.
+      string methodName = command.CommandId + "_OnCmd";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindUpdateHandler(ICommand command)
+    public Delegate FindCanExecuteHandler(IBaseCommand command, Type handlerType)
     {
-      string methodName = command.Id + "_OnCmdUI";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnCmdUI";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindPopupHandler(ICommand command)
+    public Delegate FindPopupHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_OnPopup";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnPopup";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindPopupClosedHandler(ICommand command)
+    public Delegate FindPopupClosedHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_OnPopupClosed";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_OnPopupClosed";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    public NWCommandEventHandler FindInitHandler(ICommand command)
+    public Delegate FindPopupInitHandler(IPopupMenu command, Type handlerType)
     {
-      string methodName = command.Id + "_Init";
-      return this.FindHandler(methodName);
+      string methodName = command.CommandId + "_Init";
+      return this.FindHandler(methodName, handlerType);
     }
 
-    private NWCommandEventHandler FindHandler(string methodName)
+    private Delegate FindHandler(string methodName, Type handlerType)
     {
       MethodInfo memInfo = this.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance);
       if (memInfo != null)
       {
         // CreateDelegate throws if a public method with a matching name has the wrong signature.
-        NWCommandEventHandler eventHandler = (NWCommandEventHandler)System.Delegate.CreateDelegate(typeof(NWCommandEventHandler), this, memInfo);
+        Delegate eventHandler = System.Delegate.CreateDelegate(handlerType, this, memInfo);
         return eventHandler;
       }
 
@@ -969,8 +968,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       // The popup menu is fetched once and kept in ContextMenu.
       if (this.ContextMenu == null)
       {
-        Autodesk.Pelvotor.Gui.Interface.ICommandManager comm_man = NWForm.ApplicationMainWnd.CommandManager;
-        this.ContextMenu = comm_man.GetMenu("LogicGrid_PopupMenu");
+        this.ContextMenu = CommandManager.FindMenu("LogicGrid_PopupMenu");
       }
       base.ShowContextMenu(pos);
     }
@@ -979,7 +977,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     /// Setting an open bracket clears any close bracket on the row. These commands change only the
     /// cells, so m_updating is not set and CellValueChanged updates the item.
     /// </summary>
-    public void LogicGrid_OpenBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmd(ToggleCommand cmd)
     {
       SetClosedBracket(m_grid.SelectedRows[0], false);
       SetOpenBracket(m_grid.SelectedRows[0], true);
@@ -987,7 +985,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();    
     }
 
-    public void LogicGrid_OpenBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_OpenBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasOpenBracket(m_grid.SelectedRows[0]);
@@ -1001,7 +999,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
     
-    public void LogicGrid_CloseBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmd(ToggleCommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], true);
@@ -1009,7 +1007,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();
 
     }
-    public void LogicGrid_CloseBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_CloseBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
       cmd.On = cmd.Enabled && HasCloseBracket(m_grid.SelectedRows[0]);
@@ -1023,7 +1021,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
 
 
-    public void LogicGrid_NoBracket_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmd(ToggleCommand cmd)
     {
       SetOpenBracket(m_grid.SelectedRows[0], false);
       SetClosedBracket(m_grid.SelectedRows[0], false);
@@ -1031,19 +1029,19 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_grid.RefreshEdit();
       
     }
-    public void LogicGrid_NoBracket_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoBracket_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
     }
 
-    public void LogicGrid_LogicalAND_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalAND_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalAND_OnCmdUI(ToggleCommand cmd)
     {
       // AND and OR are enabled only on rows that are not last, matching the cancel in
       // m_grid_CellBeginEdit.
@@ -1057,14 +1055,14 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_LogicalOR_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalOr);
+      SetOperator(m_grid.SelectedRows[0], true, PelvoTor.clr.LcOpBoolEval.OpType.eOR);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalOR_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalOR_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index < this.m_grid.Rows.Count - 1;
       cmd.On = cmd.Enabled && HasOrOperator(m_grid.SelectedRows[0]);
@@ -1077,14 +1075,14 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
     }
 
 
-    public void LogicGrid_LogicalNOT_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmd(ToggleCommand cmd)
     {
       SetNegated(m_grid.SelectedRows[0], !IsNegated(m_grid.SelectedRows[0]));
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_LogicalNOT_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_LogicalNOT_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Visible = this.m_negated_column.Visible;
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0;
@@ -1097,25 +1095,25 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       return cell.Value == cell.Items[0] ? true : false;
     }
 
-    public void LogicGrid_NoOperator_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmd(ToggleCommand cmd)
     {
-      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.kLogicalAnd);
+      SetOperator(m_grid.SelectedRows[0], false, PelvoTor.clr.LcOpBoolEval.OpType.eAND);
 
       m_grid.RefreshEdit();
     }
 
-    public void LogicGrid_NoOperator_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_NoOperator_OnCmdUI(ToggleCommand cmd)
     {
       // Clearing the operator is allowed only on the last row.
       cmd.Enabled = this.m_grid.Rows.Count > 0 && this.m_grid.SelectedRows.Count > 0 && this.m_grid.SelectedRows[0].Index == this.m_grid.Rows.Count - 1;
     }
 
-    public void LogicGrid_TestLogic_OnCmd(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmd(ToggleCommand cmd)
     {
       VerifyLogic(true);
     }
 
-    public void LogicGrid_TestLogic_OnCmdUI(Autodesk.Pelvotor.Gui.Interface.ICommand cmd)
+    public void LogicGrid_TestLogic_OnCmdUI(ToggleCommand cmd)
     {
       cmd.Enabled = this.m_grid.Rows.Count > 0;
     }

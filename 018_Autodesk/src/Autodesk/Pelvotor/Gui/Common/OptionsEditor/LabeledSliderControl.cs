@@ -4,7 +4,6 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
-using Autodesk.Pelvotor.Gui.UnitConverter;
 
 namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 {
@@ -63,7 +62,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             LogLabeledSlider slider = MyControl.LeftControl;
             slider.BeginEditPreferences();
             slider.LinearWorkingUnit = UnitWatcher.LinearFileUnits;
-            slider.LinearDisplayUnit = LcOaUnitProps.GetLinearUnitPref();
+            slider.LinearDisplayUnit = (Units)LcOaUnitProps.GetLinearUnitPref();
             slider.AngularDisplayUnit = LcOaUnitProps.GetAngularUnitPref();
             slider.DecimalPlaces = LcOaUnitProps.GetDecimalPlacesPref();
             slider.EndEditPreferences();
