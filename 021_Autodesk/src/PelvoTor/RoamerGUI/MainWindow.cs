@@ -813,7 +813,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     #region Optionset handling
 
-#if WINFORMS_OPTIONS_EDITOR // the WinForms options editor (018 Gui.Common.OptionsEditor: OptionsEditorDlg, ControlFactory, CtrlGenT) is out of the build
+#if WINFORMS_OPTIONS_EDITOR // the older options-editor calls (EditFlags.eShowShared, CustomControlGenerator, ControlFactory.eLevel.eStandard) are not those of the built 018 editor
     public void RoamerGUI_EditOptions_OnCmd(ICommand command)
     {
         // Holding shift also shows the shared option pages.
