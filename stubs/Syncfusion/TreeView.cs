@@ -11,7 +11,7 @@ using System.Windows.Markup;
 
 namespace Syncfusion.UI.Xaml.TreeView
 {
-    public class TreeViewNode
+    public partial class TreeViewNode
     {
         public object Content { get; set; }
     }
@@ -28,7 +28,7 @@ namespace Syncfusion.UI.Xaml.TreeView
         public bool Handled { get; set; }
     }
 
-    public class SfTreeView : ItemsControl
+    public partial class SfTreeView : ItemsControl
     {
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
             nameof(SelectedItem), typeof(object), typeof(SfTreeView),
