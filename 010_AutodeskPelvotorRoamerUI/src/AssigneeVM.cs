@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {

@@ -18,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Autodesk.Pelvotor.Gui.Common;
+using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {

@@ -10,6 +10,7 @@ using System.Windows;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
   // ------------------------------------------------------------------------------
   public enum Direction
   {

@@ -9,6 +9,7 @@ using Microsoft.Practices.Prism.Commands;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// View model for the file performance options panel; holds frame rate, clipping, backface and
     /// pixel-area culling settings as bindable properties.

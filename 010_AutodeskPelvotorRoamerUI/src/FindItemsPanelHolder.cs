@@ -4,13 +4,9 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
-using Autodesk.Pelvotor.Gui.LiveObject;
 using Autodesk.Pelvotor.Internal.UI.Controls;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Generic;
-using Autodesk.Pelvotor.Gui.Wpf;
-using Autodesk.Pelvotor.Gui.Wpf.Utilities;
-using Autodesk.Pelvotor.Internal.MathLibTypes;
 using Autodesk.Pelvotor.Roamer.UI;
 
 namespace Autodesk.Pelvotor.Roamer.UI

@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.InteropHelper;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Application = Autodesk.Pelvotor.Api.Application;
+using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {

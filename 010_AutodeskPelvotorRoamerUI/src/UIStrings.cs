@@ -9,6 +9,9 @@ using System.Globalization;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// Static facade for localized UI text. Each property resolves its label by name through the
     /// resource lookup, so a property's name doubles as its resource key suffix and renaming one
@@ -451,6 +454,13 @@ namespace Autodesk.Pelvotor.Roamer.UI
         /// Always reports success, so bound labels get the unit suffix with a dimension of 1, i.e.
         /// plain length rather than area or volume.
         /// </summary>
+        protected override bool ConvertBackCore(string value, Type targetType, object parameter, CultureInfo culture, out string output)
+        {
+            // The unit suffix is for display only; nothing converts back.
+            output = null;
+            return false;
+        }
+
         protected override bool ConvertCore(string value, Type targetType, object parameter, CultureInfo culture, out string output)
         {
             output = UIStrings.AppendLinearUnit(value, 1);
@@ -481,6 +491,13 @@ namespace Autodesk.Pelvotor.Roamer.UI
         /// <summary>
         /// Always reports success, appending the current angular unit on each conversion.
         /// </summary>
+        protected override bool ConvertBackCore(string value, Type targetType, object parameter, CultureInfo culture, out string output)
+        {
+            // The unit suffix is for display only; nothing converts back.
+            output = null;
+            return false;
+        }
+
         protected override bool ConvertCore(string value, Type targetType, object parameter, CultureInfo culture, out string output)
         {
             output = UIStrings.AppendAngularUnit(value);

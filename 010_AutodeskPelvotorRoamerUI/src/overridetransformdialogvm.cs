@@ -1,7 +1,6 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.VM;
-using Autodesk.Pelvotor.Gui.Controls;
 using Syncfusion.UI.Xaml.TreeView.Engine;
 using System.Collections.Generic;
 using System.Linq;

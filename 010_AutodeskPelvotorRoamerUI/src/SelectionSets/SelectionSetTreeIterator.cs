@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Roamer.Helper;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
 {

@@ -18,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Common ;
 using Autodesk.Pelvotor.Gui.Utilities ;
 using Microsoft.Practices.Prism.Commands ;
 using DropPosition = Syncfusion.UI.Xaml.TreeView.DropPosition ;
+using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
 {

@@ -2,16 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Autodesk.Pelvotor.Roamer.Interop;
 
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using Autodesk.Pelvotor.Roamer.UI.Properties;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionTree
 {
+  using Autodesk.Pelvotor.Roamer.Interop;
   /// <summary>
   /// Interaction logic for SelectionTree.xaml
   /// </summary>

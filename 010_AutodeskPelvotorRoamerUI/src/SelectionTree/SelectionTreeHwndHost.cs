@@ -5,10 +5,10 @@ using System.Windows.Interop;
 using System.Windows.Input;
 
 using Autodesk.Pelvotor.Gui.Interface.Native;
-using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionTree
 {
+  using Autodesk.Pelvotor.Roamer.Interop;
     public class SelectionTreeHwndHost : System.Windows.Interop.HwndHost
     {
         public SelectionTreeHwndHost(SelectionTreeManager tree_man, LcRmSelectionTreeInterface tree_int)

@@ -2,7 +2,6 @@ using System.Windows;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.View;
-using Autodesk.Pelvotor.Roamer.Data;
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints

@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SavedViewpointAnimation : GroupItem
+    public partial class SavedViewpointAnimation : GroupItem
     {
         protected SavedViewpointAnimation(ref NativeHandleInit init) : base(ref init) { }
 
