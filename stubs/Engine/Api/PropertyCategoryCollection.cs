@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class PropertyCategoryCollection : Collection<PropertyCategory>
+    public partial class PropertyCategoryCollection : Collection<PropertyCategory>
     {
         public PropertyCategory FindCategoryByCombinedName(NamedConstant name)
         {

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.SelectionInspector.VM
 {
+    using LcOpKernelEx = PelvoTor.clr.LcOpKernelEx;
     /// <summary>
 	/// A wrapper around IModelItem, exposing properties which are useful for display in the UI
 	/// We also make it a wrapper around a list of properties that are to be displayed

@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
             {
                 // If the file cannot be opened the export ends without writing anything and
                 // without reporting an error.
-                if ( !writer.OpenFile( file, LcUCsvWriterEEncoding.UTF8 ) )
+                if ( !writer.OpenFile( file, LcUCsvWriterEEncoding.LcuCsvEncodingUTF8 ) )
                 {
                     return;
                 }
