@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Roamer.Interop;
+using Autodesk.Pelvotor.Roamer.UI;
+using Autodesk.Pelvotor.Roamer.UI.Viewpoints;
+using Autodesk.Pelvotor.SelectionInspector.VM;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    // 010/030 view models that run without WPF types.
+    public class RoamerUITests
+    {
+        [Fact]
+        public void SelectionInspectorCsvExportWritesHeadersAndEachItemsProperties()
+        {
+            var first = new ModelItemVM(new ModelItem("Wall"));
+            first.Properties.Add(VariantData.FromDisplayString("Concrete"));
+            first.Properties.Add(VariantData.FromInt32(3));
+            var second = new ModelItemVM(new ModelItem("Door"));
+            second.Properties.Add(VariantData.FromDisplayString("Oak"));
+            second.Properties.Add(VariantData.FromInt32(7));
+            string file = Path.Combine(Path.GetTempPath(), "r5ui-inspector-" + Guid.NewGuid() + ".csv");
+            string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            try
+            {
+                new SelectionInspectorCSVExporter().Export(new[] { "Item: Material", "Item: Count" }, new[] { first, second }, file);
+
+                string[] lines = File.ReadAllLines(file);
+                Assert.Equal(3, lines.Length);
+                Assert.Contains("Item: Material", lines[0]);
+                Assert.Contains("Item: Count", lines[0]);
+                Assert.Contains("Concrete", lines[1]);
+                Assert.Contains(sep, lines[1]);
+                Assert.Contains("Oak", lines[2]);
+                Assert.Contains("7", lines[2]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SelectionInspectorCsvExportRefusesAnEmptyPath()
+        {
+            Assert.Throws<ArgumentNullException>(() => new SelectionInspectorCSVExporter().Export(new string[0], new ModelItemVM[0], ""));
+        }
+
+        [Fact]
+        public void CommentSearchDateRangeBetweenTwoDatesGoesIntoTheSearch()
+        {
+            var tab = new FindCommentsDateModifiedTabVM
+            {
+                DateModifiedMethod = UIDateModifiedMethod.DateRange,
+                DateRange = UIDateRange.Between,
+                FirstDate = new DateTime(2024, 1, 1),
+                SecondDate = new DateTime(2024, 3, 31),
+            };
+            var search = new CommentSearchParams();
+
+            tab.SetSearchParamSelections(ref search);
+
+            Assert.Equal((uint)SearchParamDateMethod.Between, search.date_method);
+            Assert.Equal(new DateTime(2024, 1, 1), (DateTime)search.first_date);
+            Assert.Equal(new DateTime(2024, 3, 31), (DateTime)search.second_date);
+        }
+
+        [Fact]
+        public void CommentSearchPreviousDaysSetsOnlyTheDayCount()
+        {
+            var tab = new FindCommentsDateModifiedTabVM { DateModifiedMethod = UIDateModifiedMethod.DuringPreviousDays, PreviousDays = 14 };
+            var search = new CommentSearchParams();
+
+            tab.SetSearchParamSelections(ref search);
+
+            Assert.Equal((uint)SearchParamDateMethod.PreviousDays, search.date_method);
+            Assert.Equal(14u, search.previous_days);
+            Assert.Null(search.first_date);
+        }
+
+        [Fact]
+        public void ViewpointAnimationEditIsAppliedToTheAnimation()
+        {
+            var anim = new SavedViewpointAnimation();
+            var vm = new EditVPAnimationVM();
+            vm.Load(anim);
+
+            vm.Loops = true;
+            vm.Smoothing = LocalisedEnumFor(vm, SavedViewpointAnimationSmoothing.Synchronize);
+            vm.Save(anim);
+
+            Assert.True(anim.Loops);
+            Assert.Equal(SavedViewpointAnimationSmoothing.Synchronize, anim.Smoothing);
+        }
+
+        private static Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing> LocalisedEnumFor(EditVPAnimationVM vm, SavedViewpointAnimationSmoothing value)
+        {
+            return Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing>.Find(value, vm.SmoothingOptions);
+        }
+    }
+}
