@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Roamer;
 using Autodesk.Pelvotor.Roamer.Interop;
+using Autodesk.Pelvotor.Roamer.UI.PropSets;
 using Autodesk.Pelvotor.Roamer.UI;
 using Autodesk.Pelvotor.Roamer.UI.Viewpoints;
 using Autodesk.Pelvotor.SelectionInspector.VM;
@@ -98,6 +100,49 @@ namespace Pelvotor.Tests
         private static Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing> LocalisedEnumFor(EditVPAnimationVM vm, SavedViewpointAnimationSmoothing value)
         {
             return Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing>.Find(value, vm.SmoothingOptions);
+        }
+    }
+
+    /// <summary>010's property set editor over 035's store of set files.</summary>
+    [Collection("PELVOTOR_USER_DATA_DIR")]
+    public class RoamerUIPropertySetTests
+    {
+        // A set edited in the editor (renamed, its selections kept) is saved and read back from its file.
+        [Fact]
+        public void PropertySetEditedInTheEditorIsSavedAndReadBack()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-propsets-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            var item = new NamedConstant("LcOaNode", "Item");
+            var name = new NamedConstant("LcOaSceneBaseUserName", "Name");
+            var element = new NamedConstant("LcRevitData_Element", "Element");
+            try
+            {
+                PropertyNameSetStore.Terminate();
+                var set = new PropertyNameSet("Doors");
+                set.ExplicitProperties.Add(new PropertyName(item, name));
+                set.ImplicitCategories.Add(element);
+                PropertyNameSetStore.Instance.Add(set);
+
+                var vm = EditVM.CreateForEdit(set);
+                Assert.True(vm.IsValid);
+                vm.Name = " Doors and frames ";
+                vm.Save();
+                PropertyNameSetStore.Terminate();
+
+                PropertyNameSet read = Assert.Single(PropertyNameSetStore.Instance.NamedSets);
+                Assert.Equal("Doors and frames", read.Name);
+                Assert.True(read.FilterContainsProperty(item, name));
+                Assert.True(read.FilterContainsProperty(element, new NamedConstant("Id", "Id")));
+                Assert.False(read.FilterContainsProperty(item, new NamedConstant("LcOaNodeLayer", "Layer")));
+            }
+            finally
+            {
+                PropertyNameSetStore.Terminate();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
         }
     }
 }

@@ -11,12 +11,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Syncfusion.Data;
 using System.ComponentModel;
 using System.Windows.Markup;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
-using Autodesk.Pelvotor.Api.Interop.LcOpRegistry;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropSets
 {
@@ -222,7 +220,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
     {
       // Filtering is lazy, so the Any call and any later enumeration re-run the match against the
       // current properties.
-      var matching_props = FullProperties.Where( p => textFilter.Matches( p.Name ) );
+      var matching_props = FullProperties.Where( p => textFilter.Matches( p.Name.DisplayName ) );
       if ( matching_props.Any() )
       {
         DisplayProperties = matching_props;
@@ -231,7 +229,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
 
       // If no property matches but the category name does, the whole category is shown. If neither
       // matches, the category is hidden.
-      if ( !textFilter.Matches( Name ) )
+      if ( !textFilter.Matches( Name.DisplayName ) )
         return false;
 
       DisplayProperties = FullProperties;

@@ -16,7 +16,6 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Roamer;
 using Autodesk.Pelvotor.Gui;
-using Autodesk.Pelvotor.Gui.Roamer.Framework;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropSets
 {

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class LcOpFindCacheApi
+    public static partial class LcOpFindCacheApi
     {
         /// <summary>The element class of the find cache (whose changes state watchers report).</summary>
         public static PelvoTor.clr.LcOpElementClass GetElementClass()

@@ -5,6 +5,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public enum LcOpFindCacheEnumValidateMode
     {
         Lc_FCVM_Never,
-        Lc_FCVM_Always
+        Lc_FCVM_Always,
+        VALIDATE_OFF,
+        FIND_RESULT_PROPERTIES_FROM_CACHE_EMPTY_IF_NONE
     }
 }
