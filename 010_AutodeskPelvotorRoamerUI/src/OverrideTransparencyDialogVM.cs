@@ -4,6 +4,8 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcOwDocument = PelvoTor.clr.LcOwDocument;
+    using LcOpKernelEx = PelvoTor.clr.LcOpKernelEx;
     public class OverrideTransparencyDialogVM : BaseVM
     {
         public OverrideTransparencyDialogVM()
