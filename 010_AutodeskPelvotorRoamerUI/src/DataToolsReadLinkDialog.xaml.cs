@@ -22,6 +22,7 @@ using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+  using LcUResource = PelvoTor.clr.LcUResource;
   /// <summary>
   /// Interaction logic for DataToolsReadLinkDialog.xaml
   /// </summary>
@@ -279,7 +280,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       dlg.Width = 500;
       dlg.ResizeMode = ResizeMode.CanResize;
 
-      if (dlg.ShowModal() != true)
+      if (DialogHelper.ShowModal(dlg) != true)
         return null;
 
       if (String.IsNullOrWhiteSpace(dlg.Text))
@@ -787,7 +788,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       var
           enum_cat =
               Autodesk.Pelvotor.Api.Interop.LcOpFindCacheApi.FindCategories(
-                  (Autodesk.Pelvotor.Api.Interop.LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State,
+                  (PelvoTor.clr.LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State,
                   validate_mode,
                   ref is_limited);
 

@@ -18,3 +18,17 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
     }
 }
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public static partial class LcOpFindCacheApi
+    {
+        /// <summary>The type of the property's first value in the document; None where no item has it.</summary>
+        public static VariantDataType GetPropertyType(PelvoTor.clr.LcOpState state, NamedConstant category, NamedConstant property)
+        {
+            bool loaded = false;
+            var value = FindValuesForProperty(state, category, property, LcOpFindCacheEnumValidateMode.Actual, ref loaded).FirstOrDefault();
+            return value == null ? VariantDataType.None : value.DataType;
+        }
+    }
+}

@@ -7,6 +7,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         Lc_FCVM_Never,
         Lc_FCVM_Always,
         VALIDATE_OFF,
-        FIND_RESULT_PROPERTIES_FROM_CACHE_EMPTY_IF_NONE
+        FIND_RESULT_PROPERTIES_FROM_CACHE_EMPTY_IF_NONE,
+        Approximate,
+        Actual,
+        eNoFindsNoFailuresToFailures,
+        eFindFailures
     }
 }

@@ -17,6 +17,16 @@ namespace Autodesk.Pelvotor.Api
         DisplayStringContains,
         DisplayStringWildcard,
         DateTimeWithinDay,
-        DateTimeWithinWeek
+        DateTimeWithinWeek,
+        None,
+
+        // The same comparisons under the names Roamer.UI (010) gives them.
+        Greater = NumericGreaterThan,
+        Less = NumericLessThan,
+        LessThan = NumericLessThan,
+        GreaterEqual = NumericGreaterThanOrEqual,
+        LessEqual = NumericLessThanOrEqual,
+        DateWithinDay = DateTimeWithinDay,
+        DateWithinWeek = DateTimeWithinWeek,
     }
 }

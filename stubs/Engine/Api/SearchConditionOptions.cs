@@ -1,0 +1,17 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.SearchConditionOptions, how a find condition compares string
+// values, whether it is negated and whether it starts an OR group.
+using System;
+
+namespace Autodesk.Pelvotor.Api
+{
+    [Flags]
+    public enum SearchConditionOptions
+    {
+        None = 0,
+        IgnoreStringValueCase = 1,
+        IgnoreStringValueCharacterWidth = 2,
+        IgnoreStringValueDiacritics = 4,
+        NegateCondition = 8,
+        StartGroup = 16,
+    }
+}
