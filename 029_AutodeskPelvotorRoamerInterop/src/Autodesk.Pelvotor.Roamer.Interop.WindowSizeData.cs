@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// Plain holder of output size settings; no field is validated, so zero or negative values pass
     /// through unchanged.
     /// </summary>
-    public class WindowSizeData
+    public partial class WindowSizeData
     {
         private WindowSizeMode mode;
         /// <summary>

@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class SceneStats
+  public partial class SceneStats
   {
     public SceneStats()
     {
