@@ -57,21 +57,21 @@ namespace Autodesk.Pelvotor.Roamer.UI
           { //! because we want to prevent an already-failed link from throwing errors when disabled
             var errors = new List<string>();
             if (this.m_datatools.hasNoSQL(this.m_idx) || this.m_datatools.hasNoParsedSQL(this.m_idx) || this.m_datatools.hasInvalidSQL(this.m_idx)) {
-              errors.Add(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsInvalidSQL", "*Invalid SQL"));
+              errors.Add(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsInvalidSQL", "*Invalid SQL"));
             }
             if (this.m_datatools.hasNoConnection(this.m_idx) || this.m_datatools.hasNoParsedConnection(this.m_idx) || this.m_datatools.hasInvalidConnection(this.m_idx)) {
-                errors.Add(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsInvalidConnection", "*Invalid Connection"));
+                errors.Add(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsInvalidConnection", "*Invalid Connection"));
             }
             if (this.m_datatools.hasNoFields(this.m_idx)) {
-              errors.Add(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsNoFields", "*No Fields"));
+              errors.Add(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsNoFields", "*No Fields"));
             }
 
             if (errors.Count > 0) {
-              var item_format_str = NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsErrorItemFormat", "*  - {0}");
+              var item_format_str = PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsErrorItemFormat", "*  - {0}");
               var undeindented_error_list = string.Join("\n", errors.ToList().Select(s => { return string.Format(item_format_str, s); }));
-              Gui.NWMessageBox.Show(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsErrorMessage", "*Unable to activate link due to the following errors:") + "\n" + undeindented_error_list);
+              Gui.NWMessageBox.Show(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsErrorMessage", "*Unable to activate link due to the following errors:") + "\n" + undeindented_error_list);
             } else {
-              Gui.NWMessageBox.Show(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsNoSpecificErrorMessage", "*Unable to activate link due to an unknown error."));
+              Gui.NWMessageBox.Show(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsNoSpecificErrorMessage", "*Unable to activate link due to an unknown error."));
             }
           }
         }
