@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcRmFileManipulation = Autodesk.Pelvotor.Roamer.Interop.LcRmFileManipulation;
     public class FileUnitsAndTransformDialogVM : UnitsAndTransformDialogVM
     {
 

@@ -10,6 +10,7 @@ using Syncfusion.Data.Extensions;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
     /// <summary>
     /// Subclasses must call InitUnits and InitTransform before the dialog is bound, because the
     /// transform view models and rotation axes are created only there.

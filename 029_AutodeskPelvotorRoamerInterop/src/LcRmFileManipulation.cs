@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
    /// <summary>
    /// Wrapper over native file-unit and file-transform editing.
    /// </summary>
-   public unsafe class LcRmFileManipulation : NativeHandle
+   public unsafe partial class LcRmFileManipulation : NativeHandle
    {
       #region Constructor
       [EditorBrowsable(EditorBrowsableState.Never)]

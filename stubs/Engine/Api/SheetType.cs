@@ -9,6 +9,11 @@ namespace Autodesk.Pelvotor.Api
         Sheet2D = 2,
 
         View = StandardView,
-        kSheetTypeRealistic = StandardView
+        kSheetTypeRealistic = StandardView,
+
+        // The 3D model sheet under the names Roamer.UI (010) gives it.
+        Is3D = StandardView,
+        Model = StandardView,
+        Model3D = StandardView
     }
 }
