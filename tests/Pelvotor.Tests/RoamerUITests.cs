@@ -97,6 +97,31 @@ namespace Pelvotor.Tests
             Assert.Equal(SavedViewpointAnimationSmoothing.Synchronize, anim.Smoothing);
         }
 
+        [Fact]
+        public void ViewpointTransformEditGivesTheTransformToApply()
+        {
+            var vm = new ViewpointTransformVM(false);
+            vm.Translation.Value = new Point3D(1, 2, 3);
+
+            vm.Apply();
+
+            Assert.NotNull(vm.Transform);
+            Point3D moved = vm.Transform.Apply(new Point3D(0, 0, 0));
+            Assert.Equal(1, moved.X, 6);
+            Assert.Equal(2, moved.Y, 6);
+            Assert.Equal(3, moved.Z, 6);
+        }
+
+        [Fact]
+        public void ViewpointTransformLeftUneditedGivesNoTransform()
+        {
+            var vm = new ViewpointTransformVM(true);
+
+            vm.Apply();
+
+            Assert.Null(vm.Transform);
+        }
+
         private static Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing> LocalisedEnumFor(EditVPAnimationVM vm, SavedViewpointAnimationSmoothing value)
         {
             return Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing>.Find(value, vm.SmoothingOptions);
