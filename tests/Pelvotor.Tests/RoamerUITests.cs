@@ -122,6 +122,25 @@ namespace Pelvotor.Tests
             Assert.Null(vm.Transform);
         }
 
+        [Fact]
+        public void LinksEditedOnAnItemAreSavedToTheDocumentInTheirNewOrder()
+        {
+            var item = new ModelItem("Pump");
+            var links = new HyperlinkCollection { new Hyperlink("Manual", "file:///manual.pdf"), new Hyperlink("Spec", "file:///spec.pdf") };
+            Application.MainDocument.Hyperlinks.SetHyperlinks(item, links);
+
+            var vm = new LinksVM(item);
+            vm.Links.Move(1, 0);
+            vm.Save();
+
+            var saved = Application.MainDocument.Hyperlinks.GetHyperlinks(item);
+            Assert.Equal(new[] { "Spec", "Manual" }, new[] { saved[0].Name, saved[1].Name });
+
+            vm.Links.Clear();
+            vm.Save();
+            Assert.Empty(Application.MainDocument.Hyperlinks.GetHyperlinks(item));
+        }
+
         private static Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing> LocalisedEnumFor(EditVPAnimationVM vm, SavedViewpointAnimationSmoothing value)
         {
             return Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing>.Find(value, vm.SmoothingOptions);
