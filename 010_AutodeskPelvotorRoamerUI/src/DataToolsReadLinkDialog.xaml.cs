@@ -18,9 +18,11 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Autodesk.Pelvotor.Gui.Common;
+using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+  using LcUResource = PelvoTor.clr.LcUResource;
   /// <summary>
   /// Interaction logic for DataToolsReadLinkDialog.xaml
   /// </summary>
@@ -278,7 +280,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       dlg.Width = 500;
       dlg.ResizeMode = ResizeMode.CanResize;
 
-      if (dlg.ShowModal() != true)
+      if (DialogHelper.ShowModal(dlg) != true)
         return null;
 
       if (String.IsNullOrWhiteSpace(dlg.Text))
@@ -786,7 +788,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       var
           enum_cat =
               Autodesk.Pelvotor.Api.Interop.LcOpFindCacheApi.FindCategories(
-                  (Autodesk.Pelvotor.Api.Interop.LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State,
+                  (PelvoTor.clr.LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State,
                   validate_mode,
                   ref is_limited);
 

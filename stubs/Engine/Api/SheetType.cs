@@ -15,6 +15,11 @@ namespace Autodesk.Pelvotor.Api
         eModel = StandardView,
         eSheetType3D = StandardView,
         Sheets = Sheet2D,
-        eSheetType2d = Sheet2D
+        eSheetType2d = Sheet2D,
+
+        // The 3D model sheet under the names Roamer.UI (010) gives it.
+        Is3D = StandardView,
+        Model = StandardView,
+        Model3D = StandardView
     }
 }
