@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// Wraps a native GUI notify object for simulation sources; built only from an existing
 	/// pointer.
 	/// </summary>
-	public class LcOpSimulationSourceGUINotify : NWBase
+	public partial class LcOpSimulationSourceGUINotify : NWBase
 	{
 		public LcOpSimulationSourceGUINotify(ValueType init) : base(init)
 		{

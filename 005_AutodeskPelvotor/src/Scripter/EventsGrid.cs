@@ -1,3 +1,6 @@
+
+namespace Autodesk.Pelvotor.Scripter
+{
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
@@ -6,9 +9,6 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Events;
 using System;
 using System.Drawing;
-
-namespace Autodesk.Pelvotor.Scripter
-{
     /// <summary>
     /// Grid of the script's trigger events in a single named column, with negation turned off.
     /// </summary>

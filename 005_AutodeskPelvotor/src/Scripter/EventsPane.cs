@@ -1,3 +1,6 @@
+
+namespace Autodesk.Pelvotor.Scripter
+{
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -13,9 +16,6 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui.Common.LogicGrid;
-
-namespace Autodesk.Pelvotor.Scripter
-{
     /// <summary>
     /// Class for managing the event tab in the scripter window.
     /// </summary>

@@ -1,17 +1,17 @@
-using System;
-using System.Linq;
-using System.Drawing;
 
 
-using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
-using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.Gui.Logic;
 
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Scripter
 {
+using System;
+using System.Linq;
+using System.Drawing;
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
+using Autodesk.Pelvotor.Gui.Interface;
+using Autodesk.Pelvotor.Gui.Logic;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Properties window.
     /// </summary>

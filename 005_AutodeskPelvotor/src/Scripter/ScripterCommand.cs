@@ -1,6 +1,8 @@
+
+
+namespace Autodesk.Pelvotor.Scripter {
 using System.Windows.Forms;
 using Application = Autodesk.Pelvotor.Api.Application;
-
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
@@ -12,8 +14,6 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
-
-namespace Autodesk.Pelvotor.Scripter {
     /// <summary>
     /// The scripter menu wrapper plugin.
     /// </summary>

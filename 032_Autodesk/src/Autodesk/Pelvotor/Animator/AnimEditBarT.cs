@@ -1,9 +1,10 @@
+
+namespace Autodesk.Pelvotor.Animator {
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Logic;
-
-namespace Autodesk.Pelvotor.Animator {
   // edit bar that deals with an animator edit that also creates state needed here
   abstract public class AnimEditBarT<BarType> : IAnimEditBar where BarType : EntryControlBar, new() {
     private BarType m_bar;

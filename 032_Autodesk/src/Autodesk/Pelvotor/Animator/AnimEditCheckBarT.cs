@@ -8,6 +8,7 @@ using Autodesk.Pelvotor.Gui.Events;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
 	/// <summary>
 	/// Base class for an animated edit bar with checkbox
 	/// </summary>

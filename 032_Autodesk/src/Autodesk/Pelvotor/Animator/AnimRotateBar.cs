@@ -1,11 +1,12 @@
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Api.Interop;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// Animation transform bar for rotation about the chosen centre of rotation.
 	/// </summary>

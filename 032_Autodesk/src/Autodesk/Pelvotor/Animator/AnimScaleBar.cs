@@ -1,18 +1,19 @@
+
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System;
 using System.Diagnostics.CodeAnalysis; //For SuppressMessage.
-
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Controls;
-
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Internal;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Gui.Commands;
-
-namespace Autodesk.Pelvotor.Animator
-{
     /////////////////////////////////////////////////////////////////////////////
     /// <summary>
     /// A specialization of the TransformBar that handles overall scale changes

@@ -1,10 +1,11 @@
+
+namespace Autodesk.Pelvotor.Animator {
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 using System;
-
-namespace Autodesk.Pelvotor.Animator {
   /// <summary>
   /// External tool target
   /// </summary>

@@ -1,16 +1,17 @@
-using System.Diagnostics.CodeAnalysis; //For SuppressMessage.
 
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using System.Diagnostics.CodeAnalysis; //For SuppressMessage.
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
-
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Internal;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Gui.Commands;
-
-namespace Autodesk.Pelvotor.Animator
-{
     /// <summary>
     /// Base bar for editing the transform of the selected animated objects
     /// </summary>

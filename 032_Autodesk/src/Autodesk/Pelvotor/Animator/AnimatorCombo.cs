@@ -1,15 +1,16 @@
-using System;
 
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Interop.ComApi;
 using Autodesk.Pelvotor.Api.Roamer;
-
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	public class AnimatorCombo : SavedItemsCombo<LcOpSavedItem>
 	{
 		public AnimatorCombo()

@@ -1,3 +1,8 @@
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using Autodesk.Pelvotor.Api;
@@ -10,10 +15,6 @@ using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Animator.Plugin;
 using Autodesk.Pelvotor.Gui.Interop.ComApi;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-
-
-namespace Autodesk.Pelvotor.Animator
-{
     [Plugin("AnimatorCommand", "Pelvotor",
     DisplayName = "Animator (non-localized)")]
     [PluginLicense("PLUGIN_LICENSE_KEY")]

@@ -1,3 +1,10 @@
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using Graphics = System.Drawing.Graphics;
+using SavedItemsGrid = Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -11,12 +18,8 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.OdViewDll;
-
 using Color = System.Drawing.Color;
 using Application = Autodesk.Pelvotor.Api.Application;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	public class AnimatorGraph : Autodesk.Pelvotor.Gui.Logic.LogComposite, IEditWatcher, IPlayTarget
 	{
 		EditState m_state;
@@ -126,7 +129,7 @@ namespace Autodesk.Pelvotor.Animator
 			FixBarExtents();
 		}
 
-		public override void Dispose()
+		public new void Dispose()
 		{
 			Ctrl.Paint -= new PaintEventHandler(Ctrl_Paint);
 			Ctrl.MouseMove -= new MouseEventHandler(Ctrl_MouseMove);

@@ -1,24 +1,26 @@
+
+
+
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer;
-
 using System.Windows.Forms;
 using System.Drawing;
-
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Animator;
-
-namespace Autodesk.Pelvotor.Animator
-{
   /// <summary>
   /// Grid that displays the animations (scenes and clip/camera animations).
   /// </summary>
@@ -45,7 +47,7 @@ namespace Autodesk.Pelvotor.Animator
       SetUpColumns();
 
       m_doc_reset = new StateWatcher();
-      m_doc_reset.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.LcOpStatePartSCENES);
+      m_doc_reset.BeginWatch(StateWatcher.GlobalState, LcOpStatePart.ePART_SCENE_ALL);
       m_doc_reset.OnNotify += (a, b) =>
       {
         // Any change to the document's scenes rebuilds the whole grid.

@@ -1,3 +1,8 @@
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
@@ -9,11 +14,7 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui.Roamer;
-
 using Autodesk.Pelvotor.Animator.Plugin;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// The animator user inteface. This is the main animator pane, that contains the animator toolbar,
 	/// the animation grid pane and the graph pane.

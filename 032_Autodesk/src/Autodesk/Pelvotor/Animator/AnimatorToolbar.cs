@@ -1,3 +1,7 @@
+
+
+namespace Autodesk.Pelvotor.Animator {
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
@@ -6,9 +10,6 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using System;
 using System.Collections.Generic;
-
-
-namespace Autodesk.Pelvotor.Animator {
   /// <summary>
   ///   Toolbar
   /// </summary>

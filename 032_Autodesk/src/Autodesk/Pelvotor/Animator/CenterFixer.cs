@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
     using Autodesk.Pelvotor.Api;
     using Autodesk.Pelvotor.Api.Interop;
     using System;

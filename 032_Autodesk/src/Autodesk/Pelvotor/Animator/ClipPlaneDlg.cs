@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
     using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Gui.Common;
     using Autodesk.Pelvotor.Gui.Interface;

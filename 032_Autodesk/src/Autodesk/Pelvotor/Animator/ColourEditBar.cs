@@ -1,12 +1,13 @@
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
-
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// Animated edit bar for setting colour of selected objects
 	/// </summary>

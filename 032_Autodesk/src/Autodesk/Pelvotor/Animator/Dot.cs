@@ -3,18 +3,19 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
     /// <summary>
     /// Tree node for the animation picker. Only scenes, viewpoint animations and folders that end
     /// in at least one of them are shown, so empty branches never appear.
     /// </summary>
-    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Roamer.Helper.WPFSavedItemTreeIterator, Gui.Interface.ITreeIterator
     {
         public AnimationsTreeIterator(Api.SavedItem savedItem)
           : base(savedItem)
         {
         }
 
-        public override string Name
+        public new string Name
         {
             get
             {
@@ -29,7 +30,7 @@ namespace Autodesk.Pelvotor.Animator
             }
         }
 
-        public override bool CanSelect
+        public new bool CanSelect
         {
             get
             {
@@ -37,7 +38,7 @@ namespace Autodesk.Pelvotor.Animator
             }
         }
 
-        public override bool HasChildren
+        public new bool HasChildren
         {
             get
             {
@@ -49,7 +50,7 @@ namespace Autodesk.Pelvotor.Animator
         /// An item that fails DisplayItem yields no children even if it is a group, and null slots
         /// in Children are skipped by DisplayItem.
         /// </summary>
-        public override IEnumerable<Gui.Interface.ITreeIterator> GetChildren()
+        public new IEnumerable<Gui.Interface.ITreeIterator> GetChildren()
         {
             var result = new List<Gui.Interface.ITreeIterator>();
             if (DisplayItem(SavedItem))
@@ -115,7 +116,8 @@ namespace Autodesk.Pelvotor.Animator
             }
         }
 
-        protected override List<int> GetItemPath()
+        public new List<int> ItemPath => GetItemPath();
+        protected List<int> GetItemPath()
         {
             return AnimationsTreeIteratorRoot.GetSavedItemPath(base.SavedItem);
         }
@@ -169,7 +171,7 @@ namespace Autodesk.Pelvotor.Animator
     /// Invisible root of the picker tree. Its children are the animations root, then the saved
     /// views root, each only when present and non-empty.
     /// </summary>
-    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Roamer.Helper.WPFSavedItemTreeIterator, Gui.Interface.ITreeIterator
     {
         public AnimationsTreeIteratorRoot() : base(null)
         {
@@ -180,7 +182,7 @@ namespace Autodesk.Pelvotor.Animator
             return new AnimationsTreeIteratorRoot();
         }
 
-        public override Gui.Interface.ITreeIterator GetTreeIterator(Api.SavedItem savedItem)
+        public Gui.Interface.ITreeIterator GetTreeIterator(Api.SavedItem savedItem)
         {
             if (savedItem == null)
                 return null;
@@ -243,7 +245,7 @@ namespace Autodesk.Pelvotor.Animator
             return path;
         }
 
-        public override IEnumerable<Autodesk.Pelvotor.Gui.Interface.ITreeIterator> GetChildren()
+        public new IEnumerable<Autodesk.Pelvotor.Gui.Interface.ITreeIterator> GetChildren()
         {
             var result = new List<Gui.Interface.ITreeIterator>();
             if (AnimationsTreeIterator.SavedAnimationsTreeIterator != null)

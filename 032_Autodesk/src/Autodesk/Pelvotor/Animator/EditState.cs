@@ -1,20 +1,22 @@
+
+
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
 using Autodesk.Pelvotor.Gui.Interface;
-
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Gui.WinformsWrappers;
-
-namespace Autodesk.Pelvotor.Animator
-{
     /// <summary>
     /// Providing sensitive updates
     ///  Rather than firing update everywhere, watch specific states/state watchers and push out targeted 
@@ -402,7 +404,7 @@ namespace Autodesk.Pelvotor.Animator
 
             // This watcher reacts only to changes in the saved-animations element, through
             // AnimElemsChanged.
-            m_animelements_watcher.BeginWatch(doc, LcOpStatePart.eELEMENT_INSTANCE_GEOM);
+            m_animelements_watcher.BeginWatch(doc, LcOpStatePart.ePART_NONE);
             m_animelements_watcher.AddWatch(LcAnSavedAnimationsElement.GetClass());
 
             m_animelements_watcher.OnNotifyElem +=
@@ -415,7 +417,7 @@ namespace Autodesk.Pelvotor.Animator
             m_docevents_watcher = new StateWatcher();
             // This second watcher follows file load and append events, which reset the selection
             // through FileChanged.
-            m_docevents_watcher.BeginWatch(doc, LcOpStatePart.eELEMENT_INSTANCE_GEOM);
+            m_docevents_watcher.BeginWatch(doc, LcOpStatePart.ePART_NONE);
             m_docevents_watcher.AddWatch(doc.GetAppendFileEvent());
             m_docevents_watcher.AddWatch(doc.GetLoadFileEvent());
 

@@ -1,5 +1,9 @@
-using System.Windows.Forms;
 
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
+using System.Windows.Forms;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
@@ -10,11 +14,7 @@ using Autodesk.Pelvotor.Gui.Interop.Roamer;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Animator.Plugin;
-using Autodesk.Pelvotor.Animator.Document.Interop;
 using Nwg = Autodesk.Pelvotor.Gui;
-
-namespace Autodesk.Pelvotor.Animator
-{
     /// <summary>
     /// A bar that edits animation entries and reacts to idle time and edit-state changes.
     /// </summary>

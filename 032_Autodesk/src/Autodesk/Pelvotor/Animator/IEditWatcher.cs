@@ -1,6 +1,6 @@
-using Autodesk.Pelvotor.Animator.Document.Interop;
 namespace Autodesk.Pelvotor.Animator
 {
+using Autodesk.Pelvotor.Animator.Document.Interop;
     public interface IEditWatcher
     {
         /// <summary>

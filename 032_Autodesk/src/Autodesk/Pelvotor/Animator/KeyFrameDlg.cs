@@ -1,3 +1,7 @@
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
@@ -7,13 +11,10 @@ using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Events;
-using Autodesk.Pelvotor.Gui.Events.CheckArgs;
+using static Autodesk.Pelvotor.Gui.Events.CheckArgs;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Resources;
 using Autodesk.Pelvotor.Gui.Setup;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// Keyframe editing dialog with time and interpolation settings
 	/// </summary>

@@ -1,3 +1,7 @@
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Gui;
@@ -8,12 +12,9 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Events;
-using Autodesk.Pelvotor.Gui.Events.CheckArgs;
+using static Autodesk.Pelvotor.Gui.Events.CheckArgs;
 using Autodesk.Pelvotor.Gui.Resources;
 using Autodesk.Pelvotor.Gui.Setup;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// Base dialog class for all keyframe editing dialogs
 	/// </summary>

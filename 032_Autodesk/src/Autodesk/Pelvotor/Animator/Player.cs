@@ -1,10 +1,11 @@
+
+namespace Autodesk.Pelvotor.Animator
+{
+using PelvoTor.clr;
 using System;
 using Autodesk.Pelvotor.Api.Interop;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
-
-namespace Autodesk.Pelvotor.Animator
-{
 	/// <summary>
 	/// Observer class for an animation controller
 	/// </summary>

@@ -1,7 +1,7 @@
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using Autodesk.Pelvotor.Api.Interop;
 	/// <summary>
 	/// Animation scenes combo box with selection and renaming of animation scenes
 	/// </summary>

@@ -1,9 +1,10 @@
-using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Gui.Common;
 	/// <summary>
 	/// ISavedItemsTree representation of the root animation component
 	/// </summary>

@@ -1,8 +1,9 @@
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
 	/// <summary>
 	/// Describes the current selection as it applies to animation
 	/// </summary>

@@ -1,6 +1,7 @@
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Animator {
+using PelvoTor.clr;
+using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   ///   Underlying animator event handler
   /// </summary>

@@ -1,8 +1,10 @@
-using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
+using PelvoTor.clr;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Api;
 	/// <summary>
 	/// State watcher which dispatches notifications to separate
 	/// events.
@@ -40,7 +42,7 @@ namespace Autodesk.Pelvotor.Animator
 			}
 			else
 			{
-				Notify(LcOpStatePart.All, access);
+				Notify(LcOpStatePart.ePART_ALL, access);
 			}
 		}
 

@@ -7,6 +7,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Animator
 {
+using PelvoTor.clr;
 	/// <summary>
 	/// Base class for a transform bar which composes transform components.
 	/// </summary>

@@ -1,13 +1,16 @@
 //analysis disable 
 
-using System;
 
+
+
+namespace Autodesk.Pelvotor.Animator {
+using PelvoTor.clr;
+using System;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Drawing;
 using Autodesk.Pelvotor.Api.Controls;
 using Autodesk.Pelvotor.Api.Interop;
-
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Plugins;
@@ -18,8 +21,6 @@ using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Roamer;
 using System.ComponentModel;
 using System.Windows.Forms;
-
-namespace Autodesk.Pelvotor.Animator {
 
 public class TransformDlg : KeyFrameDlg <LcAnSelectionKeyFrame> {
 

@@ -18,7 +18,7 @@ using System.Runtime.Versioning;
 /// Managed projection of the saved-view player's notification target; each method forwards one
 /// notification to the native object.
 /// </summary>
-public class LcAnSavedViewPlayerNotify : NativeHandle {
+public partial class LcAnSavedViewPlayerNotify : NativeHandle {
 
     /// <summary>
     /// Instantiates a new non-managed representation (projection) of an

@@ -18,7 +18,7 @@ using System.Runtime.Versioning;
 /// <summary>
 /// Managed projection of a native controller observer; it only exposes handle access and ownership.
 /// </summary>
-public class LcAnSwigControllerObserver : LcOpAnimationControllerObserver {
+public partial class LcAnSwigControllerObserver : LcOpAnimationControllerObserver {
 
     /// <summary>
     /// Instantiates a new non-managed representation (projection) of an

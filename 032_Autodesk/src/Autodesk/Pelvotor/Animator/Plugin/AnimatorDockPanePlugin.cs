@@ -1,3 +1,7 @@
+
+namespace Autodesk.Pelvotor.Animator.Plugin
+{
+using PelvoTor.clr;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
@@ -5,9 +9,6 @@ using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-
-namespace Autodesk.Pelvotor.Animator.Plugin
-{
     /// <summary>
     /// Registered with the id "AnimatorDockPane" and vendor "Pelvotor"; AnimatorCommand finds
     /// this pane as "AnimatorDockPane.Pelvotor", so both must change together.

@@ -1,8 +1,12 @@
+
+
+namespace Autodesk.Pelvotor.Animator.Plugin
+{
+using PelvoTor.clr;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
@@ -13,9 +17,6 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Animator.Interop;
 using PelvoTor.api;
 using PelvoTor.api.v0600;
-
-namespace Autodesk.Pelvotor.Animator.Plugin
-{
     public class AnimatorPlugin : IEventPlugin, ICommandLayoutPlugin
     {
         /// <summary>
