@@ -5,7 +5,7 @@ namespace PelvoTor.clr
 	/// <summary>
 	/// Simulation source subtype; it inherits the Display flags and adds no members.
 	/// </summary>
-	public class LcOpAnimatorInterface : LcOpSimulationSource
+	public partial class LcOpAnimatorInterface : LcOpSimulationSource
 	{
 		
 		public LcOpAnimatorInterface(ValueType init) : base(init)

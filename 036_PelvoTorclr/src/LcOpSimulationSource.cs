@@ -5,7 +5,7 @@ namespace PelvoTor.clr
 	/// <summary>
 	/// Base wrapper for simulation sources, carrying the display-style flags.
 	/// </summary>
-	public class LcOpSimulationSource : NWBase
+	public partial class LcOpSimulationSource : NWBase
 	{
 		// display styles
 		public enum Display

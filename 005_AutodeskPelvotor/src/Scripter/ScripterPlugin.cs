@@ -12,6 +12,9 @@ namespace Autodesk.Pelvotor.Scripter
 {
     using Autodesk.Pelvotor.Api.Interop;
     using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+    using LcOpKernel = PelvoTor.clr.LcOpKernel;
+    using LcOpAnimatorInterface = PelvoTor.clr.LcOpAnimatorInterface;
+    using LcOpSimulationSource = PelvoTor.clr.LcOpSimulationSource;
     /// <summary>
     /// Plugin entry point for the scripting panel: records locale and prefix at startup, enables
     /// and routes the panel's commands, and names the command layout file.

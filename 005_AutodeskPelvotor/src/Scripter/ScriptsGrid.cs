@@ -11,6 +11,7 @@ namespace Autodesk.Pelvotor.Scripter
     using Autodesk.Pelvotor.Api.Interop;
     using LcOpKernel = PelvoTor.clr.LcOpKernel;
     using LcUInt32Vector = PelvoTor.clr.LcUInt32Vector;
+    using LcOpGroupItem = PelvoTor.clr.LcOpGroupItem;
     /// <summary>
     /// Grid of saved script and folder items that acts as its own update interface and its own
     /// item-element interface. Every callback below is therefore handled here and forwarded to the
@@ -245,7 +246,7 @@ namespace Autodesk.Pelvotor.Scripter
         {
             if (path != null)
             {
-                LcAnScriptGUIFolder folder = LcAnScriptGUI.Instance().GetRootFolder();
+                FolderItem folder = LcAnScriptGUI.Instance().GetRootFolder();
                 if (folder != null)
                 {
                     return LcOpGroupItem.GetChild(folder, path);
