@@ -114,46 +114,46 @@ internal partial class Module1
     public static unsafe void abz(void* p, double currentPos) { EngineBag.Set(p, "position", currentPos); }
     public static unsafe global::LcAnSavedViewPlayer* aby() { return EngineBag.Singleton<global::LcAnSavedViewPlayer>("LcAnSavedViewPlayer"); }
 
-    // LcAnScript: its actions and events (the scripter engine's).
-    public static unsafe int aep(void* p) { return 0; }
-    public static unsafe void* aeo(void* p, int index) { return null; }
-    public static unsafe int aen(void* p) { return 0; }
-    public static unsafe void* aem(void* p, int index) { return null; }
+    // LcAnScript: its actions and events (the scripter engine's, ScripterSide.005.cs).
+    public static unsafe int aep(void* p) { return ScripterSide.Count(p, "actions"); }
+    public static unsafe void* aeo(void* p, int index) { return ScripterSide.At(p, "actions", index); }
+    public static unsafe int aen(void* p) { return ScripterSide.Count(p, "events"); }
+    public static unsafe void* aem(void* p, int index) { return ScripterSide.At(p, "events", index); }
 
-    // LcAnScriptGUI: notify, root folder, scripting switch; editing scripts is the scripter engine's.
+    // LcAnScriptGUI: notify, root folder, scripting switch; editing scripts goes to the scripter engine (ScripterSide.005.cs).
     public static unsafe bool aec(void* p, void* notify) { EngineBag.Set(p, "notify", (IntPtr)notify); return true; }
     public static unsafe void aeb(void* p, void* notify) { EngineBag.Clear(p, "notify"); }
-    public static unsafe void* aea(void* p) { return (void*)EngineBag.Get<IntPtr>(p, "root"); }
+    public static unsafe void* aea(void* p) { return ScripterSide.Root(p); }
     public static unsafe bool adz(void* p) { return EngineBag.Get(p, "scripting", false); }
     public static unsafe void ady(void* p) { EngineBag.Set(p, "scripting", !adz(p)); }
-    public static unsafe bool adu(void* p, bool notify, void* item) { return false; }
+    public static unsafe bool adu(void* p, bool notify, void* item) { return ScripterSide.Delete(item); }
     public static unsafe bool adt(void* p, bool notify, void* item, void* parent, int index) { return false; }
     public static unsafe global::LcAnScriptGUI.FolderStatus ads(void* p, void* item) { return global::LcAnScriptGUI.FolderStatus.eACTIVE; }
     public static unsafe bool adr(void* p, bool notify, void* item, bool active) { return false; }
-    public static unsafe bool adp(void* p, bool notify, void* item, int index, int movement) { return false; }
-    public static unsafe bool ado(void* p, bool notify, void* item, int index) { return false; }
+    public static unsafe bool adp(void* p, bool notify, void* item, int index, int movement) { return ScripterSide.Move(item, "actions", index, movement); }
+    public static unsafe bool ado(void* p, bool notify, void* item, int index) { return ScripterSide.Remove(item, "actions", index); }
     public static unsafe void adn(void* p, void* item, int index) { }
     public static unsafe bool adm(void* p, void* item, int index) { return false; }
     public static unsafe void adl(void* p, void* item, int index) { }
-    public static unsafe bool adk(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adj(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adi(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adh(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adg(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adf(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool ade(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool adc(void* p, bool notify, void* item) { return false; }
+    public static unsafe bool adk(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Play Animation"); }
+    public static unsafe bool adj(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Stop Animation"); }
+    public static unsafe bool adi(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Show Viewpoint"); }
+    public static unsafe bool adh(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Pause"); }
+    public static unsafe bool adg(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Send Message"); }
+    public static unsafe bool adf(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Set Variable"); }
+    public static unsafe bool ade(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Store Property"); }
+    public static unsafe bool adc(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Load Model"); }
     public static unsafe bool adb(void* p, bool notify, void* item, int index, void* line) { return false; }
-    public static unsafe bool acz(void* p, bool notify, void* item, int index, int movement) { return false; }
-    public static unsafe bool acy(void* p, bool notify, void* item, int index) { return false; }
-    public static unsafe bool acx(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acw(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acv(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acu(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool act(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acs(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acr(void* p, bool notify, void* item) { return false; }
-    public static unsafe bool acq(void* p, bool notify, void* item) { return false; }
+    public static unsafe bool acz(void* p, bool notify, void* item, int index, int movement) { return ScripterSide.Move(item, "events", index, movement); }
+    public static unsafe bool acy(void* p, bool notify, void* item, int index) { return ScripterSide.Remove(item, "events", index); }
+    public static unsafe bool acx(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Start"); }
+    public static unsafe bool acw(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Timer"); }
+    public static unsafe bool acv(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Key Press"); }
+    public static unsafe bool acu(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Collision"); }
+    public static unsafe bool act(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Hotspot"); }
+    public static unsafe bool acs(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Variable"); }
+    public static unsafe bool acr(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Animation"); }
+    public static unsafe bool acq(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Script"); }
     public static unsafe global::LcAnScriptGUI* acp() { return EngineBag.Singleton<global::LcAnScriptGUI>("LcAnScriptGUI"); }
 
     // LcAnScene: end time, infinite; the final key frame and what may be added.

@@ -59,8 +59,20 @@ namespace Autodesk.Pelvotor.Scripter
         public void ForceIdleUpdate() { m_scripts.Update(); }
         public void ForceCommitChanges() { }
 
-        public void AddNewScript() { UpdateAll(); }
-        public void AddNewFolder() { UpdateAll(); }
+        public void AddNewScript() { AddItem(new LcAnScript(), "New Script"); }
+        public void AddNewFolder() { AddItem(new FolderItem(), "New Folder"); }
+
+        // A new script or folder goes into the selected folder (or the selected script's folder,
+        // or the scripts' root folder) and becomes the selection.
+        void AddItem(SavedItem item, string name)
+        {
+            GroupItem parent = Current as GroupItem ?? Current?.Parent ?? Gui.GetRootFolder();
+            parent.Children.Add(item);
+            item.DisplayName = name;
+            m_scripts.Rebuild();
+            m_scripts.SelectedItem = item;
+            m_actions.UpdateAll(item);
+        }
         public void RenameItem() { m_scripts.PromptRename(); }
         public void DeleteItem() { if (Current != null && Gui.DeleteItem(true, Current)) UpdateAll(); }
         public void ActivateScriptItem() { if (Current != null) Gui.ChangeActiveStatus(true, Current, true); }

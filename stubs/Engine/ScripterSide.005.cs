@@ -1,0 +1,90 @@
+// Engine stand-in: the scripter engine behind LcAnScriptGUI and LcAnScript (Module1's scripter entry
+// points hand on to it). It keeps the scripts' root folder, and each script's events and actions as
+// native blocks named after their kind; it adds, moves, removes them and deletes items from the tree.
+// No script runs here: the events never fire and a tested action does nothing.
+using System;
+using System.Collections.Generic;
+using Autodesk.Pelvotor.Api;
+
+internal static unsafe class ScripterSide
+{
+    // The scripts' root folder, made on first use.
+    public static void* Root(void* gui)
+    {
+        IntPtr root = EngineBag.Get<IntPtr>(gui, "root");
+        if (root == IntPtr.Zero)
+        {
+            root = SavedItem.NewNative<global::LcOpSavedItem>(typeof(FolderItem), "Scripts");
+            EngineBag.Set(gui, "root", root);
+        }
+        return root.ToPointer();
+    }
+
+    private static List<IntPtr> Lines(void* script, string key)
+    {
+        var lines = EngineBag.Get<List<IntPtr>>(script, key);
+        if (lines == null)
+            EngineBag.Set(script, key, lines = new List<IntPtr>());
+        return lines;
+    }
+
+    private static bool IsScript(void* item)
+    {
+        return item != null && SavedItem.StateOf((IntPtr)item).Kind == typeof(Autodesk.Pelvotor.Api.Interop.LcAnScript);
+    }
+
+    public static int Count(void* script, string key)
+    {
+        return script == null ? 0 : Lines(script, key).Count;
+    }
+
+    public static void* At(void* script, string key, int index)
+    {
+        var lines = Lines(script, key);
+        return index >= 0 && index < lines.Count ? lines[index].ToPointer() : null;
+    }
+
+    // Adds an event (key "events") or action (key "actions") of the kind to a script.
+    public static bool Add<TNative>(void* item, string key, string kind) where TNative : unmanaged
+    {
+        if (!IsScript(item))
+            return false;
+        IntPtr line = (IntPtr)NativeObjects.New<TNative>();
+        EngineBag.Set(line.ToPointer(), "name", kind);
+        Lines(item, key).Add(line);
+        return true;
+    }
+
+    public static bool Remove(void* item, string key, int index)
+    {
+        if (!IsScript(item) || index < 0 || index >= Lines(item, key).Count)
+            return false;
+        Lines(item, key).RemoveAt(index);
+        return true;
+    }
+
+    public static bool Move(void* item, string key, int index, int movement)
+    {
+        var lines = IsScript(item) ? Lines(item, key) : null;
+        int to = index + movement;
+        if (lines == null || index < 0 || index >= lines.Count || to < 0 || to >= lines.Count)
+            return false;
+        IntPtr line = lines[index];
+        lines.RemoveAt(index);
+        lines.Insert(to, line);
+        return true;
+    }
+
+    // Takes a script or folder out of the tree.
+    public static bool Delete(void* item)
+    {
+        if (item == null)
+            return false;
+        var state = SavedItem.StateOf((IntPtr)item);
+        if (state.Parent == IntPtr.Zero)
+            return false;
+        SavedItem.StateOf(state.Parent).Children.Remove((IntPtr)item);
+        state.Parent = IntPtr.Zero;
+        return true;
+    }
+}
