@@ -149,6 +149,10 @@ namespace PelvoTor.core.utils.plugins
 			{
 				return false;
 			}
+			catch (System.IO.FileNotFoundException)
+			{
+				return false;
+			}
 		}
 
 		private static void FactoryLoad(Attribute attribLoading, System.Reflection.Assembly asm, object Obj, string DataDir)

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Gui.Common.SavedItemsGrid;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Scripter;
+    using PelvoTor.core.utils.plugins;
+
+    /// <summary>
+    /// The Scripter (005) and the Animator (032). Their panes open behind licence checks
+    /// (LcOpSecurity "animator", [PluginLicense]): the tests begin at the window those checks guard.
+    /// </summary>
+    [Collection("PELVOTOR_USER_DATA_DIR")]
+    public class AnimatorTests
+    {
+        // The Scripter window's commands (the ones ScripterPlugin hands it): a script added, an event
+        // and an action added to it, renamed in place and deleted, in the scripter engine's tree.
+        [Fact]
+        public void ScriptWithAnEventAndAnActionIsAddedRenamedAndDeleted()
+        {
+            // The window's logical controls (its physical WinForms controls need .NET's DPI scaling,
+            // which Mono lacks).
+            var wnd = new ScripterWnd(null);
+
+            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+            int before = root.Children.Count;
+            wnd.AddNewScript();
+            var script = Assert.IsType<LcAnScript>(root.Children[before]);
+            Assert.True(wnd.ScriptSelected);
+
+            wnd.AddEvent_OnStart();
+            wnd.AddAction_Pause();
+            Assert.Equal(1, script.NumEvents());
+            Assert.Equal(1, script.NumActions());
+
+            // Rename opens the name's edit box; committing it (as leaving the box does) renames.
+            wnd.RenameItem();
+            var box = (TextBox)typeof(SavedItemsGridTreeCell).GetField("s_editbox", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            box.Text = "Opening";
+            SavedItemsGridTreeCell.EndEdit();
+            Assert.Equal("Opening", root.Children[before].DisplayName);
+
+            wnd.DeleteItem();
+            Assert.Equal(before, root.Children.Count);
+        }
+
+        // At the start the plug-in manager loads the program's "<assembly>.plugin.dll": the
+        // Scripter's factory gives its plug-in (event, command handler and command layout).
+        [Fact]
+        public void TheManagerLoadsTheScripterFactoryOfTheProgram()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-plugins-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Assembly program = typeof(ScripterPlugin).Assembly;
+            File.WriteAllBytes(Path.Combine(dir, program.GetName().Name + ".plugin.dll"), new byte[0]);
+            ResolveEventHandler resolve = (sender, args) =>
+                string.Equals(new AssemblyName(args.Name).Name, program.GetName().Name + ".plugin", StringComparison.OrdinalIgnoreCase) ? program : null;
+            AppDomain.CurrentDomain.AssemblyResolve += resolve;
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            Manager.Plugins.Clear();
+            try
+            {
+                Manager.LoadPlugins(new PelvoTor.api.RoamerPluginFactory());
+
+                var scripter = Manager.Plugins
+                    .Select(p => p.PluginInterface)
+                    .OfType<PelvoTor.core.utils.plugins.v0600.MultiCommandHandlerPluginAdapter>()
+                    .Select(a => a.PluginInterface)
+                    .OfType<ScripterPlugin>();
+                Assert.Single(scripter);
+                Assert.Contains(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.EventPluginAdapter e && e.PluginInterface is ScripterPlugin);
+            }
+            finally
+            {
+                Manager.Plugins.Clear();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                AppDomain.CurrentDomain.AssemblyResolve -= resolve;
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
