@@ -3,19 +3,18 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Animator
 {
-using PelvoTor.clr;
     /// <summary>
     /// Tree node for the animation picker. Only scenes, viewpoint animations and folders that end
     /// in at least one of them are shown, so empty branches never appear.
     /// </summary>
-    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Roamer.Helper.WPFSavedItemTreeIterator, Gui.Interface.ITreeIterator
+    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
     {
         public AnimationsTreeIterator(Api.SavedItem savedItem)
           : base(savedItem)
         {
         }
 
-        public new string Name
+        public override string Name
         {
             get
             {
@@ -30,7 +29,7 @@ using PelvoTor.clr;
             }
         }
 
-        public new bool CanSelect
+        public override bool CanSelect
         {
             get
             {
@@ -38,7 +37,7 @@ using PelvoTor.clr;
             }
         }
 
-        public new bool HasChildren
+        public override bool HasChildren
         {
             get
             {
@@ -50,7 +49,7 @@ using PelvoTor.clr;
         /// An item that fails DisplayItem yields no children even if it is a group, and null slots
         /// in Children are skipped by DisplayItem.
         /// </summary>
-        public new IEnumerable<Gui.Interface.ITreeIterator> GetChildren()
+        public override IEnumerable<Gui.Interface.ITreeIterator> GetChildren()
         {
             var result = new List<Gui.Interface.ITreeIterator>();
             if (DisplayItem(SavedItem))
@@ -116,8 +115,7 @@ using PelvoTor.clr;
             }
         }
 
-        public new List<int> ItemPath => GetItemPath();
-        protected List<int> GetItemPath()
+        protected override List<int> GetItemPath()
         {
             return AnimationsTreeIteratorRoot.GetSavedItemPath(base.SavedItem);
         }
@@ -171,7 +169,7 @@ using PelvoTor.clr;
     /// Invisible root of the picker tree. Its children are the animations root, then the saved
     /// views root, each only when present and non-empty.
     /// </summary>
-    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Roamer.Helper.WPFSavedItemTreeIterator, Gui.Interface.ITreeIterator
+    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
     {
         public AnimationsTreeIteratorRoot() : base(null)
         {
@@ -182,7 +180,7 @@ using PelvoTor.clr;
             return new AnimationsTreeIteratorRoot();
         }
 
-        public Gui.Interface.ITreeIterator GetTreeIterator(Api.SavedItem savedItem)
+        public override Gui.Interface.ITreeIterator GetTreeIterator(Api.SavedItem savedItem)
         {
             if (savedItem == null)
                 return null;
@@ -245,7 +243,7 @@ using PelvoTor.clr;
             return path;
         }
 
-        public new IEnumerable<Autodesk.Pelvotor.Gui.Interface.ITreeIterator> GetChildren()
+        public override IEnumerable<Autodesk.Pelvotor.Gui.Interface.ITreeIterator> GetChildren()
         {
             var result = new List<Gui.Interface.ITreeIterator>();
             if (AnimationsTreeIterator.SavedAnimationsTreeIterator != null)
