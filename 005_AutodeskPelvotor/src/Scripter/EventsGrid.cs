@@ -1,14 +1,15 @@
+
+namespace Autodesk.Pelvotor.Scripter
+{
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using LcOpBoolLineItem = PelvoTor.clr.LcOpBoolLineItem;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common.LogicGrid;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Events;
 using System;
 using System.Drawing;
-
-namespace Autodesk.Pelvotor.Scripter
-{
     /// <summary>
     /// Grid of the script's trigger events in a single named column, with negation turned off.
     /// </summary>

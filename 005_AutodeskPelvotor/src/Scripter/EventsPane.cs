@@ -1,8 +1,12 @@
+
+namespace Autodesk.Pelvotor.Scripter
+{
 using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using LcOpBoolLineItem = PelvoTor.clr.LcOpBoolLineItem;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Automation;
@@ -13,9 +17,6 @@ using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Gui.Common.LogicGrid;
-
-namespace Autodesk.Pelvotor.Scripter
-{
     /// <summary>
     /// Class for managing the event tab in the scripter window.
     /// </summary>
