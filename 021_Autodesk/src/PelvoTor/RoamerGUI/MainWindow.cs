@@ -152,9 +152,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         {
             // Each handler is added only when the security check allows its category, so disabled
             // categories have no handlers at all.
-#if ROAMER_UI // ReviewCommands opens 010's link editors, not in the build yet
             AddCommandHandler(new ReviewCommands());
-#endif
         }
 
         // Set up the command handler for sectioning commands (MFC replaced)
