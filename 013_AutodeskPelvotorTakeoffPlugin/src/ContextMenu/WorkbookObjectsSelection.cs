@@ -105,7 +105,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
             itemID = -1;
             foreach (long item_id in items)
             {
-                string item_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootItem, item_id, DocTakeoff.Items.Name.Name);
+                string item_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, item_id, DocTakeoff.Items.Name.Name);
                 ItemSelectionDialogVM.AvailableEntities.Add(new AvailableEntityInfo(item_id, item_str));
             }
             TakeoffSelection _selection = DocumentTakeoff.TakeoffInstance(Autodesk.Pelvotor.Api.Application.MainDocument).CurrentSelection;
@@ -180,7 +180,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
                 // Only objects whose Parent column parses to itemID are selected. A model item
                 // matched by GUID can also be linked to object rows under other items, and those
                 // are left out.
-                string parent_id = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootObject, obj_id, DocTakeoff.Objects.Parent.Name);
+                string parent_id = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, obj_id, DocTakeoff.Objects.Parent.Name);
                 long parentID = ParseID(parent_id);
                 if (itemID == parentID)
                     _selection.Objects.Add(obj_id);
@@ -207,16 +207,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
 
             foreach (long item_id in items)
             {
-                string item_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootItem, item_id, DocTakeoff.Items.Name.Name);
+                string item_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, item_id, DocTakeoff.Items.Name.Name);
                 List<long> step_resource_ids = GetStepResourceIDsByItemID(item_id);
                 foreach (long step_resource_id in step_resource_ids)
                 {
-                    string resource_id_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootStepResource, step_resource_id, DocTakeoff.StepResources.ResourceId.Name);
+                    string resource_id_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, step_resource_id, DocTakeoff.StepResources.ResourceId.Name);
                     long resource_id = ParseID(resource_id_str);
                     string available_entity_str = null;
                     if (resource_id > 0)
                     {
-                        string resource_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootResource, resource_id, DocTakeoff.Resources.Name.Name);
+                        string resource_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resource_id, DocTakeoff.Resources.Name.Name);
                         // Only FBX and XLSX produce an entry. FBX gives "resource - item", XLSX
                         // gives "resource - item (step label: step)". Any other configuration file
                         // type adds nothing for this step resource.
@@ -226,13 +226,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
                         }
                         else if (DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.XLSX)
                         {
-                            string step_id_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootStepResource, step_resource_id, DocTakeoff.StepResources.StepId.Name);
+                            string step_id_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, step_resource_id, DocTakeoff.StepResources.StepId.Name);
                             long step_id = ParseID(step_id_str);
                             // The XLSX label needs the step name, so step resources without a step
                             // id above 0 are left out of the list.
                             if (step_id <= 0)
                                 continue;
-                            string step_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootStep, step_id, DocTakeoff.Steps.Name.Name);
+                            string step_str = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, step_id, DocTakeoff.Steps.Name.Name);
                             available_entity_str = string.Format("{0} - {1} ({2}: {3})", resource_str, item_str, Autodesk.Pelvotor.Api.Application.Resources.TryGetString("TakeoffPlugin_Workbook_ResouceView_StepLabel"), step_str);
                         }
                         if (available_entity_str != null)
@@ -331,7 +331,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
             List<long> objects_id = new List<long>();
             foreach (Guid guid in guids)
             {
-                List<string> object_str_collection = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootObject, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.ModelItemId.Name, guid);
+                List<string> object_str_collection = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.ModelItemId.Name, guid);
                 if (object_str_collection != null && object_str_collection.Count > 0)
                 {
                     foreach (string item_str in object_str_collection)
@@ -354,7 +354,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
             List<string> items_str = new List<string>();
             foreach (Guid guid in guids)
             {
-                items_str.AddRange(DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootObject, DocTakeoff.Objects.Parent.Name, DocTakeoff.Objects.ModelItemId.Name, guid));
+                items_str.AddRange(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.Parent.Name, DocTakeoff.Objects.ModelItemId.Name, guid));
             }
             // need to resolve duplicate item and then return
             return FilterDuplicateItems(items_str);
@@ -365,7 +365,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
             List<string> items_str = new List<string>();
             foreach (long object_id in objects_id)
             {
-                items_str.AddRange(DatabaseUtilities.SelectEntity(LcTkTableEnum.eRootObject, DocTakeoff.Objects.Parent.Name, DocTakeoff.Objects.RowId.Name, object_id));
+                items_str.AddRange(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.Parent.Name, DocTakeoff.Objects.RowId.Name, object_id));
             }
             // need to resolve duplicate items and then return
             return FilterDuplicateItems(items_str);
@@ -399,12 +399,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ContextMenu
         private static List<long> GetStepResourceIDsByItemID(long itemID)
         {
             List<long> step_resource_ids = new List<long>();
-            List<long> step_ids = TakeoffUtilities.GetAllSubEntitiesIDbyParentID(LcTkTableEnum.eRootStep, itemID, DocTakeoff.Steps.RowId.Name, DocTakeoff.Steps.ItemId.Name);
+            List<long> step_ids = TakeoffUtilities.GetAllSubEntitiesIDbyParentID(LcTkTableEnum.LcTkTableStep, itemID, DocTakeoff.Steps.RowId.Name, DocTakeoff.Steps.ItemId.Name);
             if (step_ids == null)
                 return step_resource_ids;
             foreach (long step_id in step_ids)
             {
-                List<long> sub_step_resource_ids = TakeoffUtilities.GetAllSubEntitiesIDbyParentID(LcTkTableEnum.eRootStepResource, step_id, DocTakeoff.StepResources.RowId.Name, DocTakeoff.StepResources.StepId.Name);
+                List<long> sub_step_resource_ids = TakeoffUtilities.GetAllSubEntitiesIDbyParentID(LcTkTableEnum.StepResource, step_id, DocTakeoff.StepResources.RowId.Name, DocTakeoff.StepResources.StepId.Name);
                 if (sub_step_resource_ids != null)
                 {
                     foreach (long step_resource_id in sub_step_resource_ids)

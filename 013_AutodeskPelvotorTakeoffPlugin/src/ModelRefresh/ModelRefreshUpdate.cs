@@ -2,7 +2,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.Properties;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Autodesk.Pelvotor.TakeoffPlugin.View;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;

@@ -27,7 +27,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
         {
             // The row's stored model item guid links the takeoff object to the model item it came
             // from.
-            var itemGuid = DatabaseUtilities.SelectGuid(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eObjects, rowId, DocumentExtensions.GetTakeoff(Application.MainDocument).Objects.ModelItemId.Name);
+            var itemGuid = DatabaseUtilities.SelectGuid(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eOBJECTS, rowId, DocumentExtensions.GetTakeoff(Application.MainDocument).Objects.ModelItemId.Name);
             var takeoffItemId = TakeoffUtilities.GetItemIDbyObjectID(rowId);
             var variableCollection = RetrieveTakeoffVariableCollectionByGuid(takeoffItemId, itemGuid);
             // Null means the model item is gone, so there is nothing to compare and callers skip
@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
         }
         public static TakeoffVariableCollectionCompare GetTakeoffVariableCollectionCompare(long rowId,TakeoffVariableCollection variableCollection)
         {
-            var itemGuid = DatabaseUtilities.SelectGuid(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eObjects, rowId, DocumentExtensions.GetTakeoff(Application.MainDocument).Objects.ModelItemId.Name);
+            var itemGuid = DatabaseUtilities.SelectGuid(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eOBJECTS, rowId, DocumentExtensions.GetTakeoff(Application.MainDocument).Objects.ModelItemId.Name);
             var takeoffItemId = TakeoffUtilities.GetItemIDbyObjectID(rowId);
             var modelObjectVariableCollection = RetrieveTakeoffVariableCollectionByGuid(takeoffItemId, itemGuid);
             var variablaCollectionCompare = new TakeoffVariableCollectionCompare(variableCollection, modelObjectVariableCollection);

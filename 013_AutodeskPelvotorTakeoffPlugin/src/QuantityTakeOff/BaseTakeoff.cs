@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         /// <param name="selected_entity_type">选中项的类型</param>
         public static bool IsSingleSelectedinItemViewTree(out Int64 selected_entity_id, out LcTkTableEnum selected_entity_type)
         {
-            selected_entity_type = LcTkTableEnum.LCTK_TABLE_INVALID;
+            selected_entity_type = LcTkTableEnum.INVALID;
             selected_entity_id = -1;
             TakeoffSelection currentTakeoffSelect = ExternalDependence.CurrentTakeoffSelection;
             if (currentTakeoffSelect == null)
@@ -66,22 +66,22 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             {
                 if (itemGroups.Count == 1)
                 {
-                    selected_entity_type = LcTkTableEnum.LCTK_TABLE_TAKEOFFS;                           // itemgroup          // 当前的选中项
+                    selected_entity_type = LcTkTableEnum.eITEM_GROUPS;                           // itemgroup          // 当前的选中项
                     selected_entity_id = itemGroups.GetFirstIDInTakeoffTableSelection();
                 }
                 else if (items.Count == 1)
                 {
-                    selected_entity_type = LcTkTableEnum.LCTK_TABLE_ITEMS;                              // item
+                    selected_entity_type = LcTkTableEnum.eITEMS;                              // item
                     selected_entity_id = items.GetFirstIDInTakeoffTableSelection();
                 }
                 else if (steps.Count == 1)
                 {
-                    selected_entity_type = LcTkTableEnum.LCTK_TABLE_STEPS;                              // step
+                    selected_entity_type = LcTkTableEnum.LcTkTableStep;                              // step
                     selected_entity_id = steps.GetFirstIDInTakeoffTableSelection();
                 }
                 else if (stepResources.Count == 1)
                 {
-                    selected_entity_type = LcTkTableEnum.LCTK_TABLE_STEPRESOURCES;                      // step resource
+                    selected_entity_type = LcTkTableEnum.StepResource;                      // step resource
                     selected_entity_id = stepResources.GetFirstIDInTakeoffTableSelection();
                 }
             }
@@ -229,7 +229,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             bool checkStatus = false;
             if (deleteObjectWithDifferentSheet == DeleteObjectsWithDifferentSheetStatus.None)
             {
-                long sheetId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTK_TABLE_OBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
+                long sheetId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
                 if (!sheetId.SheetIDEqualCurrentSheetID())
                 {
                     string displayMsg = string.Empty;
@@ -237,7 +237,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     {
                         // The sheet id is read again here for the message, though it already holds
                         // the parsed value.
-                        if (long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTK_TABLE_OBJECTS, objectId, DocTakeoff.Objects.SheetId.Name), out sheetId))
+                        if (long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SheetId.Name), out sheetId))
                         {
                             string sheetName = SheetManager.GetSheetName(sheetId);
                             displayMsg = string.Format(Application.Resources.TryGetString("TakeoffPlugin_delete_single_Object_with_different_sheet"), sheetName);
@@ -271,7 +271,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             }
             else if (deleteObjectWithDifferentSheet == DeleteObjectsWithDifferentSheetStatus.No)
             {
-                long sheetId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTK_TABLE_OBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
+                long sheetId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
                 if (sheetId.SheetIDEqualCurrentSheetID())
                 {
                     checkStatus = true;
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                             break;
                         }
 
-                        DatabaseUtilities.DeleteEntity(LcTkTableEnum.LCTK_TABLE_OBJECTS, id);
+                        DatabaseUtilities.DeleteEntity(LcTkTableEnum.eOBJECTS, id);
                         index++;
                         // With 5 objects, the third reports 0.7 * 3 / 5 + 0.2 = 0.62.
                         progress.Update(0.7 * index / count + 0.2);

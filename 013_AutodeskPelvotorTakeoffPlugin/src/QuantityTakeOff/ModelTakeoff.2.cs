@@ -9,7 +9,6 @@ using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Api.DataTools;
 using Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.TakeoffPlugin.Tools;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
 {

@@ -335,11 +335,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             }
             else
             {
-                LcTkTableEnum tableType = LcTkTableEnum.InvalidTable;
+                LcTkTableEnum tableType = LcTkTableEnum.INVALID;
                 long selectedRowID = -1;
                 bool selectedInItemViewTree = IsSingleSelectedinItemViewTree(out selectedRowID, out tableType);
 
-                if (selectedInItemViewTree && tableType == LcTkTableEnum.ItemGroups)
+                if (selectedInItemViewTree && tableType == LcTkTableEnum.eITEM_GROUPS)
                 {
                     takeoffID = selectedRowID;
                     takeoffName = DatabaseUtilities.SelectEntity(DocTakeoff.ItemGroups.DbTableName,
@@ -824,7 +824,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 // deleted here.
                 if (Result.NewItemsChildCount.TryGetValue(currentItemID, out childCount) && childCount == 0)
                 {
-                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.Items, currentItemID);
+                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.eITEMS, currentItemID);
                     Result.NewItemIDs.Remove(itemPathWrap);
                     Result.NewItemsChildCount.Remove(currentItemID);
                 }
@@ -1011,13 +1011,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 {
                     if (takeoffRes.NewGroupIDs.Count == 1)
                     {
-                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(takeoffRes.NewGroupIDs[0], LcTkTableEnum.ItemGroups);
+                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(takeoffRes.NewGroupIDs[0], LcTkTableEnum.eITEM_GROUPS);
                     }
                     else
                     {
                         List<long> createdItemIDs = new List<long>(takeoffRes.NewItemIDs.Values);
-                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(createdItemIDs[0], LcTkTableEnum.Items);
-                        ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.Items, createdItemIDs[0]);
+                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(createdItemIDs[0], LcTkTableEnum.eITEMS);
+                        ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.eITEMS, createdItemIDs[0]);
                     }
 
                     return;
@@ -1027,12 +1027,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     System.Collections.ObjectModel.Collection<KeyValuePair<long, LcTkTableEnum>> rowIDList = new System.Collections.ObjectModel.Collection<KeyValuePair<long, LcTkTableEnum>>();
                     foreach (long groupID in takeoffRes.NewGroupIDs)
                     {
-                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(groupID, LcTkTableEnum.ItemGroups));
+                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(groupID, LcTkTableEnum.eITEM_GROUPS));
                     }
 
                     foreach (long itemID in takeoffRes.NewItemIDs.Values)
                     {
-                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(itemID, LcTkTableEnum.Items));
+                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(itemID, LcTkTableEnum.eITEMS));
                     }
                     ExternalDependence.WorkbookWindowVM.SelectRowsinItemViewTree(rowIDList);
                     return;
@@ -1041,19 +1041,19 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             else
             {
                 // Target is an item, if the selected items are in object page of the current item, select new objects
-                LcTkTableEnum tableType = LcTkTableEnum.InvalidTable;
+                LcTkTableEnum tableType = LcTkTableEnum.INVALID;
                 long selectedRowID = -1;
                 bool selectedInItemViewTree = IsSingleSelectedinItemViewTree(out selectedRowID, out tableType);
                 // If the selected tree row is an item or other non-group row, new objects are
                 // shown in its object panel.
-                if (selectedInItemViewTree && tableType != LcTkTableEnum.ItemGroups)
+                if (selectedInItemViewTree && tableType != LcTkTableEnum.eITEM_GROUPS)
                 {
                     ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, tableType, selectedRowID);
                     return;
                 }
 
                 // Otherwise, select new objects in the selected item
-                ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.Items, sources.TargetTakeoffID.Value);
+                ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.eITEMS, sources.TargetTakeoffID.Value);
             }
         }
 

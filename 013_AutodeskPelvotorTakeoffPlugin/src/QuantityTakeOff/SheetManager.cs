@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         return sheetID;
       }
 
-      if (tableEnum == LcTkTableEnum.OBJECTS)
+      if (tableEnum == LcTkTableEnum.eOBJECTS)
       {
         // Object rows hold the sheet id themselves; other tables reach it through their referenced
         // object.
@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
           return sheetID;
         }
         long objId = TakeoffUtilities.GetReferencedObjectId(tableEnum, configId);
-        long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.OBJECTS, objId, DocTakeoff.Objects.SheetId.Name), out sheetID);
+        long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objId, DocTakeoff.Objects.SheetId.Name), out sheetID);
       }
       return sheetID;
     }

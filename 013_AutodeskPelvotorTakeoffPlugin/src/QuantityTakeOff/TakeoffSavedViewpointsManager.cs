@@ -273,7 +273,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         {
             // Read before DBExecuteOrder runs, so the Guid is still available after the database
             // update clears the column.
-            Guid viewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SavedViewpointId.Name);
+            Guid viewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SavedViewpointId.Name);
 
             // The first delegate removes the viewpoint from the document and the second clears the
             // object's link column, so neither side is left pointing at the other.
@@ -284,7 +284,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 },
                 delegate (PelvotorConnection connection)
                 {
-                    DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SavedViewpointId.Name, null);
+                    DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SavedViewpointId.Name, null);
                     return EndTransactionType.Commit;
                 },
                 null,
@@ -309,7 +309,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
 
                             // Each object's link is read inside the first delegate, before the
                             // second delegate sets the link columns to null.
-                            tempviewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SavedViewpointId.Name);
+                            tempviewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SavedViewpointId.Name);
                             RemoveSavedViewpointInNW(tempviewpoint_guid);
                         }
                         return;
@@ -318,7 +318,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     {
                         foreach (long objectId in objectsId)
                         {
-                            DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SavedViewpointId.Name, null);
+                            DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SavedViewpointId.Name, null);
                         }
                         return EndTransactionType.Commit;
                     },
@@ -410,7 +410,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             Guid guid = savedItem.Guid;
             // Looks up the object whose SavedViewpointId equals this item's Guid; only the first
             // match has its link cleared.
-            List<string> result = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, takeoff.Objects.RowId.Name, takeoff.Objects.SavedViewpointId.Name, guid.ToString());
+            List<string> result = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, takeoff.Objects.RowId.Name, takeoff.Objects.SavedViewpointId.Name, guid.ToString());
 
             if (result.Count > 0)
             {
@@ -420,7 +420,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     DatabaseUtilities.DBExecute(
                      delegate (PelvotorConnection connect)
                      {
-                         DatabaseUtilities.UpdateEntity(connect, (LcTkTableEnum)LcTkTableEnum.eTkTable_Object, object_id, takeoff.Objects.SavedViewpointId.Name, null);
+                         DatabaseUtilities.UpdateEntity(connect, (LcTkTableEnum)LcTkTableEnum.eOBJECTS, object_id, takeoff.Objects.SavedViewpointId.Name, null);
 
                          return EndTransactionType.Commit;
                      },
@@ -449,7 +449,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 foreach (long selected_object in DocTakeoff.CurrentSelection.Objects)
                 {
                     long sheet_id;
-                    if (long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, selected_object, DocTakeoff.Objects.SheetId.Name), out sheet_id))
+                    if (long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, selected_object, DocTakeoff.Objects.SheetId.Name), out sheet_id))
                     {
                         if (SheetManager.SheetIDEqualCurrentSheetID(sheet_id))
                         {
@@ -479,10 +479,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             {
                 // long.Parse throws if the sheet id column is empty or not numeric, unlike the
                 // TryParse used in CanAddOrUpdateSavedViewpoint.
-                new_objects = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, object_id, DocTakeoff.Objects.SheetId.Name));
+                new_objects = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, object_id, DocTakeoff.Objects.SheetId.Name));
                 if (SheetManager.SheetIDEqualCurrentSheetID(new_objects))
                 {
-                    Guid viewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eTkTable_Object, object_id, DocTakeoff.Objects.SavedViewpointId.Name);
+                    Guid viewpoint_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eOBJECTS, object_id, DocTakeoff.Objects.SavedViewpointId.Name);
                     if (viewpoint_guid != Guid.Empty)
                     {
                         update_savedviewpoints.Add(viewpoint_guid);
@@ -527,7 +527,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                             // Writes the new viewpoint Guid as a string into the object's
                             // SavedViewpointId column, which is the link later read back by
                             // SelectGuid.
-                            DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eTkTable_Object, pair.Key, DocTakeoff.Objects.SavedViewpointId.Name, pair.Value.ToString());
+                            DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, (LcTkTableEnum)LcTkTableEnum.eOBJECTS, pair.Key, DocTakeoff.Objects.SavedViewpointId.Name, pair.Value.ToString());
                         }
                         return EndTransactionType.Commit;
                     },
@@ -552,7 +552,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     // True as soon as any selected object holds a non-empty viewpoint Guid,
                     // whatever sheet it is on; the sheet check happens later, in
                     // RemoveSavedViewpoint.
-                    if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, selected_object, DocTakeoff.Objects.SavedViewpointId.Name), out saved_viewpoint))
+                    if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, selected_object, DocTakeoff.Objects.SavedViewpointId.Name), out saved_viewpoint))
                     {
                         if (saved_viewpoint != Guid.Empty)
                         {
@@ -582,11 +582,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             {
                 Guid guid = Guid.Empty;
 
-                if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, objectsId[0], DocTakeoff.Objects.SavedViewpointId.Name), out guid))
+                if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectsId[0], DocTakeoff.Objects.SavedViewpointId.Name), out guid))
                 {
                     if (guid != Guid.Empty)
                     {
-                        long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, objectsId[0], DocTakeoff.Objects.SheetId.Name));
+                        long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectsId[0], DocTakeoff.Objects.SheetId.Name));
                         if (SheetManager.SheetIDEqualCurrentSheetID(sheet_id))
                         {
                             DeleteSingleSelectedViewpoint(objectsId[0]);
@@ -620,13 +620,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     Guid guid = Guid.Empty;
                     // Items whose stored value does not parse as a Guid, or parses to Guid.Empty,
                     // have no viewpoint and are skipped without prompting.
-                    if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SavedViewpointId.Name), out guid))
+                    if (Guid.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SavedViewpointId.Name), out guid))
                     {
                         if (guid != Guid.Empty)
                         {
                             if (CanDeleteStatus == CanDeleteViewpointWihtDifferentSheetStatus.None)
                             {
-                                long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SheetId.Name));
+                                long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
                                 if (!SheetManager.SheetIDEqualCurrentSheetID(sheet_id))
                                 {
                                     string detail = Application.Resources.TryGetString("TakeoffPlugin_delete_multi_viewpoint_with_different_sheet");
@@ -654,7 +654,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                                 }
                                 else if (CanDeleteStatus == CanDeleteViewpointWihtDifferentSheetStatus.No)
                                 {
-                                    long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkTable_Object, objectId, DocTakeoff.Objects.SheetId.Name));
+                                    long sheet_id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.SheetId.Name));
                                     if (SheetManager.SheetIDEqualCurrentSheetID(sheet_id))
                                     {
                                         deleteItems.Add(objectId);

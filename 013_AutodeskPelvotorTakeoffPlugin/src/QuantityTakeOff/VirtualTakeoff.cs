@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, objectTable.GetTableEnum(), objectRowId, objectTable.WBS.Name, nextAvailableIndex.ToString());
                     // Stored as the guid string; if viewpoint creation left it unchanged,
                     // Guid.Empty is what gets written.
-                    DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, LcTkTableEnum.LCTK_OBJECTS, objectRowId, objectTable.SavedViewpointId.Name, savedViewpointGuid.ToString());
+                    DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, LcTkTableEnum.eOBJECTS, objectRowId, objectTable.SavedViewpointId.Name, savedViewpointGuid.ToString());
                     return EndTransactionType.Commit;
                 },
                 null,
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 List<long> objectIdsList = new List<long>();
                 objectIdsList.Add(objectRowId);
                 bool singleSelected = false;
-                LcTkTableEnum selectedTableIndex = LcTkTableEnum.LCTK_INVALID_TABLE;
+                LcTkTableEnum selectedTableIndex = LcTkTableEnum.INVALID;
                 long selectedItemId = -1;
                 // If one node is already selected in the item tree, the new row is shown within
                 // that context; otherwise the tree is moved to the target item first so the new
@@ -76,8 +76,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 }
                 else
                 {
-                    TakeoffWorkbookWindowVM.Instance.SelectRowinItemViewTree(itemID, LcTkTableEnum.LCTK_ITEMS);
-                    TakeoffWorkbookWindowVM.Instance.SelectRowsinObjectViewPanel(objectIdsList, LcTkTableEnum.LCTK_ITEMS, itemID);
+                    TakeoffWorkbookWindowVM.Instance.SelectRowinItemViewTree(itemID, LcTkTableEnum.eITEMS);
+                    TakeoffWorkbookWindowVM.Instance.SelectRowsinObjectViewPanel(objectIdsList, LcTkTableEnum.eITEMS, itemID);
                 }
             }
             return objectRowId;
@@ -185,7 +185,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 long initValue = 1;
                 long nextAvailableIndex = CommonUtilities.GetNextAvailableBSValue(set, initValue);
                 DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, objectTable.GetTableEnum(), objectRowID, objectTable.WBS.Name, nextAvailableIndex.ToString());
-                DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, LcTkTableEnum.LCTK_OBJECTS, objectRowID, objectTable.SavedViewpointId.Name, savedViewpointGuid.ToString());
+                DatabaseUtilities.UpdateEntity(DocTakeoff.Database.Value, LcTkTableEnum.eOBJECTS, objectRowID, objectTable.SavedViewpointId.Name, savedViewpointGuid.ToString());
                 return EndTransactionType.Commit;
             },
             null,
@@ -194,10 +194,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             //Select rows that has been added
             if (objectRowID > 0 && TakeoffWorkbookWindowVM.Instance != null)
             {
-                TakeoffWorkbookWindowVM.Instance.SelectRowinItemViewTree(itemID, LcTkTableEnum.LCTK_ITEMS);
+                TakeoffWorkbookWindowVM.Instance.SelectRowinItemViewTree(itemID, LcTkTableEnum.eITEMS);
                 List<Int64> objectIdsList = new List<long>();
                 objectIdsList.Add(objectRowID);
-                TakeoffWorkbookWindowVM.Instance.SelectRowsinObjectViewPanel(objectIdsList, LcTkTableEnum.LCTK_ITEMS, itemID);
+                TakeoffWorkbookWindowVM.Instance.SelectRowsinObjectViewPanel(objectIdsList, LcTkTableEnum.eITEMS, itemID);
             }
         }
         #endregion

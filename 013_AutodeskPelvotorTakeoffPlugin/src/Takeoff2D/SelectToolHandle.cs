@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             Autodesk.Pelvotor.Api.Takeoff.DocumentTakeoff takeoff = Autodesk.Pelvotor.Api.Takeoff
                     .DocumentExtensions.GetTakeoff(Autodesk.Pelvotor.Api.Application.MainDocument);
             // Looks up the item's name column by its id in the items table.
-            return Utils.DatabaseUtilities.SelectEntity(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eTkTableItems, itemId, takeoff.Items.Name.Name); // Get Item name from OOM id.
+            return Utils.DatabaseUtilities.SelectEntity(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eITEMS, itemId, takeoff.Items.Name.Name); // Get Item name from OOM id.
         }
         /// <summary>
         /// react to the copy 2D takeoff menu click

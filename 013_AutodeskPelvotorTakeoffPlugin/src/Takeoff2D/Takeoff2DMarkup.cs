@@ -629,7 +629,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 // WBS values are assigned in ascending order, skipping the values the item already
                 // uses. Each saved markup consumes one value, and then the next free one is looked
                 // up.
-                HashSet<long> WBSValueList = CommonUtilities.GetBSValueList(item_Id, LcTkTableEnum.eObjects);
+                HashSet<long> WBSValueList = CommonUtilities.GetBSValueList(item_Id, LcTkTableEnum.eOBJECTS);
                 long item_available_id = CommonUtilities.GetNextAvailableBSValue(WBSValueList, 1);
                 NameAndColorAndTransparency item_info = GetItemNameandColorAndTransparency(item_Id.Value);
 
@@ -724,7 +724,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 long wbs = proposed_wbs;
                 if (wbs == -1)
                 {
-                    var WBSValueList = CommonUtilities.GetBSValueList(item_Id, LcTkTableEnum.eObjects);
+                    var WBSValueList = CommonUtilities.GetBSValueList(item_Id, LcTkTableEnum.eOBJECTS);
 
                     // With no proposed WBS, the first free value starting from 1 is used.
                     long x = 1;
@@ -971,7 +971,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 if (markup.Type != MarkupType.CountArea)
                 {
-                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.eObjects, markup.ObjectId);
+                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.eOBJECTS, markup.ObjectId);
                 }
                 else
                 {

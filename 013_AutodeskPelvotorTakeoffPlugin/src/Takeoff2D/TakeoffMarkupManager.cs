@@ -8,7 +8,6 @@ using Autodesk.Pelvotor.Api.Utils;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-using Autodesk.Pelvotor.TakeoffPlugin.ViewModel;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
 using Autodesk.Pelvotor.Utils.Automation;
 using System;
@@ -578,7 +577,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             foreach ( TakeoffDatabaseChange change in list.Changes )
             {
-                if( change.TableType == LcTkTableEnum.TkMarkup )
+                if( change.TableType == LcTkTableEnum.Markup )
                 {
                     redraw = true;
                     switch ( change.ChangedType )
@@ -605,7 +604,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                             break;
                     }
                 }
-                if(change.TableType == LcTkTableEnum.TkItems)
+                if(change.TableType == LcTkTableEnum.eITEMS)
                 {
                     redraw = true;
                     switch(change.ChangedType)
@@ -658,7 +657,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     Int64 currentSheetId = LcTkConfigManager.Instance.GetSheetId().GetRowId(currentSheetGuid);
                     // The sheet id is read from the object row of the markup and parsed as Int64.
                     // A non-numeric value throws here.
-                    Int64 markup_sheet_id = Int64.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.TkObjects, markup.ObjectId, Application.MainDocument.GetTakeoff().Objects.SheetId.Name));
+                    Int64 markup_sheet_id = Int64.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, markup.ObjectId, Application.MainDocument.GetTakeoff().Objects.SheetId.Name));
                     if (currentSheetId != markup_sheet_id)
                         return null;
 

@@ -12,8 +12,6 @@ using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.TakeoffPlugin.Main.MainDockPane;
-using Autodesk.Pelvotor.TakeoffPlugin.GUIs.Database;
-using Autodesk.Pelvotor.TakeoffPlugin.GUIs.MessageBoxEx;
 using System.Text;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
@@ -51,9 +49,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             get
             {
                 Dictionary<LcTkTableEnum, LcTkTableEnum> table_inherited_map = new Dictionary<LcTkTableEnum, LcTkTableEnum>();
-                table_inherited_map.Add(LcTkTableEnum.eOBJECT_RESOURCES, LcTkTableEnum.eSTEP_RESOURCES);
-                table_inherited_map.Add(LcTkTableEnum.eSTEP_RESOURCES, LcTkTableEnum.eRESOURCES);
-                table_inherited_map.Add(LcTkTableEnum.eOBJECT_STEPS, LcTkTableEnum.eSTEPS);
+                table_inherited_map.Add(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, LcTkTableEnum.StepResource);
+                table_inherited_map.Add(LcTkTableEnum.StepResource, LcTkTableEnum.eRESOURCES);
+                table_inherited_map.Add(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, LcTkTableEnum.LcTkTableStep);
                 table_inherited_map.Add(LcTkTableEnum.eOBJECTS, LcTkTableEnum.eITEMS);
                 return table_inherited_map;
             }
@@ -72,10 +70,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 					m_table_display_relation_map = new Dictionary<LcTkTableEnum, LcTkTableEnum>();
 					m_table_display_relation_map.Add(LcTkTableEnum.eITEM_GROUPS, LcTkTableEnum.eOBJECTS);
 					m_table_display_relation_map.Add(LcTkTableEnum.eITEMS, LcTkTableEnum.eOBJECTS);
-					m_table_display_relation_map.Add(LcTkTableEnum.eSTEPS, LcTkTableEnum.eOBJECT_STEPS);
-					m_table_display_relation_map.Add(LcTkTableEnum.eSTEP_RESOURCES, LcTkTableEnum.eOBJECT_RESOURCES);
-					m_table_display_relation_map.Add(LcTkTableEnum.eRESOURCES, LcTkTableEnum.eNONE);
-					m_table_display_relation_map.Add(LcTkTableEnum.eRESOURCE_GROUPS, LcTkTableEnum.eNONE);
+					m_table_display_relation_map.Add(LcTkTableEnum.LcTkTableStep, LcTkTableEnum.LCTKTABLE_OBJECT_STEP);
+					m_table_display_relation_map.Add(LcTkTableEnum.StepResource, LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE);
+					m_table_display_relation_map.Add(LcTkTableEnum.eRESOURCES, LcTkTableEnum.INVALID);
+					m_table_display_relation_map.Add(LcTkTableEnum.eRESOURCE_GROUPS, LcTkTableEnum.INVALID);
 				}
 			
 				return m_table_display_relation_map;
@@ -114,11 +112,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		private static bool GetRelationOfBS(LcTkTableEnum table, long id, out LcTkTableEnum relationTable, out long relationID, out string typeBS)
 		{
 			bool gotRelationTable = false;
-			relationTable = LcTkTableEnum.eNONE;
+			relationTable = LcTkTableEnum.INVALID;
 			relationID = -1;
 			typeBS = LcTkUtility.ConfigTableWBSColumnName;
 
-			if (table == LcTkTableEnum.eSTEP_RESOURCES)
+			if (table == LcTkTableEnum.StepResource)
 			{
 				relationTable = LcTkTableEnum.eRESOURCES;
 				string stepResourceID = DatabaseUtilities.SelectEntity(table, id, DocTakeoff.StepResources.ResourceId.Name);
@@ -126,17 +124,17 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 				gotRelationTable = true;
 				typeBS = LcTkUtility.ConfigTableRBSColumnName;
 			}
-			else if (table == LcTkTableEnum.eOBJECT_RESOURCES)
+			else if (table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
 			{
 				relationTable = LcTkTableEnum.eOBJECTS;
 				string objectStepId = DatabaseUtilities.SelectEntity(table, id, DocTakeoff.ObjectResources.ObjectStepId.Name);
 				// An object resource reaches its object only through its object step, so this
 				// takes two lookups.
-				string objectId = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECT_STEPS, long.Parse(objectStepId), DocTakeoff.ObjectSteps.ObjectId.Name);
+				string objectId = DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, long.Parse(objectStepId), DocTakeoff.ObjectSteps.ObjectId.Name);
 				relationID = long.Parse(objectId);
 				gotRelationTable = true;
 			}
-			else if (table == LcTkTableEnum.eOBJECT_STEPS)
+			else if (table == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
 			{
 				relationTable = LcTkTableEnum.eOBJECTS;
 				string objectId = DatabaseUtilities.SelectEntity(table, id, DocTakeoff.ObjectSteps.ObjectId.Name);
@@ -177,7 +175,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         {
             bool getInheritedValue = false;         
 
-            inheritedTable = LcTkTableEnum.eNONE;
+            inheritedTable = LcTkTableEnum.INVALID;
             string columnName = string.Empty;
             inheritedId = -1;
             fieldValue = string.Empty;
@@ -220,7 +218,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		/// </summary>
 		private static bool GetInheritedFieldsValue(LcTkTableEnum table, long id, Dictionary<string, string> record_cache, ref Dictionary<string, string> fieldValues, out LcTkTableEnum inheritedTable, out long inheritedId)
 		{
-			inheritedTable = LcTkTableEnum.eNONE;
+			inheritedTable = LcTkTableEnum.INVALID;
 			string columnName = string.Empty;
 			inheritedId = -1;
 
@@ -375,7 +373,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 					stepId = GetFirstInCollection(DocTakeoff.CurrentSelection.Steps);
 				}
 
-				uiParentType = LcTkTableEnum.eSTEPS;
+				uiParentType = LcTkTableEnum.LcTkTableStep;
 				uiParentId = stepId;
 			}
 			//task mode
@@ -606,8 +604,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		public static string GetResourceNameOfObjectResource(long objectResourceId)
 		{
 			string resourceName = string.Empty;
-			long stepResourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECT_RESOURCES, objectResourceId, DocTakeoff.ObjectResources.StepResourceId.Name));
-			long resourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEP_RESOURCES, stepResourceId, DocTakeoff.StepResources.ResourceId.Name));
+			long stepResourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, objectResourceId, DocTakeoff.ObjectResources.StepResourceId.Name));
+			long resourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, stepResourceId, DocTakeoff.StepResources.ResourceId.Name));
 			resourceName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resourceId, DocTakeoff.Resources.Name.Name);
 			return resourceName;
 		}
@@ -615,8 +613,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		public static string GetStepNameOfObjectStep(long objectStepId)
 		{
 			string stepName = string.Empty;
-			long stepId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECT_STEPS, objectStepId, DocTakeoff.ObjectSteps.StepId.Name));
-			stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEPS, stepId, DocTakeoff.Steps.Name.Name);
+			long stepId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, objectStepId, DocTakeoff.ObjectSteps.StepId.Name));
+			stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, stepId, DocTakeoff.Steps.Name.Name);
 			return stepName;
 		}
 
@@ -663,8 +661,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 				}
 				// Object tables do not get the input columns added.
 				if ((entityType != LcTkTableEnum.eOBJECTS) &&
-					(entityType != LcTkTableEnum.eOBJECT_STEPS) &&
-					(entityType != LcTkTableEnum.eOBJECT_RESOURCES))
+					(entityType != LcTkTableEnum.LCTKTABLE_OBJECT_STEP) &&
+					(entityType != LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE))
 				{
 					List<TakeoffVariableDefinition> input_columns = GetInputColumns();
 					foreach (TakeoffVariableDefinition input_column in input_columns)
@@ -682,7 +680,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		{
 			bool isResourceUsed = false;
 			List<string> steps = new List<string>();
-			steps = DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEP_RESOURCES, LcTkUtility.ConfigTableIDColumnName, DocTakeoff.StepResources.ResourceId.Name, resourceID);
+			steps = DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, LcTkUtility.ConfigTableIDColumnName, DocTakeoff.StepResources.ResourceId.Name, resourceID);
 			if (steps.Count > 0)
 				isResourceUsed = true;
 			return isResourceUsed;
@@ -755,7 +753,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
 			if (table == LcTkTableEnum.eRESOURCES || table == LcTkTableEnum.eRESOURCE_GROUPS || table == LcTkTableEnum.eITEMS || table == LcTkTableEnum.eITEM_GROUPS)
 			{
-				LcTkTableEnum otherType = LcTkTableEnum.eNONE;
+				LcTkTableEnum otherType = LcTkTableEnum.INVALID;
 				switch (table)
 				{
 					case LcTkTableEnum.eRESOURCES:
@@ -871,7 +869,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		{
 			List<string> result = new List<string>();
 			long parent = 0;
-			LcTkTableEnum relatedTable = LcTkTableEnum.eNONE;
+			LcTkTableEnum relatedTable = LcTkTableEnum.INVALID;
 			long relatedTableID = -1;
 			string typeBS = string.Empty;
 
@@ -1094,11 +1092,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		{
 			InheritedTypeEnum result = InheritedTypeEnum.Override;
 
-			description = DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEP_RESOURCES, id, DocTakeoff.StepResources.Description.Name);
+			description = DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, id, DocTakeoff.StepResources.Description.Name);
 
 			if (description == null)
 			{
-				long resourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEP_RESOURCES, id, DocTakeoff.StepResources.ResourceId.Name));
+				long resourceId = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, id, DocTakeoff.StepResources.ResourceId.Name));
 				description = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resourceId, DocTakeoff.Resources.Description.Name);
 
 				result = InheritedTypeEnum.Inherit;
@@ -1117,7 +1115,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		{
 			resourceId = -1;
 
-			var outString = DatabaseUtilities.SelectEntity(LcTkTableEnum.eSTEP_RESOURCES, id, DocTakeoff.StepResources.ResourceId.Name);
+			var outString = DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, id, DocTakeoff.StepResources.ResourceId.Name);
 
 			if (long.TryParse(outString, out resourceId))
 			{
@@ -1197,16 +1195,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         // the object_table can be eOBJECTS, eOBJECT_STEPS or eOBJECT_RESOURCES
         public static long? GetObjectId(LcTkTableEnum object_table, long id)
         {
-            if (object_table == LcTkTableEnum.eOBJECT_RESOURCES)
+            if (object_table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
             {
                 if (!long.TryParse(DatabaseUtilities.SelectEntity(object_table, id, DocTakeoff.ObjectResources.ObjectStepId.Name), out id))
                 {
                     return null;
                 }
-                object_table = LcTkTableEnum.eOBJECT_STEPS;
+                object_table = LcTkTableEnum.LCTKTABLE_OBJECT_STEP;
             }
 
-            if (object_table == LcTkTableEnum.eOBJECT_STEPS)
+            if (object_table == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
             {
 				if (!long.TryParse(DatabaseUtilities.SelectEntity(object_table, id, DocTakeoff.ObjectSteps.ObjectId.Name), out id))
                 {
@@ -1254,14 +1252,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		public static Dictionary<string, string> GetInputColumnsValue(LcTkTableEnum table, long id, ref long objectId)
 		{
 			Dictionary<string, string> result = new Dictionary<string, string>();
-			if (table == LcTkTableEnum.eOBJECT_RESOURCES)
+			if (table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
 			{
 				long stepId = long.Parse(DatabaseUtilities.SelectEntity(table, id, DocTakeoff.ObjectResources.ObjectStepId.Name));
-				table = LcTkTableEnum.eOBJECT_STEPS;
+				table = LcTkTableEnum.LCTKTABLE_OBJECT_STEP;
 				id = stepId;
 			}
 
-			if (table == LcTkTableEnum.eOBJECT_STEPS)
+			if (table == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
 			{
 				objectId = long.Parse(DatabaseUtilities.SelectEntity(table, id, DocTakeoff.ObjectSteps.ObjectId.Name));
 
@@ -1296,11 +1294,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 		/// </summary>
 		public static LcTkTableEnum GetHierarchyParent(LcTkTableEnum childTable)
 		{
-			if (childTable == LcTkTableEnum.eSTEP_RESOURCES)
+			if (childTable == LcTkTableEnum.StepResource)
 				return LcTkTableEnum.eRESOURCES;
 			if (childTable == LcTkTableEnum.eRESOURCES)
 				return LcTkTableEnum.eRESOURCE_GROUPS;
-			if (childTable == LcTkTableEnum.eSTEPS)
+			if (childTable == LcTkTableEnum.LcTkTableStep)
 				return LcTkTableEnum.eITEMS;
 			if (childTable == LcTkTableEnum.eITEMS)
 				return LcTkTableEnum.eITEM_GROUPS;
@@ -1435,8 +1433,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
         public static bool IsConfigTable(LcTkTableEnum table)
         {
-            if (table == LcTkTableEnum.eSTEPS || table == LcTkTableEnum.eSTEP_RESOURCES ||
-                table == LcTkTableEnum.eOBJECT_RESOURCES || table == LcTkTableEnum.eOBJECT_STEPS || table == LcTkTableEnum.eOBJECTS ||
+            if (table == LcTkTableEnum.LcTkTableStep || table == LcTkTableEnum.StepResource ||
+                table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE || table == LcTkTableEnum.LCTKTABLE_OBJECT_STEP || table == LcTkTableEnum.eOBJECTS ||
                 table == LcTkTableEnum.eITEMS || table == LcTkTableEnum.eITEM_GROUPS || table == LcTkTableEnum.eRESOURCES ||
                 table == LcTkTableEnum.eRESOURCE_GROUPS)
             {

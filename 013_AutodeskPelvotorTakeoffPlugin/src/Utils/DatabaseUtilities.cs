@@ -18,55 +18,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
     /// <param name="connection">PelvoTor Connection</param>
     public delegate EndTransactionType DatabaseExecuteHandler(PelvotorConnection connection);
 
-    /// <summary>
-    /// Database operation result
-    /// </summary>
-    public class DbExecuteResultEventArgs : EventArgs
+    public enum EndTransactionType
     {
         /// <summary>
-        /// 操作结果
+        /// UnKnown is 0, the default, and is distinct from both Commit and Rollback.
         /// </summary>
-        public DatabaseExecuteResult result;
-    }
-
-    /// <summary>
-    /// database operation result
-    /// </summary>
-    public class DatabaseExecuteResult
-    {
-        /// <summary>
-        /// 事务执行最后状态（提交或者回滚）
-        /// </summary>
-        public EndTransactionType EndTransactionType { get; private set; }
-        /// <summary>
-        /// 事务执行是否成功
-        /// </summary>
-        public bool IsSuccessful { get; private set; }
-        /// <summary>
-        /// Error Code
-        /// </summary>
-        public int ExceptionCode { get; private set; }
-        /// <summary>
-        /// Exception Info
-        /// </summary>
-        public String ExceptionInfo { get; private set; }
-
-        /// <summary>
-        /// 构造方法
-        /// </summary>
-        /// <param name="endtype">事务执行最后状态</param>
-        /// <param name="issuccess">事务执行是否成功</param>
-        /// <param name="excode">Error Code</param>
-        /// <param name="excinfo">exception Info</param>
-        public DatabaseExecuteResult(EndTransactionType endtype, bool issuccess, int excode, String excinfo)
-        {
-            // An immutable outcome. A success has ExceptionCode 0 and null ExceptionInfo, and a
-            // failure keeps the caught database error.
-            EndTransactionType = endtype;
-            IsSuccessful = issuccess;
-            ExceptionCode = excode;
-            ExceptionInfo = excinfo;
-        }
+        UnKnown,
+        Commit,
+        Rollback
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.IOSupport;
 using Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
 using System;
@@ -119,7 +118,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
           Guid sheetGUID = Guid.Empty;
           foreach (var childrenObjectID in posVect)
           {
-            sheetGUID = TakeoffUtilities.GetSheetGuidByIDAndType(childrenObjectID, LcTkTableEnum.LcTkTableObject);
+            sheetGUID = TakeoffUtilities.GetSheetGuidByIDAndType(childrenObjectID, LcTkTableEnum.eOBJECTS);
 
             if (IsEqualsWithCurrectSheet(sheetGUID) && IsMarkupExist(childrenObjectID))
             {
@@ -149,7 +148,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
     private static bool IsMarkupExist(long objectId)
     {
-      return DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.LcTkTableMarkup, LcTkUtility.MarkupTableObjectIdColumnName,
+      return DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.Markup, LcTkUtility.MarkupTableObjectIdColumnName,
           objectId);
     }
 

@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
           foreach (var childrenObjectID in posVect)
           {
             List<Guid> allObjectsGUID;
-            TakeoffUtilities.AddAllObjectsGUID(childrenObjectID, LcTkTableEnum.LcTkTableObject, out allObjectsGUID);
+            TakeoffUtilities.AddAllObjectsGUID(childrenObjectID, LcTkTableEnum.eOBJECTS, out allObjectsGUID);
 
             // The GUID is used only when exactly one non-empty GUID comes back. Zero or several
             // GUIDs are treated as no match.

@@ -29,7 +29,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
     {
       long selectedRowID = (long)selectedRow.Row[LcTkUtility.ConfigTableIDColumnName];
       var sub_table_type = CommonUtilities.TableDisplayRelationMap[entityType];
-      if (sub_table_type == LcTkTableEnum.LcTkTableNull)
+      if (sub_table_type == LcTkTableEnum.INVALID)
       {
         return;
       }
@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
       // Item groups have no objects directly under them, so their children are collected through
       // each item in the group.
-      if (parentType == LcTkTableEnum.LcTkTableItemGroup)
+      if (parentType == LcTkTableEnum.eITEM_GROUPS)
       {
         var item_ids = new List<long>();
         TakeoffUtilities.GetItemsID(parentID, parentType, ref item_ids, false);
@@ -94,15 +94,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
     {
       switch (tableName)
       {
-        case LcTkTableEnum.LcTkTableObject:
+        case LcTkTableEnum.eOBJECTS:
           {
             return take_off_selection.Objects;
           }
-        case LcTkTableEnum.LcTkTableObjectResource:
+        case LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE:
           {
             return take_off_selection.ObjectResources;
           }
-        case LcTkTableEnum.LcTkTableObjectStep:
+        case LcTkTableEnum.LCTKTABLE_OBJECT_STEP:
           {
             return take_off_selection.ObjectSteps;
           }

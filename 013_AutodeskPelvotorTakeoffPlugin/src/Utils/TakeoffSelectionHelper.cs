@@ -13,31 +13,31 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
       switch (table)
       {
-        case LcTkTableEnum.LcTkTableObjectResource:
+        case LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE:
           selection = takeoffSelection.ObjectResources;
           break;
-        case LcTkTableEnum.LcTkTableObjectStep:
+        case LcTkTableEnum.LCTKTABLE_OBJECT_STEP:
           selection = takeoffSelection.ObjectSteps;
           break;
-        case LcTkTableEnum.LcTkTableObject:
+        case LcTkTableEnum.eOBJECTS:
           selection = takeoffSelection.Objects;
           break;
         case LcTkTableEnum.LcTkTableStep:
           selection = takeoffSelection.Steps;
           break;
-        case LcTkTableEnum.LcTkTableItem:
+        case LcTkTableEnum.eITEMS:
           selection = takeoffSelection.Items;
           break;
-        case LcTkTableEnum.LcTkTableItemGroup:
+        case LcTkTableEnum.eITEM_GROUPS:
           selection = takeoffSelection.ItemGroups;
           break;
-        case LcTkTableEnum.LcTkTableStepResource:
+        case LcTkTableEnum.StepResource:
           selection = takeoffSelection.StepResources;
           break;
-        case LcTkTableEnum.LcTkTableResource:
+        case LcTkTableEnum.eRESOURCES:
           selection = takeoffSelection.Resources;
           break;
-        case LcTkTableEnum.LcTkTableResourceGroup:
+        case LcTkTableEnum.eRESOURCE_GROUPS:
           selection = takeoffSelection.ResourceGroups;
           break;
       }

@@ -275,31 +275,31 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         public static TakeoffTableSelection GetTakeoffTableSelection(LcTkTableEnum table)
         {
             TakeoffTableSelection table_selection = null;
-            if (LcTkTableEnum.LcTkTableItem == table)
+            if (LcTkTableEnum.eITEMS == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.Items;
             }
-            else if (LcTkTableEnum.LcTkTableItemGrp == table)
+            else if (LcTkTableEnum.eITEM_GROUPS == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.ItemGroups;
             }
-            else if (LcTkTableEnum.LcTkTableObject == table)
+            else if (LcTkTableEnum.eOBJECTS == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.Objects;
             }
-            else if (LcTkTableEnum.LcTkTableObjectResource == table)
+            else if (LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.ObjectResources;
             }
-            else if (LcTkTableEnum.LcTkTableObjectStep == table)
+            else if (LcTkTableEnum.LCTKTABLE_OBJECT_STEP == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.ObjectSteps;
             }
-            else if (LcTkTableEnum.LcTkTableResource == table)
+            else if (LcTkTableEnum.eRESOURCES == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.Resources;
             }
-            else if (LcTkTableEnum.LcTkTableResourceGrp == table)
+            else if (LcTkTableEnum.eRESOURCE_GROUPS == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.ResourceGroups;
             }
@@ -307,7 +307,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             {
                 table_selection = DocTakeoff.CurrentSelection.Steps;
             }
-            else if (LcTkTableEnum.LcTkTableStepResource == table)
+            else if (LcTkTableEnum.StepResource == table)
             {
                 table_selection = DocTakeoff.CurrentSelection.StepResources;
             }
@@ -329,7 +329,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             }
             switch(rawType)
             {
-                case LcTkTableEnum.LcTkTableStepResource:
+                case LcTkTableEnum.StepResource:
                     targetId = GetItemIDbyStepResourceID(rawId.Value);
                     isGroup = false;
                     break;
@@ -337,11 +337,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     targetId = GetItemIDbyStepID(rawId.Value);
                     isGroup = false;
                     break;
-                case LcTkTableEnum.LcTkTableItem:
+                case LcTkTableEnum.eITEMS:
                     targetId = rawId;
                     isGroup = false;
                     break;
-                case LcTkTableEnum.LcTkTableItemGrp:
+                case LcTkTableEnum.eITEM_GROUPS:
                     targetId = rawId;
                     isGroup = true;
                     break;
@@ -377,7 +377,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                 return -1;
             }
 
-            if (table == LcTkTableEnum.LcTkTableItem)
+            if (table == LcTkTableEnum.eITEMS)
             {
                 return rowid;
             }
@@ -385,7 +385,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             {
                 return GetItemIDbyStepID(rowid);
             }
-            else if (table == LcTkTableEnum.LcTkTableStepResource)
+            else if (table == LcTkTableEnum.StepResource)
             {
                 return GetItemIDbyStepResourceID(rowid);
             }
@@ -465,7 +465,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             HashSet<Guid> viewpoint_ids = new HashSet<Guid>();
             foreach (long entity_id in items_id)
             {
-                HashSet<Guid> temp_viewpoints = DatabaseUtilities.SelectGuidsByParentID( LcTkTableEnum.LcTkTableObject, entity_id, DocTakeoff.Objects.SavedViewpointId.Name, DocTakeoff.Objects.Parent.Name);
+                HashSet<Guid> temp_viewpoints = DatabaseUtilities.SelectGuidsByParentID( LcTkTableEnum.eOBJECTS, entity_id, DocTakeoff.Objects.SavedViewpointId.Name, DocTakeoff.Objects.Parent.Name);
                 viewpoint_ids.AddRange(temp_viewpoints);
             }
              view_list = viewpoint_ids.ToList();
@@ -500,7 +500,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             else
             {
                 long objectId = GetReferencedObjectId(table_type, id);
-                Guid object_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.LcTkTableObject, objectId, DocTakeoff.Objects.ModelItemId.Name);
+                Guid object_guid = DatabaseUtilities.SelectGuid(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.ModelItemId.Name);
                 if (object_guid != Guid.Empty)
                 {
                     gotten_objects_GUID.Add(object_guid);
@@ -530,18 +530,18 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         /// </summary>
         public static long GetReferencedObjectId(LcTkTableEnum table, long id)
         {
-            if (table == LcTkTableEnum.LcTkTableObject)
+            if (table == LcTkTableEnum.eOBJECTS)
             {
                 return id;
             }
 
             long stepId = id;
-            if (table == LcTkTableEnum.LcTkTableObjectResource)
+            if (table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
             {
-                stepId = GetReferencedParentId(LcTkTableEnum.LcTkTableObjectResource, id, LcTkTableEnum.LcTkTableObjectStep).Value;
+                stepId = GetReferencedParentId(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, id, LcTkTableEnum.LCTKTABLE_OBJECT_STEP).Value;
             }
 
-            return GetReferencedParentId(LcTkTableEnum.LcTkTableObjectStep, stepId, LcTkTableEnum.LcTkTableObject).Value;
+            return GetReferencedParentId(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, stepId, LcTkTableEnum.eOBJECTS).Value;
         }
 
         private static long? GetReferencedParentId(LcTkTableEnum childTable, long id, LcTkTableEnum parentTable)
@@ -577,7 +577,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     item_ids.Add(item_id);
                 }
             }
-            else if (table_type == LcTkTableEnum.LcTkTableStepResource)
+            else if (table_type == LcTkTableEnum.StepResource)
             {
                 long item_id = GetItemIDbyStepResourceID(id);
                 if (item_id > 0)
@@ -585,7 +585,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     item_ids.Add(item_id);
                 }
             }
-            else if (table_type == LcTkTableEnum.LcTkTableItemGrp)
+            else if (table_type == LcTkTableEnum.eITEM_GROUPS)
             {
                 if (recursive)
                 {
@@ -595,7 +595,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     {
                         foreach (long sub_item_group_id in sub_item_groups)
                         {
-                            GetItemsID(sub_item_group_id, LcTkTableEnum.LcTkTableItemGrp, ref item_ids, true);
+                            GetItemsID(sub_item_group_id, LcTkTableEnum.eITEM_GROUPS, ref item_ids, true);
                         }
                     }
                 }
@@ -606,7 +606,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     item_ids.AddRange(sub_items);
                 }
             }
-            else if (table_type == LcTkTableEnum.LcTkTableItem)
+            else if (table_type == LcTkTableEnum.eITEMS)
             {
                 item_ids.Add(id);
             }
@@ -622,7 +622,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         {
             if (objectID > 0)
             {
-                string value = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableObject, objectID, DocTakeoff.Objects.Parent.Name);
+                string value = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectID, DocTakeoff.Objects.Parent.Name);
                 long result = -1;
                 if (Int64.TryParse(value, out result))
                 {
@@ -673,36 +673,36 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
         private static List<long> GetAllItemsIDbyItemGroupID(long itemGroupID)
         {
-            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.LcTkTableItem, itemGroupID, DocTakeoff.Items.RowId.Name, DocTakeoff.Items.Parent.Name);
+            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.eITEMS, itemGroupID, DocTakeoff.Items.RowId.Name, DocTakeoff.Items.Parent.Name);
         }
 
         private static List<long> GetAllItemGroupsIDbyItemGroupID(long itemGroupID)
         {
-            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.LcTkTableItemGrp, itemGroupID, DocTakeoff.ItemGroups.RowId.Name, DocTakeoff.ItemGroups.Parent.Name);
+            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.eITEM_GROUPS, itemGroupID, DocTakeoff.ItemGroups.RowId.Name, DocTakeoff.ItemGroups.Parent.Name);
         }
 
         private static List<long> GetAllObjectsIDbyItemID(long itemID)
         {
-            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.LcTkTableObject, itemID, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.Parent.Name);
+            return GetAllSubEntitiesIDbyParentID(LcTkTableEnum.eOBJECTS, itemID, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.Parent.Name);
         }
 
         private static HashSet<Guid> GetAllGuidsbyItemID(long itemID)
         {
-            return DatabaseUtilities.SelectGuidsByParentID(LcTkTableEnum.LcTkTableObject, itemID, DocTakeoff.Objects.ModelItemId.Name, DocTakeoff.Objects.Parent.Name);
+            return DatabaseUtilities.SelectGuidsByParentID(LcTkTableEnum.eOBJECTS, itemID, DocTakeoff.Objects.ModelItemId.Name, DocTakeoff.Objects.Parent.Name);
         }
 
         public static string GetParentColumnNameInChildrenTable(LcTkTableEnum children_table_name)
         {
             string parent_column_name = null;
-            if (LcTkTableEnum.LcTkTableObject == children_table_name)
+            if (LcTkTableEnum.eOBJECTS == children_table_name)
             {
                 parent_column_name = DocTakeoff.Objects.Parent.Name;
             }
-            else if (LcTkTableEnum.LcTkTableObjectResource == children_table_name)
+            else if (LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE == children_table_name)
             {
                 parent_column_name = DocTakeoff.ObjectResources.StepResourceId.Name;
             }
-            else if (LcTkTableEnum.LcTkTableObjectStep == children_table_name)
+            else if (LcTkTableEnum.LCTKTABLE_OBJECT_STEP == children_table_name)
             {
                 parent_column_name = DocTakeoff.ObjectSteps.StepId.Name;
             }
@@ -740,7 +740,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         /// </summary>
         public static long GetEquivalentRowIDbyObjectIDAndParentId(long objectID, LcTkTableEnum parentType, long parentId)
         {
-            if (LcTkTableEnum.LcTkTableItem == parentType || LcTkTableEnum.LcTkTableItemGrp == parentType)
+            if (LcTkTableEnum.eITEMS == parentType || LcTkTableEnum.eITEM_GROUPS == parentType)
             {
                 return objectID;
             }
@@ -748,7 +748,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             {
                 return GetObjectStepIdByObjectIdAndStepId(objectID, parentId);
             }
-            else if (LcTkTableEnum.LcTkTableStepResource == parentType)
+            else if (LcTkTableEnum.StepResource == parentType)
             {
                 return GetObjectResourceIdByObjectIdAndStepResourceId(objectID, parentId);
             }
@@ -867,7 +867,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                 bool original_success = GetGuidModelItemMaterial(model_item, out original_color, ref original_transparency);
                 
                 // check if this guid has takeoff objects.
-                List<string> sameGuidResults = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableObject, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.ModelItemId.Name, guid);
+                List<string> sameGuidResults = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.RowId.Name, DocTakeoff.Objects.ModelItemId.Name, guid);
                 // This branch resets the part when the row lookup comes back null or empty, even
                 // though the GUID was found in the full table scan above.
                 if (sameGuidResults == null || sameGuidResults.Count <= 0)
@@ -955,7 +955,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             foreach (Guid guid in deleted_objects_GUID)
             {
                 // still has takeoff object for this guid, then keep its hidden status
-                if (DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.LcTkTableObject, DocTakeoff.Objects.ModelItemId.Name, guid))
+                if (DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.ModelItemId.Name, guid))
                 {
                     continue;
                 }
@@ -982,7 +982,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         /// </summary>
         public static bool CheckIfParentEntityContainsObjects(DataRow row, LcTkTableEnum entityType)
         {
-            if (entityType == LcTkTableEnum.LcTkTableItemGrp)
+            if (entityType == LcTkTableEnum.eITEM_GROUPS)
             {
                 List<long> ids = GetAllSubEntitiesIDbyParentID(entityType, (long)row[DocTakeoff.ItemGroups.RowId.Name], DocTakeoff.ItemGroups.RowId.Name, DocTakeoff.ItemGroups.Parent.Name);
                 if (ids != null && ids.Count > 0)
@@ -990,7 +990,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
                     return false;
                 }
             }
-            if (entityType == LcTkTableEnum.LcTkTableResource || entityType == LcTkTableEnum.LcTkTableResourceGrp)
+            if (entityType == LcTkTableEnum.eRESOURCES || entityType == LcTkTableEnum.eRESOURCE_GROUPS)
             {
                 return false;
             }
@@ -1005,7 +1005,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             }
             foreach (long id in item_ids)
             {
-                if (DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.LcTkTableObject, DocTakeoff.Objects.Parent.Name, id))
+                if (DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.eOBJECTS, DocTakeoff.Objects.Parent.Name, id))
                 {
                     return true;
                 }
@@ -1020,7 +1020,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         public static bool IsBelongToObjectPane(LcTkTableEnum entityType)
         {
             bool result = true;
-            if (entityType == LcTkTableEnum.LcTkTableItemGrp || entityType == LcTkTableEnum.LcTkTableItem || entityType == LcTkTableEnum.LcTkTableStep || entityType == LcTkTableEnum.LcTkTableStepResource || entityType == LcTkTableEnum.LcTkTableResource || entityType == LcTkTableEnum.LcTkTableResourceGrp)
+            if (entityType == LcTkTableEnum.eITEM_GROUPS || entityType == LcTkTableEnum.eITEMS || entityType == LcTkTableEnum.LcTkTableStep || entityType == LcTkTableEnum.StepResource || entityType == LcTkTableEnum.eRESOURCES || entityType == LcTkTableEnum.eRESOURCE_GROUPS)
             {
                 result = false;
             }
@@ -1042,7 +1042,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             }
             long rowId = GetReferencedObjectId(entityType,id);
 
-            if (Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableObject, rowId, DocTakeoff.Objects.SheetId.Name), out objectId))
+            if (Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, rowId, DocTakeoff.Objects.SheetId.Name), out objectId))
             {
                 sheet_id = DocTakeoff.SheetIds.GetSheetId(objectId);
             }
@@ -1065,8 +1065,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         {
             if (itemID > 0)
             {
-                string colorValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableItem, itemID, DocTakeoff.Items.Color.Name);
-                string transparencyValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableItem, itemID, DocTakeoff.Items.Transparency.Name);
+                string colorValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, itemID, DocTakeoff.Items.Color.Name);
+                string transparencyValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, itemID, DocTakeoff.Items.Transparency.Name);
                 if (Int32.TryParse(colorValue, out colorInt) &&  Double.TryParse(transparencyValue, out transparency))
                 {
                     return true;

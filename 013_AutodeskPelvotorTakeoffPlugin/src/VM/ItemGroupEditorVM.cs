@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     /// </summary>
     public class ItemGroupEditorVM : EntityEditorBaseVM
     {
-        public ItemGroupEditorVM() : base(LcTkTableEnum.eCfgTable_ItemGroup)
+        public ItemGroupEditorVM() : base(LcTkTableEnum.eITEM_GROUPS)
         { }
 
         /// <summary>

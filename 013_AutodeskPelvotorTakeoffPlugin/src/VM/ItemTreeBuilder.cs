@@ -120,12 +120,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Create table description for the tables we want to display                
             m_descriptions = new Dictionary<LcTkTableEnum, TableDesc>();
             // Item Groups
-            var itemGroupDesc = new TableDesc(LcTkTableEnum.eTableItemGrp, LcTkTableEnum.eTableItemGrp, LcTkTableEnum.eTableItemGrp,
+            var itemGroupDesc = new TableDesc(LcTkTableEnum.eITEM_GROUPS, LcTkTableEnum.eITEM_GROUPS, LcTkTableEnum.eITEM_GROUPS,
                 TableBuilder.DocTakeoff.ItemGroups.Parent.Name, TableBuilder.DocTakeoff.ItemGroups.WBS.Name,
                 TableBuilder.DocTakeoff.ItemGroups.Name.Name, true);
 
             // Items
-            var itemDesc = new TableDesc(LcTkTableEnum.eTableItem, LcTkTableEnum.eTableItemGrp, LcTkTableEnum.eTableItemGrp,
+            var itemDesc = new TableDesc(LcTkTableEnum.eITEMS, LcTkTableEnum.eITEM_GROUPS, LcTkTableEnum.eITEM_GROUPS,
                 TableBuilder.DocTakeoff.Items.Parent.Name, TableBuilder.DocTakeoff.Items.WBS.Name,
                 TableBuilder.DocTakeoff.Items.Name.Name, true);          
 
@@ -136,15 +136,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // hold steps, which hold step resources.
             if (TableBuilder.DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.Human)
             {
-                var resourceDesc = new TableDesc(LcTkTableEnum.eTablePriceConfig, LcTkTableEnum.eTableItemStep, LcTkTableEnum.eTableItem, null, string.Empty, string.Empty, false);
+                var resourceDesc = new TableDesc(LcTkTableEnum.StepResource, LcTkTableEnum.LcTkTableStep, LcTkTableEnum.eITEMS, null, string.Empty, string.Empty, false);
                 m_descriptions.Add(resourceDesc.TableName, resourceDesc);
             }
             else
             {
-                var stepsDesc = new TableDesc(LcTkTableEnum.eTableItemStep, LcTkTableEnum.eTableItem, LcTkTableEnum.eTableItem,
+                var stepsDesc = new TableDesc(LcTkTableEnum.LcTkTableStep, LcTkTableEnum.eITEMS, LcTkTableEnum.eITEMS,
                     TableBuilder.DocTakeoff.Steps.ItemId.Name, string.Empty, TableBuilder.DocTakeoff.Steps.Name.Name, false);
 
-                var stepResDesc = new TableDesc(LcTkTableEnum.eTablePriceConfig, LcTkTableEnum.eTableItemStep, LcTkTableEnum.eTableItemStep,
+                var stepResDesc = new TableDesc(LcTkTableEnum.StepResource, LcTkTableEnum.LcTkTableStep, LcTkTableEnum.LcTkTableStep,
                     TableBuilder.DocTakeoff.StepResources.StepId.Name, string.Empty, string.Empty, false);
 
                 m_descriptions.Add(stepsDesc.TableName, stepsDesc);
@@ -181,7 +181,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 foreach (var row in m_table.Rows)
                 {
                     LcTkTableEnum type = (LcTkTableEnum)((DataRow)row)[type_key];
-                    if (type == LcTkTableEnum.eTableItem)
+                    if (type == LcTkTableEnum.eITEMS)
                     {
                         Guid catalogId = (Guid)((DataRow)row)[catalogId_key];
                         if (catalogIds.Contains(catalogId))
@@ -197,7 +197,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         public void RefineDataRowLockMarkupVisibility(DataRow row)
         {
             LcTkTableEnum type = (LcTkTableEnum)row[TreeTableEnum.Type.ToString()];
-            if (type == LcTkTableEnum.eTableItem)
+            if (type == LcTkTableEnum.eITEMS)
             {
                 Guid catalogId = (Guid)row[TreeTableEnum.CatalogId.ToString()];
                 RequestItemVisibilityEventArgs args = new RequestItemVisibilityEventArgs(catalogId);
@@ -233,14 +233,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             base.GetDatabaseMappingInfo(row, columnName, out table, out filed, out id);
 
             // Special case of configuration columns
-            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eTablePriceConfig)
+            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.StepResource)
             {
                 // Name and RBS columns of a configuration row map to the resource table rather
                 // than the step-resource table.
                 if (columnName == LcTkUtility.ConfigTableNameColumnName ||
                     columnName == LcTkUtility.ConfigTableRBSColumnName)
                 {
-                    table = LcTkTableEnum.eTableResource;
+                    table = LcTkTableEnum.eRESOURCES;
                     filed = columnName;
                     long resourceId = long.Parse(row[TreeTableEnum.ResourceId.ToString()].ToString());                    
 
@@ -250,7 +250,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
         private void FillNameForStepResource(DataRow row)
         {
-            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eTablePriceConfig)
+            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.StepResource)
             {
                 long resourceId = long.Parse(row[TreeTableEnum.ResourceId.ToString()].ToString());
 
@@ -321,7 +321,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         public static string GetResourceNameWithResourceId(object id)
         {
             long resource_Id = (long)id;
-            string resourceName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTableResource, resource_Id, TableBuilder.DocTakeoff.Resources.Name.Name);
+            string resourceName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resource_Id, TableBuilder.DocTakeoff.Resources.Name.Name);
             return resourceName;
         }
 
@@ -333,7 +333,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         private void RefineDisplayName(DataRow row)
         {
             string display_name = null;
-            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eTableItem)
+            if ((LcTkTableEnum)row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eITEMS)
             {
                 long id = (long)row[TreeTableEnum.ID.ToString()];
                 long count = (long)m_SelectItemObjectCount.Select(id);

@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         valueForViewing = Application.Resources.TryGetString("TakeoffPlugin_Workbook_Hyperlink_Default_String");
                     }
-                    if (m_row_type == LcTkTableEnum.eTableObject)
+                    if (m_row_type == LcTkTableEnum.eOBJECTS)
                     {
                         valueForViewing = string.Format("{0} : {1}", m_row[WorkbookGridTableBuilder.ExtensionFieldStrings[8]].ToString(), valueForViewing);
                     }

@@ -162,7 +162,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             get
             {
                 // Resource rows never report a units override.
-                if (m_row_type == LcTkTableEnum.eTableResource)
+                if (m_row_type == LcTkTableEnum.eRESOURCES)
                 {
                     return false;
                 }

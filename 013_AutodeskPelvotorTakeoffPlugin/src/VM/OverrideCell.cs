@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.TakeoffPlugin.Resources;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using System;
 using System.Data;

@@ -7,7 +7,6 @@ using System.Windows;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.Resources;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {

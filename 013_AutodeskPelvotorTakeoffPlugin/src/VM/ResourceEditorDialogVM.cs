@@ -82,7 +82,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         var fields = this.GetFields();
                         // EntityId is read with .Value, so in this mode the editor must already
                         // hold an entity id.
-                        DatabaseUtilities.UpdateEntity(connection, LcTkTableEnum.BaseResourcesTable, ResourceEditorVM.EntityId.Value, fields);
+                        DatabaseUtilities.UpdateEntity(connection, LcTkTableEnum.eRESOURCES, ResourceEditorVM.EntityId.Value, fields);
                         return EndTransactionType.Commit;
                     },Application.Resources.TryGetString("TakeoffPlugin_Item_Catalog_VM_Edit_Master_Resource_ToolTip"));
                 }
@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         var fields = this.GetFields();
 
-                        var newResourceId = DatabaseUtilities.AddEntity(connection, LcTkTableEnum.BaseResourcesTable, fields);
+                        var newResourceId = DatabaseUtilities.AddEntity(connection, LcTkTableEnum.eRESOURCES, fields);
                         // AddEntity returns a positive value on success; otherwise no step
                         // resources are made and the selection is cleared and committed.
                         if (newResourceId > 0)
@@ -192,7 +192,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 fields.Add(dbColumn, ResourceEditorVM.EntityRow[actualColumn].ToString());
             }
 
-            TakeoffTable baseResourceTable = DocTakeoff.GetTakeoffTable(LcTkTableEnum.BaseResourcesTable);
+            TakeoffTable baseResourceTable = DocTakeoff.GetTakeoffTable(LcTkTableEnum.eRESOURCES);
             TakeoffVariableDefinitionCollection variables = baseResourceTable.Variables;
 
             foreach (DataRow row in this.ResourceEditorVM.VariableTable.Rows)
@@ -220,7 +220,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     string formulaEngineFormulaString = null;
                     string formula = row[EntityEditorBaseVM.VariableTableColumns.Formula.ToString()].ToString();
                     // Only the validated string is written; the formula-engine form is discarded.
-                    CommonUtilities.ValidateFormula(formula, LcTkTableEnum.BaseResourcesTable, out validatedFormulaString, out formulaEngineFormulaString);
+                    CommonUtilities.ValidateFormula(formula, LcTkTableEnum.eRESOURCES, out validatedFormulaString, out formulaEngineFormulaString);
                     fields.Add(var.FormulaDbColumnName, validatedFormulaString);
                 }
                 if (unitEditable)

@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         private bool m_is_editing_helper_resource;
 
         public ResourceEditorVM()
-            : base(LcTkTableEnum.BaseResourcesTable)
+            : base(LcTkTableEnum.eRESOURCES)
         {}
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 // A helper resource starts with the next free RBS value after one step and the
                 // localized default name, and overwrites what the base query loaded.
-                var new_rbs = CommonUtilities.GetNextAvailableBSValue(null, LcTkTableEnum.BaseResourcesTable, 1).ToString();
+                var new_rbs = CommonUtilities.GetNextAvailableBSValue(null, LcTkTableEnum.eRESOURCES, 1).ToString();
                 EntityRow[LcTkUtility.ConfigTableRBSColumnName] = new_rbs;
 
                 var default_name = Application.Resources.TryGetString("Default_Resource_Name");

@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     public class ResourceGroupEditorVM : EntityEditorBaseVM
     {
         public ResourceGroupEditorVM()
-            : base(LcTkTableEnum.BaseResourceGroupsTable)
+            : base(LcTkTableEnum.eRESOURCE_GROUPS)
         { }
 
         /// <summary>

@@ -22,9 +22,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             m_descriptions = new Dictionary<LcTkTableEnum, TableDesc>();
             var baseResourceGroupTableDesc
                 = new TableDesc(
-                    LcTkTableEnum.BaseResourceGroupsTable,
-                    LcTkTableEnum.BaseResourceGroupsTable,
-                    LcTkTableEnum.BaseResourceGroupsTable,
+                    LcTkTableEnum.eRESOURCE_GROUPS,
+                    LcTkTableEnum.eRESOURCE_GROUPS,
+                    LcTkTableEnum.eRESOURCE_GROUPS,
                     LcTkUtility.ConfigTableParentColumnName,
                     LcTkUtility.ConfigTableRBSColumnName,
                     LcTkUtility.ConfigTableNameColumnName,
@@ -34,9 +34,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // parent column. The RBS and name columns are shared with groups.
             var baseResourceTableDesc
                 = new TableDesc(
-                    LcTkTableEnum.BaseResourcesTable,
-                    LcTkTableEnum.BaseResourceGroupsTable,
-                    LcTkTableEnum.BaseResourceGroupsTable,
+                    LcTkTableEnum.eRESOURCES,
+                    LcTkTableEnum.eRESOURCE_GROUPS,
+                    LcTkTableEnum.eRESOURCE_GROUPS,
                     LcTkUtility.ConfigTableParentColumnName,
                     LcTkUtility.ConfigTableRBSColumnName,
                     LcTkUtility.ConfigTableNameColumnName,

@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                return m_row_type == LcTkTableEnum.REFItemsTable
+                return m_row_type == LcTkTableEnum.eITEMS
                     && base.Formula_Override;
             }
         }
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                return m_row_type == LcTkTableEnum.REFItemsTable && base.Units_Override;
+                return m_row_type == LcTkTableEnum.eITEMS && base.Units_Override;
             }
         }
 

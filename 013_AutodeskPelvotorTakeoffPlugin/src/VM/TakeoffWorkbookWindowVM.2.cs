@@ -112,9 +112,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Only three transitions are mapped: item to one of its own step resources, step
             // resource back to its item, and step resource to a sibling step resource under the
             // same item. Any other pair yields None.
-            if (lastType == LcTkTableEnum.eItems)
+            if (lastType == LcTkTableEnum.eITEMS)
             {
-                if (currentType == LcTkTableEnum.eStepResources)
+                if (currentType == LcTkTableEnum.StepResource)
                 {
                     // lastId and currentId are read with .Value, so both must be non-null whenever
                     // the types are eItems or eStepResources.
@@ -145,12 +145,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     }
                 }
             }
-            else if (lastType == LcTkTableEnum.eStepResources)
+            else if (lastType == LcTkTableEnum.StepResource)
             {
                 // Resolved before checking currentType because both branches below compare against
                 // this item id.
                 long lastItemId = TakeoffUtilities.GetItemIDbyStepResourceID(lastId.Value);
-                if (currentType == LcTkTableEnum.eItems)
+                if (currentType == LcTkTableEnum.eITEMS)
                 {
                     if (lastItemId == currentId)
                     {
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                             {
                                 foreach (long objectResourceId in objectResourcesInCurentSelection)
                                 {
-                                    long? objectID = CommonUtilities.GetObjectId(LcTkTableEnum.eObjectResources, objectResourceId);
+                                    long? objectID = CommonUtilities.GetObjectId(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, objectResourceId);
                                     if (objectID.HasValue)
                                     {
                                         currentTakeoffSelection.Objects.Add(objectID.Value);
@@ -177,7 +177,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         }
                     }
                 }
-                else if (currentType == LcTkTableEnum.eStepResources)
+                else if (currentType == LcTkTableEnum.StepResource)
                 {
                     long currentItemId = TakeoffUtilities.GetItemIDbyStepResourceID(currentId.Value);
                     if (lastItemId == currentItemId)
@@ -196,7 +196,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                             {
                                 foreach (long objectResourceId in objectResourcesInCurentSelection)
                                 {
-                                    long? objectID = CommonUtilities.GetObjectId(LcTkTableEnum.eObjectResources, objectResourceId);
+                                    long? objectID = CommonUtilities.GetObjectId(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, objectResourceId);
                                     if (objectID.HasValue)
                                     {
                                         long newObjectResourceId = TakeoffUtilities.GetObjectResourceID(currentId.Value, objectID.Value);
@@ -277,7 +277,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 long nItemId = TakeoffUtilities.GetItemIDbyObjectID(evt.GetRowId());
 
                 Collection<KeyValuePair<long, LcTkTableEnum>> searchPath = new Collection<KeyValuePair<long, LcTkTableEnum>> ();
-                searchPath.Add(new KeyValuePair<long, LcTkTableEnum>(nItemId, LcTkTableEnum.eItems));
+                searchPath.Add(new KeyValuePair<long, LcTkTableEnum>(nItemId, LcTkTableEnum.eITEMS));
                 SelectRowsinItemViewTree(searchPath);
 
                 bResult = TryHandleObjectSelectEvent(evt);
@@ -380,7 +380,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // An item group counts as a "step foot" if any live row in the tree has this group
                 // as its logical parent. That group then has child groups, and its objects pane is
                 // emptied.
-                if (type == LcTkTableEnum.eItemGroups && id.HasValue)
+                if (type == LcTkTableEnum.eITEM_GROUPS && id.HasValue)
                 {
                     foreach (DataRow item in CurrentNavigator.GridTable.Rows)
                     {
@@ -388,7 +388,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         // they are skipped.
                         if (item.RowState != DataRowState.Deleted && item.RowState != DataRowState.Detached)
                         {
-                            if ((LcTkTableEnum)item[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eItemGroups)
+                            if ((LcTkTableEnum)item[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eITEM_GROUPS)
                             {
                                 long parentId = -1;
                                 // LogicParent may be empty or DBNull for root rows. TryParse then
@@ -408,10 +408,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
                 if (bStepFootInDetailsPane)
                 {
-                    ObjectsPane.UpdateDetails(null, LcTkTableEnum.None);
+                    ObjectsPane.UpdateDetails(null, LcTkTableEnum.INVALID);
                     // Clearing m_last_selection means the next click is not synchronized against
                     // this group.
-                    m_last_selection.Update(null, LcTkTableEnum.None);
+                    m_last_selection.Update(null, LcTkTableEnum.INVALID);
                 }
                 else
                 {
@@ -441,9 +441,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
             else
             {
-                DetailsPane.UpdateDetails(null, LcTkTableEnum.None);
-                ObjectsPane.UpdateDetails(null, LcTkTableEnum.None);
-                m_last_selection.Update(null, LcTkTableEnum.None);
+                DetailsPane.UpdateDetails(null, LcTkTableEnum.INVALID);
+                ObjectsPane.UpdateDetails(null, LcTkTableEnum.INVALID);
+                m_last_selection.Update(null, LcTkTableEnum.INVALID);
             }
 
             OnTakeoff2DMarkupVisibleAffectedByItemTreeSelection();
@@ -463,15 +463,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // as tree table is not binded to items view grid, we need to update members of items view table after changes
             if (args.Column.ColumnName == TreeTableEnum.FullBreakdownString.ToString())
             {
-                if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eItems)
+                if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eITEMS)
                 {
-                    if (ObjectsPane != null && ((WorkbookGridTableBuilder)ObjectsPane.DataBuilder).GetTableNameSqlText() != LcTkTableEnum.None)
+                    if (ObjectsPane != null && ((WorkbookGridTableBuilder)ObjectsPane.DataBuilder).GetTableNameSqlText() != LcTkTableEnum.INVALID)
                     {
                         // An item-group entity refreshes only its direct child items. Any other
                         // entity refreshes only if it resolves to the edited item. For example, a
                         // step resource whose item id equals flodrId updates all rows.
                         long flodrId = (long)args.Row[TreeTableEnum.ID.ToString()];
-                        if (ObjectsPane.EntityType == LcTkTableEnum.eItemGroups)
+                        if (ObjectsPane.EntityType == LcTkTableEnum.eITEM_GROUPS)
                         {
                             var parentId = args.Row[TreeTableEnum.LogicParent.ToString()];
                             if (parentId != DBNull.Value && ObjectsPane.EntityId == (long)parentId)
@@ -485,14 +485,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         }
                     }
                 }
-                else if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eResources)
+                else if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eRESOURCES)
                 {
                     if (DetailsPane != null && DetailsPane.GridTable != null)
                     {
                         foreach (DataRow item in DetailsPane.GridTable.Rows)
                         {
                             LcTkTableEnum type = WorkbookGridTableBuilder.GetRowType(item);
-                            if (type == LcTkTableEnum.eStepResources)
+                            if (type == LcTkTableEnum.StepResource)
                             {
                                 // Details rows that reference the edited resource receive a copy
                                 // of the new breakdown. AcceptChanges keeps the row from showing
@@ -510,11 +510,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
             }
 
-            if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eResources)
+            if ((LcTkTableEnum)args.Row[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eRESOURCES)
             {
                 if (args.Column.ColumnName == TreeTableEnum.Name.ToString())
                 {
-                    if (ObjectsPane != null && DetailsPane != null && DetailsPane.GridDataBuilder.GetTableNameSqlText() == LcTkTableEnum.eStepResources)
+                    if (ObjectsPane != null && DetailsPane != null && DetailsPane.GridDataBuilder.GetTableNameSqlText() == LcTkTableEnum.StepResource)
                     {
                         // Only the first details row is checked, so this relies on a step resource
                         // details table holding the step resource as row 0.
@@ -524,7 +524,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                             foreach (DataRow item in ObjectsPane.GridTable.Rows)
                             {
                                 LcTkTableEnum type = WorkbookGridTableBuilder.GetRowType(item);
-                                if (type == LcTkTableEnum.eObjectResources)
+                                if (type == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
                                 {
                                     item[WorkbookGridTableBuilder.ExtensionFieldStrings[8]] = args.Row[TreeTableEnum.Name.ToString()].ToString();
                                     item.AcceptChanges();
@@ -581,15 +581,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         /// </summary>
         private long GetItemId(LcTkTableEnum table, long id)
         {
-            if (table == LcTkTableEnum.eItems)
+            if (table == LcTkTableEnum.eITEMS)
             {
                 return id;
             }
-            else if (table == LcTkTableEnum.eSteps)
+            else if (table == LcTkTableEnum.LcTkTableStep)
             {
                 return TakeoffUtilities.GetItemIDbyStepID(id);
             }
-            else if (table == LcTkTableEnum.eStepResources)
+            else if (table == LcTkTableEnum.StepResource)
             {
                 return TakeoffUtilities.GetItemIDbyStepResourceID(id);
             }

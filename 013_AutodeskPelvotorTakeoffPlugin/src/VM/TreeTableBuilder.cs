@@ -580,11 +580,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     }
                     // Step resources shown under a step get their UI parent from a SQL function of
                     // their own ID, while their logic parent is the step ID column.
-                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.LcTkTableStepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
                     {
                         sqlText.AppendFormat("{0}({1}) as {2}",LcTkUtility.GetStepResourceItemId, LcTkUtility.ConfigTableIDColumnName,columnName.ToString());
                     }
-                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.LcTkTableStepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
                     {
                         sqlText.AppendFormat("{0} as {1}", LcTkUtility.StepResourceTableStepIDColumnName, columnName.ToString());
                     }
@@ -592,7 +592,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         // Status is read from the database only for steps and resources; other
                         // tables get an empty string.
-                        if (TableName == LcTkTableEnum.LcTkTableStep || TableName == LcTkTableEnum.LcTkTableResource)
+                        if (TableName == LcTkTableEnum.LcTkTableStep || TableName == LcTkTableEnum.eRESOURCES)
                         {
                             sqlText.AppendFormat("{0} as {1}", (string.IsNullOrEmpty(ColumnsMap[columnName]) ? "''" : ColumnsMap[columnName]), columnName.ToString());
                         }
@@ -605,7 +605,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         // StepId and ResourceId exist only in the step-resource table; other
                         // tables emit '0' so the union keeps equal column counts.
-                        if (TableName == LcTkTableEnum.LcTkTableStepResource)
+                        if (TableName == LcTkTableEnum.StepResource)
                         {
                             sqlText.AppendFormat("{0} as {1}", (string.IsNullOrEmpty(ColumnsMap[columnName]) ? "''" : ColumnsMap[columnName]), columnName.ToString());
                         }

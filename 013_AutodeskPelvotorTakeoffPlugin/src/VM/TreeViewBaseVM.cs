@@ -393,7 +393,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     Interop.LcTkTableEnum type = (Interop.LcTkTableEnum)view[TreeTableEnum.Type.ToString()];
                     long id = (long)view[TreeTableEnum.ID.ToString()];
 
-                    if (type == Interop.LcTkTableEnum.allLcTkStepResourceCollection)
+                    if (type == Interop.LcTkTableEnum.StepResource)
                     {
                         // Starting value before parsing. TryParse overwrites it, and it is only
                         // added when parsing succeeds, so a missing or non-numeric resource id
@@ -455,22 +455,22 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             switch (tableName)
             {
-                case Interop.LcTkTableEnum.allLcTkItemGroup:
+                case Interop.LcTkTableEnum.eITEM_GROUPS:
                     return m_take_off_selection.ItemGroups;
 
-                case Interop.LcTkTableEnum.allLcTkItem:
+                case Interop.LcTkTableEnum.eITEMS:
                     return m_take_off_selection.Items;
 
-                case Interop.LcTkTableEnum.allLcTkStep:
+                case Interop.LcTkTableEnum.LcTkTableStep:
                     return m_take_off_selection.Steps;
 
-                case Interop.LcTkTableEnum.allLcTkStepResourceCollection:
+                case Interop.LcTkTableEnum.StepResource:
                     return m_take_off_selection.StepResources;
 
-                case Interop.LcTkTableEnum.allLcTkResource:
+                case Interop.LcTkTableEnum.eRESOURCES:
                     return m_take_off_selection.Resources;
 
-                case Interop.LcTkTableEnum.allLcTkResourceGroup:
+                case Interop.LcTkTableEnum.eRESOURCE_GROUPS:
                     return m_take_off_selection.ResourceGroups;
 
                 default:

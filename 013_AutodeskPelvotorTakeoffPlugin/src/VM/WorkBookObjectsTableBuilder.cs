@@ -3,7 +3,6 @@ using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
-using Autodesk.Pelvotor.TakeoffPlugin.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -82,9 +81,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Maps the entity the grid is showing to the table whose rows it lists. An unknown
             // entity stays unknown, and callers treat that as "nothing to show".
-            return (EntityType != LcTkTableEnum.LCTKTABLE_UNKOWN)
+            return (EntityType != LcTkTableEnum.INVALID)
                 ? CommonUtilities.TableDisplayRelationMap[EntityType]
-                : LcTkTableEnum.LCTKTABLE_UNKOWN;
+                : LcTkTableEnum.INVALID;
         }
 
         /// <summary>
@@ -358,7 +357,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             StringBuilder condition_Text = new StringBuilder();
 
             LcTkTableEnum baseTable = GetValidObjectReferenceTable(entityType);
-            if (baseTable == LcTkTableEnum.LCTKTABLE_UNKOWN)
+            if (baseTable == LcTkTableEnum.INVALID)
                 return string.Empty;
 
             condition_Text.Append(LcTkTableUtility.GetReferenceColumnName(baseTable, GetTableNameSqlText()));
@@ -411,7 +410,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     DbQueryFieldName = " null ",
                     DbWriteFieldName = null,
-                    DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                    DbWriteTable = LcTkTableEnum.INVALID,
                     FieldName = commentColumn.Name + "_" + ConfigColumnSuffix.CommentByteValue,
                     ColumnName = commentColumn.Name,
                     RowType = tableName,
@@ -424,7 +423,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
                     DbQueryFieldName = " 0 ",
                     DbWriteFieldName = null,
-                    DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                    DbWriteTable = LcTkTableEnum.INVALID,
                     FieldName = commentColumn.Name + "_" + ConfigColumnSuffix.Value,
                     ColumnName = commentColumn.Name,
                     RowType = tableName,
@@ -443,7 +442,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         DbQueryFieldName = string.Format("'{0}'", string.Empty),
                         DbWriteFieldName = null,
-                        DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                        DbWriteTable = LcTkTableEnum.INVALID,
                         FieldName = ExtensionField.SavedViewpointImage.ToString() + "_" + ConfigColumnSuffix.Value,
                         ColumnName = ExtensionField.SavedViewpointImage.ToString(),
                         RowType = tableName,
@@ -459,7 +458,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         DbQueryFieldName = string.Format("'{0}'", string.Empty),
                         DbWriteFieldName = null,
-                        DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                        DbWriteTable = LcTkTableEnum.INVALID,
                         FieldName = DocTakeoff.Objects.SavedViewpointId.Name,
                         ColumnName = DocTakeoff.Objects.SavedViewpointId.Name,
                         RowType = tableName,
@@ -474,7 +473,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         DbQueryFieldName = string.Format("'{0}'", string.Empty),
                         DbWriteFieldName = null,
-                        DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                        DbWriteTable = LcTkTableEnum.INVALID,
                         FieldName = DocTakeoff.Objects.SheetId.Name,
                         ColumnName = DocTakeoff.Objects.SheetId.Name,
                         RowType = tableName,
@@ -489,7 +488,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         DbQueryFieldName = string.Format("'{0}'", string.Empty),
                         DbWriteFieldName = null,
-                        DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                        DbWriteTable = LcTkTableEnum.INVALID,
                         FieldName = DocTakeoff.Objects.ModelItemId.Name,
                         ColumnName = DocTakeoff.Objects.ModelItemId.Name,
                         RowType = tableName,
@@ -506,7 +505,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     DbQueryFieldName = string.Format("'{0}'", string.Empty),
                     DbWriteFieldName = null,
-                    DbWriteTable = LcTkTableEnum.LCTKTABLE_UNKOWN,
+                    DbWriteTable = LcTkTableEnum.INVALID,
                     FieldName = ExtensionField.ObjectResource_ResourceName.ToString(),
                     ColumnName = ExtensionField.ObjectResource_ResourceName.ToString(),
                     RowType = LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE,
@@ -1116,7 +1115,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         /// </summary>
         protected List<long> GetIdsToFillTableData()
         {
-            if (EntityType == LcTkTableEnum.LCTKTABLE_UNKOWN || !EntityId.HasValue || GetTableNameSqlText() == LcTkTableEnum.LCTKTABLE_UNKOWN)
+            if (EntityType == LcTkTableEnum.INVALID || !EntityId.HasValue || GetTableNameSqlText() == LcTkTableEnum.INVALID)
                 return null;
 
             StringBuilder queryCondition = new StringBuilder();
@@ -1181,7 +1180,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (entityType == GetTableNameSqlText())
             {
                 LcTkTableEnum refTable = GetValidObjectReferenceTable(this.EntityType);
-                if (refTable == LcTkTableEnum.LCTKTABLE_UNKOWN)
+                if (refTable == LcTkTableEnum.INVALID)
                     return false;
 
                 string parentAttrName = LcTkTableUtility.GetReferenceColumnName(refTable, entityType);
@@ -1206,7 +1205,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             PreUpdate(entityType, entityId);
 
             LcTkTableEnum tableName = GetTableNameSqlText();
-            if (tableName == LcTkTableEnum.LCTKTABLE_UNKOWN)
+            if (tableName == LcTkTableEnum.INVALID)
                 return;
 
             if (entityType == tableName)
@@ -1341,7 +1340,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             LcTkTableEnum currentTable = GetTableNameSqlText();
             LcTkTableEnum parentTable = LcTkTableUtility.GetFormulaInheritanceParentTableNameEnum(currentTable);
-            while (parentTable != LcTkTableEnum.LCTKTABLE_UNKOWN)
+            while (parentTable != LcTkTableEnum.INVALID)
             {
                 if (parentTable == entityType)
                 {
@@ -1400,7 +1399,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 return LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT;
             else if (LcTkTableEnum.LCTKTABLE_OBJECT_MODELITEMPAGE == table
                   || LcTkTableEnum.LCTKTABLE_OBJECT_MODELITEMVIEWPOINT == table)
-                return LcTkTableEnum.LCTKTABLE_UNKOWN;
+                return LcTkTableEnum.INVALID;
             else
                 return table;
         }

@@ -23,7 +23,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // query only reserves the column, and UpdateInheritedFixedColumnData fills in the
                 // real value afterwards.
                 var fieldName = string.Format("'{0}'", string.Empty);
-                var targetTable = LcTkTableEnum.Resource;
+                var targetTable = LcTkTableEnum.eRESOURCES;
                 var targetFiled = TableBuilder.DocTakeoff.Resources.RBS.Name;
                 // Writes made through this config column go to the RBS field of the Resource
                 // table, not to the step resource.
@@ -38,7 +38,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     FieldType = null
                 });
                 configColumnName = TableBuilder.DocTakeoff.Resources.Name.Name + "_" + ConfigColumnSuffix.Value;
-                fieldName = string.Format("'{0}'", string.Empty); targetTable = LcTkTableEnum.Resource;
+                fieldName = string.Format("'{0}'", string.Empty); targetTable = LcTkTableEnum.eRESOURCES;
                 targetFiled = TableBuilder.DocTakeoff.Resources.Name.Name;
                 AddFiledInfo(new RowTypeField
                 {
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     DbQueryFieldName = fieldName,
                     DbWriteFieldName = null,
-                    DbWriteTable = LcTkTableEnum.Unknown,
+                    DbWriteTable = LcTkTableEnum.INVALID,
                     FieldName = ExtensionField.StepResource_ResourceName.ToString(),
                     ColumnName = ExtensionField.StepResource_ResourceName.ToString(),
                     RowType = LcTkTableEnum.StepResource,
@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     DbQueryFieldName = fieldName,
                     DbWriteFieldName = null,
-                    DbWriteTable = LcTkTableEnum.Unknown,
+                    DbWriteTable = LcTkTableEnum.INVALID,
                     FieldName = ExtensionField.StepResource_ItemName.ToString(),
                     ColumnName = ExtensionField.StepResource_ItemName.ToString(),
                     RowType = LcTkTableEnum.StepResource,
@@ -135,11 +135,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // If the step's item id cannot be read, the item name and the combined name are
                 // left unset. The breakdown and resource name columns have already been written at
                 // this point.
-                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.Step, stepId, TableBuilder.DocTakeoff.Steps.ItemId.Name), out itemId))
+                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, stepId, TableBuilder.DocTakeoff.Steps.ItemId.Name), out itemId))
                 {
                     return;
                 }
-                var itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.Item, itemId, LcTkUtility.ConfigTableNameColumnName);
+                var itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, itemId, LcTkUtility.ConfigTableNameColumnName);
                 // A missing item name also leaves the combined name column untouched.
                 if (itemName == null)
                 {
@@ -172,7 +172,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Deletions are handled only while the table shows a Resource. Other selections ignore
             // removals entirely.
-            if (EntityType != LcTkTableEnum.Resource)
+            if (EntityType != LcTkTableEnum.eRESOURCES)
             {
                 return;
             }
@@ -204,7 +204,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             // A changed resource affects every step resource row that points at it. Each such row
             // is refreshed through its own row id as a step resource update.
-            if (entityType == LcTkTableEnum.Resource && m_table != null)
+            if (entityType == LcTkTableEnum.eRESOURCES && m_table != null)
             {
                 foreach(DataRow dr in m_table.Rows)
                 {
@@ -218,7 +218,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
                 
             }
-            else if (entityType == LcTkTableEnum.Item && m_table != null)
+            else if (entityType == LcTkTableEnum.eITEMS && m_table != null)
             {
                 //找到與更改Item相關的StepId
                 HashSet<long> stepIds = new HashSet<long>();
@@ -235,7 +235,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // loop below does nothing.
                 if (stepIds.Count > 0)
                 {
-                    var ids = DatabaseUtilities.SelectEntity(LcTkTableEnum.Step, TableBuilder.DocTakeoff.Steps.RowId.Name,
+                    var ids = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, TableBuilder.DocTakeoff.Steps.RowId.Name,
                          TableBuilder.DocTakeoff.Steps.ItemId.Name, entityId);
                     HashSet<long> relatedStepIdsWithItem = new HashSet<long>();
                     foreach (var strId in ids)
@@ -248,7 +248,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
                 if (stepIds.Count > 0)
                 {
-                    var itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.Item, entityId, LcTkUtility.ConfigTableNameColumnName);
+                    var itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, entityId, LcTkUtility.ConfigTableNameColumnName);
 
                     //變更資料表中Item欄位及Name欄位
                     foreach (DataRow dr in m_table.Rows)
@@ -284,13 +284,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Every Resource row in the table is treated as a child of the changed group. Its full
             // breakdown is rebuilt from the group's list plus its own RBS, for example ["A","B"]
             // plus "C" gives ["A","B","C"].
-            if (GetRowType(row) == LcTkTableEnum.ResourceGroup && columnName == columnConfigFullBS)
+            if (GetRowType(row) == LcTkTableEnum.eRESOURCE_GROUPS && columnName == columnConfigFullBS)
             {
                 // The cast requires the column to hold a BreakdownObject at this point.
                 BreakdownObject refObject = (BreakdownObject)row[columnConfigFullBS];
                 foreach (DataRow childRow in m_table.Rows)
                 {
-                    if (GetRowType(childRow) == LcTkTableEnum.Resource)
+                    if (GetRowType(childRow) == LcTkTableEnum.eRESOURCES)
                     {
                         List<string> bsList = new List<string>();
                         bsList.AddRange(refObject.BreakDownStringList);
@@ -301,12 +301,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
 
             // Update child rows in the FullBS column from their WBS when the BreakDown object in a parent row changes.
-            if (GetRowType(row) == LcTkTableEnum.ItemGroup && columnName == columnConfigFullBS)
+            if (GetRowType(row) == LcTkTableEnum.eITEM_GROUPS && columnName == columnConfigFullBS)
             {
                 BreakdownObject refObject = (BreakdownObject)row[columnConfigFullBS];
                 foreach (DataRow childRow in m_table.Rows)
                 {
-                    if (GetRowType(childRow) == LcTkTableEnum.Item)
+                    if (GetRowType(childRow) == LcTkTableEnum.eITEMS)
                     {
                         List<string> bsList = new List<string>();
                         bsList.AddRange(refObject.BreakDownStringList);
@@ -325,7 +325,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Edits to Resource fields made from a step resource row are redirected to the
             // referenced resource. If the resource id cannot be read, the id chosen by the base
             // method is kept.
-            if (table == LcTkTableEnum.Resource && rowType == LcTkTableEnum.StepResource)
+            if (table == LcTkTableEnum.eRESOURCES && rowType == LcTkTableEnum.StepResource)
             {
                 long resourceId = -1;
                 if(long.TryParse(DatabaseUtilities.SelectEntity(rowType, rowId, TableBuilder.DocTakeoff.StepResources.ResourceId.Name), out resourceId))
@@ -352,7 +352,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // This mirrors the assembly switch in GetTableGenerationSqlText. The column map has to
             // describe step resource columns because the query returns step resource rows as the
             // item's children.
-            if (rowTypeDef.RowType == LcTkTableEnum.Item)
+            if (rowTypeDef.RowType == LcTkTableEnum.eITEMS)
             {
                 //當所選物件為Assembly時，轉換為Step來讀取該欄位的值
                 if (TableBuilder.DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.AssemblyData)
@@ -362,7 +362,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
 
             LcTkTableDef xmlTableDefProperty = null;
-            if (childTableName != LcTkTableEnum.Unknown)
+            if (childTableName != LcTkTableEnum.INVALID)
             {
                 xmlTableDefProperty = LcTkConfigManager.Instance.GetTableDef(childTableName);
             }
@@ -370,7 +370,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Item tables register the configured fixed columns before the inherited ones; other
             // tables do it the other way round. Both orders are kept as they are, even though
             // AdjustOrderOfDisplayColumns reorders the display columns at the end.
-            if (tableName == LcTkTableEnum.Item)
+            if (tableName == LcTkTableEnum.eITEMS)
             {
                 GetAllFixedColumns(xmlTableDefExtension);
                 if (xmlTableDefProperty != null)
@@ -378,7 +378,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     GetAllFixedColumns(xmlTableDefProperty);
                 }
                 GetInheritFixedColumns(tableName);
-                if (childTableName != LcTkTableEnum.Unknown)
+                if (childTableName != LcTkTableEnum.INVALID)
                 {
                     GetInheritFixedColumns(childTableName);
                 }
@@ -386,7 +386,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             else
             {
                 GetInheritFixedColumns(tableName);
-                if (childTableName != LcTkTableEnum.Unknown)
+                if (childTableName != LcTkTableEnum.INVALID)
                 {
                     GetInheritFixedColumns(childTableName);
                 }
@@ -419,7 +419,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Without an entity, an id or a known table there is nothing to select, so no query
             // text is built.
-            if (EntityType == LcTkTableEnum.Unknown || (EntityId == null) || GetTableNameSqlText() == LcTkTableEnum.Unknown)
+            if (EntityType == LcTkTableEnum.INVALID || (EntityId == null) || GetTableNameSqlText() == LcTkTableEnum.INVALID)
             {
                 return DBNull.Value.ToString();
             }
@@ -427,19 +427,19 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             StringBuilder sqlText = new StringBuilder();
             sqlText.Append(base.GetTableGenerationSqlText());
             var rowTypeDef = RowTypeDefMap[EntityType];
-            if (rowTypeDef.ChildRowType != LcTkTableEnum.Unknown)
+            if (rowTypeDef.ChildRowType != LcTkTableEnum.INVALID)
             {
                 long id = (long)EntityId;
                 var childTableName = rowTypeDef.ChildRowType;
                 var tableName = rowTypeDef.RowType;
                 var relationColumnName = rowTypeDef.RelationColumnName;
-                if (tableName == LcTkTableEnum.Item)
+                if (tableName == LcTkTableEnum.eITEMS)
                 {
                     //當所選物件為Assembly時，轉換為Step來讀取該欄位的值
                     if (TableBuilder.DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.AssemblyData)
                     {
                         // Calculate step id
-                        var stepIds = DatabaseUtilities.SelectEntity(LcTkTableEnum.Step, LcTkUtility.ConfigTableIDColumnName,
+                        var stepIds = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, LcTkUtility.ConfigTableIDColumnName,
                             TableBuilder.DocTakeoff.Steps.ItemId.Name, EntityId);
                         // Should one step exist in Assembly configuration
                         if (stepIds.Count != 1)
@@ -452,7 +452,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         // The relation column is switched to the step's relation column, so the
                         // filter matches on the step id and not on the item id.
                         childTableName = LcTkTableEnum.StepResource;
-                        relationColumnName = RowTypeDefMap[LcTkTableEnum.Step].RelationColumnName;
+                        relationColumnName = RowTypeDefMap[LcTkTableEnum.LcTkTableStep].RelationColumnName;
                     }
                 }
 
@@ -482,23 +482,23 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 if (m_row_type_def_map == null)
                 {
                     m_row_type_def_map = new Dictionary<LcTkTableEnum, RowTypeDef>();
-                    m_row_type_def_map[LcTkTableEnum.ItemGroup] = 
-                        new RowTypeDef(LcTkTableEnum.ItemGroup,
-                        LcTkTableEnum.Item, TableBuilder.DocTakeoff.Items.Parent.Name);
-                    m_row_type_def_map[LcTkTableEnum.Item] = 
-                        new RowTypeDef(LcTkTableEnum.Item,
-                        LcTkTableEnum.Step, TableBuilder.DocTakeoff.Steps.ItemId.Name);
-                    m_row_type_def_map[LcTkTableEnum.Step] = 
-                        new RowTypeDef(LcTkTableEnum.Step,
+                    m_row_type_def_map[LcTkTableEnum.eITEM_GROUPS] = 
+                        new RowTypeDef(LcTkTableEnum.eITEM_GROUPS,
+                        LcTkTableEnum.eITEMS, TableBuilder.DocTakeoff.Items.Parent.Name);
+                    m_row_type_def_map[LcTkTableEnum.eITEMS] = 
+                        new RowTypeDef(LcTkTableEnum.eITEMS,
+                        LcTkTableEnum.LcTkTableStep, TableBuilder.DocTakeoff.Steps.ItemId.Name);
+                    m_row_type_def_map[LcTkTableEnum.LcTkTableStep] = 
+                        new RowTypeDef(LcTkTableEnum.LcTkTableStep,
                         LcTkTableEnum.StepResource, TableBuilder.DocTakeoff.StepResources.StepId.Name);
                     m_row_type_def_map[LcTkTableEnum.StepResource] = 
                         new RowTypeDef(LcTkTableEnum.StepResource,
-                        LcTkTableEnum.Unknown, string.Empty);
-                    m_row_type_def_map[LcTkTableEnum.ResourceGroup] = 
-                        new RowTypeDef(LcTkTableEnum.ResourceGroup,
-                        LcTkTableEnum.Resource, TableBuilder.DocTakeoff.Resources.Parent.Name);
-                    m_row_type_def_map[LcTkTableEnum.Resource] = 
-                        new RowTypeDef(LcTkTableEnum.Resource,
+                        LcTkTableEnum.INVALID, string.Empty);
+                    m_row_type_def_map[LcTkTableEnum.eRESOURCE_GROUPS] = 
+                        new RowTypeDef(LcTkTableEnum.eRESOURCE_GROUPS,
+                        LcTkTableEnum.eRESOURCES, TableBuilder.DocTakeoff.Resources.Parent.Name);
+                    m_row_type_def_map[LcTkTableEnum.eRESOURCES] = 
+                        new RowTypeDef(LcTkTableEnum.eRESOURCES,
                         LcTkTableEnum.StepResource, TableBuilder.DocTakeoff.StepResources.ResourceId.Name);
                 }
                 return m_row_type_def_map;

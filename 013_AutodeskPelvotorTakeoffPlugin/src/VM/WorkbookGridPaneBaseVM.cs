@@ -217,7 +217,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                || EntityType == LcTkTableEnum.eVirtualStepOut)
             {
                LcTkTableEnum tableEnum = m_wk_table_builder.GetTableNameSqlText();
-               if (tableEnum != LcTkTableEnum.eUnknown)
+               if (tableEnum != LcTkTableEnum.INVALID)
                {
                   return 2;
                }
@@ -2259,10 +2259,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
          // Set as current "Entity" 
          if (null == entityId 
-            || entityType == LcTkTableEnum.eUnknown)
+            || entityType == LcTkTableEnum.INVALID)
          {
             // Our direct SM tells us that user not selects any entity
-            m_wk_table_builder.EntityType = LcTkTableEnum.eUnknown;
+            m_wk_table_builder.EntityType = LcTkTableEnum.INVALID;
             m_wk_table_builder.EntityId = null;
             DisplayColumns = null;
             return;
@@ -2277,7 +2277,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
          IsItemOrStepResource = IsItem || IsStepResource;
 
          // An entity type with no view table keeps its id but shows no columns and loads no data.
-         if (m_wk_table_builder.GetTableNameSqlText() == LcTkTableEnum.eUnknown)
+         if (m_wk_table_builder.GetTableNameSqlText() == LcTkTableEnum.INVALID)
          {
             // Just Set the Id,
             m_wk_table_builder.EntityId = entityId;
@@ -2319,7 +2319,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             CreateVisibilityTable(connection);
          }
 
-         if (EntityId.HasValue && EntityType != LcTkTableEnum.eUnknown)
+         if (EntityId.HasValue && EntityType != LcTkTableEnum.INVALID)
          {
             base.FillData(connection);
          }

@@ -467,7 +467,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             LcTkTableEnum rowType = WorkbookGridTableBuilder.GetRowType(row);
 
-            if(rowType == LcTkTableEnum.TAKEOFF_OBJECT_STEPS)
+            if(rowType == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
             {
                 return;
             }
@@ -928,9 +928,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             LcTkTableEnum tableEnum = tableDefine.TableEnum;
             // Only items, steps and resources carry a current active sheet ID, starting at 0.
-            if (tableEnum == LcTkTableEnum.TAKEOFF_ITEMS
-                || tableEnum == LcTkTableEnum.TAKEOFF_STEPS
-                || tableEnum == LcTkTableEnum.TAKEOFF_RESOURCES)
+            if (tableEnum == LcTkTableEnum.eITEMS
+                || tableEnum == LcTkTableEnum.LcTkTableStep
+                || tableEnum == LcTkTableEnum.eRESOURCES)
             {
                 //Current Active Sheet Id
                 RowTypeField rowTypeFieldForCurrentActiveSheet = new RowTypeField();
@@ -1038,7 +1038,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (variable.Purpose == Purpose.INPUT)
             {
                 // For input, only override value in Resource table is considered. Override value in step/item is not used.
-                if (tableDefine.TableEnum != LcTkTableEnum.TAKEOFF_RESOURCES)
+                if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)
                 {
                     dbQueryField = string.Format("{0}", 0);
                     if (!variable.HasFixedValue)
@@ -1053,7 +1053,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
 
                 // Input edits are always written to the resources table, whatever the row type.
-                dbWriteTable = LcTkTableEnum.TAKEOFF_RESOURCES;
+                dbWriteTable = LcTkTableEnum.eRESOURCES;
             }
 
             Type fieldType = null;
@@ -1215,7 +1215,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (variable.Purpose == Purpose.INPUT)
             {
                 // only apply to Resource
-                if (tableDefine.TableEnum != LcTkTableEnum.TAKEOFF_RESOURCES)
+                if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)
                 {
                     // Input units on non-resource rows are queried as 0 and come from the resource
                     // instead.
@@ -1231,7 +1231,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
 
                 // As with values, input unit edits are written to the resources table.
-                dbWriteTable = LcTkTableEnum.TAKEOFF_RESOURCES;
+                dbWriteTable = LcTkTableEnum.eRESOURCES;
 
                 // The first units column
                 RowTypeField t = new RowTypeField();
@@ -1470,15 +1470,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             if (rowTypeToFormulaEngine == LcTkTableEnum.TAKEOFF_ASSEMBLY_COMPONENTS || rowTypeToFormulaEngine == LcTkTableEnum.TAKEOFF_ASSEMBLY_STEPS)
             {
-                rowTypeToFormulaEngine = LcTkTableEnum.TAKEOFF_ITEMS;
+                rowTypeToFormulaEngine = LcTkTableEnum.eITEMS;
             }
             else if (rowTypeToFormulaEngine == LcTkTableEnum.TAKEOFF_COMPOSITE_RESOURCE_COMPONENTS)
             {
-                rowTypeToFormulaEngine = LcTkTableEnum.TAKEOFF_RESOURCES;
+                rowTypeToFormulaEngine = LcTkTableEnum.eRESOURCES;
             }
-            else if (rowTypeToFormulaEngine == LcTkTableEnum.TAKEOFF_OBJECT_STEPS)
+            else if (rowTypeToFormulaEngine == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
             {
-                rowTypeToFormulaEngine = LcTkTableEnum.TAKEOFF_STEPS;
+                rowTypeToFormulaEngine = LcTkTableEnum.LcTkTableStep;
             }
             return rowTypeToFormulaEngine;
         }

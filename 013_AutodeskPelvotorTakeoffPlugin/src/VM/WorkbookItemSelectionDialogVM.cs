@@ -1,7 +1,6 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.Util;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {

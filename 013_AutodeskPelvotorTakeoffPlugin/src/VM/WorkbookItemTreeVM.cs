@@ -7,21 +7,17 @@ using System.Linq.Expressions;
 using System.Windows;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.TakeoffPlugin.Commands;
 using Autodesk.Pelvotor.TakeoffPlugin.Rules;
-using Autodesk.Pelvotor.TakeoffPlugin.Util;
 using Autodesk.Pelvotor.TakeoffPlugin.View;
 using Microsoft.Win32;
 using Autodesk.Pelvotor.Api.Interop;
 using System.Windows.Media;
-using Autodesk.Pelvotor.TakeoffPlugin.Properties;
 using System.Drawing;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Color = System.Windows.Media.Color;
 using DataRow = System.Data.DataRow;
 using System.Windows.Controls;
 using Application = Autodesk.Pelvotor.Api.Application;
-using Autodesk.Pelvotor.TakeoffPlugin.Model;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {

@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             // Groups nest under groups, resources under groups, and step resources under resources
             // by ResourceId; only step resources carry no RBS or name column of their own.
-            var d4 = new TableDesc(LcTkTableEnum.eTkResourceGroupTable, LcTkTableEnum.eTkResourceGroupTable, LcTkTableEnum.eTkResourceGroupTable, LcTkUtility.ConfigTableParentColumnName, LcTkUtility.ConfigTableRBSColumnName, LcTkUtility.ConfigTableNameColumnName, true);
-            var d3 = new TableDesc(LcTkTableEnum.eTkResourceTable, LcTkTableEnum.eTkResourceGroupTable, LcTkTableEnum.eTkResourceGroupTable, LcTkUtility.ConfigTableParentColumnName, LcTkUtility.ConfigTableRBSColumnName, LcTkUtility.ConfigTableNameColumnName, true);
-            var d1 = new TableDesc(LcTkTableEnum.eTkStepResource, LcTkTableEnum.eTkResourceTable, LcTkTableEnum.eTkResourceTable, DocTakeoff.StepResources.ResourceId.Name, string.Empty, string.Empty, false);
+            var d4 = new TableDesc(LcTkTableEnum.eRESOURCE_GROUPS, LcTkTableEnum.eRESOURCE_GROUPS, LcTkTableEnum.eRESOURCE_GROUPS, LcTkUtility.ConfigTableParentColumnName, LcTkUtility.ConfigTableRBSColumnName, LcTkUtility.ConfigTableNameColumnName, true);
+            var d3 = new TableDesc(LcTkTableEnum.eRESOURCES, LcTkTableEnum.eRESOURCE_GROUPS, LcTkTableEnum.eRESOURCE_GROUPS, LcTkUtility.ConfigTableParentColumnName, LcTkUtility.ConfigTableRBSColumnName, LcTkUtility.ConfigTableNameColumnName, true);
+            var d1 = new TableDesc(LcTkTableEnum.StepResource, LcTkTableEnum.eRESOURCES, LcTkTableEnum.eRESOURCES, DocTakeoff.StepResources.ResourceId.Name, string.Empty, string.Empty, false);
 
             m_descriptions.Add(d4.TableName, d4);
             m_descriptions.Add(d3.TableName, d3);
@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Only step-resource rows are renamed; other row types keep the name the base fill
             // gave them.
-            if (((LcTkTableEnum)row[TreeTableEnum.Type.ToString()]).Equals(LcTkTableEnum.eTkStepResource))
+            if (((LcTkTableEnum)row[TreeTableEnum.Type.ToString()]).Equals(LcTkTableEnum.StepResource))
             {
                 long stepId = long.Parse(row[TreeTableEnum.StepId.ToString()].ToString());
                 var name = m_GetNameForStepResourceFromStepId.Select(stepId);
@@ -141,12 +141,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
 
             Int64 itemId = -1;
-            if (!Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkStepTable, stepId, DocTakeoff.Steps.ItemId.Name), out itemId))
+            if (!Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, stepId, DocTakeoff.Steps.ItemId.Name), out itemId))
             {
                 return name;
             }
 
-            string itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkConfigurationTable, itemId, LcTkUtility.ConfigTableNameColumnName);
+            string itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, itemId, LcTkUtility.ConfigTableNameColumnName);
             if (itemName == null)
             {
                 return name;
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             if (DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.eConfigurationFileUac)
             {
-                string stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkStepTable, stepId, LcTkUtility.ConfigTableNameColumnName);
+                string stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, stepId, LcTkUtility.ConfigTableNameColumnName);
                 if (stepName == null)
                 {
                     return name;
@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Item or step renames change labels on step-resource rows rather than rows of their
             // own, so they are routed to UpdateStepResourceName instead of the base update.
-            if (tableName == LcTkTableEnum.eTkConfigurationTable || tableName == LcTkTableEnum.eTkStepTable)
+            if (tableName == LcTkTableEnum.LCTKTABLE_CONFIG || tableName == LcTkTableEnum.LcTkTableStep)
             {
                 UpdateStepResourceName(rowId, tableName);
             }
@@ -194,26 +194,26 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             string itemName = null;
             string stepName = null;
 
-            if (tableName == LcTkTableEnum.eTkConfigurationTable)
+            if (tableName == LcTkTableEnum.LCTKTABLE_CONFIG)
             {
-                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkConfigurationTable, rowId, LcTkUtility.ConfigTableNameColumnName);
+                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, rowId, LcTkUtility.ConfigTableNameColumnName);
                 if (itemName == null)
                 {
                     return;
                 }
 
-                stepIds.AddRange(GetChildIdsFromParentId(LcTkTableEnum.eTkStepTable, LcTkTableEnum.eTkConfigurationTable, rowId));
+                stepIds.AddRange(GetChildIdsFromParentId(LcTkTableEnum.LcTkTableStep, LcTkTableEnum.LCTKTABLE_CONFIG, rowId));
             }
 
-            if (tableName == LcTkTableEnum.eTkStepTable)
+            if (tableName == LcTkTableEnum.LcTkTableStep)
             {
                 Int64 itemId = -1;
-                if (!Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkStepTable, rowId, DocTakeoff.Steps.ItemId.Name), out itemId))
+                if (!Int64.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, rowId, DocTakeoff.Steps.ItemId.Name), out itemId))
                 {
                     return;
                 }
 
-                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkConfigurationTable, itemId, LcTkUtility.ConfigTableNameColumnName);
+                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, itemId, LcTkUtility.ConfigTableNameColumnName);
                 if (itemName == null)
                 {
                     return;
@@ -228,7 +228,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 if (DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.eConfigurationFileUac)
                 {
-                    stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eTkStepTable, stepId, LcTkUtility.ConfigTableNameColumnName);
+                    stepName = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, stepId, LcTkUtility.ConfigTableNameColumnName);
                     if (stepName == null)
                     {
                         // A step with no name ends the whole update, so the remaining steps are
@@ -237,10 +237,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     }
                 }
 
-                var resourceIds = GetChildIdsFromParentId(LcTkTableEnum.eTkStepResource, LcTkTableEnum.eTkStepTable, stepId);
+                var resourceIds = GetChildIdsFromParentId(LcTkTableEnum.StepResource, LcTkTableEnum.LcTkTableStep, stepId);
                 foreach (var resourceId in resourceIds)
                 {
-                    row = GetRowFromTable(m_table, resourceId, LcTkTableEnum.eTkStepResource);
+                    row = GetRowFromTable(m_table, resourceId, LcTkTableEnum.StepResource);
                     if (row != null)
                     {
                         if (DocTakeoff.ProjectSetting.ConfigurationFileType == ConfigurationFileType.eConfigurationFileUac)

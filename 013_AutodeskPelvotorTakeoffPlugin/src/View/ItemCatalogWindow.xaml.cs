@@ -105,16 +105,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             string image_filename_inside_assembly = null;
             switch (entityType)
             {
-                case LcTkTableEnum.eLcTkTable_ItemGroup:
+                case LcTkTableEnum.eITEM_GROUPS:
                     image_filename_inside_assembly = "takeoff_itemgroup.png";
                     break;
-                case LcTkTableEnum.eLcTkTable_Item:
+                case LcTkTableEnum.eITEMS:
                     image_filename_inside_assembly = "takeoff_item.png";
                     break;
-                case LcTkTableEnum.eLcTkTable_Step:
+                case LcTkTableEnum.LcTkTableStep:
                     image_filename_inside_assembly = "takeoff_step.png";
                     break;
-                case LcTkTableEnum.eLcTkTable_StepResource:
+                case LcTkTableEnum.StepResource:
                     image_filename_inside_assembly = "takeoff_stepresource.png";
                     break;
                 default: ;

@@ -82,10 +82,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             string image_file_path = null;
             switch (entityType)
             {
-                case LcTkTableEnum.eLcTkTable_Resource:
+                case LcTkTableEnum.eRESOURCES:
                     image_file_path = "takeoff_resource.png";
                     break;
-                case LcTkTableEnum.eLcTkTable_ResourceGroup:
+                case LcTkTableEnum.eRESOURCE_GROUPS:
                     image_file_path = "takeoff_resourcegroup.png";
                     break;
                 default: ;

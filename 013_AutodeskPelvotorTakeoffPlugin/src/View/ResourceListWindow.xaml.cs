@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             return;
          }
 
-         if ((LcTkTableEnum)parent_drv[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eTK_UIENTITY)
+         if ((LcTkTableEnum)parent_drv[TreeTableEnum.Type.ToString()] == LcTkTableEnum.eRESOURCES)
          {
             // Only show children of the resource group
             return;
@@ -108,10 +108,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
          switch (entityType)
          {
-            case LcTkTableEnum.eTK_UIENTITY:
+            case LcTkTableEnum.eRESOURCES:
                fileName = "takeoff_resource.png";
                break;
-            case LcTkTableEnum.eTK_UIENTITYGROUP:
+            case LcTkTableEnum.eRESOURCE_GROUPS:
                fileName = "takeoff_resourcegroup.png";
                break;
             default:

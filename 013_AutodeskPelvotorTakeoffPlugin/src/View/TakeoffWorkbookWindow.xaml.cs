@@ -190,7 +190,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                 // Groups show the notification icon only while collapsed, so hidden children with
                 // changes are still flagged.
                 if (eClearedStatus != ModelRefreshStatus.ModelHasntChanged &&
-                    (LcTkTableEnum)oRow["Type"] == LcTkTableEnum.eGROUP)
+                    (LcTkTableEnum)oRow["Type"] == LcTkTableEnum.eITEM_GROUPS)
                 {
                     GridTreeControl tree_control = sender as GridTreeControl;
                     GridTreeNode node = FindNodeByDataRow(tree_control, oRow);
@@ -217,7 +217,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
             switch (entityType)
             {
-                case LcTkTableEnum.eGROUP:
+                case LcTkTableEnum.eITEM_GROUPS:
                     // Both a non-zero cleared status and a collapsed group are needed; infoIcon is
                     // only set when the first holds.
                     if ((int)status != 0 && infoIcon)
@@ -230,7 +230,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                     }
                     break;
 
-                case LcTkTableEnum.eMODELITEM:
+                case LcTkTableEnum.eOBJECTS:
                     if (status != 0)
                     {
                         image = "Quantification_NotificationItem.png";
@@ -241,11 +241,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                     }
                     break;
 
-                case LcTkTableEnum.eSTEP:
+                case LcTkTableEnum.LcTkTableStep:
                     image = "takeoff_step.png";
                     break;
 
-                case LcTkTableEnum.eSTEPRESOURCE:
+                case LcTkTableEnum.StepResource:
                     // In the resource view the icon follows the project's configuration file type;
                     // any other type leaves image null.
                     if (resourceView)
@@ -269,11 +269,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                     }
                     break;
 
-                case LcTkTableEnum.eRESOURCEGROUP:
+                case LcTkTableEnum.eRESOURCE_GROUPS:
                     image = "takeoff_resourcegroup.png";
                     break;
 
-                case LcTkTableEnum.eRESOURCE:
+                case LcTkTableEnum.eRESOURCES:
                     image = "takeoff_resource.png";
                     break;
             }

@@ -124,11 +124,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         private void SetTooltipOnCell(GridStyleInfo style)
         {
             StringBuilder sb = new StringBuilder();
-            if (Type == LcTkTableEnum.ItemTable)
+            if (Type == LcTkTableEnum.eITEMS)
             {
                 sb.Append(" " + TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Item_Status_Tooltip_Title") + " " + Environment.NewLine + Environment.NewLine);
             }
-            else if (Type == LcTkTableEnum.ItemGroupTable)
+            else if (Type == LcTkTableEnum.eITEM_GROUPS)
             {
                 sb.Append(" " + TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_ItemGroup_Status_Tooltip_Title") + " " + Environment.NewLine + Environment.NewLine);
             }
@@ -182,11 +182,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             
             if ((this.Status & ModelRefreshStatus.Erroneous) == ModelRefreshStatus.Erroneous)
             {
-                if      (this.Type == LcTkTableEnum.ItemGroupTable)
+                if      (this.Type == LcTkTableEnum.eITEM_GROUPS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_ItemGroup_Error_Tooltip_Content")   );
                 }
-                else if (this.Type == LcTkTableEnum.ItemTable)
+                else if (this.Type == LcTkTableEnum.eITEMS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Item_Error_Tooltip_Content")        );
                 }
@@ -198,11 +198,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
             if ((this.Status & ModelRefreshStatus.Modified) == ModelRefreshStatus.Modified)
             {
-                if      (this.Type == LcTkTableEnum.ItemGroupTable)
+                if      (this.Type == LcTkTableEnum.eITEM_GROUPS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_ItemGroup_Changed_Tooltip_Content" ));
                 }
-                else if (this.Type == LcTkTableEnum.ItemTable)
+                else if (this.Type == LcTkTableEnum.eITEMS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Item_Changed_Tooltip_Content"       ));
                 }
@@ -214,11 +214,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
             if ((this.Status & ModelRefreshStatus.Overridden) == ModelRefreshStatus.Overridden)
             {
-                if      (this.Type == LcTkTableEnum.ItemGroupTable)
+                if      (this.Type == LcTkTableEnum.eITEM_GROUPS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_ItemGroup_Overridden_Tooltip_Content" ));          
                 }
-                else if (this.Type == LcTkTableEnum.ItemTable)
+                else if (this.Type == LcTkTableEnum.eITEMS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Item_Overridden_Tooltip_Content"       )); 
                 }
@@ -230,11 +230,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
             if ((this.Status & ModelRefreshStatus.Deleted) == ModelRefreshStatus.Deleted)
             {
-                if      (this.Type == LcTkTableEnum.ItemGroupTable)
+                if      (this.Type == LcTkTableEnum.eITEM_GROUPS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_ItemGroup_Deletion_Tooltip_Content" ));      
                 }
-                else if (this.Type == LcTkTableEnum.ItemTable)
+                else if (this.Type == LcTkTableEnum.eITEMS)
                 {
                     tooltip_strs.Add(TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Item_Deletion_Tooltip_Content"       )); 
                 }

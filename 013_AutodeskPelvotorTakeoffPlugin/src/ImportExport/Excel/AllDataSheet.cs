@@ -3,7 +3,6 @@ using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
-using Autodesk.Pelvotor.TakeoffPlugin.Views;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -321,11 +320,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 			long num = -1L;
 			if (string.Equals(tableName, DocTakeoff.ObjectSteps.DbTableName))
 			{
-				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LcTkObjectStep, rowID, ref num);
+				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, rowID, ref num);
 			}
 			else if (string.Equals(tableName, DocTakeoff.ObjectResources.DbTableName))
 			{
-				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LcTkObjectResource, rowID, ref num);
+				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, rowID, ref num);
 			}
 			if (dataRow == null)
 			{
@@ -422,12 +421,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						// the sheet names unresolved.
 						PrepareInputVariable(ref dataRow, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: true, ref nameCollection, list);
 						PrepareInputVariable(ref dataRow2, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: false, ref nameCollection, list);
-						string columnValue = m_objectTable.GetWBS(LcTkTableEnum.LcTkObjectResource, long.Parse(dataRow["Row_ID"].ToString()));
+						string columnValue = m_objectTable.GetWBS(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, long.Parse(dataRow["Row_ID"].ToString()));
 						// An object resource code is the parent code followed by a separator and
 						// its own WBS, for example "1.2" + separator + "3".
 						dataRow[WBSAndRBSColumnName] = parentDataRow[WBSAndRBSColumnName].ToString() + ExportExcelHelper.WBSSeparator + columnValue;
 						dataRow2[DocTakeoff.Objects.WBS.DisplayName] = dataRow[WBSAndRBSColumnName];
-						dataRow[TKComment] = m_objectTable.GetComment(LcTkTableEnum.LcTkObjectResource, long.Parse(dataRow["Row_ID"].ToString()));
+						dataRow[TKComment] = m_objectTable.GetComment(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, long.Parse(dataRow["Row_ID"].ToString()));
 						dataRow2[TKComment] = dataRow[TKComment];
 						FillGroupNames(ref dataRow, parentDataRow);
 						FillGroupNames(ref dataRow2, parentDataRow);
@@ -477,14 +476,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 							object obj = pelvoTorDataReader[DocTakeoff.StepResources.Description.Name];
 							if (obj is System.DBNull)
 							{
-								string value = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkResource, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Description.Name);
+								string value = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Description.Name);
 								dataRow[TKDescription] = value;
 							}
 							else
 							{
 								dataRow[TKDescription] = obj.ToString();
 							}
-							string text2 = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkResource, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Name.Name);
+							string text2 = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Name.Name);
 							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), text2, ref nameCollection);
 							list.Add(dataRow);
 						}
@@ -501,7 +500,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						// from the resource RBS.
 						dataRow2.ItemArray = (object[])item.ItemArray.Clone();
 						long value2 = long.Parse(item["Row_ID"].ToString());
-						long id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkStepResource, value2, DocTakeoff.StepResources.ResourceId.Name));
+						long id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, value2, DocTakeoff.StepResources.ResourceId.Name));
 						// For a step resource row, the breakdown column holds the full RBS of the
 						// linked resource and replaces the step WBS copied earlier.
 						item[WBSAndRBSColumnName] = ExportExcelHelper.GetFullRBS(id);

@@ -4,8 +4,6 @@ using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Gui.Interface;
-using Autodesk.Pelvotor.TakeoffPlugin.Commands;
-using Autodesk.Pelvotor.TakeoffPlugin.Extras;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
 using Autodesk.Pelvotor.TakeoffPlugin.Resources.Localization;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
@@ -87,19 +85,19 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
         /// </summary>
         public static string GetFullRBS(long resourceId)
         {
-            string retValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.eResource, resourceId, DocTakeoff.Resources.RBS.Name);
+            string retValue = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resourceId, DocTakeoff.Resources.RBS.Name);
 
-            string parentIdInString = DatabaseUtilities.SelectEntity(LcTkTableEnum.eResource, resourceId, DocTakeoff.Resources.Parent.Name);
+            string parentIdInString = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resourceId, DocTakeoff.Resources.Parent.Name);
 
             // The walk ends when a parent id is null or empty; a non-numeric parent id makes
             // long.Parse throw.
             while (!string.IsNullOrEmpty(parentIdInString))
             {
-                string tempParentRbs = DatabaseUtilities.SelectEntity(LcTkTableEnum.eResourceGroup, long.Parse(parentIdInString), DocTakeoff.ResourceGroups.RBS.Name);
+                string tempParentRbs = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCE_GROUPS, long.Parse(parentIdInString), DocTakeoff.ResourceGroups.RBS.Name);
             
                 retValue = tempParentRbs + RBSSeparator + retValue;
 
-                parentIdInString = DatabaseUtilities.SelectEntity(LcTkTableEnum.eResourceGroup, long.Parse(parentIdInString), DocTakeoff.ResourceGroups.Parent.Name);
+                parentIdInString = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCE_GROUPS, long.Parse(parentIdInString), DocTakeoff.ResourceGroups.Parent.Name);
             }
 
             return retValue;

@@ -1,8 +1,6 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.Commands;
-using Autodesk.Pelvotor.TakeoffPlugin.Extras;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;

@@ -184,13 +184,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
             long objectId = -1;
             // An object resource resolves in two hops, resource to step to object; the table value
             // is rewritten so the step branch below handles the second hop.
-            if (table == LcTkTableEnum.e_ObjectResource)
+            if (table == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
             {
                 long objectStepId = m_objectResourceToObjectStepRelation[id];
-                table = LcTkTableEnum.e_ObjectStep;
+                table = LcTkTableEnum.LCTKTABLE_OBJECT_STEP;
                 id = objectStepId;
             }
-            if (table == LcTkTableEnum.e_ObjectStep)
+            if (table == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
             {
                 objectId = m_objectStepToObjectRelation[id];
             }

@@ -6,7 +6,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.TakeoffPlugin.Properties;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
@@ -98,7 +97,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
         // The object id is read through the object step because the resource row only links to its
         // step.
         long objectId =
-          long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.TK_OBJECTSTEP, (long)row[ObjectStepIDColumnName],
+          long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, (long)row[ObjectStepIDColumnName],
                                                    DocTakeoff.ObjectSteps.ObjectId.Name));
 
         long? groupId = null;

@@ -7,7 +7,6 @@ using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
-using Autodesk.Pelvotor.TakeoffPlugin.Properties;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
@@ -135,14 +134,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
       List<string> names = new List<string>();
       names.Add(DocTakeoff.ItemGroups.Name.Name);
       names.Add(DocTakeoff.ItemGroups.Parent.Name);
-      Dictionary<string, string> groupRow = DatabaseUtilities.SelectEntity(LcTkTableEnum.TK_ITEMGROUP, groupId, names);
+      Dictionary<string, string> groupRow = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEM_GROUPS, groupId, names);
       int count = 1;
       // The loop stops at the group whose parent is null, and that root is added after the loop.
       while (groupRow[DocTakeoff.ItemGroups.Parent.Name] != null)
       {
         allGroupLevelName.Add(count, groupRow[DocTakeoff.ItemGroups.Name.Name]);
 
-        groupRow = DatabaseUtilities.SelectEntity(LcTkTableEnum.TK_ITEMGROUP,
+        groupRow = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEM_GROUPS,
                                                   long.Parse(groupRow[DocTakeoff.ItemGroups.Parent.Name]), names);
         count++;
       }

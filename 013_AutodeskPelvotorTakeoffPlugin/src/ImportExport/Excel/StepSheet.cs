@@ -164,7 +164,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
                 itemName = CommonUtilities.GetItemNameOfObject((long)stepRow[ObjectIDColumnName], out itemRowID);
                 stepRow[ExportExcelHelper.ItemColumnName] = itemName;
                 // Gets step info.
-                stepRow[ExportExcelHelper.StepColumnName] = DatabaseUtilities.SelectEntity(LcTkTableEnum.e_Step, (long)stepRow[StepIDColumnName], DocTakeoff.Steps.Name.Name);
+                stepRow[ExportExcelHelper.StepColumnName] = DatabaseUtilities.SelectEntity(LcTkTableEnum.LcTkTableStep, (long)stepRow[StepIDColumnName], DocTakeoff.Steps.Name.Name);
             }
 
             // Removes useless value columns.

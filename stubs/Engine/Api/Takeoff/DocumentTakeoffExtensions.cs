@@ -1,0 +1,21 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.Takeoff.DocumentTakeoffExtensions, between a takeoff table's
+// kind and its database name.
+using Autodesk.Pelvotor.Api.Interop;
+
+namespace Autodesk.Pelvotor.Api.Takeoff
+{
+    public static class DocumentTakeoffExtensions
+    {
+        public static string ConvertTableEnumToDBTableName(this DocumentTakeoff takeoff, LcTkTableEnum table)
+        {
+            var t = takeoff.GetTakeoffTable(table);
+            return t == null ? null : t.DbTableName;
+        }
+
+        public static LcTkTableEnum ConvertDBTableNameToTableEnum(this DocumentTakeoff takeoff, string dbTableName)
+        {
+            var t = takeoff.GetTakeoffTable(dbTableName);
+            return t == null ? LcTkTableEnum.INVALID : t.TableEnum;
+        }
+    }
+}
