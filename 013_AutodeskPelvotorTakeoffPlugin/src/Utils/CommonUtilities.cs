@@ -11,7 +11,6 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Gui.Utilities;
-using Autodesk.Pelvotor.TakeoffPlugin.Main.MainDockPane;
 using System.Text;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
@@ -390,7 +389,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 					itemId = GetFirstInCollection(DocTakeoff.CurrentSelection.Items);
 				}
 
-				stepId = FindOrCreateDefaultStep(DocTakeoff.Database, itemId);
+				stepId = FindOrCreateDefaultStep(DocTakeoff.Database.Value, itemId);
 				uiParentType = LcTkTableEnum.eITEMS;
 				uiParentId = itemId;
 			}

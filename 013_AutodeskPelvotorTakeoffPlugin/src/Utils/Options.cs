@@ -1,10 +1,12 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcLVec = PelvoTor.clr.LcLVec;
   class Options
   {
     /// <summary>

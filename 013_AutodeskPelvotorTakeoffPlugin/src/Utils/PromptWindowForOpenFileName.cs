@@ -5,7 +5,6 @@ using Microsoft.Win32;
 using Syncfusion.Windows.Tools.Controls;
 using System.Windows;
 using System.Windows.Interop;
-using UnsafeNative;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class DocumentInfo
+    public partial class DocumentInfo
     {
         private readonly Document m_document;
         private string m_current_sheet_id;

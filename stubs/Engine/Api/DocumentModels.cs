@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api.DocumentParts
 {
-    public class DocumentModels : IEnumerable<Model>
+    public partial class DocumentModels : IEnumerable<Model>
     {
         private readonly List<Model> m_models = new List<Model>();
         private readonly Document m_document;
@@ -85,9 +85,9 @@ namespace Autodesk.Pelvotor.Api.DocumentParts
         }
 
         /// <summary>Every item of every model: each root item and all below it.</summary>
-        public IEnumerable<ModelItem> RootItemDescendantsAndSelf
+        public ModelItemEnumerableCollection RootItemDescendantsAndSelf
         {
-            get { return this.Where(m => m.RootItem != null).SelectMany(m => m.RootItem.DescendantsAndSelf).ToList(); }
+            get { return new ModelItemEnumerableCollection(this.Where(m => m.RootItem != null).SelectMany(m => m.RootItem.DescendantsAndSelf).ToList()); }
         }
 
         public void OverridePermanentColor(IEnumerable<ModelItem> items, Color color)

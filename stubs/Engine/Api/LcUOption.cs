@@ -11,6 +11,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
         eLcUOptionSetProfileUser = 0,
         eLcUOptionSetProfileAllActivity = 1,
+        LcUOPTIONSET_PROFILE_WALKTHROUGH = 2,
+        LcUOPTIONSET_PROFILE_TAKEOFF = 3,
     }
 
     [Flags]
@@ -20,7 +22,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         eLcUOptionSetFlagHidden = 0x100,
     }
 
-    public class LcUOption : PelvoTor.clr.LcUOption
+    public partial class LcUOption : PelvoTor.clr.LcUOption
     {
         private static readonly Dictionary<string, string> s_help_topics = new Dictionary<string, string>();
 

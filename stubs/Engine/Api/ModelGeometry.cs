@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class ModelGeometry : NativeHandle
+    public partial class ModelGeometry : NativeHandle
     {
         public unsafe ModelGeometry()
             : this(new NativeHandleInit(NativeObjects.New<long>(), NativeHandleOwnership.Owned, null))

@@ -22,6 +22,7 @@ namespace Autodesk.Pelvotor.Api.Data
             {
                 if (m_connection == null)
                 {
+                    Interop.LcTkUtility.RegisterFunctions();
                     m_connection = new SqliteConnection("Data Source=:memory:");
                     m_connection.Open();
                     Created?.Invoke(this, EventArgs.Empty);

@@ -12,5 +12,10 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         {
             return s_takeoffs.GetValue(document, d => new DocumentTakeoff(d));
         }
+
+        internal static void Drop(Document document)
+        {
+            s_takeoffs.Remove(document);
+        }
     }
 }

@@ -25,6 +25,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             Objects = new ObjectTable(this);
             ObjectSteps = new ObjectStepTable(this);
             ObjectResources = new ObjectResourceTable(this);
+            SheetIds = new SheetIdTable(this);
             m_tables = new List<TakeoffTable> { ItemGroups, Items, Steps, StepResources, ResourceGroups, Resources, Objects, ObjectSteps, ObjectResources };
             Database.Created += (s, e) => CreateTables();
         }
@@ -42,6 +43,13 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public ObjectStepTable ObjectSteps { get; private set; }
         public ObjectResourceTable ObjectResources { get; private set; }
 
+        public SheetIdTable SheetIds { get; private set; }
+
+        public SheetIdTable GetSheetIdTable()
+        {
+            return SheetIds;
+        }
+
         public TakeoffSelection CurrentSelection { get; } = new TakeoffSelection();
         public TakeoffProjectSetting ProjectSetting { get; } = new TakeoffProjectSetting();
 
@@ -52,7 +60,12 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         private void CreateTables()
         {
-            foreach (var table in m_tables)
+            using (var cmd = Database.Value.CreateCommand())
+            {
+                cmd.CommandText = LcTkUtility.ExtraTablesSql();
+                cmd.ExecuteNonQuery();
+            }
+            foreach (var table in m_tables.Concat(new[] { SheetIds }))
             {
                 using (var cmd = Database.Value.CreateCommand())
                 {

@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             {
                 sql.Append(", " + v.ValueDbColumnName + " REAL, " + v.FormulaDbColumnName + " TEXT, " + v.UnitsDbColumnName + " INTEGER");
                 if (HasModelValues)
-                    sql.Append(", " + v.OriginalValueDbColumnName + " REAL, " + v.OriginalUnitsDbColumnName + " INTEGER");
+                    sql.Append(", " + v.OriginalValueDbColumnName + " REAL, " + v.OriginalUnitsDbColumnName + " INTEGER, " + v.PropertyStatusDbColumnName + " INTEGER");
             }
             return sql.Append(")").ToString();
         }
@@ -128,6 +128,9 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                             object originalUnits = reader[d.OriginalUnitsDbColumnName];
                             if (!(originalUnits is DBNull))
                                 variable.OriginalUnits = (TakeoffUnits)Convert.ToInt32(originalUnits);
+                            object status = reader[d.PropertyStatusDbColumnName];
+                            if (!(status is DBNull))
+                                variable.PropertyStatus = (ModelRefreshPropertyStatus)Convert.ToInt32(status);
                         }
                     }
                 }
@@ -160,6 +163,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                     {
                         set(d.OriginalValueDbColumnName, variable.OriginalValue.IsNone ? null : (object)variable.OriginalValue.ToAnyDouble());
                         set(d.OriginalUnitsDbColumnName, variable.IsOriginalUnitsNull ? null : (object)(int)variable.OriginalUnits);
+                        set(d.PropertyStatusDbColumnName, (int)variable.PropertyStatus);
                     }
                 }
                 set("rowid", rowId);
@@ -172,6 +176,54 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public void UpdateInputVariables(long rowId, TakeoffVariableCollection variables)
         {
             UpdateVariables(rowId, variables);
+        }
+
+        public TakeoffVariableCollection SelectInputVariables(long rowId)
+        {
+            return SelectVariables(rowId);
+        }
+
+        private readonly LcTkFormulaCache m_formula_cache = new LcTkFormulaCache();
+
+        public LcTkFormulaCache GetFormulaCache()
+        {
+            return m_formula_cache;
+        }
+
+        /// <summary>
+        /// Puts the model item's quantities into the variables as the model's values: a property of the
+        /// item (any category) named as the variable (its name or display name) whose value is a number.
+        /// The item's own settings (itemId) do not change the mapping here.
+        /// </summary>
+        public void MapModelItemPropertiesToInputVariables(long itemId, ModelItem modelItem, TakeoffVariableCollection variables)
+        {
+            foreach (var variable in variables)
+            {
+                if (variable.Purpose != Purpose.Input)
+                    continue;
+                foreach (var category in modelItem.PropertyCategories)
+                {
+                    var property = category.Properties.FirstOrDefault(p => p.Name == variable.Name || p.DisplayName == variable.Name);
+                    if (property != null && property.Value.IsAnyDouble)
+                    {
+                        variable.OriginalValue = VariantData.FromDouble(property.Value.ToAnyDouble());
+                        variable.OriginalUnits = variable.Definition.HasFixedUnits ? variable.Definition.FixedUnits : UnitsOf(variable.Definition.UnitsGroup);
+                        break;
+                    }
+                }
+            }
+        }
+
+        private static TakeoffUnits UnitsOf(TakeoffUnitGroup group)
+        {
+            switch (group)
+            {
+                case TakeoffUnitGroup.Length: return TakeoffUnits.Meters;
+                case TakeoffUnitGroup.Area: return TakeoffUnits.SquareMeters;
+                case TakeoffUnitGroup.Volume: return TakeoffUnits.CubicMeters;
+                case TakeoffUnitGroup.Mass: return TakeoffUnits.Kilograms;
+            }
+            return TakeoffUnits.NoUnits;
         }
     }
 }

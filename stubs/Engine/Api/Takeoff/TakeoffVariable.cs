@@ -46,6 +46,22 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             OriginalValue = value;
         }
 
+        /// <summary>How the variable stands against the model after a model refresh.</summary>
+        public ModelRefreshPropertyStatus PropertyStatus { get; set; }
+
+        /// <summary>True when the row's value (or formula) stands in place of the model's.</summary>
+        public bool IsOverridden { get { return !Value.IsNone || !IsFormulaNull; } }
+
+        public double ValueToDouble()
+        {
+            return ActiveValue.IsNone ? 0.0 : ActiveValue.ToAnyDouble();
+        }
+
+        public string ValueToDisplayString()
+        {
+            return ActiveValue.IsDisplayString ? ActiveValue.ToDisplayString() : ValueToDouble().ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         /// <summary>The value the model gave this row.</summary>
         public VariantData CalculateOriginalValue()
         {

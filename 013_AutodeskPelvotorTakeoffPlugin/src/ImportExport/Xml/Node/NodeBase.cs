@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Node
     /// </summary>
     public class NodeBase
     {
-        public readonly IList<NodeBase> Children = new List<NodeBase>();
+        public readonly List<NodeBase> Children = new List<NodeBase>();
 
         /// <summary>
         ///   Gets or sets the entity.

@@ -4,12 +4,13 @@ using System.Xml;
 using System.Xml.Schema;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Node;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.XMLExportImport
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// Opens and validates a takeoff XML file in the constructor, then chooses the catalog or
     /// quantity parser from the version in the root's namespace. The constructor throws
