@@ -52,7 +52,7 @@ internal static unsafe class EngineResources
                     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Pelvotor");
             case 4: // eDIR_APP
             case 5: // eDIR_INSTALL
-                return Path.GetDirectoryName(typeof(EngineResources).Assembly.Location);
+                return Path.GetDirectoryName(new Uri(typeof(EngineResources).Assembly.CodeBase).LocalPath); // the program's own place, also when loaded from a shadow copy
         }
         return "";
     }

@@ -31,6 +31,8 @@ namespace Autodesk.Pelvotor.Api.Data
             }
         }
 
+        internal bool IsOpen { get { return m_connection != null; } }
+
         /// <summary>Raised once when the database is first opened (the takeoff tables are made then).</summary>
         internal event EventHandler Created;
 

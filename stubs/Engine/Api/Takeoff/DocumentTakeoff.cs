@@ -27,7 +27,10 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             ObjectResources = new ObjectResourceTable(this);
             SheetIds = new SheetIdTable(this);
             m_tables = new List<TakeoffTable> { ItemGroups, Items, Steps, StepResources, ResourceGroups, Resources, Objects, ObjectSteps, ObjectResources };
-            Database.Created += (s, e) => CreateTables();
+            if (Database.IsOpen)
+                CreateTables();
+            else
+                Database.Created += (s, e) => CreateTables();
         }
 
         public Document Document { get; private set; }

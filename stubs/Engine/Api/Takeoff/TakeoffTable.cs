@@ -22,7 +22,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             DocumentTakeoff = takeoff;
             DbTableName = dbTableName;
             TableEnum = tableEnum;
-            RowId = Column("rowid", "INTEGER PRIMARY KEY");
+            RowId = Column("ID", "INTEGER PRIMARY KEY");
         }
 
         public DocumentTakeoff DocumentTakeoff { get; private set; }
@@ -78,7 +78,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         internal string CreateSql()
         {
-            var sql = new StringBuilder("CREATE TABLE " + DbTableName + " (");
+            var sql = new StringBuilder("CREATE TABLE IF NOT EXISTS " + DbTableName + " (");
             sql.Append(string.Join(", ", m_columns.Select(c => c.Name + " " + c.SqlType)));
             foreach (var v in m_variables)
             {
@@ -208,6 +208,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                     {
                         variable.OriginalValue = VariantData.FromDouble(property.Value.ToAnyDouble());
                         variable.OriginalUnits = variable.Definition.HasFixedUnits ? variable.Definition.FixedUnits : UnitsOf(variable.Definition.UnitsGroup);
+                        variable.Units = variable.OriginalUnits;
                         break;
                     }
                 }

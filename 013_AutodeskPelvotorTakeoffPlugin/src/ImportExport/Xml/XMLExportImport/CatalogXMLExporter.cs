@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.XMLExportImport
         public const string Formula         = "Formula";
         public const string Units           = "Units";
         public const string W3SchemaURl     = "http://www.w3.org/2001/XMLSchema";
-        public const string SchemaUrlPrefix = "http://download.example/us/pelvotor/schemas/";
+        public const string SchemaUrlPrefix = "http://download.autodesk.com/us/pelvotor/schemas/";
         public const string Version         = "nw-TakeoffCatalog-10.0";
         public const string SchemaPostFix   = ".xsd";
         #endregion

@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 Add(cmd, "@id", id);
                 using (var reader = cmd.ExecuteReader())
                     for (int i = 0; i < reader.FieldCount; i++)
-                        if (!string.Equals(reader.GetName(i), "rowid", StringComparison.OrdinalIgnoreCase))
+                        if (!string.Equals(reader.GetName(i), "ID", StringComparison.OrdinalIgnoreCase))
                             columns.Add(reader.GetName(i));
             }
             string list = string.Join(", ", columns);

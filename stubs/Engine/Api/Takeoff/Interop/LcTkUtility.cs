@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 {
     public static class LcTkUtility
     {
-        public const string ConfigTableIDColumnName = "rowid";
+        public const string ConfigTableIDColumnName = "ID";
         public const string ConfigTableNameColumnName = "Name";
         public const string ConfigTableDescriptionColumnName = "Description";
         public const string ConfigTableParentColumnName = "Parent";
@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public const string ConfigTableRBSColumnName = "RBS";
         public const string ConfigTableCommentColumnName = "Comment";
         public const string ConfigTableCatalogIdColumnName = "CatalogId";
-        public const string ItemTableIDColumnName = "rowid";
+        public const string ItemTableIDColumnName = "ID";
         public const string ItemTableNameColumnName = "Name";
         public const string ItemTableDescriptionColumnName = "Description";
         public const string ItemTableStatusColumnName = "Status";
@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public const string ItemTableLineThicknessColumnName = "LineThickness";
         public const string ItemTableCountSymbolColumnName = "CountSymbol";
         public const string ItemTableCountSizeColumnName = "CountSize";
-        public const string StepTableIDColumnName = "rowid";
+        public const string StepTableIDColumnName = "ID";
         public const string StepTableNameColumnName = "Name";
         public const string StepTableItemIDColumnName = "ItemId";
         public const string StepResourceTableStepIDColumnName = "StepId";
@@ -62,11 +62,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal static string ExtraTablesSql()
         {
-            return "CREATE TABLE " + MarkupTableName + " (rowid INTEGER PRIMARY KEY, " + MarkupTableObjectIdColumnName + " INTEGER, "
+            return "CREATE TABLE IF NOT EXISTS " + MarkupTableName + " (ID INTEGER PRIMARY KEY, " + MarkupTableObjectIdColumnName + " INTEGER, "
                 + MarkupTableTypeColumnColumnName + " INTEGER, " + MarkupTablePointsColumnColumnName + " TEXT, "
                 + MarkupTableColorColumnColumnName + " INTEGER, " + MarkupTableTransparencyColumnColumnName + " REAL, "
                 + MarkupTableStyleColumnColumnName + " INTEGER); "
-                + "CREATE TABLE " + ColumnVisibilityTableName + " (rowid INTEGER PRIMARY KEY, " + ColumnVisibilityTablePanelColumnName + " INTEGER, "
+                + "CREATE TABLE IF NOT EXISTS " + ColumnVisibilityTableName + " (ID INTEGER PRIMARY KEY, " + ColumnVisibilityTablePanelColumnName + " INTEGER, "
                 + ColumnVisibilityTableColumnColumnName + " TEXT, " + ColumnVisibilityTableVisibilityColumnName + " INTEGER, "
                 + ColumnVisibilityTableWidthColumnName + " REAL)";
         }

@@ -1,0 +1,186 @@
+// Quantification (013): catalog import and export, quantity export and the model refresh comparison,
+// through the takeoff's own classes over the document database (engine stand-in, SQLite).
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Data;
+using Autodesk.Pelvotor.Api.Takeoff;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Node;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.XMLExportImport;
+using Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh;
+using Autodesk.Pelvotor.TakeoffPlugin.Utils;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    public class TakeoffTests : IDisposable
+    {
+        private const string CatalogNs = "http://download.autodesk.com/us/pelvotor/schemas/nw-TakeoffCatalog-10.0.xsd";
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "takeoff-" + Guid.NewGuid().ToString("N"));
+
+        public TakeoffTests()
+        {
+            Directory.CreateDirectory(m_dir);
+            foreach (string table in new[] { "TK_ItemGroups", "TK_Items", "TK_Steps", "TK_StepResources", "TK_ResourceGroups", "TK_Resources", "TK_Objects", "TK_ObjectSteps", "TK_ObjectResources" })
+                Sql("DELETE FROM " + table);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_dir, true);
+        }
+
+        private static DocumentTakeoff Takeoff { get { return Application.MainDocument.GetTakeoff(); } }
+
+        private static object Sql(string sql)
+        {
+            using (PelvotorCommand cmd = Takeoff.Database.Value.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private string Write(string name, string xml)
+        {
+            string file = Path.Combine(m_dir, name);
+            File.WriteAllText(file, xml);
+            return file;
+        }
+
+        // A catalog: a concrete group with a wall item whose step uses the resource "Formwork".
+        private string Catalog()
+        {
+            return Write("catalog.xml",
+                "<Takeoff xmlns='" + CatalogNs + "'><Catalog>" +
+                "<ResourceGroup Name='Labour' RBS='1' CatalogId='11111111-0000-0000-0000-000000000001'>" +
+                "<Resource Name='Formwork' RBS='1.1' CatalogId='11111111-0000-0000-0000-000000000002' /></ResourceGroup>" +
+                "<ItemGroup Name='Concrete' WBS='3' CatalogId='22222222-0000-0000-0000-000000000001'>" +
+                "<Item Name='Wall' WBS='3.1' Transparency='0.5' Color='255' LineThickness='1' CatalogId='22222222-0000-0000-0000-000000000002'>" +
+                "<VariableCollection><Variable Name='Length' Formula='2*3' Units='Meters' /></VariableCollection>" +
+                "<Step Name='Pour' CatalogId='22222222-0000-0000-0000-000000000003'>" +
+                "<StepResource Description='Forms' CatalogId='22222222-0000-0000-0000-000000000004' ResourceCatalogId='11111111-0000-0000-0000-000000000002' />" +
+                "</Step></Item></ItemGroup></Catalog></Takeoff>");
+        }
+
+        private sealed class Prompt : IPromptForOpenFileName
+        {
+            public string File;
+            public bool PromptForFilename(string caption, string filter, string dir, out string name) { name = File; return true; }
+        }
+
+        private sealed class Messages : IShowMessage
+        {
+            public int Count;
+            public void ShowMessage(string message, string caption) { Count++; }
+        }
+
+        private static void Import(string file)
+        {
+            var root = new XMLFilePaser(file).ParseCatalog();
+            Assert.True(new ImportCatalog().Import(new DatabaseCatalogImporter(), root));
+        }
+
+        [Fact]
+        public void CatalogImportWritesItemsStepsAndTheirResources()
+        {
+            Import(Catalog());
+
+            Assert.Equal("Wall", Sql("SELECT Name FROM TK_Items WHERE Parent = (SELECT ID FROM TK_ItemGroups WHERE Name = 'Concrete')"));
+            Assert.Equal("Formwork", Sql("SELECT r.Name FROM TK_StepResources sr JOIN TK_Resources r ON r.ID = sr.ResourceId " +
+                                         "JOIN TK_Steps s ON s.ID = sr.StepId WHERE s.Name = 'Pour'"));
+            Assert.Equal("2*3", Sql("SELECT LengthFormula FROM TK_Items WHERE Name = 'Wall'"));
+        }
+
+        [Fact]
+        public void CatalogOfAnotherVersionIsRefusedAndNothingIsImported()
+        {
+            string file = Write("old.xml", "<Takeoff xmlns='http://download.autodesk.com/us/pelvotor/schemas/nw-TakeoffCatalog-9.0.xsd'><Catalog>" +
+                                           "<ItemGroup Name='Old' /></Catalog></Takeoff>");
+            var messages = new Messages();
+            var import = new ImportCatalog { Prompt = new Prompt { File = file }, Message = messages };
+
+            import.Import(new DatabaseCatalogImporter());
+
+            Assert.Equal(1, messages.Count);
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM TK_ItemGroups"));
+        }
+
+        [Fact]
+        public void ExportedCatalogImportsAgain()
+        {
+            Import(Catalog());
+            string exported = Path.Combine(m_dir, "exported.xml");
+
+            new CatalogXMLExporter().TakeoffNodeToXML(new DatabaseCatalogParser().ParseDatabase(null), exported, null);
+            TakeoffNode again = new XMLFilePaser(exported).ParseCatalog();
+
+            var group = again.RootNodes.OfType<ItemGroupNode>().Single();
+            var item = group.Children.OfType<ItemNode>().Single();
+            Assert.Equal("Wall", ((Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Model.ItemEntity)item.Entity).Name);
+            Assert.Equal("2*3", item.Entity.Variables.GetItem(item.Entity.Variables.Find("Length")).Formula);
+            Assert.Single(again.RootNodes.OfType<ResourceGroupNode>());
+        }
+
+        [Fact]
+        public void QuantityExportWritesTheObjectsOfAnItemWithTheirValues()
+        {
+            Import(Catalog());
+            long item = (long)Sql("SELECT ID FROM TK_Items WHERE Name = 'Wall'");
+            Sql("INSERT INTO TK_Objects (Parent, WBS, Length) VALUES (" + item + ", '1', 4.5)");
+            string exported = Path.Combine(m_dir, "quantities.xml");
+
+            new QuantityXMLExporter().TakeoffNodeToXML(new DatabaseQuantityParser().ParseDatabase(null), exported, null);
+
+            var doc = new XmlDocument();
+            doc.Load(exported);
+            var ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("q", "http://download.autodesk.com/us/pelvotor/schemas/nw-TakeoffQuantity-10.0.xsd");
+            XmlElement length = (XmlElement)doc.SelectSingleNode("//q:Item[@Name='Wall']/q:Object/q:VariableCollection/q:Variable[@Name='Length']", ns);
+            Assert.Equal("4.5", length.GetAttribute("Value"));
+            Assert.NotNull(new XMLFilePaser(exported).ParseCatalog());
+        }
+
+        [Fact]
+        public void ModelRefreshComparesTheTakenOffValuesWithTheModel()
+        {
+            var wall = new ModelItem("Wall");
+            var category = new PropertyCategory("LcOaElement", "Element");
+            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
+            wall.PropertyCategories.Add(category);
+            var model = new Model("takeoff.nwd", wall);
+            Application.MainDocument.Models.Add(model);
+            try
+            {
+                Sql("INSERT INTO TK_Items (Name) VALUES ('Wall')");
+                long item = (long)Sql("SELECT ID FROM TK_Items");
+                using (PelvotorCommand cmd = Takeoff.Database.Value.CreateCommand())
+                {
+                    cmd.CommandText = "INSERT INTO TK_Objects (Parent, ModelItemId, ModelLength, ModelLengthUnits) VALUES (@item, @guid, 2.0, @units)";
+                    var p = cmd.CreateParameter(); p.ParameterName = "@item"; p.Value = item; cmd.Parameters.Add(p);
+                    p = cmd.CreateParameter(); p.ParameterName = "@guid"; p.Value = wall.InstanceGuid; cmd.Parameters.Add(p);
+                    p = cmd.CreateParameter(); p.ParameterName = "@units"; p.Value = (int)TakeoffUnits.Meters; cmd.Parameters.Add(p);
+                    cmd.ExecuteNonQuery();
+                }
+                long row = (long)Sql("SELECT ID FROM TK_Objects");
+
+                var changed = TakeoffVariableCompareUtillity.GetTakeoffVariableCollectionCompare(row, Takeoff.Objects.SelectVariables(row));
+                Assert.Equal(ModelRefreshStatus.Changed, changed.Status);
+                Assert.Equal(ModelRefreshPropertyStatus.Value, changed.GetVariableCompare("Length").PropertyStatus);
+                Assert.Equal(ModelRefreshPropertyStatus.Same, changed.GetVariableCompare("Width").PropertyStatus);
+
+                Application.MainDocument.Models.Remove(model);
+                var deleted = TakeoffVariableCompareUtillity.GetTakeoffVariableCollectionCompare(row, Takeoff.Objects.SelectVariables(row));
+                Assert.Equal(ModelRefreshStatus.Deleted, deleted.Status);
+            }
+            finally
+            {
+                Application.MainDocument.Models.Remove(model);
+            }
+        }
+    }
+}
