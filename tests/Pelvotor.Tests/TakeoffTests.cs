@@ -7,6 +7,7 @@ using System.Xml;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Takeoff;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Node;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility;
@@ -181,6 +182,20 @@ namespace Pelvotor.Tests
             {
                 Application.MainDocument.Models.Remove(model);
             }
+        }
+    
+        [Fact]
+        public void ExcelExportNumbersRepeatedNames()
+        {
+            var names = new DuplicateNameManager();
+            var sheet = names.GetNonDuplicateNameCollection(1, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+            names.GetNonDuplicateNameCollection(2, "Door", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+            names.GetNonDuplicateNameCollection(3, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+            names.GetNonDuplicateNameCollection(4, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+            names.GetNonDuplicateNameCollection(3, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+
+            Assert.Equal(new[] { "Wall (1)", "Door", "Wall (2)", "Wall (3)" }, new long[] { 1, 2, 3, 4 }.Select(id => sheet[id]));
+            Assert.Empty(names.GroupDuplicateNames);
         }
     }
 }
