@@ -26,7 +26,7 @@ namespace Pelvotor.Tests
         public TakeoffTests()
         {
             Directory.CreateDirectory(m_dir);
-            foreach (string table in new[] { "TK_ItemGroups", "TK_Items", "TK_Steps", "TK_StepResources", "TK_ResourceGroups", "TK_Resources", "TK_Objects", "TK_ObjectSteps", "TK_ObjectResources" })
+            foreach (string table in new[] { "TK_ItemGroups", "TK_Items", "TK_Steps", "TK_StepResources", "TK_ResourceGroups", "TK_Resources", "TK_Object", "TK_ObjectSteps", "TK_ObjectResources" })
                 Sql("DELETE FROM " + table);
         }
 
@@ -132,7 +132,7 @@ namespace Pelvotor.Tests
         {
             Import(Catalog());
             long item = (long)Sql("SELECT ID FROM TK_Items WHERE Name = 'Wall'");
-            Sql("INSERT INTO TK_Objects (Parent, WBS, Length) VALUES (" + item + ", '1', 4.5)");
+            Sql("INSERT INTO TK_Object (Parent, WBS, Length) VALUES (" + item + ", '1', 4.5)");
             string exported = Path.Combine(m_dir, "quantities.xml");
 
             new QuantityXMLExporter().TakeoffNodeToXML(new DatabaseQuantityParser().ParseDatabase(null), exported, null);
@@ -161,13 +161,13 @@ namespace Pelvotor.Tests
                 long item = (long)Sql("SELECT ID FROM TK_Items");
                 using (PelvotorCommand cmd = Takeoff.Database.Value.CreateCommand())
                 {
-                    cmd.CommandText = "INSERT INTO TK_Objects (Parent, ModelItemId, ModelLength, ModelLengthUnits) VALUES (@item, @guid, 2.0, @units)";
+                    cmd.CommandText = "INSERT INTO TK_Object (Parent, ModelItemId, ModelLength, ModelLengthUnits) VALUES (@item, @guid, 2.0, @units)";
                     var p = cmd.CreateParameter(); p.ParameterName = "@item"; p.Value = item; cmd.Parameters.Add(p);
                     p = cmd.CreateParameter(); p.ParameterName = "@guid"; p.Value = wall.InstanceGuid; cmd.Parameters.Add(p);
                     p = cmd.CreateParameter(); p.ParameterName = "@units"; p.Value = (int)TakeoffUnits.Meters; cmd.Parameters.Add(p);
                     cmd.ExecuteNonQuery();
                 }
-                long row = (long)Sql("SELECT ID FROM TK_Objects");
+                long row = (long)Sql("SELECT ID FROM TK_Object");
 
                 var changed = TakeoffVariableCompareUtillity.GetTakeoffVariableCollectionCompare(row, Takeoff.Objects.SelectVariables(row));
                 Assert.Equal(ModelRefreshStatus.Changed, changed.Status);
@@ -185,17 +185,23 @@ namespace Pelvotor.Tests
         }
     
         [Fact]
-        public void ExcelExportNumbersRepeatedNames()
+        public void ExcelExportNumbersItemsOfTheSameName()
         {
-            var names = new DuplicateNameManager();
-            var sheet = names.GetNonDuplicateNameCollection(1, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
-            names.GetNonDuplicateNameCollection(2, "Door", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
-            names.GetNonDuplicateNameCollection(3, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
-            names.GetNonDuplicateNameCollection(4, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
-            names.GetNonDuplicateNameCollection(3, "Wall", DuplicateNameManager.DuplicateNameCollectionEnum.Item);
+            // The plug-in's string file is not in the tree: the export's sheet and column names.
+            string strings = Write("export.txt", string.Join("\n", new[] { "All_Data=All data", "Group_Column=Group", "Item_Column=Item", "Step_Column=Step",
+                "Resource_Column=Resource", "Group_Pivot_Table=Group pivot", "Item_Pivot_Table=Item pivot", "Step_Pivot_Table=Step pivot",
+                "Resource_Pivot_Table=Resource pivot", "Group_Raw=Groups", "Item_Raw=Items", "Step_Raw=Steps", "Resource_Raw=Resources" }));
+            Assert.True(PelvoTor.clr.LcUResource.AddStrings(strings.Substring(0, strings.Length - 4), "TakeoffPlugin_Export_"));
+            Import(Catalog());
+            Sql("INSERT INTO TK_Items (Parent, Name, WBS) VALUES ((SELECT ID FROM TK_ItemGroups WHERE Name = 'Concrete'), 'Wall', '3.2')");
+            long item = (long)Sql("SELECT MIN(ID) FROM TK_Items WHERE Name = 'Wall'");
+            Sql("INSERT INTO TK_Object (Parent, WBS, Length) VALUES (" + item + ", '1', 4.5)");
+            string file = Path.Combine(m_dir, "export.xlsx");
+            Assert.True(new ExportXls().Export(file, false));
 
-            Assert.Equal(new[] { "Wall (1)", "Door", "Wall (2)", "Wall (3)" }, new long[] { 1, 2, 3, 4 }.Select(id => sheet[id]));
-            Assert.Empty(names.GroupDuplicateNames);
+            var allData = File.ReadAllLines(file).SkipWhile(l => l != "[All data]").Skip(1).TakeWhile(l => !l.StartsWith("[")).ToList();
+            var items = allData.Select(l => l.Split('\t')[4]).Where(n => n.StartsWith("Wall")).Distinct().ToList();
+            Assert.Equal(new[] { "Wall (1)", "Wall (2)" }, items);
         }
     }
 }

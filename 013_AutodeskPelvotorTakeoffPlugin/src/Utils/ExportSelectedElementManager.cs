@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Takeoff;
+using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 {

@@ -643,7 +643,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 				dataRow2["Row_Type"] = DocTakeoff.Objects.DbTableName;
 				dataRow2["Row_ID"] = dataRow[DocTakeoff.Objects.RowId.Name];
 				FillVariables(DocTakeoff.Objects, dataRow, dataRow2, null);
-				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, dataRow, DocTakeoff.Objects.WBS.Name, dataRow2, WBSAndRBSColumnName, isGetWBS: true);
+				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, dataRow, DocTakeoff.Objects.WBS.Name, dataRow2, WBSAndRBSColumnName, fullWBS: true);
 				list.Add(dataRow2);
 			}
 			Dictionary<long, string> nameCollection = new Dictionary<long, string>();
@@ -669,7 +669,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						dataRow3[variable.DisplayName] = current[variable.DisplayName];
 					}
 				}
-				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, current, WBSAndRBSColumnName, dataRow3, DocTakeoff.Objects.WBS.Name, isGetWBS: false);
+				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, current, WBSAndRBSColumnName, dataRow3, DocTakeoff.Objects.WBS.Name, fullWBS: false);
 				dataTable.Rows.Add(current);
 				ItemSheetDataTable.Rows.Add(dataRow3);
 			}

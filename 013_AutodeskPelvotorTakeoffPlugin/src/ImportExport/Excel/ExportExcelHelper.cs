@@ -5,7 +5,6 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
-using Autodesk.Pelvotor.TakeoffPlugin.Resources.Localization;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Microsoft.Practices.Prism.Commands;
 using Syncfusion.XlsIO;

@@ -9,6 +9,11 @@ namespace Autodesk.Pelvotor.Api.Data
     {
         private readonly SqliteCommand m_inner;
 
+        public PelvotorCommand(PelvotorConnection connection)
+            : this(null, connection)
+        {
+        }
+
         public PelvotorCommand(string commandText, PelvotorConnection connection)
         {
             Connection = connection;

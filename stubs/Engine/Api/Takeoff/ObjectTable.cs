@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     public class ObjectTable : TakeoffTable
     {
         internal ObjectTable(DocumentTakeoff takeoff)
-            : base(takeoff, "TK_Objects", LcTkTableEnum.eOBJECTS)
+            : base(takeoff, "TK_Object", LcTkTableEnum.eOBJECTS)
         {
             Parent = Column("Parent", "INTEGER");
             ModelItemId = Column("ModelItemId", "GUID");

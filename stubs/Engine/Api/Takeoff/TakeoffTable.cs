@@ -29,7 +29,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public string DbTableName { get; private set; }
         internal LcTkTableEnum TableEnum { get; private set; }
         public TakeoffColumnDefinition RowId { get; private set; }
-        public ReadOnlyCollection<TakeoffVariableDefinition> Variables { get { return m_variables.AsReadOnly(); } }
+        public TakeoffVariableDefinitionCollection Variables { get { return new TakeoffVariableDefinitionCollection(m_variables); } }
         internal IEnumerable<TakeoffColumnDefinition> Columns { get { return m_columns; } }
 
         public LcTkTableEnum GetTableEnum()

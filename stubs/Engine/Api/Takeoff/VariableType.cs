@@ -4,6 +4,10 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     public enum VariableType
     {
         Number,
+        NUMERIC = Number,
+        Numeric = Number,
+        VarNumber = Number,
+        VarUnit,
         String,
         Distribution,
         QuantityMeasure

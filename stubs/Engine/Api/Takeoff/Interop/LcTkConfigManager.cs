@@ -40,6 +40,11 @@ namespace Autodesk.Pelvotor.Api.Interop
             return false;
         }
 
+        /// <summary>The comments the configuration keeps on a row (plain: it keeps none).</summary>
+        public void GetCommentList(LcTkConfigTableEnum table, long rowId, CommentCollection comments)
+        {
+        }
+
         public bool IsDatabaseLoaded()
         {
             return true;
