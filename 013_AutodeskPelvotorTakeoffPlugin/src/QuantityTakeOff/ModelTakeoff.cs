@@ -335,11 +335,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             }
             else
             {
-                LcTkTableEnum tableType = LcTkTableEnum.InvalidTable;
+                LcTkTableEnum tableType = LcTkTableEnum.INVALID;
                 long selectedRowID = -1;
                 bool selectedInItemViewTree = IsSingleSelectedinItemViewTree(out selectedRowID, out tableType);
 
-                if (selectedInItemViewTree && tableType == LcTkTableEnum.ItemGroups)
+                if (selectedInItemViewTree && tableType == LcTkTableEnum.eITEM_GROUPS)
                 {
                     takeoffID = selectedRowID;
                     takeoffName = DatabaseUtilities.SelectEntity(DocTakeoff.ItemGroups.DbTableName,
@@ -824,7 +824,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 // deleted here.
                 if (Result.NewItemsChildCount.TryGetValue(currentItemID, out childCount) && childCount == 0)
                 {
-                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.Items, currentItemID);
+                    DatabaseUtilities.DeleteEntity(LcTkTableEnum.eITEMS, currentItemID);
                     Result.NewItemIDs.Remove(itemPathWrap);
                     Result.NewItemsChildCount.Remove(currentItemID);
                 }
@@ -1011,13 +1011,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 {
                     if (takeoffRes.NewGroupIDs.Count == 1)
                     {
-                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(takeoffRes.NewGroupIDs[0], LcTkTableEnum.ItemGroups);
+                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(takeoffRes.NewGroupIDs[0], LcTkTableEnum.eITEM_GROUPS);
                     }
                     else
                     {
                         List<long> createdItemIDs = new List<long>(takeoffRes.NewItemIDs.Values);
-                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(createdItemIDs[0], LcTkTableEnum.Items);
-                        ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.Items, createdItemIDs[0]);
+                        ExternalDependence.WorkbookWindowVM.SelectRowinItemViewTree(createdItemIDs[0], LcTkTableEnum.eITEMS);
+                        ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.eITEMS, createdItemIDs[0]);
                     }
 
                     return;
@@ -1027,12 +1027,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     System.Collections.ObjectModel.Collection<KeyValuePair<long, LcTkTableEnum>> rowIDList = new System.Collections.ObjectModel.Collection<KeyValuePair<long, LcTkTableEnum>>();
                     foreach (long groupID in takeoffRes.NewGroupIDs)
                     {
-                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(groupID, LcTkTableEnum.ItemGroups));
+                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(groupID, LcTkTableEnum.eITEM_GROUPS));
                     }
 
                     foreach (long itemID in takeoffRes.NewItemIDs.Values)
                     {
-                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(itemID, LcTkTableEnum.Items));
+                        rowIDList.Add(new KeyValuePair<long, LcTkTableEnum>(itemID, LcTkTableEnum.eITEMS));
                     }
                     ExternalDependence.WorkbookWindowVM.SelectRowsinItemViewTree(rowIDList);
                     return;
@@ -1041,19 +1041,19 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             else
             {
                 // Target is an item, if the selected items are in object page of the current item, select new objects
-                LcTkTableEnum tableType = LcTkTableEnum.InvalidTable;
+                LcTkTableEnum tableType = LcTkTableEnum.INVALID;
                 long selectedRowID = -1;
                 bool selectedInItemViewTree = IsSingleSelectedinItemViewTree(out selectedRowID, out tableType);
                 // If the selected tree row is an item or other non-group row, new objects are
                 // shown in its object panel.
-                if (selectedInItemViewTree && tableType != LcTkTableEnum.ItemGroups)
+                if (selectedInItemViewTree && tableType != LcTkTableEnum.eITEM_GROUPS)
                 {
                     ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, tableType, selectedRowID);
                     return;
                 }
 
                 // Otherwise, select new objects in the selected item
-                ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.Items, sources.TargetTakeoffID.Value);
+                ExternalDependence.WorkbookWindowVM.SelectRowsinObjectViewPanel(takeoffRes.NewObjectIDs, LcTkTableEnum.eITEMS, sources.TargetTakeoffID.Value);
             }
         }
 
@@ -1181,4 +1181,33 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             cmd.ExecuteNonQuery();
         }
     }
+
+    /// <summary>
+    /// TakeoffToSelection is 0, so it is the default value of this type.
+    /// </summary>
+    public enum ModelTakeoffOperationType
+    {
+        TakeoffToSelection, ///<Takeoff from toobar while quantity pane is activated.
+        TakeoffToRoot,      ///<Takeoff from context menu while model item(s) are selected.
+        ItemViewDragDrop,   ///<Drag and drop from model to tree.
+        DetailPaneDragDrop, ///<Drag and drop from model to step.
+        ObjectPaneDragDrop, ///<Drag and drop from model to object.
+    }
+
+    /// <summary>
+    /// Has no access modifier, so it is internal to its assembly, unlike the public
+    /// ModelTakeoffOperationType.
+    /// </summary>
+    enum ModelItemType
+    {
+        /// <summary>
+        /// Unknown is 0, the default for an unset value.
+        /// </summary>
+        Unknown,
+        TakeoffableModelItem,       ///<Non-collection node containing takeoffable objects.
+        ParentOfTakeoffableModelItem,///<Non-collection node containing takeoffable objects.
+        NonTakeoffableModelItem,    ///<Non-collection node that can't be taken off.
+        CollectionModelItem,        ///<Non-terminal collection node.
+        TerminalCollectionModelItem ///<Terminal collection node.
+    };
 }
