@@ -31,7 +31,11 @@ namespace Syncfusion.XlsIO
         IWorkbooks Workbooks { get; }
     }
 
-    public interface IWorkbooks { IWorkbook Create(int sheetCount); }
+    public interface IWorkbooks
+    {
+        IWorkbook Create(int sheetCount);
+        IWorkbook this[int index] { get; }
+    }
 
     public interface IWorkbook
     {
@@ -39,6 +43,7 @@ namespace Syncfusion.XlsIO
         ExcelVersion Version { get; set; }
         IPivotCaches PivotCaches { get; }
         void SaveAs(string fileName);
+        void SaveAs(string fileName, string separator);
         void Close();
     }
 
@@ -124,7 +129,9 @@ namespace Syncfusion.XlsIO
     {
         public ExcelVersion DefaultVersion { get; set; }
         public IWorkbooks Workbooks { get { return this; } }
-        public IWorkbook Create(int sheetCount) { return new Workbook(sheetCount, DefaultVersion); }
+        private readonly List<IWorkbook> m_books = new List<IWorkbook>();
+        public IWorkbook Create(int sheetCount) { var book = new Workbook(sheetCount, DefaultVersion); m_books.Add(book); return book; }
+        public IWorkbook this[int index] { get { return m_books[index]; } }
     }
 
     internal sealed class Workbook : IWorkbook, IWorksheets, IPivotCaches
@@ -159,6 +166,14 @@ namespace Syncfusion.XlsIO
                         writer.WriteLine(string.Join("\t", Enumerable.Range(1, sheet.LastColumn).Select(c => sheet.Cell(r, c).Text)));
                 }
             }
+        }
+
+        // Saved as delimited text (as a .csv), the first sheet's cells only.
+        public void SaveAs(string fileName, string separator)
+        {
+            Worksheet sheet = m_sheets[0];
+            File.WriteAllLines(fileName, Enumerable.Range(1, sheet.LastRow)
+                .Select(r => string.Join(separator, Enumerable.Range(1, sheet.LastColumn).Select(c => sheet.Cell(r, c).Text))));
         }
     }
 

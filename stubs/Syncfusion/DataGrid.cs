@@ -368,42 +368,6 @@ namespace Syncfusion.UI.Xaml.Grid.Helpers
     }
 }
 
-namespace Syncfusion.XlsIO
-{
-    public enum ExcelVersion { Excel97to2003, Excel2007, Excel2010, Excel2013, Excel2016 }
-
-    public interface IWorkbook
-    {
-        ExcelVersion Version { get; set; }
-        void SaveAs(string fileName);
-        void SaveAs(string fileName, string separator);
-    }
-
-    public interface IWorkbooks
-    {
-        IWorkbook this[int index] { get; }
-    }
-
-    public interface IApplication
-    {
-        IWorkbooks Workbooks { get; }
-    }
-
-    public class ExcelEngine : IApplication, IWorkbooks
-    {
-        private readonly List<IWorkbook> m_books = new List<IWorkbook>();
-
-        public ExcelEngine(IWorkbook book)
-        {
-            m_books.Add(book);
-        }
-
-        public IApplication Excel => this;
-        public IWorkbooks Workbooks => this;
-        public IWorkbook this[int index] => m_books[index];
-    }
-}
-
 namespace Syncfusion.UI.Xaml.Grid.Converter
 {
     using Syncfusion.UI.Xaml.Grid;
@@ -424,27 +388,12 @@ namespace Syncfusion.UI.Xaml.Grid.Converter
             var columns = grid.Columns.Where(c => !options.ExcludeColumns.Contains(c.MappingName ?? "")).ToList();
             var rows = new List<IList<string>> { columns.Select(c => c.HeaderText).ToList() };
             rows.AddRange(view.Records.Select(r => (IList<string>)columns.Select(c => Convert.ToString(CellValues.Get(r.Data, c.MappingName))).ToList()));
-            return new ExcelEngine(new Workbook(rows));
-        }
-
-        // The exported sheet: rows of cell text, saved as delimited text.
-        private class Workbook : IWorkbook
-        {
-            private readonly List<IList<string>> m_rows;
-
-            public Workbook(List<IList<string>> rows)
-            {
-                m_rows = rows;
-            }
-
-            public ExcelVersion Version { get; set; }
-
-            public void SaveAs(string fileName) => SaveAs(fileName, "\t");
-
-            public void SaveAs(string fileName, string separator)
-            {
-                File.WriteAllLines(fileName, m_rows.Select(r => string.Join(separator, r)));
-            }
+            var engine = new ExcelEngine();
+            IWorksheet sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+            for (int row = 0; row < rows.Count; row++)
+                for (int column = 0; column < rows[row].Count; column++)
+                    sheet[row + 1, column + 1].Text = rows[row][column];
+            return engine;
         }
     }
 }
