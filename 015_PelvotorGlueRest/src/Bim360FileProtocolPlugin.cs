@@ -50,7 +50,7 @@ namespace Pelvotor.Glue.Rest {
             using (var data_lock = new DataLockHelper(impl))
             {
                 login_result = impl.GetLogInResult(data_lock.Lock);
-                if (LcGrInterfaceLogInResult.LcGrInterfaceLogInOK != login_result)
+                if (LcGrInterfaceLogInResult.Success != login_result)
                 {
                     return false;
                 }
@@ -58,7 +58,7 @@ namespace Pelvotor.Glue.Rest {
 
             var ids = new LcGrUriDesc();
             // The parsed path is not used here; only the ids decide the result.
-            if (LcGrInterfaceParseUriResult.LcGrInterfaceParseUriOK != impl.ParseUri(uri.ToString(), ids, out path))
+            if (LcGrInterfaceParseUriResult.ResourceVersion != impl.ParseUri(uri.ToString(), ids, out path))
             {
                 return false;
             }
@@ -74,7 +74,7 @@ namespace Pelvotor.Glue.Rest {
             // The plugin manager expects that the project is actually a merged model, so
             // that the model size can be reported as available when it's actually just set
             // to a dummy 1 here since the getfile methods are never used on the project.
-            if (LcGrUriDescUriType.LcGrUriDescUriMerged == ids.UriType)
+            if (LcGrUriDescUriType.MergedModel == ids.UriType)
             {
                 info.Size = 1;
                 return true;
@@ -136,14 +136,14 @@ namespace Pelvotor.Glue.Rest {
             using (var data_lock = new DataLockHelper(impl))
             {
                 login_result = impl.GetLogInResult(data_lock.Lock);
-                if (LcGrInterfaceLogInResult.LcGrInterfaceLogInOK != login_result)
+                if (LcGrInterfaceLogInResult.Success != login_result)
                 {
                     return null;
                 }
             }
 
             var ids = new LcGrUriDesc();
-            if (LcGrInterfaceParseUriResult.LcGrInterfaceParseUriOK != impl.ParseUri(uri.ToString(), ids, out path))
+            if (LcGrInterfaceParseUriResult.ResourceVersion != impl.ParseUri(uri.ToString(), ids, out path))
             {
                 return null;
             }
@@ -193,7 +193,7 @@ namespace Pelvotor.Glue.Rest {
             var ids = new LcGrUriDesc();
             // Only an explicit Failed result rejects the URI; any other parse result goes on to
             // the lookup.
-            if (LcGrInterfaceParseUriResult.LcGrInterfaceParseUriFailed != impl.ParseUri(uri.ToString(), ids, out path))
+            if (LcGrInterfaceParseUriResult.Fail != impl.ParseUri(uri.ToString(), ids, out path))
             {
                 // N.B. for simplocity, we leave the lock acquired for the whole of this block
                 using (var data_lock = new DataLockHelper(impl))
@@ -203,11 +203,11 @@ namespace Pelvotor.Glue.Rest {
                     LcGrProjectDesc project = null;
                     switch (ids.UriType)
                     {
-                        case LcGrUriDescUriType.LcGrUriDescUriMerged:
+                        case LcGrUriDescUriType.MergedModel:
                             file = impl.FindMergedModel(ids.ResourceId, ids.ProjectId, data_lock.Lock);
                             break;
 
-                        case LcGrUriDescUriType.LcGrUriDescUriSingle:
+                        case LcGrUriDescUriType.Model:
                             file = impl.FindModel(ids.ResourceId, ids.ProjectId, data_lock.Lock);
                             break;
 
@@ -282,7 +282,7 @@ namespace Pelvotor.Glue.Rest {
             var impl = GlueRestImpl.CSharpInstance;
             string path;
             var ids = new LcGrUriDesc();
-            if (LcGrInterfaceParseUriResult.LcGrInterfaceParseUriFailed != impl.ParseUri(uri.ToString(), ids, out path))
+            if (LcGrInterfaceParseUriResult.Fail != impl.ParseUri(uri.ToString(), ids, out path))
             {
                 // Remains null for URI types other than single or merged; in that case file is
                 // also null and FindPath is never reached.
@@ -296,12 +296,12 @@ namespace Pelvotor.Glue.Rest {
                     string file_path = "";
                     switch (ids.UriType)
                     {
-                        case LcGrUriDescUriType.LcGrUriDescUriSingle:
+                        case LcGrUriDescUriType.Model:
                             file = impl.FindModel(ids.ResourceId, ids.ProjectId, data_lock.Lock);
                             getter = impl.FindModel;
                             break;
 
-                        case LcGrUriDescUriType.LcGrUriDescUriMerged:
+                        case LcGrUriDescUriType.MergedModel:
                             file = impl.FindMergedModel(ids.ResourceId, ids.ProjectId, data_lock.Lock);
                             getter = impl.FindMergedModel;
                             break;

@@ -1,8 +1,8 @@
 using System;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Acquires the data lock on construction and releases it on Dispose, for use in using blocks.
     /// </summary>

@@ -1,11 +1,11 @@
 using System;
 
 using Autodesk.Pelvotor.Api;              // Document
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;      // EventWatcherPlugin
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     [Autodesk.Pelvotor.Api.Plugins.Plugin("GlueRestEventWatcherPlugin", "Pelvotor")]
     [Autodesk.Pelvotor.Internal.ApiImplementation.PluginLicense("<plugin-license-key>")]
     public class GlueRestEventWatcherPlugin : EventWatcherPlugin

@@ -12,7 +12,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.ApplicationParts;
 using Autodesk.Pelvotor.Api.Bim360;
 using Autodesk.Pelvotor.Gui.Common;
@@ -37,6 +36,7 @@ using Autodesk.Bim360.Glue.Entities.V3;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Implementation of main methods for interfacing with RESTful Glue Services.
     /// </summary>
@@ -545,7 +545,7 @@ namespace Pelvotor.Glue.Rest
             ValidateLock(data_lock);
             // Only plain model entries are returned, reduced to their resource IDs with duplicates
             // removed; two versions of one model give one ID.
-            return m_loaded_model_ids_list.Where((x) => x.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel).Select((x) => x.ResourceId).Distinct().ToList();
+            return m_loaded_model_ids_list.Where((x) => x.UriType == LcGrUriDescUriType.Model).Select((x) => x.ResourceId).Distinct().ToList();
 		}
 
 		/// <summary>
@@ -651,9 +651,9 @@ namespace Pelvotor.Glue.Rest
                 // work starts.
                 using (DataLockHelper dl = new DataLockHelper(this))
                 {
-                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.lcGrInterfaceLogInOk)
+                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.Success)
                     {
-                        return LcGrInterfaceLogInResult.lcGrInterfaceLogInOk;
+                        return LcGrInterfaceLogInResult.Success;
                     }
                 }
             }
@@ -670,11 +670,11 @@ namespace Pelvotor.Glue.Rest
                     // here; false maps to a cancel.
                     if (TaskLogin.A360HealthCheck(GetOAuthServer()))
                     {
-                        result = LcGrInterfaceLogInResult.lcGrInterfaceLogInA360HasError;
+                        result = LcGrInterfaceLogInResult.A360Down;
                     }
                     else
                     {
-                        result = LcGrInterfaceLogInResult.lcGrInterfaceLogInCanceled;
+                        result = LcGrInterfaceLogInResult.RetryLogIn;
                     }
 
                     // 100%
@@ -694,7 +694,7 @@ namespace Pelvotor.Glue.Rest
             // We'll assume this is being called in response to a user accepting a fresh license agreement and having
             // requested a login.  In this case, the account is LEGACY by default.  The only thing the user is allowed
             // to do is to change the server region.  So we need to ask, now, what they would like.
-            if (base.ServerType == LcGrInterfaceServerType.lcGrInterfaceServerTypeLegacy)
+            if (base.ServerType == LcGrInterfaceServerType.Production)
             {
                 base.ServerGeo = UserServerRegionChoice();
             }
@@ -729,11 +729,11 @@ namespace Pelvotor.Glue.Rest
                     // if user has cancelled then force that to be reported
                     if (sub_task_progress != null && sub_task_progress.IsCanceled)
                     {
-                        SetLogInResult(dl.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInRequired);
+                        SetLogInResult(dl.Lock, LcGrInterfaceLogInResult.LoggedOut);
                     }
 
                     // now, if login succeeded, we should kick off an initial synch to make sure we can see at least one project
-                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.lcGrInterfaceLogInOk)
+                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.Success)
                     {
                         // The initial sync is started as a one-shot and not waited on; the login
                         // result is returned while it is still running.
@@ -782,7 +782,7 @@ namespace Pelvotor.Glue.Rest
             // re-entrant and only raises the count.
             using (DataLockHelper dl = new DataLockHelper(this))
             {
-                return GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.lcGrInterfaceLogInOk;
+                return GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.Success;
             }
         }
 
@@ -796,7 +796,7 @@ namespace Pelvotor.Glue.Rest
             // Same nesting as IsLoggedIn: the caller's lock is re-entered, not waited for.
             using (DataLockHelper dl = new DataLockHelper(this))
             {
-                return GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.lcGrInterfaceLogInA360Required;
+                return GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.NoA360Authorisation;
             }
         }
 
@@ -910,7 +910,7 @@ namespace Pelvotor.Glue.Rest
             ResetAllProjectContents(data_lock);
             ResetProjects(data_lock);
             ResetAccounts(data_lock);
-            SetLogInResult(data_lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInRequired);
+            SetLogInResult(data_lock, LcGrInterfaceLogInResult.LoggedOut);
         }
 
 		/// <summary>
@@ -1272,7 +1272,7 @@ namespace Pelvotor.Glue.Rest
 
 			// A single reset change replaces per-account deletions, so listeners must rebuild from
 			// scratch.
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, "", Guid.Empty, Guid.Empty, data_lock);
+			AddChange(LcGrChangeDescDataType.Account, LcGrChangeDescChangeType.Reset, "", Guid.Empty, Guid.Empty, data_lock);
 		}
 
         /// <summary>
@@ -1339,7 +1339,7 @@ namespace Pelvotor.Glue.Rest
             m_projects.Clear();
 
 			// A single reset change tells listeners to drop every project they hold.
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, Guid.Empty, Guid.Empty, data_lock);
+			AddChange(LcGrChangeDescDataType.Project, LcGrChangeDescChangeType.Reset, Guid.Empty, Guid.Empty, Guid.Empty, data_lock);
 		}
 
         /// <summary>
@@ -1376,12 +1376,12 @@ namespace Pelvotor.Glue.Rest
             {
                 // Two resets per project, one for models and one for merged models, so each tree
                 // view flushes its own cache.
-                AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel,
-                                        LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset,
+                AddChange(LcGrChangeDescDataType.Model,
+                                        LcGrChangeDescChangeType.Reset,
                                         Guid.Empty,
                                         project, Guid.Empty, data_lock);
-                AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel,
-                                        LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset,
+                AddChange(LcGrChangeDescDataType.MergedModel,
+                                        LcGrChangeDescChangeType.Reset,
                                         Guid.Empty,
                                         project, Guid.Empty, data_lock);
             }
@@ -1615,14 +1615,14 @@ namespace Pelvotor.Glue.Rest
 
             // Only direct models count here; folders are counted only by recursing into them
             // below.
-            count = matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.lcGrFileDescFileModel).Count;
+            count = matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.Model).Count;
             if (recurse == false)
             {
                 return count;
             }
 
             // recurse into sub folders
-            foreach (LcGrFileDesc desc in matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.lcGrFileDescFileFolder))
+            foreach (LcGrFileDesc desc in matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.Folder))
             {
                 // The recursion follows the folder tree; a folder ID missing from the collection
                 // makes GetFolderListing throw.
@@ -1729,7 +1729,7 @@ namespace Pelvotor.Glue.Rest
             project_contents.m_models.Clear();
             project_contents.m_model_versions_store.Clear();
 
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, project, Guid.Empty, data_lock);
+			AddChange(LcGrChangeDescDataType.Model, LcGrChangeDescChangeType.Reset, Guid.Empty, project, Guid.Empty, data_lock);
 		}
 
 		/// <summary>
@@ -1750,7 +1750,7 @@ namespace Pelvotor.Glue.Rest
                 ProjectContents project_contents = GetProjectContents(ids.ProjectId);
 				// The URI type picks which version store to consult; merged models and models are
 				// kept apart.
-				if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+				if (ids.UriType == LcGrUriDescUriType.MergedModel)
 				{
 					missing = !project_contents.m_merged_model_versions_store.ContainsKey(ids.VersionId);
 				}
@@ -1776,7 +1776,7 @@ namespace Pelvotor.Glue.Rest
 				// The store is read again after the fetch; another thread may have changed it
 				// while the lock was released.
 				ProjectContents project_contents = GetProjectContents(ids.ProjectId);
-				if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+				if (ids.UriType == LcGrUriDescUriType.MergedModel)
 				{
 					if (project_contents.m_merged_model_versions_store.ContainsKey(ids.VersionId))
 					{
@@ -1870,14 +1870,14 @@ namespace Pelvotor.Glue.Rest
 
 
             // Only merged-model entries count; plain models in the same tree are skipped.
-            count = matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.lcGrFileDescFileMergedModel).Count;
+            count = matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.MergedModel).Count;
             if (recurse == false)
             {
                 return count;
             }
 
             // recurse into sub folders
-            foreach (LcGrFileDesc desc in matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.lcGrFileDescFileFolder))
+            foreach (LcGrFileDesc desc in matching_folder.FindAll(x => x.Type == LcGrFileDescFileType.Folder))
             {
                 count = count + GetNumMergedModels(project, data_lock, recurse, desc.Id);
             }
@@ -1981,7 +1981,7 @@ namespace Pelvotor.Glue.Rest
             // be found.
             project_contents.m_merged_model_versions_store.Clear();
 
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, project, Guid.Empty, data_lock);
+			AddChange(LcGrChangeDescDataType.MergedModel, LcGrChangeDescChangeType.Reset, Guid.Empty, project, Guid.Empty, data_lock);
 		}
 
         /// <summary>
@@ -2005,7 +2005,7 @@ namespace Pelvotor.Glue.Rest
                     // always rechecked.
                     ids_to_retrieve = model_version_ids.Where(x => !sync_context.IsVersionSynched(x.VersionId)).Where(x =>
                        !(project_contents.m_model_versions_store.ContainsKey(x.VersionId)
-                       && project_contents.m_model_versions_store[x.VersionId].ParseStatus == LcGrFileDescParseStatus.lcGrFileDescParseStatusSucceeded)).ToList();
+                       && project_contents.m_model_versions_store[x.VersionId].ParseStatus == LcGrFileDescParseStatus.ParseStatusSuccess)).ToList();
                 }
             }
 
@@ -2022,13 +2022,13 @@ namespace Pelvotor.Glue.Rest
                 // task fail is reported as Error.
                 if (!get_model_version.LastRunSuccessful)
                 {
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusError;
+                    return LcGrFileDescParseStatus.ParseStatusError;
                 }
 
                 // check for user cancellation
 				if (progress != null && progress.IsCanceled)
 				{
-					return LcGrFileDescParseStatus.lcGrFileDescParseStatusCanceled;
+					return LcGrFileDescParseStatus.ParseStatusCancelled;
 				}
 
                 // data should now be available in the cache; update the sync context
@@ -2078,13 +2078,13 @@ namespace Pelvotor.Glue.Rest
             {
                 if (!GetAggregate(ids, agg_def))
                 {
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusError;
+                    return LcGrFileDescParseStatus.ParseStatusError;
                 }
 
                 // check for user cancellation
 				if (progress != null && progress.IsCanceled)
 				{
-					return LcGrFileDescParseStatus.lcGrFileDescParseStatusCanceled;
+					return LcGrFileDescParseStatus.ParseStatusCancelled;
 				}
 			}
 
@@ -2115,7 +2115,7 @@ namespace Pelvotor.Glue.Rest
             // only the version store is updated.
             if (is_latest && (project_contents.m_models.ContainsKey(file_desc.ParentId)))
             {
-                TreeUpdateOneFile(project_contents.m_models[file_desc.ParentId], file_desc, data_lock, LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel);
+                TreeUpdateOneFile(project_contents.m_models[file_desc.ParentId], file_desc, data_lock, LcGrChangeDescDataType.Model);
             }
         }
 
@@ -2159,7 +2159,7 @@ namespace Pelvotor.Glue.Rest
 
 			// The deletion change carries the old parent so listeners can remove it from the right
 			// folder.
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeDeletion, resource_id, project_id, parent_id, data_lock);
+			AddChange(LcGrChangeDescDataType.Model, LcGrChangeDescChangeType.Delete, resource_id, project_id, parent_id, data_lock);
 		}
 
         private void StoreMergedModelVersion(Guid project_id, LcGrFileDesc file_desc, LcGrDataLock data_lock, bool is_latest)
@@ -2171,7 +2171,7 @@ namespace Pelvotor.Glue.Rest
             project_contents.m_merged_model_versions_store[file_desc.VersionId] = file_desc;
             if (is_latest && (project_contents.m_merged_models.ContainsKey(file_desc.ParentId)))
             {
-                TreeUpdateOneFile(project_contents.m_merged_models[file_desc.ParentId], file_desc, data_lock, LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel);
+                TreeUpdateOneFile(project_contents.m_merged_models[file_desc.ParentId], file_desc, data_lock, LcGrChangeDescDataType.MergedModel);
             }
         }
 
@@ -2211,7 +2211,7 @@ namespace Pelvotor.Glue.Rest
 				project_contents.m_merged_model_versions_store.Remove(key);
 			}
 
-			AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeDeletion, resource_id, project_id, parent_id, data_lock);
+			AddChange(LcGrChangeDescDataType.MergedModel, LcGrChangeDescChangeType.Delete, resource_id, project_id, parent_id, data_lock);
 		}
 
 		/// <summary>
@@ -2349,7 +2349,7 @@ namespace Pelvotor.Glue.Rest
 				task.Wait();
 				if (!task.LastRunSuccessful)
 				{
-					return LcGrInterfaceVersionStatus.lcGrInterfaceVersionStatusError;
+					return LcGrInterfaceVersionStatus.Error;
 				}
 
 				// task has retrieved the latest id
@@ -2374,17 +2374,17 @@ namespace Pelvotor.Glue.Rest
 			if (resource == null)
 			{
 				// can't find resource
-				return LcGrInterfaceVersionStatus.lcGrInterfaceVersionStatusMissing;
+				return LcGrInterfaceVersionStatus.Deleted;
 			}
 
 			// Any difference counts as Older; the version IDs are not ordered, so a newer local
 			// version is also reported as Older.
 			if (resource.VersionId != vs_version_id)
 			{
-				return LcGrInterfaceVersionStatus.lcGrInterfaceVersionStatusOlder;
+				return LcGrInterfaceVersionStatus.Superseded;
 			}
 
-			return LcGrInterfaceVersionStatus.lcGrInterfaceVersionStatusSame;
+			return LcGrInterfaceVersionStatus.UpToDate;
 		}
 
         /// <summary>
@@ -2480,21 +2480,21 @@ namespace Pelvotor.Glue.Rest
             }
 
             // we can't do anything with more than 50 changes: Recents list will reload itself from the live Glue data.
-            int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts);
+            int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.Account);
             // More than 50 account changes collapse into one reset stamped with the latest change
             // number.
             if (count > 50)
             {
                 if (AccountsChanged != null)
                 {
-					LcGrChangeDesc desc = new LcGrChangeDesc(LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, "", Guid.Empty, Guid.Empty, m_latest_change_number);
+					LcGrChangeDesc desc = new LcGrChangeDesc(LcGrChangeDescDataType.Account, LcGrChangeDescChangeType.Reset, "", Guid.Empty, Guid.Empty, m_latest_change_number);
 					AccountsChanged(new LcGrChangeDesc(desc));
                 }
             }
             else
             {
 
-                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts))
+                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.Account))
                 {
                     if (AccountsChanged != null)
                     {
@@ -2515,21 +2515,21 @@ namespace Pelvotor.Glue.Rest
             }
 
             // we can't do anything with more than 50 changes: Recents list will reload itself from the live Glue data.
-            int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects);
+            int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.Project);
             // More than 50 project changes collapse into one reset carrying the latest change
             // number.
             if (count > 50)
             {
                 if (ProjectsChanged != null)
                 {
-					LcGrChangeDesc desc = new LcGrChangeDesc(LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, Guid.Empty, Guid.Empty, m_latest_change_number);
+					LcGrChangeDesc desc = new LcGrChangeDesc(LcGrChangeDescDataType.Project, LcGrChangeDescChangeType.Reset, Guid.Empty, Guid.Empty, Guid.Empty, m_latest_change_number);
 					ProjectsChanged(new LcGrChangeDesc(desc));
                 }
             }
             else
             {
 
-                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects))
+                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.Project))
                 {
                     if (ProjectsChanged != null)
                     {
@@ -2548,12 +2548,12 @@ namespace Pelvotor.Glue.Rest
             }
 
             // compress all changes in the thumbnails project into a single 'reset' call, but leave everything else unprocessed
-			int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel && x.ProjectId == GetThumbnailsProject(data_lock));
+			int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.Model && x.ProjectId == GetThumbnailsProject(data_lock));
 			// Over 50 changes in the thumbnails project: changes in other projects are still sent
 			// one by one, then a single reset covers the thumbnails project.
 			if (count > 50)
 			{
-				foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel && x.ProjectId != GetThumbnailsProject(data_lock)))
+				foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.Model && x.ProjectId != GetThumbnailsProject(data_lock)))
 				{
 					if (ModelsChanged != null)
 					{
@@ -2563,7 +2563,7 @@ namespace Pelvotor.Glue.Rest
 				}
 				// The project ID goes in the fifth argument, the position the shared AddChange
 				// overloads use for the project when they build a change.
-				LcGrChangeDesc thumbnails_project_reset = new LcGrChangeDesc(LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, Guid.Empty, GetThumbnailsProject(data_lock), m_latest_change_number);
+				LcGrChangeDesc thumbnails_project_reset = new LcGrChangeDesc(LcGrChangeDescDataType.Model, LcGrChangeDescChangeType.Reset, Guid.Empty, Guid.Empty, GetThumbnailsProject(data_lock), m_latest_change_number);
 				if (ModelsChanged != null)
 				{
 					ModelsChanged(new LcGrChangeDesc(thumbnails_project_reset));
@@ -2573,7 +2573,7 @@ namespace Pelvotor.Glue.Rest
             {
                 // At 50 or fewer changes, every model change in every project is sent
                 // individually.
-                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel))
+                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.Model))
                 {
                     if (ModelsChanged != null)
                     {
@@ -2592,10 +2592,10 @@ namespace Pelvotor.Glue.Rest
             }
 
 			// compress all changes in the thumbnails project into a single 'reset' call, but leave everything else unprocessed
-			int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel && x.ProjectId == GetThumbnailsProject(data_lock));
+			int count = m_changes.Count(x => x.DataType == LcGrChangeDescDataType.MergedModel && x.ProjectId == GetThumbnailsProject(data_lock));
 			if (count > 50)
 			{
-				foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel && x.ProjectId != GetThumbnailsProject(data_lock)))
+				foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.MergedModel && x.ProjectId != GetThumbnailsProject(data_lock)))
 				{
 					if (MergedModelsChanged != null)
 					{
@@ -2604,7 +2604,7 @@ namespace Pelvotor.Glue.Rest
 					}
 				}
 				// A single reset replaces all the thumbnails-project merged-model changes.
-				LcGrChangeDesc thumbnails_project_reset = new LcGrChangeDesc(LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeReset, Guid.Empty, Guid.Empty, GetThumbnailsProject(data_lock), m_latest_change_number);
+				LcGrChangeDesc thumbnails_project_reset = new LcGrChangeDesc(LcGrChangeDescDataType.MergedModel, LcGrChangeDescChangeType.Reset, Guid.Empty, Guid.Empty, GetThumbnailsProject(data_lock), m_latest_change_number);
 				if (MergedModelsChanged != null)
 				{
 					MergedModelsChanged(new LcGrChangeDesc(thumbnails_project_reset));
@@ -2612,7 +2612,7 @@ namespace Pelvotor.Glue.Rest
 			}
 			else
             {
-                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel))
+                foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.MergedModel))
                 {
                     if (MergedModelsChanged != null)
                     {
@@ -2626,7 +2626,7 @@ namespace Pelvotor.Glue.Rest
         private void ProcessThumbnailChanges()
         {
             // Thumbnail changes are never collapsed, whatever their number.
-            foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.lcGrChangeDescDataTypeThumbnail))
+            foreach (LcGrChangeDesc desc in m_changes.Where(x => x.DataType == LcGrChangeDescDataType.Thumbnail))
             {
                 if (ThumbnailsChanged != null)
                 {
@@ -2713,7 +2713,7 @@ namespace Pelvotor.Glue.Rest
         {
             ValidateLock(data_lock);
             // Counts every entry whose state is not Fixed.
-            return m_errors.Count(x => x.ErrorState != LcGrErrorDescErrorState.ErrorStateFixed);
+            return m_errors.Count(x => x.ErrorState != LcGrErrorDescErrorState.Fixed);
         }
 
         /// <summary>
@@ -2782,11 +2782,11 @@ namespace Pelvotor.Glue.Rest
 				throw new ArgumentException("ids.ProjectId must have value");
 			}
 			// Projects need no resource or version ID; every other type needs both.
-			if (ids.ResourceId == Guid.Empty && ids.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+			if (ids.ResourceId == Guid.Empty && ids.UriType != LcGrUriDescUriType.Project)
 			{
 				throw new ArgumentException("ids.ResourceId must have value");
 			}
-			if (ids.VersionId == Guid.Empty && ids.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+			if (ids.VersionId == Guid.Empty && ids.UriType != LcGrUriDescUriType.Project)
 			{
 				throw new ArgumentException("Ids.VersionId must have value");
 			}
@@ -2795,7 +2795,7 @@ namespace Pelvotor.Glue.Rest
 				throw new ArgumentException("display_name must have value");
 			}
 			// Project URIs never carry a parent, so the version 1 layout is always used for them.
-			if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject && ids.HasParentId)
+			if (ids.UriType == LcGrUriDescUriType.Project && ids.HasParentId)
 			{
 				throw new ArgumentException("cannot specify ParentId for a project");
 			}
@@ -2804,11 +2804,11 @@ namespace Pelvotor.Glue.Rest
 			string leaf_name = display_name;
 			// Extensions are appended unconditionally; a name that already ends in the extension
 			// gets it twice.
-			if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+			if (ids.UriType == LcGrUriDescUriType.MergedModel)
 			{
 				leaf_name = leaf_name + ".nwg";
 			}
-			else if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel)
+			else if (ids.UriType == LcGrUriDescUriType.Model)
 			{
 				leaf_name = leaf_name + ".nwd";
 			}
@@ -2826,13 +2826,13 @@ namespace Pelvotor.Glue.Rest
 
 			switch (ids.UriType)
 			{
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel:
+				case LcGrUriDescUriType.MergedModel:
 					uri = uri + "mm/";
 					break;
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel:
+				case LcGrUriDescUriType.Model:
 					uri = uri + "m/";
 					break;
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject:
+				case LcGrUriDescUriType.Project:
 					uri = uri + "p/";
 					break;
 			}
@@ -2848,7 +2848,7 @@ namespace Pelvotor.Glue.Rest
 				uri = uri + WebUtility.UrlEncode(ids.ParentId.ToString()) + "/";
 			}
 
-			if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+			if (ids.UriType == LcGrUriDescUriType.Project)
 			{
 				// project type ends here: no resource or version id, and no extension
 				uri = uri + "/";
@@ -2895,12 +2895,12 @@ namespace Pelvotor.Glue.Rest
             // Only models and merged models get a type segment; any other type leaves it out, so
             // the result would not parse.
             uri = "bim360://2/";
-            if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+            if (ids.UriType == LcGrUriDescUriType.MergedModel)
 			{
 				leaf_name = leaf_name + ".nwg";
                 uri = uri + "mm/";
             }
-            else if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel)
+            else if (ids.UriType == LcGrUriDescUriType.Model)
 			{
 				leaf_name = leaf_name + ".nwd";
                 uri = uri + "m/";
@@ -2937,14 +2937,14 @@ namespace Pelvotor.Glue.Rest
                 // Fewer than three parts cannot hold the scheme and version.
                 if (path_len < 3)
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // first three elements are bim360// etc.
                 string path_prefix = WebUtility.UrlDecode(split[0]);
                 if (path_prefix != "bim360:")
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // A non-numeric version throws and is turned into a parse error by the catch
@@ -2963,13 +2963,13 @@ namespace Pelvotor.Glue.Rest
 				}
 				else if (path_version > 1)
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // correct number of path elements?
                 if (path_len != 10)
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // what type are we?
@@ -2978,35 +2978,35 @@ namespace Pelvotor.Glue.Rest
                 switch (version_type)
                 {
                     case "m":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel;
+                        uri_desc.UriType = LcGrUriDescUriType.Model;
                         break;
                     case "mm":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel;
+                        uri_desc.UriType = LcGrUriDescUriType.MergedModel;
                         break;
                     case "p":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject;
+                        uri_desc.UriType = LcGrUriDescUriType.Project;
                         break;
                     default:
-                        return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                        return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // parse and decode the virtual path
                 switch (split[4])
                 {
                     case "e":
-                        result = LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk;
+                        result = LcGrInterfaceParseUriResult.ResourceVersion;
                         break;
                     case "n":
-                        result = LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOkNotExists;
+                        result = LcGrInterfaceParseUriResult.NewResource;
                         break;
                     default:
-                        return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                        return LcGrInterfaceParseUriResult.Fail;
                 }
 
                 // An empty account segment is rejected before decoding.
                 if (String.IsNullOrEmpty(split[5]))
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
                 uri_desc.AccountId = WebUtility.UrlDecode(split[5]);
 
@@ -3014,7 +3014,7 @@ namespace Pelvotor.Glue.Rest
 
                 // resource ID and version ID are mandatory for models and merged models unless we
                 // are saving a new resource.  For projects, they must be absent.
-                if (result == LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk && uri_desc.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+                if (result == LcGrInterfaceParseUriResult.ResourceVersion && uri_desc.UriType != LcGrUriDescUriType.Project)
                 {
                     uri_desc.ResourceId = Guid.Parse(WebUtility.UrlDecode(split[7]));
 					uri_desc.VersionId = Guid.Parse(WebUtility.UrlDecode(split[8]));
@@ -3025,30 +3025,30 @@ namespace Pelvotor.Glue.Rest
                     // empty.
                     if (!String.IsNullOrEmpty(split[7]) || !String.IsNullOrEmpty(split[8]))
                     {
-                        return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                        return LcGrInterfaceParseUriResult.Fail;
                     }
                 }
 
                 // count how many elements we have when interpreting the proposed file path as a filesystem path
                 if (String.IsNullOrEmpty(split[9]))
                 {
-                    return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                    return LcGrInterfaceParseUriResult.Fail;
                 }
                 display_name = WebUtility.UrlDecode(split[9]);
 
                 // only accept merged models as URIs if they have a .nwg extension
-                if (uri_desc.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+                if (uri_desc.UriType == LcGrUriDescUriType.MergedModel)
                 {
                     // A merged-model URI without a .nwg name, compared case-insensitively, is
                     // rejected.
                     if (!display_name.ToLowerInvariant().EndsWith(".nwg"))
                     {
-                        return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                        return LcGrInterfaceParseUriResult.Fail;
                     }
                 }
 
                 // remove trailing extension
-                if (uri_desc.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+                if (uri_desc.UriType != LcGrUriDescUriType.Project)
 				{
                     // Example: "Tower.nwd" gives display name "Tower"; project names keep any dots
                     // they contain.
@@ -3059,7 +3059,7 @@ namespace Pelvotor.Glue.Rest
             }
             catch (System.Exception)
             {
-                return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+                return LcGrInterfaceParseUriResult.Fail;
             }
         }
 
@@ -3074,12 +3074,12 @@ namespace Pelvotor.Glue.Rest
 				// correct number of path elements?
 				if (path_elements != 11)
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				if (path_version != 2)
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				// what type are we?
@@ -3088,34 +3088,34 @@ namespace Pelvotor.Glue.Rest
 				switch (version_type)
 				{
 					case "m":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel;
+                        uri_desc.UriType = LcGrUriDescUriType.Model;
 						break;
 					case "mm":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel;
+                        uri_desc.UriType = LcGrUriDescUriType.MergedModel;
 						break;
 					case "p":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject;
+                        uri_desc.UriType = LcGrUriDescUriType.Project;
                         break;
 					default:
-						return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+						return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				// parse and decode the virtual path
 				switch (split[4])
 				{
 					case "e":
-						result = LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk;
+						result = LcGrInterfaceParseUriResult.ResourceVersion;
 						break;
 					case "n":
-						result = LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOkNotExists;
+						result = LcGrInterfaceParseUriResult.NewResource;
 						break;
 					default:
-						return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+						return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				if (String.IsNullOrEmpty(split[5]))
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 				uri_desc.AccountId = WebUtility.UrlDecode(split[5]);
 
@@ -3133,7 +3133,7 @@ namespace Pelvotor.Glue.Rest
 
 				// resource ID and version ID are mandatory for models and merged models unless we
 				// are saving a new resource.  For projects, they must be absent.
-				if (result == LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk && uri_desc.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+				if (result == LcGrInterfaceParseUriResult.ResourceVersion && uri_desc.UriType != LcGrUriDescUriType.Project)
 				{
 					uri_desc.ResourceId = Guid.Parse(WebUtility.UrlDecode(split[8]));
 					uri_desc.VersionId = Guid.Parse(WebUtility.UrlDecode(split[9]));
@@ -3142,21 +3142,21 @@ namespace Pelvotor.Glue.Rest
 				// count how many elements we have when interpreting the proposed file path as a filesystem path
 				if (String.IsNullOrEmpty(split[10]))
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 				display_name = WebUtility.UrlDecode(split[10]);
 
 				// only accept merged models as URIs if they have a .nwg extension
-				if (uri_desc.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+				if (uri_desc.UriType == LcGrUriDescUriType.MergedModel)
 				{
 					if (!display_name.ToLowerInvariant().EndsWith(".nwg"))
 					{
-						return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+						return LcGrInterfaceParseUriResult.Fail;
 					}
 				}
 
                 // remove trailing extension
-                if (uri_desc.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+                if (uri_desc.UriType != LcGrUriDescUriType.Project)
 				{
 					display_name = WithoutExtension(display_name);
 				}
@@ -3165,7 +3165,7 @@ namespace Pelvotor.Glue.Rest
 			}
 			catch (System.Exception)
 			{
-				return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+				return LcGrInterfaceParseUriResult.Fail;
 			}
 		}
 
@@ -3180,11 +3180,11 @@ namespace Pelvotor.Glue.Rest
 				// correct number of path elements?
 				if (path_elements != 9)
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 				if (path_version != 3)
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				// what type are we?
@@ -3194,13 +3194,13 @@ namespace Pelvotor.Glue.Rest
 				switch (version_type)
 				{
 					case "m":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel;
+                        uri_desc.UriType = LcGrUriDescUriType.Model;
 						break;
 					case "mm":
-                        uri_desc.UriType = LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel;
+                        uri_desc.UriType = LcGrUriDescUriType.MergedModel;
 						break;
 					default:
-						return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+						return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				// verify that we are a V3 type of URI
@@ -3208,12 +3208,12 @@ namespace Pelvotor.Glue.Rest
 				// Only existing resources can be unversioned, so the exists flag must be "e".
 				if (exists_flag != "e")
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 
 				if (String.IsNullOrEmpty(split[5]))
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 				
 				// take whatever fields we can find
@@ -3227,16 +3227,16 @@ namespace Pelvotor.Glue.Rest
 
 				if (String.IsNullOrEmpty(split[8]))
 				{
-					return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+					return LcGrInterfaceParseUriResult.Fail;
 				}
 				display_name = WebUtility.UrlDecode(split[8]);
 
 				// only accept merged models as URIs if they have a .nwg extension
-				if (uri_desc.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+				if (uri_desc.UriType == LcGrUriDescUriType.MergedModel)
 				{
 					if (!display_name.ToLowerInvariant().EndsWith(".nwg"))
 					{
-						return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+						return LcGrInterfaceParseUriResult.Fail;
 					}
 				}
 
@@ -3245,11 +3245,11 @@ namespace Pelvotor.Glue.Rest
 
 				// A distinct result tells callers the version must still be looked up, as
 				// ToVersionedUri does.
-				return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOkUnversioned;
+				return LcGrInterfaceParseUriResult.UnversionedResource;
 			}
 			catch (System.Exception)
 			{
-				return LcGrInterfaceParseUriResult.lcGrInterfaceParseUriError;
+				return LcGrInterfaceParseUriResult.Fail;
 			}
 		}
 		/// <summary>
@@ -3269,7 +3269,7 @@ namespace Pelvotor.Glue.Rest
 			string display_name;
 			// Only a plain Ok result is converted; new-resource and already unversioned URIs are
 			// returned as they are.
-			if (ParseUri(versioned_uri, desc, out display_name) != LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk)
+			if (ParseUri(versioned_uri, desc, out display_name) != LcGrInterfaceParseUriResult.ResourceVersion)
             {
                 return;
             }
@@ -3293,7 +3293,7 @@ namespace Pelvotor.Glue.Rest
 			{
 				throw new ArgumentException("ids.ProjectId must have value");
 			}
-			if (ids.ResourceId == Guid.Empty && ids.UriType != LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+			if (ids.ResourceId == Guid.Empty && ids.UriType != LcGrUriDescUriType.Project)
 			{
 				throw new ArgumentException("ids.ResourceId must have value");
 			}
@@ -3301,7 +3301,7 @@ namespace Pelvotor.Glue.Rest
 			{
 				throw new ArgumentException("display_name must have value");
 			}
-			if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject)
+			if (ids.UriType == LcGrUriDescUriType.Project)
 			{
 				// Projects have no unversioned URI; ParseV3Uri would reject one anyway.
 				throw new ArgumentException("cannot make unversioned URI for project");
@@ -3309,11 +3309,11 @@ namespace Pelvotor.Glue.Rest
 
 			// append extension if there isn't one
 			string leaf_name = display_name;
-			if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel)
+			if (ids.UriType == LcGrUriDescUriType.MergedModel)
 			{
 				leaf_name = leaf_name + ".nwg";
 			}
-			else if (ids.UriType == LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel)
+			else if (ids.UriType == LcGrUriDescUriType.Model)
 			{
 				leaf_name = leaf_name + ".nwd";
 			}
@@ -3323,10 +3323,10 @@ namespace Pelvotor.Glue.Rest
 
 			switch (ids.UriType)
 			{
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel:
+				case LcGrUriDescUriType.MergedModel:
 					uri = uri + "mm/";
 					break;
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel:
+				case LcGrUriDescUriType.Model:
 					uri = uri + "m/";
 					break;
 			}
@@ -3351,7 +3351,7 @@ namespace Pelvotor.Glue.Rest
 			string display_name;
 			// Any URI that is not unversioned, including unparseable ones, counts as success and
 			// is returned unchanged.
-			if (ParseUri(uri, ids, out display_name) != LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOkUnversioned)
+			if (ParseUri(uri, ids, out display_name) != LcGrInterfaceParseUriResult.UnversionedResource)
 			{
                 return true;
             }
@@ -3502,13 +3502,13 @@ namespace Pelvotor.Glue.Rest
             task.Wait();
             if (!task.LastRunSuccessful)
             {
-                return LcGrInterfaceNwfDownloadStatus.lcGrInterfaceNwfDownloadError;
+                return LcGrInterfaceNwfDownloadStatus.NWF_DOWNLOAD_FAILED;
             }
             if (!task.HasNwf)
             {
-                return LcGrInterfaceNwfDownloadStatus.lcGrInterfaceNwfDownloadNoNwf;
+                return LcGrInterfaceNwfDownloadStatus.NWF_DOWNLOAD_ABSENT;
             }
-            return LcGrInterfaceNwfDownloadStatus.lcGrInterfaceNwfDownloadOk;
+            return LcGrInterfaceNwfDownloadStatus.NWF_DOWNLOAD_PRESENT;
         }
 
 		/// <summary>
@@ -3526,14 +3526,14 @@ namespace Pelvotor.Glue.Rest
             task.Wait();
             if (!task.LastRunSuccessful)
             {
-                return LcGrInterfaceNwfCompareStatus.lcGrInterfaceNwfCompareError;
+                return LcGrInterfaceNwfCompareStatus.NWF_COMPARE_FAILED;
             }
             // The task compares full metadata; any difference is reported as modifications.
             if (!task.NwfsEqual)
             {
-                return LcGrInterfaceNwfCompareStatus.lcGrInterfaceNwfCompareModifications;
+                return LcGrInterfaceNwfCompareStatus.NWF_COMPARE_NOT_EQUAL;
             }
-            return LcGrInterfaceNwfCompareStatus.lcGrInterfaceNwfCompareOk;
+            return LcGrInterfaceNwfCompareStatus.NWF_COMPARE_EQUAL;
         }
 
 		/// <summary>
@@ -3597,13 +3597,13 @@ namespace Pelvotor.Glue.Rest
                 {
                     // reconcile accounts returned - add
                     m_accounts.Add(incoming);
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeAddition, incoming_id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Account, LcGrChangeDescChangeType.Add, incoming_id, Guid.Empty, Guid.Empty, data_lock);
                 }
                 else if (!m_accounts[found_idx].ValueEquals(incoming))
                 {
                     // reconcile accounts returned - edit
                     m_accounts[found_idx] = incoming;
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeEdit, incoming_id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Account, LcGrChangeDescChangeType.Edit, incoming_id, Guid.Empty, Guid.Empty, data_lock);
                 }
             }
 
@@ -3615,7 +3615,7 @@ namespace Pelvotor.Glue.Rest
                 {
                     // The change is logged before removal so the ID is still read from the live
                     // entry.
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeAccounts, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeDeletion, m_accounts[i].Id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Account, LcGrChangeDescChangeType.Delete, m_accounts[i].Id, Guid.Empty, Guid.Empty, data_lock);
                     m_accounts.RemoveAt(i);
                 }
             }
@@ -3659,13 +3659,13 @@ namespace Pelvotor.Glue.Rest
                 {
                     // reconcile projects returned - add
                     m_projects.Add(incoming);
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeAddition, incoming_id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Project, LcGrChangeDescChangeType.Add, incoming_id, Guid.Empty, Guid.Empty, data_lock);
                 }
                 else if (!m_projects[found_idx].ValueEquals(incoming))
                 {
                     // reconcile projects returned - edit
                     m_projects[found_idx] = incoming;
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeEdit, incoming_id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Project, LcGrChangeDescChangeType.Edit, incoming_id, Guid.Empty, Guid.Empty, data_lock);
                 }
             }
         }
@@ -3680,7 +3680,7 @@ namespace Pelvotor.Glue.Rest
                 // reconcile projects no longer existing - delete
                 if (m_projects[i].AccountId == account_id && !projects_seen.Contains(m_projects[i].Id))
                 {
-                    AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeProjects, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeDeletion, m_projects[i].Id, Guid.Empty, Guid.Empty, data_lock);
+                    AddChange(LcGrChangeDescDataType.Project, LcGrChangeDescChangeType.Delete, m_projects[i].Id, Guid.Empty, Guid.Empty, data_lock);
                     m_projects.RemoveAt(i);
                 }
             }
@@ -3714,7 +3714,7 @@ namespace Pelvotor.Glue.Rest
                 HashSet<Guid> duplicate_check = new HashSet<Guid>();
                 ReconcileModelFolder(merged_models_folder,
                     project_contents.m_merged_models, project_contents.m_merged_model_versions_store,
-                    LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel,
+                    LcGrChangeDescDataType.MergedModel,
                     data_lock, project_tree.company_id, project_id, project_contents.m_merged_model_root_guid, duplicate_check);
             }
 
@@ -3730,7 +3730,7 @@ namespace Pelvotor.Glue.Rest
                 HashSet<Guid> duplicate_check = new HashSet<Guid>();
                 ReconcileModelFolder(models_folder,
                     project_contents.m_models, project_contents.m_model_versions_store,
-                    LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel,
+                    LcGrChangeDescDataType.Model,
                     data_lock, project_tree.company_id, project_id, project_contents.m_model_root_guid, duplicate_check);
             }
         }
@@ -3827,7 +3827,7 @@ namespace Pelvotor.Glue.Rest
                     Guid.Empty,
                     model.ModelId.Value,
                     model.VersionId.Value,
-                    LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel
+                    LcGrUriDescUriType.Model
                 ));
                 // One missing sub-model makes the whole definition fail with null.
                 if (model_desc == null)
@@ -4185,7 +4185,7 @@ namespace Pelvotor.Glue.Rest
             }
 
             // A thumbnail change record is logged even if the same ID was added before.
-            AddChange(LcGrChangeDescDataType.lcGrChangeDescDataTypeThumbnail, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeAddition, id, Guid.Empty, Guid.Empty, data_lock);
+            AddChange(LcGrChangeDescDataType.Thumbnail, LcGrChangeDescChangeType.Add, id, Guid.Empty, Guid.Empty, data_lock);
         }
 
         /// <summary>
@@ -4202,7 +4202,7 @@ namespace Pelvotor.Glue.Rest
             // Lookups wait for the initial cache load, so a thumbnail on disk is not reported as
             // missing during start-up.
             LoadCachedThumbnailsWait();
-            LcGrUriDesc ids = new LcGrUriDesc(account_id, project_id, Guid.Empty, Guid.Empty, LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject);
+            LcGrUriDesc ids = new LcGrUriDesc(account_id, project_id, Guid.Empty, Guid.Empty, LcGrUriDescUriType.Project);
             string result = m_thumbnail_manager.GetThumbnailPath(project_id);
             if (result == null)
             {
@@ -4232,7 +4232,7 @@ namespace Pelvotor.Glue.Rest
             LoadCachedThumbnailsWait();
             // The project ID is left empty here; only account, model and version are known to the
             // request.
-            LcGrUriDesc ids = new LcGrUriDesc(account_id, Guid.Empty, model_id, version_id, LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel);
+            LcGrUriDesc ids = new LcGrUriDesc(account_id, Guid.Empty, model_id, version_id, LcGrUriDescUriType.Model);
             // Lookup is by version ID; with Guid.Empty this looks up the empty key, which the
             // retrieved thumbnail may not be stored under.
             string result = m_thumbnail_manager.GetThumbnailPath(version_id);
@@ -4292,11 +4292,11 @@ namespace Pelvotor.Glue.Rest
                     LcGrFileDescFileType file_type = FileTypeFromNode(file);
                     // Models and merged models can sit in the same server folders; each tree keeps
                     // only its own kind, plus folders.
-                    if (data_type == LcGrChangeDescDataType.lcGrChangeDescDataTypeGlueModel && file_type == LcGrFileDescFileType.lcGrFileDescFileMergedModel)
+                    if (data_type == LcGrChangeDescDataType.Model && file_type == LcGrFileDescFileType.MergedModel)
                     {
                         continue;
                     }
-                    if (data_type == LcGrChangeDescDataType.lcGrChangeDescDataTypeMergedModel && file_type == LcGrFileDescFileType.lcGrFileDescFileModel)
+                    if (data_type == LcGrChangeDescDataType.MergedModel && file_type == LcGrFileDescFileType.Model)
                     {
                         continue;
                     }
@@ -4310,7 +4310,7 @@ namespace Pelvotor.Glue.Rest
                         versions_store[incoming.VersionId] = incoming;
                     }
 
-                    if (incoming.Type == LcGrFileDescFileType.lcGrFileDescFileFolder)
+                    if (incoming.Type == LcGrFileDescFileType.Folder)
                     {
                         // Subfolders are reconciled depth-first with the same root and duplicate
                         // set.
@@ -4327,7 +4327,7 @@ namespace Pelvotor.Glue.Rest
                 {
                     // ID removed from this folder node
                     existing.RemoveAt(i);
-                    AddChange(data_type, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeDeletion, this_id, project_id, fixed_parent_guid, data_lock);
+                    AddChange(data_type, LcGrChangeDescChangeType.Delete, this_id, project_id, fixed_parent_guid, data_lock);
                     // Removing the ID as a key drops the listing of a removed folder; for a plain
                     // file no such key exists and nothing happens.
                     master_collection.Remove(this_id);
@@ -4345,7 +4345,7 @@ namespace Pelvotor.Glue.Rest
                 // not there - this is an addition (new or move to here)
                 list.Add(new_file);
 
-                AddChange(data_type, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeAddition, new_file.Id, new_file.ProjectId, new_file.ParentId, data_lock);
+                AddChange(data_type, LcGrChangeDescChangeType.Add, new_file.Id, new_file.ProjectId, new_file.ParentId, data_lock);
             }
             else
             {
@@ -4353,7 +4353,7 @@ namespace Pelvotor.Glue.Rest
                 if (!(list[idx].ValueEquals(new_file)))
                 {
                     list[idx] = new_file;
-                    AddChange(data_type, LcGrChangeDescChangeType.lcGrChangeDescChangeTypeEdit, new_file.Id, new_file.ProjectId, new_file.ParentId, data_lock);
+                    AddChange(data_type, LcGrChangeDescChangeType.Edit, new_file.Id, new_file.ProjectId, new_file.ParentId, data_lock);
                 }
             }
         }
@@ -4371,14 +4371,14 @@ namespace Pelvotor.Glue.Rest
 
             // Defaults are identity: zero translation, unit scale and no rotation.
             double[] translation = { 0.0, 0.0, 0.0 }, scale = { 1.0, 1.0, 1.0 }, scale_orientation = { 0.0, 0.0, 0.0 }, rotation = { 0.0, 0.0, 0.0 };
-            LcGrAggregateDefNullableReverses flip = LcGrAggregateDefNullableReverses.None;
+            LcGrAggregateDefNullableReverses flip = LcGrAggregateDefNullableReverses.REVERSES_NULL;
 
             if (model.Transform != null)
             {
                 if (model.Transform.Reverses.HasValue)
                 {
                     // An absent Reverses value stays None, distinct from an explicit false.
-                    flip = model.Transform.Reverses.Value ? LcGrAggregateDefNullableReverses.Reversed : LcGrAggregateDefNullableReverses.NotReversed;
+                    flip = model.Transform.Reverses.Value ? LcGrAggregateDefNullableReverses.REVERSES_TRUE : LcGrAggregateDefNullableReverses.REVERSES_FALSE;
                 }
 
                 if (model.Transform.Translation != null)
@@ -4677,18 +4677,18 @@ namespace Pelvotor.Glue.Rest
             // and Legacy without US or EMEA throws.
             switch (ServerType)
             {
-                case LcGrInterfaceServerType.lcGrInterfaceServerTypeUnicorn:
+                case LcGrInterfaceServerType.Development:
 					return GlueEnvironment.DEV;
 
-                case LcGrInterfaceServerType.lcGrInterfaceServerTypeStaging:
+                case LcGrInterfaceServerType.Staging:
 					return GlueEnvironment.STAGING;
                     
-                case LcGrInterfaceServerType.lcGrInterfaceServerTypeLegacy: // REST API by default uses PROD/US
-                    if (ServerGeo == LcGrInterfaceServerGeo.lcGrInterfaceServerGeoUs)
+                case LcGrInterfaceServerType.Production: // REST API by default uses PROD/US
+                    if (ServerGeo == LcGrInterfaceServerGeo.UnitedStates)
                     {
                         return GlueEnvironment.PRODUCTION;
                     }
-                    else if (ServerGeo == LcGrInterfaceServerGeo.lcGrInterfaceServerGeoEmea)
+                    else if (ServerGeo == LcGrInterfaceServerGeo.Europe)
                     {
                         return GlueEnvironment.PRODUCTION_EMEA;
                     }
@@ -4703,18 +4703,18 @@ namespace Pelvotor.Glue.Rest
 			// The same mapping as GetGlueRestServerType, but to the V3 client's environment type.
 			switch (ServerType)
 			{
-				case LcGrInterfaceServerType.lcGrInterfaceServerTypeUnicorn:
+				case LcGrInterfaceServerType.Development:
 					return Autodesk.Bim360.Glue.Rest.Client.GlueEnvironment.DEV;
 
-				case LcGrInterfaceServerType.lcGrInterfaceServerTypeStaging:
+				case LcGrInterfaceServerType.Staging:
 					return Autodesk.Bim360.Glue.Rest.Client.GlueEnvironment.STAGING;
 
-				case LcGrInterfaceServerType.lcGrInterfaceServerTypeLegacy: // REST API by default uses PROD/US
-					if (ServerGeo == LcGrInterfaceServerGeo.lcGrInterfaceServerGeoUs)
+				case LcGrInterfaceServerType.Production: // REST API by default uses PROD/US
+					if (ServerGeo == LcGrInterfaceServerGeo.UnitedStates)
 					{
 						return Autodesk.Bim360.Glue.Rest.Client.GlueEnvironment.PRODUCTION;
 					}
-					else if (ServerGeo == LcGrInterfaceServerGeo.lcGrInterfaceServerGeoEmea)
+					else if (ServerGeo == LcGrInterfaceServerGeo.Europe)
 					{
 						return Autodesk.Bim360.Glue.Rest.Client.GlueEnvironment.PRODUCTION_EMEA;
 					}
@@ -4782,24 +4782,24 @@ namespace Pelvotor.Glue.Rest
             {
                 if (node.is_merged_model == 0)
                 {
-                    return LcGrFileDescFileType.lcGrFileDescFileModel;
+                    return LcGrFileDescFileType.Model;
                 }
-                return LcGrFileDescFileType.lcGrFileDescFileMergedModel;
+                return LcGrFileDescFileType.MergedModel;
             }
             else if (node.type != "FOLDER")
             {
                 LcUError.LogWideString("unknown glue_folder_node type: " + node.type);
             }
-            return LcGrFileDescFileType.lcGrFileDescFileFolder;
+            return LcGrFileDescFileType.Folder;
         }
 
         private LcGrFileDescFileType FileTypeFromFileInfo(model_info_response_v2 file_info)
         {
             if (file_info.is_merged_model == 0)
             {
-                return LcGrFileDescFileType.lcGrFileDescFileModel;
+                return LcGrFileDescFileType.Model;
             }
-            return LcGrFileDescFileType.lcGrFileDescFileMergedModel;
+            return LcGrFileDescFileType.MergedModel;
         }
 
         private LcGrFileDescParseStatus ParseStatusFromInt(int parse_status)
@@ -4809,15 +4809,15 @@ namespace Pelvotor.Glue.Rest
             switch (parse_status)
             {
                 case 0:
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusRunning;
+                    return LcGrFileDescParseStatus.ParseStatusIncomplete;
                 case 1:
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusSucceeded;
+                    return LcGrFileDescParseStatus.ParseStatusSuccess;
                 case 2:
                 case 3:
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusFailed;
+                    return LcGrFileDescParseStatus.ParseStatusFailed;
                 default:
                     LcUError.LogWideString("unknown glue_folder_node parse status: " + parse_status.ToString());
-                    return LcGrFileDescParseStatus.lcGrFileDescParseStatusError;
+                    return LcGrFileDescParseStatus.ParseStatusError;
             }
         }
         private LcGrFileDescParseStatus ParseStatusFromNode(glue_folder_node node)
@@ -4904,15 +4904,15 @@ namespace Pelvotor.Glue.Rest
             // With no UI attached, any prompt counts as a cancel.
             if (UICallbacks == null)
             {
-                return LcGrInterfaceNewFilenameStatus.lcGrInterfaceNewFilenameCanceled;
+                return LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
             }
             // Models use the publish dialog and merged models the save dialog; other types are
             // cancelled.
             switch (uri_type)
             {
-                case LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel: return UICallbacks.GetFilePublishParameters(ids, out display_name);
-                case LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel: return UICallbacks.GetFileSaveParameters(ids, out display_name);
-                default: return LcGrInterfaceNewFilenameStatus.lcGrInterfaceNewFilenameCanceled;
+                case LcGrUriDescUriType.Model: return UICallbacks.GetFilePublishParameters(ids, out display_name);
+                case LcGrUriDescUriType.MergedModel: return UICallbacks.GetFileSaveParameters(ids, out display_name);
+                default: return LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
             }
         }
 
@@ -4932,7 +4932,7 @@ namespace Pelvotor.Glue.Rest
         {
             // Only sessions that can be saved to the service need confirmation; everything else is
             // allowed.
-            if (CanSaveToGlue(m_document.State) != LcGrInterfaceSavableStatus.lcGrInterfaceSavableOk)
+            if (CanSaveToGlue(m_document.State) != LcGrInterfaceSavableStatus.CanSave)
             {
                 // session is not a Glue one; not our concern
                 return true;
@@ -4999,7 +4999,7 @@ namespace Pelvotor.Glue.Rest
             {
                 // Only fully versioned existing resources are accepted; new-resource and
                 // unversioned URIs raise FormatException.
-                if (ParseUri(input, desc, out display_name) != LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk)
+                if (ParseUri(input, desc, out display_name) != LcGrInterfaceParseUriResult.ResourceVersion)
                 {
                     throw new FormatException("Failed to parse BIM 360 uri");
                 }
@@ -5017,12 +5017,12 @@ namespace Pelvotor.Glue.Rest
             }
             switch (desc.UriType)
             {
-                case LcGrUriDescUriType.lcGrUriDescUriTypeGlueMergedModel: ret.Type = ResourceType.MergedModel;
+                case LcGrUriDescUriType.MergedModel: ret.Type = ResourceType.MergedModel;
                     break;
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueModel: ret.Type = ResourceType.Model;
+				case LcGrUriDescUriType.Model: ret.Type = ResourceType.Model;
 					break;
 				// Project URIs parse but have no resource type here, so they are rejected as well.
-				case LcGrUriDescUriType.lcGrUriDescUriTypeGlueProject: // fallthrough
+				case LcGrUriDescUriType.Project: // fallthrough
 				default: throw new FormatException("Failed to parse BIM 360 uri");
             }
             return ret;
@@ -5192,7 +5192,7 @@ namespace Pelvotor.Glue.Rest
 		private bool m_glue_status_changed;
 
         // member data
-        private LcGrInterfaceLogInResult m_login_result = LcGrInterfaceLogInResult.lcGrInterfaceLogInRequired;
+        private LcGrInterfaceLogInResult m_login_result = LcGrInterfaceLogInResult.LoggedOut;
 
         private string m_nwf_merge_file;
 		private static GlueRestImpl m_instance;
@@ -5279,14 +5279,14 @@ namespace Pelvotor.Glue.Rest
                 using (DataLockHelper dl = new DataLockHelper(this))
                 {
                     // already logged in: nothing to do
-                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.lcGrInterfaceLogInOk)
+                    if (GetLogInResult(dl.Lock) == LcGrInterfaceLogInResult.Success)
                     {
                         return;
                     }
                 }
 
                 // Only versioned existing-resource URIs trigger a login here.
-                if (ParseUri(file_uri_raw, merged_model_ids, out string _display_name) != LcGrInterfaceParseUriResult.lcGrInterfaceParseUriOk)
+                if (ParseUri(file_uri_raw, merged_model_ids, out string _display_name) != LcGrInterfaceParseUriResult.ResourceVersion)
                 {
                     return;
                 }
@@ -5297,7 +5297,7 @@ namespace Pelvotor.Glue.Rest
                     // even if login throws.
                     Bridge.HideProgress();
                     LcGrInterfaceLogInResult login_result = OnDemandLogIn();
-                    if (login_result != LcGrInterfaceLogInResult.lcGrInterfaceLogInOk)
+                    if (login_result != LcGrInterfaceLogInResult.Success)
                     {
                         // silently swallow login failure here: Don't want user to immediately get a file-not-found if they cancel
                         // interactive login - want regular resolution telling them
@@ -5346,7 +5346,7 @@ namespace Pelvotor.Glue.Rest
                 ReconcileLoadedItems(m_document.State, dl.Lock);
                 Guid project_id = GetLoadedProject(dl.Lock);
                 GetLoadedAccount(out string account_id, dl.Lock);
-                if (GetLogInResult(dl.Lock) != LcGrInterfaceLogInResult.lcGrInterfaceLogInOk)
+                if (GetLogInResult(dl.Lock) != LcGrInterfaceLogInResult.Success)
                 {
                     return;
                 }

@@ -2,10 +2,10 @@ using Autodesk.Bim360.Glue.Rest.Client;
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     #region Task class
 
     /// <summary>
@@ -229,7 +229,7 @@ namespace Pelvotor.Glue.Rest
                 GetJobId(error_id),
                 description,
                 details,
-                LcGrErrorDescErrorState.Reported,
+                LcGrErrorDescErrorState.Active,
                 System.DateTime.UtcNow);
             GlueRestImpl glue = GlueRestImpl.CSharpInstance;
             if (null != glue)
@@ -250,7 +250,7 @@ namespace Pelvotor.Glue.Rest
             {
                 using (DataLockHelper d = new DataLockHelper(glue))
                 {
-                    glue.UpdateErrorState(d.Lock, GetJobId(subject_id), LcGrErrorDescErrorState.ReportCleared);
+                    glue.UpdateErrorState(d.Lock, GetJobId(subject_id), LcGrErrorDescErrorState.Fixed);
                 }
             }
         }

@@ -1,7 +1,7 @@
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Gives the REST layer the dialogs and user choices it needs without depending on the Windows
     /// Forms UI.

@@ -1,9 +1,9 @@
-using Autodesk.Pelvotor.Api.Interop;
 using System.Collections.Generic;
 using System;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     public class TaskCheckForUpdatedModels : GlueRestPeriodicTask
     {
         public TaskCheckForUpdatedModels()
@@ -34,7 +34,7 @@ namespace Pelvotor.Glue.Rest
                     return true;
                 }
                 loaded_file_id = glue.GetLoadedFileIds(dc.Lock);
-                if (LcGrUriDescUriType.GrGlueFile == loaded_file_id.UriType)
+                if (LcGrUriDescUriType.Model == loaded_file_id.UriType)
                 {
                     // A single loaded Glue file takes the place of the per-model list.
                     loaded_model_ids = new List<LcGrUriDesc> { loaded_file_id };

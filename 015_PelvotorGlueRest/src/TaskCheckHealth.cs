@@ -1,11 +1,11 @@
 using Autodesk.Bim360.Glue.Entities;
 using Autodesk.Bim360.Glue.Rest.Client;
 using Autodesk.Bim360.Glue.Rest.Client.Endpoints.V2;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     class TaskCheckHealth : GlueRestOneShotTask
     {
         public TaskCheckHealth()
@@ -37,14 +37,14 @@ namespace Pelvotor.Glue.Rest
                 {
                     using (DataLockHelper lockHelper = new DataLockHelper(glue))
                     {
-                        glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.SystemDown);
+                        glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.GlueDown);
                     }
                 }
                 else
                 {
                     using (DataLockHelper lockHelper = new DataLockHelper(glue))
                     {
-                        glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.NoInternetConnectivity);
+                        glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.NoInternetConnection);
                     }
                 }
                 return false;
@@ -55,7 +55,7 @@ namespace Pelvotor.Glue.Rest
             {
                 using (DataLockHelper lockHelper = new DataLockHelper(glue))
                 {
-                    glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.SystemDown);
+                    glue.SetLogInResult(lockHelper.Lock, LcGrInterfaceLogInResult.GlueDown);
                 }
                 return false;
             }

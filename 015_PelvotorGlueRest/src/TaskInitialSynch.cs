@@ -1,9 +1,9 @@
 using Autodesk.Glue;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     internal class TaskInitialSynch : GlueRestOneShotTask
     {
         public TaskInitialSynch()

@@ -5,11 +5,11 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.OdViewDll;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Signs the user in by running the client-info fetch, server checks, account retrieval and
     /// per-account token fetches in order, recording one log-in result under the data lock at every
@@ -55,7 +55,7 @@ namespace Pelvotor.Glue.Rest
             if (!AppFrameBridge.IsLoginValid())
             {
                 using (DataLockHelper helper = new DataLockHelper(instance))
-                    instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultUserNotLoggedIn);
+                    instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.LoggedOut);
                 return false;
             }
 
@@ -64,20 +64,20 @@ namespace Pelvotor.Glue.Rest
             {
                 // The plugin's server type must match the AppFrame one; both staging variants map
                 // to the AppFrame staging server.
-                case LcGrInterfaceServerType.lcGrInterfaceProductionServer:
+                case LcGrInterfaceServerType.Production:
                     if (AppFrameBridge.GetServerType() != ServerType.Production)
                     {
                         using (DataLockHelper helper = new DataLockHelper(instance))
-                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultProductionServerMismatch);
+                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.NeedA360Production);
                         return false;
                     }
                     break;
-                case LcGrInterfaceServerType.lcGrInterfaceStagingServer:
-                case LcGrInterfaceServerType.lcGrInterfaceStagingDevServer:
+                case LcGrInterfaceServerType.Staging:
+                case LcGrInterfaceServerType.Development:
                     if (AppFrameBridge.GetServerType() != ServerType.Staging)
                     {
                         using (DataLockHelper helper = new DataLockHelper(instance))
-                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultStagingServerMismatch);
+                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.NeedA360Staging);
                         return false;
                     }
                     break;
@@ -89,7 +89,7 @@ namespace Pelvotor.Glue.Rest
             // is at fault (timeout); otherwise the result is no internet.
             if (!taskMethod.LastRunSuccessful)
             {
-                LcGrInterfaceLogInResult lcGrInterfaceLogIn = HasInternetConnectivity() ? LcGrInterfaceLogInResult.lcGrInterfaceLogInResultServerTimeout : LcGrInterfaceLogInResult.lcGrInterfaceLogInResultNoInternet;
+                LcGrInterfaceLogInResult lcGrInterfaceLogIn = HasInternetConnectivity() ? LcGrInterfaceLogInResult.TemporaryError : LcGrInterfaceLogInResult.NoInternetConnection;
                 using (DataLockHelper helper = new DataLockHelper(instance))
                     instance.SetLogInResult(helper.Lock, lcGrInterfaceLogIn);
                 return false;
@@ -99,7 +99,7 @@ namespace Pelvotor.Glue.Rest
             if (instance.IsLogInForbidden(client_info_json))
             {
                 using (DataLockHelper helper = new DataLockHelper(instance))
-                    instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultForbidden);
+                    instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.Forbidden);
                 return false;
             }
 
@@ -117,8 +117,8 @@ namespace Pelvotor.Glue.Rest
                 {
                     LcGrInterfaceLogInResult logInResult = instance.GetLogInResult(helper.Lock);
 
-                    if (taskMethod2.LastRunSuccessful && logInResult != LcGrInterfaceLogInResult.lcGrInterfaceLogInResultServerTimeout && logInResult != LcGrInterfaceLogInResult.lcGrInterfaceLogInResultNoInternet)
-                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultServerTimeout);
+                    if (taskMethod2.LastRunSuccessful && logInResult != LcGrInterfaceLogInResult.TemporaryError && logInResult != LcGrInterfaceLogInResult.NoInternetConnection)
+                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.TemporaryError);
                     return false;
                 }
             }
@@ -130,7 +130,7 @@ namespace Pelvotor.Glue.Rest
                 {
                     using (DataLockHelper helper = new DataLockHelper(instance))
                     {
-                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultNoInternalUser);
+                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.NoA360Authorisation);
 
                         return true;
                     }
@@ -168,7 +168,7 @@ namespace Pelvotor.Glue.Rest
                 if (flag)
                 {
                     using (DataLockHelper helper = new DataLockHelper(instance))
-                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultLoggedIn);
+                        instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.Success);
                 }
                 else
                 {
@@ -182,7 +182,7 @@ namespace Pelvotor.Glue.Rest
                     else
                     {
                         using (DataLockHelper helper = new DataLockHelper(instance))
-                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultRefused);
+                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.NoGlueAuthorisation);
                     }
                 }
 

@@ -1,6 +1,5 @@
 using Autodesk.Glue;
 using Autodesk.Pelvotor.OdViewDll;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using System;
 using Autodesk.Bim360.Glue.Entities;
@@ -8,6 +7,7 @@ using Autodesk.Bim360.Entities;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Fetches and stores the auth token for one account; it returns at once if a token is already
     /// stored.

@@ -2,12 +2,12 @@ using Autodesk.Bim360.Glue.Entities.V3;
 using Autodesk.Bim360.Glue.Rest.Client;
 using Autodesk.Bim360.Glue.Rest.Client.Endpoints;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.OdViewDll;
 using System;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Looks up the last completed version of a merged model and exposes its number and id.
     /// </summary>

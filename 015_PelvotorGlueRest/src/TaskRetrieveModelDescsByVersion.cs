@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Fetches one model or merged-model description from the service and mirrors it into the local
     /// store, or deletes the local entry when the service has none.
@@ -79,7 +79,7 @@ namespace Pelvotor.Glue.Rest
                 // reply, so the resource is treated as gone.
                 if (model_info == null)
                 {
-                    if( m_ids.UriType == LcGrUriDescUriType.LcGrUriDescUriTypeMergedModel)
+                    if( m_ids.UriType == LcGrUriDescUriType.MergedModel)
                     {
                         impl.DeleteMergedModel(m_ids.AccountId, m_ids.ProjectId, m_ids.ResourceId, lock_helper.Lock);
                     }
@@ -92,7 +92,7 @@ namespace Pelvotor.Glue.Rest
                 }
                 else
                 {
-                    if( m_ids.UriType == LcGrUriDescUriType.LcGrUriDescUriTypeMergedModel)
+                    if( m_ids.UriType == LcGrUriDescUriType.MergedModel)
                     {
                         FoundFileDesc = impl.StoreMergedModelVersion(m_ids.AccountId, m_ids.ProjectId, model_info, lock_helper.Lock, no_version);
                     }

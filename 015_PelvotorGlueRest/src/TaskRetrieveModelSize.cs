@@ -1,10 +1,10 @@
 using System;
 
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Reads the download size of a model version's nwd from the response headers and caches it
     /// once per version.

@@ -5,12 +5,12 @@ using Autodesk.Bim360.Glue.Rest.Client;
 using Autodesk.Bim360.Glue.Rest.Client.Endpoints;
 using Net = System.Net;
 using Autodesk.Pelvotor.Api.Plugins;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Bim360.Glue.Entities.V3;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Decides whether two merged-model versions share the same nwf by comparing the version ids
     /// their nwf metadata reports.

@@ -1,10 +1,10 @@
 using System;
 
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Loads a project's tree from the service and reconciles it into the local project data.
     /// </summary>

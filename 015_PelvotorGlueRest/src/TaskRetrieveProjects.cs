@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Refreshes the account list, then fetches every account's projects in parallel and waits for
     /// all of them.

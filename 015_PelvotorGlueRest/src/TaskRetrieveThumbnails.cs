@@ -5,10 +5,10 @@ using System.Collections.Generic;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Periodic downloader for project and model thumbnails, serving priority requests first, then
     /// refresh requests, then filling in whatever is missing.

@@ -8,13 +8,13 @@ using Net = System.Net;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Bim360.Glue.Entities.V3;
 using System.IO;
 using Autodesk.Bim360.Glue.Entities;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Creates a new merged model on the service, either in one request or by uploading the nwf in
     /// 5 MB parts inside a transaction, then stores the result locally.

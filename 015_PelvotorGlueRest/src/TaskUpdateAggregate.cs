@@ -2,13 +2,13 @@ using Autodesk.Bim360.Glue.Entities.V3;
 using Autodesk.Bim360.Glue.Rest.Client;
 using Autodesk.Bim360.Glue.Rest.Client.Endpoints;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 using System.IO;
 using System.Threading;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Sends the aggregate's merged model to the service, either as metadata only or with the NWF
     /// file uploaded in parts, then stores the returned ids and parsed aggregate.

@@ -1,9 +1,9 @@
 using System.Linq.Expressions;
 using Autodesk.Pelvotor.Gui.Common.VM;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// A plain holder of an account's id and name, with no change notification.
     /// </summary>

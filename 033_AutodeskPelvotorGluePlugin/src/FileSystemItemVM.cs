@@ -1,10 +1,10 @@
 using System;
 using System.Windows;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Base class for various file-system-like items
     /// </summary>

@@ -6,11 +6,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// The view model for a folder within the submitter's main window
     /// </summary>

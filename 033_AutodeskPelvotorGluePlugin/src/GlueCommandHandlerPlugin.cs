@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
-using Autodesk.Pelvotor.Api.Interop;
 
 using Autodesk.Pelvotor.Gui.Roamer;
 
@@ -13,6 +12,7 @@ using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     [PluginAttribute("GlueCommandHandler", "Pelvotor")]
     [StringsAttribute("Glue.Plugin.name")]
     [RibbonLayoutAttribute("GlueRibbon.xaml")]
@@ -368,7 +368,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             // Uses the main document's state, so it reflects whatever is open at the time
             // CanExecute runs.
             LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
-            if (status == LcGrInterfaceSavableStatus.LcEGR_OK || status == LcGrInterfaceSavableStatus.LcEGR_WARN_EMPTY)
+            if (status == LcGrInterfaceSavableStatus.CanSave || status == LcGrInterfaceSavableStatus.NoModels)
             {
                 return true;
             }
@@ -492,7 +492,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
         void OpenFromGlue(GlueRestImpl iface)
         {
-            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.LCGR_LOGIN_OK)
+            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.Success)
             {
                 return;
             }
@@ -555,7 +555,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                                 // the open stops.
                                 if (latest_completed_aggV_id == Guid.Empty)
                                 {
-                                    parse_status = LcGrFileDescParseStatus.LcEFILEDESC_INVALID_ID;
+                                    parse_status = LcGrFileDescParseStatus.ParseStatusError;
                                 }
                                 else
                                 {
@@ -759,7 +759,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         // Append
         void AppendFromGlue(GlueRestImpl iface)
         {
-            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.LCGR_LOGIN_OK)
+            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.Success)
             {
                 return;
             }
@@ -799,7 +799,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                             LcGrFileDescParseStatus parse_status = CheckGluingStatus(selectedFileUris, progress, syncContext, out is_merged_model);
                             if (progress != null && progress.IsCanceled)
                             {
-                                return LcGrInterfaceAppendStatus.LCGR_APPEND_ERROR;
+                                return LcGrInterfaceAppendStatus.AppendCancel;
                             }
 
                             GlueRestImpl iface_local = GlueRestImpl.CSharpInstance;
@@ -835,13 +835,13 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 case GluePluginMainWindowVM.ExitStatus.Cancel:
                     {
                         // return and do not close launcher
-                        return LcGrInterfaceAppendStatus.LCGR_APPEND_ERROR;
+                        return LcGrInterfaceAppendStatus.AppendCancel;
                     }
             }
 
             // Reached after OK, including after a parse warning was shown, and for any exit status
             // not handled above.
-            return LcGrInterfaceAppendStatus.LCGR_APPEND_IMPLEMENTED;
+            return LcGrInterfaceAppendStatus.AppendDone;
         }
 
         GluePluginMainWindowVM.ExitStatus ShowBIM360OpenAppendDialog(GlueRestImpl iface, GluePluginMainWindowVM.DisplayMode displayMode, ref List<string> selectedFileUris)
@@ -917,7 +917,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 string accountName;
                 iface_local.ParseUri(uri, ids, out accountName);
 
-                if (ids.UriType == LcGrUriDescUriType.LcEGR_AGGV_URI)
+                if (ids.UriType == LcGrUriDescUriType.MergedModel)
                 {
                     is_merged_model = true;
                     return iface_local.CheckMergedModelVersionParseStatus(ids, progress, sync_context);
@@ -944,7 +944,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
             // Save As targets an aggregate (merged model) URI, while publish below targets a model
             // version URI.
-            uriDesc.UriType = LcGrUriDescUriType.LcEGR_AGGV_URI;
+            uriDesc.UriType = LcGrUriDescUriType.MergedModel;
             filename = string.Empty;
             return ShowBIM360SavePublishDialog(iface, GluePluginMainWindowVM.DisplayMode.SaveAs, uriDesc, ref filename);  ;
         }
@@ -952,7 +952,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         public LcGrInterfaceNewFilenameStatus GetFilePublishParameters(LcGrUriDesc uriDesc, out string filename)
         {
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
-            uriDesc.UriType = LcGrUriDescUriType.LcEGR_MODELV_URI;
+            uriDesc.UriType = LcGrUriDescUriType.Model;
             filename = string.Empty;
             return ShowBIM360SavePublishDialog(iface, GluePluginMainWindowVM.DisplayMode.Publish, uriDesc, ref filename);
         }
@@ -966,13 +966,13 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             // load the relevent warning text
             switch (reason)
             {
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_LOCAL:
+                case LcGrInterfaceCompatWarnReason.CompatLocal:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Local");
                     break;
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_SORT:
+                case LcGrInterfaceCompatWarnReason.CompatSort:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Sort");
                     break;
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_SHEET:
+                case LcGrInterfaceCompatWarnReason.CompatSheet:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Sheet");
                     break;
             }
@@ -1049,7 +1049,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         /// </summary>
         public void GetIconPaths(LcGrUriDesc ids, out string large_icon, out string small_icon)
         {
-            if (ids.UriType == LcGrUriDescUriType.LcEGR_AGGV_URI)
+            if (ids.UriType == LcGrUriDescUriType.MergedModel)
             {
                 // BIM360 icons for merged model
 
@@ -1087,7 +1087,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             dialog.ShowDialog();
 
             // Any exit status not handled below is reported as a cancel.
-            LcGrInterfaceNewFilenameStatus status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_CANCEL;
+            LcGrInterfaceNewFilenameStatus status = LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
 
             GluePluginMainWindowVM.ExitStatus result = vm.Result;
             switch (result)
@@ -1108,7 +1108,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         ModelVM model = vm.SelectedModels.First();
                         uriDesc.ResourceId = model.Id;
                         uriDesc.VersionId = model.VersionId;
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_FOR_MODEL;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameUpdate;
                     }
                     else
                     {
@@ -1118,18 +1118,18 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         {
                             uriDesc.ParentId = vm.SelectedFolder.Id;
                         }
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_FOR_NEW_MODEL;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameNew;
                     }
 
                     break;
                 case GluePluginMainWindowVM.ExitStatus.Cancel:
                     // Cancel
-                    status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_CANCEL;
+                    status = LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
                     break;
                 case GluePluginMainWindowVM.ExitStatus.LocalFileSave:
                     {
                         // instead of saving as or publishing using download / upload API, execute local file dialog
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_LOCAL_SAVEAS;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameLocal;
                         break;
                     }
             }

@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common;
@@ -14,6 +13,7 @@ using System.Windows.Controls;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Interaction logic for GluePluginMainWindow.xaml
     /// </summary>

@@ -1,11 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Pelvotor.Gui.Common.View;
-using Autodesk.Pelvotor.Api.Interop;
 using System.Windows.Media.Animation;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Interaction logic for GlueServerRegionDlg.xaml
     /// </summary>

@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Common.VM;
@@ -7,6 +6,7 @@ using System.Windows;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     public class GlueServerRegionDlgVM : BaseVM
     {
         /// <summary>

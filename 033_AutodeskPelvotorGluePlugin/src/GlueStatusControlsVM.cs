@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Interface;
@@ -9,6 +8,7 @@ using System.Windows;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Maps the service's login and refresh state onto one status icon, tooltip and visibility for
     /// the status button.
@@ -46,9 +46,9 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             if (glue_interface != null) {
                 using (DataLockHelper lck = new DataLockHelper(glue_interface)) {
                     LcGrInterfaceLogInResult res = glue_interface.GetLogInResult(lck.Lock);
-                    if (res == LcGrInterfaceLogInResult.LogInResult_ErrLoggedOut) {
+                    if (res == LcGrInterfaceLogInResult.LoggedOut) {
                         Status = GlueStatus.LoggedOut;
-                    } else if (res == LcGrInterfaceLogInResult.LogInResult_Success) {                        
+                    } else if (res == LcGrInterfaceLogInResult.Success) {                        
                         // A successful login can still show NewModel when a refresh is pending;
                         // any other non-success, non-logged-out result counts as NotConnected.
                         if (glue_interface.GetRefreshRequired(lck.Lock)) {

@@ -4,13 +4,13 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// The view model for a file in a BIM360Model project
     /// </summary>
@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             this.CreatedBy = file_desc.CreatedBy;
             // A failed parse is shown as pending, so these models still look selectable later; any
             // other status is kept.
-            this.ParseStatus = (file_desc.ParseStatus == LcGrFileDescParseStatus.kParseFailed) ? LcGrFileDescParseStatus.kPending : file_desc.ParseStatus;
+            this.ParseStatus = (file_desc.ParseStatus == LcGrFileDescParseStatus.ParseStatusFailed) ? LcGrFileDescParseStatus.ParseStatusIncomplete : file_desc.ParseStatus;
 
             Init();
         }
@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             get { return base.IsSelected; }
             set
             {
-                if (this.ParseStatus != LcGrFileDescParseStatus.kOK)
+                if (this.ParseStatus != LcGrFileDescParseStatus.ParseStatusSuccess)
                     return;
 
                 base.IsSelected = value;
@@ -171,7 +171,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         public MergedModelVM(LcGrFileDesc file_desc, FolderVM parent_folder)
             : base(file_desc, parent_folder)
         {
-            this.ParseStatus = LcGrFileDescParseStatus.kOK;
+            this.ParseStatus = LcGrFileDescParseStatus.ParseStatusSuccess;
         }
     }
 }

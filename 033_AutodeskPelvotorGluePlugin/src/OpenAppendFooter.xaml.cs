@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Controls;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
@@ -15,6 +14,7 @@ using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Interaction logic for OpenAppendFooter.xaml
     /// </summary>

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Controls;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
@@ -16,6 +15,7 @@ using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Interaction logic for ProjectSelectionPane.xaml
     /// </summary>

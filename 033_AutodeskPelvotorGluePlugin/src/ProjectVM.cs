@@ -3,13 +3,13 @@ using System.IO;
 using System.Linq.Expressions;
 using System.Windows.Media.Imaging;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// The view model for a project within the submitter's main window
     /// </summary>

@@ -1,10 +1,10 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Pelvotor.Glue.Rest;
 using System;
 using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Static, reference-counted owner of the single VMFactoryImpl and its change timer; every
     /// StartWatchingChanges needs a matching StopWatchingChanges.

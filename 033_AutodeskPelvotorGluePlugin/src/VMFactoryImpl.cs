@@ -7,12 +7,12 @@ using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Roamer;
 using System.Collections.ObjectModel;
-using Autodesk.Pelvotor.Api.Interop;
 using System.Collections;
 using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using Autodesk.Pelvotor.Api.Interop;
     public class VMFactoryImpl : BaseVM
     {
         private Dictionary<Guid, FileSystemItemVM> m_models_file_sys_items;
@@ -189,7 +189,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             }
             else
             {
-                if (file_desc.Type == LcGrFileDescFileType.File)
+                if (file_desc.Type == LcGrFileDescFileType.Model)
                 {
                     file_sys_item = new ModelVM(file_desc, folder);
                 }
@@ -235,12 +235,12 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 {
                     reset(lockHelper.Lock);
                 }
-                else if (desc.ChangeType == LcGrChangeDescChangeType.Remove)
+                else if (desc.ChangeType == LcGrChangeDescChangeType.Delete)
                 {
                     FolderVM parentFolder = FindFolder(desc.ParentId, file_system_items);
                     RemoveFileSystemItemVM(desc.GuidId, parentFolder, file_system_items, find, lockHelper.Lock);
                 }
-                else if (desc.ChangeType == LcGrChangeDescChangeType.Modify)
+                else if (desc.ChangeType == LcGrChangeDescChangeType.Edit)
                 {
                     LcGrFileDesc item_desc = find(desc.GuidId, GetWorkingProjectId(), lockHelper.Lock);
                     FolderVM folder = FindFolder(item_desc, file_system_items);
@@ -319,7 +319,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 LcGrFileDescFileType.Folder,
                 "",
                 Guid.Empty,
-                LcGrFileDescParseStatus.Parsed,
+                LcGrFileDescParseStatus.ParseStatusSuccess,
                 Guid.Empty,
                 0,
                 Guid.Empty,
@@ -381,7 +381,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 LcGrFileDescFileType.Folder,
                 "",
                 Guid.Empty,
-                LcGrFileDescParseStatus.Parsed,
+                LcGrFileDescParseStatus.ParseStatusSuccess,
                 Guid.Empty,
                 0,
                 Guid.Empty,
@@ -440,7 +440,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 					ResetProjects(datalock.Lock);
 				}
 			}
-			else if (desc.ChangeType == LcGrChangeDescChangeType.Remove)
+			else if (desc.ChangeType == LcGrChangeDescChangeType.Delete)
 			{
 				using (var datalock = new DataLockHelper(interop))
 				{
@@ -448,7 +448,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 					Projects.Remove(itemToRemove);
 				}
 			}
-			else if (desc.ChangeType == LcGrChangeDescChangeType.Modify)
+			else if (desc.ChangeType == LcGrChangeDescChangeType.Edit)
 			{
 				ProjectVM freshProject;
 				using (var datalock = new DataLockHelper(interop))
@@ -582,12 +582,12 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                     ResetAccounts(datalock.Lock);
                 }
             }
-            else if (desc.ChangeType == LcGrChangeDescChangeType.Remove)
+            else if (desc.ChangeType == LcGrChangeDescChangeType.Delete)
             {
                 var itemToRemove = Accounts.FirstOrDefault(p => p.Id == desc.StringId);
                 Accounts.Remove(itemToRemove);
             }
-            else if (desc.ChangeType == LcGrChangeDescChangeType.Modify)
+            else if (desc.ChangeType == LcGrChangeDescChangeType.Edit)
             {
                 AccountVM freshAccount;
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
+using Autodesk.Pelvotor.Api.Bim360;
 using Autodesk.Pelvotor.Bim360.Equipment.Entities;
 using Autodesk.Pelvotor.Bim360.Equipment.Rest;
 using Autodesk.Pelvotor.Bim360.Equipment.Utilities;

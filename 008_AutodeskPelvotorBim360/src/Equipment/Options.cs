@@ -1,7 +1,7 @@
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Bim360.Equipment
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Plug-in settings read from the viewer's option store under "bim360featureplugin.equipment.".
     /// </summary>
