@@ -63,7 +63,7 @@ namespace Pelvotor.Glue.Rest {
                 return false;
             }
             // A URI that names no model, such as a bare project, has no file size to report.
-            if (LcGrUriDescUriType.LcGrUriDescUriNone == ids.UriType)
+            if (LcGrUriDescUriType.Project == ids.UriType)
             {
                 return false;
             }
@@ -211,7 +211,7 @@ namespace Pelvotor.Glue.Rest {
                             file = impl.FindModel(ids.ResourceId, ids.ProjectId, data_lock.Lock);
                             break;
 
-                        case LcGrUriDescUriType.LcGrUriDescUriNone:
+                        case LcGrUriDescUriType.Project:
                             project = impl.FindProject(ids.ProjectId, data_lock.Lock);
                             break;
 

@@ -36,11 +36,15 @@ using Autodesk.Bim360.Glue.Entities.V3;
 
 namespace Pelvotor.Glue.Rest
 {
+    using LcUSession = PelvoTor.clr.LcUSession;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUError = PelvoTor.clr.LcUError;
     using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Implementation of main methods for interfacing with RESTful Glue Services.
     /// </summary>
-    public class GlueRestImpl: LcGrInterface, IApplicationBim360
+    public partial class GlueRestImpl: LcGrInterface, IApplicationBim360
     {
         #region Event Definition
 
@@ -3744,7 +3748,7 @@ namespace Pelvotor.Glue.Rest
             }
         }
 
-        private void ReconcileLoadedItems(LcOpState state, LcGrDataLock data_lock)
+        private void ReconcileLoadedItems(PelvoTor.clr.LcOpKernel state, LcGrDataLock data_lock)
         {
             ValidateLock(data_lock);
             LcGrAggregateDef agg_def = new LcGrAggregateDef();

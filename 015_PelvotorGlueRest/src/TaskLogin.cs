@@ -18,7 +18,7 @@ namespace Pelvotor.Glue.Rest
     internal class TaskLogin : GlueRestOnDemandTask
     {
         public TaskLogin()
-          : base("Login")
+          : base("Login", false, false)
         {
         }
 
@@ -177,7 +177,7 @@ namespace Pelvotor.Glue.Rest
                     if (!A360HealthCheck(instance.GetOAuthServer()))
                     {
                         using (DataLockHelper helper = new DataLockHelper(instance))
-                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.lcGrInterfaceLogInResultAccountSuspended);
+                            instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.NoGlueAuthorisation);
                     }
                     else
                     {

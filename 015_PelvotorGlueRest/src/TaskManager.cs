@@ -228,7 +228,7 @@ namespace Pelvotor.Glue.Rest
             // After the loop ends, the dispatcher still waits, polling every 100 ms, until
             // in-flight tasks finish.
             while (this.m_num_running_tasks > 0)
-                this.m_thread_impl.Sleep(100, TaskManager.DispatchTerminateId);
+                this.m_thread_impl.Sleep(TaskManager.DispatchTerminate, TaskManager.DispatchTerminateId);
         }
 
         private void DispatchCycle(bool is_logged_in)
@@ -306,6 +306,7 @@ namespace Pelvotor.Glue.Rest
         protected IDateTime m_datetime_impl;
         protected IThread m_thread_impl;
         private const int DispatchInterval = 500;
+        private const int DispatchTerminate = 100;
         public const int MaxThreads = 16;
         private object m_task_lock = new object();
         private int m_task_lock_count;

@@ -18,7 +18,7 @@ namespace Pelvotor.Glue.Rest
         private Guid m_account_guid;
 
         public TaskRetrieveAccountAuthTokens(string account_id, Guid account_guid)
-          : base("Retrieve Account Auth Tokens : " + account_id)
+          : base("Retrieve Account Auth Tokens : " + account_id, false, false)
         {
             this.m_account_id = account_id;
             this.m_account_guid = account_guid;

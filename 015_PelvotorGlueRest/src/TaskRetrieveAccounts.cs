@@ -14,7 +14,7 @@ namespace Pelvotor.Glue.Rest
     internal class TaskRetrieveAccounts : GlueRestOnDemandTask
     {
         public TaskRetrieveAccounts()
-          : base("Retrieve Accounts")
+          : base("Retrieve Accounts", false, false)
         {
             this.MaxFailures = 2;
         }

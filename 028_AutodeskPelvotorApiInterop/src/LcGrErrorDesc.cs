@@ -8,7 +8,7 @@ using System.Drawing.Design;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcGrErrorDesc : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcGrErrorDesc : Autodesk.Pelvotor.Api.NativeHandle
     {
         #region Object lifetime management
         [EditorBrowsable(EditorBrowsableState.Never)]

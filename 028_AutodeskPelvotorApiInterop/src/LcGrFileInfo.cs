@@ -8,7 +8,7 @@ using System.Drawing.Design;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcGrFileInfo : Autodesk.Pelvotor.Api.NativeHandle
+    public partial class LcGrFileInfo : Autodesk.Pelvotor.Api.NativeHandle
     {
         #region Object lifetime management
         [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]

@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper over a native synchronisation-context object; it adds no members beyond
     /// handle plumbing.
     /// </summary>
-    public class LcGrSynchContext : NativeHandle
+    public partial class LcGrSynchContext : NativeHandle
     {
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         [EditorBrowsable(EditorBrowsableState.Never)]

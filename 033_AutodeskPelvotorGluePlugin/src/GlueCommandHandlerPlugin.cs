@@ -12,6 +12,7 @@ using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
     using Autodesk.Pelvotor.Api.Interop;
     [PluginAttribute("GlueCommandHandler", "Pelvotor")]
     [StringsAttribute("Glue.Plugin.name")]
@@ -367,7 +368,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
             // Uses the main document's state, so it reflects whatever is open at the time
             // CanExecute runs.
-            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
+            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((PelvoTor.clr.LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
             if (status == LcGrInterfaceSavableStatus.CanSave || status == LcGrInterfaceSavableStatus.NoModels)
             {
                 return true;
@@ -534,7 +535,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                             // opened as is. Once the user confirms, the first URI is swapped for
                             // the latest completed aggregate version of the same resource and
                             // checked again.
-                            if (parse_status == LcGrFileDescParseStatus.LcEFILEDESC_SUCCESS_WARN_MISSING_FILE && is_merged_model)
+                            if (parse_status == LcGrFileDescParseStatus.ParseStatusIncomplete && is_merged_model)
                             {
                                 string message = LcUResource.FindStringRequired("lcodpgluerest_gluing_merged_model_incomplete");
                                 if (Autodesk.Pelvotor.Gui.NWMessageBox.Show(message, Autodesk.Pelvotor.Gui.Interface.DialogButtons.OKCancel) == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Cancel)
@@ -657,7 +658,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             {
                 // this is an 'out' parameter so we have to get it once to iniitialise it - (it gets reset by FindAccount)
 
-                iface.GetLoadedAccount(ref m_loadedAccountId, lock1.Lock);
+                iface.GetLoadedAccount(out m_loadedAccountId, lock1.Lock);
 
                 if (!string.IsNullOrEmpty(m_loadedAccountId))
                 {
@@ -766,7 +767,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
             // Only a local-append choice in the dialog returns SAVE_CURRENT. Open and append of
             // cloud models are done inside AppendFromGlueImpl.
-            if (AppendFromGlueImpl(iface) == LcGrInterfaceAppendStatus.LCGR_APPEND_SAVE_CURRENT)
+            if (AppendFromGlueImpl(iface) == LcGrInterfaceAppendStatus.AppendLocal)
             {
                 // save current file and append selected file
                 Autodesk.Pelvotor.OdViewDll.Bridge.DoAppend();
@@ -830,7 +831,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 case GluePluginMainWindowVM.ExitStatus.LocalFileAppend:
                     {
                         // We cannot call wrapper because we need the status
-                        return LcGrInterfaceAppendStatus.LCGR_APPEND_SAVE_CURRENT;
+                        return LcGrInterfaceAppendStatus.AppendLocal;
                     }
                 case GluePluginMainWindowVM.ExitStatus.Cancel:
                     {
@@ -986,34 +987,21 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         {
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
 
-            // An expired trial opens the sign-up page and then still falls through to the message
-            // below.
-            if (login_result == LcGrInterfaceLogInResult.LCGR_LOGIN_TRIAL_EXPIRED)
-            {
-                // Show free trial page - force users to sign up
-                Autodesk.Pelvotor.Gui.NWHelp.ShowUrl(iface.GetFreeTrialServer());
-            }
-
             string failureMessage = "";
             // The message text is fetched before the switch because most cases below show it.
             iface.GetLogInFailMessage(login_result, ref failureMessage);
 
             switch (login_result)
             {
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NO_ENTITLEMENT:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_GLUE_NOT_CONFIGURED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_TRIAL_EXPIRED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_PELVOTOR_NOT_OWNED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NOT_AN_ADMIN_ERROR:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_80_ERROR:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NONE_FOUND:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_ALREADY_LOGGING_IN:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_TOKEN_GENERATION_FAILED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_OTHER:
+                case LcGrInterfaceLogInResult.NoGlueAuthorisation:
+                case LcGrInterfaceLogInResult.Forbidden:
+                case LcGrInterfaceLogInResult.TemporaryError:
+                case LcGrInterfaceLogInResult.RetryLogIn:
+                case LcGrInterfaceLogInResult.NoA360Authorisation:
                     // Display error message only
                     Autodesk.Pelvotor.Gui.NWMessageBox.Show(failureMessage);
                     break;
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_ABORT:
+                case LcGrInterfaceLogInResult.NeedA360Production:
                     // Offer to show the available software updates page
                     if (Autodesk.Pelvotor.Gui.NWMessageBox.Show(failureMessage, Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo) == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes)
                     {
@@ -1030,7 +1018,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         iface.ShowSoftwareUpdates();
                     }
                     break;
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_INTERNAL_ERROR_MESSAGE:
+                case LcGrInterfaceLogInResult.InternalError:
                     {
                         // internal errors messages get passed back from the login REST code to show deeper install errors during trouble shooting
                         throw new InvalidOperationException(failureMessage);
@@ -1154,7 +1142,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
             if (iface == null)
             {
-                return LcGrInterfaceServerGeo.LCGR_SERVER_GEO_UNKNOWN;
+                return LcGrInterfaceServerGeo.UnitedStates;
             }
 
             // set the known value before opening the dialog

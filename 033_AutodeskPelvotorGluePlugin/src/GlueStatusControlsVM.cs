@@ -8,6 +8,7 @@ using System.Windows;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
     using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Maps the service's login and refresh state onto one status icon, tooltip and visibility for

@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
         public Uri WaitingImage
         {
-            get { return this.VMFactory.DataContext?.WaitingImage; }
+            get { return VMFactory.DataContext?.WaitingImage; }
         }
 
         internal void UpdateImage()

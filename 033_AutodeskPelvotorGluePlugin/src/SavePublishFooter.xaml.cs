@@ -82,7 +82,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 NWMessageBox.Show(string.Format(
                     GlueCommandHandlerPlugin.GetLocalisedString("GluePlugin_SavePublishFooter_InvalidCharacters_Format"),
                     modelInReference),
-                    caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.None);
+                    caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.Information);
                 return false;
             }
             // Check for any windows special characters
@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 NWMessageBox.Show(string.Format(
                     GlueCommandHandlerPlugin.GetLocalisedString("GluePlugin_SavePublishFooter_EndsWithStop_Format"),
                     modelInReference),
-                    caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.None);
+                    caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.Information);
                 return false;
             }
 
@@ -106,7 +106,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 if (NWMessageBox.Show(string.Format(
                     GlueCommandHandlerPlugin.GetLocalisedString("GluePlugin_SavePublishFooter_FilenameExistsWarning_Format"),
                     modelInReference),
-                    openCaption, Gui.Interface.DialogButtons.NoYes, NWMessageBox.Icon.Exclamation) == Gui.Interface.NWDialogResult.Yes)
+                    openCaption, Gui.Interface.DialogButtons.YesNo, NWMessageBox.Icon.Warning) == Gui.Interface.NWDialogResult.Yes)
                 {
                     // select the existing file
                     matchingFile.IsSelected = true; // This will force update of SelectedItem
@@ -126,7 +126,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                     NWMessageBox.Show(string.Format(
                         GlueCommandHandlerPlugin.GetLocalisedString("GluePlugin_SavePublishFooter_MatchingFolderName_Format"),
                         modelInReference),
-                        caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.None);
+                        caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.Information);
                     return false;   // Don't allow save as to proceed.
                 }
 
@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         GlueCommandHandlerPlugin.GetLocalisedString("GluePlugin_SavePublishFooter_ExceedsCharLimit_Format"),
                         modelInReference,
                         this.MainWindowContext.SaveAsFilenameLimit),
-                        caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.None);
+                        caption, Gui.Interface.DialogButtons.OK, NWMessageBox.Icon.Information);
                     return false;   // Don't allow save as to proceed.
                 }
             }

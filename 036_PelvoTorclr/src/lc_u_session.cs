@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 namespace PelvoTor . clr
-  {public class LcUSession : NWBase
+  {public partial class LcUSession : NWBase
   {
       /// <summary>
       /// Wraps a native pointer in the most specific managed wrapper registered for it; returns

@@ -5,20 +5,7 @@ using System.Collections.Generic;
 using Autodesk.Bim360.Entities.Viewer;
 using Autodesk.Bim360.Entities.Viewer.V1;
 
-namespace Autodesk.Bim360.Entities
-{
-    public enum UnitType
-    {
-        Meters = 8193,
-    }
-
-    public enum ModelFormat
-    {
-        fgf,
-        nwd,
-        nwf,
-    }
-}
+namespace Autodesk.Bim360.Entities { internal static class NamespaceEntities { } }
 
 namespace Autodesk.Bim360.Entities.Viewer
 {
@@ -43,19 +30,28 @@ namespace Autodesk.Bim360.Entities.Viewer.V1
 
 namespace Autodesk.Bim360.Entities.Glue.V1
 {
+    /// <summary>Glue unit codes (8193: metres, as the program counts them).</summary>
+    public enum UnitType
+    {
+        Meters = 8193,
+    }
+
     public class RestModelInstance
     {
+        public string Type { get; set; } = "GlueModelInstance";
         public Guid? ModelId { get; set; }
         public Guid? VersionId { get; set; }
-        public int? InstanceId { get; set; }
-        public Autodesk.Bim360.Entities.UnitType? UnitsOverride { get; set; }
-        public Autodesk.Bim360.Entities.UnitType? HintUnits { get; set; }
+        public Guid? InstanceId { get; set; }
+        public UnitType? UnitsOverride { get; set; }
+        public UnitType? HintUnits { get; set; }
         public Transform3D Transform { get; set; }
     }
 
     public class RestMergedModel
     {
-        public Autodesk.Bim360.Entities.UnitType? WorldUnits { get; set; }
+        public Guid? MergedModelId { get; set; }
+        public Guid? MergedVersionId { get; set; }
+        public UnitType? WorldUnits { get; set; }
         public Direction3D WorldUpDirection { get; set; }
         public Direction3D WorldFrontDirection { get; set; }
         public Direction3D WorldNorthDirection { get; set; }
@@ -65,6 +61,15 @@ namespace Autodesk.Bim360.Entities.Glue.V1
 
 namespace Autodesk.Bim360.Entities.Glue.Internals { internal static class NamespaceGlueInternals { } }
 namespace Autodesk.Bim360.Entities.Internals { internal static class NamespaceInternals { } }
+
+namespace Autodesk.Bim360.Glue.Entities
+{
+    public class system_health_response_v1
+    {
+        public string status { get; set; }
+        public string message { get; set; }
+    }
+}
 
 namespace Autodesk.Bim360.Glue.Entities.V3
 {
@@ -110,9 +115,10 @@ namespace Autodesk.Bim360.Glue.Entities.V3
         public IList<Guid> model_version_ids { get; set; }
     }
 
-    public class system_health_response_v1
+    public enum ModelFormat
     {
-        public string status { get; set; }
-        public string message { get; set; }
+        fgf,
+        nwd,
+        nwf,
     }
 }

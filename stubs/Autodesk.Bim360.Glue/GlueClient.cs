@@ -9,7 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using Autodesk.Bim360.Entities;
+using Autodesk.Bim360.Glue.Entities.V3;
 using Autodesk.Bim360.Glue.Entities;
 using Autodesk.Bim360.Glue.Entities.V3;
 using Autodesk.Bim360.Glue.Rest.Client.Framework;

@@ -73,8 +73,9 @@ namespace Autodesk.Glue
             return Answer("project/v1/list", () =>
             {
                 GlueStore.Projects.TryGetValue(mCompanyID ?? "", out var all);
-                var list = (all ?? new List<project_info>()).Skip((page - 1) * page_size).Take(page_size).ToArray();
-                return new project_list_response_v1 { page = page, page_size = list.Length, project_list = list };
+                all = all ?? new List<project_info>();
+                var list = all.Skip((page - 1) * page_size).Take(page_size).ToArray();
+                return new project_list_response_v1 { page = page, page_size = list.Length, project_list = list, more_pages = all.Count > page * page_size ? 1 : 0 };
             });
         }
 
@@ -83,21 +84,9 @@ namespace Autodesk.Glue
             return Answer("project/v1/tree", () => GlueStore.ProjectTrees.TryGetValue(project_id, out var tree) ? tree : null);
         }
 
-        public model_info_response_v1 model_info(string model_id, string version_id)
+        public model_info_response_v2 model_info(string model_id, string version_id)
         {
-            return Answer("model/v1/info", () =>
-            {
-                if (!Guid.TryParse(model_id, out Guid id) || !GlueStore.Models.TryGetValue(id, out var m))
-                {
-                    return null;
-                }
-                return new model_info_response_v1
-                {
-                    model_id = m.model_id, model_version_id = m.model_version_id, model_name = m.model_name, parent_folder_id = m.parent_folder_id,
-                    model_version = m.model_version, created_date = m.created_date, modified_date = m.modified_date, file_parsed_status = m.file_parsed_status,
-                    created_by_first_name = m.created_by_first_name, created_by_last_name = m.created_by_last_name, is_merged_model = m.is_merged_model,
-                };
-            });
+            return Answer("model/v1/info", () => Guid.TryParse(model_id, out Guid id) && GlueStore.Models.TryGetValue(id, out var m) ? m : null);
         }
 
         public WebHeaderCollection model_download_header(string model_id, string version_id, string format)
@@ -114,11 +103,25 @@ namespace Autodesk.Glue
             });
         }
 
-        public bool model_download(string model_id, string path, string version_id, string format)
+        /// <summary>The bytes from..to (inclusive) of the model version's file.</summary>
+        public byte[] model_download(string model_id, string version_id, string format, long from, long to, string unused)
         {
-            byte[] data = Answer("model/v1/download", () => GlueStore.Files.TryGetValue(version_id, out byte[] d) ? d : null);
-            if (data != null) { File.WriteAllBytes(path, data); }
-            return data != null;
+            return Answer("model/v1/download", () =>
+            {
+                if (!GlueStore.Files.TryGetValue(version_id, out byte[] d) || from < 0 || to >= d.Length || to < from)
+                {
+                    return null;
+                }
+                byte[] part = new byte[to - from + 1];
+                Array.Copy(d, from, part, 0, part.Length);
+                return part;
+            });
+        }
+
+        /// <summary>Offline tokens come from the sign-in service: a plain stand-in, none is made.</summary>
+        public security_generate_offline_token_response_v1 security_generate_offline_token(string request_id, string environment)
+        {
+            return Answer<security_generate_offline_token_response_v1>("security/v1/generate_offline_token", () => null);
         }
 
         public bool project_thumbnail_download(string project_id, string path)
@@ -151,13 +154,12 @@ namespace Autodesk.Glue
                 }
                 var node = new model_view_node_pelvotor
                 {
-                    object_id = Guid.NewGuid().ToString(), model_id = model_id, name = name, type = view_type, parent_id = parent_view_id, view_info = object_data,
-                    hidden_set = hidden_set == null ? null : new[] { hidden_set }, transparent_set = transparent_set == null ? null : new[] { transparent_set },
-                    color_object_set = color_object_set == null ? null : new[] { color_object_set }, selection_set = selection_set == null ? null : new[] { selection_set },
-                    clip_plane_set = clip_plane_set == null ? null : new[] { clip_plane_set },
+                    object_id = Guid.NewGuid().ToString(), model_id = model_id, name = name, type = "VIEW", parent_id = parent_view_id, view_info = object_data,
+                    hidden_set = hidden_set, transparent_set = transparent_set, color_object_set = color_object_set,
+                    selection_set = selection_set, clip_plane_set = clip_plane_set,
                 };
                 GlueStore.AddView(id, node);
-                return new model_view_create_response_v1 { object_id = node.object_id, view = node };
+                return new model_view_create_response_v1 { view_id = node.object_id, view = node };
             });
         }
 

@@ -63,7 +63,7 @@ namespace Autodesk.Bim360.Glue
                 }
                 else
                 {
-                    parent.view_tree = (parent.view_tree ?? new model_view_node_pelvotor[0]).Concat(new[] { node }).ToArray();
+                    parent.folder_contents = (parent.folder_contents ?? new model_view_node_pelvotor[0]).Concat(new[] { node }).ToArray();
                 }
             }
         }
@@ -89,9 +89,9 @@ namespace Autodesk.Bim360.Glue
                 foreach (var roots in ViewTrees.Values)
                 {
                     roots.Remove(node);
-                    foreach (var v in roots.SelectMany(Flatten).Where(v => v.view_tree != null && v.view_tree.Contains(node)).ToList())
+                    foreach (var v in roots.SelectMany(Flatten).Where(v => v.folder_contents != null && v.folder_contents.Contains(node)).ToList())
                     {
-                        v.view_tree = v.view_tree.Where(c => c != node).ToArray();
+                        v.folder_contents = v.folder_contents.Where(c => c != node).ToArray();
                     }
                 }
                 return true;
@@ -112,7 +112,7 @@ namespace Autodesk.Bim360.Glue
         private static IEnumerable<model_view_node_pelvotor> Flatten(model_view_node_pelvotor node)
         {
             yield return node;
-            foreach (var child in node.view_tree ?? new model_view_node_pelvotor[0])
+            foreach (var child in node.folder_contents ?? new model_view_node_pelvotor[0])
             {
                 foreach (var v in Flatten(child)) { yield return v; }
             }

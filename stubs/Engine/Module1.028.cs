@@ -1,7 +1,8 @@
 // Engine stand-in: the native functions of 028's Glue wrappers (LcGr*: error, file, project and URI
 // descriptors, the Glue interface) behind Module1. There is no Glue server: the descriptors hold no
 // server data (empty strings, zero times and states), a URI descriptor keeps its account, type and
-// parent id, the interface its server location and instance, and Initialise/Terminate a switch.
+// parent id, the interface its server location and instance, and Initialise/Terminate a switch; a
+// descriptor made by its constructor (LcGr.015.cs) reads back what it was made with.
 using System;
 
 internal partial class Module1
@@ -12,28 +13,28 @@ internal partial class Module1
     internal static long uk(long time) { return time; }
 
     // ---- LcGrErrorDesc ----
-    internal static unsafe sbyte* rr(global::LcGrErrorDesc* error) { return EngineBag.Ansi(""); }
-    internal static unsafe sbyte* rs(global::LcGrErrorDesc* error) { return EngineBag.Ansi(""); }
-    internal static unsafe sbyte* rt(global::LcGrErrorDesc* error) { return EngineBag.Ansi(""); }
-    internal static unsafe sbyte* ru(global::LcGrErrorDesc* error) { return EngineBag.Ansi(""); }
-    internal static unsafe int rv(global::LcGrErrorDesc* error) { return 0; }
-    internal static unsafe long rw(global::LcGrErrorDesc* error) { return 0; }
+    internal static unsafe sbyte* rr(global::LcGrErrorDesc* error) { return Text(error, "task"); }
+    internal static unsafe sbyte* rs(global::LcGrErrorDesc* error) { return Text(error, "job"); }
+    internal static unsafe sbyte* rt(global::LcGrErrorDesc* error) { return Text(error, "description"); }
+    internal static unsafe sbyte* ru(global::LcGrErrorDesc* error) { return Text(error, "details"); }
+    internal static unsafe int rv(global::LcGrErrorDesc* error) { return EngineBag.Get(error, "state", 0); }
+    internal static unsafe long rw(global::LcGrErrorDesc* error) { return EngineBag.Get(error, "created", 0L); }
     internal static unsafe bool sa(global::LcGrErrorDesc* error, global::LcGrErrorDesc* rhs) { return EngineBag.SameValues(error, rhs); }
 
     // ---- LcGrFileDesc ----
-    internal static unsafe sbyte* qt(global::LcGrFileDesc* file) { return EngineBag.Ansi(""); }
-    internal static unsafe int qv(global::LcGrFileDesc* file) { return 0; }
-    internal static unsafe sbyte* qw(global::LcGrFileDesc* file) { return EngineBag.Ansi(""); }
-    internal static unsafe int qy(global::LcGrFileDesc* file) { return 0; }
-    internal static unsafe int ra(global::LcGrFileDesc* file) { return 0; }
-    internal static unsafe long rc(global::LcGrFileDesc* file) { return 0; }
-    internal static unsafe long rd(global::LcGrFileDesc* file) { return 0; }
-    internal static unsafe sbyte* re(global::LcGrFileDesc* file) { return EngineBag.Ansi(""); }
+    internal static unsafe sbyte* qt(global::LcGrFileDesc* file) { return Text(file, "name"); }
+    internal static unsafe int qv(global::LcGrFileDesc* file) { return EngineBag.Get(file, "type", 0); }
+    internal static unsafe sbyte* qw(global::LcGrFileDesc* file) { return Text(file, "account"); }
+    internal static unsafe int qy(global::LcGrFileDesc* file) { return EngineBag.Get(file, "status", 0); }
+    internal static unsafe int ra(global::LcGrFileDesc* file) { return EngineBag.Get(file, "version_num", 0); }
+    internal static unsafe long rc(global::LcGrFileDesc* file) { return EngineBag.Get(file, "modified", 0L); }
+    internal static unsafe long rd(global::LcGrFileDesc* file) { return EngineBag.Get(file, "created", 0L); }
+    internal static unsafe sbyte* re(global::LcGrFileDesc* file) { return Text(file, "created_by"); }
     internal static unsafe bool rf(global::LcGrFileDesc* file, global::LcGrFileDesc* rhs) { return EngineBag.SameValues(file, rhs); }
 
     // ---- LcGrProjectDesc ----
-    internal static unsafe sbyte* rk(global::LcGrProjectDesc* project) { return EngineBag.Ansi(""); }
-    internal static unsafe sbyte* rm(global::LcGrProjectDesc* project) { return EngineBag.Ansi(""); }
+    internal static unsafe sbyte* rk(global::LcGrProjectDesc* project) { return Text(project, "name"); }
+    internal static unsafe sbyte* rm(global::LcGrProjectDesc* project) { return Text(project, "account"); }
     internal static unsafe bool rn(global::LcGrProjectDesc* project, global::LcGrProjectDesc* rhs) { return EngineBag.SameValues(project, rhs); }
 
     // ---- LcGrUriDesc: account id, type, parent id ----

@@ -25,17 +25,17 @@ internal static unsafe partial class NativeMethods
         return (global::LcGrUriDesc*)uri;
     }
 
-    public static Guid LcGrFileDescGetId(global::LcGrFileDesc* file) { return Guid.Empty; }
-    public static Guid LcGrFileDescGetProjectId(global::LcGrFileDesc* file) { return Guid.Empty; }
-    public static Guid LcGrFileDescGetParentId(global::LcGrFileDesc* file) { return Guid.Empty; }
-    public static Guid LcGrFileDescGetVersionId(global::LcGrFileDesc* file) { return Guid.Empty; }
+    public static Guid LcGrFileDescGetId(global::LcGrFileDesc* file) { return EngineBag.Get(file, "id", Guid.Empty); }
+    public static Guid LcGrFileDescGetProjectId(global::LcGrFileDesc* file) { return EngineBag.Get(file, "project", Guid.Empty); }
+    public static Guid LcGrFileDescGetParentId(global::LcGrFileDesc* file) { return EngineBag.Get(file, "parent", Guid.Empty); }
+    public static Guid LcGrFileDescGetVersionId(global::LcGrFileDesc* file) { return EngineBag.Get(file, "version", Guid.Empty); }
     public static global::LcGrUriDesc* LcGrFileDescGetUriDesc(global::LcGrFileDesc* file) { return OwnedUri(file); }
-    public static Guid LcGrProjectDescGetId(global::LcGrProjectDesc* project) { return Guid.Empty; }
+    public static Guid LcGrProjectDescGetId(global::LcGrProjectDesc* project) { return EngineBag.Get(project, "id", Guid.Empty); }
     public static global::LcGrUriDesc* LcGrAggregateDefGetIds(global::LcGrAggregateDef* aggregate) { return OwnedUri(aggregate); }
-    public static Guid LcGrAccountDescGetGuid(global::LcGrAccountDesc* account) { return Guid.Empty; }
-    public static Guid LcGrChangeDescGetGuidId(global::LcGrChangeDesc* change) { return Guid.Empty; }
-    public static Guid LcGrChangeDescGetParentId(global::LcGrChangeDesc* change) { return Guid.Empty; }
-    public static Guid LcGrChangeDescGetProjectId(global::LcGrChangeDesc* change) { return Guid.Empty; }
+    public static Guid LcGrAccountDescGetGuid(global::LcGrAccountDesc* account) { return EngineBag.Get(account, "guid", Guid.Empty); }
+    public static Guid LcGrChangeDescGetGuidId(global::LcGrChangeDesc* change) { return EngineBag.Get(change, "guid", Guid.Empty); }
+    public static Guid LcGrChangeDescGetParentId(global::LcGrChangeDesc* change) { return EngineBag.Get(change, "parent", Guid.Empty); }
+    public static Guid LcGrChangeDescGetProjectId(global::LcGrChangeDesc* change) { return EngineBag.Get(change, "project", Guid.Empty); }
 
     public static void LcGrInterfaceSetInstance(global::LcGrInterface* instance) { EngineBag.SetSingleton("LcGrInterface", instance); }
 }

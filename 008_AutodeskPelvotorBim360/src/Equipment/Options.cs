@@ -16,8 +16,8 @@ namespace Autodesk.Pelvotor.Bim360.Equipment
             {
                 // Defaults to 5 parallel page requests of 50 items, which is 250 items per
                 // download round.
-                LcUOption.DefineInt32(s_options_base + "threads", 5, LcUOptionSetProfile.Load);
-                LcUOption.DefineInt32(s_options_base + "page_size", 50, LcUOptionSetProfile.Load);
+                LcUOption.DefineInt32(s_options_base + "threads", 5, PelvoTor.clr.LcUOptionSet.Profile.Default);
+                LcUOption.DefineInt32(s_options_base + "page_size", 50, PelvoTor.clr.LcUOptionSet.Profile.Default);
                 s_defined = true;
             }
         }

@@ -247,7 +247,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                         // With no prior saved viewpoint the refresh targets the new view id so it
                         // becomes selected and shown; otherwise a plain refresh keeps the existing
                         // viewpoint.
-                        ViewsAndMarkupsVMTree.GetInstance().RequestRefresh(response.view_id, silent: false);
+                        ViewsAndMarkupsVMTree.GetInstance().RequestRefresh(response.view_id, force: false);
                     }
                     else
                     {
@@ -406,7 +406,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                             message_caption, DialogButtons.OK, NWMessageBox.Icon.Error);
                     }
                     // Happy or not a refresh is required
-                    ViewsAndMarkupsVMTree.GetInstance().RequestRefresh(viewItem.Data.object_id, silent: false);
+                    ViewsAndMarkupsVMTree.GetInstance().RequestRefresh(viewItem.Data.object_id, force: false);
                 }
                 else
                 {
@@ -441,7 +441,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
 
                 // The confirmation defaults to No, so pressing Enter does not delete.
                 if (NWMessageBox.Show(string.Format(prompt, viewTreeItem.Name),
-                    message_caption, DialogButtons.YesNo, NWMessageBox.Icon.Question, DialogButtonID.No) == NWDialogResult.Yes)
+                    message_caption, DialogButtons.YesNo, NWMessageBox.Icon.Question, DialogButtonID.Button2) == NWDialogResult.Yes)
                 {
                     bool delete_success = false;
                     using (new WaitCursor())

@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api
             if (!File.Exists(fileName))
                 return false;
             Clear();
-            m_file_name = fileName;
+            m_file_name = fileName; OnFileNameChanged();
             Models.Add(new Model(fileName));
             IsModified = false;
             return true;
@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Api
         public void Clear()
         {
             Models.Clear();
-            m_file_name = string.Empty;
+            m_file_name = string.Empty; OnFileNameChanged();
             IsModified = false;
             DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Cleared));
         }
@@ -113,7 +113,7 @@ namespace Autodesk.Pelvotor.Api
             {
                 File.Copy(m_file_name, fileName, true);
             }
-            m_file_name = fileName;
+            m_file_name = fileName; OnFileNameChanged();
             IsModified = false;
             DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Saved));
             FileSaved?.Invoke(this, new FileSaveEventArgs(fileName, true));

@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class FileResolvingEventArgs : EventArgs
+    public partial class FileResolvingEventArgs : EventArgs
     {
         public FileResolvingEventArgs(string referringFileName, string fileReference)
         {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public interface IApplicationGui
+    public partial interface IApplicationGui
     {
         IWin32Window MainWindow { get; }
     }

@@ -2,7 +2,7 @@
 // rotation (about a centre) and a translation; Combine puts them back together.
 namespace Autodesk.Pelvotor.Api
 {
-    public class Transform3DComponents
+    public partial class Transform3DComponents
     {
         private readonly Vector3D m_centre;
 

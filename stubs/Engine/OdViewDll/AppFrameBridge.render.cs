@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.OdViewDll
     {
         public static bool IsLoginValid() { return false; }
         public static bool IsLogin() { return false; }
-        public static void Login() { }
+        public static bool Login() { return false; }
         public static string GetLoginAccountName() { return string.Empty; }
     }
 }

@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Bim360.Equipment.Rest
             catch (Exception)
             {
                 string caption = Application.Resources.GetStringSafe("Bim360Equipment_Caption");
-                NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption, DialogButtons.OK, NWMessageBox.Icon.None);
+                NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption, DialogButtons.OK, NWMessageBox.Icon.Information);
             }
 
             if (modelInfo != null)

@@ -114,7 +114,7 @@ namespace Autodesk.Pelvotor.Bim360.Equipment.Utilities
             if (failed)
             {
                 string caption2 = Application.Resources.GetStringSafe("Bim360Equipment_Caption");
-                NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption2, DialogButtons.OK, NWMessageBox.Icon.None);
+                NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption2, DialogButtons.OK, NWMessageBox.Icon.Information);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Autodesk.Pelvotor.Bim360.Equipment.Utilities
                 catch (Exception)
                 {
                     string caption = Application.Resources.GetStringSafe("Bim360Equipment_Caption");
-                    NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption, DialogButtons.OK, NWMessageBox.Icon.None);
+                    NWMessageBox.Show(Application.Resources.GetStringSafe("Bim360Equipment_Workflow_Fail_Message"), caption, DialogButtons.OK, NWMessageBox.Icon.Information);
                 }
 
                 properties = new List<field_properties_response>();
