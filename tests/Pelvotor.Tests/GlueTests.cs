@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Autodesk.Bim360.Glue;
+using Autodesk.Pelvotor.Api.Bim360;
+using Autodesk.Pelvotor.Api.ComApi;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Bim360.Equipment.Entities;
+using Autodesk.Pelvotor.Bim360.Equipment.Utilities;
+using Pelvotor.Glue.Rest;
+using Xunit;
+
+namespace Pelvotor.Tests
+{
+    /// <summary>
+    /// BIM 360 and Glue (008, 015): the Glue REST back end started as the plug-in starts it
+    /// (GlueRestImpl.Init), over the Glue client replacement's in-memory store (GlueStore), which each
+    /// test fills. Sign-in is a plain stand-in: a test that needs a signed-in user sets the result itself.
+    /// </summary>
+    public class GlueRestTests : IDisposable
+    {
+        private readonly string m_temp = Path.Combine(Path.GetTempPath(), "glue-tests-" + Guid.NewGuid().ToString("N"));
+
+        public GlueRestTests()
+        {
+            GlueStore.Clear();
+            Directory.CreateDirectory(m_temp);
+        }
+
+        public void Dispose()
+        {
+            if (GlueRestImpl.CSharpInstance != null)
+            {
+                GlueRestImpl.Term();
+            }
+            GlueStore.Clear();
+            Directory.Delete(m_temp, true);
+        }
+
+        private static void SignIn(GlueRestImpl glue)
+        {
+            using (var dl = new DataLockHelper(glue))
+            {
+                glue.SetLogInResult(dl.Lock, LcGrInterfaceLogInResult.Success);
+            }
+        }
+
+        [Fact]
+        public void Bim360UriIsFormattedAndParsedBack()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            Guid project = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
+            var ids = new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct 1", project, model, version, LcGrUriDescUriType.Model);
+
+            GlueRestImpl.CSharpInstance.UriForResourceVersion(ids, "Tower A", out string uri);
+            ResourceInfo info = Autodesk.Pelvotor.Api.Application.Bim360.ParseBim360Uri(uri);
+
+            Assert.StartsWith("bim360://1/", uri);
+            Assert.Equal(new object[] { "acct 1", project, model, version, "Tower A", ResourceType.Model },
+                new object[] { info.AccountId, info.ProjectId, info.Id, info.VersionId, info.DisplayName, info.Type });
+            Assert.False(Autodesk.Pelvotor.Api.Application.Bim360.TryParseBim360Uri("bim360://1/mm/e/acct/" + project + "/" + model + "/" + version + "/Tower.nwd", out _));
+        }
+
+        [Fact]
+        public void TaskManagerRunsOneShotTaskOnceAndPeriodicTaskAgain()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            SignIn(GlueRestImpl.CSharpInstance);
+            TaskManager.Init();
+            int runs = 0;
+            var once = new TaskMethod("once", false, false, () => { Interlocked.Increment(ref runs); return true; });
+            var periodic = new TaskCheckForUpdatedModels { DesiredPeriodicity = 10 };
+            TaskManager.Instance.AddPeriodicTask(periodic);
+            TaskManager.Instance.RunOneShotTask(once);
+            TaskManager.Instance.StartDispatcher();
+
+            once.Wait();
+            long first = periodic.LastRunTick;
+            for (int i = 0; i < 200 && (first == 0 || periodic.LastRunTick == first); i++)
+            {
+                Thread.Sleep(20);
+                if (first == 0) { first = periodic.LastRunTick; }
+            }
+            var status = once.RunStatus;
+            long last = periodic.LastRunTick;
+            bool succeeded = periodic.LastRunSuccessful;
+            TaskManager.Term().Wait();
+
+            Assert.Equal(1, runs);
+            Assert.Equal(GlueRestTask.TaskRunStatus.Completed, status);
+            Assert.NotEqual(first, last);
+            Assert.True(succeeded);
+        }
+
+        [Fact]
+        public void ThumbnailCacheDropsTheLeastRecentlyUsed()
+        {
+            var cache = new ThumbnailManager(Path.Combine(m_temp, "thumbs"), 2);
+            var ids = Enumerable.Range(0, 22).Select(i => Guid.NewGuid()).ToList();
+            foreach (Guid id in ids)
+            {
+                string path = cache.CalculateThumbnailPath(id);
+                File.WriteAllText(path, "jpg");
+                File.SetLastAccessTimeUtc(path, new DateTime(2020, 1, 1).AddDays(ids.IndexOf(id)));
+                cache.AddThumbnail(id, path);
+            }
+            Assert.NotNull(cache.GetThumbnailPath(ids[0]));
+
+            cache.CleanCache();
+
+            Assert.Equal(new[] { ids[0], ids[21] }.OrderBy(x => x), cache.Thumbnails.Keys.OrderBy(x => x));
+            Assert.False(File.Exists(cache.CalculateThumbnailPath(ids[5])));
+        }
+
+        [Fact]
+        public void EquipmentPropertiesArePagedInAndMergedIntoTheirItems()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            var glue = GlueRestImpl.CSharpInstance;
+            using (var dl = new DataLockHelper(glue))
+            {
+                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
+            }
+            Guid model = Guid.NewGuid(), version = Guid.NewGuid();
+            GlueStore.Resources["field/" + model + "/properties/" + version] = Enumerable.Range(0, 7).Select(i => new field_properties_response
+            {
+                model_locations = new[] { "0:" + i },
+                properties = new[] { new field_property { name = "Tag", value = "P-" + i } },
+                attachments = new[] { new field_attachment { name = "Manual", link = "http://manuals/" + i } },
+            }).ToList();
+            Autodesk.Pelvotor.Bim360.Equipment.Options.DefineOptions();
+            PelvoTor.clr.LcUOption.SetInt32("bim360featureplugin.equipment.page_size", 2);
+            var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
+            document.Clear();
+            document.Models.Add(new Autodesk.Pelvotor.Api.Model(Path.Combine(m_temp, "Tower.nwd"), new Autodesk.Pelvotor.Api.ModelItem("Tower")));
+
+            // As ModelConvertor gives it: ID the version, VersionId the model.
+            new BIM360FieldIntegrator().AddBIM360PropertiesToModel(new AccountInfo { AccountId = "acct" },
+                new Model { ID = version.ToString(), VersionId = model.ToString(), Name = "Tower.nwd" });
+            document.Clear();
+
+            Assert.True(GlueStore.Requests.Count(r => r.StartsWith("field/")) >= 4);
+            Assert.All(Enumerable.Range(0, 7), i => Assert.NotNull(ComApiBridge.State.GetUserDefined(0, "0/" + i, "BIM 360")));
+            Assert.Equal(new[] { "Tag=P-6", "Manual=http://manuals/6" },
+                ComApiBridge.State.GetUserDefined(0, "0/6", "BIM 360").Properties().Select(p => (p.UserName ?? p.name) + "=" + p.value));
+        }
+    }
+}
