@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.Bim360
   /// under the root model's account. Each one returns false or null rather than throwing when the
   /// service call fails.
   /// </summary>
-  internal static class Bridge
+  internal static partial class Bridge
   {
 #pragma warning disable RCS1046 // Asynchronous method name should end with 'Async'.
     /// <summary>

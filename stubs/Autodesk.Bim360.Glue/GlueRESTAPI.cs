@@ -118,6 +118,11 @@ namespace Autodesk.Glue
             });
         }
 
+        public user_info_response_v1 user_info(string login_name)
+        {
+            return Answer("user/v1/info", () => GlueStore.Users.TryGetValue(login_name ?? "", out var u) ? u : null);
+        }
+
         /// <summary>Offline tokens come from the sign-in service: a plain stand-in, none is made.</summary>
         public security_generate_offline_token_response_v1 security_generate_offline_token(string request_id, string environment)
         {

@@ -26,6 +26,8 @@ namespace Autodesk.Bim360.Glue
         public static Dictionary<Guid, List<model_view_node_pelvotor>> ViewTrees = new Dictionary<Guid, List<model_view_node_pelvotor>>();
         /// <summary>What GET requests by path answer (e.g. field properties); lists are paged by the request hints.</summary>
         public static Dictionary<string, object> Resources = new Dictionary<string, object>();
+        /// <summary>Users by login name.</summary>
+        public static Dictionary<string, user_info_response_v1> Users = new Dictionary<string, user_info_response_v1>();
         /// <summary>Model and nwf files by version id, thumbnails by project or model version id.</summary>
         public static Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public static Dictionary<string, byte[]> Thumbnails = new Dictionary<string, byte[]>();
@@ -42,7 +44,7 @@ namespace Autodesk.Bim360.Glue
             lock (Sync)
             {
                 Companies.Clear(); Projects.Clear(); ProjectTrees.Clear(); Models.Clear(); MergedModels.Clear();
-                ViewTrees.Clear(); Resources.Clear(); Requests.Clear(); Files.Clear(); Thumbnails.Clear();
+                ViewTrees.Clear(); Resources.Clear(); Requests.Clear(); Files.Clear(); Thumbnails.Clear(); Users.Clear();
                 AuthToken = null; UserId = null;
             }
         }

@@ -95,6 +95,51 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void ModelOpensThroughBim360AndItsSharedViewsAreCreatedEditedAndDeleted()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            TaskManager.Init();
+            var glue = GlueRestImpl.CSharpInstance;
+            SignIn(glue);
+            using (var dl = new DataLockHelper(glue))
+            {
+                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
+            }
+            Guid project = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
+            GlueStore.Files[version.ToString()] = new byte[] { 1, 2, 3, 4, 5 };
+            glue.UriForResourceVersion(new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct", project, model, version, LcGrUriDescUriType.Model), "Tower", out string uri);
+            var folder = new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Levels", type = "FOLDER" };
+            GlueStore.AddView(model, folder);
+            var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
+            try
+            {
+                // Behind the licence check: the protocol plug-in the host would load, called directly.
+                Assert.True(document.TryOpenThroughProtocol(uri, new Bim360FileProtocolPlugin()));
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(document.Models.First.FileName));
+
+                using (new GlueServer())
+                {
+                    Assert.True(Autodesk.Pelvotor.Bim360.Bridge.TryCaptureView(document, document.ActiveView, "Level 1", folder.object_id, out var created));
+                    var tree = Autodesk.Pelvotor.Bim360.Bridge.TryGetBim360ViewTree(document).Result;
+                    var view = tree.Single().folder_contents.Single();
+                    Assert.Equal(new[] { created.view_id, "Level 1", "VIEW" }, new[] { view.object_id, view.name, view.type });
+
+                    Assert.True(Autodesk.Pelvotor.Bim360.Bridge.TryEditView(document, document.ActiveView, view, "Level 1 east", null));
+                    tree = Autodesk.Pelvotor.Bim360.Bridge.TryGetBim360ViewTree(document).Result;
+                    Assert.Equal(new[] { "Levels", "Level 1 east" }, tree.Select(v => v.name));
+
+                    Assert.True(Autodesk.Pelvotor.Bim360.Bridge.TryDeleteView(document, document.ActiveView, view));
+                    Assert.Equal(new[] { "Levels" }, Autodesk.Pelvotor.Bim360.Bridge.TryGetBim360ViewTree(document).Result.Select(v => v.name));
+                }
+            }
+            finally
+            {
+                document.Clear();
+                TaskManager.Term().Wait();
+            }
+        }
+
+        [Fact]
         public void ThumbnailCacheDropsTheLeastRecentlyUsed()
         {
             var cache = new ThumbnailManager(Path.Combine(m_temp, "thumbs"), 2);

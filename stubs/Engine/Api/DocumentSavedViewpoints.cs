@@ -5,7 +5,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class DocumentSavedViewpoints
+    public partial class DocumentSavedViewpoints
     {
         private readonly Document m_document;
 
