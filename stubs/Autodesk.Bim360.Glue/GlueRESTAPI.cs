@@ -159,7 +159,7 @@ namespace Autodesk.Glue
                 }
                 var node = new model_view_node_pelvotor
                 {
-                    object_id = Guid.NewGuid().ToString(), model_id = model_id, name = name, type = "VIEW", parent_id = parent_view_id, view_info = object_data,
+                    object_id = Guid.NewGuid().ToString(), model_id = model_id, name = name, type = "VIEW", parent_id = parent_view_id, view_info = object_data, created_date = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
                     hidden_set = hidden_set, transparent_set = transparent_set, color_object_set = color_object_set,
                     selection_set = selection_set, clip_plane_set = clip_plane_set,
                 };
