@@ -2,7 +2,8 @@
 // back into a managed implementation (015 GlueRestImpl overrides these members); here the wrapper
 // made with "new" owns a native block and registers itself as the director of that block, and a
 // plain wrapper of the same block (LcGrInterface.Instance) hands each call on to it. With no
-// director, a call answers the empty value.
+// director, a call answers the empty value. ProcessChanges / ProcessErrors run the director's
+// processing (DispatchProcess).
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
@@ -31,6 +32,35 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
 
         public LcGrDataLock AcquireLock() { return AcquireLock(null); }
+
+        // Natively ProcessChanges / ProcessErrors (Module1.tv / tu) run the director's managed
+        // processing under the data lock: changes and the status, or the errors.
+        internal static unsafe void DispatchProcess(global::LcGrInterface* native, bool errors)
+        {
+            LcGrInterface d;
+            lock (s_directors) { s_directors.TryGetValue((IntPtr)native, out d); }
+            if (d == null)
+            {
+                return;
+            }
+            LcGrDataLock data_lock = d.AcquireLock(null);
+            try
+            {
+                if (errors)
+                {
+                    d.ProcessErrorsManaged(data_lock);
+                }
+                else
+                {
+                    d.ProcessChangesManaged(data_lock);
+                    d.ProcessGlueStatusChangedManaged(data_lock);
+                }
+            }
+            finally
+            {
+                d.ReleaseLock(data_lock);
+            }
+        }
 
         public virtual void GetLoadedAccount(out string account_id, LcGrDataLock data_lock) { var d = Director; if (d != null) { d.GetLoadedAccount(out account_id, data_lock); return; } account_id = default; }
         public virtual Guid GetLoadedProject(LcGrDataLock data_lock) { var d = Director; if (d != null) { return d.GetLoadedProject(data_lock); } return default; }

@@ -54,8 +54,8 @@ internal partial class Module1
     internal static unsafe global::LcGrInterface.ServerGeo ub(global::LcGrInterface* glue) { return EngineBag.Get(glue, "geo", default(global::LcGrInterface.ServerGeo)); }
     internal static unsafe void ua(global::LcGrInterface* glue, global::LcGrInterface.ServerGeo geo) { EngineBag.Set(glue, "geo", geo); }
     internal static unsafe global::LcGrAggregateDef.ConversionResult tw(global::LcGrInterface* glue, global::LcOpKernel* kernel, global::LcGrAggregateDef* aggregate) { return default(global::LcGrAggregateDef.ConversionResult); }
-    internal static unsafe void tv(global::LcGrInterface* glue, bool blocking) { }
-    internal static unsafe void tu(global::LcGrInterface* glue) { }
+    internal static unsafe void tv(global::LcGrInterface* glue, bool blocking) { Autodesk.Pelvotor.Api.Interop.LcGrInterface.DispatchProcess(glue, false); }
+    internal static unsafe void tu(global::LcGrInterface* glue) { Autodesk.Pelvotor.Api.Interop.LcGrInterface.DispatchProcess(glue, true); }
     internal static unsafe void tt(global::LcGrInterface* glue, global::LcOpKernel* kernel) { }
     internal static unsafe global::LcGrInterface.SavableStatus tr(global::LcGrInterface* glue, global::LcOpKernel* kernel) { return default(global::LcGrInterface.SavableStatus); }
     internal static unsafe bool tq(global::LcGrInterface* glue, global::LcOpKernel* kernel) { return false; }

@@ -140,6 +140,43 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void ProjectsAndModelsAreRetrievedFromTheSignedInAccounts()
+        {
+            GlueRestImpl.Init();
+            var glue = GlueRestImpl.CSharpInstance;
+            Guid project = Guid.NewGuid(), models = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
+            GlueStore.AuthToken = "token";
+            GlueStore.Companies.Add(new Autodesk.Bim360.Glue.Entities.user_company { company_id = "acct", company_guid = Guid.NewGuid().ToString(), company_name = "Acme", user_type = "ADMIN" });
+            GlueStore.Projects["acct"] = new List<Autodesk.Bim360.Glue.Entities.project_info> { new Autodesk.Bim360.Glue.Entities.project_info { project_id = project.ToString(), project_name = "Site", company_id = "acct" } };
+            GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1
+            {
+                project_id = project.ToString(), company_id = "acct",
+                folder_tree = new[] { new Autodesk.Bim360.Glue.Entities.glue_folder_node { object_id = models.ToString(), name = "Models", type = "FOLDER", created_date = "2024-05-01 10:00:00", modified_date = "2024-05-01 10:00:00",
+                    folder_contents = new[] { new Autodesk.Bim360.Glue.Entities.glue_folder_node { object_id = model.ToString(), version_id = version.ToString(), name = "Tower.nwd", type = "MODEL", version = 3, file_parsed_status = 1,
+                        created_date = "2024-05-01 10:00:00", modified_date = "2024-05-02 10:00:00" } } } },
+            };
+            SignIn(glue);
+            using (var dl = new DataLockHelper(glue))
+            {
+                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
+            }
+            TaskManager.Instance.RunOnDemandTask(glue.RetrieveProjects);
+            glue.RetrieveProjects.Wait();
+            var details = glue.RetrieveProjectDetails("acct", project);
+            TaskManager.Instance.RunOnDemandTask(details);
+            details.Wait();
+
+            using (var dl = new DataLockHelper(glue))
+            {
+                Assert.Equal(new[] { "Acme" }, Enumerable.Range(0, glue.GetNumAccounts(dl.Lock)).Select(i => glue.GetAccount(i, dl.Lock).Name));
+                Assert.Equal(new[] { "Site" }, Enumerable.Range(0, glue.GetNumProjects(dl.Lock)).Select(i => glue.GetProject(i, dl.Lock).Name));
+                Assert.Equal(1, glue.GetNumModels(project, dl.Lock, true, Guid.Empty));
+                var file = glue.GetModel(0, project, dl.Lock);
+                Assert.Equal(new object[] { "Tower.nwd", model, version, 3 }, new object[] { file.Name, file.Id, file.VersionId, file.VersionNum });
+            }
+        }
+
+        [Fact]
         public void ThumbnailCacheDropsTheLeastRecentlyUsed()
         {
             var cache = new ThumbnailManager(Path.Combine(m_temp, "thumbs"), 2);
