@@ -1,6 +1,5 @@
 using Autodesk.Glue;
 using Autodesk.Pelvotor.OdViewDll;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 using System;
 using Autodesk.Bim360.Glue.Entities;
@@ -8,6 +7,7 @@ using Autodesk.Bim360.Entities;
 
 namespace Pelvotor.Glue.Rest
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Fetches and stores the auth token for one account; it returns at once if a token is already
     /// stored.
@@ -18,7 +18,7 @@ namespace Pelvotor.Glue.Rest
         private Guid m_account_guid;
 
         public TaskRetrieveAccountAuthTokens(string account_id, Guid account_guid)
-          : base("Retrieve Account Auth Tokens : " + account_id)
+          : base("Retrieve Account Auth Tokens : " + account_id, false, false)
         {
             this.m_account_id = account_id;
             this.m_account_guid = account_guid;

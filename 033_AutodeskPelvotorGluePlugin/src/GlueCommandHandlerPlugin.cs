@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
-using Autodesk.Pelvotor.Api.Interop;
 
 using Autodesk.Pelvotor.Gui.Roamer;
 
@@ -13,6 +12,8 @@ using Pelvotor.Glue.Rest;
 
 namespace Autodesk.Pelvotor.Glue.Plugin
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using Autodesk.Pelvotor.Api.Interop;
     [PluginAttribute("GlueCommandHandler", "Pelvotor")]
     [StringsAttribute("Glue.Plugin.name")]
     [RibbonLayoutAttribute("GlueRibbon.xaml")]
@@ -367,8 +368,8 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
             // Uses the main document's state, so it reflects whatever is open at the time
             // CanExecute runs.
-            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
-            if (status == LcGrInterfaceSavableStatus.LcEGR_OK || status == LcGrInterfaceSavableStatus.LcEGR_WARN_EMPTY)
+            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((PelvoTor.clr.LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
+            if (status == LcGrInterfaceSavableStatus.CanSave || status == LcGrInterfaceSavableStatus.NoModels)
             {
                 return true;
             }
@@ -492,7 +493,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
         void OpenFromGlue(GlueRestImpl iface)
         {
-            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.LCGR_LOGIN_OK)
+            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.Success)
             {
                 return;
             }
@@ -534,7 +535,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                             // opened as is. Once the user confirms, the first URI is swapped for
                             // the latest completed aggregate version of the same resource and
                             // checked again.
-                            if (parse_status == LcGrFileDescParseStatus.LcEFILEDESC_SUCCESS_WARN_MISSING_FILE && is_merged_model)
+                            if (parse_status == LcGrFileDescParseStatus.ParseStatusIncomplete && is_merged_model)
                             {
                                 string message = LcUResource.FindStringRequired("lcodpgluerest_gluing_merged_model_incomplete");
                                 if (Autodesk.Pelvotor.Gui.NWMessageBox.Show(message, Autodesk.Pelvotor.Gui.Interface.DialogButtons.OKCancel) == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Cancel)
@@ -555,7 +556,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                                 // the open stops.
                                 if (latest_completed_aggV_id == Guid.Empty)
                                 {
-                                    parse_status = LcGrFileDescParseStatus.LcEFILEDESC_INVALID_ID;
+                                    parse_status = LcGrFileDescParseStatus.ParseStatusError;
                                 }
                                 else
                                 {
@@ -657,7 +658,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             {
                 // this is an 'out' parameter so we have to get it once to iniitialise it - (it gets reset by FindAccount)
 
-                iface.GetLoadedAccount(ref m_loadedAccountId, lock1.Lock);
+                iface.GetLoadedAccount(out m_loadedAccountId, lock1.Lock);
 
                 if (!string.IsNullOrEmpty(m_loadedAccountId))
                 {
@@ -759,14 +760,14 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         // Append
         void AppendFromGlue(GlueRestImpl iface)
         {
-            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.LCGR_LOGIN_OK)
+            if (iface.OnDemandLogIn() != LcGrInterfaceLogInResult.Success)
             {
                 return;
             }
 
             // Only a local-append choice in the dialog returns SAVE_CURRENT. Open and append of
             // cloud models are done inside AppendFromGlueImpl.
-            if (AppendFromGlueImpl(iface) == LcGrInterfaceAppendStatus.LCGR_APPEND_SAVE_CURRENT)
+            if (AppendFromGlueImpl(iface) == LcGrInterfaceAppendStatus.AppendLocal)
             {
                 // save current file and append selected file
                 Autodesk.Pelvotor.OdViewDll.Bridge.DoAppend();
@@ -799,7 +800,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                             LcGrFileDescParseStatus parse_status = CheckGluingStatus(selectedFileUris, progress, syncContext, out is_merged_model);
                             if (progress != null && progress.IsCanceled)
                             {
-                                return LcGrInterfaceAppendStatus.LCGR_APPEND_ERROR;
+                                return LcGrInterfaceAppendStatus.AppendCancel;
                             }
 
                             GlueRestImpl iface_local = GlueRestImpl.CSharpInstance;
@@ -830,18 +831,18 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 case GluePluginMainWindowVM.ExitStatus.LocalFileAppend:
                     {
                         // We cannot call wrapper because we need the status
-                        return LcGrInterfaceAppendStatus.LCGR_APPEND_SAVE_CURRENT;
+                        return LcGrInterfaceAppendStatus.AppendLocal;
                     }
                 case GluePluginMainWindowVM.ExitStatus.Cancel:
                     {
                         // return and do not close launcher
-                        return LcGrInterfaceAppendStatus.LCGR_APPEND_ERROR;
+                        return LcGrInterfaceAppendStatus.AppendCancel;
                     }
             }
 
             // Reached after OK, including after a parse warning was shown, and for any exit status
             // not handled above.
-            return LcGrInterfaceAppendStatus.LCGR_APPEND_IMPLEMENTED;
+            return LcGrInterfaceAppendStatus.AppendDone;
         }
 
         GluePluginMainWindowVM.ExitStatus ShowBIM360OpenAppendDialog(GlueRestImpl iface, GluePluginMainWindowVM.DisplayMode displayMode, ref List<string> selectedFileUris)
@@ -917,7 +918,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 string accountName;
                 iface_local.ParseUri(uri, ids, out accountName);
 
-                if (ids.UriType == LcGrUriDescUriType.LcEGR_AGGV_URI)
+                if (ids.UriType == LcGrUriDescUriType.MergedModel)
                 {
                     is_merged_model = true;
                     return iface_local.CheckMergedModelVersionParseStatus(ids, progress, sync_context);
@@ -944,7 +945,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
             // Save As targets an aggregate (merged model) URI, while publish below targets a model
             // version URI.
-            uriDesc.UriType = LcGrUriDescUriType.LcEGR_AGGV_URI;
+            uriDesc.UriType = LcGrUriDescUriType.MergedModel;
             filename = string.Empty;
             return ShowBIM360SavePublishDialog(iface, GluePluginMainWindowVM.DisplayMode.SaveAs, uriDesc, ref filename);  ;
         }
@@ -952,7 +953,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         public LcGrInterfaceNewFilenameStatus GetFilePublishParameters(LcGrUriDesc uriDesc, out string filename)
         {
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
-            uriDesc.UriType = LcGrUriDescUriType.LcEGR_MODELV_URI;
+            uriDesc.UriType = LcGrUriDescUriType.Model;
             filename = string.Empty;
             return ShowBIM360SavePublishDialog(iface, GluePluginMainWindowVM.DisplayMode.Publish, uriDesc, ref filename);
         }
@@ -966,13 +967,13 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             // load the relevent warning text
             switch (reason)
             {
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_LOCAL:
+                case LcGrInterfaceCompatWarnReason.CompatLocal:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Local");
                     break;
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_SORT:
+                case LcGrInterfaceCompatWarnReason.CompatSort:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Sort");
                     break;
-                case LcGrInterfaceCompatWarnReason.LcEGR_COMPATWARN_SHEET:
+                case LcGrInterfaceCompatWarnReason.CompatSheet:
                     resourceString = GetStringSafe("GluePlugin_CompatWarn_Sheet");
                     break;
             }
@@ -986,34 +987,21 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         {
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
 
-            // An expired trial opens the sign-up page and then still falls through to the message
-            // below.
-            if (login_result == LcGrInterfaceLogInResult.LCGR_LOGIN_TRIAL_EXPIRED)
-            {
-                // Show free trial page - force users to sign up
-                Autodesk.Pelvotor.Gui.NWHelp.ShowUrl(iface.GetFreeTrialServer());
-            }
-
             string failureMessage = "";
             // The message text is fetched before the switch because most cases below show it.
             iface.GetLogInFailMessage(login_result, ref failureMessage);
 
             switch (login_result)
             {
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NO_ENTITLEMENT:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_GLUE_NOT_CONFIGURED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_TRIAL_EXPIRED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_PELVOTOR_NOT_OWNED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NOT_AN_ADMIN_ERROR:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_80_ERROR:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_NONE_FOUND:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_ALREADY_LOGGING_IN:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_TOKEN_GENERATION_FAILED:
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_OTHER:
+                case LcGrInterfaceLogInResult.NoGlueAuthorisation:
+                case LcGrInterfaceLogInResult.Forbidden:
+                case LcGrInterfaceLogInResult.TemporaryError:
+                case LcGrInterfaceLogInResult.RetryLogIn:
+                case LcGrInterfaceLogInResult.NoA360Authorisation:
                     // Display error message only
                     Autodesk.Pelvotor.Gui.NWMessageBox.Show(failureMessage);
                     break;
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_ABORT:
+                case LcGrInterfaceLogInResult.NeedA360Production:
                     // Offer to show the available software updates page
                     if (Autodesk.Pelvotor.Gui.NWMessageBox.Show(failureMessage, Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo) == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes)
                     {
@@ -1030,7 +1018,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         iface.ShowSoftwareUpdates();
                     }
                     break;
-                case LcGrInterfaceLogInResult.LCGR_LOGIN_INTERNAL_ERROR_MESSAGE:
+                case LcGrInterfaceLogInResult.InternalError:
                     {
                         // internal errors messages get passed back from the login REST code to show deeper install errors during trouble shooting
                         throw new InvalidOperationException(failureMessage);
@@ -1049,7 +1037,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
         /// </summary>
         public void GetIconPaths(LcGrUriDesc ids, out string large_icon, out string small_icon)
         {
-            if (ids.UriType == LcGrUriDescUriType.LcEGR_AGGV_URI)
+            if (ids.UriType == LcGrUriDescUriType.MergedModel)
             {
                 // BIM360 icons for merged model
 
@@ -1087,7 +1075,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             dialog.ShowDialog();
 
             // Any exit status not handled below is reported as a cancel.
-            LcGrInterfaceNewFilenameStatus status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_CANCEL;
+            LcGrInterfaceNewFilenameStatus status = LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
 
             GluePluginMainWindowVM.ExitStatus result = vm.Result;
             switch (result)
@@ -1108,7 +1096,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         ModelVM model = vm.SelectedModels.First();
                         uriDesc.ResourceId = model.Id;
                         uriDesc.VersionId = model.VersionId;
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_FOR_MODEL;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameUpdate;
                     }
                     else
                     {
@@ -1118,18 +1106,18 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         {
                             uriDesc.ParentId = vm.SelectedFolder.Id;
                         }
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_FOR_NEW_MODEL;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameNew;
                     }
 
                     break;
                 case GluePluginMainWindowVM.ExitStatus.Cancel:
                     // Cancel
-                    status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_CANCEL;
+                    status = LcGrInterfaceNewFilenameStatus.NewFilenameCancel;
                     break;
                 case GluePluginMainWindowVM.ExitStatus.LocalFileSave:
                     {
                         // instead of saving as or publishing using download / upload API, execute local file dialog
-                        status = LcGrInterfaceNewFilenameStatus.LCGR_NEW_FILENAME_LOCAL_SAVEAS;
+                        status = LcGrInterfaceNewFilenameStatus.NewFilenameLocal;
                         break;
                     }
             }
@@ -1154,7 +1142,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
             GlueRestImpl iface = GlueRestImpl.CSharpInstance;
             if (iface == null)
             {
-                return LcGrInterfaceServerGeo.LCGR_SERVER_GEO_UNKNOWN;
+                return LcGrInterfaceServerGeo.UnitedStates;
             }
 
             // set the known value before opening the dialog
