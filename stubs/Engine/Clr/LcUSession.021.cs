@@ -1,5 +1,4 @@
-// Engine stand-in: the session's product names the home screen shows and keeps its web cache under:
-// the short title (the session's title) and the product line (the host's product name).
+// Engine stand-in: the session's short title the home screen shows (the session's title).
 namespace PelvoTor.clr
 {
     public partial class LcUSession
@@ -7,11 +6,6 @@ namespace PelvoTor.clr
         public static string ShortApplicationTitle()
         {
             return TitleW();
-        }
-
-        public static string ProductLineW()
-        {
-            return Autodesk.Pelvotor.Api.Application.Version.RuntimeProductName;
         }
     }
 }
