@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 
 using Unity;
+using Unity.Resolution;
 using Microsoft.Practices.Prism.Regions;
 using System.Windows.Threading;
 

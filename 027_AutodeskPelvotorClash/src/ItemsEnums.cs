@@ -1,7 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Roamer;
-using Autodesk.Pelvotor.Api.ComApi;
-using ComApiBridge = Autodesk.Pelvotor.Api.ComApi.ComApiBridge;
 using Autodesk.Pelvotor.Api.Interop.ComApi;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Utilities;

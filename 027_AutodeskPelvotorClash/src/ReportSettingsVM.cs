@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Clash
     /// The setter ignores the value, since report fields cannot be renamed from here.
     /// </summary>
     public string Text { get { return m_user_name; } set { /* Fields in report are fixed - no write access*/ } }
-    public bool? IsChecked { get { return m_is_checked; } }
+    public bool? IsChecked { get { return m_is_checked; } set { /* Fields in report are fixed - no write access*/ } }
     public bool IsEnabled { get { return true; } set { /* Fields in report are fixed - no write access*/} }
 
     public void SetIsChecked()

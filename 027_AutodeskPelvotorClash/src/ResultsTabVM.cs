@@ -27,6 +27,7 @@ using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.TreeGrid;
 using Document = Autodesk.Pelvotor.Api.Document;
 using Lockable = Autodesk.Pelvotor.Gui.Utilities.Lockable;
+using GroupItem = Autodesk.Pelvotor.Api.GroupItem;
 
 namespace Autodesk.Pelvotor.Clash
 {

@@ -8,15 +8,12 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.Automation;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Api.Drawing;
 using Autodesk.Pelvotor.Api.Gui;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Roamer;
-using Autodesk.Pelvotor.Gui.RoamerUI;
-using Autodesk.Pelvotor.Clash.Mfc.Interop;
-using Autodesk.Pelvotor.Gui.Clash.Properties;
 using Autodesk.Pelvotor.Gui.Utilities;
 using Autodesk.Pelvotor.Api.Plugins;
+using Lockable = Autodesk.Pelvotor.Gui.Utilities.Lockable;
 
 using System.Windows;
 using System.Windows.Controls;

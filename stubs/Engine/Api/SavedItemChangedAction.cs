@@ -12,6 +12,9 @@ namespace Autodesk.Pelvotor.Api
         Reset,
         Cleared,
         Saved,
+        // The clash tests' names for an edit of an item's values (and of its contents).
+        ItemPropertyChanged,
+        ItemAndContentsChanged,
 
         // The render plug-in's names for the same changes.
         Added = Insert,

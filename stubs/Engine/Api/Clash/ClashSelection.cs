@@ -4,8 +4,15 @@ namespace Autodesk.Pelvotor.Api.Clash
 {
     public class ClashSelection
     {
-        public ModelItemCollection Selection { get; } = new ModelItemCollection();
+        public Selection Selection { get; } = new Selection(new ModelItemCollection());
         public PrimitiveTypes PrimitiveTypes { get; set; } = PrimitiveTypes.Triangles;
         public bool SelfIntersect { get; set; }
+
+        internal void CopyFrom(ClashSelection other)
+        {
+            Selection.CopyFrom(other.Selection);
+            PrimitiveTypes = other.PrimitiveTypes;
+            SelfIntersect = other.SelfIntersect;
+        }
     }
 }

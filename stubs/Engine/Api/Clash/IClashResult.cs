@@ -6,17 +6,40 @@ namespace Autodesk.Pelvotor.Api.Clash
     public interface IClashResult
     {
         string DisplayName { get; set; }
-        Guid Guid { get; }
+        Guid Guid { get; set; }
+        GroupItem Parent { get; }
+        CommentCollection Comments { get; }
+        bool IsGroup { get; }
+        bool IsDisposed { get; }
         ClashResultStatus Status { get; set; }
-        string AssignedTo { get; set; }
-        string ApprovedBy { get; set; }
+        Assignee AssignedTo { get; set; }
+        bool AssignedToVaries { get; }
+        Assignee ApprovedBy { get; set; }
+        bool ApprovedByVaries { get; }
         DateTime? ApprovedTime { get; set; }
+        bool ApprovedTimeVaries { get; }
+        Assignee ResolvedBy { get; set; }
+        bool ResolvedByVaries { get; }
+        DateTime? ResolvedTime { get; set; }
+        bool ResolvedTimeVaries { get; }
         DateTime? CreatedTime { get; set; }
+        bool CreatedTimeVaries { get; }
         string Description { get; set; }
         double Distance { get; set; }
         int Priority { get; set; }
         Point3D Center { get; set; }
-        bool IsGroup { get; }
-        ClashResultGroup ParentGroup { get; }
+        ClashTestType TestType { get; set; }
+        SimulationType SimulationType { get; set; }
+        DateTime? SimulationStartTime { get; set; }
+        DateTime? SimulationEndTime { get; set; }
+        string SimulationName { get; set; }
+        bool SimulationEventNameVaries { get; }
+        ExternalLink ExternalLink { get; set; }
+        bool HasSavedViewpoint { get; set; }
+        ClashResult RepresentativeResult { get; }
+        ModelItemCollection Selection1 { get; }
+        ModelItemCollection Selection2 { get; }
+        ModelItemCollection CompositeItemSelection1 { get; }
+        ModelItemCollection CompositeItemSelection2 { get; }
     }
 }
