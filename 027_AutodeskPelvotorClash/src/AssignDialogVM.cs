@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Clash
             m_previous_assigned = string.Empty;
             if (m_results_tab_vm.UIService.CurrentIssue != null)
             {
-                this.AssignTo = m_results_tab_vm.UIService.CurrentIssue.AssignedTo;
+                this.AssignTo = m_results_tab_vm.UIService.CurrentIssue.AssignedTo?.DisplayName;
                 if (!string.IsNullOrEmpty(this.AssignTo))
                 {
                     m_previous_assigned = this.AssignTo;
@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Clash
 
                     foreach (ClashIssueVM issue_vm in m_issue_vms)
                     {
-                        issue_vm.Assign(this.AssignTo, this.Notes);
+                        issue_vm.Assign(new Assignee(this.AssignTo), this.Notes);
                     };
 
                     // All assignments share this one commit, so a single undo reverts the whole

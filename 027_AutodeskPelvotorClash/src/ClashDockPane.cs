@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.Gui.Common;
 
 using Unity;
 using Unity.Resolution;
+using Application = Autodesk.Pelvotor.Api.Application;
 using Microsoft.Practices.Prism.Regions;
 using System.Windows.Threading;
 

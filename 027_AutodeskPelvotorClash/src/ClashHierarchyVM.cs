@@ -127,7 +127,7 @@ namespace Autodesk.Pelvotor.Clash
         /// </summary>
         /// <param name="item">The SavedItem object that refers to the same underlying object.</param>
         /// <param name="refreshChildren">True if we also need to update children.</param>
-        public void UpdateItem(SavedItem item, bool refreshChildren)
+        public void UpdateItem(SavedItem item, bool treeModified)
         {
             if (IsDeregistered)
             {
@@ -150,7 +150,7 @@ namespace Autodesk.Pelvotor.Clash
 
             GroupItem groupItem = item as GroupItem;
 
-            if (refreshChildren)
+            if (treeModified)
             {
                 if (groupItem != null)
                 {

@@ -12,6 +12,8 @@ using Microsoft.Practices.Prism.Events;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcOaUnit = PelvoTor.clr.LcOaUnit;
+  using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
 	/// <summary>
 	/// Clash result view model class encapsulates
 	/// a single individual result issue item and provides access

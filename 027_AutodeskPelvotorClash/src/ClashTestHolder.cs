@@ -578,7 +578,7 @@ namespace Autodesk.Pelvotor.Clash
                         // degrees. If the conversion fails, the next matching category is tried.
                         if (LcOaData.ConvertAndPrettyPrint(prop.Value,
                                                     Autodesk.Pelvotor.Api.Application.MainDocument.Units,
-                                                    LcOaUnitAngular.LcOaDATA_AUNIT_DEGREES,
+                                                    LcOaUnitAngular.eDEGREES,
                                                     out string _ts,
                                                     true))
                         {

@@ -17,6 +17,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// View model for one clash test. It caches the test's values so bindings never read the
     /// document directly. Public setters write edits back through transactions. UpdateProperties

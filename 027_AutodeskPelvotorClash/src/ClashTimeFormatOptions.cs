@@ -1,6 +1,12 @@
 using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Clash {
+  using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
+  using LcUExOptionSet = PelvoTor.clr.LcUExOptionSet;
+  using LcUOption = PelvoTor.clr.LcUOption;
+  using LcUOptionSetProfile = PelvoTor.clr.LcUOptionSetNames.Profile;
+  using LcUOptionSetFlag = PelvoTor.clr.LcUOptionSetNames.Flag;
+  using LcUOptionSetMyFlag = PelvoTor.clr.LcUOptionSetNames.MyFlag;
   /// <summary>
   /// Holds the time-format option strings under the "tools.clash.timeformats" base path, defined
   /// once on first use.

@@ -11,6 +11,7 @@ using System.Windows.Controls;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcOpState = PelvoTor.clr.LcOpState;
   /// <summary>
   /// One grouping rule; every change to it rebuilds the preview owned by the holder.
   /// </summary>
@@ -36,7 +37,7 @@ namespace Autodesk.Pelvotor.Clash
     public bool IsValid
     {
       // Valid when a mode is set and, for tree or property modes, a selection is also chosen.
-      get { return (GroupMode != GroupByMode.NoneMode) && (NeedsSelection && (Selection != WhichSelection.NoneMode) || !NeedsSelection); }
+      get { return (GroupMode != GroupByMode.None) && (NeedsSelection && (Selection != WhichSelection.None) || !NeedsSelection); }
     }
 
 

@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcOpState = PelvoTor.clr.LcOpState;
     internal class GroupingOptionsVM : BaseVM
     {
         private Lockable m_update_lock = new Lockable();

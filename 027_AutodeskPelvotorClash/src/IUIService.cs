@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Clash
     /// <summary>
     /// Reports how many results exist and how many pass the filter, for the filter display text.
     /// </summary>
-    void SetCurrentFilteringStats(int total, int filtered);
+    void SetCurrentFilteringStats(int totalCount, int filteredCount);
     ClashIssueVM CurrentIssue { get; }
     void RetryChangedEvents();
     GridTreeSelectionCollection SelectedItems { get; }

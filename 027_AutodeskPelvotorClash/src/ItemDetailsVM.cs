@@ -20,6 +20,10 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUResource = PelvoTor.clr.LcUResource;
+  using LcOpState = PelvoTor.clr.LcOpState;
+  using LcRmTrackBackSender = Autodesk.Pelvotor.Api.Interop.LcRmTrackBackSender;
+  using LcOpSmartTags = PelvoTor.clr.LcOpSmartTags;
     /// <summary>
     /// View model for the item details panel: keeps the two selection trees, the tag text for each
     /// clashing item and the per-item command and highlight states in step with the current clash
@@ -226,7 +230,7 @@ namespace Autodesk.Pelvotor.Clash
 					// Place selection into new group.
 
 				string transactionText = Autodesk.Pelvotor.Clash.ClashDockPane.GetLocalisedString("add_group_action_transaction");
-				using (ITestCommandOperation test_command = Service.Tests.RunOperation(true, true))
+				using (IDisposable test_command = Service.Tests.RunOperation(true, true))
 				{
 					using (Autodesk.Pelvotor.Api.Transaction tranny = Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(transactionText))
 					{

@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.Clash
 
         public override string GetString(IClashResult result)
         {
-            return result.AssignedTo;
+            return result.AssignedTo?.DisplayName;
         }
     }
 

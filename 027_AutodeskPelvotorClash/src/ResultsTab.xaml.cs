@@ -456,7 +456,7 @@ namespace Autodesk.Pelvotor.Clash
 
             // Wrapping all assignments in one operation and one transaction gives one undoable
             // step.
-            using (m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), write_trip: true))
+            using (m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), rebuildAfter: true))
             {
                 using (var trans = Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(trans_name))
                 {
@@ -528,7 +528,7 @@ namespace Autodesk.Pelvotor.Clash
                 // filtered view?  If it's already onscreen, should we do anything?
                 DataGrid_Results.SortColumnDescriptions.Clear();
 
-                using (m_clash_service.Tests.RunOperation(m_ui_service.CurrentTest, write_trip: true))
+                using (m_clash_service.Tests.RunOperation(m_ui_service.CurrentTest, rebuildAfter: true))
                 {
                     // Don't *really* need to re-sort the data - we just want top update the current selection to
                     // make sure it's visible.
@@ -567,7 +567,7 @@ namespace Autodesk.Pelvotor.Clash
                 return;
             }
 
-            var parent = current_vm.ParentGroup;
+            ClashHierarchyVM parent = current_vm.ParentGroup;
             if (parent == null)
             {
                 // Must be on the root
@@ -764,7 +764,7 @@ namespace Autodesk.Pelvotor.Clash
                         // The operation token, batch lock and transaction are disposed in reverse
                         // order at the end of the lambda, so the transaction closes before the
                         // lock is released and every changed status becomes one undoable step.
-                        using var _token = m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), write_trip: true);
+                        using var _token = m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), rebuildAfter: true);
                         // While this lock is held, SelectionChanged events raised by rows whose
                         // bound Status updates are ignored, so one user choice can't set off
                         // further batch changes.
@@ -821,7 +821,7 @@ namespace Autodesk.Pelvotor.Clash
                     // step.
                     Dispatcher.BeginInvoke(new System.Action(() => 
                     {
-                        using var _token = m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), write_trip: true);
+                        using var _token = m_clash_service.Tests.RunOperation(m_vm.IsOverItemThreshold(selected), rebuildAfter: true);
                         // Held until the lambda ends, so SelectionChanged events from rebinding
                         // priority cells are ignored while the batch runs.
                         using var _lock = m_batch_change_lock.Lock();

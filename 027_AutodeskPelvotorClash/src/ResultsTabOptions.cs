@@ -3,6 +3,12 @@ using System;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
+  using LcUExOptionSet = PelvoTor.clr.LcUExOptionSet;
+  using LcUOption = PelvoTor.clr.LcUOption;
+  using LcUOptionSetProfile = PelvoTor.clr.LcUOptionSetNames.Profile;
+  using LcUOptionSetFlag = PelvoTor.clr.LcUOptionSetNames.Flag;
+  using LcUOptionSetMyFlag = PelvoTor.clr.LcUOptionSetNames.MyFlag;
   /// <summary>
   /// Stores the results table layout and panel state in the application option tree under
   /// tools.clash.resultstab.

@@ -77,9 +77,9 @@ namespace Autodesk.Pelvotor.Clash
                 new ResultsColumnVisOverride(ColumnMappingNames.GridIntersection, () => ModelHasGridsAndLevels),
                 new ResultsColumnVisOverride(ColumnMappingNames.IssueExtras, HasIssueExtras),
                 new ResultsColumnVisOverride(ColumnMappingNames.ChildCount, HasChildren),
-                new ResultsColumnVisOverride(ColumnMappingNames.ResolvedBy, () => VersionFeatures.IsEnabled(Feature.ClashResolution)),
-                new ResultsColumnVisOverride(ColumnMappingNames.ResolvedTime, () => VersionFeatures.IsEnabled(Feature.ClashResolution)),
-                new ResultsColumnVisOverride(ColumnMappingNames.Priority, () => VersionFeatures.IsEnabled(Feature.ClashResolution))
+                new ResultsColumnVisOverride(ColumnMappingNames.ResolvedBy, () => VersionFeatures.IsEnabled(Feature.ClashResolved)),
+                new ResultsColumnVisOverride(ColumnMappingNames.ResolvedTime, () => VersionFeatures.IsEnabled(Feature.ClashResolved)),
+                new ResultsColumnVisOverride(ColumnMappingNames.Priority, () => VersionFeatures.IsEnabled(Feature.ClashResolved))
             }.ToDictionary(o => o.Key);
 
             RebuildCurrentDisplayColumns();
@@ -223,9 +223,9 @@ namespace Autodesk.Pelvotor.Clash
                     "dlg_Clash_Results_ColumnChooser_HideAll_Btn",
                     "dlg_Clash_Results_ColumnChooser_OK_Btn",
                     "dlg_Clash_Results_ColumnChooser_Cancel_Btn"
-                });
+                }, null);
 
-            bool? dialog_result = ColumnChooserDialogVM.ShowDialog(column_chooser, column_chooser, ClashDockPane.GetLocalisedString("clash_column_chooser_title"), "dlg_Clash_Results_ColumnChooser");
+            bool? dialog_result = ColumnChooserDialogVM.ShowDialog(column_chooser, column_chooser, ClashDockPane.GetLocalisedString("clash_column_chooser_title"), "dlg_Clash_Results_ColumnChooser", true);
             if (dialog_result == true)
             {
                 var sorted_columns = column_chooser.Columns.ToList().Select(col =>

@@ -23,6 +23,7 @@ using System.Windows.Input;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUCIP = PelvoTor.clr.LcUCIP;
     [ViewSortHint("1")]
     public partial class RulesTab : UserControl
     {

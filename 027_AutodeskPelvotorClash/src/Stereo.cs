@@ -16,6 +16,8 @@ namespace Autodesk.Pelvotor.Clash
             set { if (index == 0) Left = value; else Right = value; }
         }
 
+        public int Count() { return 2; }
+
         public IEnumerator<T> GetEnumerator()
         {
             yield return Left;

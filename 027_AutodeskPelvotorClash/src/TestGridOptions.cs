@@ -3,6 +3,12 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
+  using LcUExOptionSet = PelvoTor.clr.LcUExOptionSet;
+  using LcUOption = PelvoTor.clr.LcUOption;
+  using LcUOptionSetProfile = PelvoTor.clr.LcUOptionSetNames.Profile;
+  using LcUOptionSetFlag = PelvoTor.clr.LcUOptionSetNames.Flag;
+  using LcUOptionSetMyFlag = PelvoTor.clr.LcUOptionSetNames.MyFlag;
 	/// <summary>
 	/// Saved layout of the test list: per-column width, position and visibility, plus the details
 	/// pane state, all under one option path.

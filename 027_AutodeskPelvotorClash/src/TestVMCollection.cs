@@ -28,6 +28,8 @@ using Microsoft.Practices.Prism.Commands;
 
 namespace Autodesk.Pelvotor.Clash
 {
+  using LcUError = PelvoTor.clr.LcUError;
+  using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
   /// <summary>
   /// Holds a list of TestVMs, one for each ClashTest held in the
   /// API TestsData member.

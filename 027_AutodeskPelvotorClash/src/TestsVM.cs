@@ -51,8 +51,8 @@ namespace Autodesk.Pelvotor.Clash
 	  // override rather than in the grid column, so a column hidden because the feature is off is
 	  // not saved as hidden by the user.
 	  m_column_vis_overrides = (new List<ColumnVisOverride>() {
-		new TestsColumnVisOverride("DefaultAssignee", () => VersionFeatures.IsEnabled(Feature.AUTODESK_CLASHDETECTIVE_ASSIGN_ISSUES)),
-		new TestsColumnVisOverride("Priority", () => VersionFeatures.IsEnabled(Feature.AUTODESK_CLASHDETECTIVE_ASSIGN_ISSUES))
+		new TestsColumnVisOverride("DefaultAssignee", () => VersionFeatures.IsEnabled(Feature.ClashTestDefaultAssignee)),
+		new TestsColumnVisOverride("Priority", () => VersionFeatures.IsEnabled(Feature.ClashTestDefaultAssignee))
 	  }).ToDictionary((ColumnVisOverride o) => { return o.Key; });
 
 	  RebuildCurrentDisplayColumns();
@@ -409,7 +409,7 @@ namespace Autodesk.Pelvotor.Clash
 
 	void DeleteTest()
 	{
-	  if(!UserConfirmation(Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Delete_Item"), Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Delete_Item_Caption")))
+	  if(!UserConfirmation(PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Delete_Item"), PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Delete_Item_Caption")))
 		return;
 
 	  // The disconnection lock is held while the test is removed so the view model is not updated
@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Clash
 
 	void DeleteAllTests()
 	{
-	  if(!UserConfirmation(Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Delete_All"), Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Delete_All_Caption")))
+	  if(!UserConfirmation(PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Delete_All"), PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Delete_All_Caption")))
 		return;
 
 	  string transaction_name = ClashDockPane.GetLocalisedString("delete_all_clash_tests_transaction");
@@ -443,7 +443,7 @@ namespace Autodesk.Pelvotor.Clash
 
 	void CompactAllTests()
 	{
-	  if(!UserConfirmation(Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Compact_All"), Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Compact_All_Caption")))
+	  if(!UserConfirmation(PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Compact_All"), PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Compact_All_Caption")))
 		return;
 
 	  string transaction_name = ClashDockPane.GetLocalisedString("compact_all_clash_tests_transaction");
@@ -515,7 +515,7 @@ namespace Autodesk.Pelvotor.Clash
 
 	void ResetAllTests()
 	{
-	  if(!UserConfirmation(Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Reset_All"), Autodesk.Pelvotor.Api.Interop.LcUResource.FindString("Clash_Plugin_Confirm_Reset_All_Caption")))
+	  if(!UserConfirmation(PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Reset_All"), PelvoTor.clr.LcUResource.FindString("Clash_Plugin_Confirm_Reset_All_Caption")))
 		return;
 
 	  var objectsToIterateOver = Autodesk.Pelvotor.Api.Clash.DocumentExtensions.GetClash(Autodesk.Pelvotor.Api.Application.MainDocument).TestsData.Tests.Cast<ClashTest>();

@@ -58,10 +58,10 @@ namespace Autodesk.Pelvotor.Clash
 
         public bool IsFiltering { get { return m_service.IsSelectionFilteringOn; } }
 
-        public void SetCurrentFilteringStats(int total, int filtered)
+        public void SetCurrentFilteringStats(int totalCount, int filteredCount)
         {
-            m_total = total;
-            m_filtered = filtered;
+            m_total = totalCount;
+            m_filtered = filteredCount;
         }
 
         public ClashIssueVM CurrentIssue { get { return m_current_issue; } }

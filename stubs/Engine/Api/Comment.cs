@@ -1,7 +1,7 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Comment, a comment on a saved item (its text).
 namespace Autodesk.Pelvotor.Api
 {
-    public class Comment
+    public partial class Comment
     {
         public Comment(string body)
         {

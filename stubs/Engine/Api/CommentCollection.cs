@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class CommentCollection : Collection<Comment>
+    public partial class CommentCollection : Collection<Comment>
     {
     }
 }

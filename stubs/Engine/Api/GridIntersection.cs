@@ -1,7 +1,7 @@
 // Engine stand-in: host API grid intersection (where two grid lines cross on a level).
 namespace Autodesk.Pelvotor.Api
 {
-    public class GridIntersection
+    public partial class GridIntersection
     {
         public string DisplayName { get; set; } = "";
         public GridLevel Level { get; set; }

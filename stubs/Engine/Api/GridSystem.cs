@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class GridSystem
+    public partial class GridSystem
     {
         public GridSystem(string displayName, Point3D origin, IEnumerable<GridLevel> levels)
         {

@@ -2,7 +2,7 @@
 // callers set.
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcClClashDisplaySettings
+    public partial class LcClClashDisplaySettings
     {
         public bool AnimateTransitions { get; set; }
         public bool AutoLoad { get; set; }

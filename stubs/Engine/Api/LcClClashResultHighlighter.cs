@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Api.Clash;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcClClashResultHighlighter
+    public partial class LcClClashResultHighlighter
     {
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, LcClClashResultHighlighter> s_instances =
             new System.Runtime.CompilerServices.ConditionalWeakTable<object, LcClClashResultHighlighter>();

@@ -5,6 +5,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public enum LcOpFindCacheEnumValidateMode
     {
         Lc_FCVM_Never,
-        Lc_FCVM_Always
+        Lc_FCVM_Always,
+        // The clash grouping's names: re-read strictly, or only when the cache is out of date.
+        Lc_enum_find_cache_strict = Lc_FCVM_Always,
+        eFindCacheValidateSystemIfNecessary = Lc_FCVM_Never
     }
 }

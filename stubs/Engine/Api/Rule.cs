@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Rule : NativeHandle
+    public partial class Rule : NativeHandle
     {
         private Rule(NativeHandleInit init)
             : base(ref init)

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class RuleCollection : Collection<Rule>
+    public partial class RuleCollection : Collection<Rule>
     {
     }
 }

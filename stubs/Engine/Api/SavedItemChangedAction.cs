@@ -20,6 +20,10 @@ namespace Autodesk.Pelvotor.Api
         Added = Insert,
         Removed = Remove,
         Replaced = Replace,
-        Moved = Move
+        Moved = Move,
+        // The clash tests' names for the same changes.
+        Deleted = Remove,
+        Altered = ItemPropertyChanged,
+        ChildrenChanged = ItemAndContentsChanged
     }
 }

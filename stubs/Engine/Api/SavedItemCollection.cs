@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SavedItemCollection : Collection<SavedItem>
+    public partial class SavedItemCollection : Collection<SavedItem>
     {
         private readonly GroupItem m_owner;
 

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Api;
 
 namespace PelvoTor.clr
 {
-    public static class LcOpSmartTags
+    public static partial class LcOpSmartTags
     {
         private static readonly List<KeyValuePair<NamedConstant, NamedConstant>> s_tags =
             new List<KeyValuePair<NamedConstant, NamedConstant>>();

@@ -66,6 +66,12 @@ namespace Microsoft.Practices.Prism.Events
             return Subscribe(action);
         }
 
+        // Subscribers with a filter get only the payloads it lets through.
+        public SubscriptionToken Subscribe(Action<TPayload> action, Predicate<TPayload> filter)
+        {
+            return Subscribe(p => { if (filter(p)) action(p); });
+        }
+
         public void Unsubscribe(SubscriptionToken token)
         {
             lock (m_subscribers) m_subscribers.RemoveAll(s => s.Key == token);

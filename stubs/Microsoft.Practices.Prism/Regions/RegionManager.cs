@@ -16,7 +16,7 @@ namespace Microsoft.Practices.Prism.Regions
         void Activate(object view);
     }
 
-    public interface IRegionCollection : IEnumerable<IRegion>
+    public interface IRegionCollection : IEnumerable<IRegion>, System.Collections.Specialized.INotifyCollectionChanged
     {
         IRegion this[string regionName] { get; }
         bool ContainsRegionWithName(string regionName);
@@ -48,7 +48,12 @@ namespace Microsoft.Practices.Prism.Regions
         private readonly Dictionary<string, IRegion> m_regions = new Dictionary<string, IRegion>();
         public IRegion this[string regionName] { get { return m_regions[regionName]; } }
         public bool ContainsRegionWithName(string regionName) { return m_regions.ContainsKey(regionName); }
-        public void Add(IRegion region) { m_regions[region.Name] = region; }
+        public void Add(IRegion region)
+        {
+            m_regions[region.Name] = region;
+            CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, region));
+        }
+        public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
         public IEnumerator<IRegion> GetEnumerator() { return m_regions.Values.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }

@@ -67,6 +67,7 @@ namespace Syncfusion.UI.Xaml.Grid
         public string MappingName { get; set; }
         public string HeaderText { get; set; }
         public double Width { get; set; } = double.NaN;
+        public double MinimumWidth { get; set; }
         public bool IsHidden { get; set; }
         public bool AllowSorting { get; set; } = true;
         public bool AllowFiltering { get; set; }

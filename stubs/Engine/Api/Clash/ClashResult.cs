@@ -41,6 +41,7 @@ namespace Autodesk.Pelvotor.Api.Clash
         public bool SimulationEventNameVaries { get { return false; } }
         public ExternalLink ExternalLink { get; set; }
         public bool HasSavedViewpoint { get; set; }
+        public bool HasRedlines { get; set; }
         public ModelItem Item1 { get; set; }
         public ModelItem Item2 { get; set; }
         public ModelItem CompositeItem1 { get { return Item1; } }
@@ -67,7 +68,7 @@ namespace Autodesk.Pelvotor.Api.Clash
             copy.Description = Description; copy.Distance = Distance; copy.Priority = Priority; copy.Center = Center;
             copy.TestType = TestType; copy.SimulationType = SimulationType; copy.SimulationStartTime = SimulationStartTime;
             copy.SimulationEndTime = SimulationEndTime; copy.SimulationName = SimulationName; copy.ExternalLink = ExternalLink;
-            copy.HasSavedViewpoint = HasSavedViewpoint; copy.Item1 = Item1; copy.Item2 = Item2;
+            copy.HasSavedViewpoint = HasSavedViewpoint; copy.HasRedlines = HasRedlines; copy.Item1 = Item1; copy.Item2 = Item2;
             return copy;
         }
     }

@@ -52,6 +52,7 @@ namespace Autodesk.Pelvotor.Api.Clash
         public bool SimulationEventNameVaries { get { return Varies(r => r.SimulationName); } }
         public ExternalLink ExternalLink { get; set; }
         public bool HasSavedViewpoint { get; set; }
+        public bool HasRedlines { get; set; }
         public ClashResult RepresentativeResult { get { return Results.Select(r => r.RepresentativeResult).FirstOrDefault(r => r != null); } }
         public ModelItemCollection Selection1 { get { return Union(r => r.Selection1); } }
         public ModelItemCollection Selection2 { get { return Union(r => r.Selection2); } }

@@ -9,18 +9,35 @@ namespace Autodesk.Pelvotor.Api.Clash
 {
     public class DocumentClashTests
     {
-        public List<ClashTest> Tests { get; } = new List<ClashTest>();
+        public ClashTestFolder Value { get; } = new ClashTestFolder();
+
+        public SavedItemCollection Tests { get { return Value.Children; } }
 
         public event EventHandler<SavedItemChangedEventArgs> Changed;
 
-        private void OnChanged(SavedItemChangedAction action, SavedItem item = null, GroupItem oldParent = null, GroupItem newParent = null, int oldIndex = -1, int newIndex = -1)
+        private void Raise(SavedItemChangedAction action, SavedItem item, GroupItem oldParent, int oldIndex, GroupItem newParent, int newIndex)
         {
-            Changed?.Invoke(this, new SavedItemChangedEventArgs(action) { NewItem = item, OldItem = item, OldParent = oldParent, NewParent = newParent, OldIndex = oldIndex, NewIndex = newIndex });
+            Changed?.Invoke(this, new SavedItemChangedEventArgs(action) { OldItem = item, NewItem = item, OldParent = oldParent, OldIndex = oldIndex, NewParent = newParent, NewIndex = newIndex });
+        }
+
+        // An item's values changed (with its contents, for a group).
+        private void Altered(SavedItem item, bool contents = false)
+        {
+            var parent = item.Parent;
+            int index = parent == null ? -1 : parent.Children.IndexOf(parent.Children.FirstOrDefault(c => c.Guid == item.Guid));
+            Raise(contents ? SavedItemChangedAction.ChildrenChanged : SavedItemChangedAction.Altered, item, parent, index, parent, index);
+        }
+
+        private void AlteredWithParents(SavedItem item)
+        {
+            Altered(item);
+            for (var p = item.Parent; p != null && !(p is ClashTestFolder); p = p.Parent)
+                Altered(p);
         }
 
         public SavedItem ResolveGuid(Guid guid)
         {
-            return Tests.Select(t => Find(t, guid)).FirstOrDefault(i => i != null);
+            return Find(Value, guid);
         }
 
         private static SavedItem Find(SavedItem item, Guid guid)
@@ -31,48 +48,53 @@ namespace Autodesk.Pelvotor.Api.Clash
             return group == null ? null : group.Children.Select(c => Find(c, guid)).FirstOrDefault(i => i != null);
         }
 
-        public void TestsAddCopy(ClashTest test) { var copy = (ClashTest)test.CreateCopy(); Tests.Add(copy); OnChanged(SavedItemChangedAction.Reset, copy); }
+        public void TestsAddCopy(ClashTest test) { TestsAddCopy(Value, test); }
         public void TestsAddCopy(GroupItem parent, SavedItem item) { TestsInsertCopy(parent, parent.Children.Count, item); }
         public void TestsInsertCopy(GroupItem parent, int index, SavedItem item)
         {
             var copy = item.CreateCopy();
-            parent.Children.Insert(Math.Min(index, parent.Children.Count), copy);
-            OnChanged(SavedItemChangedAction.ItemAndContentsChanged, parent, parent.Parent, parent.Parent);
+            index = Math.Min(index, parent.Children.Count);
+            parent.Children.Insert(index, copy);
+            Raise(SavedItemChangedAction.Added, copy, null, -1, parent, index);
         }
         public void TestsMove(GroupItem oldParent, int oldIndex, GroupItem newParent, int newIndex)
         {
             var item = oldParent.Children[oldIndex];
             oldParent.Children.RemoveAt(oldIndex);
-            newParent.Children.Insert(Math.Min(newIndex, newParent.Children.Count), item);
-            OnChanged(SavedItemChangedAction.Reset);
+            newIndex = Math.Min(newIndex, newParent.Children.Count);
+            newParent.Children.Insert(newIndex, item);
+            Raise(SavedItemChangedAction.Moved, item, oldParent, oldIndex, newParent, newIndex);
         }
         public void TestsRemove(GroupItem parent, SavedItem item)
         {
             var child = parent.Children.FirstOrDefault(c => c.Guid == item.Guid);
-            if (child != null)
-                parent.Children.Remove(child);
-            OnChanged(SavedItemChangedAction.Reset);
+            if (child == null)
+                return;
+            int index = parent.Children.IndexOf(child);
+            parent.Children.RemoveAt(index);
+            Raise(SavedItemChangedAction.Deleted, child, parent, index, null, -1);
         }
-        public void TestsRemove(ClashTest test) { Tests.Remove(test); OnChanged(SavedItemChangedAction.Reset); }
-        public void TestsClear() { Tests.Clear(); OnChanged(SavedItemChangedAction.Reset); }
-        public void TestsClearResults(ClashTest test) { test.Children.Clear(); OnChanged(SavedItemChangedAction.Reset); }
+        public void TestsRemove(ClashTest test) { TestsRemove(Value, test); }
+        public void TestsClear() { Value.Children.Clear(); Raise(SavedItemChangedAction.Reset, null, null, -1, null, -1); }
+        public void TestsClearResults(ClashTest test) { test.Children.Clear(); Altered(test, true); }
         public void TestsCompactTest(ClashTest test)
         {
             foreach (var r in test.Children.OfType<IClashResult>().Where(r => r.Status == ClashResultStatus.Resolved).Cast<SavedItem>().ToList())
                 test.Children.Remove(r);
-            OnChanged(SavedItemChangedAction.Reset);
+            Altered(test, true);
         }
-        public void TestsCompactAllTests() { foreach (var t in Tests) TestsCompactTest(t); }
-        public void TestsRunTest(ClashTest test) { test.LastRun = DateTime.Now; test.Status = ClashTestStatus.Ok; OnChanged(SavedItemChangedAction.Reset); }
-        public void TestsRunAllTests() { foreach (var t in Tests) TestsRunTest(t); }
-        public void TestsEditTestFromCopy(ClashTest oldTest, ClashTest newTest) { oldTest.CopySettingsFrom(newTest); OnChanged(SavedItemChangedAction.Reset); }
-        public void TestsEditDisplayName(SavedItem item, string name) { item.DisplayName = name; OnChanged(SavedItemChangedAction.Reset); }
+        public void TestsCompactAllTests() { foreach (var t in Value.Children.OfType<ClashTest>()) TestsCompactTest(t); }
+        public void TestsRunTest(ClashTest test) { test.LastRun = DateTime.Now; test.Status = ClashTestStatus.Ok; Altered(test, true); }
+        public void TestsRunAllTests() { foreach (var t in Value.Children.OfType<ClashTest>()) TestsRunTest(t); }
+        public void TestsEditTestFromCopy(ClashTest oldTest, ClashTest newTest) { oldTest.CopySettingsFrom(newTest); Altered(oldTest); }
+        public void TestsEditDisplayName(SavedItem item, string name) { item.DisplayName = name; Altered(item); }
         public void TestsEditResultComments(IClashResult issue, CommentCollection comments)
         {
             issue.Comments.Clear();
             foreach (var c in comments) issue.Comments.Add(c);
+            AlteredWithParents((SavedItem)issue);
         }
-        public void TestsEditResultDescription(IClashResult issue, string desc) { issue.Description = desc; }
+        public void TestsEditResultDescription(IClashResult issue, string desc) { issue.Description = desc; AlteredWithParents((SavedItem)issue); }
         public void TestsEditResultStatus(IClashResult issue, ClashResultStatus status, Assignee currentUser)
         {
             issue.Status = status;
@@ -81,12 +103,12 @@ namespace Autodesk.Pelvotor.Api.Clash
                 issue.ApprovedBy = currentUser;
                 issue.ApprovedTime = DateTime.Now;
             }
-            OnChanged(SavedItemChangedAction.Reset);
+            AlteredWithParents((SavedItem)issue);
         }
-        public void TestsEditResultPriority(IClashResult issue, int priority) { issue.Priority = priority; }
-        public void TestsEditResultAssignedTo(IClashResult issue, Assignee assignedTo) { issue.AssignedTo = assignedTo; OnChanged(SavedItemChangedAction.Reset); }
-        public void TestsEditResultApprovedBy(IClashResult issue, Assignee approvedBy) { issue.ApprovedBy = approvedBy; }
-        public void TestsEditResultApprovedTime(IClashResult issue, DateTime approvedTime) { issue.ApprovedTime = approvedTime; }
+        public void TestsEditResultPriority(IClashResult issue, int priority) { issue.Priority = priority; AlteredWithParents((SavedItem)issue); }
+        public void TestsEditResultAssignedTo(IClashResult issue, Assignee assignedTo) { issue.AssignedTo = assignedTo; AlteredWithParents((SavedItem)issue); }
+        public void TestsEditResultApprovedBy(IClashResult issue, Assignee approvedBy) { issue.ApprovedBy = approvedBy; AlteredWithParents((SavedItem)issue); }
+        public void TestsEditResultApprovedTime(IClashResult issue, DateTime approvedTime) { issue.ApprovedTime = approvedTime; AlteredWithParents((SavedItem)issue); }
         public void TestsSortTests(ClashTestSortMode sortBy, ClashSortDirection direction) { }
         public void TestsSortResults(ClashTest test, ClashResultSortMode sortBy, ClashSortDirection direction, Point3D center) { }
     }

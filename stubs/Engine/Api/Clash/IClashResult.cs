@@ -36,6 +36,7 @@ namespace Autodesk.Pelvotor.Api.Clash
         bool SimulationEventNameVaries { get; }
         ExternalLink ExternalLink { get; set; }
         bool HasSavedViewpoint { get; set; }
+        bool HasRedlines { get; set; }
         ClashResult RepresentativeResult { get; }
         ModelItemCollection Selection1 { get; }
         ModelItemCollection Selection2 { get; }

@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public void CopySelectionFrom(Selection selection) { m_items.Clear(); if (selection != null) m_items.AddRange(selection.GetSelectedItems(null)); }
         public void CopyModelItemCollectionFrom(ModelItemCollection items) { m_items.Clear(); if (items != null) m_items.AddRange(items); }
-        public void CopyModelItemCollectionFromDisplayItem(ModelItemCollection items) { CopyModelItemCollectionFrom(items); }
+        public void CopyModelItemCollectionFromDisplayItem(ModelItemCollection items, ModelItem displayItem) { CopyModelItemCollectionFrom(items); }
         public ModelItemCollection GetModelItemCollectionCopy() { var copy = new ModelItemCollection(); copy.AddRange(m_items); return copy; }
         public Selection GetSelectionCopy() { return new Selection(m_items); }
         public void ForceRedraw() { }
