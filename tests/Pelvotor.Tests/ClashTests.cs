@@ -43,5 +43,32 @@ namespace Pelvotor.Tests
             vm.Notes = "please check";
             Assert.True(vm.DialogIsValid);
         }
+
+        // The clash event watcher defines the pane's options when it loads: the results grid's
+        // columns (with their defaults, and what the grid stores in them read back), the time
+        // formats; unloading takes them away again.
+        [Fact]
+        public void EventWatcherDefinesTheResultsColumnAndTimeFormatOptions()
+        {
+            var watcher = new ClashEventWatcherPlugin();
+            watcher.OnLoaded();
+            try
+            {
+                Assert.Equal(110.0, ResultsTabOptions.GetColumnWidth(ColumnMappingNames.Name));
+                Assert.Equal(1, ResultsTabOptions.GetColumnPosition(ColumnMappingNames.Name));
+
+                ResultsTabOptions.SetColumnState(ColumnMappingNames.Distance, 95.0, 4, false);
+                Assert.Equal(95.0, ResultsTabOptions.GetColumnWidth(ColumnMappingNames.Distance));
+                Assert.False(ResultsTabOptions.GetColumnVisible(ColumnMappingNames.Distance));
+
+                string clashTime;
+                Assert.True(ClashTimeFormatOptions.OptionSet.GetWideString("clashtime", out clashTime));
+                Assert.Equal("HH:mm:ss dd-MM-yyyy", clashTime);
+            }
+            finally
+            {
+                watcher.OnUnloading();
+            }
+        }
     }
 }
