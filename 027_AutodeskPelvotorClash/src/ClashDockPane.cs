@@ -9,6 +9,8 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 
 using Unity;
+using Unity.Resolution;
+using Application = Autodesk.Pelvotor.Api.Application;
 using Microsoft.Practices.Prism.Regions;
 using System.Windows.Threading;
 

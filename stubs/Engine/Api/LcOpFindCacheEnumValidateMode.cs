@@ -11,6 +11,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         Approximate,
         Actual,
         eNoFindsNoFailuresToFailures,
-        eFindFailures
+        eFindFailures,
+
+        // The clash grouping's names: re-read strictly, or only when the cache is out of date.
+        Lc_enum_find_cache_strict = Lc_FCVM_Always,
+        eFindCacheValidateSystemIfNecessary = Lc_FCVM_Never
     }
 }

@@ -12,11 +12,18 @@ namespace Autodesk.Pelvotor.Api
         Reset,
         Cleared,
         Saved,
+        // The clash tests' names for an edit of an item's values (and of its contents).
+        ItemPropertyChanged,
+        ItemAndContentsChanged,
 
         // The render plug-in's names for the same changes.
         Added = Insert,
         Removed = Remove,
         Replaced = Replace,
-        Moved = Move
+        Moved = Move,
+        // The clash tests' names for the same changes.
+        Deleted = Remove,
+        Altered = ItemPropertyChanged,
+        ChildrenChanged = ItemAndContentsChanged
     }
 }
