@@ -1,6 +1,5 @@
 // Engine stand-in: host API Document members the version features read: the file format version the
-// document is in (the stand-in's documents are in the latest) and the event of another file being
-// loaded into it (nothing raises it here: the stand-in loads no files).
+// document is in (the stand-in's documents are in the latest).
 using System;
 
 namespace Autodesk.Pelvotor.Api
@@ -8,7 +7,5 @@ namespace Autodesk.Pelvotor.Api
     public partial class Document
     {
         public DocumentFileVersion FileVersion { get { return DocumentFileVersion.LatestVersion; } }
-
-        public event EventHandler<EventArgs> FileNameChanged;
     }
 }

@@ -1,13 +1,11 @@
 // Engine stand-in: host API ModelItem members the clash grouping uses: the item's parent in the
-// model tree (as set), its ancestors from the root down, and its class name.
+// model tree (ModelItem.bim360.cs), its ancestors from the root down, and its class name.
 using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
 {
     public partial class ModelItem
     {
-        public ModelItem Parent { get; set; }
-
         public string ClassDisplayName { get; set; } = "";
 
         public IEnumerable<ModelItem> Ancestors

@@ -18,12 +18,6 @@ namespace Autodesk.Pelvotor.Api
     // Copying into another collection, and whether any of some items is one of these or below one.
     public partial class ModelItemCollection
     {
-        public void CopyTo(ModelItemCollection other)
-        {
-            other.Clear();
-            other.AddRange(this);
-        }
-
         public bool IsAnyContained(ModelItemCollection items)
         {
             return items.Any(i => i.AncestorsAndSelf.Any(Contains));
