@@ -59,12 +59,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public IDockWindow m_section_wnd { get { return sectionWnd; } }
         public IDockWindow m_selectiontree_wnd { get { return selectionTreeWnd; } }
 
-        /// <summary>The dock window that has the focus; null when none has.</summary>
-        public IDockWindow ActiveDockWindow
-        {
-            get { return NW.NWDockWindow.ActiveWindow; }
-        }
-
         /// <summary>Shows or hides the dock windows that float in windows of their own.</summary>
         public void SetFloatingWindowsVisibility(bool visible)
         {

@@ -27,6 +27,12 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         private Panel m_status_bar;
 
         /// <summary>The command file (a command XML) whose commands the window loads when it lays out.</summary>
+        /// <summary>The dock window that has the focus; null when none has.</summary>
+        public Autodesk.Pelvotor.Gui.Interface.IDockWindow ActiveDockWindow
+        {
+            get { return NWDockWindow.ActiveWindow; }
+        }
+
         public string DefaultCommands { get; set; }
 
         /// <summary>Where the user's workspaces (saved dock layouts) are kept.</summary>
