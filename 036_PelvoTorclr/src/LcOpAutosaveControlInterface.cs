@@ -4,7 +4,7 @@ namespace PelvoTor.clr
 	/// Autosave control is exposed through static calls; instances only carry the usual wrapper
 	/// plumbing.
 	/// </summary>
-	public class LcOpAutosaveControlInterface : NWBase
+	public partial class LcOpAutosaveControlInterface : NWBase
 	{
 		public LcOpAutosaveControlInterface(System.ValueType init) : base(init) { }
 		public static NWBase nwiFactory(System.ValueType init) {

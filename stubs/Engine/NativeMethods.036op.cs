@@ -320,11 +320,11 @@ internal static unsafe partial class NativeMethods
     internal static void* wrapper_hyperlinks_GetClassName() { return NoNames(); }
     internal static void* wrapper_hyperlinks_GetClassUserName() { return NoNames(); }
 
-    // ---- autosave (no document to save in the stand-in) ----
+    // ---- autosave: reaches the control the GUI registered (LcOpAutoSave.SetHandler) ----
 
-    internal static void LcOpAutosaveControlInterface_TryBeginDisableAutosave() { }
-    internal static void LcOpAutosaveControlInterface_TryEndDisableAutosave() { }
-    internal static void LcOpAutosaveControlInterface_TryRequestAutosave() { }
+    internal static void LcOpAutosaveControlInterface_TryBeginDisableAutosave() { Autodesk.Pelvotor.Api.Interop.LcOpAutoSave.Handler?.BeginDisableAutosave(); }
+    internal static void LcOpAutosaveControlInterface_TryEndDisableAutosave() { Autodesk.Pelvotor.Api.Interop.LcOpAutoSave.Handler?.EndDisableAutosave(); }
+    internal static void LcOpAutosaveControlInterface_TryRequestAutosave() { Autodesk.Pelvotor.Api.Interop.LcOpAutoSave.Handler?.RequestAutosave(); }
 
     // ---- background ----
 

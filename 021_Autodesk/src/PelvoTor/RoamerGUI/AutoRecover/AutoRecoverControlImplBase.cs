@@ -109,7 +109,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
         );
 
         protected abstract bool IsModifiedSinceLastAutoSave();
-        protected abstract string DoGetCurrentFilePath();
+        protected abstract string DoGetCurrentOrNullFilePath();
+        protected abstract string DoGetSuggestedFileName();
+        protected abstract bool TimerEnabled();
+        /// <summary>The current file, or the name suggested for a document not yet saved.</summary>
+        protected virtual string DoGetCurrentFilePath() { string file = DoGetCurrentOrNullFilePath(); return string.IsNullOrEmpty(file) ? DoGetSuggestedFileName() : file; }
         protected abstract string GetLastLoadedPath();
 
 

@@ -10,7 +10,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.OdViewDll;
-using NWMessageBox = Autodesk.Pelvotor.Gui.ToolkitWrappers.NWMessageBox;
+using NWMessageBox = Autodesk.Pelvotor.Gui.NWMessageBox;
 using Process = System.Diagnostics.Process;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
