@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api.DocumentParts
 {
-    public class DocumentModels : IEnumerable<Model>
+    public partial class DocumentModels : IEnumerable<Model>
     {
         private readonly List<Model> m_models = new List<Model>();
         private readonly Document m_document;

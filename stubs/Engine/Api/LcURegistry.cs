@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class LcURegistry
+    public static partial class LcURegistry
     {
         private const string UserRoot = "Software\\Pelvotor\\Roamer";
 

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class Model
+    public partial class Model
     {
         private DateTime m_loaded_write_time;
 

@@ -464,7 +464,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                     string caption = FormatString("AutoSave_AutoSave");
                     string opt1 = FormatString("AutoSave_SaveAs");
 
-                    NWDialogResult result = PromptCustomMessageBox(msg, caption, opt1, NWMessageBox.Icon.Hand);
+                    NWDialogResult result = PromptCustomMessageBox(msg, caption, opt1, NWMessageBox.Icon.Error);
                     if (result == NWDialogResult.OK) {
                         PostSaveMessage();
                     }
@@ -783,7 +783,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                 msg,
                 caption,
                 Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo,
-                Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Hand);
+                Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Error);
 
             return result == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes;
         }
@@ -804,7 +804,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                     msg,
                     caption,
                     Autodesk.Pelvotor.Gui.Interface.DialogButtons.YesNo,
-                    Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Hand);
+                    Autodesk.Pelvotor.Gui.NWMessageBox.Icon.Error);
                 
                 if (result == Autodesk.Pelvotor.Gui.Interface.NWDialogResult.Yes) {
                     
@@ -954,7 +954,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
                         string msg     = FormatString("AutoSave_OpenRecommendSaveAs");
                         string caption = FormatString("AutoSave_AutoSave");
                         string opt1    = FormatString("AutoSave_SaveAs");
-                        NWDialogResult result = PromptCustomMessageBox(msg, caption, opt1, NWMessageBox.Icon.Hand);
+                        NWDialogResult result = PromptCustomMessageBox(msg, caption, opt1, NWMessageBox.Icon.Error);
                         if (result == NWDialogResult.OK) {
                             PostSaveMessage();
                             // Returning here skips this idle's backup handling, because a Save As
@@ -1072,6 +1072,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
         /// <summary>
         /// Only flags the load here. The prompt is shown later, from OnIdle.
         /// </summary>
+        protected void DoOnFileLoadAppend() { DoOnFileLoadAppend(GetCurrentFilePath()); }
+
         protected void DoOnFileLoadAppend(string filename)
         {
             if (IsFileAutoSaveFormat(filename)) {

@@ -15,6 +15,12 @@ using Process = System.Diagnostics.Process;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 {
+    using PelvoTor.clr;
+    using LcUOptionSetProfile = PelvoTor.clr.LcUOptionSet.NewerNames.Profile;
+    using LcUOptionSetFlag = PelvoTor.clr.LcUOptionSet.NewerNames.Flag;
+    using LcUOptionSetMyFlag = PelvoTor.clr.LcUOptionSet.NewerNames.MyFlag;
+    using LcUResourceSearchDir = PelvoTor.clr.LcUResource.NewerSearchDirNames;
+
     /// <summary>
     /// Platform half of the autosave and recovery logic. The base class decides when to save or
     /// recover; this class supplies the timer, registry access, option values, dialogs and the
@@ -637,5 +643,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
          *  Setting
          */
         private static String s_options_base = "general.autosave";
+        private static readonly DateTime s_EmptyTime = new DateTime(0);
     }
 }
