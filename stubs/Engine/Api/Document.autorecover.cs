@@ -30,6 +30,7 @@ namespace Autodesk.Pelvotor.Api
             if (!TryOpenFile(backupFileName))
                 return false;
             m_file_name = originalFileName ?? string.Empty;
+            OnFileNameChanged();
             IsModified = true;
             return true;
         }

@@ -49,6 +49,7 @@ namespace Autodesk.Pelvotor.Api
                 return false;
             Clear();
             m_file_name = fileName;
+            OnFileNameChanged();
             Models.Add(new Model(fileName));
             IsModified = false;
             return true;
@@ -101,6 +102,7 @@ namespace Autodesk.Pelvotor.Api
         {
             Models.Clear();
             m_file_name = string.Empty;
+            OnFileNameChanged();
             IsModified = false;
             DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Cleared));
         }
@@ -114,6 +116,7 @@ namespace Autodesk.Pelvotor.Api
                 File.Copy(m_file_name, fileName, true);
             }
             m_file_name = fileName;
+            OnFileNameChanged();
             IsModified = false;
             DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Saved));
             FileSaved?.Invoke(this, new FileSaveEventArgs(fileName, true));

@@ -13,6 +13,8 @@ using System.Windows.Threading;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
+
     /// <summary>
     /// Interaction logic for StatusBarControls.xaml
     /// </summary>
