@@ -2,6 +2,8 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Gui.Roamer.PropsPanel;
+
     /// <summary>
     /// One property row; the Changed flags compare its value with the first and previous entries in
     /// the compared set.

@@ -6,6 +6,8 @@ using System.Windows.Input;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Gui.Roamer.PropsPanel;
+
 	public class CurrentItemBreadcrumb: Breadcrumb
 	{
 		/// <summary>

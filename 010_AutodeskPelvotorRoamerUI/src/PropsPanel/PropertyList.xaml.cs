@@ -21,6 +21,8 @@ using Syncfusion.Windows.Shared;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Gui.Roamer.PropsPanel;
+
 	/// <summary>
 	/// Interaction logic for PropertyList.xaml
 	/// </summary>

@@ -12,6 +12,8 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
 
 namespace PropsPanel
 {

@@ -7,6 +7,8 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
     /// <summary>
     /// View model for one property category of a model item; edits apply only to categories marked
     /// editable.

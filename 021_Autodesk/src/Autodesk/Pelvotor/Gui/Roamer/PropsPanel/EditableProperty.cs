@@ -4,6 +4,8 @@ using System;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
     /// <summary>
     /// Text value whose editing state builds a typed editor for the underlying variant data.
     /// </summary>

@@ -3,6 +3,8 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
 	public class EditablePropertyVM : PropertyVM
 	{
 		public EditablePropertyVM(CategoryVM category, DataProperty p)

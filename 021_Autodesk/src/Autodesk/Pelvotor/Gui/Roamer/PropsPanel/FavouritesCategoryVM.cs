@@ -2,6 +2,8 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
     /// <summary>
     /// Category with no backing PropertyCategory; it reaches CombinedName and the edit methods of
     /// the base only at its peril.

@@ -7,6 +7,8 @@ using System.Windows.Controls;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
   [System.Runtime.Serialization.DataContract]
   internal class FavouritesStore
   {

@@ -4,6 +4,8 @@ using System.ComponentModel;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
     /// <summary>
     /// Wraps a property shown in favourites, forwarding every member to the host and tagging it
     /// with the kind of favourite.
@@ -12,6 +14,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
     {
         private IPropertyVM m_hostProp;
 
+
+        public bool ChangedFromFirst { get { return m_hostProp.ChangedFromFirst; } }
+
+        public bool ChangedFromPrevious { get { return m_hostProp.ChangedFromPrevious; } }
 
         public CategoryVM Category
         {

@@ -3,6 +3,8 @@ using Autodesk.Pelvotor.Api;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
     /// <summary>
     /// Compares names with UserEquals while hashing with the default hash, so names equal by
     /// UserEquals may hash differently.

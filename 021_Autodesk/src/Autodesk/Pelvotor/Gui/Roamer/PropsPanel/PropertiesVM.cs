@@ -7,6 +7,8 @@ using System;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
+
   public class PropertiesVM : BaseVM
   {
     private EventStateWatcher m_begin_edit_watcher;
