@@ -1,7 +1,8 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.SheetType, the kind of a document's sheet: a 3D model sheet
 // or a 2D sheet. The rendering plug-in names the 3D sheet StandardView, View and kSheetTypeRealistic
 // in different files: one kind under three names. The main window's handlers name them again
-// (eModel, eSheetType3D; Sheets, eSheetType2d) and test for an Animation sheet.
+// (eModel, eSheetType3D; Sheets, eSheetType2d) and test for an Animation sheet; the background dialog names the
+// 3D sheet View3D.
 namespace Autodesk.Pelvotor.Api
 {
     public enum SheetType
@@ -13,6 +14,7 @@ namespace Autodesk.Pelvotor.Api
         View = StandardView,
         kSheetTypeRealistic = StandardView,
         eModel = StandardView,
+        View3D = StandardView,
         eSheetType3D = StandardView,
         Sheets = Sheet2D,
         eSheetType2d = Sheet2D

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Gui.Roamer.Properties;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {

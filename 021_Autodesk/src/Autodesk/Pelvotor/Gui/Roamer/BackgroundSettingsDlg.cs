@@ -1,6 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
-using Autodesk.Pelvotor.Gui.Controls;
 using Autodesk.Pelvotor.Gui.Events;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -12,6 +11,10 @@ using Graphics = System.Drawing.Graphics;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+   using LcOwDocument = PelvoTor.clr.LcOwDocument;
+   using LcOpAutoLock = PelvoTor.clr.LcOpAutoLock;
+   using LcOpBackgroundElement = Autodesk.Pelvotor.Api.Interop.LcOpBackgroundElement;
+
    public class BackgroundSettingsDlg : LogDialog
    {
       IControlLayout      m_grid;
@@ -29,7 +32,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       bool                m_changing_controls;
       LogGroupBox         m_box;
 
-      public BackgroundSettingsDlg(IDialogParent parent, LcOwDocument state) : base(new LogContainer(), DialogButtons.OK | DialogButtons.Cancel | DialogButtons.Apply,
+      public BackgroundSettingsDlg(IDialogParent parent, LcOwDocument state) : base(new LogContainer(), DialogButtons.OKCancelApply,
         Api.Application.Resources.GetStringSafe("RoamerGUI_BackgroundSettings"), parent)
       {
          HelpFile = NWHelp.DefaultHelpFile;
@@ -96,16 +99,16 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          // Grid columns: 0 holds the labels, 1 is a spacer spanning rows 0 to 4, 2 holds the combo
          // and colour buttons, and 3 holds the preview over rows 1 to 4. Row 6 holds Reset below a
          // spacer in row 5.
-         AddGridCell(m_mode_label, new CellProperties(0, 0, 1, 1, AlignH.Left, AlignV.Middle));
-         m_grid.AddSpacer().CellProperties = new CellProperties(1, 0, 1, 5, AlignH.Stretch, AlignV.Middle, NWDirection.East);
+         AddGridCell(m_mode_label, new CellProperties(0, 0, 1, 1, AlignH.Left, AlignV.Center));
+         m_grid.AddSpacer().CellProperties = new CellProperties(1, 0, 1, 5, AlignH.Fill, AlignV.Center, NWDirection.Horizontal);
          // The combo spans columns 2 and 3, so it lines up over both the buttons and the preview.
-         AddGridCell(m_mode_combo, new CellProperties(2, 0, 2, 1, AlignH.Fill, AlignV.Middle));
-         AddGridCell(m_color1, new CellProperties(2, 1, 1, 1, AlignH.Fill, AlignV.Middle));
-         AddGridCell(m_color2, new CellProperties(2, 2, 1, 1, AlignH.Fill, AlignV.Middle));
-         AddGridCell(m_color3, new CellProperties(2, 3, 1, 1, AlignH.Fill, AlignV.Middle));
-         AddGridCell(m_color4, new CellProperties(2, 4, 1, 1, AlignH.Fill, AlignV.Middle));
-         AddGridCell(m_preview, new CellProperties(3, 1, 1, 4, AlignH.Stretch, AlignV.Middle, NWDirection.South));
-         m_grid.AddSpacer().CellProperties = new CellProperties(0, 5, NWDirection.East);
+         AddGridCell(m_mode_combo, new CellProperties(2, 0, 2, 1, AlignH.Fill, AlignV.Center));
+         AddGridCell(m_color1, new CellProperties(2, 1, 1, 1, AlignH.Fill, AlignV.Center));
+         AddGridCell(m_color2, new CellProperties(2, 2, 1, 1, AlignH.Fill, AlignV.Center));
+         AddGridCell(m_color3, new CellProperties(2, 3, 1, 1, AlignH.Fill, AlignV.Center));
+         AddGridCell(m_color4, new CellProperties(2, 4, 1, 1, AlignH.Fill, AlignV.Center));
+         AddGridCell(m_preview, new CellProperties(3, 1, 1, 4, AlignH.Fill, AlignV.Center, NWDirection.Vertical));
+         m_grid.AddSpacer().CellProperties = new CellProperties(0, 5, NWDirection.Horizontal);
          AddGridCell(m_reset, new CellProperties(0, 6, default(NWDirection)));
          #endregion
 
@@ -210,15 +213,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          {
             case LcOpBackgroundBackgroundStyle.lcOpBackground_PlainBackgroundStyle:
                m_color1.SelectedColor = m_plain_color;
-               AddGridCell(m_plain_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Middle));
+               AddGridCell(m_plain_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Center));
                break;
 
             case LcOpBackgroundBackgroundStyle.lcOpBackground_GraduatedBackgroundStyle:
                m_color2.Hidden = false;
                m_color1.SelectedColor = m_grad_color_1;
                m_color2.SelectedColor = m_grad_color_2;
-               AddGridCell(m_grad1_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Middle));
-               AddGridCell(m_grad2_label, new CellProperties(0, 2, 1, 1, AlignH.Left, AlignV.Middle));
+               AddGridCell(m_grad1_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Center));
+               AddGridCell(m_grad2_label, new CellProperties(0, 2, 1, 1, AlignH.Left, AlignV.Center));
                break;
 
             case LcOpBackgroundBackgroundStyle.lcOpBackground_CylindricalHorizonStyle:
@@ -229,15 +232,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                m_color2.SelectedColor = m_horz_color_2;
                m_color3.SelectedColor = m_horz_color_3;
                m_color4.SelectedColor = m_horz_color_4;
-               AddGridCell(m_horz1_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Middle));
-               AddGridCell(m_horz2_label, new CellProperties(0, 2, 1, 1, AlignH.Left, AlignV.Middle));
-               AddGridCell(m_horz3_label, new CellProperties(0, 3, 1, 1, AlignH.Left, AlignV.Middle));
-               AddGridCell(m_horz4_label, new CellProperties(0, 4, 1, 1, AlignH.Left, AlignV.Middle));
+               AddGridCell(m_horz1_label, new CellProperties(0, 1, 1, 1, AlignH.Left, AlignV.Center));
+               AddGridCell(m_horz2_label, new CellProperties(0, 2, 1, 1, AlignH.Left, AlignV.Center));
+               AddGridCell(m_horz3_label, new CellProperties(0, 3, 1, 1, AlignH.Left, AlignV.Center));
+               AddGridCell(m_horz4_label, new CellProperties(0, 4, 1, 1, AlignH.Left, AlignV.Center));
                break;
          }
 
          // A relayout is needed because labels were removed and added above.
-         ChildGroupBox.RefreshLayout();
+         ChildGroupBox.RefreshLayout(true);
          SetPreview();
 
          // Cleared only after SetPreview, so no event raised during the update is treated as user
