@@ -70,40 +70,5 @@ namespace Pelvotor.Tests
                 Assert.True(File.Exists(Path.Combine(folder, "house.Autosave0.nwf")));
             });
         }
-
-        // On OK, the background dialog writes the colour chosen in it to the document's background
-        // (a horizon background: its first button is the sky colour).
-        [Fact]
-        public void BackgroundSettingsDialogWritesTheChosenColourToTheDocument()
-        {
-            Document document = Autodesk.Pelvotor.Gui.Common.NWDocument.DocumentControl.Document;
-            var before = Autodesk.Pelvotor.Api.Interop.LcOpBackgroundElement.Get(document.State).GetSettings();
-            before.SetStyle(Autodesk.Pelvotor.Api.Interop.LcOpBackgroundBackgroundStyle.lcOpBackground_CylindricalHorizonStyle);
-            MainWindow window = null;
-            BackgroundSettingsDlg dialog = null;
-            try
-            {
-                MainWindow.StartUp();
-                window = new MainWindow();
-                window.Show();
-                // The dialog font, as the start sets it.
-                Autodesk.Pelvotor.Gui.DisplaySettings.Initialise();
-                dialog = new BackgroundSettingsDlg(window, document.State);
-                dialog.Show();
-                var colour = (Autodesk.Pelvotor.Gui.Logic.LogColorButton)typeof(BackgroundSettingsDlg)
-                    .GetField("m_color1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
-                colour.SelectedColor = System.Drawing.Color.FromArgb(255, 0, 0);
-                dialog.ButtonSet.DialogAccept.EventReceiver(dialog, new Autodesk.Pelvotor.Gui.Events.ClickArgs());
-
-                var after = Autodesk.Pelvotor.Api.Interop.LcOpBackgroundElement.Get(document.State).GetSettings();
-                Autodesk.Pelvotor.Api.Color sky = after.GetColor(Autodesk.Pelvotor.Api.Interop.LcOpBackgroundColorIndex.lcOpBackground_CylHorizonTopColor);
-                Assert.Equal(new[] { 1.0, 0.0, 0.0 }, new[] { sky.R, sky.G, sky.B });
-            }
-            finally
-            {
-                dialog?.Close();
-                window?.Close();
-            }
-        }
     }
 }

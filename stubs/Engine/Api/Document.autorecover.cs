@@ -1,5 +1,4 @@
-// Host API stand-in: what the auto-recover control reads of Autodesk.Pelvotor.Api.Document: the current file name
-// (empty for a new document), the event before a save (the stand-in's SaveFile raises only FileSaved), and a
+// Host API stand-in: what the auto-recover control reads of Autodesk.Pelvotor.Api.Document: the event before a save (the stand-in's SaveFile raises only FileSaved), and a
 // backup: written as a copy of the document's file (else its first model's) without renaming the document, and
 // recovered by opening the backup as the file it was made from.
 using System;
@@ -9,11 +8,6 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class Document
     {
-        public string CurrentFileName
-        {
-            get { return m_file_name; }
-        }
-
         public event EventHandler<FileSaveEventArgs> FileSaving;
 
         internal void WriteBackup(string fileName)

@@ -7,12 +7,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 {
     public static partial class LcURegistry
     {
-        public static void SetString(string section, string name, string value)
+        public static bool SetString(string section, string name, string value)
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(GetUserRoot() + "\\" + section))
             {
                 key.SetValue(name, value ?? string.Empty);
             }
+            return true;
         }
 
         /// <summary>The string stored under name in section; defaultValue when there is none.</summary>

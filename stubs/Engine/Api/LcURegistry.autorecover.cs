@@ -20,16 +20,6 @@ namespace Autodesk.Pelvotor.Api.Interop
             return true;
         }
 
-        public static void GetString(string section, string key, string defaultValue, out string value)
-        {
-            value = Get(section, key) as string ?? defaultValue;
-        }
-
-        public static bool SetString(string section, string key, string value)
-        {
-            return Set(section, key, value ?? string.Empty, RegistryValueKind.String);
-        }
-
         public static int GetInt32(string section, string key, int defaultValue)
         {
             object value = Get(section, key);

@@ -1,5 +1,4 @@
-// Engine stand-in: PelvoTor.clr.LcUOptionSet members the clash options use: a wide-string option of
-// the set (false, value null, when none stands at the path); and the newer names of the option
+// Engine stand-in: PelvoTor.clr.LcUOptionSet members the clash options use: the newer names of the option
 // set's profile and flag values that the clash options pass (LcUOptionSetNames, aliased by those
 // files), each standing for the value it names in the older enums.
 using System.Runtime.InteropServices;
@@ -8,13 +7,6 @@ namespace PelvoTor.clr
 {
     public partial class LcUOptionSet
     {
-        public unsafe bool GetWideString(string path, out string value)
-        {
-            var p = Marshal.StringToHGlobalAnsi(path);
-            try { value = EngineOptions.Value(EngineOptions.SetOf(NativePtr), (sbyte*)p.ToPointer()) as string; }
-            finally { Marshal.FreeHGlobal(p); }
-            return value != null;
-        }
     }
 
     public static class LcUOptionSetNames

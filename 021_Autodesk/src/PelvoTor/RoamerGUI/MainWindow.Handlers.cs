@@ -93,6 +93,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
             new NWRibbonControl();
             m_qat_bar = new NWQATBar();
+            AddWPFStatusControl(new StatusBarControls());
         }
 
         // Kept untyped: the window's fields must load where WPF does not.

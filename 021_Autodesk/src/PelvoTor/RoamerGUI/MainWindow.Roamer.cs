@@ -135,6 +135,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             Autodesk.Pelvotor.Api.Application.OnGuiCreated();
             IdleMonitor.Initialize(this);
 
+            // The document's backups: saved on the auto-recover timer, offered again at the next start.
+            var autoRecover = new AutoRecover.AutoRecoverControlImpl(Autodesk.Pelvotor.Api.Application.MainDocument.State, this);
+            EventHandler onIdle = (sender, e) => autoRecover.OnIdle();
+            System.Windows.Forms.Application.Idle += onIdle;
+
             foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
             {
                 PelvoTor.api.v0600.IEventPlugin events = plugin.PluginInterface as PelvoTor.api.v0600.IEventPlugin;
@@ -188,6 +193,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 }
                 host.UnloadAll();
                 IdleMonitor.Terminate();
+                System.Windows.Forms.Application.Idle -= onIdle;
+                autoRecover.Dispose();
             };
         }
 

@@ -20,13 +20,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
 
         /// <summary>
-        /// What the program does before its main window: the network gates the GUI asks
+        /// What the program does before its main window: the dialog font (DisplaySettings), the network gates the GUI asks
         /// (DarkSkyUI) set to the engine's (DarkSky), the program's [Plugin] classes registered
         /// with the plug-in host, and the older plug-in factories ([RoamerPluginFactory]) of the
         /// plug-in files loaded by the plug-in manager.
         /// </summary>
         public static void StartUp()
         {
+            DisplaySettings.Initialise();
             DarkSky.Initialize();
             DarkSkyUI.Init(DarkSky.AllowDownloads_Wait, DarkSky.AllowUploads_Wait,
                            DarkSky.AllowDownloads_NoWait, DarkSky.AllowUploads_NoWait);

@@ -1398,11 +1398,14 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.AlignHNode, StringComparison.OrdinalIgnoreCase))
         {
-          horizAlignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), propNode.InnerText);
+          // The writer writes the logical AlignH, whose None and Fill have no WinForms alignment: those
+          // keep the default, and the cell's Fill (expansion) stretches the control.
+          Enum.TryParse(propNode.InnerText, out horizAlignment);
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.AlignVNode, StringComparison.OrdinalIgnoreCase))
         {
-          vertAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), propNode.InnerText);
+          // As above: AlignV's None, Fill and Baseline keep the default.
+          Enum.TryParse(propNode.InnerText, out vertAlignment);
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.ResizeNode, StringComparison.OrdinalIgnoreCase))
         {
@@ -1511,11 +1514,14 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.AlignHNode, StringComparison.OrdinalIgnoreCase))
         {
-          horizAlignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), propNode.InnerText);
+          // The writer writes the logical AlignH, whose None and Fill have no WinForms alignment: those
+          // keep the default, and the cell's Fill (expansion) stretches the control.
+          Enum.TryParse(propNode.InnerText, out horizAlignment);
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.AlignVNode, StringComparison.OrdinalIgnoreCase))
         {
-          vertAlignment = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), propNode.InnerText);
+          // As above: AlignV's None, Fill and Baseline keep the default.
+          Enum.TryParse(propNode.InnerText, out vertAlignment);
         }
         else if (propNode.LocalName.Equals(NWControlLayoutWriter.FillNode, StringComparison.OrdinalIgnoreCase))
         {
