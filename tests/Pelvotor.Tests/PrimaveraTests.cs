@@ -47,11 +47,17 @@ namespace Pelvotor.Tests
         private static WinForms.Timer AnswerDialogs(int port, string password, List<string> messages)
         {
             var answered = new HashSet<WinForms.Form>();
+            var waiting = new Dictionary<WinForms.Form, DateTime>();
             var timer = new WinForms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (WinForms.Form form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToList())
                 {
+                    // A wait that never ends (a call whose answer never came) is cancelled, so the test fails, not hangs.
+                    if (form is PleaseWaitDlg && form.Visible && !waiting.ContainsKey(form))
+                        waiting[form] = DateTime.Now;
+                    if (form is PleaseWaitDlg && form.Visible && DateTime.Now - waiting[form] > TimeSpan.FromSeconds(30))
+                        form.DialogResult = WinForms.DialogResult.Cancel;
                     if (!form.Visible || form is PleaseWaitDlg || !answered.Add(form))
                         continue;
                     if (form is LoginDialog)
