@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// should never have to delete the underlying native plug-in
   /// object, nor even interrogate the native pointer.
   /// </remarks>
-  public class LcAnSavedAnimationsElement : LcOpSavedItemsElement
+  public partial class LcAnSavedAnimationsElement : LcOpSavedItemsElement
   {
     /// <summary>
     /// Called only through InternalFactory, which takes ownership of the native handle right after
