@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Key frame for a selection's animated state: movement, rotation, centre, scale, colour and
     /// opacity, each of which can be set or cleared independently.
     /// </summary>
-    public class LcAnSelectionKeyFrame : LcAnKeyFrame
+    public partial class LcAnSelectionKeyFrame : LcAnKeyFrame
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -11,5 +11,7 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		// No alignment (the cell's own layout), and stretched across the cell: named by the layout callers.
 		None = 3,
 		Fill = 4,
+		// Other spellings the older dialogs use.
+		LEFT = Left, CENTRE = Center, Centre = Center, RIGHT = Right, Expand = Fill,
 	}
 }

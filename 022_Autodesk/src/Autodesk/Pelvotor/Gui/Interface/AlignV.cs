@@ -12,5 +12,7 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		None = 3,
 		Fill = 4,
 		Baseline = 5,
+		// Other spellings the older dialogs use.
+		MIDDLE = Center, Centre = Center,
 	}
 }

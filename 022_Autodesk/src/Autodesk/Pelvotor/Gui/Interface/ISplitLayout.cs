@@ -85,6 +85,7 @@ namespace Autodesk.Pelvotor.Gui.Interface
         /// <summary>
         /// Sub-layouts are arranged from right to left.
         /// </summary>
-        RightToLeft
+        RightToLeft,
+        Horizontal = LeftToRight  // the older dialogs' name
     }
 }

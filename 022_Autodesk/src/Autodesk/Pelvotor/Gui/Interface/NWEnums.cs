@@ -98,7 +98,9 @@ namespace Autodesk.Pelvotor.Gui.Interface
         /// <summary>
         /// Layout may resize in either direction.
         /// </summary>
-        Both
+        Both,
+        // Other spellings the older dialogs use: X, Y, XY; towards the left or right is horizontal.
+        X = Horizontal, Y = Vertical, XY = Both, Left = Horizontal, Right = Horizontal, NWDirLeft = Horizontal, NWDirRight = Horizontal
     }
 
     /// <summary>
