@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
 
         /// <summary>
-        /// There is no opacity getter on this class; opacity can only be set or cleared.
+        /// Opacity is set or cleared, and read back with GetOpacity.
         /// </summary>
         public Color GetColor()
         {

@@ -99,8 +99,8 @@ namespace Autodesk.Pelvotor.Gui.Interface
         /// Layout may resize in either direction.
         /// </summary>
         Both,
-        // Other spellings the older dialogs use: X, Y, XY; towards the left or right is horizontal.
-        X = Horizontal, Y = Vertical, XY = Both, Left = Horizontal, Right = Horizontal, NWDirLeft = Horizontal, NWDirRight = Horizontal
+        // Other spellings the older dialogs use.
+        X = Horizontal, Y = Vertical, XY = Both
     }
 
     /// <summary>
