@@ -84,17 +84,11 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public enum UnBoundRowsPosition { None, Top, Bottom }
 
-    public class GridColumn : DependencyObject
+    public class GridColumn : GridColumnBase
     {
-        public string MappingName { get; set; }
-        public string HeaderText { get; set; }
-        public double Width { get; set; } = double.NaN;
         public double ActualWidth => double.IsNaN(Width) ? MinimumWidth : Width;
-        public double MinimumWidth { get; set; }
         public bool AllowDragging { get; set; }
-        public bool AllowFiltering { get; set; }
         public bool AllowResizing { get; set; }
-        public bool AllowSorting { get; set; }
         public bool AllowBlankFilters { get; set; }
         public bool UseBindingValue { get; set; }
         public FilterBehavior FilterBehavior { get; set; }
@@ -102,15 +96,14 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public class GridTextColumn : GridColumn { }
 
-    public class GridTemplateColumn : GridColumn
-    {
-        public DataTemplate CellTemplate { get; set; }
-    }
+    public class GridTemplateColumn : GridColumn { }
 
     public class GridComboBoxColumn : GridColumn { }
 
     public class Columns : ObservableCollection<GridColumn>
     {
+        public GridColumn this[string mappingName] { get { return this.FirstOrDefault(c => c.MappingName == mappingName); } }
+
         public void Suspend() { }
 
         public void Resume() { }
@@ -123,12 +116,6 @@ namespace Syncfusion.UI.Xaml.Grid
     }
 
     public class UnBoundRows : ObservableCollection<GridUnBoundRow> { }
-
-    public class RowColumnIndex
-    {
-        public int RowIndex { get; set; }
-        public int ColumnIndex { get; set; }
-    }
 
     public class CoveredCellInfo
     {
@@ -183,11 +170,16 @@ namespace Syncfusion.UI.Xaml.Grid
     public class CurrentCellManager
     {
         public GridCurrentCellInfo CurrentCell { get; set; }
+        public RowColumnIndex CurrentRowColumnIndex { get; set; }
+        public bool HasCurrentCell { get { return CurrentCell != null; } }
+        public bool BeginEdit() { return false; }
+        public bool EndEdit(bool acceptChanges = true) { return true; }
     }
 
     public class GridSelectionController
     {
         public CurrentCellManager CurrentCellManager { get; } = new CurrentCellManager();
+        public void MoveCurrentCell(RowColumnIndex index, bool needToClearSelection = true) { CurrentCellManager.CurrentRowColumnIndex = index; }
     }
 
     public class GridQueryableCollectionView
@@ -241,11 +233,23 @@ namespace Syncfusion.UI.Xaml.Grid
         public GridCutCopyPaste GridCopyPaste { get; set; }
         public GridQueryableCollectionView View { get; } = new GridQueryableCollectionView();
         public GridSelectionController SelectionController { get; } = new GridSelectionController();
+        public GridSelectionMode SelectionMode { get; set; }
+        public SortComparers SortComparers { get; } = new SortComparers();
+        public ObservableCollection<SortColumnDescription> SortColumnDescriptions { get; } = new ObservableCollection<SortColumnDescription>();
+        public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+        public ContextMenu HeaderContextMenu { get; set; }
         internal VisualContainer VisualContainer { get; } = new VisualContainer();
 
         public event EventHandler<QueryRowHeightEventArgs> QueryRowHeight;
         public event EventHandler<GridUnBoundRowEventsArgs> QueryUnBoundRow;
         public event EventHandler<GridQueryCoveredRangeEventArgs> QueryCoveredRange;
+        public event GridSelectionChangedEventHandler SelectionChanged;
+
+        public void ScrollInView(RowColumnIndex index) { }
+
+        public void MoveCurrentCell(RowColumnIndex index, bool needToClearSelection = true) { SelectionController.MoveCurrentCell(index, needToClearSelection); }
+
+        internal void RaiseSelectionChanged(GridSelectionChangedEventArgs e) { SelectionChanged?.Invoke(this, e); }
 
         public void RefreshColumns() => Reload();
 
@@ -349,16 +353,31 @@ namespace Syncfusion.UI.Xaml.Grid
             return value;
         }
     }
+
+    public static class GridIndexResolver
+    {
+        public static int ResolveToScrollColumnIndex(SfDataGrid grid, int columnIndex) => columnIndex;
+
+        public static int ResolveToStartColumnIndex(SfDataGrid grid) { return 0; }
+
+        // The row of a record: its place in the items source (row 0 is the header).
+        public static int ResolveToRowIndex(SfDataGrid grid, object record)
+        {
+            int i = 0;
+            foreach (var item in grid.ItemsSource ?? new object[0])
+            {
+                ++i;
+                if (Equals(item, record))
+                    return i;
+            }
+            return -1;
+        }
+    }
 }
 
 namespace Syncfusion.UI.Xaml.Grid.Helpers
 {
     using Syncfusion.UI.Xaml.Grid;
-
-    public static class GridIndexResolver
-    {
-        public static int ResolveToScrollColumnIndex(SfDataGrid grid, int columnIndex) => columnIndex;
-    }
 
     public static class GridHelperExtensions
     {
