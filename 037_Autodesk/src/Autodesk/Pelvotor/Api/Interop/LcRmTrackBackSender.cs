@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Wrapper for sending links back to the authoring tool; its operations are static and
 	/// bracketed by Initialise and Terminate.
 	/// </summary>
-	public class LcRmTrackBackSender : NativeHandle
+	public partial class LcRmTrackBackSender : NativeHandle
 	{
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
