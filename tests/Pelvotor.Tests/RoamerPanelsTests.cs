@@ -21,19 +21,19 @@ namespace Pelvotor.Tests
             // The program's main document (the window's document control makes it so on first use).
             Document document = Autodesk.Pelvotor.Gui.Common.NWDocument.DocumentControl.Document;
             MainWindow window = null;
-            AutoRecoverControlImpl control = null;
             try
             {
                 Assert.True(document.TryAppendFiles(new[] { model }));
                 MainWindow.StartUp();
                 window = new MainWindow();
                 window.Show();
-                control = new AutoRecoverControlImpl(document.State, window);
+                // The window's own auto-recover control, which it makes as it shows.
+                var control = (AutoRecoverControlImpl)typeof(MainWindow)
+                    .GetField("m_auto_recover", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
                 test(Path.Combine(dir, "AutoSave"), control);
             }
             finally
             {
-                control?.Dispose();
                 window?.Close();
                 document.Clear();
                 Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
