@@ -14,6 +14,7 @@ using System.Text.RegularExpressions;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using PelvoTor.clr;
     /// <summary>
     /// About box dialog.
     /// </summary>
@@ -24,16 +25,16 @@ namespace Autodesk.Pelvotor.Roamer.UI
             InitializeComponent();
             // The title and build details are format strings from resources; the release name
             // fills their placeholders.
-            Title = String.Format(Api.Interop.LcUResource.FindString("RoamerUI_AboutBox_Title"),
-                Api.Interop.LcUSession.ReleaseNameW());
+            Title = String.Format(LcUResource.FindString("RoamerUI_AboutBox_Title"),
+                LcUSession.ReleaseNameW());
             Logo.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(GetImagePath()));
             // The argument order must match the placeholders in the RoamerUI_AboutBox_BuildDetails
             // resource string.
-            VersionText.Text = String.Format(Api.Interop.LcUResource.FindString("RoamerUI_AboutBox_BuildDetails"),
-                Api.Interop.LcUSession.ReleaseNameW(), GetFlavourPrefix(), 24u, 0u,
+            VersionText.Text = String.Format(LcUResource.FindString("RoamerUI_AboutBox_BuildDetails"),
+                LcUSession.ReleaseNameW(), GetFlavourPrefix(), 24u, 0u,
                 "145324", AboutBox.GetBuildDate(), AboutBox.GetExtensionsText(), AboutBox.GetLicenseText());
-            WebHomeUri.NavigateUri = new Uri(Api.Interop.LcUSession.GetWideString("URL"));
-            WebHomeUriText.Text = Api.Interop.LcUSession.GetWideString("URL");
+            WebHomeUri.NavigateUri = new Uri(LcUSession.GetWideString("URL"));
+            WebHomeUriText.Text = LcUSession.GetWideString("URL");
             // The home link is clickable only when downloads are allowed; this call waits for that
             // answer.
             WebHomeUri.IsEnabled = DarkSky.AllowDownloads_Wait();
@@ -46,7 +47,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
                 ManageLicenseButton.Visibility = Visibility.Hidden;
             }
             ViewTrademarksAndCreditsButton.Content = LcUResource.FindString("RoamerUI_AboutBox_ViewTrademarksAndCredits");
-            Copyrights.Text = String.Format(Api.Interop.LcUResource.FindString("odview_about_copyrights"), GetYear(AboutBox.GetBuildDate()));
+            Copyrights.Text = String.Format(LcUResource.FindString("odview_about_copyrights"), GetYear(AboutBox.GetBuildDate()));
         }
 
         private string GetFlavourPrefix()

@@ -1060,7 +1060,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
-	public class AboutBox
+	public partial class AboutBox
 	{
 		public static string GetBuildDate()
 		{

@@ -22,8 +22,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             AddCommandHandler(new ViewCommands(this));
             AddCommandHandler(new EditCommands(this));
             AddCommandHandler(new ToolCommands(this));
-            AddCommandHandler(new HelpCommands(this));
 #endif
+            AddCommandHandler(new HelpCommands(this));
             AddCommandHandler(new MeasureCommands());
             AddCommandHandler(new RedlineCommands());
             AddCommandHandler(new AutoCAMCommands());
@@ -36,9 +36,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             }
             AddCommandHandler(new SavedViewpointCommands());
             AddCommandHandler(new ViewpointCommands());
-#if ROAMER_UI
             AddCommandHandler(new Autodesk.Pelvotor.Roamer.UI.QuickPropertiesCommands());
-#endif
             AddCommandHandler(HomeScreenCommands.Instance);
         }
 
