@@ -228,10 +228,10 @@ namespace Autodesk.Pelvotor.Roamer.UI
 
     public void OnImport() {
       var file_dialog = new System.Windows.Forms.OpenFileDialog();
-      file_dialog.Title = NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsImportLinks", "Import links*");
+      file_dialog.Title = PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsImportLinks", "Import links*");
       file_dialog.AddExtension = true;
       file_dialog.DefaultExt = "xml";
-      file_dialog.Filter = NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsFileFilter", "DataTools* XML(*.xml)|*.xml|All files(*.*)|*.*");
+      file_dialog.Filter = PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsFileFilter", "DataTools* XML(*.xml)|*.xml|All files(*.*)|*.*");
       file_dialog.Multiselect = true;
 
       if (file_dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
@@ -246,10 +246,10 @@ namespace Autodesk.Pelvotor.Roamer.UI
 
     public void OnExport(List<int> item_idxs) {
       var dialog = new System.Windows.Forms.SaveFileDialog();
-      dialog.Title = NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsExportLinks", "Export links*");
+      dialog.Title = PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsExportLinks", "Export links*");
       dialog.AddExtension = true;
       dialog.DefaultExt = "xml";
-      dialog.Filter = NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsFileFilter", "DataTools* XML(*.xml)|*.xml|All files(*.*)|*.*");
+      dialog.Filter = PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsFileFilter", "DataTools* XML(*.xml)|*.xml|All files(*.*)|*.*");
       if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
         this.m_datatools.ExportFileFromReadLinks(dialog.FileName, item_idxs);
       }

@@ -18,8 +18,8 @@ namespace Autodesk.Pelvotor.Roamer.UI
     {
       // The title shows the document name only for per-file settings.
       this.Title = global_settings
-        ? NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsTitleGlobal", "DataTools WPF - Global Settings*")
-        : string.Format(NwInterop.LcUResource.FindString("RoamerUI_UIString_DataToolsTitleFile", "DataTools WPF* - {0}"), doc.Title);
+        ? PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsTitleGlobal", "DataTools WPF - Global Settings*")
+        : string.Format(PelvoTor.clr.LcUResource.FindString("RoamerUI_UIString_DataToolsTitleFile", "DataTools WPF* - {0}"), doc.Title);
       InitializeComponent();
       PropertiesControl.Initialize(doc, this, global_settings);
     }

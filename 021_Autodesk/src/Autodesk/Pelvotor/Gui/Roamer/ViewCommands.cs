@@ -3,9 +3,7 @@ using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Roamer.UI;
-#if ROAMER_UI_PROPSETS // 010's property-set dialogs come into the build with 010 (issue 5)
 using Autodesk.Pelvotor.Roamer.UI.PropSets;
-#endif
 using System;
 using System.Windows.Forms;
 using Application = Autodesk.Pelvotor.Api.Application;
@@ -207,7 +205,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
     #endregion
 
-#if ROAMER_UI_PROPSETS // 010's property-set dialogs come into the build with 010 (issue 5)
         #region PropSet
         public void RoamerGUI_PropSet_List_OnExecute( ToggleCommand command )
         {
@@ -220,7 +217,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             command.Enabled = true;
         }
         #endregion PropSet
-#endif
 
         #region Save/Load workspace
 
