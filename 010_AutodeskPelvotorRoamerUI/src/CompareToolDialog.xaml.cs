@@ -4,7 +4,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
-using Autodesk.Pelvotor.Gui.Common.ProgressDialog;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Roamer.Interop;
 

@@ -3,7 +3,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
-using Autodesk.Pelvotor.Gui.Common.ProgressDialog;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Roamer.Interop;
@@ -12,6 +11,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
     /// <summary>
     /// The view model exposes each compare option as a bound property that writes straight into the
     /// settings object saved between sessions.

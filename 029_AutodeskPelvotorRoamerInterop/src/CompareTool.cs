@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public int max_details;
   }
 
-  public class CompareTool
+  public partial class CompareTool
   {
     public CompareTool()
     {
