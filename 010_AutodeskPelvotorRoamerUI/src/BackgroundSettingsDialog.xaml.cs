@@ -20,18 +20,18 @@ namespace Autodesk.Pelvotor.Roamer.UI
     /// View model bound as DataContext; its Settings list feeds the BackgroundMode combo box.
     /// </summary>
     public BackgroundSettingsVM Settings;
-    Api.Interop.LcOwDocument m_state;
+    PelvoTor.clr.LcOwDocument m_state;
 
     /// <summary>
     /// A null background element on the document is allowed; every colour then falls back to its
     /// default.
     /// </summary>
-    public BackgroundSettingsDialog(Api.Interop.LcOwDocument state)
+    public BackgroundSettingsDialog(PelvoTor.clr.LcOwDocument state)
     {
       Settings = new BackgroundSettingsVM();
       m_state = state;
       DataContext = Settings;
-      Title = Api.Interop.LcUResource.FindString("RoamerGUI_BackgroundSettings", "Background Settings");
+      Title = PelvoTor.clr.LcUResource.FindString("RoamerGUI_BackgroundSettings", "Background Settings");
       // InitializeComponent must run before Reset, which reads and sets
       // BackgroundMode.SelectedIndex.
       this.InitializeComponent();
@@ -52,49 +52,49 @@ namespace Autodesk.Pelvotor.Roamer.UI
       Settings.Settings.Clear();
 
       Settings.Settings.Add(new BackgroundSettingModeVM(
-        Api.Interop.LcUResource.FindString("RoamerGUI.Background.Plain", "Plain*"),
+        PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.Plain", "Plain*"),
         Api.Interop.LcOpBackgroundBackgroundStyle.eLcOpBackgroundBackgroundStylePlain,
         new List<BackgroundSettingComponentVM>() {
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.Colour", "Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.Colour", "Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexPlain)
           )
         }
       ));
 
       Settings.Settings.Add(new BackgroundSettingModeVM(
-        Api.Interop.LcUResource.FindString("RoamerGUI.Background.Graduated", "Graduated*"),
+        PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.Graduated", "Graduated*"),
         Api.Interop.LcOpBackgroundBackgroundStyle.eLcOpBackgroundBackgroundStyleGraduated,
         new List<BackgroundSettingComponentVM>() {
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.TopColour", "Top Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.TopColour", "Top Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexGraduatedTop)
           ),
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.BottomColour", "Bottom Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.BottomColour", "Bottom Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexGraduatedBottom)
           )
         }
       ));
 
       Settings.Settings.Add(new BackgroundSettingModeVM(
-        Api.Interop.LcUResource.FindString("RoamerGUI.Background.Horizon", "Horizon*"),
+        PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.Horizon", "Horizon*"),
         Api.Interop.LcOpBackgroundBackgroundStyle.eLcOpBackgroundBackgroundStyleHorizon,
         new List<BackgroundSettingComponentVM>() {
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.SkyColour", "Sky Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.SkyColour", "Sky Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexHorizonSky)
           ),
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.HorizonSkyColour", "Horizon Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.HorizonSkyColour", "Horizon Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexHorizonHorizonSky)
           ),
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.HorizonGroundColour", "Horizon Ground Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.HorizonGroundColour", "Horizon Ground Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexHorizonHorizonGround)
           ),
           new BackgroundSettingComponentVM(
-              Api.Interop.LcUResource.FindString("RoamerGUI.Background.GroundColour", "Ground Color*"),
+              PelvoTor.clr.LcUResource.FindString("RoamerGUI.Background.GroundColour", "Ground Color*"),
               GetColorFromNw(bg, Api.Interop.LcOpBackgroundColorIndex.eLcOpBackgroundColorIndexHorizonGround)
           )
         }
@@ -126,8 +126,8 @@ namespace Autodesk.Pelvotor.Roamer.UI
     /// write. Subsettings indices follow the order built in Reset, e.g. Horizon uses 0 sky, 1
     /// horizon sky, 2 horizon ground, 3 ground.
     /// </summary>
-    public static void SetBackground(Api.Interop.LcOwDocument state, BackgroundSettingModeVM modevm) {
-      using (var opLock = new NwInterop.LcOpAutoLock(NwInterop.LcOpBackgroundElement.GetClass(), state)) {
+    public static void SetBackground(PelvoTor.clr.LcOwDocument state, BackgroundSettingModeVM modevm) {
+      using (var opLock = new PelvoTor.clr.LcOpAutoLock(NwInterop.LcOpBackgroundElement.GetClass(), state)) {
         var edit_bg = NwInterop.LcOpBackgroundElement.Edit(state, opLock.opLcOpLock());
 
         // If no editable background is returned, nothing is changed.

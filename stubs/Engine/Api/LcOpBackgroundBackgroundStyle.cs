@@ -10,5 +10,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         eLcOP_BACKGROUND_BG_SINGLE = lcOpBackground_PlainBackgroundStyle,
         eLcOP_BACKGROUND_BG_GRADIENT = lcOpBackground_GraduatedBackgroundStyle,
         eLcOP_BACKGROUND_BG_QUAD_GRADIENT = lcOpBackground_CylindricalHorizonStyle,
+        eLcOpBackgroundBackgroundStylePlain = lcOpBackground_PlainBackgroundStyle,
+        eLcOpBackgroundBackgroundStyleGraduated = lcOpBackground_GraduatedBackgroundStyle,
+        eLcOpBackgroundBackgroundStyleHorizon = lcOpBackground_CylindricalHorizonStyle,
     }
 }

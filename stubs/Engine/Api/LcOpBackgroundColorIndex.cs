@@ -10,5 +10,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         lcOpBackground_CylHorizonTopHorizonColor,
         lcOpBackground_CylHorizonBottomHorizonColor,
         lcOpBackground_CylHorizonBottomColor,
+        eLcOpBackgroundColorIndexPlain = lcOpBackground_PlainColor,
+        eLcOpBackgroundColorIndexGraduatedTop = lcOpBackground_GradTopColor,
+        eLcOpBackgroundColorIndexGraduatedBottom = lcOpBackground_GradBottomColor,
+        eLcOpBackgroundColorIndexHorizonSky = lcOpBackground_CylHorizonTopColor,
+        eLcOpBackgroundColorIndexHorizonHorizonSky = lcOpBackground_CylHorizonTopHorizonColor,
+        eLcOpBackgroundColorIndexHorizonHorizonGround = lcOpBackground_CylHorizonBottomHorizonColor,
+        eLcOpBackgroundColorIndexHorizonGround = lcOpBackground_CylHorizonBottomColor,
     }
 }
