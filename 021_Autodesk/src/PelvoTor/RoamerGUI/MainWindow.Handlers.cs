@@ -21,8 +21,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             AddCommandHandler(new FileCommands(this));
             AddCommandHandler(new ViewCommands(this));
             AddCommandHandler(new EditCommands(this));
-            AddCommandHandler(new ToolCommands(this));
 #endif
+            AddCommandHandler(new ToolCommands(this));
             AddCommandHandler(new HelpCommands(this));
             AddCommandHandler(new MeasureCommands());
             AddCommandHandler(new RedlineCommands());
