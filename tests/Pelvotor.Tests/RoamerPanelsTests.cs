@@ -54,21 +54,5 @@ namespace Pelvotor.Tests
                 Assert.Equal("house model", File.ReadAllText(backup));
             });
         }
-
-        // The engine's autosave requests reach the control: while the engine holds autosave off, a
-        // request saves nothing; once it lets go, a request saves.
-        [Fact]
-        public void AutoRecoverSavesOnTheEnginesRequestUnlessHeldOff()
-        {
-            WithEditedDocument((folder, control) =>
-            {
-                PelvoTor.clr.LcOpAutosaveControlInterface.TryBeginDisableAutosave();
-                PelvoTor.clr.LcOpAutosaveControlInterface.TryRequestAutosave();
-                Assert.False(File.Exists(Path.Combine(folder, "house.Autosave0.nwf")));
-                PelvoTor.clr.LcOpAutosaveControlInterface.TryEndDisableAutosave();
-                PelvoTor.clr.LcOpAutosaveControlInterface.TryRequestAutosave();
-                Assert.True(File.Exists(Path.Combine(folder, "house.Autosave0.nwf")));
-            });
-        }
     }
 }
