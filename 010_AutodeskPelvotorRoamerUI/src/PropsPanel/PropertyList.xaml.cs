@@ -13,7 +13,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Common.VM;
@@ -21,6 +20,7 @@ using Syncfusion.Windows.Shared;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Gui.Roamer.PropsPanel;
 
 	/// <summary>

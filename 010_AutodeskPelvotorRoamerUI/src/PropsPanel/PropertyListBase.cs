@@ -12,12 +12,12 @@ using System.Windows.Navigation;
 using  System.Windows.Threading;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Application = Autodesk.Pelvotor.Api.Application;
 using Autodesk.Pelvotor.Gui.Common;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
   /// <summary>
   /// Shared base for property list panels: binds the property list, keeps one sort across all
   /// panels, sizes the name and value columns, and backs the copy, search and link commands.

@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.InteropHelper;
@@ -8,6 +7,7 @@ using System.Runtime.Serialization;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Serialized as one object through PersistentOptionsStore; SingleList and AutoZoom default to
     /// false, the rest are set below.

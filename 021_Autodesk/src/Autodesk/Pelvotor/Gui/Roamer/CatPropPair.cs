@@ -7,13 +7,13 @@ using System.Xml.XPath;
 using System.Xml.Schema;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 
 
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using Autodesk.Pelvotor.Api.Interop;
 namespace PropsPanel
 {
 

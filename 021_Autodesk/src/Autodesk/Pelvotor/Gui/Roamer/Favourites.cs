@@ -7,11 +7,11 @@ using System.Windows.Markup;
 using System.Windows.Data;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 

@@ -1,9 +1,9 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
     /// <summary>

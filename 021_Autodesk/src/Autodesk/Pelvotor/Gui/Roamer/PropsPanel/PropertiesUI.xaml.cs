@@ -7,12 +7,12 @@ using System.Windows.Controls;
 using System.Windows.Diagnostics;
 using System.Windows.Documents;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.InteropHelper;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 	public partial class PropertiesUI : UserControl
