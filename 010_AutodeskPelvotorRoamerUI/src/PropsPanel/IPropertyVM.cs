@@ -30,6 +30,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 
         bool ChangedFromFirst { get; }
         bool ChangedFromPrevious { get; }
+        bool SameAsPrevious { get; }
         bool IsCurrent { get; }
 
         bool IsEditable { get; }

@@ -5,6 +5,11 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
     internal static class NamedConstantHelper
     {
+        public static void InitNames(INamings names)
+        {
+            InitNames(names, Gui.Roamer.PropsPanel.Settings.TheSettings.WithInternalNames);
+        }
+
         public static void InitNames(INamings names, bool withInternalNames)
         {
             // Name always gets the plain display name; only DisplayName may carry the internal

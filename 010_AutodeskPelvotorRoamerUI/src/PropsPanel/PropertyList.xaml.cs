@@ -82,7 +82,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 		{
 			// The license is checked on every read. The menu items only pick it up when their
 			// bindings evaluate.
-			get { return Autodesk.Pelvotor.Api.Interop.LcUSession.IsModuleLicensed("context_menu_find_object"); }
+			get { return PelvoTor.clr.LcUSession.IsModuleLicensed("context_menu_find_object"); }
 		}
 
 		public DataTemplateSelector HeaderTemplateSelector { get; private set; }
@@ -631,14 +631,23 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 	{
 		private PropertyList m_owner;
 
+		private PropertyListBase m_base;
+
 		public HeaderTemplateSelector(PropertyList owner)
 		{
 			m_owner = owner;
 		}
 
+		public HeaderTemplateSelector(PropertyListBase owner)
+		{
+			m_base = owner;
+		}
+
 		public override System.Windows.DataTemplate SelectTemplate(object item, DependencyObject container)
 		{
 			// The header text is passed as the column name.
+			if (m_base != null)
+				return m_base.TemplateFor(m_base.CurrentSortFor(item.ToString()));
 			return m_owner.TemplateFor(m_owner.CurrentSortFor(item.ToString()));
 		}
 	}
@@ -778,6 +787,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 		public bool ChangedFromFirst { get { return m_changed_from_first; } }
 
 		public bool ChangedFromPrevious { get { return m_changed_from_previous; } }
+		public bool SameAsPrevious { get { return !m_changed_from_previous; } }
 
 		public bool IsCurrent { get; private set; }
 
@@ -880,7 +890,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 			{
 				// Non-display values are pretty-printed in the document's units, with angles in
 				// radians.
-				Autodesk.Pelvotor.Api.Interop.LcOaData.ConvertAndPrettyPrint(data, Autodesk.Pelvotor.Api.Application.MainDocument.Units, Autodesk.Pelvotor.Api.Interop.LcOaUnitAngular.LcOaUnitAngRadian, out str, true);
+				Autodesk.Pelvotor.Api.Interop.LcOaData.ConvertAndPrettyPrint(data, Autodesk.Pelvotor.Api.Application.MainDocument.Units, PelvoTor.clr.LcOaUnit.Angular.eRADIANS, out str, true);
 			}
 
 			return str;

@@ -18,6 +18,7 @@ using Autodesk.Pelvotor.Gui.Common;
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
     using Autodesk.Pelvotor.Api.Interop;
+    using LcUSession = PelvoTor.clr.LcUSession;
   /// <summary>
   /// Shared base for property list panels: binds the property list, keeps one sort across all
   /// panels, sizes the name and value columns, and backs the copy, search and link commands.

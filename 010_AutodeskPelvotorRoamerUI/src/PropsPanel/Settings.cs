@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
     using Autodesk.Pelvotor.Api.Interop;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
     /// <summary>
     /// Serialized as one object through PersistentOptionsStore; SingleList and AutoZoom default to
     /// false, the rest are set below.
@@ -57,6 +58,32 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
             set;
         }
 
+        [DataMember]
+        public bool EnableFavourites { get; set; }
+
+        [DataMember]
+        public bool WithQuickProperties { get; set; }
+
+        [DataMember]
+        public bool WithFindSpecs { get; set; }
+
+        [DataMember]
+        public Gui.Roamer.PropsPanel.FavouritesStore Favourites { get; set; }
+
+        /// <summary>The panel's stored settings over the defaults.</summary>
+        public static SettingsStore Load()
+        {
+            var settings = new SettingsStore();
+            new PersistentOptionsStore("PropsPanel").ReadObject(settings);
+            settings.Favourites.FinishLoading();
+            return settings;
+        }
+
+        public void Save()
+        {
+            new PersistentOptionsStore("PropsPanel").WriteObject(this);
+        }
+
         /// <summary>
         /// Default constructor
         /// </summary>
@@ -66,6 +93,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
             Breadcrumbs = true;
             HighlightChanges = false;
             PropertySets = new PropSets.Settings();
+            Favourites = new Gui.Roamer.PropsPanel.FavouritesStore();
         }
     }
 

@@ -2,7 +2,7 @@
 // display name and its value.
 namespace Autodesk.Pelvotor.Api
 {
-    public class DataProperty
+    public partial class DataProperty
     {
         public DataProperty(string name, string displayName, VariantData value)
         {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class DataPropertyCollection : Collection<DataProperty>
+    public partial class DataPropertyCollection : Collection<DataProperty>
     {
         public DataProperty FindPropertyByCombinedName(NamedConstant name)
         {

@@ -2,7 +2,7 @@
 // (its internal and display name) and the properties in it.
 namespace Autodesk.Pelvotor.Api
 {
-    public class PropertyCategory
+    public partial class PropertyCategory
     {
         public PropertyCategory(string name, string displayName)
         {

@@ -2,7 +2,7 @@
 // document holds no model geometry to search, so it finds nothing.
 namespace Autodesk.Pelvotor.Api
 {
-    public class Search
+    public partial class Search
     {
         public ModelItemCollection FindAll(Document document)
         {

@@ -2,7 +2,7 @@
 // property it tests, how it compares (with its options) and the value it compares with, kept as given.
 namespace Autodesk.Pelvotor.Api
 {
-    public class SearchCondition
+    public partial class SearchCondition
     {
         public SearchCondition(NamedConstant category, NamedConstant property, SearchConditionOptions options, SearchConditionComparison comparison, VariantData value)
         {

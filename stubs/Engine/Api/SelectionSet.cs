@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SelectionSet : SavedItem
+    public partial class SelectionSet : SavedItem
     {
         private sealed class SetSide
         {

@@ -12,6 +12,7 @@ using Autodesk.Pelvotor.Api;
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
     using Autodesk.Pelvotor.Api.Interop;
+    using LcUOptionLock = PelvoTor.clr.LcUOptionLock;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 

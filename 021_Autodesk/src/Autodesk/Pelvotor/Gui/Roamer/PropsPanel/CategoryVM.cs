@@ -183,6 +183,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
             Refresh();
         }
 
+        public void Remove(IEnumerable<PropertyVM> ps)
+        {
+            foreach (var p in ps.ToList())
+                Remove(p);
+        }
+
         public void Remove(PropertyVM p)
         {
             if (!IsEditable)

@@ -4,6 +4,7 @@ using System;
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
     using Autodesk.Pelvotor.Api.Interop;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
     /// <summary>
@@ -77,6 +78,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
                     m_isEditing = false;
                     break;
             }
+            if (m_edit != null)
+                m_edit.Owner = this;
             return;
         }
 
@@ -101,6 +104,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
     /// </summary>
     public abstract class EditableData
     {
+        public EditableProperty Owner { get; internal set; }
+
         public Api.VariantData Data
         {
             get { return m_data; }

@@ -13,6 +13,8 @@ using Autodesk.Pelvotor.Gui.InteropHelper;
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
     using Autodesk.Pelvotor.Api.Interop;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
+    using Hyperlink = System.Windows.Documents.Hyperlink;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 	public partial class PropertiesUI : UserControl

@@ -78,7 +78,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
       get { return Categories.Where(c => c.IsEditable); }
     }
 
-    public bool AllowUserDefinedData => Autodesk.Pelvotor.Api.Interop.LcUSession.IsModuleLicensed("context_menu_properties");
+    public bool AllowUserDefinedData => PelvoTor.clr.LcUSession.IsModuleLicensed("context_menu_properties");
 
     public bool HasEditable => m_editable != null;
 
@@ -221,6 +221,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
     private void OnSelectionChanged(object sender, EventArgs e)
     {
       m_current_selected = Autodesk.Pelvotor.Api.Application.ActiveDocument.CurrentSelection.SelectedItems;
+      m_changed_from_first.Clear();
       UpdateCurrentItem(1);
 
       OnPropertyChanged(nameof(HasAnyItems));
@@ -369,6 +370,27 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
     /// <summary>
     /// Both the category and the property name must match the same search condition.
     /// </summary>
+    internal Settings Settings => Settings.TheSettings;
+
+    /// <summary>A property differs from the same property of the previously shown item.</summary>
+    public bool ChangedFromPrevious(IPropertyVM prop)
+    {
+      var prev = FindPrevious(prop.Category)?.Properties.FirstOrDefault(p => p.CombinedName.UserEquals(prop.CombinedName));
+      return prev != null && prev.Data?.ToString() != prop.Data?.ToString();
+    }
+
+    public void MarkChangedFromFirst(IPropertyVM prop)
+    {
+      m_changed_from_first.Add(prop.CategoryCombinedName.Name + "\n" + prop.CombinedName.Name);
+    }
+
+    public bool ChangedFromFirst(IPropertyVM prop)
+    {
+      return m_changed_from_first.Contains(prop.CategoryCombinedName.Name + "\n" + prop.CombinedName.Name);
+    }
+
+    private readonly HashSet<string> m_changed_from_first = new HashSet<string>();
+
     public bool IsCurrent(IPropertyVM prop)
     {
       return m_current_search.Any(p => p.Category.UserEquals(prop.Category.CombinedName) && p.Property.UserEquals(prop.Property.CombinedName));
