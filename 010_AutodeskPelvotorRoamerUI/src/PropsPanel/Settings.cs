@@ -70,18 +70,22 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
         [DataMember]
         public Gui.Roamer.PropsPanel.FavouritesStore Favourites { get; set; }
 
-        /// <summary>The panel's stored settings over the defaults.</summary>
+        /// <summary>The panel's stored settings (one data contract, kept as XML in its option section), or the defaults.</summary>
         public static SettingsStore Load()
         {
-            var settings = new SettingsStore();
-            new PersistentOptionsStore("PropsPanel").ReadObject(settings);
+            string xml = new PersistentOptionsStore("PropsPanel").ReadString("Settings");
+            var settings = string.IsNullOrEmpty(xml) ? new SettingsStore()
+                : (SettingsStore)new DataContractSerializer(typeof(SettingsStore)).ReadObject(System.Xml.XmlReader.Create(new System.IO.StringReader(xml)));
             settings.Favourites.FinishLoading();
             return settings;
         }
 
         public void Save()
         {
-            new PersistentOptionsStore("PropsPanel").WriteObject(this);
+            var xml = new System.Text.StringBuilder();
+            using (var writer = System.Xml.XmlWriter.Create(xml))
+                new DataContractSerializer(typeof(SettingsStore)).WriteObject(writer, this);
+            new PersistentOptionsStore("PropsPanel").WriteString("Settings", xml.ToString());
         }
 
         /// <summary>
