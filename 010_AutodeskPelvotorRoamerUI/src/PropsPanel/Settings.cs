@@ -1,4 +1,3 @@
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.InteropHelper;
@@ -8,6 +7,8 @@ using System.Runtime.Serialization;
 
 namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
     /// <summary>
     /// Serialized as one object through PersistentOptionsStore; SingleList and AutoZoom default to
     /// false, the rest are set below.
@@ -57,6 +58,36 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
             set;
         }
 
+        [DataMember]
+        public bool EnableFavourites { get; set; }
+
+        [DataMember]
+        public bool WithQuickProperties { get; set; }
+
+        [DataMember]
+        public bool WithFindSpecs { get; set; }
+
+        [DataMember]
+        public Gui.Roamer.PropsPanel.FavouritesStore Favourites { get; set; }
+
+        /// <summary>The panel's stored settings (one data contract, kept as XML in its option section), or the defaults.</summary>
+        public static SettingsStore Load()
+        {
+            string xml = new PersistentOptionsStore("PropsPanel").ReadString("Settings");
+            var settings = string.IsNullOrEmpty(xml) ? new SettingsStore()
+                : (SettingsStore)new DataContractSerializer(typeof(SettingsStore)).ReadObject(System.Xml.XmlReader.Create(new System.IO.StringReader(xml)));
+            settings.Favourites.FinishLoading();
+            return settings;
+        }
+
+        public void Save()
+        {
+            var xml = new System.Text.StringBuilder();
+            using (var writer = System.Xml.XmlWriter.Create(xml))
+                new DataContractSerializer(typeof(SettingsStore)).WriteObject(writer, this);
+            new PersistentOptionsStore("PropsPanel").WriteString("Settings", xml.ToString());
+        }
+
         /// <summary>
         /// Default constructor
         /// </summary>
@@ -66,6 +97,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
             Breadcrumbs = true;
             HighlightChanges = false;
             PropertySets = new PropSets.Settings();
+            Favourites = new Gui.Roamer.PropsPanel.FavouritesStore();
         }
     }
 

@@ -7,11 +7,12 @@ using System.Windows.Markup;
 using System.Windows.Data;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcUOptionLock = PelvoTor.clr.LcUOptionLock;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 

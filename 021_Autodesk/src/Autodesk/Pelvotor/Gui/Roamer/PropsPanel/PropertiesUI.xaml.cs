@@ -7,12 +7,14 @@ using System.Windows.Controls;
 using System.Windows.Diagnostics;
 using System.Windows.Documents;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.InteropHelper;
 
 namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcOaUnitProps = PelvoTor.clr.LcOaUnitProps;
+    using Hyperlink = System.Windows.Documents.Hyperlink;
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
 	public partial class PropertiesUI : UserControl
