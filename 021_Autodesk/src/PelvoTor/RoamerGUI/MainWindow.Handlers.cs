@@ -88,6 +88,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             MeasurePanelHolder.Instance.CreateDockWindow(this);
             CivilAlignmentPanelHolder.Instance.CreateDockWindow(this);
             SectionPlaneSettingsDockWindow.Instance.CreateDockWindow(this);
+            PropertiesPanelHolder.Instance.CreateDockWindow(this);
 
             new NWRibbonControl();
             m_qat_bar = new NWQATBar();
