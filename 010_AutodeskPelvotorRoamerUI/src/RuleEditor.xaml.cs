@@ -10,6 +10,8 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using Hyperlink = System.Windows.Documents.Hyperlink;
+
     /// <summary>
     /// Interaction logic for RuleEditor.xaml.
     /// </summary>

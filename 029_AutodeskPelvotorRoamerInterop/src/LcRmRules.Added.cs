@@ -14,7 +14,9 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             global::LcOpRule* rule = NativeMethods.LcRmRules_CreateRule((global::LcOpKernelEx*)NativeHandleImpl.GetHandle(doc), (global::LcOpRulePlugin*)NativeHandleImpl.GetHandle(plugin));
             GC.KeepAlive(doc);
             GC.KeepAlive(plugin);
-            return Rule.InternalCreator((IntPtr)rule, NativeHandleOwnership.Owned, null);
+            Rule created = Rule.InternalCreator((IntPtr)rule, NativeHandleOwnership.Owned, null);
+            created.IsImplemented = plugin != null;
+            return created;
         }
     }
 }

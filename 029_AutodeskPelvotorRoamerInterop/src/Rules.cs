@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class Rules
+  public partial class Rules
   {
     public Rules()
     {

@@ -1,6 +1,6 @@
 // Engine stand-in: Autodesk.Pelvotor.Roamer.Interop.LcRmRules reading and writing a rule set as an XML file
-// (each rule's name, whether it is enabled and whether its plug-in is loaded), so what is written is what
-// is read back.
+// (each rule's name, whether it is enabled and whether its plug-in is loaded, its plug-in and the text of
+// its parameter values), so what is written is what is read back.
 using System;
 using System.IO;
 using System.Linq;
@@ -28,12 +28,17 @@ namespace Autodesk.Pelvotor.Roamer.Interop
                 return false;
             foreach (var element in document.Root.Elements("Rule"))
             {
-                rules.Add(new Rule
+                var rule = new Rule
                 {
                     DisplayName = (string)element.Attribute("name") ?? string.Empty,
                     IsEnabled = (bool?)element.Attribute("enabled") ?? false,
                     IsImplemented = (bool?)element.Attribute("implemented") ?? false,
-                });
+                };
+                var state = NativeModule.GetRuleState(rule);
+                unsafe { state.Plugin = NativeModule.FindRulePlugin((string)element.Attribute("plugin")); }
+                foreach (var param in element.Elements("Param"))
+                    state.Values[(int)param.Attribute("index")] = VariantData.FromDisplayString((string)param.Attribute("value"));
+                rules.Add(rule);
             }
             return true;
         }
@@ -43,7 +48,17 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             new XDocument(new XElement("Rules", rules.Select(rule => new XElement("Rule",
                 new XAttribute("name", rule.DisplayName ?? string.Empty),
                 new XAttribute("enabled", rule.IsEnabled),
-                new XAttribute("implemented", rule.IsImplemented))))).Save(fileName);
+                new XAttribute("implemented", rule.IsImplemented),
+                PluginAttribute(rule),
+                NativeModule.GetRuleState(rule).Values.Select(value => new XElement("Param",
+                    new XAttribute("index", value.Key),
+                    new XAttribute("value", value.Value.IsDisplayString ? value.Value.ToDisplayString() : value.Value.ToString()))))))).Save(fileName);
+        }
+
+        private static unsafe XAttribute PluginAttribute(Rule rule)
+        {
+            var plugin = NativeModule.GetRuleState(rule).Plugin;
+            return plugin == null ? null : new XAttribute("plugin", NativeModule.GetRulePluginName(plugin));
         }
     }
 }

@@ -199,8 +199,8 @@ internal unsafe partial class Module1
 
     // ---- Rules, animation observer, selection inspector --------------------------------------
 
-    // The engine here has no rule plug-ins.
-    internal static LcOpRulePlugin* bej(int plugin_idx) { return null; }
+    // The engine's rule plug-ins: NativeModule.rules.cs.
+    internal static LcOpRulePlugin* bej(int plugin_idx) { return NativeModule.GetRulePluginAt(plugin_idx); }
 
     internal class ObserverState
     {

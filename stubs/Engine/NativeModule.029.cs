@@ -1,6 +1,6 @@
 // Engine stand-in: the native module functions that the 029 Roamer.Interop classes call through
 // NativeModule: the database links of DataTools (kept in the native blocks' managed state, so
-// what a caller sets on a link it reads back), the rule plug-ins of RuleInfo, and the DarkSky
+// what a caller sets on a link it reads back), and the DarkSky
 // consent service (no consent service here: every query answers "not allowed").
 using System;
 using System.Collections.Generic;
@@ -398,33 +398,7 @@ internal static unsafe partial class NativeModule
     {
     }
 
-    // ---- RuleInfo: rule plug-ins ---------------------------------------------------------
-
-    internal class RuleState
-    {
-        public LcOpRulePlugin* Plugin;
-    }
-
-    internal static LcOpRulePlugin* GetRulePlugin(LcOpRule* rule)
-    {
-        return rule == null ? null : NativeObjects.State<RuleState>(rule).Plugin;
-    }
-
-    // The engine here has no rule plug-ins, so no plug-in has parameters.
-    internal static int GetParamCount(LcOpRulePlugin* plugin)
-    {
-        return 0;
-    }
-
-    internal static LcOpRulePlugin.ParamDef* GetParamDef(LcOpRulePlugin* plugin, int index)
-    {
-        return null;
-    }
-
-    internal static VariantDataCollection GetParamValues(LcOpRule* rule, LcOpRulePlugin.ParamDef* def)
-    {
-        return new VariantDataCollection();
-    }
+    // ---- RuleInfo: rule plug-ins: NativeModule.rules.cs --------------------------------
 
     // ---- DarkSky: consent to use the internet --------------------------------------------
 

@@ -5,7 +5,9 @@ namespace Autodesk.Pelvotor.Api
     {
         public Rule CreateCopy()
         {
-            return new Rule { DisplayName = DisplayName, IsEnabled = IsEnabled, IsImplemented = IsImplemented };
+            var copy = new Rule { DisplayName = DisplayName, IsEnabled = IsEnabled, IsImplemented = IsImplemented };
+            CopyParamsTo(copy);
+            return copy;
         }
     }
 }
