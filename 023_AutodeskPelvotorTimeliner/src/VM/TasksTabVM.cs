@@ -18,6 +18,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM
         private readonly ColumnSets m_column_sets;
         private readonly DocumentTimeliner m_doc_tl;
         private ICommand m_add_task;
+        private RulesDialogVM m_rules_dialog;
 
         internal TasksTabVM(Gantt.GanttChartModel model, ColumnSets columnSets)
             : base("TABS_TASKS", "TasksTabVM")
@@ -52,6 +53,9 @@ namespace Autodesk.Pelvotor.Timeliner.VM
                 }
             }
         }
+
+        /// <summary>The rules dialog (attaching items to tasks by rule; import and export of the rules).</summary>
+        public RulesDialogVM RulesDialog => m_rules_dialog ?? (m_rules_dialog = new RulesDialogVM());
 
         /// <summary>Whether the add-in implements the "TimelinerTasksExport" interface.</summary>
         private static bool IsTasksExporter(PluginRecord record)
