@@ -51,8 +51,8 @@ namespace Pelvotor.Tests
             var model = new Model("site.nwd", root);
             Application.MainDocument.Models.Add(model);
             var timeliner = Application.MainDocument.GetTimeliner();
-            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Foundations" });
-            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Frame" });
+            var foundations = timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Foundations" });
+            var frame = timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Frame" });
             try
             {
                 // A rule of the property plug-in, its parameters not yet set, in the user's rules file.
@@ -82,8 +82,8 @@ namespace Pelvotor.Tests
                 dialog.RulesControl.Rules[0].Enabled = true;
                 dialog.RuleApplyCmd.Execute(null);
 
-                Assert.Equal(new[] { "Footing" }, timeliner.Tasks[0].Selection.ExplicitSelection.Select(i => i.DisplayName));
-                Assert.Equal(new[] { "Column", "Beam" }, timeliner.Tasks[1].Selection.ExplicitSelection.Select(i => i.DisplayName));
+                Assert.Equal(new[] { "Footing" }, foundations.Selection.ExplicitSelection.Select(i => i.DisplayName));
+                Assert.Equal(new[] { "Column", "Beam" }, frame.Selection.ExplicitSelection.Select(i => i.DisplayName));
             }
             finally
             {
