@@ -1,9 +1,9 @@
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.View;
 
 namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
+  using Autodesk.Pelvotor.Api;
+  using Autodesk.Pelvotor.Api.Interop;
     public partial class EditCollisionDialog : OKCancelDialog
     {
         public EditCollisionDialog()

@@ -1,10 +1,11 @@
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
+  using Autodesk.Pelvotor.Api;
+  using Autodesk.Pelvotor.Api.Interop;
+  using PelvoTor.clr;
     /// <summary>
     /// Editor for default 3d viewpoint settings
     /// </summary>

@@ -1,5 +1,3 @@
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Roamer.Interop;
@@ -8,6 +6,9 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
+  using Autodesk.Pelvotor.Api;
+  using Autodesk.Pelvotor.Api.Interop;
+  using PelvoTor.clr;
   /// <summary>
   /// Dialog state for third-person view options, copied from a viewer in Load and written back in
   /// Save.
@@ -24,7 +25,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 
     public EditThirdPersonViewpointVM() : base(nameof(EditThirdPersonViewpointVM))
     {
-      AvatarList = Viewpoints.GetAvatars(Application.MainDocument);
+      AvatarList = Roamer.Interop.Viewpoints.GetAvatars(Application.MainDocument);
 
       Angle = new AngularUnitVm(nameof(Angle));
       Distance = new LinearUnitVm(nameof(Distance));

@@ -1,5 +1,3 @@
-using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Roamer.Interop;
@@ -7,6 +5,9 @@ using System;
 
 namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
+  using Autodesk.Pelvotor.Api;
+  using Autodesk.Pelvotor.Api.Interop;
+  using PelvoTor.clr;
   /// <summary>
   /// Dialog state for one viewpoint. Edits are applied to a private copy of the viewpoint so that
   /// dependent values (look-at, roll, tilt) can be recomputed live without touching the original
@@ -75,14 +76,14 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
       HorizontalFoV.PropertyChanged += HorizontalFoV_PropertyChanged;
 
       Roll = new AngularUnitVm(nameof(Roll));
-      RollMin = LcOaUnit.Convert(-Math.PI * 2, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
-      RollMax = LcOaUnit.Convert(Math.PI * 2, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
+      RollMin = LcOaUnit.Convert(-Math.PI * 2, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
+      RollMax = LcOaUnit.Convert(Math.PI * 2, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
 
       Tilt = new AngularUnitVm(nameof(Tilt));
       // Kept just inside plus or minus 90 degrees, where looking straight up or down would leave
       // the tilt undefined.
-      TiltMin = LcOaUnit.Convert(-Math.PI / 2 + 0.001, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
-      TiltMax = LcOaUnit.Convert(Math.PI / 2 - 0.001, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
+      TiltMin = LcOaUnit.Convert(-Math.PI / 2 + 0.001, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
+      TiltMax = LcOaUnit.Convert(Math.PI / 2 - 0.001, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
       Tilt.PropertyChanged += TiltChanged;
 
       CollisionVM = new EditCollisionVM();
@@ -113,7 +114,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
         m_suppress_update = true;
 
         // Tilt rotates the camera, so the look-at point and roll are recomputed from the copy.
-        Viewpoints.SetWorldTiltAngle(Tilt.Value, m_helper_vp, Application.ActiveDocument);
+        Roamer.Interop.Viewpoints.SetWorldTiltAngle(Tilt.Value, m_helper_vp, Application.ActiveDocument);
 
         LoadCameraValues();
 
@@ -135,7 +136,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
     {
       ViewName = view.DisplayName;
 
-      Viewpoints.PrepareForEdit(view, Application.ActiveDocument);
+      Roamer.Interop.Viewpoints.PrepareForEdit(view, Application.ActiveDocument);
 
       LoadInt(view.Viewpoint);
 
@@ -158,7 +159,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
       // Must happen before LoadCameraValues, which reads from this copy.
       m_helper_vp = vp.CreateCopy();
 
-      m_aspect_ratio = Viewpoints.GetViewerAspectRatio(Application.ActiveDocument);
+      m_aspect_ratio = Roamer.Interop.Viewpoints.GetViewerAspectRatio(Application.ActiveDocument);
 
       Projection = vp.Projection;
       Position.Value = vp.Position;
@@ -202,17 +203,17 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
       // The look-at point lies one focal length along the view direction.
       LookAt.Value = (Position.Value + view_dir * focal_length);
 
-      Roll.Value = Viewpoints.GetWorldRollAngle(m_helper_vp, Application.ActiveDocument);
-      Tilt.Value = Viewpoints.GetWorldTiltAngle(m_helper_vp, Application.ActiveDocument);
+      Roll.Value = Roamer.Interop.Viewpoints.GetWorldRollAngle(m_helper_vp, Application.ActiveDocument);
+      Tilt.Value = Roamer.Interop.Viewpoints.GetWorldTiltAngle(m_helper_vp, Application.ActiveDocument);
 
       // get the limits
-      if (ivp.HasPart(LcNvViewPointParts.eDCL_NVV_TILT_LIMITS))
+      if (ivp.HasPart(LcNvViewPointParts.eTILT_LIMITS))
       {
         double min = 0, max = 0;
         ivp.GetTiltLimits(ref min, ref max);
 
-        TiltMin = LcOaUnit.Convert(min, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
-        TiltMax = LcOaUnit.Convert(max, LcOaUnitAngular.eDCL_AU_RADIANS, LcOaUnitProps.GetAngularUnitPref());
+        TiltMin = LcOaUnit.Convert(min, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
+        TiltMax = LcOaUnit.Convert(max, LcOaUnitAngular.eRADIANS, LcOaUnitProps.GetAngularUnitPref());
       }
 
       m_tool_is_up = ivp.IsToolWorldUpBased();
@@ -242,8 +243,8 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 
       vp.HeightField = VerticalFoV.Value;
 
-      Viewpoints.SetWorldRollAngle(Roll.Value, vp, Application.ActiveDocument);
-      Viewpoints.SetWorldTiltAngle(Tilt.Value, vp, Application.ActiveDocument);
+      Roamer.Interop.Viewpoints.SetWorldRollAngle(Roll.Value, vp, Application.ActiveDocument);
+      Roamer.Interop.Viewpoints.SetWorldTiltAngle(Tilt.Value, vp, Application.ActiveDocument);
 
       vp.RightOffsetFactor = HorizontalOffset / 100.0;
       vp.UpOffsetFactor = VerticalOffset / 100.0;

@@ -106,7 +106,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
         internal ViewpointsVM() : base(true)
         {
             // Evaluated once at construction; a later change in write permission is not reflected.
-            CanEdit = Api.Interop.LcOpSecurity.Check("nwd_write");
+            CanEdit = PelvoTor.clr.LcOpSecurity.Check("nwd_write");
             Application.MainDocument.SavedViewpoints.Changed += OnSavedViewpointsChanged;
             Application.MainDocument.SavedViewpoints.CurrentSavedViewpointChanged += OnCurrentSavedViewpointsChanged;
             Application.MainDocument.ActiveSheetChanged += OnSheetChanged;
@@ -253,7 +253,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 
         public void RenameCurrentAnimation_OnExecute(object sender, ExecutedRoutedEventArgs e)
         {
-            var state = (LcOpState)Application.MainDocument.State;
+            var state = (PelvoTor.clr.LcOpState)Application.MainDocument.State;
             if (!TryGetVM((SavedItem)state.GetCurrentAnimation(), out var item)) return;
             RaiseRename(item, true);
         }

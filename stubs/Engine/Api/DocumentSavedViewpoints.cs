@@ -16,7 +16,11 @@ namespace Autodesk.Pelvotor.Api
 
         public FolderItem RootItem { get { return KernelSide.Of(m_document.State).SavedViews; } }
 
-        public SavedItem CurrentSavedViewpoint { get { return KernelSide.Of(m_document.State).CurrentSavedView; } }
+        public SavedItem CurrentSavedViewpoint
+        {
+            get { return KernelSide.Of(m_document.State).CurrentSavedView; }
+            set { SetCurrentSavedViewpoint(value); }
+        }
 
         public event EventHandler<SavedItemChangedEventArgs> Changed;
 

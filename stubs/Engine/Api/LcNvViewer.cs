@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcNvViewer : NativeHandle
+    public partial class LcNvViewer : NativeHandle
     {
         private LcNvViewer(NativeHandleInit init)
             : base(ref init)

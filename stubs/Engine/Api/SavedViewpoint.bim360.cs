@@ -17,12 +17,12 @@ namespace Autodesk.Pelvotor.Api
             public List<MaterialOverride> MaterialOverrides { get; } = new List<MaterialOverride>();
         }
 
-        private readonly VisibilityOverrides m_visibility = new VisibilityOverrides();
-        private readonly AppearanceOverrides m_appearance = new AppearanceOverrides();
+        private VisibilityOverrides m_visibility { get { return Overrides.Visibility; } }
+        private AppearanceOverrides m_appearance { get { return Overrides.Appearance; } }
 
-        public bool ContainsVisibilityOverrides { get { return m_visibility.Hidden.Count > 0; } }
+        public bool ContainsVisibilityOverrides { get { return Overrides.SavesVisibility ?? m_visibility.Hidden.Count > 0; } }
 
-        public bool ContainsAppearanceOverrides { get { return m_appearance.MaterialOverrides.Count > 0; } }
+        public bool ContainsAppearanceOverrides { get { return Overrides.SavesAppearance ?? m_appearance.MaterialOverrides.Count > 0; } }
 
         public VisibilityOverrides GetVisibilityOverrides() { return m_visibility; }
 

@@ -22,6 +22,8 @@ namespace Autodesk.Pelvotor.Api
         // The 3D model sheet under the names Roamer.UI (010) gives it.
         Is3D = StandardView,
         Model = StandardView,
-        Model3D = StandardView
+        Model3D = StandardView,
+        // The 2D sheet under the name the view commands give it.
+        Drawing = Sheet2D
     }
 }

@@ -5,6 +5,8 @@ namespace Autodesk.Pelvotor.Api
     public enum ViewRedrawRequests
     {
         eSection = 1,
+        // The view's image shown again (the viewpoint dialogs ask for it after changing the view).
+        Present = 2,
         All = ~0,
     }
 }

@@ -44,6 +44,7 @@ namespace Autodesk.Pelvotor.Api
             to.FocalDistance = from.FocalDistance;
             to.Roll = from.Roll;
             to.Up = from.Up;
+            CopyEditedFrom(other);
         }
     }
 }

@@ -11,11 +11,8 @@ namespace Autodesk.Pelvotor.Api
     {
         public ViewpointProjection Projection { get { return ViewpointProjection.Perspective; } }
         public double AspectRatio { get { return 1.0; } }
-        public double HeightField { get { return 0.0; } }
         public double NearDistance { get { return 0.0; } }
         public double FarDistance { get { return 0.0; } }
-        public double UpOffsetFactor { get { return 0.0; } }
-        public double RightOffsetFactor { get { return 0.0; } }
         public Rotation3D Rotation { get { return new Rotation3D(); } }
 
         public string GetCamera()

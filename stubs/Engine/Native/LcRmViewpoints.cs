@@ -25,9 +25,12 @@ internal unsafe struct LcRmViewpoints
         public double Duration;
     }
 
-    // There is no camera here, so there is no current view to copy into the saved view.
+    // The saved view takes the kernel's current view.
     public static void Update(LcOpSavedItem* view, LcOpSavedItem* source, LcOpKernelEx* kernel)
     {
+        if (view != null && kernel != null)
+            Autodesk.Pelvotor.Api.SavedViewpoint.InternalCreator((System.IntPtr)view, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.NotOwned, null)
+                .Viewpoint.CopyFrom(SideState<KernelSide>.Of(kernel).CurrentView);
     }
 
     public static void PrepareForEdit(LcOpSavedItem* view, LcOpKernelEx* kernel)

@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Common
         private static extern int SetWindowLong(IntPtr hwnd, int index, int value);
 
         /// <summary>Shows the dialog modally over the application's main window.</summary>
-        public static bool? ShowModal(Window dialog)
+        public static bool? ShowModal(this Window dialog)
         {
             if (dialog.Owner == null)
                 new WindowInteropHelper(dialog).Owner = Process.GetCurrentProcess().MainWindowHandle;

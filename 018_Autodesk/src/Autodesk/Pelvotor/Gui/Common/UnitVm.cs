@@ -61,6 +61,9 @@ namespace Autodesk.Pelvotor.Gui.Common
         /// <summary>The unit symbol shown after the value.</summary>
         protected abstract string UnitText { get; }
 
+        /// <summary>The unit symbol of the display units (a speed's label adds "/s" to it).</summary>
+        public string DisplayUnitsAbbreviation { get { return UnitText; } }
+
         /// <summary>The value in the display units as text, with its unit.</summary>
         public string DisplayValue { get { return ToString(true); } }
 
