@@ -67,6 +67,53 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void SelectingAViewpointInThePaneMakesItTheCurrentView()
+        {
+            Document doc = FreshDocument("Entrance", "Roof");
+            var pane = new ViewpointsVM();
+            var roof = Item(pane, 1);
+            ((SavedViewpoint)roof.ResolvedSavedItem).Viewpoint.Position = new Point3D(0, 0, 30);
+
+            pane.SelectedItem = roof;
+
+            Assert.Equal(roof.ResolvedSavedItem, doc.SavedViewpoints.CurrentSavedViewpoint);
+            Assert.Equal(30, doc.CurrentViewpoint.Value.Position.Z);
+        }
+
+        [Fact]
+        public void SelectSameCommandSelectsTheItemsWithTheSamePropertyValue()
+        {
+            Document doc = Application.MainDocument;
+            var root = new ModelItem("x");
+            foreach (var (name, material) in new[] { ("Wall A", "Concrete"), ("Door", "Oak"), ("Wall B", "Concrete") })
+            {
+                var item = new ModelItem(name);
+                var category = new PropertyCategory("LcItem", "Item");
+                category.Properties.Add(new DataProperty("LcMaterial", "Material", VariantData.FromDisplayString(material)));
+                item.PropertyCategories.Add(category);
+                root.Children.Add(item);
+            }
+            var model = new Model("x.nwd", root);
+            doc.Models.Add(model);
+            try
+            {
+                doc.CurrentSelection.CopyFrom(new[] { root.Children[0] });
+
+                // As the scene context menu's Select menu makes them when it opens (ViewCommands).
+                Autodesk.Pelvotor.Roamer.UI.SelectSamePropertyCommands.CreateDynamicSelectSameCommands();
+                var command = Autodesk.Pelvotor.Roamer.UI.SelectSamePropertyCommands.DynamicCommands.Single(c => c.Text == "Item > Material");
+                command.Execute(null, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.EU_UCIP_CONTEXT_RIBBON);
+
+                Assert.Equal(new[] { "Wall A", "Wall B" }, doc.CurrentSelection.SelectedItems.Select(i => i.DisplayName));
+            }
+            finally
+            {
+                doc.CurrentSelection.Clear();
+                doc.Models.Remove(model);
+            }
+        }
+
+        [Fact]
         public void RenamingAndMovingInThePaneChangeTheDocumentsViewpoints()
         {
             Document doc = FreshDocument("A", "B");
