@@ -81,6 +81,20 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void DeletingTheCurrentViewpointInThePaneLeavesNoneCurrent()
+        {
+            Document doc = FreshDocument("Entrance", "Roof");
+            var pane = new ViewpointsVM();
+            pane.SelectedItem = Item(pane, 1);
+
+            pane.Delete(new[] { Item(pane, 1) });
+
+            Assert.Null(doc.SavedViewpoints.CurrentSavedViewpoint);
+            Assert.Equal("Entrance", doc.SavedViewpoints.RootItem.Children.Single().DisplayName);
+            Assert.Single(pane.Root.Children);
+        }
+
+        [Fact]
         public void SelectSameCommandSelectsTheItemsWithTheSamePropertyValue()
         {
             Document doc = Application.MainDocument;
