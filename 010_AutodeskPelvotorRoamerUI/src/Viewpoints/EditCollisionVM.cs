@@ -5,7 +5,6 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
   using Autodesk.Pelvotor.Api;
   using Autodesk.Pelvotor.Api.Interop;
-  using PelvoTor.clr;
     /// <summary>
     /// Editor for default 3d viewpoint settings
     /// </summary>

@@ -8,7 +8,6 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints
 {
   using Autodesk.Pelvotor.Api;
   using Autodesk.Pelvotor.Api.Interop;
-  using PelvoTor.clr;
   /// <summary>
   /// Dialog state for third-person view options, copied from a viewer in Load and written back in
   /// Save.
