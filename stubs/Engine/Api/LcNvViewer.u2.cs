@@ -11,8 +11,6 @@ namespace Autodesk.Pelvotor.Api.Interop
             public double Radius, Height, EyeHeightOffset, FirstToThirdAngle, FirstToThirdDistance;
             public CameraMode Mode = CameraMode.FirstPerson;
             public string Avatar = "";
-
-            public Settings Copy() { return (Settings)MemberwiseClone(); }
         }
 
         private unsafe Settings State
@@ -20,18 +18,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             get { return SideState<Settings>.Of(m_handle.ToPointer()); }
         }
 
-        private void SideStateSet(Settings value)
-        {
-            Settings s = State;
-            s.Collision = value.Collision; s.Gravity = value.Gravity; s.AutoCrouch = value.AutoCrouch;
-            s.FirstToThirdCorrection = value.FirstToThirdCorrection; s.Radius = value.Radius; s.Height = value.Height;
-            s.EyeHeightOffset = value.EyeHeightOffset; s.FirstToThirdAngle = value.FirstToThirdAngle;
-            s.FirstToThirdDistance = value.FirstToThirdDistance; s.Mode = value.Mode; s.Avatar = value.Avatar;
-        }
-
         internal void CopyFrom(LcNvViewer other)
         {
-            SideStateSet(other.State.Copy());
+            Settings to = State, from = other.State;
+            to.Collision = from.Collision; to.Gravity = from.Gravity; to.AutoCrouch = from.AutoCrouch;
+            to.FirstToThirdCorrection = from.FirstToThirdCorrection; to.Radius = from.Radius; to.Height = from.Height;
+            to.EyeHeightOffset = from.EyeHeightOffset; to.FirstToThirdAngle = from.FirstToThirdAngle;
+            to.FirstToThirdDistance = from.FirstToThirdDistance; to.Mode = from.Mode; to.Avatar = from.Avatar;
         }
 
         public bool IsCollisionDetection() { return State.Collision; }
