@@ -4,7 +4,6 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
-using Autodesk.Pelvotor.Internal.UI.Controls;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Gui.Generic;
 using Autodesk.Pelvotor.Roamer.UI;

@@ -43,11 +43,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer.Helper
         /// <summary>The icon comes as ImageSource; there is no icon file.</summary>
         public string Icon => null;
 
-        public bool CanSelect => true;
+        public virtual bool CanSelect => true;
 
-        public bool HasChildren => SavedItem is GroupItem group && group.Children.Count > 0;
+        public virtual bool HasChildren => SavedItem is GroupItem group && group.Children.Count > 0;
 
-        public IEnumerable<ITreeIterator> GetChildren()
+        public virtual IEnumerable<ITreeIterator> GetChildren()
         {
             var children = new List<ITreeIterator>();
             if (SavedItem is GroupItem group)
@@ -59,6 +59,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer.Helper
             }
 
             return children;
+        }
+
+        /// <summary>The node over another saved item of the same tree (a derived tree makes its own kind).</summary>
+        public virtual ITreeIterator GetTreeIterator(SavedItem savedItem)
+        {
+            return savedItem == null ? null : new WPFSavedItemTreeIterator(savedItem);
         }
 
         /// <summary>1-based positions from the top folder down to this item.</summary>
