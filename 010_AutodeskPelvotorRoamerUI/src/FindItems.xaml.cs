@@ -19,6 +19,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
 	public partial class FindItems : UserControl, IDisposable
 	{
 		// *******************************************************************

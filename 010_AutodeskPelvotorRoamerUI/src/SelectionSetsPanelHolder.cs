@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
             base.CreateDockWindow(mainWin);
             // Registers the dock pane under the fixed Id and creates the toolbar commands that use
             // it.
-            Initialise(mainWin.CreateDockWindow(this, global::Pelvotor.Roamer.UI.Properties.UIStrings.SelectionSetsTitle, "SelectionSets", SelectionSetsPanelHolder.Id, false, true));
+            Initialise(mainWin.CreateDockWindow(this, UIStrings.SelectionSetsTitle, "SelectionSets", SelectionSetsPanelHolder.Id, false, true));
             ((IHelp)this.DockWindow).HelpID = "dlg_SelectionSetsDockPane.Pelvotor";
             TreeComboCommandDefinition def = new TreeComboCommandDefinition("SelectionSetsTreeCombo.Pelvotor");
             this.m_tree_combo_cmd = CommandManager.AddCommand("WPFCommands", def) as TreeComboCommand;

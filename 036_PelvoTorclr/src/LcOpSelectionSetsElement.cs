@@ -4,7 +4,7 @@ namespace PelvoTor.clr {
 /// <summary>
 /// Selection sets element; item counting and path building come from LcOpSavedItemsElement.
 /// </summary>
-public class LcOpSelectionSetsElement : LcOpSavedItemsElement {
+public partial class LcOpSelectionSetsElement : LcOpSavedItemsElement {
   public LcOpSelectionSetsElement(ValueType init) : base(init) {
   }
   public new static NWBase nwiFactory(ValueType init) {

@@ -19,9 +19,11 @@ using Autodesk.Pelvotor.Gui.Utilities ;
 using Microsoft.Practices.Prism.Commands ;
 using DropPosition = Syncfusion.UI.Xaml.TreeView.DropPosition ;
 using Lockable = Autodesk.Pelvotor.Gui.Common.Lockable;
+using DocumentCurrentSelection = Autodesk.Pelvotor.Api.Selection;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
 {
+  using LcOpSelectionSetsElement = PelvoTor.clr.LcOpSelectionSetsElement;
   /// <summary>
   /// View model for the saved selection and search sets pane. It keeps the tree selection and the
   /// document's current selection in step in both directions, using lockables to stop each side
@@ -797,7 +799,9 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
                 // The item is captured before the modal dialog, because m_current_comment_item can
                 // change while the dialog is open.
                 SavedItemRep<SetsItemVM> update = m_current_comment_item ; // In case there is an update during the edit
+#if ROAMER_UI_U4 // CommentUtils (u4, comments) is not in this branch
                 CommentUtils.DisplayAddCommentDialog ();
+#endif
                 update.TriggerSavedItemChanged ();
 
                 UpdateFromCurrentSelection();

@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class DocumentCurrentSearch
+    public partial class DocumentCurrentSearch
     {
         private readonly Search m_search = new Search();
 

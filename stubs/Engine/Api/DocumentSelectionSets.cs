@@ -1,12 +1,12 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.DocumentSelectionSets, a document's selection sets. Plain: the
-// stand-in document holds none, so a selection source resolves to nothing.
+// Host API stand-in: Autodesk.Pelvotor.Api.DocumentSelectionSets, a document's selection sets: a selection
+// source made from a set resolves to that set (DocumentSelectionSets.u3.cs).
 namespace Autodesk.Pelvotor.Api
 {
     public partial class DocumentSelectionSets
     {
         public SavedItem ResolveSelectionSource(SelectionSource source)
         {
-            return null;
+            return source?.Set;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.DocumentSelectionSets (partial): a copy of a set added to the
-// document's sets, kept.
+// document's sets (at the end of the root folder), kept.
 using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
@@ -13,6 +13,7 @@ namespace Autodesk.Pelvotor.Api
         public void AddCopy(SavedItem item)
         {
             m_added.Add(item);
+            InsertCopy(RootItem, RootItem.Children.Count, item);
         }
     }
 }

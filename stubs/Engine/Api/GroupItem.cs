@@ -35,16 +35,6 @@ namespace Autodesk.Pelvotor.Api
 
         public override bool IsGroup { get { return true; } }
 
-        /// <summary>Renames this item, if another child of the group has its name, to "Name 1", "Name 2" ….</summary>
-        public void MakeDisplayNameUnique(GroupItem group)
-        {
-            string baseName = DisplayName ?? string.Empty;
-            string name = baseName;
-            for (int n = 1; group.Children.Any(c => c.m_handle != m_handle && c.DisplayName == name); ++n)
-                name = baseName + " " + n;
-            DisplayName = name;
-        }
-
         // Puts the native item at index among this group's children (the engine's insert).
         internal void Insert(int index, SavedItem item)
         {

@@ -6,7 +6,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcReMaterialManager
+    public partial class LcReMaterialManager
     {
         private static readonly LcReMaterialManager s_instance = new LcReMaterialManager();
 

@@ -8,7 +8,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SavedItem : NativeHandle
+    public partial class SavedItem : NativeHandle
     {
         // What the engine keeps for a saved item (the older wrappers' native calls, NativeMethods.036op.cs,
         // read and write the same state: its type and GUI state flags).

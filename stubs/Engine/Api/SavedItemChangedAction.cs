@@ -24,6 +24,8 @@ namespace Autodesk.Pelvotor.Api
         // The clash tests' names for the same changes.
         Deleted = Remove,
         Altered = ItemPropertyChanged,
-        ChildrenChanged = ItemAndContentsChanged
+        ChildrenChanged = ItemAndContentsChanged,
+        // Roamer.UI's (010) name for an edit.
+        Edited = Edit
     }
 }

@@ -1,12 +1,12 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.Search, a search for model items. Plain: the stand-in
-// document holds no model geometry to search, so it finds nothing.
+// Host API stand-in: Autodesk.Pelvotor.Api.Search, a search for model items: the document's items that
+// meet its conditions (Search.u3.cs).
 namespace Autodesk.Pelvotor.Api
 {
     public partial class Search
     {
         public ModelItemCollection FindAll(Document document)
         {
-            return new ModelItemCollection();
+            return new ModelItemCollection(Find(document, false));
         }
     }
 }

@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Search (partial): where it searches (a selection), its
-// conditions, and a copy of another search; finding still finds nothing (no model geometry).
+// conditions, and a copy of another search (finding: Search.u3.cs).
 using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.Api
     public partial class Search
     {
         public Selection Selection { get; private set; } = new Selection();
-        public List<SearchCondition> SearchConditions { get; private set; } = new List<SearchCondition>();
+        public SearchConditionCollection SearchConditions { get; private set; } = new SearchConditionCollection();
 
         public ModelItemCollection FindAll(Document document, bool ignoreHidden)
         {
@@ -24,7 +24,9 @@ namespace Autodesk.Pelvotor.Api
         public void CopyFrom(Search other)
         {
             Selection = other.Selection.CreateCopy();
-            SearchConditions = new List<SearchCondition>(other.SearchConditions);
+            SearchConditions = new SearchConditionCollection(other.SearchConditions);
+            Locations = other.Locations;
+            PruneBelowMatch = other.PruneBelowMatch;
         }
     }
 }

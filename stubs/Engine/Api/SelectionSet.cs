@@ -10,6 +10,8 @@ namespace Autodesk.Pelvotor.Api
         private sealed class SetSide
         {
             public readonly ModelItemCollection Items = new ModelItemCollection();
+            public bool HasSearch;
+            public Search Search;
         }
 
         protected SelectionSet(ref NativeHandleInit init)
@@ -33,7 +35,7 @@ namespace Autodesk.Pelvotor.Api
 
         public ModelItemCollection ExplicitModelItems { get { return Side.Items; } }
 
-        public bool HasSearch { get; set; }
+        public bool HasSearch { get { return Side.HasSearch; } set { Side.HasSearch = value; } }
 
         public bool HasExplicitModelItems { get { return Side.Items.Count != 0; } }
 

@@ -10,6 +10,6 @@ namespace Autodesk.Pelvotor.Api
             Search = search.CreateCopy();
         }
 
-        public Search Search { get; private set; }
+        public Search Search { get { return Side.Search; } private set { Side.Search = value; } }
     }
 }

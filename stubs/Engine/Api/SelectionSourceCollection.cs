@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SelectionSourceCollection : NativeCollection<SelectionSource>
+    public partial class SelectionSourceCollection : NativeCollection<SelectionSource>
     {
         private SelectionSourceCollection(NativeHandleInit init)
             : base(ref init)

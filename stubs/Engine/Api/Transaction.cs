@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Transaction, a named undo step over changes to a document.
-// Plain: the stand-in keeps no undo history; committing or disposing ends the step.
+// Committing puts the step's name on the document's undo list (Document.u3.cs); no change is rolled back.
 using System;
 
 namespace Autodesk.Pelvotor.Api
@@ -21,6 +21,7 @@ namespace Autodesk.Pelvotor.Api
         public void Commit()
         {
             IsCommitted = true;
+            Document?.OnCommitted(Name);
         }
 
         public void Dispose()

@@ -20,8 +20,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 #if ROAMER_UI // 010's screens, which these handlers open, are not in the build yet
             AddCommandHandler(new FileCommands(this));
             AddCommandHandler(new ViewCommands(this));
-            AddCommandHandler(new EditCommands(this));
 #endif
+            AddCommandHandler(new EditCommands(this));
             AddCommandHandler(new ToolCommands(this));
             AddCommandHandler(new HelpCommands(this));
             AddCommandHandler(new MeasureCommands());
