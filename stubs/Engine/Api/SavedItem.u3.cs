@@ -1,5 +1,6 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.SavedItem (partial): a unique copy (new guids throughout) and
-// a display name made unique among a group's children (the selection sets pane's copy and new sets).
+// Host API stand-in: Autodesk.Pelvotor.Api.SavedItem (partial): a unique copy (new guids throughout), a
+// display name made unique among a group's children (the selection sets pane's copy and new sets), and
+// two wrappers over the same native item being the same item (a group's children are new wrappers).
 using System;
 using System.Linq;
 
@@ -7,6 +8,17 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class SavedItem
     {
+        public override bool Equals(object obj)
+        {
+            var other = obj as SavedItem;
+            return other != null && other.m_handle == m_handle;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_handle.GetHashCode();
+        }
+
         public SavedItem CreateUniqueCopy()
         {
             SavedItem copy = CreateCopy();
