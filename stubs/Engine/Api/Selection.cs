@@ -3,6 +3,7 @@
 // nothing. What it holds lives in the native block's managed state, so every wrapper over the same
 // block (an animation's selection handed back by the engine) sees the same selection.
 using System;
+using System.Linq;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
@@ -123,7 +124,11 @@ namespace Autodesk.Pelvotor.Api
 
         public ModelItemCollection GetSelectedItems(Document document)
         {
-            return new ModelItemCollection(State.Items);
+            // The explicit items, then those of each source (a selection set's items).
+            var items = new ModelItemCollection(State.Items);
+            foreach (SelectionSource source in State.Sources)
+                items.AddRange(source.TryGetSelectedItems(document ?? Application.MainDocument).Where(i => !items.Contains(i)).ToList());
+            return items;
         }
 
         public void SelectAll()
