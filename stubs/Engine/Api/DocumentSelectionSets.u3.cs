@@ -10,9 +10,9 @@ namespace Autodesk.Pelvotor.Api
     {
         public event EventHandler<SavedItemChangedEventArgs> Changed;
 
-        private void RaiseChanged(SavedItemChangedAction action, GroupItem parent, int index, SavedItem item)
+        private void RaiseChanged(SavedItemChangedAction action, GroupItem parent, int index, SavedItem item, SavedItemParts parts = SavedItemParts.None)
         {
-            Changed?.Invoke(this, new SavedItemChangedEventArgs(action) { NewParent = parent, NewIndex = index, NewItem = item, OldParent = parent, OldIndex = index });
+            Changed?.Invoke(this, new SavedItemChangedEventArgs(action) { NewParent = parent, NewIndex = index, NewItem = item, OldParent = parent, OldIndex = index, OldItem = item, EditedParts = parts });
         }
 
         public void InsertCopy(GroupItem parent, int index, SavedItem item)
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api
         public void EditDisplayName(SavedItem item, string name)
         {
             item.DisplayName = name;
-            RaiseChanged(SavedItemChangedAction.Edit, item.Parent, item.Parent?.Children.IndexOf(item) ?? -1, item);
+            RaiseChanged(SavedItemChangedAction.EditInPlace, item.Parent, item.Parent?.Children.IndexOf(item) ?? -1, item, SavedItemParts.DisplayName);
         }
 
         public void EditComments(SavedItem item, CommentCollection comments)
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api
             item.Comments.Clear();
             foreach (Comment c in kept)
                 item.Comments.Add(c);
-            RaiseChanged(SavedItemChangedAction.Edit, item.Parent, item.Parent?.Children.IndexOf(item) ?? -1, item);
+            RaiseChanged(SavedItemChangedAction.EditInPlace, item.Parent, item.Parent?.Children.IndexOf(item) ?? -1, item, SavedItemParts.Comments);
         }
 
         /// <summary>The root folder's children become copies of these.</summary>

@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Api
         Deleted = Remove,
         Altered = ItemPropertyChanged,
         ChildrenChanged = ItemAndContentsChanged,
-        // Roamer.UI's (010) name for an edit.
-        Edited = Edit
+        // Roamer.UI's (010) name for an edit of an item in place (its name, its comments).
+        Edited = EditInPlace
     }
 }
