@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class FileInteractiveResolvingEventArgs : EventArgs
+    public partial class FileInteractiveResolvingEventArgs : EventArgs
     {
         public FileInteractiveResolvingEventArgs(string fileReference)
         {

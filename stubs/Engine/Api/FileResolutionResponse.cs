@@ -4,8 +4,9 @@ namespace Autodesk.Pelvotor.Api
 {
     public enum FileResolutionResponse
     {
-        Browse,
-        Skip,
+        Ok,
+        Ignore,
+        IgnoreAll,
         Cancel,
     }
 }

@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_FILE_EXPORT_NWD_OnExecute(ToggleCommand command)
         {
-            PublishDialog dialog = new PublishDialog(PublishDialogMode.ExportNwd);
+            PublishDialog dialog = new PublishDialog(PublishDialogMode.Export);
             bool? result = DialogHelper.ShowModal(dialog);
             // Options are chosen first and the file name after, so cancelling either step exports
             // nothing.

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+	using LcOwDocument = PelvoTor.clr.LcOwDocument;
 	public class RoamerGuiImpl : GuiImpl
 	{
 		public RoamerGuiImpl() : base()
@@ -57,7 +58,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		
 		public override LcOpProgressUserDialogResponse ShowPublishInformation(PublishProperties attrib, string filename)
 		{
-			var dialog = new PublishDialog(PublishDialogMode.PublishingInformation, attrib);
+			var dialog = new PublishDialog(PublishDialogMode.View, attrib);
 			bool? response = DialogHelper.ShowModal(dialog);
 			return ToProgressResponse(response);
 		}
@@ -67,7 +68,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 			// With publish properties that ask for a password, the publish dialog collects it;
 			// otherwise a plain password dialog is used.
 			if (attrib != null && attrib.DisplayAtPassword) {
-				var dialog = new PublishDialog(PublishDialogMode.PublishPassword, attrib);
+				var dialog = new PublishDialog(PublishDialogMode.PasswordPrompt, attrib);
 				bool? response = DialogHelper.ShowModal(dialog);
 				// The password is read after the dialog closes, whatever the response, so the out
 				// value is set on cancel too.
