@@ -9,5 +9,6 @@ namespace Autodesk.Pelvotor.Roamer.UI
         Publish,
         View,
         PasswordPrompt,
+        Double,
     }
 }

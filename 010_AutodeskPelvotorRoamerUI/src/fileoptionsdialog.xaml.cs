@@ -10,6 +10,8 @@ using System.Windows.Controls;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
     /// <summary>
     /// File options dialog.
     /// </summary>

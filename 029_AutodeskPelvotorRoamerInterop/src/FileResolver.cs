@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class FileResolver
+  public partial class FileResolver
   {
     public FileResolver()
     {

@@ -5,7 +5,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class InputBox
+  public partial class InputBox
   {
     public InputBox()
     {

@@ -41,7 +41,7 @@ namespace Syncfusion.Data
 
 namespace Syncfusion.Data.Extensions
 {
-    public static class EnumerableExtensions
+    public static partial class EnumerableExtensions
     {
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {

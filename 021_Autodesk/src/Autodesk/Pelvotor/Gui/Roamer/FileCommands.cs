@@ -67,7 +67,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if(result == true)
             {
                 string filename;
-                bool? saveResult = PromptForNwdFilename(UIStrings.ExportNWD, out filename);
+                bool? saveResult = PromptForNwdFilename(Autodesk.Pelvotor.Roamer.UI.UIStrings.ExportNWD, out filename);
                 if(saveResult == true)
                 {
                     // The options are read once both dialogs have closed, which reflects the
@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if(result == true)
             {
                 string filename;
-                bool? saveResult = PromptForNwdFilename(UIStrings.PublishNWD, out filename);
+                bool? saveResult = PromptForNwdFilename(Autodesk.Pelvotor.Roamer.UI.UIStrings.PublishNWD, out filename);
                 if(saveResult == true)
                 {
                     NwdExportOptions nwdOptions = dialog.VM.ExportOptions();

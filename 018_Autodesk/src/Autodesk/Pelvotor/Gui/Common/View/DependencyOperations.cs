@@ -170,7 +170,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         /// <returns>
         /// Matching child elements.
         /// </returns>
-        public static IEnumerable<ChildType> FindVisualChildren<ChildType>( DependencyObject parent )
+        public static IEnumerable<ChildType> FindVisualChildren<ChildType>( this DependencyObject parent )
             where ChildType : DependencyObject
         {
             // Yields a match before descending into its children, so nested matches appear after
