@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Gui.Roamer;
+using Autodesk.Pelvotor.Roamer.Interop;
+using Autodesk.Pelvotor.Roamer.UI;
+using Xunit;
+using FileOptions = Autodesk.Pelvotor.Roamer.Interop.FileOptions;
+
+// 021's File commands (FileCommands) and the 010 screens they open: file options, publish, resolve
+// reference. The screens are WPF: the tests drive their view models.
+
+namespace Pelvotor.Tests
+{
+    public class FileCommandsTests
+    {
+        // The file options dialog (File commands' Edit Lighting) writes what the user changes into the
+        // document's file options as it is changed; the next dialog reads it back.
+        [Fact]
+        public void FileOptionsDialogChangesTheDocumentsFileOptions()
+        {
+            Document document = Application.MainDocument;
+            try
+            {
+                var vm = new FileOptionsDialogVM(FileOptions.Create(document));
+                vm.PerformanceVM.FrameRate = 12;
+                vm.PerformanceVM.NearClippingMode = vm.PerformanceVM.ClippingModes.Single(m => m.Value == ClippingMode.kLcClipAllFixed);
+                vm.PerformanceVM.NearClippingDistance.Value = 0.5;
+                vm.LightingVM.HeadlightAmbientPercent = 40;
+                vm.OrientationVM.NorthAngle.Value = Math.PI / 2;
+                vm.UiUnloaded();
+            }
+            finally
+            {
+                FileOptions.Delete();
+            }
+
+            try
+            {
+                var next = new FileOptionsDialogVM(FileOptions.Create(document));
+                Assert.Equal(12, next.PerformanceVM.FrameRate);
+                Assert.Equal(ClippingMode.kLcClipAllFixed, next.PerformanceVM.NearClippingMode.Value);
+                Assert.Equal(0.5, next.PerformanceVM.NearClippingDistance.Value);
+                Assert.Equal(40, next.LightingVM.HeadlightAmbientPercent, 6);
+                Assert.Equal(Math.PI / 2, next.OrientationVM.NorthAngle.Value, 6);
+            }
+            finally
+            {
+                FileOptions.Delete();
+            }
+        }
+
+        // Publishing (behind the nw_publish licence check, refused here: the test starts at the publish
+        // dialog's view model): what the user enters becomes the file's publish properties, the expiry
+        // as the day after the last valid day; the dialog's settings are there for the next publish.
+        [Fact]
+        public void PublishDialogGivesThePublishPropertiesAndRemembersItsSettings()
+        {
+            var vm = new PublishDialogVM(PublishDialogMode.Publish, null, LcOpDBExtensions.GetFileVersions());
+            vm.Load();
+            bool resave = !vm.PublishSettings.MayBeResaved;
+            vm.Title = "Tower";
+            vm.Expires = true;
+            vm.ExpiresAt = new DateTime(2030, 1, 9);
+            vm.Password = "secret";
+            vm.PublishSettings.MayBeResaved = resave;
+            vm.Save();
+
+            PublishProperties properties = vm.PublishProperties();
+            Assert.Equal("Tower", properties.Title);
+            Assert.Equal(new DateTime(2030, 1, 10), properties.ExpiryDate);
+            Assert.Equal("secret", properties.Password);
+            Assert.Equal(resave, properties.AllowResave);
+
+            var next = new PublishDialogVM(PublishDialogMode.Publish, null, LcOpDBExtensions.GetFileVersions());
+            next.Load();
+            Assert.Equal(resave, next.PublishSettings.MayBeResaved);
+        }
+
+        // The engine asks the GUI (RoamerGuiImpl) where a missing reference is; the resolve dialog's
+        // answer (its view model: the file chosen for a relative reference) goes back, and the chosen
+        // folder and the base folder it implies join the resolver's search path.
+        [Fact]
+        public void ResolvingAReferenceAddsItsFoldersToTheSearchPath()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-xref-" + Guid.NewGuid().ToString("N"));
+            string chosen = Path.Combine(dir, "sub", "part.dwg");
+            Directory.CreateDirectory(Path.GetDirectoryName(chosen));
+            File.WriteAllText(chosen, "");
+            var resolver = new FileReferenceResolver();
+            resolver.SetSearchPath("first");
+            var state = new ResolveXrefDialogState();
+            EventHandler<FileInteractiveResolvingEventArgs> dialog = (sender, e) =>
+            {
+                var vm = new ResolveXrefDialogVM(state, e);
+                vm.ResolvedFileName = chosen;
+                Assert.True(vm.ResolvedIsValid);
+                vm.OnOK();
+                e.ResolvedFileReference = vm.ResolvedFileName;
+                e.Response = FileResolutionResponse.Ok;
+                e.Handled = true;
+            };
+            Application.FileInteractiveResolving += dialog;
+            try
+            {
+                string resolved;
+                Assert.Equal(FileResolutionResponse.Ok, new RoamerGuiImpl().ResolveInteractive(resolver, Path.Combine("sub", "part.dwg"), out resolved));
+                Assert.Equal(chosen, resolved);
+                Assert.Equal(string.Join(";", "first", Path.Combine(dir, "sub"), dir), resolver.GetSearchPath());
+            }
+            finally
+            {
+                Application.FileInteractiveResolving -= dialog;
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
