@@ -2,7 +2,8 @@
 // clash pane's UI state shared by its view models. It keeps the current test and issue (and tells
 // the document's ClashCurrentIssue, unless the API is disconnected by APIDisconnectionLock, in which
 // case RetryChangedEvents tells it later), publishes CurrentTestChanged/CurrentIssueChanged, holds
-// the results selection, the filter description and the provider of report results.
+// the results selection, the filter description and the provider of report results. Made, it gives
+// the service its list of test view models (TestVMCollection.Construct, which nothing else calls).
 using System;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
@@ -30,6 +31,7 @@ namespace Autodesk.Pelvotor.Clash
             m_aggregator = event_aggregator;
             APIDisconnectionLock = new Lockable();
             SelectedItems = new GridTreeSelectionCollection();
+            TestVMCollection.Construct(service, this, event_aggregator);
         }
 
         public string ColumnFilterDisplayString { get; set; }
