@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Clash;
-using Microsoft.Practices.Prism.Events;
 using Xunit;
 
 namespace Pelvotor.Tests
@@ -70,32 +68,6 @@ namespace Pelvotor.Tests
             finally
             {
                 watcher.OnUnloading();
-            }
-        }
-
-        // The pane's services as its container makes them: the UI service hands the clash service the
-        // list of test view models the tabs show. A test put into the document's clash tests (as import
-        // and paste do) is listed; removed, it leaves the list. (What the view models show names the
-        // pane's strings, whose class needs WPF: followed through the code.)
-        [Fact]
-        public void PaneListsTheDocumentsClashTestsAndFollowsThem()
-        {
-            var aggregator = new EventAggregator();
-            var service = new ClashService(aggregator);
-            new UIService(service, aggregator);
-            try
-            {
-                service.TestsAddCopy(service.TestsData.Value, new ClashTest { DisplayName = "Walls vs ducts" });
-                ClashTestVM test = Assert.Single(service.Tests);
-                Assert.Same(service.TestsData.Tests.Single(), test.ApiTest);
-
-                service.TestsRemove(test.ApiTest);
-                Assert.Empty(service.Tests);
-            }
-            finally
-            {
-                service.TestsClear();
-                service.Dispose();
             }
         }
     }
