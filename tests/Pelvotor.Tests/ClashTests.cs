@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Clash;
 using Xunit;
 
@@ -69,6 +70,26 @@ namespace Pelvotor.Tests
             {
                 watcher.OnUnloading();
             }
+        }
+
+        // The results grid's quick filters (its "filter by status / assigned to" commands) on results:
+        // a status filter keeps the results of that status, an assigned-to filter those assigned to
+        // the name, in any case; a result group with no results is never filtered out.
+        [Fact]
+        public void QuickFiltersKeepResultsOfTheStatusAndAssignee()
+        {
+            var active = new ClashResult { Status = ClashResultStatus.Active, AssignedTo = new Assignee("id-z", "Zoe") };
+            var resolved = new ClashResult { Status = ClashResultStatus.Resolved };
+            var emptyGroup = new ClashResultGroup();
+
+            QuickFilter byStatus = new StatusQuickFilter(ClashResultStatus.Active);
+            Assert.False(byStatus.IsFilteredOut(active));
+            Assert.True(byStatus.IsFilteredOut(resolved));
+            Assert.False(byStatus.IsFilteredOut(emptyGroup));
+
+            QuickFilter byAssignee = new AssignedToQuickFilter("zoe");
+            Assert.False(byAssignee.IsFilteredOut(active));
+            Assert.True(byAssignee.IsFilteredOut(resolved));
         }
     }
 }
