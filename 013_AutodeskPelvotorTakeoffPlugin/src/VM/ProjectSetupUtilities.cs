@@ -10,6 +10,10 @@ using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
+    using LcUResourceSectionHandle = PelvoTor.clr.LcUResourceSectionHandle;
+    using LcUResourceSearchDir = Autodesk.Pelvotor.Api.Interop.LcUResourceSearchDir;
+
     public class ProjectSetupUtilities
     {
         private const string m_catalogs_sub_dir = @"Quantification\catalogs";

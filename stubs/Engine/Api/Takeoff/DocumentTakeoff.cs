@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
-    public class DocumentTakeoff
+    public partial class DocumentTakeoff
     {
         private readonly List<TakeoffTable> m_tables;
 
