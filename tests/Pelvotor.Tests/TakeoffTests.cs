@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.XMLExportImport;
 using Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
+using Autodesk.Pelvotor.TakeoffPlugin.VM;
 using Xunit;
 
 namespace Pelvotor.Tests
@@ -202,6 +203,19 @@ namespace Pelvotor.Tests
             var allData = File.ReadAllLines(file).SkipWhile(l => l != "[All data]").Skip(1).TakeWhile(l => !l.StartsWith("[")).ToList();
             var items = allData.Select(l => l.Split('\t')[4]).Where(n => n.StartsWith("Wall")).Distinct().ToList();
             Assert.Equal(new[] { "Wall (1)", "Wall (2)" }, items);
+        }
+
+        [Fact]
+        public void ProjectSetupWizardCreatesTheProjectWithTheChosenCatalog()
+        {
+            var messages = new Messages();
+            var wizard = new ProjectSetupWindowVM { UseListedCatalog = false, BrowsedCatalog = Catalog(), Message = messages };
+
+            Assert.True(wizard.CreateProject());
+
+            Assert.Equal(0, messages.Count);
+            Assert.True(Takeoff.GetHasSetUp());
+            Assert.Equal("Wall", Sql("SELECT Name FROM TK_Items"));
         }
     }
 }
