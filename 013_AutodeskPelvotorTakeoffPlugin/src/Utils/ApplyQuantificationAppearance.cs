@@ -4,7 +4,6 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
     using System.Collections.Generic;
     using Autodesk.Pelvotor.Api;
     using Autodesk.Pelvotor.Api.Takeoff;
-    using Autodesk.Pelvotor.Api.Utility;
     using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
     using Drawing = System.Drawing;
     using Lorravex = Autodesk.Pelvotor.Api;

@@ -490,7 +490,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         /// rows resolve to their single referenced object and add its GUID only if it is not
         /// Guid.Empty.
         /// </summary>
-        public static void AddAllObjectsGUID(long id, LcTkTableEnum table_type, out List<Guid> gotten_objects_GUID, bool recursive)
+        public static void AddAllObjectsGUID(long id, LcTkTableEnum table_type, out List<Guid> gotten_objects_GUID, bool recursive = true)
         {
             gotten_objects_GUID = new List<Guid>();
             if (!IsBelongToObjectPane(table_type))

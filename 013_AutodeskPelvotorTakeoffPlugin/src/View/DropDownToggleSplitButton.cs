@@ -8,6 +8,8 @@ using System.Windows.Media.Imaging;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.View
 {
+    using LcUResource = PelvoTor.clr.LcUResource;
+
     /// <summary>
     /// The template must provide a button named PART_DropDown; without it the drop-down arrow does
     /// nothing.

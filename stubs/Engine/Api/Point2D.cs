@@ -2,7 +2,7 @@
 // of kind Point2D holds).
 namespace Autodesk.Pelvotor.Api
 {
-    public class Point2D
+    public partial class Point2D
     {
         public Point2D() { }
 

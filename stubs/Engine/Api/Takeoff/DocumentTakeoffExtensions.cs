@@ -1,8 +1,9 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.Takeoff.DocumentTakeoffExtensions, between a takeoff table's
+// Host API stand-in: Autodesk.Pelvotor.Api.Interop.DocumentTakeoffExtensions, between a takeoff table's
 // kind and its database name.
-using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Api.Takeoff;
 
-namespace Autodesk.Pelvotor.Api.Takeoff
+// The program names it in Api.Interop.
+namespace Autodesk.Pelvotor.Api.Interop
 {
     public static class DocumentTakeoffExtensions
     {

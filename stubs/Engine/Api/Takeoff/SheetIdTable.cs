@@ -36,9 +36,9 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             return guid is Guid ? (Guid)guid : Guid.Empty;
         }
 
-        public bool GetSheetName(long rowId, out string name)
+        public bool GetSheetName(Guid sheetGuid, out string name)
         {
-            object value = Scalar("SELECT Name FROM " + DbTableName + " WHERE rowid = @v", rowId);
+            object value = Scalar("SELECT Name FROM " + DbTableName + " WHERE SheetId = @v", sheetGuid);
             name = value as string;
             return name != null;
         }

@@ -3,7 +3,7 @@ using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class LcTkUnit
+    public static partial class LcTkUnit
     {
         public static bool GetAbbrevByUnit(TakeoffUnits units, out string abbrev)
         {
