@@ -23,9 +23,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
   public class ProgressHelper
   {
     /// <summary>
-    /// The external argument is not used. Every call starts an application-level progress.
+    /// The isForTheTaskBar argument is not used. Every call starts an application-level progress.
     /// </summary>
-    public static ProgressDisposable BeginProgress(string caption, string message, bool external = false)
+    public static ProgressDisposable BeginProgress(string caption, string message, bool isForTheTaskBar = false)
     {
       var dispose = new ProgressDisposable(caption, message);
       return dispose;
