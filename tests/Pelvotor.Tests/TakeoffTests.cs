@@ -217,5 +217,22 @@ namespace Pelvotor.Tests
             Assert.True(Takeoff.GetHasSetUp());
             Assert.Equal("Wall", Sql("SELECT Name FROM TK_Items"));
         }
+
+        [Fact]
+        public void MasterResourceEditorWritesTheEditWhenTheDialogIsAccepted()
+        {
+            Import(Catalog());
+            long id = (long)Sql("SELECT ID FROM TK_Resources WHERE Name = 'Formwork'");
+            var dialog = new ResourceEditorDialogVM(true);
+            dialog.ResourceEditorVM.NeedPendChangesToDb = true;
+            dialog.ResourceEditorVM.EntityId = id;
+
+            Assert.True(dialog.ResourceEditorVM.SetEntityProperty("Name", "Shuttering"));
+            Assert.Equal("Formwork", Sql("SELECT Name FROM TK_Resources WHERE ID = " + id));
+            dialog.OnDialogAccepted(null);
+
+            Assert.Equal("Shuttering", Sql("SELECT Name FROM TK_Resources WHERE ID = " + id));
+            Assert.Equal("1.1", Sql("SELECT RBS FROM TK_Resources WHERE ID = " + id));
+        }
     }
 }
