@@ -108,7 +108,7 @@ namespace Syncfusion.Windows.Controls.Scroll
 
 namespace Syncfusion.Windows.Controls.Grid
 {
-    public static class VisualExtensions
+    public static partial class VisualExtensions
     {
         /// <summary>The nearest visual ancestor of the given type, or null.</summary>
         public static T GetVisualParent<T>(this DependencyObject element) where T : DependencyObject
