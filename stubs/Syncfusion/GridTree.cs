@@ -233,7 +233,7 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridCellRendererBase
+    public partial class GridCellRendererBase
     {
     }
 
