@@ -206,16 +206,17 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
-        public void ProjectSetupWizardCreatesTheProjectWithTheChosenCatalog()
+        public void ProjectSetupWizardCreatesTheProjectWithABuiltInCatalog()
         {
             var messages = new Messages();
-            var wizard = new ProjectSetupWindowVM { UseListedCatalog = false, BrowsedCatalog = Catalog(), Message = messages };
+            var wizard = new ProjectSetupWindowVM { Message = messages };
+            wizard.SelectedCatalog = wizard.ListedCatalogs.Single(c => c.Name == "CSI-16");
 
             Assert.True(wizard.CreateProject());
 
             Assert.Equal(0, messages.Count);
             Assert.True(Takeoff.GetHasSetUp());
-            Assert.Equal("Wall", Sql("SELECT Name FROM TK_Items"));
+            Assert.Equal("Concrete", Sql("SELECT Name FROM TK_ItemGroups WHERE WBS = '3'"));
         }
 
         [Fact]
