@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.XMLExportImport;
 using Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
+using Autodesk.Pelvotor.TakeoffPlugin.VM;
 using Xunit;
 
 namespace Pelvotor.Tests
@@ -202,6 +203,37 @@ namespace Pelvotor.Tests
             var allData = File.ReadAllLines(file).SkipWhile(l => l != "[All data]").Skip(1).TakeWhile(l => !l.StartsWith("[")).ToList();
             var items = allData.Select(l => l.Split('\t')[4]).Where(n => n.StartsWith("Wall")).Distinct().ToList();
             Assert.Equal(new[] { "Wall (1)", "Wall (2)" }, items);
+        }
+
+        [Fact]
+        public void ProjectSetupWizardCreatesTheProjectWithABuiltInCatalog()
+        {
+            var messages = new Messages();
+            var wizard = new ProjectSetupWindowVM { Message = messages };
+            wizard.SelectedCatalog = wizard.ListedCatalogs.Single(c => c.Name == "CSI-16");
+
+            Assert.True(wizard.CreateProject());
+
+            Assert.Equal(0, messages.Count);
+            Assert.True(Takeoff.GetHasSetUp());
+            Assert.Equal("Concrete", Sql("SELECT Name FROM TK_ItemGroups WHERE WBS = '3'"));
+        }
+
+        [Fact]
+        public void MasterResourceEditorWritesTheEditWhenTheDialogIsAccepted()
+        {
+            Import(Catalog());
+            long id = (long)Sql("SELECT ID FROM TK_Resources WHERE Name = 'Formwork'");
+            var dialog = new ResourceEditorDialogVM(true);
+            dialog.ResourceEditorVM.NeedPendChangesToDb = true;
+            dialog.ResourceEditorVM.EntityId = id;
+
+            Assert.True(dialog.ResourceEditorVM.SetEntityProperty("Name", "Shuttering"));
+            Assert.Equal("Formwork", Sql("SELECT Name FROM TK_Resources WHERE ID = " + id));
+            dialog.OnDialogAccepted(null);
+
+            Assert.Equal("Shuttering", Sql("SELECT Name FROM TK_Resources WHERE ID = " + id));
+            Assert.Equal("1.1", Sql("SELECT RBS FROM TK_Resources WHERE ID = " + id));
         }
     }
 }
