@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+	using LcUResource = PelvoTor.clr.LcUResource;
 	/// <summary>
 	/// Interaction logic for CommentsPane.xaml
 	/// </summary>

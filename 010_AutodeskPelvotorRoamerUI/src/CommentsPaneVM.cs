@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.Roamer.Interop;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+	using LcOpSecurity = PelvoTor.clr.LcOpSecurity;
 	/// <summary>
 	/// View model for the comment list in the comments pane.
 	/// </summary>
@@ -84,7 +85,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
 					Date = comment.date.ToLocalTime(),
 					Author = comment.author,
 					CommentId = comment.id,
-					Status = CommentUtils.GetCommentStatusDisplayName(comment.status)
+					Status = CommentUtils.GetCommentStatusDisplayName((CommentStatus)comment.status)
 				});
 			}
 

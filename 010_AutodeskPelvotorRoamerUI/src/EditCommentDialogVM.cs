@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.Roamer.UI
 {
+	using LcUResource = PelvoTor.clr.LcUResource;
 	public class EditCommentDialogVM : BaseVM
 	{
 		public string DialogTitle { get; private set; }

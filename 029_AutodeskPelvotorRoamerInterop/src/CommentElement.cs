@@ -3,7 +3,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class CommentElement
+  public partial class CommentElement
   {
     public CommentElement()
     {

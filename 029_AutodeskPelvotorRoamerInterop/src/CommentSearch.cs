@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public bool is_quick_find;
   }
 
-  public class CommentSearchResult
+  public partial class CommentSearchResult
   {
     public string icon_resource_name;
     public string name;

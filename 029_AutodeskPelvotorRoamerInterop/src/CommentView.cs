@@ -3,7 +3,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
   /// <summary>
   /// Has no members beyond the default constructor.
   /// </summary>
-  public class CommentView
+  public partial class CommentView
   {
     public CommentView()
     {

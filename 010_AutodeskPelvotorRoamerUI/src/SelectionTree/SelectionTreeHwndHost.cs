@@ -5,6 +5,7 @@ using System.Windows.Interop;
 using System.Windows.Input;
 
 using Autodesk.Pelvotor.Gui.Interface.Native;
+using WindowsMessages = Autodesk.Pelvotor.Gui.ToolkitWrappers.WindowMessages;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionTree
 {

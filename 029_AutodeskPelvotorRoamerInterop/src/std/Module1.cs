@@ -1053,7 +1053,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
 namespace Autodesk.Pelvotor.Roamer.Interop
 {
-	public class CommentPlugins
+	public partial class CommentPlugins
 	{
 	}
 }

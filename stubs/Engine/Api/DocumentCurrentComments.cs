@@ -3,7 +3,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class DocumentCurrentComments
+    public partial class DocumentCurrentComments
     {
         public CommentCollection Value { get; private set; } = new CommentCollection();
         public string Owner { get; private set; }

@@ -4,7 +4,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class SelectionSource : NativeHandle
+    public partial class SelectionSource : NativeHandle
     {
         private readonly string m_text;
 

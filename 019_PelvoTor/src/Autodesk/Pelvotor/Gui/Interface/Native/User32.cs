@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Interface.Native
 {
-    public static class User32
+    public static partial class User32
     {
         public enum GetWindow_Cmd : uint
         {
