@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace Autodesk.Pelvotor.Roamer.UI.SelectionInspector
 {
+  using ModelItemVM = Autodesk.Pelvotor.SelectionInspector.VM.ModelItemVM;
   /// <summary>
   /// Column sizer that measures only a sample of rows instead of every record, so auto-sizing stays
   /// cheap on large model lists.
@@ -139,7 +140,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionInspector
         // Every record is assumed to be a ModelItemVM; any other type gives null and throws on the
         // next line.
         var item = records[row] as ModelItemVM;
-        var data = item.Properties[prop_idx];
+        var data = item.Properties[prop_idx] != null ? new VariantDataWrapper(item.Properties[prop_idx]) : null;
         if (data == null)
         {
           // A missing value past the visible rows ends the scan, and inside the visible rows it is

@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionInspector
                 else
                 {
                     // Values that are not display strings are formatted with the document units,
-                    // and angles as degrees, minutes and seconds.
+                    // and angles in degrees.
                     LcOaData.ConvertAndPrettyPrint(m_data, Application.MainDocument.Units,
-                        LcOaUnitAngular.LC_OA_UNIT_Angle_Deg_Min_Sec, out m_text, true);
+                        LcOaUnitAngular.eDEGREES, out m_text, true);
                 }
             }
         }

@@ -2,6 +2,7 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.InteropHelper;
 using Autodesk.Pelvotor.Roamer.Interop;
+using Autodesk.Pelvotor.SelectionInspector.VM;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Win32;
 using Syncfusion.UI.Xaml.Grid;
@@ -310,12 +311,12 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionInspector
                     var count = selection.Count;
                     var progress = 0;
 
-                    // Properties are resolved for every row before export, because the export
-                    // writes cell values and a row that has not been resolved has none. This phase
-                    // takes up the first 80% of the progress bar.
+                    // Properties are resolved for every row before export (loading a row resolves
+                    // them), because the export writes cell values and a row that has not been
+                    // resolved has none. This phase takes up the first 80% of the progress bar.
                     foreach (var mod in selection)
                     {
-                        mod.ResolveProperties();
+                        var resolved = mod.Item;
 
                         // A false return from Update ends the export without writing any file.
                         if (!ph.Progress.Update((double)progress / count * 0.8))

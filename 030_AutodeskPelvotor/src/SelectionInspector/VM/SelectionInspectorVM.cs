@@ -18,6 +18,12 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.SelectionInspector.VM
 {
+    using LcRmSelectionInspector = Autodesk.Pelvotor.Roamer.Interop.LcRmSelectionInspector;
+    using LcRmSelectionInspectorItem = Autodesk.Pelvotor.Roamer.Interop.LcRmSelectionInspectorItem;
+    using LcUOption = PelvoTor.clr.LcUOption;
+    using LcUOptionSet = PelvoTor.clr.LcUOptionSet;
+    using LcOpRegistry = PelvoTor.clr.LcOpRegistry;
+    using LcUOptionLock = PelvoTor.clr.LcUOptionLock;
     /// <summary>
 	/// Wrapper around SelectionInspector
 	/// </summary>
@@ -64,6 +70,36 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
         {
             get { return m_variant_data_columns; }
         }
+
+        /// <summary>
+        /// The property columns of the inspector's grid (010's view): the view puts its item columns
+        /// first, then RebuildVariantDataColumns appends one per property, bound as VariantDataColumns.
+        /// </summary>
+        public Syncfusion.UI.Xaml.Grid.Columns Columns { get; } = new Syncfusion.UI.Xaml.Grid.Columns();
+
+        /// <summary>
+        /// Copy command for the grid's context menu.
+        /// </summary>
+        public DelegateCommand<object> CopyCommand
+        {
+            get
+            {
+                if (m_copy_command == null)
+                {
+                    m_copy_command = new DelegateCommand<object>(o =>
+                    {
+                        Syncfusion.UI.Xaml.Grid.SfDataGrid grid = (o as Syncfusion.UI.Xaml.Grid.GridRecordContextMenuInfo)?.DataGrid;
+                        if (grid == null)
+                            return;
+
+                        grid.GridCopyPaste.Copy();
+                    });
+                }
+                return m_copy_command;
+            }
+        }
+
+        DelegateCommand<object> m_copy_command;
 
         /// <summary>
         /// While this is false, change events only mark the view as stale and the work is deferred
@@ -248,7 +284,7 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
         /// The native collection must be rebuilt before the virtual collection is cleared, since
         /// items are then loaded lazily again through GetAtIndex.
         /// </summary>
-        void RebuildCurrentSelection()
+        public void RebuildCurrentSelection()
         {
             var state = Application.MainDocument.State;
             var instance = LcRmSelectionInspector.GetInstance(state);
@@ -270,7 +306,7 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
         /// m_variant_data_columns and m_quick_properties are filled side by side so that column i
         /// binds Properties[i] and reads definition i.
         /// </summary>
-        void RebuildVariantDataColumns()
+        public void RebuildVariantDataColumns()
         {
             m_variant_data_columns.Clear();
             m_quick_properties.Clear();
@@ -312,6 +348,14 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
 
             VariantDataColumn col = new VariantDataColumn( header, path);
             m_variant_data_columns.Add( col );
+            Columns.Add( new Syncfusion.UI.Xaml.Grid.GridTextColumn
+            {
+                HeaderText = header,
+                MappingName = path,
+                AllowBlankFilters = true,
+                UseBindingValue = true,
+                FilterBehavior = Syncfusion.Data.FilterBehavior.StringTyped,
+            } );
             m_quick_properties.Add( new PropertyDef( categoryName, propertyName ) );
         }
 
@@ -373,7 +417,7 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
 
         void Options_CommandExecute( object obj )
         {
-            var option_dialog = OptionsEditorDlg.CreateDlg( "interface.smart_tags.definitions", null, EditFlags.DefaultFlags, OdViewDll.Bridge.DoKernelUpdate, null );
+            var option_dialog = OptionsEditorDlg.CreateDlg( "interface.smart_tags.definitions", null, EditFlags.eNONE, OdViewDll.Bridge.DoKernelUpdate, null );
             if (option_dialog.ShowModal() == NWDialogResult.OK)
             {
                 LcOpRegistry.SaveGlobalOptions();
