@@ -214,13 +214,8 @@ internal unsafe partial class Module1
 
     internal static LcUWeakReferenceHandle* ajt(LcUWeakReferenceTarget* target) { return null; }
 
-    // The inspector's collection is made from the selection, which is empty here.
-    internal static bool beg(LcRmSelectionInspectorItem* item) { return false; }
-    internal static LcOaPathLinkHandle* bef(LcRmSelectionInspectorItem* item) { return null; }
+    // The inspector's collection (bdx, bdy, bdw, bef, beg): Module1.u4.cs.
     internal static LcOaModelItem* azn(LcOaPathLinkHandle* path) { return (LcOaModelItem*)path; }
-    internal static LcRmSelectionInspectorItem* bdy(LcRmSelectionInspector* inspector, int index) { return null; }
-    internal static void bdx(LcRmSelectionInspector* inspector) { }
-    internal static void bdw(LcRmSelectionInspector* inspector) { }
 
     // ---- Track-back, section picks, framework interface --------------------------------------
 

@@ -74,8 +74,27 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
         /// <summary>
         /// The property columns of the inspector's grid (010's view): the view puts its item columns
         /// first, then RebuildVariantDataColumns appends one per property, bound as VariantDataColumns.
+        /// Made when the view first asks (kept untyped, so the view model loads where WPF does not).
         /// </summary>
-        public Syncfusion.UI.Xaml.Grid.Columns Columns { get; } = new Syncfusion.UI.Xaml.Grid.Columns();
+        public Syncfusion.UI.Xaml.Grid.Columns Columns
+        {
+            get { return (Syncfusion.UI.Xaml.Grid.Columns)(m_columns ?? (m_columns = new Syncfusion.UI.Xaml.Grid.Columns())); }
+        }
+
+        object m_columns;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void AddGridColumn( string header, string path )
+        {
+            Columns.Add( new Syncfusion.UI.Xaml.Grid.GridTextColumn
+            {
+                HeaderText = header,
+                MappingName = path,
+                AllowBlankFilters = true,
+                UseBindingValue = true,
+                FilterBehavior = Syncfusion.Data.FilterBehavior.StringTyped,
+            } );
+        }
 
         /// <summary>
         /// Copy command for the grid's context menu.
@@ -348,14 +367,10 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
 
             VariantDataColumn col = new VariantDataColumn( header, path);
             m_variant_data_columns.Add( col );
-            Columns.Add( new Syncfusion.UI.Xaml.Grid.GridTextColumn
+            if ( m_columns != null )
             {
-                HeaderText = header,
-                MappingName = path,
-                AllowBlankFilters = true,
-                UseBindingValue = true,
-                FilterBehavior = Syncfusion.Data.FilterBehavior.StringTyped,
-            } );
+                AddGridColumn( header, path );
+            }
             m_quick_properties.Add( new PropertyDef( categoryName, propertyName ) );
         }
 
