@@ -19,3 +19,49 @@ namespace Autodesk.Pelvotor.Api
         }
     }
 }
+
+namespace Autodesk.Pelvotor.Api
+{
+    // The document's sheets as the multi-sheet search works on them (see SheetInfo.u4.cs): which are
+    // converted, their information properties, and showing a matching item in another sheet.
+    public partial class Document
+    {
+        private readonly System.Collections.Generic.HashSet<string> m_converted_sheets = new System.Collections.Generic.HashSet<string>();
+        private readonly System.Collections.Generic.Dictionary<string, InfoPropertyCategoryCollection> m_sheet_properties =
+            new System.Collections.Generic.Dictionary<string, InfoPropertyCategoryCollection>();
+
+        internal bool IsSheetConverted(string sheetId)
+        {
+            return sheetId != null && (sheetId == DocumentInfo.CurrentSheetId || m_converted_sheets.Contains(sheetId));
+        }
+
+        internal InfoPropertyCategoryCollection SheetPropertyCategories(string sheetId)
+        {
+            InfoPropertyCategoryCollection categories;
+            if (!m_sheet_properties.TryGetValue(sheetId ?? string.Empty, out categories))
+                m_sheet_properties[sheetId ?? string.Empty] = categories = new InfoPropertyCategoryCollection();
+            return categories;
+        }
+
+        /// <summary>Converts the sheet for searching; false when the document has no such sheet.</summary>
+        public bool TryConvertSheet(string sheetId)
+        {
+            if (DocumentInfo.IndexOfSheetId(sheetId) < 0)
+                return false;
+            m_converted_sheets.Add(sheetId);
+            return true;
+        }
+
+        /// <summary>Makes the sheet current and selects its items that match the item; false when there is no such sheet.</summary>
+        public bool ShowMatchingItemInSheet(string sheetId, ModelItem item)
+        {
+            int index = DocumentInfo.IndexOfSheetId(sheetId);
+            if (index < 0)
+                return false;
+            var sheet = (SheetInfo)DocumentInfo.Children[index];
+            TrySetActiveSheet(sheetId);
+            CurrentSelection.CopyFrom(System.Linq.Enumerable.ToList(sheet.MatchingItems(this, item)));
+            return true;
+        }
+    }
+}

@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 {
     public static class LcOpStdSelectionTreeInterface
     {
-        public static LcOpSelectionTreeInterfaceIcon GetIconForPath(PelvoTor.clr.LcOwDocument state, ModelItem item)
+        public static LcOpSelectionTreeInterfaceIcon GetIconForPath(PelvoTor.clr.LcOpState state, ModelItem item)
         {
             return default(LcOpSelectionTreeInterfaceIcon);
         }

@@ -15,6 +15,9 @@ namespace Autodesk.Pelvotor.Api
         // The clash tests' names for an edit of an item's values (and of its contents).
         ItemPropertyChanged,
         ItemAndContentsChanged,
+        // A model appended to the document, and the document's models reloaded (the multi-sheet search, 030).
+        Imported,
+        Reloaded,
 
         // The render plug-in's names for the same changes.
         Added = Insert,
@@ -24,6 +27,8 @@ namespace Autodesk.Pelvotor.Api
         // The clash tests' names for the same changes.
         Deleted = Remove,
         Altered = ItemPropertyChanged,
-        ChildrenChanged = ItemAndContentsChanged
+        ChildrenChanged = ItemAndContentsChanged,
+        // The multi-sheet search's name for an edit (030).
+        Edited = Edit
     }
 }

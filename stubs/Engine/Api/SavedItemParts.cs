@@ -10,6 +10,8 @@ namespace Autodesk.Pelvotor.Api
         DisplayName = 1,
         Comments = 2,
         ApiObject = 4,
-        All = 7
+        All = 7,
+        // An edit of the items' property values (the multi-sheet search, 030).
+        PropertyValues = 8
     }
 }

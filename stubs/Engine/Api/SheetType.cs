@@ -22,6 +22,9 @@ namespace Autodesk.Pelvotor.Api
         // The 3D model sheet under the names Roamer.UI (010) gives it.
         Is3D = StandardView,
         Model = StandardView,
-        Model3D = StandardView
+        Model3D = StandardView,
+        // The multi-sheet search's names (030).
+        SheetType2D = Sheet2D,
+        SheetType3D = StandardView
     }
 }

@@ -15,6 +15,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.MultiSheetSearch.VM
 {
+    using LcOpState = PelvoTor.clr.LcOpState;
     /// <summary>
     /// View model for the multi-sheet search pane. It lists the sheets whose converted data contain
     /// the single selected model item and keeps unconverted sheets aside so they can be prepared on
