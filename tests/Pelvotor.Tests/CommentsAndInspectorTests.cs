@@ -115,8 +115,6 @@ namespace Pelvotor.Tests
         [Fact]
         public void SelectionInspectorListsTheSelectedItemsWithTheirColumnValues()
         {
-            // The engine's set of inspector column definitions, here with none defined.
-            PelvoTor.clr.LcUOption.DefineSet("interface.smart_tags.definitions", new PelvoTor.clr.LcUExOptionSet());
             Document document = Application.MainDocument;
             var wall = new ModelItem("Wall");
             var node = new PropertyCategory("LcOaNode", "Item");
