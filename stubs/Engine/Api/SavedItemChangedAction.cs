@@ -15,6 +15,9 @@ namespace Autodesk.Pelvotor.Api
         // The clash tests' names for an edit of an item's values (and of its contents).
         ItemPropertyChanged,
         ItemAndContentsChanged,
+        // A model appended to the document, and the document's models reloaded (the multi-sheet search, 030).
+        Imported,
+        Reloaded,
 
         // The render plug-in's names for the same changes.
         Added = Insert,
@@ -26,6 +29,7 @@ namespace Autodesk.Pelvotor.Api
         Altered = ItemPropertyChanged,
         ChildrenChanged = ItemAndContentsChanged,
         // Roamer.UI's (010) name for an edit of an item in place (its name, its comments).
+        // The multi-sheet search (030) reads it too.
         Edited = EditInPlace
     }
 }

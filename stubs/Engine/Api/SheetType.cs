@@ -24,6 +24,9 @@ namespace Autodesk.Pelvotor.Api
         Model = StandardView,
         Model3D = StandardView,
         // The 2D sheet under the name the view commands give it.
-        Drawing = Sheet2D
+        Drawing = Sheet2D,
+        // The multi-sheet search's names (030).
+        SheetType2D = Sheet2D,
+        SheetType3D = StandardView
     }
 }
