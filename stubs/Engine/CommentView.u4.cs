@@ -28,6 +28,11 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             document.CurrentComments.ChangeSource(ownerId, item.Comments, index ?? -1);
         }
 
+        public static string GetCurrentCommentsOwner(Document document)
+        {
+            return document.CurrentComments.Owner;
+        }
+
         public static void ClearCurrentComments(Document document)
         {
             document.CurrentComments.IconResourceName = null;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Roamer;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Autodesk.Pelvotor.Roamer.UI;
@@ -113,6 +114,34 @@ namespace Pelvotor.Tests
             finally
             {
                 Application.FileInteractiveResolving -= dialog;
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // The File menu's Exit reaches FileCommands through the main window's command system and closes
+        // the window.
+        [Fact]
+        public void ExitCommandReachesFileCommandsAndClosesTheMainWindow()
+        {
+            const string id = "RoamerGUI_APP_EXIT";
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-file-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            MainWindow window = null;
+            try
+            {
+                MainWindow.StartUp();
+                window = new MainWindow();
+                window.Show();
+                Assert.Equal("FileCommands", ((BaseCommand)CommandManager.FindCommand(id)).ExecuteHandler.Target.GetType().Name);
+                Assert.True(CommandManager.OnExecuteCommand(id));
+                Assert.True(window.IsDisposed);
+            }
+            finally
+            {
+                if (window != null && !window.IsDisposed)
+                    window.Close();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
                 Directory.Delete(dir, true);
             }
         }

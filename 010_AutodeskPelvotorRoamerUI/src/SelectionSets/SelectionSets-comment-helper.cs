@@ -43,36 +43,26 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
             CommentSearchParams param = new CommentSearchParams();
             param.is_quick_find = false;
 
-#if ROAMER_UI_U4 // CommentView's current comments (u4, comments) are not in this branch
             CommentView.SetCurrentComments(Application.MainDocument, OwnerID, item, LcOpSavedItem.GetIconResourceName(item), null);
-#endif
         }
 
         public void SetCurrentItem(SavedItem item, int index)
         {
             m_cached_copy = item.CreateCopy();
             
-#if ROAMER_UI_U4 // CommentView's current comments (u4, comments) are not in this branch
             CommentView.SetCurrentComments(Application.MainDocument, OwnerID, item, LcOpSavedItem.GetIconResourceName(item), index);
-#endif
         }
 
         public void ClearCurrentItem()
         {
             // With no baseline, later comment changes raise nothing.
             m_cached_copy = null;
-#if ROAMER_UI_U4 // CommentView's current comments (u4, comments) are not in this branch
             CommentView.ClearCurrentComments(Application.MainDocument);
-#endif
         }
 
         public bool IsCurrentOwner
         {
-#if ROAMER_UI_U4 // CommentView's current comments (u4, comments) are not in this branch
             get { return CommentView.GetCurrentCommentsOwner(Application.MainDocument) == OwnerID; }
-#else
-            get { return false; }
-#endif
         }
 
         public string OwnerID { get; private set; }

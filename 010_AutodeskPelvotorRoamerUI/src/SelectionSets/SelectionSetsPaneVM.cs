@@ -799,9 +799,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
                 // The item is captured before the modal dialog, because m_current_comment_item can
                 // change while the dialog is open.
                 SavedItemRep<SetsItemVM> update = m_current_comment_item ; // In case there is an update during the edit
-#if ROAMER_UI_U4 // CommentUtils (u4, comments) is not in this branch
                 CommentUtils.DisplayAddCommentDialog ();
-#endif
                 update.TriggerSavedItemChanged ();
 
                 UpdateFromCurrentSelection();

@@ -342,9 +342,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints {
 			}
 
 			//Launch the dialog
-#if ROAMER_UI_U4 // CommentUtils comes into the build with helper u4's part (010 comments); the lead drops this fence at merge
 			CommentUtils.DisplayAddCommentDialog();
-#endif
 
 			//Need to recolor, because of SetCurrentForComments
 			item.TriggerSavedItemChanged();

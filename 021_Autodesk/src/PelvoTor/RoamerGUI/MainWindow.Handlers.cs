@@ -17,9 +17,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// <summary>The newer command handlers, added as the older window adds its own.</summary>
         private void AddRoamerCommandHandlers()
         {
-#if ROAMER_UI // 010's screens, which these handlers open, are not in the build yet
             AddCommandHandler(new FileCommands(this));
-#endif
             AddCommandHandler(new ViewCommands(this));
             AddCommandHandler(new EditCommands(this));
             AddCommandHandler(new ToolCommands(this));
@@ -89,6 +87,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             CivilAlignmentPanelHolder.Instance.CreateDockWindow(this);
             SectionPlaneSettingsDockWindow.Instance.CreateDockWindow(this);
             PropertiesPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.ViewpointsPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.SelectionSetsPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.FindItemsPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.CommentsPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.FindCommentsPanelHolder.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.SelectionInspectorPane.Instance.CreateDockWindow(this);
+            Autodesk.Pelvotor.Roamer.UI.BasicUI.Initialise();
+            var xref = new Autodesk.Pelvotor.Roamer.UI.ResolveXrefDialogState();
+            Autodesk.Pelvotor.Api.Application.FileInteractiveResolving += (s, e) => { if (!e.Handled) Autodesk.Pelvotor.Roamer.UI.ResolveXrefDialog.ResolveInteractive(xref, e); };
 
             new NWRibbonControl();
             m_qat_bar = new NWQATBar();

@@ -236,7 +236,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     #region Find Comments Pane
 
-#if ROAMER_UI_U4 // the find comments pane and its panel holder come with u4 (comments)
     public void RoamerGUI_OM_FIND_BAR_OnExecute(ToggleCommand command)
     {
       if(command.Toggles)
@@ -258,7 +257,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     }
 
 
-#endif
     public void RoamerGUI_QUICK_FIND_TEXT_OnExecute(StringCommand cmd, StringCommandEventArgs e)
     {
       // The typed text is stored before searching because QuickFindNext reads CurrentSearchString;
@@ -277,7 +275,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         command.Value = Bridge.CurrentSearchString;
     }
 
-#if ROAMER_UI_U4 // the find comments pane and its panel holder come with u4 (comments)
     public void RoamerGUI_QUICK_FIND_COMMENTS_OnExecute(StringCommand cmd, StringCommandEventArgs e)
     {
       // Just pass along the request, and populate the comments sidebar
@@ -300,7 +297,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       command.Enabled = !Application.MainDocument.IsClear;
     }
 
-#endif
     #endregion
 
 

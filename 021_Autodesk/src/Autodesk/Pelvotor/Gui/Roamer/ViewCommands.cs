@@ -136,7 +136,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// When the command is not a toggle (for example, invoked to show the panel), the panel is
         /// forced on and brought to front instead of being flipped.
         /// </summary>
-#if ROAMER_UI_U4 // the comments panel holder comes into the build with helper u4's part (010 comments); the lead drops this fence at merge
         public void RoamerGUI_OM_MESSAGE_BOARD_OnExecute( ToggleCommand command )
         {
             if (command.Toggles)
@@ -160,7 +159,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             command.On = CommentsPanelHolder.Instance.Enabled;
         }
 
-#endif
     #endregion
 
         #region Attributes bar
@@ -195,7 +193,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         #endregion
 
     #region SelectionInspector
-#if ROAMER_UI_U4 // the selection inspector pane comes into the build with helper u4's part (030); the lead drops this fence at merge
         public void RoamerGUI_SelectionInspector_OnExecute( ToggleCommand command )
         {
             SelectionInspectorPane.Instance.Enabled = !SelectionInspectorPane.Instance.Enabled;
@@ -206,7 +203,6 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             command.On = SelectionInspectorPane.Instance.Enabled;
         }
-#endif
     #endregion
 
         #region PropSet
