@@ -285,9 +285,9 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			m_player.Targets.Add(this);
 			m_target_handler = new AnimTargetHandler(m_state, Application.MainDocument.State);
 			GizmoUtils.InitTargetHandlers(m_target_handler,
-				LcOpKernelToolGizmoType.eROTATE_GIZMO,
-				LcOpKernelToolGizmoType.eSCALE_GIZMO,
-				LcOpKernelToolGizmoType.eTRANSLATION_GIZMO);
+				LcOpKernelToolGizmoType.eANIMATOR_GIZMO_ROTATE,
+				LcOpKernelToolGizmoType.eANIMATOR_GIZMO_SCALE,
+				LcOpKernelToolGizmoType.eANIMATOR_GIZMO_TRANSLATE);
 			m_state.TargetHandler = m_target_handler;
 
 			// We should have everything set up for our object.  Set up the layout.
@@ -299,10 +299,10 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			AddControl(m_toolbar);
 			{
 				IControlLayoutItem m = top_layout.AddControl(m_toolbar);
-				m.CellProperties = new CellProperties(0,0, NWDirection.eNorth);
+				m.CellProperties = new CellProperties(0,0, NWDirection.Horizontal);
 			}
 			ISplitLayout anim_layout = top_layout.AddSplitPanel(NWOrientation.eHorizontal, SplitPane.ePane1, false);
-			anim_layout.CellProperties = new CellProperties(0,1, NWDirection.eSouth);
+			anim_layout.CellProperties = new CellProperties(0,1, NWDirection.Both);
 			IControlLayout anim_scroll_pane = anim_layout.Pane1.AddScrollPanel();
 			anim_scroll_pane.LayoutProperties.Dock = DockPosition.Fill;
 			m_anim_grid = new AnimatorGrid(m_state);
@@ -602,8 +602,8 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			// with in the constructor.
 			if (m_target_handler != null)
 			{
-				GizmoUtils.TermTargetHandlers(m_target_handler, LcOpKernelToolGizmoType.eROTATE_GIZMO, LcOpKernelToolGizmoType.eSCALE_GIZMO,
-					LcOpKernelToolGizmoType.eTRANSLATION_GIZMO);
+				GizmoUtils.TermTargetHandlers(m_target_handler, LcOpKernelToolGizmoType.eANIMATOR_GIZMO_ROTATE, LcOpKernelToolGizmoType.eANIMATOR_GIZMO_SCALE,
+					LcOpKernelToolGizmoType.eANIMATOR_GIZMO_TRANSLATE);
 				m_target_handler.Dispose();
 			}
 

@@ -46,14 +46,14 @@ using System.Collections.Generic;
       m_player.Targets.Add(this);
 
       // base edit stuff
-      for (int i = 0; i != (int)eButtons.eEND; ++i) {
+      for (int i = 0; i != (int)eButtons.NUM_BUTTONS; ++i) {
         eButtons b = (eButtons)i;
         LogCommandButton lb = Button(b);
         // Relies on EditModeNames being indexed in the same order as eButtons up to eEND.
         lb.SetCommand("pelvotor.animator.plugin.Animator_" + EditState.EditModeNames[i] + "Mode");
       }
-      Button(eButtons.eTAKE).SetCommand(AnimatorPane.CommandPrefix + "Animator_TakeKeyframe");
-      Button(eButtons.eSNAP).SetCommand(AnimatorPane.CommandPrefix + "Animator_ToggleSnap");
+      Button(eButtons.BUTTON_KEYFRAME).SetCommand(AnimatorPane.CommandPrefix + "Animator_TakeKeyframe");
+      Button(eButtons.BUTTON_SNAP).SetCommand(AnimatorPane.CommandPrefix + "Animator_ToggleSnap");
 
       l.AddSpacer();
       m_scene_combo.DefaultText = Application.Resources.GetStringSafe("Animator_NoScene");
@@ -93,7 +93,7 @@ using System.Collections.Generic;
         command.On = unusedOutbool;
       });
 
-      ConnectButtonClick(TransportControls.eButton.ePLAYBACK, delegate(LcOpAnimationControllerBase an_player) {
+      ConnectButtonClick(TransportControls.eButton.ePLAY_BACKWARDS, delegate(LcOpAnimationControllerBase an_player) {
         an_player.OnReversePlay();
       }, "RoamerGUI_OM_ANIM_REVERSE_PLAY", "Animator_PlayBack", delegate(ToggleCommand command, LcOpAnimationControllerBase an_player) {
         bool unusedOutbool = false;
@@ -101,28 +101,28 @@ using System.Collections.Generic;
         command.On = unusedOutbool;
       });
 
-      ConnectButtonClick(TransportControls.eButton.eWINDTOSTART, delegate(LcOpAnimationControllerBase an_player) {
+      ConnectButtonClick(TransportControls.eButton.eTO_START, delegate(LcOpAnimationControllerBase an_player) {
         an_player.OnWindToStart();
       }, "RoamerGUI_OM_ANIM_REWIND", "Animator_ToStart", delegate(ToggleCommand command, LcOpAnimationControllerBase an_player) {
         command.Enabled = an_player.OnUpdateWindToStart();
         command.On = false;
       });
 
-      ConnectButtonClick(TransportControls.eButton.eWINDTOEND, delegate(LcOpAnimationControllerBase an_player) {
+      ConnectButtonClick(TransportControls.eButton.eTO_END, delegate(LcOpAnimationControllerBase an_player) {
         an_player.OnWindToEnd();
       }, "RoamerGUI_OM_ANIM_FFORWARD", "Animator_ToEnd", delegate(ToggleCommand command, LcOpAnimationControllerBase an_player) {
         command.Enabled = an_player.OnUpdateWindToEnd();
         command.On = false;
       });
 
-      ConnectButtonClick(TransportControls.eButton.eSTEPBACK, delegate(LcOpAnimationControllerBase an_player) {
+      ConnectButtonClick(TransportControls.eButton.eBACK, delegate(LcOpAnimationControllerBase an_player) {
         an_player.OnStepBack();
       }, "RoamerGUI_OM_ANIM_STEP_BACK", "Animator_Back", delegate(ToggleCommand command, LcOpAnimationControllerBase an_player) {
         command.Enabled = an_player.OnUpdateStepBack();
         command.On = false;
       });
 
-      ConnectButtonClick(TransportControls.eButton.eSTEPFORWARD, delegate(LcOpAnimationControllerBase an_player) {
+      ConnectButtonClick(TransportControls.eButton.eFORWARD, delegate(LcOpAnimationControllerBase an_player) {
         an_player.OnStepForward();
       }, "RoamerGUI_OM_ANIM_STEP_FORWARD", "Animator_Forwards", delegate(ToggleCommand command, LcOpAnimationControllerBase an_player) {
         command.Enabled = an_player.OnUpdateStepForward();
@@ -172,7 +172,7 @@ using System.Collections.Generic;
       player.OnUpdatePlay(ref flag);
       fwd.Checked = flag;
 
-      LogCheckBox back = m_transport_controls[TransportControls.eButton.ePLAYBACK];
+      LogCheckBox back = m_transport_controls[TransportControls.eButton.ePLAY_BACKWARDS];
       bool flag2 = false;
       player.OnUpdateReversePlay(ref flag2);
       back.Checked = flag2;

@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.Animator
     /// Tree node for the animation picker. Only scenes, viewpoint animations and folders that end
     /// in at least one of them are shown, so empty branches never appear.
     /// </summary>
-    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Roamer.SavedItemTreeIterator
     {
         public AnimationsTreeIterator(Api.SavedItem savedItem)
           : base(savedItem)
@@ -169,7 +169,7 @@ namespace Autodesk.Pelvotor.Animator
     /// Invisible root of the picker tree. Its children are the animations root, then the saved
     /// views root, each only when present and non-empty.
     /// </summary>
-    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Roamer.SavedItemTreeIterator
     {
         public AnimationsTreeIteratorRoot() : base(null)
         {

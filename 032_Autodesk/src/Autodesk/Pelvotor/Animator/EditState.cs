@@ -173,23 +173,23 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
         private void Toolbar_EditModeChanged(ComponentEditToolbar.eButtons button)
         {
             eEditMode new_mode = eEditMode.eNONE;
-            if (button == ComponentEditToolbar.eButtons.eGIZMO_TRANSLATE)
+            if (button == ComponentEditToolbar.eButtons.BUTTON_TRANSLATE)
             {
                 new_mode = eEditMode.eTRANSLATE;
             }
-            else if (button == ComponentEditToolbar.eButtons.eGIZMO_ROTATE)
+            else if (button == ComponentEditToolbar.eButtons.BUTTON_ROTATE)
             {
                 new_mode = eEditMode.eROTATE;
             }
-            else if (button == ComponentEditToolbar.eButtons.eGIZMO_SCALE)
+            else if (button == ComponentEditToolbar.eButtons.BUTTON_SCALE)
             {
                 new_mode = eEditMode.eSCALE;
             }
-            else if (button == ComponentEditToolbar.eButtons.eEDIT_COLOR)
+            else if (button == ComponentEditToolbar.eButtons.BUTTON_COLOR)
             {
                 new_mode = eEditMode.eCOLOR;
             }
-            else if (button == ComponentEditToolbar.eButtons.eEDIT_TRANSPARENCY)
+            else if (button == ComponentEditToolbar.eButtons.BUTTON_TRANSPARENCY)
             {
                 new_mode = eEditMode.eTRANSPARENCY;
             }
@@ -368,7 +368,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 {
                     String frame_class = LcKeyFrame != null ? LcKeyFrame.GetType().Name : "(null)";
                     String fail_msg = "Failed to add keyframe " + frame_class + " to " + anim.GetType();
-                    LcUError.PostWideString(LcUSysErrorSeverity.eDBG_ERROR, fail_msg);
+                    LcUError.PostWideString(LcUSysErrorSeverity.eERROR, fail_msg);
                     return;
                 }
             }
@@ -492,9 +492,9 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 LcOwDocument doc = Autodesk.Pelvotor.Api.Application.MainDocument.State;
                 LcOpKernelToolGizmoType type = doc.GetGizmoType();
 
-                if (type != LcOpKernelToolGizmoType.eTRANSLATION 
-                    && type != LcOpKernelToolGizmoType.eROTATION 
-                    && type != LcOpKernelToolGizmoType.eSCALE)
+                if (type != LcOpKernelToolGizmoType.eANIMATOR_GIZMO_TRANSLATE 
+                    && type != LcOpKernelToolGizmoType.eANIMATOR_GIZMO_ROTATE 
+                    && type != LcOpKernelToolGizmoType.eANIMATOR_GIZMO_SCALE)
                 {
                     m_edit_mode = eEditMode.eNONE;
                     m_changed_flag |= eFlag.eEDIT_MODE;
@@ -502,7 +502,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 else
                 {
                     // check that we're still in the correct mode
-                    eEditMode gizmo_mode = (eEditMode)((int)type - (int)LcOpKernelToolGizmoType.eTRANSLATION);
+                    eEditMode gizmo_mode = (eEditMode)((int)type - (int)LcOpKernelToolGizmoType.eANIMATOR_GIZMO_TRANSLATE);
                     if (gizmo_mode != m_edit_mode)
                     {
                         m_edit_mode = gizmo_mode;
@@ -546,7 +546,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             set
             {
                 LcOwDocument doc = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-                LcOpKernelToolGizmoType type = LcOpKernelToolGizmoType.eNONE;
+                LcOpKernelToolGizmoType type = LcOpKernelToolGizmoType.eGIZMO_NONE;
 
                 // Entering a gizmo mode sets the document gizmo. Leaving one for a non-gizmo mode
                 // clears it. Switching between two non-gizmo modes leaves the document gizmo as it
@@ -556,13 +556,13 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                     switch (value)
                     {
                         case eEditMode.eTRANSLATE:
-                            type = LcOpKernelToolGizmoType.eTRANSLATION;
+                            type = LcOpKernelToolGizmoType.eANIMATOR_GIZMO_TRANSLATE;
                             break;
                         case eEditMode.eROTATE:
-                            type = LcOpKernelToolGizmoType.eROTATION;
+                            type = LcOpKernelToolGizmoType.eANIMATOR_GIZMO_ROTATE;
                             break;
                         case eEditMode.eSCALE:
-                            type = LcOpKernelToolGizmoType.eSCALE;
+                            type = LcOpKernelToolGizmoType.eANIMATOR_GIZMO_SCALE;
                             break;
                         default:
                             // This branch cannot be reached, because IsGizmoState admits only the
@@ -573,7 +573,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 }
                 else if (IsGizmoState(m_edit_mode))
                 {
-                    doc.SetGizmoType(LcOpKernelToolGizmoType.eNONE);
+                    doc.SetGizmoType(LcOpKernelToolGizmoType.eGIZMO_NONE);
                 }
 
                 m_edit_mode = value;
@@ -590,7 +590,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 m_snap = value;
                 // Snapping is applied only to the rotation gizmo. If that gizmo does not exist
                 // yet, only the flag is stored.
-                LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eROTATION);
+                LcOpGizmo gizmo = GizmoUtils.GetGizmo(LcOpKernelToolGizmoType.eANIMATOR_GIZMO_ROTATE);
                 if (gizmo != null)
                     gizmo.EnableSnapping(value);
             }
@@ -947,7 +947,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                     if (name.IndexOf("LcAn") == 0)
                         name = name.Remove(0, 4);
 
-                    LcUError.PostWideString(LcUSysErrorSeverity.eDBG_ERROR, name + " - shouldn't have untranslated names");
+                    LcUError.PostWideString(LcUSysErrorSeverity.eERROR, name + " - shouldn't have untranslated names");
                 }
 
                 group.DisplayName = name;
@@ -1397,19 +1397,19 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 CommandCanExecuteHandler enableadd =
                     delegate(ToggleCommand command)
                     {
-                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eANIM);
+                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN);
                     };
 
                 CommandCanExecuteHandler enableadddolly =
                     delegate(ToggleCommand command)
                     {
-                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eANIM) && GetViewpointAnim() != null;
+                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN) && GetViewpointAnim() != null;
                     };
 
                 CommandCanExecuteHandler enableaddclip =
                     delegate(ToggleCommand command)
                     {
-                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eANIM_CLIP);
+                        command.Enabled = CanAddType(LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN);
                     };
 
 
@@ -1660,7 +1660,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             LcAnAnimationGroup item = root.Get(path) as LcAnAnimationGroup;
             if (item == null)
             {
-                LcUError.PostWideString(LcUSysErrorSeverity.eDBG_ERROR, "Couldn't dereference item: " + path.ToString());
+                LcUError.PostWideString(LcUSysErrorSeverity.eERROR, "Couldn't dereference item: " + path.ToString());
             }
             return item;
         }
@@ -1739,9 +1739,9 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             if (scene == null)
                 return false;
 
-            if (type == LcOpSavedItemTypesType.eANIM_CLIP && !scene.CanAddClipAnim())
+            if (type == LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
                 return false;
-            if (type == LcOpSavedItemTypesType.eANIM &&
+            if (type == LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN &&
                 !scene.CanAddCameraAnim())
                 return false;
 
@@ -1964,10 +1964,10 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             if (LcOpGroupItem.CanAddType(selection, type))
             {
                 // The scene is only dereferenced when the selection accepts the type.
-                if (type == (int)LcOpSavedItemTypesType.eANIM_CLIP && !scene.CanAddClipAnim())
+                if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
                     return false;
 
-                if (type == (int)LcOpSavedItemTypesType.eANIM && !scene.CanAddCameraAnim())
+                if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN && !scene.CanAddCameraAnim())
                     return false;
 
                 // allowable to add to current selection

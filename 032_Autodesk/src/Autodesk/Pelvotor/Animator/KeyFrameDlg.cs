@@ -50,9 +50,9 @@ using Autodesk.Pelvotor.Gui.Setup;
 			m_time_label.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("GenericGUI_Bar_Time");
 			m_time_units.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("GenericGUI_Seconds");
 
-			AddGridCell(m_time_label, new CellProperties(0, 0, 1, 1, AlignH.Right, AlignV.Centre, NWDirection.Left));
-			AddGridCell(m_time, new CellProperties(3, 0, 1, 1, AlignH.Centre, AlignV.Centre, NWDirection.Right));
-			AddGridCell(m_time_units, new CellProperties(4, 0, 4, 1, AlignH.Left, AlignV.Centre, NWDirection.Left));
+			AddGridCell(m_time_label, new CellProperties(0, 0, 1, 1, AlignH.Right, AlignV.Centre, NWDirection.Both));
+			AddGridCell(m_time, new CellProperties(3, 0, 1, 1, AlignH.Centre, AlignV.Centre, NWDirection.Horizontal));
+			AddGridCell(m_time_units, new CellProperties(4, 0, 4, 1, AlignH.Left, AlignV.Centre, NWDirection.Both));
 
 		}
 
@@ -97,7 +97,7 @@ using Autodesk.Pelvotor.Gui.Setup;
 			ChildContainer.AddControl(interpolate_label);
 			interpolate_label.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("GenericGUI_Bar_Interpolate");
 			IControlLayoutItem label_item  = m_grid.AddControl(interpolate_label);
-			label_item.CellProperties = new CellProperties(0, row, 1, 1, AlignH.Right, AlignV.Centre, NWDirection.Left);
+			label_item.CellProperties = new CellProperties(0, row, 1, 1, AlignH.Right, AlignV.Centre, NWDirection.Both);
 
 			m_interpolate = new LogCheckBox();
 			ChildContainer.AddControl(m_interpolate);
@@ -105,7 +105,7 @@ using Autodesk.Pelvotor.Gui.Setup;
 			// into the frame.
 			m_interpolate.CheckState = m_frame.GetInterpolate() ? NWCheckState.Checked : NWCheckState.Unchecked;
 			IControlLayoutItem item  = m_grid.AddControl(m_interpolate);
-			item.CellProperties = new CellProperties(1, row, 1, 1, AlignH.Left, AlignV.Centre, NWDirection.Left);
+			item.CellProperties = new CellProperties(1, row, 1, 1, AlignH.Left, AlignV.Centre, NWDirection.Both);
 			m_interpolate.CheckStateEvent += new CheckArgs.Handler(m_interpolate_CheckStateEvent);
 
 		}
