@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// Shared base for animation controllers: step size and observer list live at fixed offsets in
 	/// the native object.
 	/// </summary>
-	public	class LcOpAnimationControllerBase : LcOpAnimationObserver
+	public	partial class LcOpAnimationControllerBase : LcOpAnimationObserver
 	{
 		public LcOpAnimationControllerBase(ValueType init) : base(init)
 		{

@@ -8,7 +8,7 @@ namespace PelvoTor.clr
     /// <summary>
     /// Wraps the native animation engine, a 64-byte object from the aligned allocator.
     /// </summary>
-    public class LcOpAnimationEngine : NWBase {
+    public partial class LcOpAnimationEngine : NWBase {
         public unsafe LcOpAnimationEngine() : base((System.ValueType)null)
         {
             bool __nwi_success = false;

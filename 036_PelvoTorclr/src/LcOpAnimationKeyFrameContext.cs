@@ -9,7 +9,7 @@ namespace PelvoTor.clr
     /// Wraps a 152-byte native keyframe context that holds a has-tool flag at offset 0 and the
     /// selected parts at offset 144.
     /// </summary>
-    public class LcOpAnimationKeyFrameContext : NWBase {
+    public partial class LcOpAnimationKeyFrameContext : NWBase {
         public unsafe LcOpAnimationKeyFrameContext() : base((System.ValueType)null)
         {
             bool __nwi_success = false;

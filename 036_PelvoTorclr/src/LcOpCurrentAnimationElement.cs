@@ -4,7 +4,7 @@ namespace PelvoTor.clr {
 /// <summary>
 /// Wrapper for the element that holds the current animation.
 /// </summary>
-public class LcOpCurrentAnimationElement : LcOpElement {
+public partial class LcOpCurrentAnimationElement : LcOpElement {
   public LcOpCurrentAnimationElement(ValueType init) : base(init) {
   }
   public new static NWBase nwiFactory(ValueType init) {

@@ -6,7 +6,7 @@ namespace PelvoTor.clr
 	/// Material element wrapper built only from existing native pointers, with no members beyond
 	/// the common ones.
 	/// </summary>
-	public	class LcOpShadFragMaterialElement : LcOpElement
+	public	partial class LcOpShadFragMaterialElement : LcOpElement
 	{
 		public LcOpShadFragMaterialElement(ValueType init) : base(init)
 		{

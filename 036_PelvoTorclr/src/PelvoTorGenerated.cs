@@ -488,7 +488,7 @@ namespace PelvoTor.clr
         }
     }
 
-    public class LcOpSavedViewAnimation : LcOpViewAnimation
+    public partial class LcOpSavedViewAnimation : LcOpViewAnimation
     {
         public LcOpSavedViewAnimation(System.ValueType init) : base(init)
         {

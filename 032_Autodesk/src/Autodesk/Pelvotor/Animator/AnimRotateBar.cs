@@ -38,7 +38,7 @@ using Autodesk.Pelvotor.Api.Interop;
 			{
 				// Axis display uses linear units here, unlike the angular units used for the
 				// rotation fields.
-				BarT.SetUnitsLinear(  LcOaUnitProps.GetLinearUnitPref());
+				BarT.SetUnitsLinear(  (Autodesk.Pelvotor.Api.Units)LcOaUnitProps.GetLinearUnitPref());
 				BarT.Axis = VecUtils.RotationXYZ(parts.Rotation);
 			}
 		}

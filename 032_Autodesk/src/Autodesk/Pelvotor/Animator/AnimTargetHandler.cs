@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
 using System;
+using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
   /// <summary>
   /// External tool target
   /// </summary>
@@ -154,7 +155,7 @@ using System;
       LcOpAnimatorInterface an_iface = LcOpAnimatorInterface.GetAnimatorInterface();
       // Editing needs an animated selection, no playback, and either no animator or one showing
       // the fragment view.
-      return ValidSelection != null && !m_state.IsPlaying && (an_iface == null || (an_iface.GetDisplay() & LcOpSimulationSource.LiveViewType.eFRAGS) != 0); // ensure not animator, or using frag rep
+      return ValidSelection != null && !m_state.IsPlaying && (an_iface == null || ((int)an_iface.GetDisplay() & (int)LcOpSimulationSource.LiveViewType.eFRAGS) != 0); // ensure not animator, or using frag rep
     }
 
     /// <summary>

@@ -559,7 +559,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 					// before formatting.
 					double time = (first_mark_time + (i*sectionsize)) * unit_conversion;
 					string text_h = null, text_m = null;
-					TimeFormat.AsTimeHoursMinsSeconds(time, displayhours, ref text_m, ref text_h);
+					TimeFormat.AsTimeHoursMinsSeconds(time, displayhours, out text_m, out text_h);
 					
 					// An hour string moves the minutes/seconds label to a second line underneath
 					// it.
@@ -1168,7 +1168,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 		void MouseMoveHandler(Point e)
 		{
 			// Check for drag start
-			Cursor cursor = Cursors.Arrow;
+			System.Windows.Forms.Cursor cursor = Cursors.Arrow;
 
 			if (m_waiting_dragmode != eMouseMode.eNONE)
 			{
@@ -1223,7 +1223,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 					break;
 			}
 
-			Cursor.Current = cursor;
+			System.Windows.Forms.Cursor.Current = cursor;
 			m_state.Update();
 		}
 
@@ -1332,7 +1332,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 						if (popup != null)
 						{
 							DefineMenuCommands();
-							Point mouse = Cursor.Position;
+							Point mouse = System.Windows.Forms.Cursor.Position;
 
 							popup.ShowPopupMenu(mouse, string.Empty /* parameters */);
 						}
@@ -1399,7 +1399,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 			m_waiting_dragmode = eMouseMode.eNONE;
 			m_keyframe_dragging = null;
 			m_control.Invalidate();
-			Cursor.Current = Cursors.Arrow;
+			System.Windows.Forms.Cursor.Current = Cursors.Arrow;
 
 			if (m_interactive)
 			{
@@ -1419,7 +1419,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 			m_keyframe_dragging = null;
 			m_control.Invalidate();
 			m_context_click_frame = null;
-			Cursor.Current = Cursors.Arrow;
+			System.Windows.Forms.Cursor.Current = Cursors.Arrow;
 
 			if (m_interactive)
 			{
@@ -1600,7 +1600,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 		void m_scroll_timer_Tick(object sender, EventArgs e)
 		{
-			Point where = Cursor.Position;
+			Point where = System.Windows.Forms.Cursor.Position;
 			int x = where.X;
 
 			Rectangle rc = this.Control.ClientRectangle;

@@ -159,10 +159,10 @@ using Autodesk.Pelvotor.Animator;
     {
       // Add columns for the attributes:
 
-      m_column_active = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_ActiveColumn"), EditControlTypes.ToggleBox);
-      m_column_loop = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_LoopColumn"), EditControlTypes.ToggleBox);
-      m_column_pingpong = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_PingPongColumn"), EditControlTypes.ToggleBox);
-      m_column_infinite = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_InfiniteColumn"), EditControlTypes.ToggleBox);
+      m_column_active = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_ActiveColumn"), eColumnType.CheckBox);
+      m_column_loop = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_LoopColumn"), eColumnType.CheckBox);
+      m_column_pingpong = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_PingPongColumn"), eColumnType.CheckBox);
+      m_column_infinite = AddColumn(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("Animator_InfiniteColumn"), eColumnType.CheckBox);
     }
 
     void IUpdateGrid<LcAnAnimationGroup>.UpdateFrom(LcAnAnimationGroup item, RowEntry row)
@@ -290,7 +290,7 @@ using Autodesk.Pelvotor.Animator;
         changed |= !(anim.GetFlags() == orig.GetFlags());
 
         // If so, replace the original in the model.
-        if (changed) item.EditReplace<LcAnAnimationGroup>(ref anim);
+        if (changed) item.EditReplace(ref anim);
       }
     }
 
@@ -328,7 +328,7 @@ using Autodesk.Pelvotor.Animator;
       // The common popup entries are defined before the menu is shown; the clicked item is not
       // used.
       m_state.DefineCommonPopups();
-      popup.ShowPopupMenu(Cursor.Position, string.Empty);
+      popup.ShowPopupMenu(System.Windows.Forms.Cursor.Position, string.Empty);
     }
 
     bool IUpdateGridEx<LcAnAnimationGroup>.CanDrag(LcAnAnimationGroup from, LcAnAnimationGroup target, ref bool asMove, ref bool asCopy)

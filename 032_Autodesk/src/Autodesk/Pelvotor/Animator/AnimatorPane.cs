@@ -154,7 +154,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			bool external_anim_player = m_state.HasExternalAnimPlayer();
 			// Simulation mode means the animator display has the Animation source bit cleared; the
 			// combo, grid and edit controls are disabled then.
-			bool simulation_mode = ((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.Animation) == 0;
+			bool simulation_mode = (((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface()).GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 
 			cmd.Enabled = (m_state.HasFile() && !external_anim_player && !simulation_mode);
 
@@ -165,7 +165,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 
 			if (m_current_savedview != null)
 			{
-				SavedViewpointAnimation sa = m_current_savedview.GetAnim();
+				SavedViewpointAnimation sa = m_current_savedview.GetAnim() as SavedViewpointAnimation;
 				AnimationsTreeIteratorRoot atir = cmd.TreeIterator as AnimationsTreeIteratorRoot;
 				if (atir != null)
 					cmd.SelectedItem = atir.GetTreeIterator(sa);
@@ -301,7 +301,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 				IControlLayoutItem m = top_layout.AddControl(m_toolbar);
 				m.CellProperties = new CellProperties(0,0, NWDirection.Horizontal);
 			}
-			ISplitLayout anim_layout = top_layout.AddSplitPanel(NWOrientation.eHorizontal, SplitPane.ePane1, false);
+			ISplitLayout anim_layout = top_layout.AddSplitPanel(NWOrientation.Horizontal, SplitPane.Pane1, false);
 			anim_layout.CellProperties = new CellProperties(0,1, NWDirection.Both);
 			IControlLayout anim_scroll_pane = anim_layout.Pane1.AddScrollPanel();
 			anim_scroll_pane.LayoutProperties.Dock = DockPosition.Fill;
@@ -322,11 +322,11 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			LogContainer anim_control_buttons = new LogContainer();
 			anim_control_buttons.InternalSpacing = false;
 			AddControl(anim_control_buttons);
-			IControlLayout button_layout = anim_control_buttons.Layout.AddFlowPanel(LayoutDirection.eVertical, true);
+			IControlLayout button_layout = anim_control_buttons.Layout.AddFlowPanel(LayoutDirection.TopDown, true);
 			button_layout.LayoutProperties.Dock = DockPosition.Fill;
 			{
 				IControlLayoutItem lim = anim_scroll_pane.AddControl(anim_control_buttons);
-				lim.LayoutProperties.Dock = DockPosition.South;
+				lim.LayoutProperties.Dock = DockPosition.Bottom;
 				AddButton(anim_control_buttons, button_layout, s_images[0],
 					delegate {
 						m_state.Add();
@@ -385,7 +385,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			AddControl(m_status_bar);
 			{
 				IControlLayoutItem stl = Layout.AddControl(m_status_bar);
-				stl.LayoutProperties.Dock = DockPosition.South;
+				stl.LayoutProperties.Dock = DockPosition.Bottom;
 			}
 			m_status_bar.Hidden = true;
 
@@ -489,7 +489,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 				return; // we happen to call IdleUpdate after it's disposed.
 
 			bool external_anim_player = m_state.HasExternalAnimPlayer();
-			bool simulation_mode = ((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.Animation) == 0;
+			bool simulation_mode = (((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface()).GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 			
 			// Update states
 			m_state.Update();
@@ -557,7 +557,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 					m_status_bar.Visible = false;
 				m_status_bar.RemoveControl(m_current_status_control);
 				m_current_status_control = null;
-				m_status_bar.RefreshLayout();
+				m_status_bar.RefreshLayout(false);
 			}
 			if (statusCtrl != null)
 			{
@@ -565,7 +565,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 				m_status_bar.AddControl(m_current_status_control);
 				IControlLayoutItem ctrlitem = m_status_bar.Layout.AddControl(m_current_status_control);
 				ctrlitem.LayoutProperties.Dock = DockPosition.Fill;
-				m_status_bar.RefreshLayout();
+				m_status_bar.RefreshLayout(false);
 				m_status_bar.Visible = true;
 			}
 		}

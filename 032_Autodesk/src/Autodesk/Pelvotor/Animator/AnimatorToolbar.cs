@@ -64,7 +64,7 @@ using System.Collections.Generic;
 
       this.AddControl(m_scene_combo);
       IControlLayoutItem i1 = l.AddControl(m_scene_combo);
-      i1.LayoutProperties.VerticalAlignment = AlignV.eCENTER;
+      i1.LayoutProperties.VerticalAlignment = AlignV.Center;
 
       m_scene_combo.Interface = new ScenesComboRoot();
 
@@ -77,7 +77,7 @@ using System.Collections.Generic;
       m_time_pos.ValueChanged += new EventHandler(m_time_pos_ValueChanged);
       m_time_pos.ToolTip = Application.Resources.GetStringSafe("Animator_TimeText");
       IControlLayoutItem i3 = l.AddControl(m_time_pos);
-      i3.LayoutProperties.VerticalAlignment = AlignV.eCENTER;
+      i3.LayoutProperties.VerticalAlignment = AlignV.Center;
 
       l.AddSpacer();
 
@@ -145,7 +145,7 @@ using System.Collections.Generic;
       });
 
       IControlLayoutItem i2 = l.AddControl(m_transport_controls);
-      i2.LayoutProperties.VerticalAlignment = AlignV.eCENTER;
+      i2.LayoutProperties.VerticalAlignment = AlignV.Center;
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ using System.Collections.Generic;
       bool anim_player = m_state.HasExternalAnimPlayer();
       // True when the animator display lacks the fragment view, which here is treated as saved
       // viewpoint playback.
-      bool saved_view_anim_player = (LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.LiveViewType.eFRAGS) == 0;
+      bool saved_view_anim_player = ((int)LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & (int)LcOpSimulationSource.LiveViewType.eFRAGS) == 0;
 
       // set as needed
       m_updating = true;

@@ -215,7 +215,7 @@ using PelvoTor.clr;
                 // Look-at is position plus view direction scaled by focal distance, e.g. position
                 // (1,0,0), view (0,1,0), focal 10 gives (1,10,0).
                 Vector3D look_at = cam_frame.GetCamera().ViewDir() * cam_frame.GetFocalDistance();
-                look_at += cam_frame.GetPosition().FromPos();
+                look_at += cam_frame.GetPosition().ToVector3D();
                 m_look_at.Value = look_at;
             }
             m_vfov.Value = m_vfov.Capture ? cam_frame.GetVFOV() : m_original_frame.GetVFOV();

@@ -25,7 +25,7 @@ using PelvoTor.clr;
                 m_item = item;
                 // This edit stays open until Dispose, so the instance should be used in a using
                 // block to keep BeginEdit and EndEdit paired.
-                Application.MainDocument.State.BeginEdit();
+                Application.MainDocument.State.BeginEdit(string.Empty);
             }
         }
 

@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.Animator
             get
             {
                 var state = Api.Application.MainDocument.State;
-                var element = Api.Interop.LcOpSavedViewsElement.Get(state);
+                var element = PelvoTor.clr.LcOpSavedViewsElement.Get(state);
                 if (element != null)
                     return element.Get();
                 return null;
@@ -126,9 +126,9 @@ namespace Autodesk.Pelvotor.Animator
                 return false;
             // Scenes and saved items of type 1 are selectable. Scene folders and types 4 and 34
             // are not, and anything else is.
-            if (item is Api.Interop.LcAnScene || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 1)
+            if (item is Api.Interop.LcAnScene || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 1)
                 return true;
-            return item is Api.Interop.LcAnSceneFolder || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 4 || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 34 ? false : true;
+            return item is Api.Interop.LcAnSceneFolder || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 4 || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 34 ? false : true;
         }
 
         private static bool DisplayChildren(Api.SavedItem savedItem)
@@ -217,12 +217,12 @@ namespace Autodesk.Pelvotor.Animator
                 var itemPath = new Gui.Common.SavedItemPathInt();
                 // MakePath gives the item's index path in its own tree. Resolving it under each
                 // root shows which root actually owns the item.
-                Api.Interop.LcOpSavedItem.MakePath(item, itemPath);
-                if (AnimationsTreeIterator.SavedAnimationsItem != null && Api.NativeHandle.ReferenceEquals(item, Api.Interop.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedAnimationsItem, itemPath)))
+                PelvoTor.clr.LcOpSavedItem.MakePath(item, itemPath);
+                if (AnimationsTreeIterator.SavedAnimationsItem != null && Api.NativeHandle.ReferenceEquals(item, PelvoTor.clr.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedAnimationsItem, itemPath)))
                 {
                     index = 0;
                 }
-                else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, Api.Interop.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedViewsItem, itemPath)))
+                else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, PelvoTor.clr.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedViewsItem, itemPath)))
                 {
                     if (AnimationsTreeIterator.SavedAnimationsItem == null)
                         index = 0;

@@ -5,6 +5,7 @@ namespace Autodesk.Pelvotor.Animator
 {
 using PelvoTor.clr;
 using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
+using LcUOption = PelvoTor.clr.LcUOption;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -1591,7 +1592,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             // but since changequery adds a new item, this cures the problem.
             // Possible also that changequery doesn't like adding to an object it already knows about.
             LcAnimation =
-                (LcAnAnimation)((LcOpSavedItemsElement)LcAnSavedAnimationsElement.Get(app)).Get(path);
+                (LcAnAnimation)LcAnSavedAnimationsElement.Get(app).Get(path);
 
             return LcAnSavedAnimationsElement.InsertItem(app, LcAnimation, LcAnimation.Children.Count, keyframe);
         }
@@ -1729,7 +1730,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             Document doc = Autodesk.Pelvotor.Api.Application.MainDocument;
 
 
-            return !doc.CurrentSelection.IsEmpty;
+            return !doc.CurrentSelection.IsClear;
         }
 
         private bool CanAddType(LcOpSavedItemTypesType type)
@@ -1922,7 +1923,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 if (LcOpGroupItem.CanAddType(selection, LcOpSavedItem.GetSavedItemType(item)))
                 {
                     // give it a unique name among direct children of the current folder
-                    item.MakeDisplayNameUnique(selection);
+                    (item as GroupItem)?.MakeDisplayNameUnique(selection);
 
                     // insert into selection at 0
                     LcAnSavedAnimationsElement.InsertItemCopy(doc, selection, 0, item);
@@ -1938,7 +1939,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                     int index = (parent.Children.IndexOf(selection)) + 1;
                     if (LcOpGroupItem.CanAddType(parent, LcOpSavedItem.GetSavedItemType(item)))
                     {
-                        item.MakeDisplayNameUnique(parent);
+                        (item as GroupItem)?.MakeDisplayNameUnique(parent);
                         LcAnSavedAnimationsElement.InsertItemCopy(doc, parent, index, item);
                     }
                 }

@@ -24,7 +24,7 @@ using Autodesk.Pelvotor.Gui.Setup;
 		/// Unit preferences are read once when the dialog is built, so a preference change while
 		/// the dialog is open is not picked up.
 		/// </summary>
-		private Autodesk.Pelvotor.Api.Units m_linear = LcOaUnitProps.GetLinearUnitPref();
+		private Autodesk.Pelvotor.Api.Units m_linear = (Autodesk.Pelvotor.Api.Units)LcOaUnitProps.GetLinearUnitPref();
 		private LcOaUnitAngular m_angular = LcOaUnitProps.GetAngularUnitPref();
 
 		public abstract LcAnKeyFrame	BaseFrame { get; }
@@ -38,7 +38,7 @@ using Autodesk.Pelvotor.Gui.Setup;
                                         DialogButtons.OKCancel, Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AnimatorPane.CommandPrefix
               					 + "Animator_EditKeyFrame"))
 		{
-			((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State).BeginEdit();
+			((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State).BeginEdit(string.Empty);
 		}
 
 		/// <summary>

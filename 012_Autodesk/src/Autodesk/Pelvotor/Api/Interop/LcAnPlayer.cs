@@ -19,7 +19,7 @@ using System.Runtime.Versioning;
 /// Managed projection of the native player; every call checks the handle, then forwards to the
 /// native object through its pointer.
 /// </summary>
-public class LcAnPlayer : LcOpAnimationController {
+public partial class LcAnPlayer : LcOpAnimationController {
 
     /// <summary>
     /// Instantiates a new non-managed representation (projection) of an :LcAnPlayer.

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Class for scene.
     /// </summary>
-    public class LcAnScene : LcAnAnimationGroup
+    public partial class LcAnScene : LcAnAnimationGroup
     {
         /// <summary>
         /// Constructor.
