@@ -378,12 +378,12 @@ internal static unsafe partial class NativeMethods
 
     internal static void LcOpState_EndProgress(global::LcOpState* state) { }
 
-    // State watchers: the stand-in state sends no change events.
+    // State watchers: the stand-in state sends no change events but element changes (StateWatchRegistry).
     internal static void LcOpStateWatcher_BeginWatch(global::LcOpStateWatcher* watcher, global::LcOpState* state, uint parts) { }
     internal static void LcOpStateWatcher_AddPreWriteWatch(global::LcOpStateWatcher* watcher, uint parts) { }
     internal static void LcOpStateWatcher_AddWatch(global::LcOpStateWatcher* watcher, global::LcOpStateEvent* event_) { }
-    internal static void LcOpStateWatcher_AddWatch(global::LcOpStateWatcher* watcher, global::LcOpElementClass* el_data) { }
-    internal static void LcOpStateWatcher_EndWatch(global::LcOpStateWatcher* watcher) { }
+    internal static void LcOpStateWatcher_AddWatch(global::LcOpStateWatcher* watcher, global::LcOpElementClass* el_data) { StateWatchRegistry.WatchElement(watcher, el_data); }
+    internal static void LcOpStateWatcher_EndWatch(global::LcOpStateWatcher* watcher) { StateWatchRegistry.EndWatch(watcher); }
 
     // ---- animation controllers, observers, snapshots ----
 

@@ -10,7 +10,10 @@ using Xunit;
 
 namespace Pelvotor.Tests
 {
+    using Autodesk.Pelvotor.Animator;
     using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Gui.Command;
+    using Application = Autodesk.Pelvotor.Api.Application;
     using Autodesk.Pelvotor.Scripter;
     using PelvoTor.core.utils.plugins;
 
@@ -84,6 +87,52 @@ namespace Pelvotor.Tests
                 Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
                 AppDomain.CurrentDomain.AssemblyResolve -= resolve;
                 Directory.Delete(dir, true);
+            }
+        }
+
+        // The Animator pane (behind the "animator_runtime" and "animator" checks) with the plug-in's
+        // command layout: a scene, a camera animation in it and two key frames taken through the
+        // commands; the key frame is found at its time, and none between the two.
+        [Fact]
+        public void SceneWithACameraAnimationAndKeyFramesIsAddedThroughTheAnimatorCommands()
+        {
+            const string prefix = "pelvotor.animator.plugin.";
+            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
+            File.WriteAllText(model, "");
+            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();   // the engine's start, as the main window makes it
+            Assert.True(Application.MainDocument.TryOpenFile(model));
+            // The engine's animator shows the animator's own (live) display, not a simulation.
+            ((PelvoTor.clr.LcOpSimulationSource)PelvoTor.clr.LcOpAnimatorInterface.GetAnimatorInterface()).SetDisplay(PelvoTor.clr.LcOpSimulationSource.DisplayType.ePLAYER);
+            try
+            {
+                string layout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml");
+                CommandManager.AddCommands(CommandDocument.LoadFile(layout).GetCommandStructureDefinition(prefix));
+                var pane = new AnimatorPane(prefix);
+                var state = (EditState)typeof(AnimatorPane).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+                state.DefineCommonPopups();   // as the pane's add menu does when it first opens
+
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddScene"));
+                var scene = Assert.IsType<LcAnScene>(state.Selection);
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddCameraAnimBlank"));
+                var camera = Assert.IsType<LcAnCameraAnim>(state.Selection);
+                Assert.Equal(scene.DisplayName, camera.Parent.DisplayName);
+
+                pane.IdleUpdate();   // the program's idle: the player takes the selected scene
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+                pane.IdleUpdate();
+                state.Time = 2.0;
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+
+                FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
+                var anim = (LcAnCameraAnim)((GroupItem)root.Children.Last()).Children.Single();
+                Assert.Equal(2, anim.Children.Count);
+                Assert.Equal(2.0, state.KeyFrameAt(anim, 2.0, 0.01).GetTime());
+                Assert.Null(state.KeyFrameAt(anim, 1.0, 0.01));
+            }
+            finally
+            {
+                Application.MainDocument.Clear();
+                File.Delete(model);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Engine stand-in: the saved animations element's edits (Autodesk.Pelvotor.Api.Interop.LcAnSavedAnimationsElement,
 // partial) that the Animator makes on a document's scenes tree: insert (a copy), move, delete and replace
-// items under a group, and the item a path of child indexes leads to from the root folder.
+// items under a group (the watchers of the element class are told), and the item a path of child indexes leads to from the root folder.
 namespace Autodesk.Pelvotor.Api.Interop
 {
   public partial class LcAnSavedAnimationsElement
@@ -22,6 +22,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         return false;
       item.Parent?.Detach(item);
       parent.Insert(index, item);
+      StateWatchRegistry.NotifyElement(GetClass());
       return true;
     }
 
@@ -35,6 +36,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (parent == null || index < 0 || index >= parent.Children.Count)
         return false;
       parent.Detach(parent.Children[index]);
+      StateWatchRegistry.NotifyElement(GetClass());
       return true;
     }
 

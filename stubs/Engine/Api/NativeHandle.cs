@@ -5,7 +5,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public abstract class NativeHandle : IDisposable
+    public abstract partial class NativeHandle : IDisposable
     {
         internal IntPtr m_handle;
         internal NativeHandleOwnership m_ownership;

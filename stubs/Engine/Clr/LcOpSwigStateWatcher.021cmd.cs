@@ -10,6 +10,7 @@ namespace PelvoTor.clr
             : base(null)
         {
             nwiInit(NativeObjects.New<global::LcOpSwigStateWatcher>(), NWInit.EPtrType.eOWN, null);
+            StateWatchRegistry.Register(this);
         }
 
         public virtual void NotifyElement(LcOpElementClass elData, LcOpPluginEnum.Part undoFlags, LcOpStateAccess access) { }

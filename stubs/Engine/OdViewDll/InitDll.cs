@@ -11,6 +11,8 @@ namespace Autodesk.Pelvotor.OdViewDll
 
         public static void DummyInit()
         {
+            // The engine's start registers the animator's element class (a document's scenes).
+            Autodesk.Pelvotor.Api.Interop.LcAnSavedAnimationsElement.Initialise();
         }
 
         public static void PreCreateMainWindow(IntPtr handle)

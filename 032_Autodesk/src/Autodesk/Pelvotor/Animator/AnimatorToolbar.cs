@@ -46,7 +46,7 @@ using System.Collections.Generic;
       m_player.Targets.Add(this);
 
       // base edit stuff
-      for (int i = 0; i != (int)eButtons.NUM_BUTTONS; ++i) {
+      for (int i = 0; i != (int)eButtons.BUTTON_KEYFRAME; ++i) {
         eButtons b = (eButtons)i;
         LogCommandButton lb = Button(b);
         // Relies on EditModeNames being indexed in the same order as eButtons up to eEND.
