@@ -56,9 +56,10 @@ namespace Pelvotor.Tests
         }
 
         // At the start the plug-in manager loads the program's "<assembly>.plugin.dll": the
-        // Scripter's factory gives its plug-in (event, command handler and command layout).
+        // Scripter's factory gives its plug-in (event, command handler and command layout), the
+        // Animator's its plug-in (event and command layout).
         [Fact]
-        public void TheManagerLoadsTheScripterFactoryOfTheProgram()
+        public void TheManagerLoadsTheScripterAndAnimatorFactoriesOfTheProgram()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pelvotor-plugins-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -80,6 +81,8 @@ namespace Pelvotor.Tests
                     .OfType<ScripterPlugin>();
                 Assert.Single(scripter);
                 Assert.Contains(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.EventPluginAdapter e && e.PluginInterface is ScripterPlugin);
+                Assert.Single(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.EventPluginAdapter e && e.PluginInterface is Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin);
+                Assert.Single(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.CommandLayoutPluginAdapter c && c.PluginInterface is Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin);
             }
             finally
             {
@@ -115,7 +118,7 @@ namespace Pelvotor.Tests
                 var scene = Assert.IsType<LcAnScene>(state.Selection);
                 Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddCameraAnimBlank"));
                 var camera = Assert.IsType<LcAnCameraAnim>(state.Selection);
-                Assert.Equal(scene.DisplayName, camera.Parent.DisplayName);
+                Assert.True(NativeHandle.ReferenceEquals(scene, camera.Parent));
 
                 pane.IdleUpdate();   // the program's idle: the player takes the selected scene
                 Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
