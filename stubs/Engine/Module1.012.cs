@@ -143,7 +143,7 @@ internal partial class Module1
     public static unsafe bool adf(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Set Variable"); }
     public static unsafe bool ade(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Store Property"); }
     public static unsafe bool adc(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnAction>(item, "actions", "Load Model"); }
-    public static unsafe bool adb(void* p, bool notify, void* item, int index, void* line) { return false; }
+    public static unsafe bool adb(void* p, bool notify, void* item, int index, void* line) { return ScripterSide.SetLine(item, index, line); }
     public static unsafe bool acz(void* p, bool notify, void* item, int index, int movement) { return ScripterSide.Move(item, "events", index, movement); }
     public static unsafe bool acy(void* p, bool notify, void* item, int index) { return ScripterSide.Remove(item, "events", index); }
     public static unsafe bool acx(void* p, bool notify, void* item) { return ScripterSide.Add<global::LcAnEvent>(item, "events", "On Start"); }

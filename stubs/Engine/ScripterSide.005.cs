@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
 
-internal static unsafe class ScripterSide
+internal static unsafe partial class ScripterSide
 {
     // The scripts' root folder, made on first use.
     public static void* Root(void* gui)

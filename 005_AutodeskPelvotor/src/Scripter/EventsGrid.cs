@@ -49,5 +49,12 @@ using System.Drawing;
         public event EventHandler BeforeContextMenu;
 
         int m_event_col;
+
+        /// <summary>Drops the pending cell edit, if any, keeping the cell's value.</summary>
+        public void CancelEdit()
+        {
+            if (Rows.Count > 0 && Rows[0].DataGridView != null)
+                Rows[0].DataGridView.CancelEdit();
+        }
     }
 }

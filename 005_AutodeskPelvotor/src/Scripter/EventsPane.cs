@@ -7,6 +7,9 @@ using System.Drawing;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using LcOpBoolLineItem = PelvoTor.clr.LcOpBoolLineItem;
+using LcOpGroupItem = PelvoTor.clr.LcOpGroupItem;
+using LcOpSavedItem = PelvoTor.clr.LcOpSavedItem;
+using LcUInt32Vector = PelvoTor.clr.LcUInt32Vector;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Api.Automation;
@@ -79,8 +82,8 @@ using Autodesk.Pelvotor.Gui.Common.LogicGrid;
             // across. Both were added to Contents above and are placed by this layout.
             IGridLayout grid_layout = this.Contents.Layout.AddGridPanel();
             grid_layout.LayoutProperties.Dock = DockPosition.Left;
-            grid_layout.AddControl(m_event_grid).CellProperties = new CellProperties(0, 0, NWDirection.Down);
-            grid_layout.AddControl(m_event_tools).CellProperties = new CellProperties(0, 1, NWDirection.Across);
+            grid_layout.AddControl(m_event_grid).CellProperties = new CellProperties(0, 0, NWDirection.Vertical);
+            grid_layout.AddControl(m_event_tools).CellProperties = new CellProperties(0, 1, NWDirection.Horizontal);
 
             // The inout event handlers.
             m_event_grid.SelectionChanged += new EventHandler(OnSelectionChanged);
@@ -614,7 +617,7 @@ using Autodesk.Pelvotor.Gui.Common.LogicGrid;
             if (EventMoved != null)
             {
                 // The rows go on as the grid gave them, e.g. (3, 2) for a move up from row 3.
-                EventMoved(this, new ListControlArgs(ListControlArgs.EventType.eMoved, oldRow, newRow));
+                EventMoved(this, new ListControlArgs(ListControlArgs.EventType.MoveItem, oldRow, newRow));
             }
         }
 
@@ -626,7 +629,7 @@ using Autodesk.Pelvotor.Gui.Common.LogicGrid;
             if (EventDeleted != null)
             {
                 // A delete carries no item, only the index of the removed row.
-                EventDeleted(this, new ListControlArgs(ListControlArgs.EventType.eDeleted, null, row));
+                EventDeleted(this, new ListControlArgs(ListControlArgs.EventType.RemoveItem, null, row));
             }
         }
 

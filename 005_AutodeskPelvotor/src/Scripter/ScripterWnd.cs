@@ -1,5 +1,5 @@
 // ScripterWnd: the Scripter's window, missing from the files; written from its callers (ScripterDockPanePlugin,
-// ScripterPlugin): the scripts and actions panes, with the commands handed to the scripter back end (LcAnScriptGUI).
+// ScripterPlugin): the scripts, events and actions panes, with the commands handed to the scripter back end (LcAnScriptGUI).
 using System;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Logic;
@@ -10,18 +10,32 @@ namespace Autodesk.Pelvotor.Scripter
     public class ScripterWnd : LogComposite
     {
         ScriptsPane m_scripts;
+        EventsPane m_events;
         ActionsPane m_actions;
 
         public ScripterWnd(string caption) : base(caption)
         {
             m_scripts = new ScriptsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Scripts"));
             m_actions = new ActionsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Actions"));
+            m_events = new EventsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Events"));
             AddControl(m_scripts);
+            AddControl(m_events);
             AddControl(m_actions);
             m_scripts.AddScriptClicked += (s, e) => AddNewScript();
             m_scripts.AddFolderClicked += (s, e) => AddNewFolder();
             m_scripts.DeleteScriptClicked += (s, e) => DeleteItem();
-            m_scripts.SelectionChanged += (s, e) => m_actions.UpdateAll(m_scripts.SelectedItem);
+            m_scripts.SelectionChanged += (s, e) => { m_events.UpdateAll(m_scripts.SelectedItem); m_actions.UpdateAll(m_scripts.SelectedItem); };
+            m_events.AddEvent_OnStart += (s, e) => AddEvent_OnStart();
+            m_events.AddEvent_OnTimer += (s, e) => AddEvent_OnTimer();
+            m_events.AddEvent_OnKeyPress += (s, e) => AddEvent_OnKeyPress();
+            m_events.AddEvent_OnCollision += (s, e) => AddEvent_OnCollision();
+            m_events.AddEvent_OnHotspot += (s, e) => AddEvent_OnHotspot();
+            m_events.AddEvent_OnVariable += (s, e) => AddEvent_OnVariable();
+            m_events.AddEvent_OnAnimation += (s, e) => AddEvent_OnAnimation();
+            m_events.AddEvent_OnScript += (s, e) => AddEvent_OnScript();
+            // The grid has moved or deleted the row already; the script's events follow it.
+            m_events.EventMoved += (s, e) => Gui.MoveEvent(true, Current, (int)e.Value, e.Index - (int)e.Value);
+            m_events.EventDeleted += (s, e) => Gui.RemoveEvent(true, Current, e.Index);
             m_actions.AddAction_PlayAnimation += (s, e) => AddAction_PlayAnimation();
             m_actions.AddAction_StopAnimation += (s, e) => AddAction_StopAnimation();
             m_actions.AddAction_ShowViewpoint += (s, e) => AddAction_ShowViewpoint();
@@ -44,15 +58,15 @@ namespace Autodesk.Pelvotor.Scripter
         public bool ActionSelected => m_actions.SelectedItem != null;
         public bool CanMoveUpAction => m_actions.CanMoveUpAction;
         public bool CanMoveDownAction => m_actions.CanMoveDownAction;
-        // The events pane (EventsPane) is not in this window: no event is ever selected here.
         public bool EventSelected => m_event_index >= 0;
         public bool CanMoveUpEvent => m_event_index > 0;
         public bool CanMoveDownEvent => Current is LcAnScript script && m_event_index >= 0 && m_event_index < script.NumEvents() - 1;
-        int m_event_index = -1;
+        int m_event_index => m_events.SelectedIndex;
 
         public void UpdateAll()
         {
             m_scripts.Rebuild();
+            m_events.UpdateAll(Current);
             m_actions.UpdateAll(Current);
         }
 
@@ -71,6 +85,7 @@ namespace Autodesk.Pelvotor.Scripter
             item.DisplayName = name;
             m_scripts.Rebuild();
             m_scripts.SelectedItem = item;
+            m_events.UpdateAll(item);
             m_actions.UpdateAll(item);
         }
         public void RenameItem() { m_scripts.PromptRename(); }
@@ -78,17 +93,17 @@ namespace Autodesk.Pelvotor.Scripter
         public void ActivateScriptItem() { if (Current != null) Gui.ChangeActiveStatus(true, Current, true); }
         public void DeactivateScriptItem() { if (Current != null) Gui.ChangeActiveStatus(true, Current, false); }
 
-        public void AddEvent_OnStart() { Gui.AddEventOnStart(true, Current); }
-        public void AddEvent_OnTimer() { Gui.AddEventOnTimer(true, Current); }
-        public void AddEvent_OnKeyPress() { Gui.AddEventOnKeyPress(true, Current); }
-        public void AddEvent_OnCollision() { Gui.AddEventOnCollision(true, Current); }
-        public void AddEvent_OnHotspot() { Gui.AddEventOnHotspot(true, Current); }
-        public void AddEvent_OnVariable() { Gui.AddEventOnVariable(true, Current); }
-        public void AddEvent_OnAnimation() { Gui.AddEventOnAnimation(true, Current); }
-        public void AddEvent_OnScript() { Gui.AddEventOnScript(true, Current); }
-        public void MoveUpEvent() { if (EventSelected) Gui.MoveEvent(true, Current, m_event_index, -1); }
-        public void MoveDownEvent() { if (EventSelected) Gui.MoveEvent(true, Current, m_event_index, 1); }
-        public void DeleteEvent() { if (EventSelected) Gui.RemoveEvent(true, Current, m_event_index); }
+        public void AddEvent_OnStart() { AddedEvent(Gui.AddEventOnStart(true, Current)); }
+        public void AddEvent_OnTimer() { AddedEvent(Gui.AddEventOnTimer(true, Current)); }
+        public void AddEvent_OnKeyPress() { AddedEvent(Gui.AddEventOnKeyPress(true, Current)); }
+        public void AddEvent_OnCollision() { AddedEvent(Gui.AddEventOnCollision(true, Current)); }
+        public void AddEvent_OnHotspot() { AddedEvent(Gui.AddEventOnHotspot(true, Current)); }
+        public void AddEvent_OnVariable() { AddedEvent(Gui.AddEventOnVariable(true, Current)); }
+        public void AddEvent_OnAnimation() { AddedEvent(Gui.AddEventOnAnimation(true, Current)); }
+        public void AddEvent_OnScript() { AddedEvent(Gui.AddEventOnScript(true, Current)); }
+        public void MoveUpEvent() { if (CanMoveUpEvent) m_events.MoveEvent(m_event_index, m_event_index - 1); }
+        public void MoveDownEvent() { if (CanMoveDownEvent) m_events.MoveEvent(m_event_index, m_event_index + 1); }
+        public void DeleteEvent() { if (EventSelected) m_events.DeleteEvent(m_event_index); }
 
         public void AddAction_PlayAnimation() { Added(Gui.AddActionPlayAnimation(true, Current)); }
         public void AddAction_StopAnimation() { Added(Gui.AddActionStopAnimation(true, Current)); }
@@ -107,6 +122,11 @@ namespace Autodesk.Pelvotor.Scripter
         {
             if (cmd == null) return;
             cmd.Enabled = ActionSelected;
+        }
+
+        void AddedEvent(bool changed)
+        {
+            if (changed) m_events.UpdateAll(Current);
         }
 
         void Added(bool changed)
