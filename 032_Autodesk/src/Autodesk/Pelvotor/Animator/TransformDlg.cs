@@ -23,76 +23,80 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 public class TransformDlg : KeyFrameDlg <LcAnSelectionKeyFrame> {
+	// The resize directions of the dialog's cells under the names it uses: labels across, fields both ways.
+	private static class NWDirection {
+		public const Autodesk.Pelvotor.Gui.Interface.NWDirection NWDirRight = Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal, NWDirLeft = Autodesk.Pelvotor.Gui.Interface.NWDirection.Both;
+	}
 
 	public TransformDlg (LcAnSelectionKeyFrame frame)
 		: base (frame)
 	{
 		m_translate = new TranslateBar ();
-		AddGridCell (m_translate.LabelControl, new CellProperties (0, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_translate.FloatControlLabel (0), new CellProperties (2, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_translate.FloatControl (0), new CellProperties (3, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_translate.FloatControlLabel (1), new CellProperties (4, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_translate.FloatControl (1), new CellProperties (5, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_translate.FloatControlLabel (2), new CellProperties (6, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_translate.FloatControl (2), new CellProperties (7, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_translate.UnitsControl, new CellProperties (8, 1, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.Horizontal));
+		AddGridCell (m_translate.LabelControl, new CellProperties (0, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_translate.FloatControlLabel (0), new CellProperties (2, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_translate.FloatControl (0), new CellProperties (3, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_translate.FloatControlLabel (1), new CellProperties (4, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_translate.FloatControl (1), new CellProperties (5, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_translate.FloatControlLabel (2), new CellProperties (6, 1, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_translate.FloatControl (2), new CellProperties (7, 1, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_translate.UnitsControl, new CellProperties (8, 1, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.NWDirRight));
 
 		m_rotate = new RotateBar ();
 		m_rotate.SetUnitsAngular (AngularUnits);
 		m_rotate.SetUnitsLinear (LinearUnits);
 		LogLabel l = new LogLabel ();
 		l.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe ("GenericGUI_Bar_Center");
-		AddGridCell (l, new CellProperties (0, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.CentreFloatControlLabel (0), new CellProperties (2, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.CentreFloatControl (0), new CellProperties (3, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.CentreFloatControlLabel (1), new CellProperties (4, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.CentreFloatControl (1), new CellProperties (5, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.CentreFloatControlLabel (2), new CellProperties (6, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.CentreFloatControl (2), new CellProperties (7, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.CentreUnitsControl, new CellProperties (8, 2, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.Horizontal));
+		AddGridCell (l, new CellProperties (0, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.CentreFloatControlLabel (0), new CellProperties (2, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.CentreFloatControl (0), new CellProperties (3, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.CentreFloatControlLabel (1), new CellProperties (4, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.CentreFloatControl (1), new CellProperties (5, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.CentreFloatControlLabel (2), new CellProperties (6, 2, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.CentreFloatControl (2), new CellProperties (7, 2, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.CentreUnitsControl, new CellProperties (8, 2, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.NWDirRight));
 
-		AddGridCell (m_rotate.LabelControl, new CellProperties (0, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.RotateFloatControlLabel (0), new CellProperties (2, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.RotateFloatControl (0), new CellProperties (3, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.RotateFloatControlLabel (1), new CellProperties (4, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.RotateFloatControl (1), new CellProperties (5, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.RotateFloatControlLabel (2), new CellProperties (6, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.RotateFloatControl (2), new CellProperties (7, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.RotateUnitsControl, new CellProperties (8, 3, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.Horizontal));
+		AddGridCell (m_rotate.LabelControl, new CellProperties (0, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.RotateFloatControlLabel (0), new CellProperties (2, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.RotateFloatControl (0), new CellProperties (3, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.RotateFloatControlLabel (1), new CellProperties (4, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.RotateFloatControl (1), new CellProperties (5, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.RotateFloatControlLabel (2), new CellProperties (6, 3, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.RotateFloatControl (2), new CellProperties (7, 3, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.RotateUnitsControl, new CellProperties (8, 3, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.NWDirRight));
 
-		AddGridCell (m_rotate.AxisFloatControlLabel (0), new CellProperties (2, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.AxisFloatControl (0), new CellProperties (3, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.AxisFloatControlLabel (1), new CellProperties (4, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.AxisFloatControl (1), new CellProperties (5, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.AxisFloatControlLabel (2), new CellProperties (6, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_rotate.AxisFloatControl (2), new CellProperties (7, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_rotate.AxisUnitsControl, new CellProperties (8, 4, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.Horizontal));
+		AddGridCell (m_rotate.AxisFloatControlLabel (0), new CellProperties (2, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.AxisFloatControl (0), new CellProperties (3, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.AxisFloatControlLabel (1), new CellProperties (4, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.AxisFloatControl (1), new CellProperties (5, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.AxisFloatControlLabel (2), new CellProperties (6, 4, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_rotate.AxisFloatControl (2), new CellProperties (7, 4, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_rotate.AxisUnitsControl, new CellProperties (8, 4, 1, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.NWDirRight));
 
 		m_scale = new ScaleBar ();
-		AddGridCell (m_scale.LabelControl, new CellProperties (0, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_scale.FloatControlLabel (0), new CellProperties (2, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_scale.FloatControl (0), new CellProperties (3, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_scale.FloatControlLabel (1), new CellProperties (4, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_scale.FloatControl (1), new CellProperties (5, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_scale.FloatControlLabel (2), new CellProperties (6, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_scale.FloatControl (2), new CellProperties (7, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
+		AddGridCell (m_scale.LabelControl, new CellProperties (0, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_scale.FloatControlLabel (0), new CellProperties (2, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_scale.FloatControl (0), new CellProperties (3, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_scale.FloatControlLabel (1), new CellProperties (4, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_scale.FloatControl (1), new CellProperties (5, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_scale.FloatControlLabel (2), new CellProperties (6, 5, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_scale.FloatControl (2), new CellProperties (7, 5, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
 
 		m_color = new ColorBar ();
-		AddGridCell (m_color.LabelControl, new CellProperties (0, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_color.CheckBoxControl, new CellProperties (1, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_color.FloatControlLabel (0), new CellProperties (2, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_color.FloatControl (0), new CellProperties (3, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_color.FloatControlLabel (1), new CellProperties (4, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_color.FloatControl (1), new CellProperties (5, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_color.FloatControlLabel (2), new CellProperties (6, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_color.FloatControl (2), new CellProperties (7, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_color.ColorControl, new CellProperties (3, 7, 5, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.Horizontal));
+		AddGridCell (m_color.LabelControl, new CellProperties (0, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_color.CheckBoxControl, new CellProperties (1, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_color.FloatControlLabel (0), new CellProperties (2, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_color.FloatControl (0), new CellProperties (3, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_color.FloatControlLabel (1), new CellProperties (4, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_color.FloatControl (1), new CellProperties (5, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_color.FloatControlLabel (2), new CellProperties (6, 6, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_color.FloatControl (2), new CellProperties (7, 6, 1, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_color.ColorControl, new CellProperties (3, 7, 5, 1, AlignH.CENTRE, AlignV.MIDDLE, NWDirection.NWDirRight));
 
 		m_transparency = new TransparencyBar ();
-		AddGridCell (m_transparency.LabelControl, new CellProperties (0, 8, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_transparency.CheckBoxControl, new CellProperties (1, 8, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.Horizontal));
-		AddGridCell (m_transparency.FloatControl, new CellProperties (3, 8, 2, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
-		AddGridCell (m_transparency.SliderControl, new CellProperties (5, 8, 3, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.Both));
+		AddGridCell (m_transparency.LabelControl, new CellProperties (0, 8, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_transparency.CheckBoxControl, new CellProperties (1, 8, 1, 1, AlignH.RIGHT, AlignV.MIDDLE, NWDirection.NWDirRight));
+		AddGridCell (m_transparency.FloatControl, new CellProperties (3, 8, 2, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
+		AddGridCell (m_transparency.SliderControl, new CellProperties (5, 8, 3, 1, AlignH.LEFT, AlignV.MIDDLE, NWDirection.NWDirLeft));
 
 		// The element flags decide whether colour and transparency start ticked: bit 8 marks a
 		// captured colour and bit 16 a captured opacity. Capture must be set before GetValues,
