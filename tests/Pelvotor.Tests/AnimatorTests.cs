@@ -43,6 +43,8 @@ namespace Pelvotor.Tests
             wnd.AddAction_Pause();
             Assert.Equal(1, script.NumEvents());
             Assert.Equal(1, script.NumActions());
+            var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
+            Assert.Equal(1, events.Count);   // the events pane lists the script's event
 
             // Rename opens the name's edit box; committing it (as leaving the box does) renames.
             wnd.RenameItem();
