@@ -10,7 +10,10 @@ using Xunit;
 
 namespace Pelvotor.Tests
 {
+    using Autodesk.Pelvotor.Animator;
     using Autodesk.Pelvotor.Api.Interop;
+    using Autodesk.Pelvotor.Gui.Command;
+    using Application = Autodesk.Pelvotor.Api.Application;
     using Autodesk.Pelvotor.Scripter;
     using PelvoTor.core.utils.plugins;
 
@@ -40,6 +43,8 @@ namespace Pelvotor.Tests
             wnd.AddAction_Pause();
             Assert.Equal(1, script.NumEvents());
             Assert.Equal(1, script.NumActions());
+            var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
+            Assert.Equal(1, events.Count);   // the events pane lists the script's event
 
             // Rename opens the name's edit box; committing it (as leaving the box does) renames.
             wnd.RenameItem();
@@ -53,9 +58,10 @@ namespace Pelvotor.Tests
         }
 
         // At the start the plug-in manager loads the program's "<assembly>.plugin.dll": the
-        // Scripter's factory gives its plug-in (event, command handler and command layout).
+        // Scripter's factory gives its plug-in (event, command handler and command layout), the
+        // Animator's its plug-in (event and command layout).
         [Fact]
-        public void TheManagerLoadsTheScripterFactoryOfTheProgram()
+        public void TheManagerLoadsTheScripterAndAnimatorFactoriesOfTheProgram()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pelvotor-plugins-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -77,6 +83,8 @@ namespace Pelvotor.Tests
                     .OfType<ScripterPlugin>();
                 Assert.Single(scripter);
                 Assert.Contains(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.EventPluginAdapter e && e.PluginInterface is ScripterPlugin);
+                Assert.Single(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.EventPluginAdapter e && e.PluginInterface is Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin);
+                Assert.Single(Manager.Plugins, p => p.PluginInterface is PelvoTor.core.utils.plugins.v0600.CommandLayoutPluginAdapter c && c.PluginInterface is Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin);
             }
             finally
             {
@@ -84,6 +92,52 @@ namespace Pelvotor.Tests
                 Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
                 AppDomain.CurrentDomain.AssemblyResolve -= resolve;
                 Directory.Delete(dir, true);
+            }
+        }
+
+        // The Animator pane (behind the "animator_runtime" and "animator" checks) with the plug-in's
+        // command layout: a scene, a camera animation in it and two key frames taken through the
+        // commands; the key frame is found at its time, and none between the two.
+        [Fact]
+        public void SceneWithACameraAnimationAndKeyFramesIsAddedThroughTheAnimatorCommands()
+        {
+            const string prefix = "pelvotor.animator.plugin.";
+            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
+            File.WriteAllText(model, "");
+            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();   // the engine's start, as the main window makes it
+            Assert.True(Application.MainDocument.TryOpenFile(model));
+            // The engine's animator shows the animator's own (live) display, not a simulation.
+            ((PelvoTor.clr.LcOpSimulationSource)PelvoTor.clr.LcOpAnimatorInterface.GetAnimatorInterface()).SetDisplay(PelvoTor.clr.LcOpSimulationSource.DisplayType.ePLAYER);
+            try
+            {
+                string layout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml");
+                CommandManager.AddCommands(CommandDocument.LoadFile(layout).GetCommandStructureDefinition(prefix));
+                var pane = new AnimatorPane(prefix);
+                var state = (EditState)typeof(AnimatorPane).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+                state.DefineCommonPopups();   // as the pane's add menu does when it first opens
+
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddScene"));
+                var scene = Assert.IsType<LcAnScene>(state.Selection);
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddCameraAnimBlank"));
+                var camera = Assert.IsType<LcAnCameraAnim>(state.Selection);
+                Assert.True(NativeHandle.ReferenceEquals(scene, camera.Parent));
+
+                pane.IdleUpdate();   // the program's idle: the player takes the selected scene
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+                pane.IdleUpdate();
+                state.Time = 2.0;
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+
+                FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
+                var anim = (LcAnCameraAnim)((GroupItem)root.Children.Last()).Children.Single();
+                Assert.Equal(2, anim.Children.Count);
+                Assert.Equal(2.0, state.KeyFrameAt(anim, 2.0, 0.01).GetTime());
+                Assert.Null(state.KeyFrameAt(anim, 1.0, 0.01));
+            }
+            finally
+            {
+                Application.MainDocument.Clear();
+                File.Delete(model);
             }
         }
     }

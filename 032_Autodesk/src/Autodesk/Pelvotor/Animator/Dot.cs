@@ -7,7 +7,7 @@ namespace Autodesk.Pelvotor.Animator
     /// Tree node for the animation picker. Only scenes, viewpoint animations and folders that end
     /// in at least one of them are shown, so empty branches never appear.
     /// </summary>
-    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIterator : Autodesk.Pelvotor.Gui.Roamer.SavedItemTreeIterator
     {
         public AnimationsTreeIterator(Api.SavedItem savedItem)
           : base(savedItem)
@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.Animator
             get
             {
                 var state = Api.Application.MainDocument.State;
-                var element = Api.Interop.LcOpSavedViewsElement.Get(state);
+                var element = PelvoTor.clr.LcOpSavedViewsElement.Get(state);
                 if (element != null)
                     return element.Get();
                 return null;
@@ -126,9 +126,9 @@ namespace Autodesk.Pelvotor.Animator
                 return false;
             // Scenes and saved items of type 1 are selectable. Scene folders and types 4 and 34
             // are not, and anything else is.
-            if (item is Api.Interop.LcAnScene || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 1)
+            if (item is Api.Interop.LcAnScene || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 1)
                 return true;
-            return item is Api.Interop.LcAnSceneFolder || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 4 || Api.Interop.LcOpSavedItem.GetSavedItemType(item) == 34 ? false : true;
+            return item is Api.Interop.LcAnSceneFolder || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 4 || PelvoTor.clr.LcOpSavedItem.GetSavedItemType(item) == 34 ? false : true;
         }
 
         private static bool DisplayChildren(Api.SavedItem savedItem)
@@ -169,7 +169,7 @@ namespace Autodesk.Pelvotor.Animator
     /// Invisible root of the picker tree. Its children are the animations root, then the saved
     /// views root, each only when present and non-empty.
     /// </summary>
-    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Common.WPFSavedItemTreeIterator
+    public class AnimationsTreeIteratorRoot : Autodesk.Pelvotor.Gui.Roamer.SavedItemTreeIterator
     {
         public AnimationsTreeIteratorRoot() : base(null)
         {
@@ -217,12 +217,12 @@ namespace Autodesk.Pelvotor.Animator
                 var itemPath = new Gui.Common.SavedItemPathInt();
                 // MakePath gives the item's index path in its own tree. Resolving it under each
                 // root shows which root actually owns the item.
-                Api.Interop.LcOpSavedItem.MakePath(item, itemPath);
-                if (AnimationsTreeIterator.SavedAnimationsItem != null && Api.NativeHandle.ReferenceEquals(item, Api.Interop.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedAnimationsItem, itemPath)))
+                PelvoTor.clr.LcOpSavedItem.MakePath(item, itemPath);
+                if (AnimationsTreeIterator.SavedAnimationsItem != null && Api.NativeHandle.ReferenceEquals(item, PelvoTor.clr.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedAnimationsItem, itemPath)))
                 {
                     index = 0;
                 }
-                else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, Api.Interop.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedViewsItem, itemPath)))
+                else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, PelvoTor.clr.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedViewsItem, itemPath)))
                 {
                     if (AnimationsTreeIterator.SavedAnimationsItem == null)
                         index = 0;

@@ -23,6 +23,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 public class TransformDlg : KeyFrameDlg <LcAnSelectionKeyFrame> {
+	// The resize directions of the dialog's cells under the names it uses: labels across, fields both ways.
+	private static class NWDirection {
+		public const Autodesk.Pelvotor.Gui.Interface.NWDirection NWDirRight = Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal, NWDirLeft = Autodesk.Pelvotor.Gui.Interface.NWDirection.Both;
+	}
 
 	public TransformDlg (LcAnSelectionKeyFrame frame)
 		: base (frame)
