@@ -27,16 +27,17 @@ namespace Pelvotor.Tests
             var tab = new Autodesk.Pelvotor.Api.Interop.LcOaPropOverrideCategory();
             tab.SetUserName("Notes");
             Autodesk.Pelvotor.Api.Interop.LcOpPropertyOverrideElement.AppendCategory(Application.MainDocument.State, item, tab);
-            var vm = NewPropertiesPanel();
+            using (var vm = NewPropertiesPanel())
+            {
+                vm.SetItem(item);
+                System.Linq.Enumerable.Last(vm.Categories).AddStringProperty("Checked by");
+                vm.SetItem(item);
 
-            vm.SetItem(item);
-            System.Linq.Enumerable.Last(vm.Categories).AddStringProperty("Checked by");
-            vm.SetItem(item);
-
-            var cats = System.Linq.Enumerable.ToList(vm.Categories);
-            Assert.Equal(new[] { "Item", "Notes" }, cats.ConvertAll(c => c.DisplayName));
-            Assert.Equal("Wall", Assert.Single(cats[0].Properties).ValueStr);
-            Assert.Equal("Checked by", Assert.Single(cats[1].Properties).DisplayName);
+                var cats = System.Linq.Enumerable.ToList(vm.Categories);
+                Assert.Equal(new[] { "Item", "Notes" }, cats.ConvertAll(c => c.DisplayName));
+                Assert.Equal("Wall", Assert.Single(cats[0].Properties).ValueStr);
+                Assert.Equal("Checked by", Assert.Single(cats[1].Properties).DisplayName);
+            }
         }
     }
 }

@@ -110,6 +110,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
       Settings.TheSettings.PropertyChanged += (s, e) => { SettingsChanged(); };
     }
 
+    // The panel's subscriptions end with it (Active's unsubscribe half).
+    protected override void DisposeManaged()
+    {
+      Active(false);
+      base.DisposeManaged();
+    }
+
     /// <summary>
     /// Rebuilds the list of category and property pairs used by the current search, which IsCurrent
     /// checks against.
