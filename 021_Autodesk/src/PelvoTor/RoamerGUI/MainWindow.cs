@@ -18,9 +18,8 @@ using Autodesk.Pelvotor.Gui.Events;
 using NW = Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Gui.Roamer;
-#if WINFORMS_OPTIONS_EDITOR // the WinForms options editor (018 Gui.Common.OptionsEditor) is out of the build
 using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
-#endif
+using CustomControlGenerator = Autodesk.Pelvotor.Gui.Common.OptionsEditor.CustomControlGenerator;
 using Autodesk.Pelvotor.OdViewDll;
 using clr = PelvoTor.clr;
 using Autodesk.Pelvotor.Gui.Roamer.MFC;
@@ -829,22 +828,24 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         }
         Bridge.DoKernelUpdate();
     }
+#endif
 
     /// <summary>
     /// Static so other editors can register the same custom controls.
     /// </summary>
     public static void RegisterRoamerOptionControls(ControlFactory factory)
     {
-        clr.LcOpElementClass eClass = clr.LcOpOptionSet.ElementItemPathClass();
-        CustomControlGenerator.CtrlGenT<OpSetItemPathControl>.AddControl(factory, eClass, ControlFactory.eLevel.eStandard);
+        string eClass = clr.LcOpOptionSet.ElementItemPathClass();
+        CustomControlGenerator.CtrlGenT<OpSetItemPathControl>.AddControl(factory, eClass, ControlFactory.eLevel.eWITHIN_PANE);
 
-        clr.LcOpElementClass selectionClass = clr.LcOpOptionSet.FindSelectionClass();
-        CustomControlGenerator.CtrlGenT<OpSetSelectionControl>.AddControl(factory, selectionClass, ControlFactory.eLevel.eStandard);
+        string selectionClass = clr.LcOpOptionSet.FindSelectionClass();
+        CustomControlGenerator.CtrlGenT<OpSetSelectionControl>.AddControl(factory, selectionClass, ControlFactory.eLevel.eWITHIN_PANE);
         
         // Let any op option sets use the picker control.
-        CustomControlGenerator.CtrlGenT<Point3dPickerControl>.AddControl(factory, "point3d", ControlFactory.eLevel.eStandard);
+        CustomControlGenerator.CtrlGenT<Point3dPickerControl>.AddControl(factory, "point3d", ControlFactory.eLevel.eWITHIN_PANE);
+        CustomControlGenerator.PaneGenT<AppendMergeOption.AppendMergeOptions>.AddControl(factory, "append_merge", ControlFactory.eLevel.eWITHIN_PANE);
+        CustomControlGenerator.PaneGenT<AutoRecover.AutoSaveFileLocationOptions>.AddControl(factory, "autosave_location", ControlFactory.eLevel.eWITHIN_PANE);
     }
-#endif
 
     public void RoamerGUI_EditOptions_OnCmdUI(ICommand command)
     {

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
+    using PelvoTor.clr;
     public class OptionsEditorImpl : GlobalOptionsHook
     {
         public override void Launch(string path, eOptionsMode advancedFlag)
@@ -19,7 +20,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             {
                 shiftPressed = (Control.ModifierKeys & Keys.Shift) != 0;
             }
-            EditFlags editFlags = (shiftPressed) ? EditFlags.kShowAdvanced : EditFlags.kEditDefault;
+            EditFlags editFlags = (shiftPressed) ? EditFlags.eADVANCED_OPTIONS : EditFlags.eNONE;
 
             OptionsEditorDlg optionsEditorDlg = OptionsEditorDlg.CreateDlg(path, NWForm.ApplicationMainWnd, editFlags, Bridge.DoKernelUpdate, MainWindow.RegisterRoamerOptionControls);
 

@@ -5,6 +5,7 @@ using Interop = Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api;
 namespace Autodesk.Pelvotor.Gui.Roamer.AppendMergeOption
 {
+    using Interop = global::PelvoTor.clr;
     public class AppendMergeOptions : CustomLayoutPanel
     {
         public AppendMergeOptions(Option optSet, CreateSettings fromSettings) : base(optSet, fromSettings)
@@ -21,7 +22,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AppendMergeOption
             parentCtrl.Layout.AddControl(group).LayoutProperties.Dock = DockPosition.Fill;
             group.Text = Option.GetUserName(settings.Lock);
             m_ctrl_parent = group.Contents;
-            var panel = group.Contents.Layout.AddFlowPanel(LayoutDirection.Top, false);
+            var panel = group.Contents.Layout.AddFlowPanel(LayoutDirection.TopDown, false);
             panel.LayoutProperties.Dock = DockPosition.Fill;
             var setFullname = Option.GetFullyQualifiedName(settings.Lock);
             var op_name = Option.MakeFullPath(setFullname, "mode");

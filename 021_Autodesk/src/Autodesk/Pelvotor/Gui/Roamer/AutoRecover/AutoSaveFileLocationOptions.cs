@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 		/// </summary>
 		public override void CreateCustomLayout(Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings settings)
 		{
-			Autodesk.Pelvotor.Api.Interop.LcUOptionSet base_ = base.MySet(settings.Lock);
+			global::PelvoTor.clr.LcUOptionSet base_ = base.MySet(settings.Lock);
 			Autodesk.Pelvotor.Gui.Logic.LogContainer logcontainer = base.MyControl;
 			Autodesk.Pelvotor.Gui.Logic.LogGroupBox logicalgroupbox = new Autodesk.Pelvotor.Gui.Logic.LogGroupBox();
 			logcontainer.AddControl(logicalgroupbox);
@@ -51,29 +51,29 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
 			// Spans all three columns so the caption is not clipped by the narrower indented
 			// columns below it.
-			icontrollayoutitem.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 0, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			icontrollayoutitem.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 0, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 			Autodesk.Pelvotor.Gui.Logic.LogLabel logicallabel = new Autodesk.Pelvotor.Gui.Logic.LogLabel();
 			this.m_ctrl_parent.AddControl(logicallabel);
 			// Blank text only reserves column 0 width, indenting the folder editor under the first
 			// radio.
 			logicallabel.Text = "    ";
 			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem2 = icontrollayout.AddControl(logicallabel);
-			icontrollayoutitem2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 1, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			icontrollayoutitem2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 1, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem3 = icontrollayout.AddControl(folder_c_h_l.Control);
 			// Starts at column 1 and spans two columns, so it sits to the right of the spacer.
-			icontrollayoutitem3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Down);
+			icontrollayoutitem3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout2 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
-			icontrollayout2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			icontrollayout2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem4 = icontrollayout2.AddControl(limit_c_h_l.Control);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout3 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
 			// Column 2 indents the size controls one step further than the limit checkbox in row
 			// 2.
-			icontrollayout3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(2, 3, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Down);
+			icontrollayout3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(2, 3, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
 			icontrollayout3.AddControl(size_c_h_l.Label);
 			icontrollayout3.AddControl(size_c_h_l.Control);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem5 = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
 			// Placed last in row 4, below the folder controls, although it was created second.
-			icontrollayoutitem5.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 4, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Right);
+			icontrollayoutitem5.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 4, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 		}
 
 		/// <summary>
