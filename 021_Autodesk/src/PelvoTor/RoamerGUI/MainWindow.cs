@@ -843,8 +843,8 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         
         // Let any op option sets use the picker control.
         CustomControlGenerator.CtrlGenT<Point3dPickerControl>.AddControl(factory, "point3d", ControlFactory.eLevel.eWITHIN_PANE);
-        CustomControlGenerator.PaneGenT<AppendMergeOption.AppendMergeOptions>.AddControl(factory, "append_merge", ControlFactory.eLevel.eWITHIN_PANE);
-        CustomControlGenerator.PaneGenT<AutoRecover.AutoSaveFileLocationOptions>.AddControl(factory, "autosave_location", ControlFactory.eLevel.eWITHIN_PANE);
+        CustomControlGenerator.PaneGenT<AppendMergeOption.AppendMergeOptions>.AddControl(factory, "append_merge_options", ControlFactory.eLevel.eWITHIN_PANE);
+        CustomControlGenerator.PaneGenT<AutoRecover.AutoSaveFileLocationOptions>.AddControl(factory, "auto_save_options", ControlFactory.eLevel.eWITHIN_PANE);
     }
 
     public void RoamerGUI_EditOptions_OnCmdUI(ICommand command)
