@@ -810,7 +810,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
     #region Optionset handling
 
-#if WINFORMS_OPTIONS_EDITOR // the older options-editor calls (EditFlags.eShowShared, CustomControlGenerator, ControlFactory.eLevel.eStandard) are not those of the built 018 editor
+#if WINFORMS_OPTIONS_EDITOR // the older options command: its editor flags (EditFlags.eShowShared, eDefaultEditFlags) are not those of the built 018 editor; ToolCommands.RoamerGUI_EditOptions_OnExecute handles the command
     public void RoamerGUI_EditOptions_OnCmd(ICommand command)
     {
         // Holding shift also shows the shared option pages.
