@@ -85,30 +85,6 @@ namespace Pelvotor.Tests
             }
         }
 
-        // The append/merge page: three radio buttons over one "mode" option, storing 1, 2 and 3.
-        [Fact]
-        public void AppendMergePageSetsTheModeOption()
-        {
-            var merge = new LcUExOptionSet();
-            merge.SetMyFlags(LcUOptionSet.NewerNames.MyFlag.FOLDER);
-            merge.DefineInt32("mode", 1);
-            var page = new LcUExOptionSet();
-            page.SetMyFlags(LcUOptionSet.NewerNames.MyFlag.FOLDER);
-            page.DefineBoolean("enable", true);
-            page.DefineSet("merge", merge, LcUOptionSet.Profile.ePROFILE_NORMAL, LcUOptionSet.NewerNames.Flag.FOLDER_PANE, "append_merge_options");
-            LcUOption.DefineSet("optionpagestests", page);
-
-            InEditorAt("optionpagestests", form =>
-            {
-                RadioButton[] radios = Descendants(form).OfType<RadioButton>().ToArray();
-                Assert.Equal(3, radios.Length);
-                Assert.True(radios[0].Checked);
-
-                radios[2].Checked = true;
-                Assert.Equal(3, LcUOption.GetInt32("optionpagestests.merge.mode"));
-            });
-        }
-
         private static IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control child in parent.Controls)

@@ -843,7 +843,6 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         
         // Let any op option sets use the picker control.
         CustomControlGenerator.CtrlGenT<Point3dPickerControl>.AddControl(factory, "point3d", ControlFactory.eLevel.eWITHIN_PANE);
-        CustomControlGenerator.PaneGenT<AppendMergeOption.AppendMergeOptions>.AddControl(factory, "append_merge_options", ControlFactory.eLevel.eWITHIN_PANE);
         CustomControlGenerator.PaneGenT<AutoRecover.AutoSaveFileLocationOptions>.AddControl(factory, "auto_save_options", ControlFactory.eLevel.eWITHIN_PANE);
     }
 
