@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api
         {
             get
             {
-                return m_document.Models.Select((model, i) => (object)new SheetInfo("sheet" + (i + 1))).ToList().AsReadOnly();
+                return m_document.Sheets.Cast<object>().ToList().AsReadOnly();
             }
         }
 
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api
                     return m_current_sheet_id;
                 return Children.Count > 0 ? ((SheetInfo)Children[0]).Id : null;
             }
-            internal set { m_current_sheet_id = value; }
+            internal set { SetCurrentSheetId(value); }
         }
 
         public int IndexOfSheetId(string id)

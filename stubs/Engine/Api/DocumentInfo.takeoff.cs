@@ -32,8 +32,6 @@ namespace Autodesk.Pelvotor.Api
                     return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Id ?? string.Empty)));
             }
         }
-
-        public string DisplayName { get { return Id; } }
     }
 
     public static class SheetCollectionExtensions

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public class InfoPropertyCategoryCollection : Collection<InfoPropertyCategory>
+    public partial class InfoPropertyCategoryCollection : Collection<InfoPropertyCategory>
     {
     }
 }

@@ -30,6 +30,11 @@ namespace Autodesk.Pelvotor.Api
         ChildrenChanged = ItemAndContentsChanged,
         // Roamer.UI's (010) name for an edit of an item in place (its name, its comments).
         // The multi-sheet search (030) reads it too.
-        Edited = EditInPlace
+        Edited = EditInPlace,
+        // The sheet browser's (030) names: an edit of the document's sheets (their names, the current one),
+        // a sheet added, the document reloaded.
+        Change = Edit,
+        Add = Insert,
+        InternalReload = Reloaded
     }
 }

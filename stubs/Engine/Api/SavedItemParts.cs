@@ -12,6 +12,8 @@ namespace Autodesk.Pelvotor.Api
         ApiObject = 4,
         All = 7,
         // An edit of the items' property values (the multi-sheet search, 030).
-        PropertyValues = 8
+        PropertyValues = 8,
+        // Which sheet of the document is current (the sheet browser, 030).
+        CurrentSheetId = 16
     }
 }

@@ -3,7 +3,7 @@ using Interop = Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public partial class SheetInfo : NativeHandle
+    public partial class SheetInfo : SavedItem
     {
         public SheetInfo(SheetType type)
             : this(Interop.RenderDocumentElements.NewInit())

@@ -27,6 +27,9 @@ namespace Autodesk.Pelvotor.Api
         Drawing = Sheet2D,
         // The multi-sheet search's names (030).
         SheetType2D = Sheet2D,
-        SheetType3D = StandardView
+        SheetType3D = StandardView,
+        // The sheet browser's names (030).
+        Type2D = Sheet2D,
+        Type3D = StandardView
     }
 }

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common;
@@ -19,6 +19,9 @@ using Microsoft.Practices.Prism.Commands;
 
 namespace Autodesk.Pelvotor.MultiSheet.VM
 {
+    using Autodesk.Pelvotor.Api.Interop;
+    using LcUSession = PelvoTor.clr.LcUSession;
+
     /// <summary>
     /// View model for the sheet browser panel. It mirrors the main document's sheet list into
     /// FileVM.SheetCollection, tracks which sheets are selected, and exposes the commands the panel

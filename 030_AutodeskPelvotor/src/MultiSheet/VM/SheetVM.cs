@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Gui.Utilities;
@@ -13,6 +12,9 @@ using GUisettings = Autodesk.Pelvotor.Gui.DisplaySettings;
 
 namespace Autodesk.Pelvotor.MultiSheet.VM
 {
+  using Autodesk.Pelvotor.Api.Interop;
+  using LcUResource = PelvoTor.clr.LcUResource;
+
   /// <summary>
   /// View model for one sheet or model row: holds its id, display name, type, thumbnail, loaded
   /// state and property categories, and routes rename, convert and switch actions to the main
@@ -127,7 +129,7 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
           var str = string.Format(message, nameValue);
           m_lost_focus = true;
           var result = NWMessageBox.Show(str, title,
-                Gui.Interface.DialogButtons.YesNo, NWMessageBox.Icon.ERROR);
+                Gui.Interface.DialogButtons.YesNo, NWMessageBox.Icon.Error);
           if (result == Gui.Interface.NWDialogResult.No)
           {
             m_lost_focus = false;

@@ -1,0 +1,48 @@
+// Host API stand-in: Autodesk.Pelvotor.Api.Document (partial): the document's sheets, one per model, kept
+// (with their names) while their models stay; appending or merging another sheet into the current one.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Pelvotor.Api
+{
+    public partial class Document
+    {
+        private readonly List<SheetInfo> m_sheets = new List<SheetInfo>();
+
+        /// <summary>The sheets in the order of their models: a model's sheet goes with it, a new model gets one ("sheetN").</summary>
+        internal List<SheetInfo> Sheets
+        {
+            get
+            {
+                var models = Models.ToList();
+                m_sheets.RemoveAll(s => !models.Contains(s.Model));
+                foreach (var model in models)
+                {
+                    if (m_sheets.Any(s => s.Model == model))
+                        continue;
+                    int n = m_sheets.Count + 1;
+                    while (m_sheets.Any(s => s.Id == "sheet" + n))
+                        n++;
+                    var sheet = new SheetInfo("sheet" + n) { Model = model };
+                    sheet.DisplayName = sheet.Id;
+                    m_sheets.Add(sheet);
+                }
+                return m_sheets;
+            }
+        }
+
+        /// <summary>Appends the sheet's model to the current sheet; false unless it is another sheet of the document of the current one's kind.</summary>
+        public bool TryAppendSheet(SheetInfo sheet)
+        {
+            SheetInfo current = DocumentInfo.CurrentSheet;
+            return sheet != null && current != null && sheet != current
+                && DocumentInfo.IndexOfSheetId(sheet.Id) >= 0 && sheet.SheetType == current.SheetType;
+        }
+
+        /// <summary>Merges the sheet's model into the current sheet; the same conditions as appending.</summary>
+        public bool TryMergeSheet(SheetInfo sheet)
+        {
+            return TryAppendSheet(sheet);
+        }
+    }
+}
