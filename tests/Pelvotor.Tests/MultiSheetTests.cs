@@ -44,7 +44,8 @@ namespace Pelvotor.Tests
         }
 
         // The list shows the document's sheets, the current one active and selected; a selected sheet
-        // made active becomes the document's current sheet, and the list follows.
+        // made active becomes the document's current sheet, and the list follows, as it follows a model
+        // appended.
         [Fact(Skip = NeedsWpf)]
         public void SheetListFollowsTheDocumentAndSetActiveMakesTheSelectedSheetCurrent()
         {
@@ -66,6 +67,12 @@ namespace Pelvotor.Tests
                 Assert.True(rows[2].IsActive);
                 Assert.False(rows[0].IsActive);
                 Assert.False(vm.SetActiveCommand.CanExecute(null));
+
+                // A model appended to the document adds its sheet's row.
+                var appended = new Model("d.nwd", new ModelItem("d.nwd"));
+                models.Add(appended);
+                Application.MainDocument.Models.Add(appended);
+                Assert.Equal(info.Children.Cast<SheetInfo>().Last().Id, vm.FileVM.SheetCollection.Last().ID);
             }
             finally
             {

@@ -1,5 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Document (partial): the document's sheets, one per model, kept
-// (with their names) while their models stay; appending or merging another sheet into the current one.
+// (with their names) while their models stay, each added or removed with its model told on DocumentInfo.Changed;
+// appending or merging another sheet into the current one.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,26 +9,49 @@ namespace Autodesk.Pelvotor.Api
     public partial class Document
     {
         private readonly List<SheetInfo> m_sheets = new List<SheetInfo>();
+        private bool m_sheets_follow_models;
 
         /// <summary>The sheets in the order of their models: a model's sheet goes with it, a new model gets one ("sheetN").</summary>
         internal List<SheetInfo> Sheets
         {
             get
             {
-                var models = Models.ToList();
-                m_sheets.RemoveAll(s => !models.Contains(s.Model));
-                foreach (var model in models)
+                if (!m_sheets_follow_models)
                 {
-                    if (m_sheets.Any(s => s.Model == model))
-                        continue;
-                    int n = m_sheets.Count + 1;
-                    while (m_sheets.Any(s => s.Id == "sheet" + n))
-                        n++;
-                    var sheet = new SheetInfo("sheet" + n) { Model = model };
-                    sheet.DisplayName = sheet.Id;
-                    m_sheets.Add(sheet);
+                    m_sheets_follow_models = true;
+                    Models.CollectionChanged += (sender, e) => SyncSheets(true);
                 }
+                SyncSheets(false);
                 return m_sheets;
+            }
+        }
+
+        // Drops the sheets whose models left and adds one for each new model; once the sheets are
+        // known, each is told on DocumentInfo.Changed (Remove with its old place, Add with its new one).
+        private void SyncSheets(bool tell)
+        {
+            var models = Models.ToList();
+            for (int i = m_sheets.Count - 1; i >= 0; i--)
+            {
+                if (models.Contains(m_sheets[i].Model))
+                    continue;
+                var gone = m_sheets[i];
+                m_sheets.RemoveAt(i);
+                if (tell)
+                    DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Remove) { OldItem = gone, OldIndex = i });
+            }
+            foreach (var model in models)
+            {
+                if (m_sheets.Any(s => s.Model == model))
+                    continue;
+                int n = m_sheets.Count + 1;
+                while (m_sheets.Any(s => s.Id == "sheet" + n))
+                    n++;
+                var sheet = new SheetInfo("sheet" + n) { Model = model };
+                sheet.DisplayName = sheet.Id;
+                m_sheets.Add(sheet);
+                if (tell)
+                    DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Add) { NewItem = sheet, NewIndex = m_sheets.Count - 1 });
             }
         }
 

@@ -1,6 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.DocumentInfo (partial), the document's top as a saved item, as the
 // sheet browser (030) edits it: a sheet found by id, renamed, removed (with its model), and the current sheet
-// made another; each tells Changed (Change with the edited part, Remove with the sheet's old place).
+// made another; each tells Changed (Change with the edited part; a removal as Document.v2.cs tells it).
 namespace Autodesk.Pelvotor.Api
 {
     public partial class DocumentInfo : SavedItem
@@ -40,9 +40,8 @@ namespace Autodesk.Pelvotor.Api
             if (index < 0)
                 return false;
             sheet = FindSheet(sheet.Id);
-            m_document.Models.Remove(sheet.Model);
-            RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Remove) { OldItem = sheet, OldIndex = index });
-            return true;
+            // The sheet goes with its model (the document tells Remove, Document.v2.cs).
+            return m_document.Models.Remove(sheet.Model);
         }
     }
 }
