@@ -1,6 +1,7 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Document (partial): the document's sheets, one per model, kept
-// (with their names) while their models stay, each added or removed with its model told on DocumentInfo.Changed;
-// appending or merging another sheet into the current one.
+// (with their names) while their models stay, each added or removed with its model told on DocumentInfo.Changed
+// (the models reloaded: InternalReload); appending or merging another sheet into the current one
+// (the answer only: the stand-in holds no geometry to join).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -19,17 +20,26 @@ namespace Autodesk.Pelvotor.Api
                 if (!m_sheets_follow_models)
                 {
                     m_sheets_follow_models = true;
-                    Models.CollectionChanged += (sender, e) => SyncSheets(true);
+                    Models.CollectionChanged += OnModelsChanged;
                 }
                 SyncSheets(false);
                 return m_sheets;
             }
         }
 
+        // The models changed: their sheets follow; the same models told again were reloaded (UpdateFiles).
+        private void OnModelsChanged(object sender, System.EventArgs e)
+        {
+            if (!SyncSheets(true))
+                DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.InternalReload));
+        }
+
         // Drops the sheets whose models left and adds one for each new model; once the sheets are
         // known, each is told on DocumentInfo.Changed (Remove with its old place, Add with its new one).
-        private void SyncSheets(bool tell)
+        // True when a sheet came or went.
+        private bool SyncSheets(bool tell)
         {
+            bool changed = false;
             var models = Models.ToList();
             for (int i = m_sheets.Count - 1; i >= 0; i--)
             {
@@ -37,6 +47,7 @@ namespace Autodesk.Pelvotor.Api
                     continue;
                 var gone = m_sheets[i];
                 m_sheets.RemoveAt(i);
+                changed = true;
                 if (tell)
                     DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Remove) { OldItem = gone, OldIndex = i });
             }
@@ -50,12 +61,14 @@ namespace Autodesk.Pelvotor.Api
                 var sheet = new SheetInfo("sheet" + n) { Model = model };
                 sheet.DisplayName = sheet.Id;
                 m_sheets.Add(sheet);
+                changed = true;
                 if (tell)
                     DocumentInfo.RaiseChanged(new SavedItemChangedEventArgs(SavedItemChangedAction.Add) { NewItem = sheet, NewIndex = m_sheets.Count - 1 });
             }
+            return changed;
         }
 
-        /// <summary>Appends the sheet's model to the current sheet; false unless it is another sheet of the document of the current one's kind.</summary>
+        /// <summary>Appends the sheet into the current one: true when it is another sheet of the document of the current one's kind (the stand-in holds no geometry to join).</summary>
         public bool TryAppendSheet(SheetInfo sheet)
         {
             SheetInfo current = DocumentInfo.CurrentSheet;
@@ -63,7 +76,7 @@ namespace Autodesk.Pelvotor.Api
                 && DocumentInfo.IndexOfSheetId(sheet.Id) >= 0 && sheet.SheetType == current.SheetType;
         }
 
-        /// <summary>Merges the sheet's model into the current sheet; the same conditions as appending.</summary>
+        /// <summary>Merges the sheet into the current one: the same answer as appending.</summary>
         public bool TryMergeSheet(SheetInfo sheet)
         {
             return TryAppendSheet(sheet);
