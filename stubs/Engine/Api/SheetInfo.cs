@@ -1,4 +1,4 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document, known by its id, and its kind.
+// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document (a saved item under its top, DocumentInfo), known by its id, and its kind.
 using Interop = Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
