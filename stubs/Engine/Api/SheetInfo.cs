@@ -1,9 +1,9 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document, known by its id, and its kind.
+// Engine stand-in: Autodesk.Pelvotor.Api.SheetInfo, one sheet of a document (a saved item under its top, DocumentInfo), known by its id, and its kind.
 using Interop = Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
 {
-    public partial class SheetInfo : NativeHandle
+    public partial class SheetInfo : SavedItem
     {
         public SheetInfo(SheetType type)
             : this(Interop.RenderDocumentElements.NewInit())
