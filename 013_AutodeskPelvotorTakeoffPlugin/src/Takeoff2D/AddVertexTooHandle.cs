@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Markup;
 using Autodesk.Pelvotor.Api.Interop;
 using System.Linq;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
@@ -8,6 +7,7 @@ using Keys = System.Windows.Forms.Keys;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
 /// <summary>
 /// Tool that previews a vertex at the hit point on a segment of the selected markup and inserts it
 /// on left click.

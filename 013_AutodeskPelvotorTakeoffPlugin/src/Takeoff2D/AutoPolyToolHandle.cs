@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Box-select tool that computes several candidate outline sets at once and lets the user
     /// preview and switch between them on a floating bar before committing them as markups.

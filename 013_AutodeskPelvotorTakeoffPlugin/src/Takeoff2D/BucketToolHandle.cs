@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using static Autodesk.Pelvotor.TakeoffPlugin.VM.TakeoffPanelBaseVM;
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Fill-bucket tool. A left click or drag builds preview markups that stay outside the markup
     /// set until a right click or Enter commits them. Clicking inside a preview, or pressing Up or

@@ -4,6 +4,7 @@ using static Autodesk.Pelvotor.TakeoffPlugin.VM.TakeoffPanelBaseVM;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Count tool. Every left click adds a count point to one CountCommand, which lives until the
     /// tool ends.

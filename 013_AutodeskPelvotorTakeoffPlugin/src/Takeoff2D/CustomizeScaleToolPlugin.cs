@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     [PluginAttribute("CustomizeScaleTool", "Pelvotor", DisplayName = "CustomizeScaleTool")]
     [Autodesk.Pelvotor.Internal.ApiImplementation.PluginLicenseAttribute("YOUR_PLUGIN_LICENSE_KEY")]
     public class CustomizeScaleToolPlugin : ToolPlugin

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
   /// <summary>
   /// Eraser tool for 2D takeoff markups. A click erases a vertex, segment or whole markup under the
   /// cursor; a drag from empty space erases the vertices of the selected markup that fall inside

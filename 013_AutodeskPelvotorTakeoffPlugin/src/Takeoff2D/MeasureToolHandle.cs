@@ -6,6 +6,7 @@ using System;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
   /// <summary>
   /// Measure tool: each left click adds a point to the current measurement. Shift locks the point
   /// to an axis; otherwise it snaps to geometry.

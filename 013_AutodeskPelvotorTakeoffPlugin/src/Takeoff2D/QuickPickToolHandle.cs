@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Picks drawn geometry near the cursor and, after a click, shows a floating bar that widens
     /// the pick from Line to Segment, Figure or All before the preview is committed as markups.

@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Cuts a rectangular opening from the selected polygon markup, defined either by two clicks or
     /// by one press and drag.

@@ -14,6 +14,7 @@ using System.Windows.Input;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Handle mouse events for markup selection
     /// </summary>

@@ -4,6 +4,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Snapshot of the snap state handed to callers; SnapPoint stays null and the type stays None
     /// until a snap is recorded.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.CommonUI;
 using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.Drawing;
 using Autodesk.Pelvotor.Api.Interop;
@@ -19,6 +18,7 @@ using EndTransactionType = Autodesk.Pelvotor.TakeoffPlugin.Utils.EndTransactionT
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     public abstract class Takeoff2DMarkup
     {
         private class EditPointIDisposable : IDisposable

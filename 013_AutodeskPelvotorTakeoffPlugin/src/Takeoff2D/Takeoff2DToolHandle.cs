@@ -9,15 +9,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Collections;
-using Autodesk.Pelvotor.Api.Debug;
 using System.Windows.Forms;
-using View = Autodesk.Pelvotor.Api.View;
 using Application = Autodesk.Pelvotor.Api.Application;
 using Cursor = Autodesk.Pelvotor.Api.Cursor;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     public class Takeoff2DToolHandle
     {
         #region  static factory method

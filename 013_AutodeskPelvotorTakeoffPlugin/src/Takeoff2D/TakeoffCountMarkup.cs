@@ -1,7 +1,5 @@
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.Api.Takeoff2D;
-using Autodesk.Pelvotor.Api.Takeoff2D.Graphics;
 using System;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D

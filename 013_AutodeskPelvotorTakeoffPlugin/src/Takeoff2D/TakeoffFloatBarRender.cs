@@ -5,6 +5,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// One bar button; ButtonDisableImage is drawn in place of ButtonImage while IsEnabled is
     /// false.

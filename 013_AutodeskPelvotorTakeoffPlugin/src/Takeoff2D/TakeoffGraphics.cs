@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
 /// <summary>
 /// Wraps the host Graphics for takeoff overlays, adding pixel-size scaling, world-to-window line
 /// widths and composite shapes built from the wrapped primitives.

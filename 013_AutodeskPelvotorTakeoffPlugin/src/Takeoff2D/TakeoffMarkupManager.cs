@@ -4,18 +4,15 @@ using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.Api.Utils;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
-using Autodesk.Pelvotor.Utils.Automation;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
-using Autodesk.Pelvotor.Extensions.Collections.Linq;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {

@@ -5,7 +5,6 @@ using System.Linq ;
 using Autodesk.Pelvotor.Api ;
 using Autodesk.Pelvotor.Api.DocumentParts ;
 using Autodesk.Pelvotor.Api.Interop ;
-using Autodesk.Pelvotor.Api.Groups ;
 using Autodesk.Pelvotor.Api.Takeoff ;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {

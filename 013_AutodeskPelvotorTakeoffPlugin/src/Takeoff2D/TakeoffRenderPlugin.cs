@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Draws every takeoff overlay. In order: viewport bounds, unselected markups, selected
     /// markups, vertex backgrounds, then the tool previews.

@@ -2,20 +2,14 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Plugins;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-using Autodesk.Pelvotor.Takeoff2D.Triangulation;
-using Autodesk.Pelvotor.TakeoffPlugin.AutoPoly;
-using Autodesk.Pelvotor.TakeoffPlugin.Count;
-using Autodesk.Pelvotor.TakeoffPlugin.QuickDraw;
 using Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D;
-using Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D.Data;
-using Autodesk.Pelvotor.TakeoffPlugin.Utility;
-using Autodesk.Pelvotor.Utility;
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     #region Takeoff2D Plugins
 
     /// <summary>
