@@ -24,13 +24,13 @@ public class AddVertexTooHandle : Takeoff2DToolHandle {
     Point2D m_last_vertex_pos;
 
     public override Cursor GetCursor( View view, KeyModifiers modifier ) {
-      return Cursor.Crosshair;
+      return Cursor.Cross;
     }
 
     public override bool MouseDown( View view, KeyModifiers modifiers, ushort button, int x, int y, double timeOffset ) {
       // Left button. Control-clicks are consumed without inserting a vertex.
       if ( button == 1 ) {
-        if ( modifiers.HasFlag( KeyModifiers.LeftControl ) )
+        if ( modifiers.HasFlag( KeyModifiers.ControlKeyIsDown ) )
           return true;
         Point2D screen_pnt = this.WindowToCameraSpace( view, x, y );
         TakeoffMarkupManager mm = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;

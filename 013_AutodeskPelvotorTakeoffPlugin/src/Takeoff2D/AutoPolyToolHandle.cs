@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Box-select tool that computes several candidate outline sets at once and lets the user
@@ -83,7 +84,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             if (button == 1)
             {
-                if (modifiers.HasFlag(KeyModifiers.AltDown))
+                if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown))
                 {
                     return true;
                 }
@@ -129,7 +130,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 this.m_shift_pressed_while_mouse_down = false;
                 // Shift is sampled at press time, not release. It selects shortest-path tracing
                 // for every generation pass on the following MouseUp.
-                if ((modifiers & KeyModifiers.ShiftDown) != 0)
+                if ((modifiers & KeyModifiers.ShiftKeyIsDown) != 0)
                 {
                     this.m_shift_pressed_while_mouse_down = true;
                 }

@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using static Autodesk.Pelvotor.TakeoffPlugin.VM.TakeoffPanelBaseVM;
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Fill-bucket tool. A left click or drag builds preview markups that stay outside the markup
@@ -61,7 +62,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 // With Space held, the click is consumed and no path is started, so it neither
                 // toggles nor starts a fill.
-                if (modifiers.HasFlag(KeyModifiers.Space))
+                if (modifiers.HasFlag(KeyModifiers.SpaceKeyIsDown))
                 {
                     return true;
                 }

@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {
             if (complete && this.m_markups != null && this.m_markups.Count > 0) {
                 // The copy lands on whichever sheet is active when the command ends, not the sheet
                 // it came from.
-                Guid activeSheetGuid = ((SavedItem)Application.MainDocument.ActiveSheet).Guid;
+                Guid activeSheetGuid = Application.MainDocument.ActiveSheet.Guid;
                 long sheetId = LcTkConfigManager.Instance.GetSheetId().GetRowId(activeSheetGuid);
                 m_manager.Copy(this.m_markups, sheetId);
                 return true;

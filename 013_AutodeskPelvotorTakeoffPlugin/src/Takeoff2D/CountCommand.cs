@@ -10,6 +10,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using System.Windows;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {
+    using Application = Autodesk.Pelvotor.Api.Application;
     /// <summary>
     /// Places a count markup with one point; each point is saved at once as its own undoable step.
     /// </summary>

@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             if (button == 1)
             {
-                if (modifiers.HasFlag(KeyModifiers.Space))
+                if (modifiers.HasFlag(KeyModifiers.SpaceKeyIsDown))
                 {
                     return true;
                 }

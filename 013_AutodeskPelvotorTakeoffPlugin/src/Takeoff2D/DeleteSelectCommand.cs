@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {
                     DatabaseUtilities.DBExecute(delegate (PelvotorConnection connection){
                         bool cancel = false;
                         using (var prg_undo = ProgressHelper.BeginProgress(tooltip, tooltip)) {
-                            using (var subprogress = ProgressHelper.BeginSubProgress(prg_undo.Progress))
+                            using (var subprogress = ProgressHelper.BeginSubProgress(prg_undo.Progress, 1.0))
                             {
                                 // delete markup
                                 double count = this.m_manager.MarkupCount;

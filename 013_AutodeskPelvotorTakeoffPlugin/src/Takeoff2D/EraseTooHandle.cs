@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       {
         case 1:
           // Alt+click is consumed without erasing, so the click does nothing in this tool.
-          if (modifiers.HasFlag((Enum)KeyModifiers.ALT))
+          if (modifiers.HasFlag((Enum)KeyModifiers.AltKeyIsDown))
             return true;
           Point2D point2D = WindowToCameraSpace(xView, x, y);
           TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;

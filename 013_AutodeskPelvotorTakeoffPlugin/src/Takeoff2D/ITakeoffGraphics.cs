@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// </summary>
         /// <param name="colorValue">Specifies the color to use.</param>
         /// <param name="alphaValue">Specifies the transparency level, in the range of 0.0 (fully transparency) to 1.0 (selected color applied directly).</param>
-        void Color(Api.Color colorValue, double alphaValue);
+        void Color(Api.Color colorValue, double alphaValue = 1.0);
 
         /// <summary>
         /// Draw the complex polygon.
@@ -222,7 +222,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// Indicates whether the first HPS::Point of the data set should be repeated as the last HPS::Point to produce a closed polygon.
         /// Set to true to automatically repeat the first point as the last to close the form of the shape of the polyline.
         /// </param>
-        void Polyline(IReadOnlyList<Api.Point2D> points, bool closed);
+        void Polyline(IReadOnlyList<Api.Point2D> points, bool closed = false);
 
         /// <summary>
         /// Draws a Multi-sided polygon.

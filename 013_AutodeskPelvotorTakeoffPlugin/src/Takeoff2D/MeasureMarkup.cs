@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       // Measure
       if (pointCount > 1)
       {
-        graphics.WorldLineWidth(Takeoff2DMarkup.GetLineThickness(PointList));
+        graphics.WorldLineWidth(GetLineThickness(PointList));
         graphics.Color(Takeoff2DDrawOptions.instance.LineColor);
         graphics.LineStipple(0, ushort.MaxValue);
         graphics.Polyline(PointList);
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
     private void DrawCross(ITakeoffGraphics graphics)
     {
-      graphics.WorldLineWidth(Takeoff2DMarkup.GetLineThickness(PointList));
+      graphics.WorldLineWidth(GetLineThickness(PointList));
       graphics.Color(Takeoff2DDrawOptions.instance.LineColor);
       graphics.LineStipple(0, ushort.MaxValue);
 

@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       this.SnapResult = (TakeoffSnapResult) null;
       if ((int) button != 1)
         return false;
-      if (modifiers.HasFlag((Enum) KeyModifiers.ALT))
+      if (modifiers.HasFlag((Enum) KeyModifiers.AltKeyIsDown))
         return true;
       // The command is created lazily on the first click and cleared by RemoveCommand.
       if (this.m_meausre_command == null)
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       Point2D p = this.WindowToCameraSpace(xView, x, y);
       // Only Shift alone locks the axis. Shift held with another modifier falls through to
       // snapping.
-      if (modifiers == KeyModifiers.Shift)
+      if (modifiers == KeyModifiers.ShiftKeyIsDown)
       {
         Takeoff2DMarkup renderMarkup = this.m_meausre_command.GetRenderMarkup();
         this.SnapAxis(renderMarkup, p, out this.m_current_pos, out this.m_current_is_x_axis);
@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       if (this.m_meausre_command != null)
         this.AutoPanOnMouseReachViewBoundary(xView, modifiers, ref x, ref y);
       Point2D point = this.WindowToCameraSpace(xView, x, y);
-      if (modifiers == KeyModifiers.Shift)
+      if (modifiers == KeyModifiers.ShiftKeyIsDown)
       {
         this.m_shift_pressed = true;
         if (this.m_meausre_command != null)

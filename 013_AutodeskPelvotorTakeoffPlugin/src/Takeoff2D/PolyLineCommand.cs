@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           if (createItem)
             SelectItem(itemId.Value);
 
-          m_manager.SetMarkupSelectedExclusive(m_manager.GetMarkup(markupId));
+          m_manager.SetMarkupSelectedExclusive(new Takeoff2DMarkup[] { m_manager.GetMarkup(markupId) });
 
           var m = m_manager.GetMarkup(markupId);
           var args = new Takeoff2DMarkupCreatedEventArgs();

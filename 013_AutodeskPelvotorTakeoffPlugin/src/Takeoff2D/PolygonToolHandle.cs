@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             SnapResult = null;
             if (button == MouseButton.LEFT)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     //Alt+click button clicking when start, this is for purning the view, don't take it as input point.
                     return true;
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
 
                 Point2D pos = WindowToCameraSpace(view, x, y);
-                if (modifiers == Api.KeyModifiers.SHIFT)
+                if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
                 {
                     SnapAxis(m_polygon_command.GetRenderMarkup(), pos, out m_current_pos, out m_current_is_x_axis);
                     pos = m_current_pos;
@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             }
             else if(button == MouseButton.RIGHT)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     return true;
                 }
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             }
 
             Point2D pos = WindowToCameraSpace(view, x, y);
-            if (modifiers == Api.KeyModifiers.SHIFT)
+            if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
             {
                 m_shift_pressed = true;
                 if (m_polygon_command != null)

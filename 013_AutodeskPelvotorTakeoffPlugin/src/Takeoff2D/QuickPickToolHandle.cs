@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
         public override Cursor GetCursor(View view, KeyModifiers modifier)
         {
-            return Cursor.Crosshairs;
+            return Cursor.Cross;
         }
 
         public override bool MouseDown(View view, KeyModifiers modifiers, ushort button, int x, int y, double timeOffset)
@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 // Alt with the left button is left to other handling, so no pick or commit
                 // happens.
-                if (modifiers.HasFlag(KeyModifiers.ALT)) return true;
+                if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown)) return true;
                 var point = new Point2D(x, y);
                 if (m_show_tool_bar)
                 {

@@ -30,7 +30,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             if (button == 1)
             {
-                if (modifiers.HasFlag(KeyModifiers.ALT)) return true;
+                if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown)) return true;
                 SnapResult = null;
                 Point2D point = WindowToCameraSpace(view, x, y);
 

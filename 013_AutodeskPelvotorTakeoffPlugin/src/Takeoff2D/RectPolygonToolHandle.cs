@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             if (button == (ushort)MouseButtons.Left)
             {
-                if (modifiers.HasFlag(KeyModifiers.SHIFT))
+                if (modifiers.HasFlag(KeyModifiers.ShiftKeyIsDown))
                 {
                     // A left click with Shift held is consumed without adding a point.
                     return true;

@@ -17,6 +17,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
     protected Takeoff2DToolHandle m_handle;
     protected TakeoffMarkupManager m_manager;
 
+    /// <summary>The relative tolerance within which two 2D coordinates are one point.</summary>
+    public const double TAKEOFF_TWO_DIMENSION_TOL = 1e-9;
+
     /// <summary>
     /// Relative comparison scaled by the larger magnitude, e.g. 1000 and 1000.0000005 are equal at
     /// 1e-9; when both are 0 only an exact 0 difference passes.

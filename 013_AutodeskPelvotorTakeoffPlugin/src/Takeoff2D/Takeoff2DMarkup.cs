@@ -18,6 +18,7 @@ using EndTransactionType = Autodesk.Pelvotor.TakeoffPlugin.Utils.EndTransactionT
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcOaUnit = PelvoTor.clr.LcOaUnit;
     using View = Autodesk.Pelvotor.Api.View;
     public abstract class Takeoff2DMarkup
     {

@@ -15,6 +15,7 @@ using Cursor = Autodesk.Pelvotor.Api.Cursor;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     using View = Autodesk.Pelvotor.Api.View;
     public class Takeoff2DToolHandle
     {

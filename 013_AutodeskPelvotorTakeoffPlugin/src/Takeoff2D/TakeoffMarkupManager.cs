@@ -16,6 +16,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     /// <summary>
     /// Holds the 2D markups of the active sheet, their selection and visibility, and a copy cache
     /// that outlives sheet changes. Collection order is the stacking order: the front is drawn
@@ -579,7 +580,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     redraw = true;
                     switch ( change.ChangedType )
                     {
-                        case DatabaseChangeTypes.Create:
+                        case DatabaseChangeTypes.InsertedRow:
                             {
                                 // Markups from a non-default action type are only taken when they
                                 // belong to the active 2D sheet. Those from the default action
@@ -594,7 +595,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                                 }
                                 break;
                             }
-                        case DatabaseChangeTypes.Delete:
+                        case DatabaseChangeTypes.DeletedRow:
                             HandleDeleteMarkup(change.RowId);
                             break;
                         default:
@@ -606,7 +607,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     redraw = true;
                     switch(change.ChangedType)
                     {
-                        case DatabaseChangeTypes.Modify:
+                        case DatabaseChangeTypes.UpdatedRow:
                         {
                         List<long> markup_id = FindAllMarkupsInItem(change.RowId);
                         foreach(long tmp_id in markup_id)

@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUInt32Vector = PelvoTor.clr.LcUInt32Vector;
     /// <summary>
     /// Implement the polygon longhand markup
     /// </summary>

@@ -9,6 +9,7 @@ using System.Windows.Media;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     using View = Autodesk.Pelvotor.Api.View;
     #region Takeoff2D Plugins
 

@@ -7,6 +7,8 @@ namespace Autodesk.Pelvotor.Api
         Arrow,
         LeftArrow,
         Cross,
-        Bucket
+        Bucket,
+        Count,
+        LineVertical
     }
 }

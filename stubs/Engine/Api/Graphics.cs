@@ -2,7 +2,7 @@
 // through (no rendering here: no members yet).
 namespace Autodesk.Pelvotor.Api
 {
-    public class Graphics
+    public partial class Graphics
     {
     }
 }

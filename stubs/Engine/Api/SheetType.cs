@@ -27,6 +27,7 @@ namespace Autodesk.Pelvotor.Api
         Drawing = Sheet2D,
         // The multi-sheet search's names (030).
         SheetType2D = Sheet2D,
-        SheetType3D = StandardView
+        SheetType3D = StandardView,
+        D2Ddwf = Sheet2D
     }
 }

@@ -7,6 +7,12 @@ namespace Autodesk.Pelvotor.Api
         eSection = 1,
         // The view's image shown again (the viewpoint dialogs ask for it after changing the view).
         Present = 2,
+        Render = 4,
+        Overlay = 8,
+        OverlayRender = Overlay,
+        Markup = 16,
+        LayerRendering = 32,
+        Custom = 64,
         All = ~0,
     }
 }

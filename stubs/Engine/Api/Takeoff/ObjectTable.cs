@@ -3,7 +3,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
-    public class ObjectTable : TakeoffTable
+    public partial class ObjectTable : TakeoffTable
     {
         internal ObjectTable(DocumentTakeoff takeoff)
             : base(takeoff, "TK_Object", LcTkTableEnum.eOBJECTS)

@@ -4,5 +4,6 @@ namespace Autodesk.Pelvotor.Api
     public enum VertexProperties
     {
         None = 0,
+        TextureCoordU = 1,
     }
 }

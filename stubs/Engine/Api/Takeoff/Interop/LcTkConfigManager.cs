@@ -7,7 +7,7 @@ using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcTkConfigManager
+    public partial class LcTkConfigManager
     {
         private static readonly LcTkConfigManager s_instance = new LcTkConfigManager();
 
