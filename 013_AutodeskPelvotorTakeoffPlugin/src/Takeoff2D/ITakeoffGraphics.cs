@@ -251,7 +251,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// <param name="bottomLeft">the bottom left corner of a specified rectangle.</param>
         /// <param name="topRight">the upper right corner of a specified rectangle.</param>
         /// <param name="filled">rendering filled rectangle or not.</param>
-        void Rectangle(Api.Point2D bottomLeft, Api.Point2D topRight, bool filled);
+        void Rectangle(Api.Point2D bottomLeft, Api.Point2D topRight, bool filled = false);
 
         /// <summary>
         /// Draws a rectangle using the specified height and width (defined in camera space coordinates) from the bottom-left coordinate.

@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       // Cleared on every press, so a snap marker never outlives the press that found it.
-      this.SnapResult = (TakeoffSnapResult) null;
+      this.SnapResult = (SnapToolResult) null;
       if ((int) button != 1)
         return false;
       if (modifiers.HasFlag((Enum) KeyModifiers.AltKeyIsDown))
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       this.m_shift_pressed = false;
-      this.SnapResult = (TakeoffSnapResult) null;
+      this.SnapResult = (SnapToolResult) null;
       // The view auto-pans only while a measurement is in progress; x and y may be adjusted before
       // conversion.
       if (this.m_meausre_command != null)
@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           break;
         case Autodesk.Pelvotor.Api.Interop.SnapModelType.TriangleMark:
           Autodesk.Pelvotor.Api.Interop.TakeoffVectorPair offsetResult = new Autodesk.Pelvotor.Api.Interop.TakeoffVectorPair();
-          Autodesk.Pelvotor.Api.Interop.Takeoff2DMarkupUtility.GetTwoOffsetForSnappingTriangle((Autodesk.Pelvotor.Api.Interop.LcOaViewer) Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView.Viewer, pick_model_result, offsetResult);
+          Autodesk.Pelvotor.Api.Interop.Takeoff2DMarkupUtility.GetTwoOffsetForSnappingTriangle((LcOaViewer) Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView.Viewer, pick_model_result, offsetResult);
           Vector3D offset1 = offsetResult.Offset1;
           Vector3D offset2 = offsetResult.Offset2;
           Point3D[] point3DArray = new Point3D[5]

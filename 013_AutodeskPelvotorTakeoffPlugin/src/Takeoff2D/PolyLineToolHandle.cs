@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             SnapResult = null;
 
-            if (button == MouseButton.LEFT)
+            if (button == (ushort)MouseButtons.Left)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
                 return true;
             }
-            else if(button == MouseButton.RIGHT)
+            else if(button == (ushort)MouseButtons.Right)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -162,7 +162,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             
             if (m_polyline_command!=null)
             {
-                if (KeyCode.ENTER == key)
+                if ((ushort)System.Windows.Forms.Keys.Return == key)
                 {
                     // Enter needs three or more points, stricter than right-click; with two points
                     // only right-click finishes.
@@ -181,13 +181,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                         return true;
                     }
                 }
-                else if(KeyCode.ESC == key)
+                else if((ushort)System.Windows.Forms.Keys.Escape == key)
                 {
                     m_polyline_command.EndCommand(false);
                     OverlayDirty = true;
                     return true;
                 }
-                else if (KeyCode.DEL == key)
+                else if ((ushort)System.Windows.Forms.Keys.Delete == key)
                 {
                     Takeoff2DMarkup markup = m_polyline_command.GetRenderMarkup();
                     // Delete undoes the last vertex; with one vertex left the whole line is
@@ -210,7 +210,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     return true;
                 }
             }
-            else if (KeyCode.DEL == key)
+            else if ((ushort)System.Windows.Forms.Keys.Delete == key)
             {
                 // Delete with no line in progress removes the selected markups and stays in this
                 // tool.

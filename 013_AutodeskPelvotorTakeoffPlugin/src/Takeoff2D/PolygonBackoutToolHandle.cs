@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 return false;
             }
-            if (button == MouseButton.LEFT)
+            if (button == (ushort)MouseButtons.Left)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
                 return true;
             }
-            else if (button == MouseButton.RIGHT)
+            else if (button == (ushort)MouseButtons.Right)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -187,7 +187,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             if (m_backout_command!=null)
             {
-                if (KeyCode.ENTER == key)
+                if ((ushort)System.Windows.Forms.Keys.Return == key)
                 {
                     // Enter finishes only with three or more vertices; with fewer the key falls
                     // through to the base handler.
@@ -202,13 +202,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                         return true;
                     }
                 }
-                else if (KeyCode.ESC == key)
+                else if ((ushort)System.Windows.Forms.Keys.Escape == key)
                 {
                     m_backout_command.EndCommand(false);
                     OverlayDirty = true;
                     return true;
                 }
-                else if (KeyCode.DEL == key)
+                else if ((ushort)System.Windows.Forms.Keys.Delete == key)
                 {
                     Takeoff2DMarkup markup = m_backout_command.GetRenderMarkup();
                     // Delete drops the last vertex; with one vertex left, removing it would leave
@@ -233,7 +233,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             // Delete with no hole in progress removes the selection and then switches back to the
             // Select tool.
-            if (KeyCode.DEL == key)
+            if ((ushort)System.Windows.Forms.Keys.Delete == key)
             {
                 if (!HasOngoingCommand)
                 {

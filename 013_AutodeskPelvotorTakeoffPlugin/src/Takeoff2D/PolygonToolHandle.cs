@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // Cleared on every press so a snap result from an earlier event is never reused for
             // this click.
             SnapResult = null;
-            if (button == MouseButton.LEFT)
+            if (button == (ushort)MouseButtons.Left)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -89,7 +89,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
                 return true;
             }
-            else if(button == MouseButton.RIGHT)
+            else if(button == (ushort)MouseButtons.Right)
             {
                 if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
@@ -159,7 +159,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             if (m_polygon_command != null)
             {
-                if (KeyCode.ENTER == key)
+                if ((ushort)System.Windows.Forms.Keys.Return == key)
                 {
                     // With fewer than three points Enter is not handled here and goes to the base
                     // handler.
@@ -174,13 +174,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                         return true;
                     }             
                 }
-                else if(KeyCode.ESC == key)
+                else if((ushort)System.Windows.Forms.Keys.Escape == key)
                 {
                     m_polygon_command.EndCommand(false);
                     OverlayDirty = true;
                     return true;
                 }
-                else if (KeyCode.DEL == key)
+                else if ((ushort)System.Windows.Forms.Keys.Delete == key)
                 {
                     Takeoff2DMarkup markup = m_polygon_command.GetRenderMarkup();
                     // Delete undoes the last vertex; when only one remains the whole area is
@@ -203,7 +203,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     return true;
                 }
             }
-            else if (KeyCode.DEL == key)
+            else if ((ushort)System.Windows.Forms.Keys.Delete == key)
             {
                 if (!HasOngoingCommand)
                 {

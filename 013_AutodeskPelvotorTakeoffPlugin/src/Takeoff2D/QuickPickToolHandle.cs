@@ -238,7 +238,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     return true;
                 }
             }
-            else if (key == (ushort)VirtualKeyShort.DELETE)
+            else if (key == (ushort)System.Windows.Forms.Keys.Delete)
             {
                 var command = new DeleteSelectCommand(this, VM.TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager);
                 command.EndCommand(true);

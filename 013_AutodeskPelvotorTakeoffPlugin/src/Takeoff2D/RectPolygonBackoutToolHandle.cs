@@ -189,7 +189,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 OverlayDirty = true;
                 return true;
             }
-            else if (key == (ushort)VirtualKeyShort.DELETE && !HasOngoingCommand)
+            else if (key == (ushort)System.Windows.Forms.Keys.Delete && !HasOngoingCommand)
             {
                 var command = new DeleteSelectCommand(this, VM.TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager);
                 command.EndCommand(true);

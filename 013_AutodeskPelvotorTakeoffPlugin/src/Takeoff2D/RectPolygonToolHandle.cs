@@ -1,5 +1,6 @@
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using Keys = System.Windows.Forms.Keys;
     using Autodesk.Pelvotor.Api;
     using Autodesk.Pelvotor.TakeoffPlugin.VM;
 
@@ -29,7 +30,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
         public override Cursor GetCursor(View view, KeyModifiers modifier)
         {
-            return TakeoffCursor.Area;
+            return Cursor.Area;
         }
 
         public override bool MouseDown(View view, KeyModifiers modifiers, ushort button, int x, int y, double timeOffset)

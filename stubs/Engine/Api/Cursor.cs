@@ -9,6 +9,7 @@ namespace Autodesk.Pelvotor.Api
         Cross,
         Bucket,
         Count,
-        LineVertical
+        LineVertical,
+        Area
     }
 }

@@ -139,5 +139,49 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static void Vertex(Graphics graphics, Point2D point) { }
 
         public static void RectangleVertex(Graphics graphics, Point2D centre, double radius) { }
+
+        // Picking and polygon finding in the sheet's 2D geometry: the stand-in engine has none, so nothing is
+        // picked, no polygon is found and every fill reports failure.
+        public static TakeoffPickGeometryResult PickGeometry(global::LcOaViewer viewer, int x, int y, double tolerance, List<Point2D> intersections)
+        {
+            return null;
+        }
+
+        public static TakeoffSnapModelResult PickPixel(global::LcOaViewer viewer, int x, int y, double tolerance)
+        {
+            return null;
+        }
+
+        public static void GetTwoOffsetForSnappingTriangle(global::LcOaViewer viewer, TakeoffSnapModelResult snap, TakeoffVectorPair pair)
+        {
+        }
+
+        public static void GeneratePolygonInRect(global::LcOaViewer viewer, Point2D minPoint, Point2D maxPoint, bool traceShortestPath,
+            List<TakeoffGeometryPolygon> minPolygons, List<TakeoffGeometryPolygon> maxPolygons, List<TakeoffPickGeometryLineSeg> lineSegments,
+            bool connectedPolygons, bool offsetPolygons, double tolerance, ref object failMessage)
+        {
+        }
+
+        public static void GetAllClosedFigures(global::LcOaViewer viewer, Point2D minPoint, Point2D maxPoint, bool closedOnly, bool traceShortestPath,
+            List<TakeoffGeometryPathFigure> figures)
+        {
+        }
+
+        public static bool GeneratePolygonByPoint(global::LcOaViewer viewer, Point2D point, List<Point2D> polygon,
+            List<TakeoffPickGeometryLineSeg> lineSegments, bool convexHull, double tolerance)
+        {
+            return false;
+        }
+
+        public static bool GeneratePolygonByPath(global::LcOaViewer viewer, List<Point2D> path, List<TakeoffGeometryPolygon> maxPolygons,
+            List<TakeoffPickGeometryLineSeg> lineSegments, bool convexHull, double tolerance)
+        {
+            return false;
+        }
+
+        public static bool GenerateMaxPolygons(List<TakeoffGeometryPolygon> polygons, List<TakeoffGeometryPolygon> maxPolygons, bool convexHull, double tolerance)
+        {
+            return false;
+        }
     }
 }
