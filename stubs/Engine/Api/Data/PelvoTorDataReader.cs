@@ -17,8 +17,11 @@ namespace Autodesk.Pelvotor.Api.Data
             m_inner = inner;
         }
 
-        public override object this[int ordinal] { get { return m_inner[ordinal]; } }
-        public override object this[string name] { get { return m_inner[name]; } }
+        public override object this[int ordinal] { get { return Real(m_inner[ordinal]); } }
+        public override object this[string name] { get { return Real(m_inner[name]); } }
+
+        // SQLite keeps a REAL as an 8-byte double; Mono.Data.Sqlite hands a column declared REAL back as a float.
+        private static object Real(object value) { return value is float ? (object)(double)(float)value : value; }
         public override int Depth { get { return m_inner.Depth; } }
         public override int FieldCount { get { return m_inner.FieldCount; } }
         public override bool HasRows { get { return m_inner.HasRows; } }
@@ -44,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Data
         public override int GetOrdinal(string name) { return m_inner.GetOrdinal(name); }
         public override DataTable GetSchemaTable() { return m_inner.GetSchemaTable(); }
         public override string GetString(int ordinal) { return m_inner.GetString(ordinal); }
-        public override object GetValue(int ordinal) { return m_inner.GetValue(ordinal); }
+        public override object GetValue(int ordinal) { return Real(m_inner.GetValue(ordinal)); }
         public override int GetValues(object[] values) { return m_inner.GetValues(values); }
         public override bool IsDBNull(int ordinal) { return m_inner.IsDBNull(ordinal); }
         public override bool NextResult() { return m_inner.NextResult(); }

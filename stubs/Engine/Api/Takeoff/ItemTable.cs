@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             CatalogId = Column("CatalogId", "GUID");
             Color = Column("Color", "INTEGER");
             Transparency = Column("Transparency", "REAL");
-            LineThickness = Column("LineThickness", "REAL");
+            LineThickness = Column("LineThickness", "REAL DEFAULT 1");  // a new item draws its markups one unit thick
             CountSymbol = Column("CountSymbol", "INTEGER");
             CountSize = Column("CountSize", "REAL");
             Comment = Column("Comment", "TEXT");

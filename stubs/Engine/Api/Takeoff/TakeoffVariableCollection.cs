@@ -31,10 +31,11 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             m_variables.Add(variable);
         }
 
-        /// <summary>The index of the variable of that name, or -1.</summary>
+        /// <summary>The index of the variable of that name (or of its model value's name, "Model" + name, as the
+        /// 2D takeoff names the quantities it measures), or -1.</summary>
         public int Find(string name)
         {
-            return m_variables.FindIndex(v => v.Name == name);
+            return m_variables.FindIndex(v => v.Name == name || v.Definition.OriginalValueDbColumnName == name);
         }
 
         public TakeoffVariableDefinition FindVariableDefByName(string name)
