@@ -32,5 +32,23 @@ namespace Pelvotor.Tests
             Assert.Equal(12.0, variables.GetItem(variables.Find("Area")).Value.ToAnyDouble(), 6);
             Assert.Equal(14.0, variables.GetItem(variables.Find("Perimeter")).Value.ToAnyDouble(), 6);
         }
+
+        [Fact]
+        public void ABackoutIsTakenOutOfThePolygonsAreaButNotItsPerimeter()
+        {
+            var polygon = new TakeoffPolygonMarkup(-1);
+            foreach (var p in new[] { new Point2D(0, 0), new Point2D(4, 0), new Point2D(4, 3), new Point2D(0, 3) })
+                polygon.AddPoint(p);
+            var backout = new TakeoffPolygonBackoutMarkup(-1);
+            foreach (var p in new[] { new Point2D(1, 1), new Point2D(2, 1), new Point2D(2, 2), new Point2D(1, 2) })
+                backout.AddPoint(p);
+            polygon.AddBackout(backout);
+            TakeoffVariableCollection variables = Application.MainDocument.GetTakeoff().Objects.CreateDefaultInputVariables();
+
+            polygon.FillTakeoffVariableCollection(variables, true);
+
+            Assert.Equal(11.0, variables.GetItem(variables.Find("Area")).Value.ToAnyDouble(), 6);
+            Assert.Equal(14.0, variables.GetItem(variables.Find("Perimeter")).Value.ToAnyDouble(), 6);
+        }
     }
 }

@@ -26,5 +26,26 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             return m_edge_loops[index];
         }
+
+        internal void AddTriangle(Point3D a, Point3D b, Point3D c)
+        {
+            m_triangles.Add(Indices(TrianglePointList, new[] { a, b, c }));
+        }
+
+        internal void AddEdgeLoop(IEnumerable<Point3D> points)
+        {
+            m_edge_loops.Add(Indices(EdgePointList, points));
+        }
+
+        private static PelvoTor.clr.LcUInt32Vector Indices(Point3DList list, IEnumerable<Point3D> points)
+        {
+            var indices = new PelvoTor.clr.LcUInt32Vector();
+            foreach (Point3D point in points)
+            {
+                indices.PushBack(list.Size());
+                list.Add(point);
+            }
+            return indices;
+        }
     }
 }
