@@ -34,6 +34,19 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void ALineTakenOnASheetGivesItsLength()
+        {
+            var polyline = new TakeoffPolylineMarkup(-1);
+            foreach (var p in new[] { new Point2D(0, 0), new Point2D(3, 0), new Point2D(3, 4) })
+                polyline.AddPoint(p);
+            TakeoffVariableCollection variables = Application.MainDocument.GetTakeoff().Objects.CreateDefaultInputVariables();
+
+            polyline.FillTakeoffVariableCollection(variables, true);
+
+            Assert.Equal(7.0, variables.GetItem(variables.Find("Length")).Value.ToAnyDouble(), 6);
+        }
+
+        [Fact]
         public void ABackoutIsTakenOutOfThePolygonsAreaButNotItsPerimeter()
         {
             var polygon = new TakeoffPolygonMarkup(-1);

@@ -1,26 +1,38 @@
 // Host API stand-in: ObjectTable.InsertVirtualTakeoff, a takeoff object of an item that stands for no model
-// item (a 2D markup's object): a new row under the item, with the given variables; its row id.
+// item (a 2D markup's object): a new row under the item, on the document's active sheet (its row in the sheet
+// id table, added when the sheet has none), with the given variables; its row id.
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
     public partial class ObjectTable
     {
         public long InsertVirtualTakeoff(long itemId, TakeoffVariableCollection variables)
         {
-            long rowId;
+            SheetInfo sheet = DocumentTakeoff.Document.ActiveSheet;
+            object sheetId = System.DBNull.Value;
+            if (sheet != null)
+            {
+                long rowId = DocumentTakeoff.SheetIds.GetRowId(sheet.Guid);
+                sheetId = rowId != -1 ? rowId : DocumentTakeoff.SheetIds.AddSheetId(sheet.Guid, sheet.DisplayName);
+            }
+            long objectId;
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
-                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ") VALUES (@parent)";
+                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + SheetId.Name + ") VALUES (@parent, @sheet)";
                 var p = cmd.CreateParameter();
                 p.ParameterName = "@parent";
                 p.Value = itemId;
                 cmd.Parameters.Add(p);
+                p = cmd.CreateParameter();
+                p.ParameterName = "@sheet";
+                p.Value = sheetId;
+                cmd.Parameters.Add(p);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = "SELECT last_insert_rowid()";
                 cmd.Parameters.Clear();
-                rowId = System.Convert.ToInt64(cmd.ExecuteScalar());
+                objectId = System.Convert.ToInt64(cmd.ExecuteScalar());
             }
-            UpdateVariables(rowId, variables);
-            return rowId;
+            UpdateVariables(objectId, variables);
+            return objectId;
         }
     }
 }
