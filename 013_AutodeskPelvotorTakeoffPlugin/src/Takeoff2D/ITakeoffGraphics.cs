@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// </summary>
         /// <param name="colorValue">Specifies the color to use.</param>
         /// <param name="alphaValue">Specifies the transparency level, in the range of 0.0 (fully transparency) to 1.0 (selected color applied directly).</param>
-        void Color(Api.Color colorValue, double alphaValue);
+        void Color(Api.Color colorValue, double alphaValue = 1.0);
 
         /// <summary>
         /// Draw the complex polygon.
@@ -222,7 +222,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// Indicates whether the first HPS::Point of the data set should be repeated as the last HPS::Point to produce a closed polygon.
         /// Set to true to automatically repeat the first point as the last to close the form of the shape of the polyline.
         /// </param>
-        void Polyline(IReadOnlyList<Api.Point2D> points, bool closed);
+        void Polyline(IReadOnlyList<Api.Point2D> points, bool closed = false);
 
         /// <summary>
         /// Draws a Multi-sided polygon.
@@ -251,7 +251,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// <param name="bottomLeft">the bottom left corner of a specified rectangle.</param>
         /// <param name="topRight">the upper right corner of a specified rectangle.</param>
         /// <param name="filled">rendering filled rectangle or not.</param>
-        void Rectangle(Api.Point2D bottomLeft, Api.Point2D topRight, bool filled);
+        void Rectangle(Api.Point2D bottomLeft, Api.Point2D topRight, bool filled = false);
 
         /// <summary>
         /// Draws a rectangle using the specified height and width (defined in camera space coordinates) from the bottom-left coordinate.

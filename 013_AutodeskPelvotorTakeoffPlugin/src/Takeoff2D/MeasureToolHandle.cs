@@ -6,6 +6,7 @@ using System;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
   /// <summary>
   /// Measure tool: each left click adds a point to the current measurement. Shift locks the point
   /// to an axis; otherwise it snaps to geometry.
@@ -36,10 +37,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       // Cleared on every press, so a snap marker never outlives the press that found it.
-      this.SnapResult = (TakeoffSnapResult) null;
+      this.SnapResult = (SnapToolResult) null;
       if ((int) button != 1)
         return false;
-      if (modifiers.HasFlag((Enum) KeyModifiers.ALT))
+      if (modifiers.HasFlag((Enum) KeyModifiers.AltKeyIsDown))
         return true;
       // The command is created lazily on the first click and cleared by RemoveCommand.
       if (this.m_meausre_command == null)
@@ -47,7 +48,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       Point2D p = this.WindowToCameraSpace(xView, x, y);
       // Only Shift alone locks the axis. Shift held with another modifier falls through to
       // snapping.
-      if (modifiers == KeyModifiers.Shift)
+      if (modifiers == KeyModifiers.ShiftKeyIsDown)
       {
         Takeoff2DMarkup renderMarkup = this.m_meausre_command.GetRenderMarkup();
         this.SnapAxis(renderMarkup, p, out this.m_current_pos, out this.m_current_is_x_axis);
@@ -70,13 +71,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       this.m_shift_pressed = false;
-      this.SnapResult = (TakeoffSnapResult) null;
+      this.SnapResult = (SnapToolResult) null;
       // The view auto-pans only while a measurement is in progress; x and y may be adjusted before
       // conversion.
       if (this.m_meausre_command != null)
         this.AutoPanOnMouseReachViewBoundary(xView, modifiers, ref x, ref y);
       Point2D point = this.WindowToCameraSpace(xView, x, y);
-      if (modifiers == KeyModifiers.Shift)
+      if (modifiers == KeyModifiers.ShiftKeyIsDown)
       {
         this.m_shift_pressed = true;
         if (this.m_meausre_command != null)
@@ -204,7 +205,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           break;
         case Autodesk.Pelvotor.Api.Interop.SnapModelType.TriangleMark:
           Autodesk.Pelvotor.Api.Interop.TakeoffVectorPair offsetResult = new Autodesk.Pelvotor.Api.Interop.TakeoffVectorPair();
-          Autodesk.Pelvotor.Api.Interop.Takeoff2DMarkupUtility.GetTwoOffsetForSnappingTriangle((Autodesk.Pelvotor.Api.Interop.LcOaViewer) Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView.Viewer, pick_model_result, offsetResult);
+          Autodesk.Pelvotor.Api.Interop.Takeoff2DMarkupUtility.GetTwoOffsetForSnappingTriangle((LcOaViewer) Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView.Viewer, pick_model_result, offsetResult);
           Vector3D offset1 = offsetResult.Offset1;
           Vector3D offset2 = offsetResult.Offset2;
           Point3D[] point3DArray = new Point3D[5]

@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 return false;
             }
-            if (button == MouseButton.LEFT)
+            if (button == (ushort)MouseButtons.Left)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     //Alt+click button clicking when start, this is for purning the view, don't take it as input point.
                     return true;
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 // Order matters: Shift axis locking wins over object snapping, and snapping is
                 // only tried when Shift is not the sole modifier held.
                 Point2D pos = WindowToCameraSpace(view, x, y);
-                if (modifiers == Api.KeyModifiers.SHIFT)
+                if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
                 {
                     SnapAxis(m_backout_command.GetRenderMarkup(), pos, out m_current_pos, out m_current_is_x_axis);
                     pos = m_current_pos;
@@ -95,9 +95,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
                 return true;
             }
-            else if (button == MouseButton.RIGHT)
+            else if (button == (ushort)MouseButtons.Right)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     return true;
                 }
@@ -148,7 +148,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             }
 
             Point2D pos = WindowToCameraSpace(view, x, y);
-            if (modifiers == Api.KeyModifiers.SHIFT)
+            if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
             {
                 m_shift_pressed = true;
                 if (m_backout_command != null)
@@ -187,7 +187,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             if (m_backout_command!=null)
             {
-                if (KeyCode.ENTER == key)
+                if ((ushort)System.Windows.Forms.Keys.Return == key)
                 {
                     // Enter finishes only with three or more vertices; with fewer the key falls
                     // through to the base handler.
@@ -202,13 +202,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                         return true;
                     }
                 }
-                else if (KeyCode.ESC == key)
+                else if ((ushort)System.Windows.Forms.Keys.Escape == key)
                 {
                     m_backout_command.EndCommand(false);
                     OverlayDirty = true;
                     return true;
                 }
-                else if (KeyCode.DEL == key)
+                else if ((ushort)System.Windows.Forms.Keys.Delete == key)
                 {
                     Takeoff2DMarkup markup = m_backout_command.GetRenderMarkup();
                     // Delete drops the last vertex; with one vertex left, removing it would leave
@@ -233,7 +233,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             // Delete with no hole in progress removes the selection and then switches back to the
             // Select tool.
-            if (KeyCode.DEL == key)
+            if ((ushort)System.Windows.Forms.Keys.Delete == key)
             {
                 if (!HasOngoingCommand)
                 {

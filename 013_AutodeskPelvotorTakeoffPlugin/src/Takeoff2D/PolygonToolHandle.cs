@@ -35,9 +35,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // Cleared on every press so a snap result from an earlier event is never reused for
             // this click.
             SnapResult = null;
-            if (button == MouseButton.LEFT)
+            if (button == (ushort)MouseButtons.Left)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     //Alt+click button clicking when start, this is for purning the view, don't take it as input point.
                     return true;
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
 
                 Point2D pos = WindowToCameraSpace(view, x, y);
-                if (modifiers == Api.KeyModifiers.SHIFT)
+                if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
                 {
                     SnapAxis(m_polygon_command.GetRenderMarkup(), pos, out m_current_pos, out m_current_is_x_axis);
                     pos = m_current_pos;
@@ -89,9 +89,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 }
                 return true;
             }
-            else if(button == MouseButton.RIGHT)
+            else if(button == (ushort)MouseButtons.Right)
             {
-                if (modifiers.HasFlag(Api.KeyModifiers.Alt))
+                if (modifiers.HasFlag(Api.KeyModifiers.AltKeyIsDown))
                 {
                     return true;
                 }
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             }
 
             Point2D pos = WindowToCameraSpace(view, x, y);
-            if (modifiers == Api.KeyModifiers.SHIFT)
+            if (modifiers == Api.KeyModifiers.ShiftKeyIsDown)
             {
                 m_shift_pressed = true;
                 if (m_polygon_command != null)
@@ -159,7 +159,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             if (m_polygon_command != null)
             {
-                if (KeyCode.ENTER == key)
+                if ((ushort)System.Windows.Forms.Keys.Return == key)
                 {
                     // With fewer than three points Enter is not handled here and goes to the base
                     // handler.
@@ -174,13 +174,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                         return true;
                     }             
                 }
-                else if(KeyCode.ESC == key)
+                else if((ushort)System.Windows.Forms.Keys.Escape == key)
                 {
                     m_polygon_command.EndCommand(false);
                     OverlayDirty = true;
                     return true;
                 }
-                else if (KeyCode.DEL == key)
+                else if ((ushort)System.Windows.Forms.Keys.Delete == key)
                 {
                     Takeoff2DMarkup markup = m_polygon_command.GetRenderMarkup();
                     // Delete undoes the last vertex; when only one remains the whole area is
@@ -203,7 +203,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     return true;
                 }
             }
-            else if (KeyCode.DEL == key)
+            else if ((ushort)System.Windows.Forms.Keys.Delete == key)
             {
                 if (!HasOngoingCommand)
                 {

@@ -4,21 +4,19 @@ using Autodesk.Pelvotor.Api.Data;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
-using Autodesk.Pelvotor.Api.Utils;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
-using Autodesk.Pelvotor.Utils.Automation;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
-using Autodesk.Pelvotor.Extensions.Collections.Linq;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     /// <summary>
     /// Holds the 2D markups of the active sheet, their selection and visibility, and a copy cache
     /// that outlives sheet changes. Collection order is the stacking order: the front is drawn
@@ -582,7 +580,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     redraw = true;
                     switch ( change.ChangedType )
                     {
-                        case DatabaseChangeTypes.Create:
+                        case DatabaseChangeTypes.InsertedRow:
                             {
                                 // Markups from a non-default action type are only taken when they
                                 // belong to the active 2D sheet. Those from the default action
@@ -597,7 +595,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                                 }
                                 break;
                             }
-                        case DatabaseChangeTypes.Delete:
+                        case DatabaseChangeTypes.DeletedRow:
                             HandleDeleteMarkup(change.RowId);
                             break;
                         default:
@@ -609,7 +607,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     redraw = true;
                     switch(change.ChangedType)
                     {
-                        case DatabaseChangeTypes.Modify:
+                        case DatabaseChangeTypes.UpdatedRow:
                         {
                         List<long> markup_id = FindAllMarkupsInItem(change.RowId);
                         foreach(long tmp_id in markup_id)

@@ -7,6 +7,9 @@ namespace Autodesk.Pelvotor.Api
         Arrow,
         LeftArrow,
         Cross,
-        Bucket
+        Bucket,
+        Count,
+        LineVertical,
+        Area
     }
 }

@@ -30,6 +30,7 @@ namespace Autodesk.Pelvotor.Api
         SheetType3D = StandardView,
         // The sheet browser's names (030).
         Type2D = Sheet2D,
-        Type3D = StandardView
+        Type3D = StandardView,
+        D2Ddwf = Sheet2D
     }
 }
