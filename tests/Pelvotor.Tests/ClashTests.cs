@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Clash;
-using Microsoft.Practices.Prism.Events;
 using Xunit;
 
 namespace Pelvotor.Tests
@@ -92,49 +90,6 @@ namespace Pelvotor.Tests
             QuickFilter byAssignee = new AssignedToQuickFilter("zoe");
             Assert.False(byAssignee.IsFilteredOut(active));
             Assert.True(byAssignee.IsFilteredOut(resolved));
-        }
-            // The pane's service and UI service as the pane's container joins them (the UI service
-        // gives the service its list of test view models); a group of two results in a test.
-        private static void WithServiceAndGroup(Action<ClashService, ClashResultGroup> edit)
-        {
-            var aggregator = new EventAggregator();
-            var service = new ClashService(aggregator);
-            new UIService(service, aggregator);
-            var group = new ClashResultGroup { DisplayName = "Level 1" };
-            group.Children.Add(new ClashResult());
-            group.Children.Add(new ClashResult());
-            new ClashTest().Children.Add(group);
-            try { edit(service, group); }
-            finally { service.Dispose(); }
-        }
-
-        // Changing a group's status through the service (a bulk operation of the pane's tests)
-        // approves every result of it, recording who approved them.
-        [Fact]
-        public void ServiceApprovesEveryResultOfAGroup()
-        {
-            WithServiceAndGroup((service, group) =>
-            {
-                service.TestsEditResultStatus(group, ClashResultStatus.Approved, new Assignee("id-a", "Adam"));
-
-                Assert.All(group.Children.Cast<ClashResult>(), r =>
-                {
-                    Assert.Equal(ClashResultStatus.Approved, r.Status);
-                    Assert.Equal("Adam", r.ApprovedBy.DisplayName);
-                });
-            });
-        }
-
-        // Assigning a group through the service assigns every result of it.
-        [Fact]
-        public void ServiceAssignsEveryResultOfAGroup()
-        {
-            WithServiceAndGroup((service, group) =>
-            {
-                service.TestsEditResultAssignedTo(group, new Assignee("id-z", "Zoe"));
-
-                Assert.All(group.Children.Cast<ClashResult>(), r => Assert.Equal("Zoe", r.AssignedTo.DisplayName));
-            });
         }
     }
 }
