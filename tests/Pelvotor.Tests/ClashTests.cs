@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Clash;
+using Microsoft.Practices.Prism.Events;
 using Xunit;
 
 namespace Pelvotor.Tests
@@ -90,6 +92,40 @@ namespace Pelvotor.Tests
             QuickFilter byAssignee = new AssignedToQuickFilter("zoe");
             Assert.False(byAssignee.IsFilteredOut(active));
             Assert.True(byAssignee.IsFilteredOut(resolved));
+        }
+            // The pane's service (ClashService) on its own. The pane joins it with its UI service, which
+        // gives it the list of test view models its Dispose needs; under Mono that class cannot load
+        // once the assembly's types have been enumerated (ClashIssueVM holds WPF-typed data), so the
+        // service is made on a main document of its own, which its document handlers stay on.
+        private static void WithService(Action<ClashService> edit)
+        {
+            var previous = Application.MainDocument;
+            Application.MainDocument = new Document();
+            try { edit(new ClashService(new EventAggregator())); }
+            finally { Application.MainDocument = previous; }
+        }
+
+        // Changing a result's status through the service: approving it records who approved it.
+        [Fact]
+        public void ServiceApprovesAResultRecordingTheApprover()
+        {
+            var result = new ClashResult { Status = ClashResultStatus.Active };
+
+            WithService(service => service.TestsEditResultStatus(result, ClashResultStatus.Approved, new Assignee("id-a", "Adam")));
+
+            Assert.Equal(ClashResultStatus.Approved, result.Status);
+            Assert.Equal("Adam", result.ApprovedBy.DisplayName);
+        }
+
+        // Assigning a result through the service.
+        [Fact]
+        public void ServiceAssignsAResult()
+        {
+            var result = new ClashResult();
+
+            WithService(service => service.TestsEditResultAssignedTo(result, new Assignee("id-z", "Zoe")));
+
+            Assert.Equal("Zoe", result.AssignedTo.DisplayName);
         }
     }
 }

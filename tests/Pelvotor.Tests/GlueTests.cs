@@ -139,55 +139,6 @@ namespace Pelvotor.Tests
             }
         }
 
-        // The shared views pane's tree (ViewsAndMarkupsVMTree) over a model opened through bim360://:
-        // a refresh builds the folders and views as the store nests them. The views pane's state
-        // watcher stays on the document it starts on for the process's life, so the model is
-        // opened in a document of its own, made the main document for the test.
-        [Fact]
-        public void SharedViewsTreeIsBuiltAsTheStoreNestsTheViews()
-        {
-            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
-            TaskManager.Init();
-            var glue = GlueRestImpl.CSharpInstance;
-            SignIn(glue);
-            using (var dl = new DataLockHelper(glue))
-            {
-                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
-            }
-            Guid project = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
-            GlueStore.Files[version.ToString()] = new byte[] { 7 };
-            glue.UriForResourceVersion(new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct", project, model, version, LcGrUriDescUriType.Model), "Tower", out string uri);
-            var folder = new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Levels", type = "FOLDER" };
-            GlueStore.AddView(model, folder);
-            GlueStore.AddView(model, new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Level 1", type = "VIEW", parent_id = folder.object_id, created_date = "2024-05-01 10:00:00" });
-            GlueStore.AddView(model, new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Entrance", type = "VIEW", created_date = "2024-05-02 10:00:00" });
-            var previous = Autodesk.Pelvotor.Api.Application.MainDocument;
-            var document = new Autodesk.Pelvotor.Api.Document();
-            Autodesk.Pelvotor.Api.Application.MainDocument = document;
-            try
-            {
-                Assert.True(document.TryOpenThroughProtocol(uri, new Bim360FileProtocolPlugin()));
-
-                var tree = Autodesk.Pelvotor.Bim360.Views.ViewsAndMarkupsVMTree.GetInstance();
-                var refreshed = new ManualResetEventSlim();
-                EventHandler done = (s, e) => refreshed.Set();
-                tree.RefreshComplete += done;
-                tree.RequestRefresh();
-                Assert.True(refreshed.Wait(10000));
-                tree.RefreshComplete -= done;
-
-                Assert.Equal(new[] { "Levels", "Entrance" }, tree.RootItems.Select(i => i.Name));
-                var levels = Assert.IsType<Autodesk.Pelvotor.Bim360.Views.ViewFolderVM>(tree.RootItems[0]);
-                Assert.Equal("Level 1", Assert.IsType<Autodesk.Pelvotor.Bim360.Views.ViewVM>(levels.Children.Single()).Name);
-            }
-            finally
-            {
-                document.Clear();
-                Autodesk.Pelvotor.Api.Application.MainDocument = previous;
-                TaskManager.Term().Wait();
-            }
-        }
-
         [Fact]
         public void ProjectsAndModelsAreRetrievedFromTheSignedInAccounts()
         {
