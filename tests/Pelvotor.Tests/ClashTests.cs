@@ -93,7 +93,7 @@ namespace Pelvotor.Tests
             Assert.False(byAssignee.IsFilteredOut(active));
             Assert.True(byAssignee.IsFilteredOut(resolved));
         }
-            // The pane's service (ClashService) on its own. The pane joins it with its UI service, which
+        // The pane's service (ClashService) on its own. The pane joins it with its UI service, which
         // gives it the list of test view models its Dispose needs; under Mono that class cannot load
         // once the assembly's types have been enumerated (ClashIssueVM holds WPF-typed data), so the
         // service is made on a main document of its own, which its document handlers stay on.
