@@ -136,6 +136,8 @@ namespace Pelvotor.Tests
             }
             finally
             {
+                // The program's end: the plug-in's termination tears the pane down (its idle updates stop).
+                ((PelvoTor.api.v0600.IEventPlugin)new Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin()).AppTerminating();
                 Application.MainDocument.Clear();
                 File.Delete(model);
             }
