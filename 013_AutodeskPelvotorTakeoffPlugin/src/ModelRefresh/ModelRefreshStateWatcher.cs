@@ -3,6 +3,11 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
 {
+    using LcOpSwigStateWatcher = PelvoTor.clr.LcOpSwigStateWatcher;
+    using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
+    using LcOpStateAccess = PelvoTor.clr.LcOpStateAccess;
+    using LcOpStateEvent = PelvoTor.clr.LcOpStateEvent;
+    using LcOpUpdateFilesEvent = PelvoTor.clr.LcOpUpdateFilesEvent;
     public class ModelRefreshStateWatcher : LcOpSwigStateWatcher
     {
         public override void Notify(LcOpStatePart parts, LcOpStateAccess access)

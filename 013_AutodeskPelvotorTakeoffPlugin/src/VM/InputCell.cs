@@ -10,7 +10,6 @@ using Microsoft.Practices.Prism.Commands;
 using Autodesk.Pelvotor.Api.DocumentParts;
 using Autodesk.Pelvotor.Internal.Interop.ComApi;
 using Autodesk.Pelvotor.Api.Takeoff.Interop.ComApi;
-using Autodesk.Pelvotor.Api.Interop.Takeoff;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.Api.Interop.ComApi;
 using Syncfusion.UI.Xaml.Grid;

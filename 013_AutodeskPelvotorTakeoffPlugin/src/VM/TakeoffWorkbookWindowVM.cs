@@ -21,7 +21,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using Autodesk.Pelvotor.Api.Controls;
 using System.Windows.Controls.Primitives;
-using Autodesk.Pelvotor.TakeoffPlugin.Convert;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {

@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.View
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
     using LcUResource = PelvoTor.clr.LcUResource;
 
     /// <summary>
