@@ -1,5 +1,4 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Markup;
 using Autodesk.Pelvotor.Api.Interop;
 using System.Linq;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
@@ -8,6 +7,7 @@ using Keys = System.Windows.Forms.Keys;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
 /// <summary>
 /// Tool that previews a vertex at the hit point on a segment of the selected markup and inserts it
 /// on left click.
@@ -24,13 +24,13 @@ public class AddVertexTooHandle : Takeoff2DToolHandle {
     Point2D m_last_vertex_pos;
 
     public override Cursor GetCursor( View view, KeyModifiers modifier ) {
-      return Cursor.Crosshair;
+      return Cursor.Cross;
     }
 
     public override bool MouseDown( View view, KeyModifiers modifiers, ushort button, int x, int y, double timeOffset ) {
       // Left button. Control-clicks are consumed without inserting a vertex.
       if ( button == 1 ) {
-        if ( modifiers.HasFlag( KeyModifiers.LeftControl ) )
+        if ( modifiers.HasFlag( KeyModifiers.ControlKeyIsDown ) )
           return true;
         Point2D screen_pnt = this.WindowToCameraSpace( view, x, y );
         TakeoffMarkupManager mm = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;

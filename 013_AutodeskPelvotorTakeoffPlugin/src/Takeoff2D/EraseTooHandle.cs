@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
   /// <summary>
   /// Eraser tool for 2D takeoff markups. A click erases a vertex, segment or whole markup under the
   /// cursor; a drag from empty space erases the vertices of the selected markup that fall inside
@@ -44,7 +45,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       {
         case 1:
           // Alt+click is consumed without erasing, so the click does nothing in this tool.
-          if (modifiers.HasFlag((Enum)KeyModifiers.ALT))
+          if (modifiers.HasFlag((Enum)KeyModifiers.AltKeyIsDown))
             return true;
           Point2D point2D = WindowToCameraSpace(xView, x, y);
           TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Picks drawn geometry near the cursor and, after a click, shows a floating bar that widens
     /// the pick from Line to Segment, Figure or All before the preview is committed as markups.
@@ -46,7 +47,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
         public override Cursor GetCursor(View view, KeyModifiers modifier)
         {
-            return Cursor.Crosshairs;
+            return Cursor.Cross;
         }
 
         public override bool MouseDown(View view, KeyModifiers modifiers, ushort button, int x, int y, double timeOffset)
@@ -55,7 +56,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             {
                 // Alt with the left button is left to other handling, so no pick or commit
                 // happens.
-                if (modifiers.HasFlag(KeyModifiers.ALT)) return true;
+                if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown)) return true;
                 var point = new Point2D(x, y);
                 if (m_show_tool_bar)
                 {

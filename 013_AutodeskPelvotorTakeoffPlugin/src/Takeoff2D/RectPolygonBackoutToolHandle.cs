@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
+    using View = Autodesk.Pelvotor.Api.View;
     /// <summary>
     /// Cuts a rectangular opening from the selected polygon markup, defined either by two clicks or
     /// by one press and drag.
@@ -29,7 +30,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             if (button == 1)
             {
-                if (modifiers.HasFlag(KeyModifiers.ALT)) return true;
+                if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown)) return true;
                 SnapResult = null;
                 Point2D point = WindowToCameraSpace(view, x, y);
 
