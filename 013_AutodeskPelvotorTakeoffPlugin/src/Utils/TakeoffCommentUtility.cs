@@ -36,5 +36,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             CurrentCommentEntityType = LcTkTableEnum.INVALID;
             CurrentCommentEntityId = -1;
         }
+
+        /// <summary>
+        /// After an undo or redo: the row the comments pane follows is let go when it no longer exists.
+        /// </summary>
+        public static void RefreshCommentEntity()
+        {
+            if (CurrentCommentEntityType == LcTkTableEnum.INVALID || CurrentCommentEntityId < 0)
+                return;
+            if (DatabaseUtilities.SelectEntity(CurrentCommentEntityType, CurrentCommentEntityId).Count == 0)
+                ClearCommentEntity();
+        }
     }
 }

@@ -20,6 +20,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.VM;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using ProgressHelper = Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressHelper;
     /// <summary>
     /// This is the base for takeoff panels. It enables the panel as the takeoff database and models
     /// load and unload, and forwards database row changes to the abstract hooks.
@@ -275,13 +276,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             var tableName = change.TableType;
             switch (change.ChangedType)
             {
-                case DatabaseChangeTypes.Insert:
+                case DatabaseChangeTypes.InsertedRow:
                     OnDatabaseInsert(change.RowId, tableName);
                     break;
-                case DatabaseChangeTypes.Delete:
+                case DatabaseChangeTypes.DeletedRow:
                     OnDatabaseDelete(change.RowId, tableName);
                     break;
-                case DatabaseChangeTypes.Update:
+                case DatabaseChangeTypes.UpdatedRow:
                     OnDatabaseUpdate(change.RowId, tableName);
                     break;
             }
@@ -686,7 +687,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         foreach (var change in list.Changes)
                         {
-                            if (change.ChangedType == DatabaseChangeTypes.Delete)
+                            if (change.ChangedType == DatabaseChangeTypes.DeletedRow)
                             {
                                 var tableType = change.TableType;
                                 var tableSelect = selection.GetTableSelection(tableType);
@@ -804,21 +805,21 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 // An Insert or a Delete is always kept and overwrites any earlier type recorded
                 // for the row. A later Update for that row is therefore dropped.
-                case DatabaseChangeTypes.Delete:
+                case DatabaseChangeTypes.DeletedRow:
                     {
                         history_hash.ContainsKey(key);
                         history_hash[key] = type;
                         need = true;
                         break;
                     }
-                case DatabaseChangeTypes.Insert:
+                case DatabaseChangeTypes.InsertedRow:
                     {
                         history_hash.ContainsKey(key);
                         history_hash[key] = type;
                         need = true;
                         break;
                     }
-                case DatabaseChangeTypes.Update:
+                case DatabaseChangeTypes.UpdatedRow:
                     {
                         // An Update for a row that has already been recorded as inserted, updated
                         // or deleted is dropped, and the recorded type stays as it was. Only the
@@ -827,11 +828,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         if (history_hash.ContainsKey(key))
                         {
                             DatabaseChangeTypes hash_type = history_hash[key];
-                            if (DatabaseChangeTypes.Insert == hash_type || DatabaseChangeTypes.Update == hash_type)
+                            if (DatabaseChangeTypes.InsertedRow == hash_type || DatabaseChangeTypes.UpdatedRow == hash_type)
                             {
                                 need = false;
                             }
-                            else if (DatabaseChangeTypes.Delete == hash_type)
+                            else if (DatabaseChangeTypes.DeletedRow == hash_type)
                             {
                                 need = false;
                             }

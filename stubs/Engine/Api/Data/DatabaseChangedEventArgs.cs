@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api.Data
 {
-    public class DatabaseChangedEventArgs : EventArgs
+    public partial class DatabaseChangedEventArgs : EventArgs
     {
         public DatabaseChangedEventArgs(DatabaseChangedAction action, ICollection<string> tables)
         {
