@@ -487,7 +487,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             long? takeoffId = null;
             bool isGroup = true;
 
-            if (opType == ModelTakeoffOperationType.TakeoffTo)
+            if (opType == ModelTakeoffOperationType.TakeoffToSelection)
             {
                 GetSingleSelectedItemOrGroup(out takeoffId, out takeoffName, out isGroup);
             }

@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
       return isExisting;
     }
 
-    public static bool SheetIDEqualCurrentSheetID(long sheetId)
+    public static bool SheetIDEqualCurrentSheetID(this long sheetId)
     {
       bool equal = false;
 

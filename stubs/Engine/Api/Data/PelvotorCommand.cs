@@ -5,7 +5,7 @@ using Mono.Data.Sqlite;
 
 namespace Autodesk.Pelvotor.Api.Data
 {
-    public class PelvotorCommand : System.IDisposable
+    public partial class PelvotorCommand : System.IDisposable
     {
         private readonly SqliteCommand m_inner;
 
