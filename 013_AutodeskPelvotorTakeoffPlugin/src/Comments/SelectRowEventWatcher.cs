@@ -6,6 +6,10 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Comments
 {
+    using LcOpSwigStateWatcher = PelvoTor.clr.LcOpSwigStateWatcher;
+    using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
+    using LcOpStateAccess = PelvoTor.clr.LcOpStateAccess;
+    using LcOpStateEvent = PelvoTor.clr.LcOpStateEvent;
     /// <summary>
     /// Watch select row event, if one table or row is selected, then take action on WorkBook
     /// </summary>
