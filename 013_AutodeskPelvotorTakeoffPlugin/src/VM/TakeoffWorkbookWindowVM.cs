@@ -590,7 +590,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 LcTkTableEnum tableType = change.TableType;
 
-                if (change.ChangedType == DatabaseChangeTypes.Delete || change.ChangedType == DatabaseChangeTypes.RemoveReference)
+                if (change.ChangedType == DatabaseChangeTypes.DeletedRow || change.ChangedType == DatabaseChangeTypes.RemoveReference)
                 {
                     if (tableType == LcTkTableEnum.eTkTableQuantities)
                     {

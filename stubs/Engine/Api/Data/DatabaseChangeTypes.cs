@@ -6,5 +6,6 @@ namespace Autodesk.Pelvotor.Api.Data
         InsertedRow,
         UpdatedRow,
         DeletedRow,
+        RemoveReference,
     }
 }
