@@ -24,6 +24,7 @@ using System.Windows.Controls.Primitives;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using DocumentCurrentSelection = Autodesk.Pelvotor.Api.Selection;
     /// <summary> ViewModel for workbook */
     public partial class TakeoffWorkbookWindowVM : TakeoffPanelBaseVM
     {
