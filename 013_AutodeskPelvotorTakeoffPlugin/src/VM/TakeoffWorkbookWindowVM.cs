@@ -21,10 +21,10 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using Autodesk.Pelvotor.Api.Controls;
 using System.Windows.Controls.Primitives;
-using Autodesk.Pelvotor.TakeoffPlugin.Convert;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using DocumentCurrentSelection = Autodesk.Pelvotor.Api.Selection;
     /// <summary> ViewModel for workbook */
     public partial class TakeoffWorkbookWindowVM : TakeoffPanelBaseVM
     {
@@ -591,7 +591,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 LcTkTableEnum tableType = change.TableType;
 
-                if (change.ChangedType == DatabaseChangeTypes.Delete || change.ChangedType == DatabaseChangeTypes.RemoveReference)
+                if (change.ChangedType == DatabaseChangeTypes.DeletedRow || change.ChangedType == DatabaseChangeTypes.RemoveReference)
                 {
                     if (tableType == LcTkTableEnum.eTkTableQuantities)
                     {
