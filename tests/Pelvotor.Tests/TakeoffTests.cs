@@ -186,57 +186,6 @@ namespace Pelvotor.Tests
             }
         }
     
-#if MODEL_TAKEOFF
-        // QuantityTakeOff/ModelTakeoff.cs is still out of the build (it rests on the workbook view model, 022's
-        // DialogButtons.YesNoToAllNo and the saved-viewpoint manager; see the csproj): this test ran with them
-        // stood in and passes; define MODEL_TAKEOFF once ModelTakeoff is in.
-        // The workbook pane closed: the code's own seam for running a takeoff without it.
-        private sealed class NoWorkbook : ModelTakeoffExternalDependence
-        {
-            private sealed class Closed : WorkbookWindowVMProxy
-            {
-                public override bool IsNull { get { return true; } }
-                public override bool IsTakeoffHidden { get { return false; } }
-                public override void SelectRowsinObjectViewPanel(System.Collections.Generic.List<long> ids, Autodesk.Pelvotor.Api.Interop.LcTkTableEnum type, long id) { }
-            }
-
-            public NoWorkbook() { WorkbookWindowVM = new Closed(); }
-            public override bool WorkbookPaneIsNull { get { return true; } }
-        }
-
-        [Fact]
-        public void SelectedModelItemsAreTakenOffToTheSelectedItemWithTheirQuantities()
-        {
-            var wall = new ModelItem("Wall");
-            var category = new PropertyCategory("LcOaElement", "Element");
-            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
-            wall.PropertyCategories.Add(category);
-            var model = new Model("takeoff.nwd", wall);
-            Application.MainDocument.Models.Add(model);
-            try
-            {
-                Sql("INSERT INTO TK_Items (Name) VALUES ('Wall')");
-                long item = (long)Sql("SELECT ID FROM TK_Items");
-                Takeoff.CurrentSelection.ItemGroups.Clear();
-                Takeoff.CurrentSelection.Items.Add(item);
-                Application.MainDocument.CurrentSelection.CopyFrom(new ModelItemCollection { wall });
-                BaseTakeoff.SetExternalDependence(new NoWorkbook());
-
-                Assert.True(new ModelTakeoff(false, false).ExecuteModelTakeoffCmd(ModelTakeoffOperationType.TakeoffToSelection));
-
-                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Object WHERE Parent = " + item));
-                Assert.Equal(3.0, Convert.ToDouble(Sql("SELECT ModelLength FROM TK_Object")));
-                Assert.Equal(wall.InstanceGuid, (Guid)Sql("SELECT ModelItemId FROM TK_Object"));
-            }
-            finally
-            {
-                BaseTakeoff.SetExternalDependence(new ModelTakeoffExternalDependence());
-                Takeoff.CurrentSelection.Items.Clear();
-                Application.MainDocument.CurrentSelection.Clear();
-                Application.MainDocument.Models.Remove(model);
-            }
-        }
-#endif
 
         [Fact]
         public void ExcelExportNumbersItemsOfTheSameName()
