@@ -29,6 +29,13 @@ internal static unsafe class StateWatchRegistry
         s_elements.Remove((IntPtr)watcher);
     }
 
+    /// <summary>A watcher deleted (its wrapper disposed): it is told nothing more.</summary>
+    public static void Forget(IntPtr watcher)
+    {
+        s_elements.Remove(watcher);
+        s_watchers.Remove(watcher);
+    }
+
     public static void NotifyElement(PelvoTor.clr.LcOpElementClass elementClass)
     {
         foreach (var entry in s_elements.Where(e => e.Value.Contains(elementClass.Handle)).ToList())

@@ -13,6 +13,13 @@ namespace PelvoTor.clr
             StateWatchRegistry.Register(this);
         }
 
+        // The native watcher's delete ends its watches.
+        public override void wrapper_cleanup(bool queue)
+        {
+            StateWatchRegistry.Forget(Handle);
+            base.wrapper_cleanup(queue);
+        }
+
         public virtual void NotifyElement(LcOpElementClass elData, LcOpPluginEnum.Part undoFlags, LcOpStateAccess access) { }
 
         public virtual void Notify(LcOpPluginEnum.Part parts, LcOpStateAccess access) { }
