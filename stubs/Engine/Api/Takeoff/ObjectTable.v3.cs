@@ -14,25 +14,30 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                 long rowId = DocumentTakeoff.SheetIds.GetRowId(sheet.Guid);
                 sheetId = rowId != -1 ? rowId : DocumentTakeoff.SheetIds.AddSheetId(sheet.Guid, sheet.DisplayName);
             }
-            long objectId;
+            long objectId = InsertObjectRow(itemId, SheetId.Name, sheetId);
+            UpdateVariables(objectId, variables);
+            return objectId;
+        }
+
+        /// <summary>A new object row under the item, with one more column's value; its row id.</summary>
+        private long InsertObjectRow(long itemId, string column, object value)
+        {
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
-                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + SheetId.Name + ") VALUES (@parent, @sheet)";
+                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + column + ") VALUES (@parent, @value)";
                 var p = cmd.CreateParameter();
                 p.ParameterName = "@parent";
                 p.Value = itemId;
                 cmd.Parameters.Add(p);
                 p = cmd.CreateParameter();
-                p.ParameterName = "@sheet";
-                p.Value = sheetId;
+                p.ParameterName = "@value";
+                p.Value = value;
                 cmd.Parameters.Add(p);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = "SELECT last_insert_rowid()";
                 cmd.Parameters.Clear();
-                objectId = System.Convert.ToInt64(cmd.ExecuteScalar());
+                return System.Convert.ToInt64(cmd.ExecuteScalar());
             }
-            UpdateVariables(objectId, variables);
-            return objectId;
         }
     }
 }

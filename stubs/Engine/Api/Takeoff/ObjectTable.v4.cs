@@ -9,23 +9,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     {
         public long InsertModelItemTakeoff(long itemId, Guid modelItemId, TakeoffVariableCollection variables, bool option)
         {
-            long rowId;
-            using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
-            {
-                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + ModelItemId.Name + ") VALUES (@parent, @model_item)";
-                var p = cmd.CreateParameter();
-                p.ParameterName = "@parent";
-                p.Value = itemId;
-                cmd.Parameters.Add(p);
-                p = cmd.CreateParameter();
-                p.ParameterName = "@model_item";
-                p.Value = modelItemId;
-                cmd.Parameters.Add(p);
-                cmd.ExecuteNonQuery();
-                cmd.CommandText = "SELECT last_insert_rowid()";
-                cmd.Parameters.Clear();
-                rowId = System.Convert.ToInt64(cmd.ExecuteScalar());
-            }
+            long rowId = InsertObjectRow(itemId, ModelItemId.Name, modelItemId);
             UpdateVariables(rowId, variables);
             return rowId;
         }
