@@ -36,34 +36,13 @@ namespace Pelvotor.Tests
         [Fact]
         public void OptionsEditorShowsASetsOptionsAndAnEditChangesTheOption()
         {
-            DisplaySettings.Initialise();
-            var physicalTypes = (System.Collections.IDictionary)typeof(NWControlFactory)
-                .GetField("controlTypes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ControlInit.Init());
-            physicalTypes[typeof(LogButton)] = typeof(MonoButton);
             var set = new LcUExOptionSet();
             set.DefineBoolean("tidy", false);
             set.DefineInt32("count", 5);
             LcUOption.DefineSet("optionseditortests", set);
 
-            // As OptionsEditorDlg.CreateDlg builds it (its own constructor names
-            // Control.LogicalToDeviceUnits, so Mono cannot run it): the editor over the live options,
-            // opened at the set, in a dialog.
-            InternalNameSettings.Initialise();
-            var controls = new ControlFactory();
-            CustomControls.Register(controls);
-            var editor = new EditorDlg("optionseditortests", controls, EditFlags.eNONE, new OptionRoot(null), null);
-            var dialog = new LogDialog(editor, Autodesk.Pelvotor.Gui.Interface.DialogButtons.None, "Options");
-            dialog.Closed += editor.CancelClicked;
-            editor.LoadStartOption();
-            dialog.Show();
-            try
+            InEditorAt("optionseditortests", form =>
             {
-                Control form = ((PhysControl)dialog.PhysicalControl).BaseCtrl;
-                // The set is picked in the options tree, as a user clicks it.
-                TreeView tree = Descendants(form).OfType<TreeView>().Single();
-                TreeNode set_node = tree.SelectedNode;
-                tree.SelectedNode = null;
-                tree.SelectedNode = set_node;
                 Assert.Contains(Descendants(form), c => c is Label && c.Text == "count");
                 Assert.Contains(Descendants(form), c => c is TextBox && c.Text == "5");
                 CheckBox tidy = Descendants(form).OfType<CheckBox>().Single();
@@ -71,12 +50,7 @@ namespace Pelvotor.Tests
 
                 tidy.CheckState = CheckState.Checked;
                 Assert.True(LcUOption.GetBoolean("optionseditortests.tidy"));
-            }
-            finally
-            {
-                dialog.Close();
-                physicalTypes[typeof(LogButton)] = typeof(PhysButton);
-            }
+            });
             Assert.False(LcUOption.GetBoolean("optionseditortests.tidy"));
         }
 
@@ -149,6 +123,63 @@ namespace Pelvotor.Tests
             public bool CanSelectItem(SavedItem item) { return true; }
             public SavedItem GetElementItem(SavedItemPathInt path) { return LcOpGroupItem.GetChild(m_root, path); }
             public System.Drawing.Icon GetImage(LcOpSavedItem.CommentImage imageEnum) { return null; }
+        }
+
+        // The editor as OptionsEditorDlg.CreateDlg builds it with the main window's option controls (its
+        // own constructor names Control.LogicalToDeviceUnits, so Mono cannot run it): over the live
+        // options, opened at path, in a dialog; the path's page is picked in the options tree, as a user
+        // clicks it, and its form handed to check. Closing without OK puts the old values back.
+        private static void InEditorAt(string path, System.Action<Control> check)
+        {
+            DisplaySettings.Initialise();
+            var physicalTypes = (System.Collections.IDictionary)typeof(NWControlFactory)
+                .GetField("controlTypes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ControlInit.Init());
+            physicalTypes[typeof(LogButton)] = typeof(MonoButton);
+            InternalNameSettings.Initialise();
+            var controls = new ControlFactory();
+            CustomControls.Register(controls);
+            Autodesk.Pelvotor.Gui.Roamer.MainWindow.RegisterRoamerOptionControls(controls);
+            var editor = new EditorDlg(path, controls, EditFlags.eNONE, new OptionRoot(null), null);
+            var dialog = new LogDialog(editor, Autodesk.Pelvotor.Gui.Interface.DialogButtons.None, "Options");
+            dialog.Closed += editor.CancelClicked;
+            editor.LoadStartOption();
+            dialog.Show();
+            try
+            {
+                Control form = ((PhysControl)dialog.PhysicalControl).BaseCtrl;
+                TreeView tree = Descendants(form).OfType<TreeView>().Single();
+                TreeNode node = tree.SelectedNode;
+                tree.SelectedNode = null;
+                tree.SelectedNode = node;
+                check(form);
+            }
+            finally
+            {
+                dialog.Close();
+                physicalTypes[typeof(LogButton)] = typeof(PhysButton);
+            }
+        }
+
+        // The auto-save page the main window registers (for the folder options the auto-recover control
+        // defines): its second radio button stores false in folder_mode, the first puts true back.
+        [Fact]
+        public void AutoSavePageSetsTheFolderModeOption()
+        {
+            using (var autoRecover = new Autodesk.Pelvotor.Gui.Roamer.AutoRecover.AutoRecoverControlImpl(Autodesk.Pelvotor.Api.Application.MainDocument.State, null))
+            {
+                autoRecover.GetOptionSet();
+                InEditorAt("general.autosave", form =>
+                {
+                    RadioButton[] radios = Descendants(form).OfType<RadioButton>().ToArray();
+                    Assert.Equal(2, radios.Length);
+                    Assert.True(radios[0].Checked);
+
+                    radios[1].Checked = true;
+                    Assert.False(LcUOption.GetBoolean("general.autosave.folder_opts.folder_mode"));
+                    radios[0].Checked = true;
+                    Assert.True(LcUOption.GetBoolean("general.autosave.folder_opts.folder_mode"));
+                });
+            }
         }
 
         private static IEnumerable<Control> Descendants(Control parent)
