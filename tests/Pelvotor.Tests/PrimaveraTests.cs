@@ -58,11 +58,8 @@ namespace Pelvotor.Tests
                         waiting[form] = DateTime.Now;
                     if (form is PleaseWaitDlg && form.Visible && DateTime.Now - waiting[form] > TimeSpan.FromSeconds(30))
                         form.DialogResult = WinForms.DialogResult.Cancel;
-                    // A dialog still open at a later tick is answered again (an answer given as it was being
-                    // shown may not have closed it).
-                    if (!form.Visible || form is PleaseWaitDlg)
+                    if (!form.Visible || form is PleaseWaitDlg || !answered.Add(form))
                         continue;
-                    bool first = answered.Add(form);
                     if (form is LoginDialog)
                     {
                         Field<WinForms.TextBox>(form, "m_tbServer").Text = "127.0.0.1";
@@ -70,7 +67,7 @@ namespace Pelvotor.Tests
                         Field<WinForms.TextBox>(form, "m_tbUsername").Text = "planner";
                         Field<WinForms.TextBox>(form, "m_tbPassword").Text = password;
                     }
-                    else if (first && !(form is DataBaseListDlg) && !(form is ProjectListDlg))
+                    else if (!(form is DataBaseListDlg) && !(form is ProjectListDlg))
                     {
                         messages.Add(form.Text);
                     }
