@@ -17,6 +17,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 {
     using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
+    using TakeoffPlugin = Autodesk.Pelvotor.TakeoffPlugin;
     /// <summary>
     /// Holds the 2D markups of the active sheet, their selection and visibility, and a copy cache
     /// that outlives sheet changes. Collection order is the stacking order: the front is drawn
