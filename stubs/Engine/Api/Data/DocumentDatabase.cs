@@ -8,7 +8,7 @@ using Mono.Data.Sqlite;
 
 namespace Autodesk.Pelvotor.Api.Data
 {
-    public class DocumentDatabase
+    public partial class DocumentDatabase
     {
         private SqliteConnection m_connection;
         private readonly HashSet<string> m_changed_tables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Data
             var tables = new List<string>(m_changed_tables);
             m_changed_tables.Clear();
             if (committed)
-                Changed?.Invoke(this, new DatabaseChangedEventArgs(action, tables));
+                Changed?.Invoke(this, NewChangedEventArgs(action, tables));
         }
 
         public event EventHandler TransactionBeginning;

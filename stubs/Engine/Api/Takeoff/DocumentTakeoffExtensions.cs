@@ -16,6 +16,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static LcTkTableEnum ConvertDBTableNameToTableEnum(this DocumentTakeoff takeoff, string dbTableName)
         {
             var t = takeoff.GetTakeoffTable(dbTableName);
+            if (t == null && string.Equals(dbTableName, LcTkUtility.MarkupTableName, System.StringComparison.OrdinalIgnoreCase)) return LcTkTableEnum.Markup;
             return t == null ? LcTkTableEnum.INVALID : t.TableEnum;
         }
     }
