@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         internal static string ExtraTablesSql()
         {
             return "CREATE TABLE IF NOT EXISTS " + MarkupTableName + " (ID INTEGER PRIMARY KEY, " + MarkupTableObjectIdColumnName + " INTEGER, "
-                + MarkupTableTypeColumnColumnName + " INTEGER, " + MarkupTablePointsColumnColumnName + " TEXT, "
+                + MarkupTableTypeColumnColumnName + " INTEGER, " + MarkupTablePointsColumnColumnName + " BLOB, "
                 + MarkupTableColorColumnColumnName + " INTEGER, " + MarkupTableTransparencyColumnColumnName + " REAL, "
                 + MarkupTableStyleColumnColumnName + " INTEGER); "
                 + "CREATE TABLE IF NOT EXISTS " + ColumnVisibilityTableName + " (ID INTEGER PRIMARY KEY, " + ColumnVisibilityTablePanelColumnName + " INTEGER, "
