@@ -9,6 +9,7 @@ using Autodesk.Pelvotor.Gui.ToolkitWrappers;
 using Microsoft.Practices.Prism.Commands;
 using Autodesk.Pelvotor.Roamer.Interop;
 using Autodesk.Pelvotor.Roamer.UI.SelectionSets;
+using Autodesk.Pelvotor.Roamer.SelectionSets.View;
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Roamer.UI

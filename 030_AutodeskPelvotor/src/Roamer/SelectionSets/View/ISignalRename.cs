@@ -1,4 +1,5 @@
 using System;
+using RenameEventArgs = Autodesk.Pelvotor.Gui.Common.VM.SavedItemRenameEventArgs<Autodesk.Pelvotor.Roamer.UI.SelectionSets.SetsItemVM>;
 
 namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
 {

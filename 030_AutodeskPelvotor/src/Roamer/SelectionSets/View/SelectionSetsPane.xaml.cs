@@ -1,6 +1,7 @@
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Common.View;
-using Autodesk.Pelvotor.Roamer.SelectionSets.VM;
+using Autodesk.Pelvotor.Gui.Common.VM;
+using Autodesk.Pelvotor.Roamer.UI.SelectionSets;
 using Autodesk.Pelvotor.Roamer.Util;
 using Syncfusion.Windows.Tools.Controls;
 using System;
@@ -32,7 +33,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             Resources.Add("TreeDragLeave", new Gui.Common.View.DropTarget.DragLeaveDelegate(TreeDragLeave));
 
             InitializeComponent();
-            m_block_selection = new List<SetsItemVM>();
+            m_block_selection = new List<SavedItemRep<SetsItemVM>>();
 
             // The old view model's handlers are removed before the new one is attached. Otherwise
             // a replaced view model would keep driving this pane, and its events would keep the
@@ -43,13 +44,13 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                   if (m_vm is not null)
                   {
                       m_vm.EnsureVisible -= DoMakeVisible;
-                      m_vm.SelectedSavedItems.CollectionChanged -= VM_SelectedItems_CollectionChanged;
+                      m_vm.SelectedItems.CollectionChanged -= VM_SelectedItems_CollectionChanged;
                   }
                   m_vm = DataContext as SelectionSetsPaneVM;
                   if (m_vm is not null)
                   {
                       m_vm.EnsureVisible += DoMakeVisible;
-                      m_vm.SelectedSavedItems.CollectionChanged += VM_SelectedItems_CollectionChanged;
+                      m_vm.SelectedItems.CollectionChanged += VM_SelectedItems_CollectionChanged;
                   }
               };
 
@@ -83,7 +84,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             {
                 m_doing_collection_copy = true;
 
-                var selected_items = m_vm.SelectedSavedItems;
+                var selected_items = m_vm.SelectedItems;
                 SyncTreeViewSelectionFromPane(selected_items);
             }
             finally
@@ -105,11 +106,11 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 m_doing_collection_copy = true;
 
                 var tree_collection = m_tree.SelectedItems;
-                var vm_collection = m_vm.SelectedSavedItems;
+                var vm_collection = m_vm.SelectedItems;
                 switch (e.Action)
                 {
                     case NotifyCollectionChangedAction.Add:
-                        foreach (var new_item in e.NewItems.Cast<SetsItemVM>())
+                        foreach (var new_item in e.NewItems.Cast<SavedItemRep<SetsItemVM>>())
                         {
                             // Items collected by TreeNode_Collapsed were not selected when they
                             // collapsed. When the tree adds one of these to its selection, the add
@@ -135,7 +136,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                         break;
 
                     case NotifyCollectionChangedAction.Remove:
-                        foreach (var old_item in e.OldItems.Cast<SetsItemVM>())
+                        foreach (var old_item in e.OldItems.Cast<SavedItemRep<SetsItemVM>>())
                         {
                             vm_collection.Remove(old_item);
                         }
@@ -157,7 +158,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             }
         }
 
-        private void SyncTreeViewSelectionFromPane(ObservableCollection<SetsItemVM> selected_items)
+        private void SyncTreeViewSelectionFromPane(ObservableCollection<object> selected_items)
         {
 
             var s = m_tree.SelectedItems;
@@ -191,7 +192,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             {
                 if (!item.IsSelected)
                 {
-                    if (item.DataContext is SetsItemVM data)
+                    if (item.DataContext is SavedItemRep<SetsItemVM> data)
                     {
                         m_block_selection.Add(data);
                     }
@@ -218,7 +219,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
         /// parent is expanded and laid out, so UpdateLayout runs before the next lookup. The walk
         /// stops at the first item with no container.
         /// </summary>
-        private void DoMakeVisible(object sender, SelectionSetsPaneVM.EnsureVisibleEventArgs e)
+        private void DoMakeVisible(object sender, SavedItemEnsureVisibleEventArgs<SetsItemVM> e)
         {
             foreach (var item in e.PathToDataToSelect)
             {
@@ -254,13 +255,13 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 var item = DependencyOperations.FindParent<TreeViewItemAdv>((DependencyObject)e.OriginalSource);
                 if (item is not null)
                 {
-                    pane_vm.DisableUpdatingCurrentSelection = true;
+                    if (!pane_vm.DisableUpdatingCurrentSelection.IsLocked) pane_vm.DisableUpdatingCurrentSelection.AcquireLock();
                     tree.SelectionChanged += RestoreSelectedItemsChangedCommand;
                 }
             }
             else
             {
-                pane_vm.DisableUpdatingCurrentSelection = false;
+                pane_vm.DisableUpdatingCurrentSelection.ReleaseLock();
                 tree.SelectionChanged -= RestoreSelectedItemsChangedCommand;
             }
         }
@@ -275,7 +276,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             // handler detaches itself, so it runs once per right-click.
             tree.Dispatcher.BeginInvoke(new Action(() =>
             {
-                pane_vm.DisableUpdatingCurrentSelection = false;
+                pane_vm.DisableUpdatingCurrentSelection.ReleaseLock();
             }));
 
             tree.SelectionChanged -= RestoreSelectedItemsChangedCommand;
@@ -306,7 +307,8 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 if (tree_element is not null)
                 {
                     var vm = (SelectionSetsPaneVM)m_tree.DataContext;
-                    vm.SelectedSavedItems = new ObservableCollection<SetsItemVM>(m_cached_selection);
+                    vm.SelectedItems.Clear();
+                    foreach (var cached in m_cached_selection) vm.SelectedItems.Add(cached);
                     // Clearing the cache lets the next material drag take a fresh snapshot.
                     m_cached_selection = null;
                 }
@@ -326,7 +328,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 if (m_cached_selection == null)
                 {
                     var vm = (SelectionSetsPaneVM)m_tree.DataContext;
-                    m_cached_selection = new ObservableCollection<SetsItemVM>(vm.SelectedSavedItems);
+                    m_cached_selection = new ObservableCollection<SavedItemRep<SetsItemVM>>(vm.SelectedSavedItems);
                 }
             }
 
@@ -338,7 +340,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             {
                 if (tree_item is not null)
                 {
-                    var item = (SetsItemVM)tree_item.DataContext;
+                    var item = (SavedItemRep<SetsItemVM>)tree_item.DataContext;
                     UpdateExpandingFoldersLocation(tree_item);
                     // Material drops always target the item itself. Other drops split at half the
                     // header height into Top or Bottom, so Over is reached only for material
@@ -372,20 +374,57 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
         /// member of the original selection restores the whole selection. Any other item becomes
         /// the sole selection.
         /// </summary>
-        private void SelectItemUnderCursor(SetsItemVM item)
+        private void SelectItemUnderCursor(SavedItemRep<SetsItemVM> item)
         {
             var pane_vm = (SelectionSetsPaneVM)m_tree.DataContext;
-            if (!pane_vm.SelectedSavedItems.Contains(item))
+            if (!pane_vm.SelectedItems.Contains(item))
             {
                 if (m_cached_selection.Contains(item))
                 {
-                    pane_vm.SelectedSavedItems = new ObservableCollection<SetsItemVM>(m_cached_selection);
+                    pane_vm.SelectedItems.Clear();
+                    foreach (var cached in m_cached_selection) pane_vm.SelectedItems.Add(cached);
                 }
                 else
                 {
-                    pane_vm.SelectedSavedItems.Clear();
-                    pane_vm.SelectedSavedItems.Add(item);
+                    pane_vm.SelectedItems.Clear();
+                    pane_vm.SelectedItems.Add(item);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The presenter's drag (MyDropZoneInterface) works like a material drop over the tree: its
+        /// start snapshots the selection, the set under the cursor (screen coordinates) is selected
+        /// while it hovers, a cancel restores the snapshot and a drop forgets it.
+        /// </summary>
+        internal bool SelectItemUnderCursor(long x, long y)
+        {
+            var tree_hit = m_tree.PointFromScreen(new Point(x, y));
+            if (IsInTree(m_tree, tree_hit, out var tree_item) && tree_item is not null)
+            {
+                SelectItemUnderCursor((SavedItemRep<SetsItemVM>)tree_item.DataContext);
+                return true;
+            }
+            return false;
+        }
+
+        internal void SetPresenterState()
+        {
+            m_cached_selection = new ObservableCollection<SavedItemRep<SetsItemVM>>(m_vm.SelectedSavedItems);
+        }
+
+        internal void ClearPresenterState()
+        {
+            m_cached_selection = null;
+        }
+
+        internal void RestorePresenterState()
+        {
+            if (m_cached_selection is not null)
+            {
+                m_vm.SelectedItems.Clear();
+                foreach (var cached in m_cached_selection) m_vm.SelectedItems.Add(cached);
+                m_cached_selection = null;
             }
         }
 
@@ -411,8 +450,8 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             }
 
             // Delay the expansion to avoid fast & accidental item expansion
-            var item_vm = (SetsItemVM)item.DataContext;
-            if (item_vm.SetsType == SetsItemVM.Type.Folder)
+            var item_vm = (SavedItemRep<SetsItemVM>)item.DataContext;
+            if (item_vm.Impl.SetsType == SetsItemVMType.Folder)
             {
                 if (!item.IsExpanded)
                 {
@@ -525,7 +564,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             var vm = m_tree.DataContext as SelectionSetsPaneVM;
             if (vm is not null)
             {
-                vm.CurrentSet = tree.SelectedItem as SetsItemVM;
+                vm.SelectedItem = tree.SelectedItem as SavedItemRep<SetsItemVM>;
             }
         }
 
@@ -533,13 +572,13 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
 
         private SelectionSetsPaneVM m_vm;
         private bool m_doing_collection_copy;
-        private readonly List<SetsItemVM> m_block_selection;
+        private readonly List<SavedItemRep<SetsItemVM>> m_block_selection;
 
         private MyDropAdorner m_tree_adorner;
         private DispatcherTimer m_timer;
         private TreeViewItemAdv m_current_hover;
 
-        private ObservableCollection<SetsItemVM> m_cached_selection;
+        private ObservableCollection<SavedItemRep<SetsItemVM>> m_cached_selection;
 
         #endregion
 
@@ -670,8 +709,8 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                             m_insertion_startPoint.Y += header_height;
                             m_insertion_endPoint.Y += header_height;
 
-                            var tree_vm = treeItem.DataContext as SetsItemVM;
-                            if (tree_vm is not null && tree_vm.SetsType == SetsItemVM.Type.Folder)
+                            var tree_vm = treeItem.DataContext as SavedItemRep<SetsItemVM>;
+                            if (tree_vm is not null && tree_vm.Impl.SetsType == SetsItemVMType.Folder)
                             {
                                 if (!treeItem.IsExpanded || treeItem.Items.Count == 0)
                                 {
