@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.Roamer.UI.SelectionSets;
 using Autodesk.Pelvotor.Roamer.Util;
+using Microsoft.Practices.Prism.Commands;
 using Syncfusion.Windows.Tools.Controls;
 using System;
 using System.Collections.Generic;
@@ -31,6 +32,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             Resources.Add("ProvideTreeAdorner", new Gui.Common.View.DropTarget.DropAdornerDelegate(ProvideTreeAdorner));
             Resources.Add("TreeDragHitTest", new Gui.Common.View.DragSource.HitTestDelegate(TreeDragHitTest));
             Resources.Add("TreeDragLeave", new Gui.Common.View.DropTarget.DragLeaveDelegate(TreeDragLeave));
+            Resources.Add("TreeDrop", new DelegateCommand<DropParameters>(TreeDrop));
 
             InitializeComponent();
             m_block_selection = new List<SavedItemRep<SetsItemVM>>();
@@ -44,12 +46,14 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                   if (m_vm is not null)
                   {
                       m_vm.EnsureVisible -= DoMakeVisible;
+                      m_vm.RenameRequested -= DoRename;
                       m_vm.SelectedItems.CollectionChanged -= VM_SelectedItems_CollectionChanged;
                   }
                   m_vm = DataContext as SelectionSetsPaneVM;
                   if (m_vm is not null)
                   {
                       m_vm.EnsureVisible += DoMakeVisible;
+                      m_vm.RenameRequested += DoRename;
                       m_vm.SelectedItems.CollectionChanged += VM_SelectedItems_CollectionChanged;
                   }
               };
@@ -63,6 +67,29 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
 
             m_tree_adorner = new MyDropAdorner(m_tree);
             m_tree.LayoutUpdated += Tree_LayoutUpdated;
+
+            // Searching for the next match is enabled only while a search filter is set.
+            CommandBindings.Add(new CommandBinding(SearchBox.SearchNext,
+                (_s, _e) => m_vm.SearchNext(true),
+                (_s, e) => { e.CanExecute = !string.IsNullOrEmpty(m_vm.SearchFilter); e.Handled = true; }));
+        }
+
+        /// <summary>
+        /// A rename shows the item (its path is expanded root first) and puts it into edit mode.
+        /// </summary>
+        private void DoRename(object sender, SavedItemRenameEventArgs<SetsItemVM> e)
+        {
+            DoMakeVisible(sender, new SavedItemEnsureVisibleEventArgs<SetsItemVM>(e.PathToDataToSelect));
+            var tree_item = e.PathToDataToSelect.Any() ? m_tree.GetContainerFromItem(e.PathToDataToSelect.Last()) : null;
+            if (tree_item is not null)
+            {
+                tree_item.IsInEditMode = true;
+            }
+        }
+
+        private void CollapseAll(object sender, RoutedEventArgs e)
+        {
+            m_vm.CollapseAll();
         }
 
         #region VM Selection syncing
@@ -425,6 +452,25 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 m_vm.SelectedItems.Clear();
                 foreach (var cached in m_cached_selection) m_vm.SelectedItems.Add(cached);
                 m_cached_selection = null;
+            }
+        }
+
+        /// <summary>
+        /// The drop on the tree: a saved selection dragged from the model is inserted above the set
+        /// hit (Top) or below it, a material dropped on a set is applied to that set's items.
+        /// </summary>
+        private void TreeDrop(DropParameters drop)
+        {
+            var instructions = drop.Instructions as DragDropInstructions;
+            var vm_item = instructions?.Item as SavedItemRep<SetsItemVM>;
+            var formats = drop.DataObject.GetFormats();
+            if (BuiltinDragDrop.HasCorrectFormat(drop.DataObject) && BuiltinDragDrop.GetType(drop.DataObject) == LcOmWin32DataObjectEnumBuiltIn.eOmWin32DataObjectHTML)
+            {
+                m_vm.AddSavedSelection(vm_item, instructions?.Hit == DragDropInstructions.HitType.Top ? Syncfusion.UI.Xaml.TreeView.DropPosition.DropAbove : Syncfusion.UI.Xaml.TreeView.DropPosition.DropBelow);
+            }
+            else if (formats.Length == 1 && formats[0] == LcReMaterialManager.Instance().GetDragFormat() && vm_item is not null)
+            {
+                m_vm.ApplyMaterial(vm_item, drop.DataObject.GetData(formats[0]));
             }
         }
 
