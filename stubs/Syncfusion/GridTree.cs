@@ -91,14 +91,14 @@ namespace Syncfusion.Windows.Controls.Scroll
         public int Delta { get; }
     }
 
-    public class MouseControllerDispatcher
+    public partial class MouseControllerDispatcher
     {
         public void CancelMode()
         {
         }
     }
 
-    public class ScrollAxis
+    public partial class ScrollAxis
     {
         public double ViewSize { get; set; }
         public int LastBodyVisibleLineIndex { get; set; }
@@ -163,7 +163,7 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridSetCurrentCellOptions SetCurrentCellOptions { get; set; }
     }
 
-    public class GridRangeInfo
+    public partial class GridRangeInfo
     {
         private GridRangeInfo(int top, int left, int bottom, int right)
         {
@@ -194,22 +194,22 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridRangeInfoList : List<GridRangeInfo>
+    public partial class GridRangeInfoList : List<GridRangeInfo>
     {
     }
 
-    public class GridModelOptions
+    public partial class GridModelOptions
     {
         public GridCellActivateAction ActivateCurrentCellBehavior { get; set; }
     }
 
-    public class GridStyleInfo
+    public partial class GridStyleInfo
     {
         public string CellType { get; set; }
         public GridCellRendererBase CellRenderer { get; set; }
     }
 
-    public class GridModel
+    public partial class GridModel
     {
         private readonly Dictionary<long, GridStyleInfo> m_cells = new Dictionary<long, GridStyleInfo>();
 
@@ -253,7 +253,7 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridCurrentCell
+    public partial class GridCurrentCell
     {
         public bool IsLocked { get; set; }
         public bool HasCurrentCell { get; set; }

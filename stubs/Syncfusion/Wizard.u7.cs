@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace Syncfusion.Windows.Tools.Controls
 {
-    public class WizardControl : ItemsControl
+    public partial class WizardControl : ItemsControl
     {
         public static readonly RoutedEvent SelectedPageChangedEvent = EventManager.RegisterRoutedEvent(
             "SelectedPageChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(WizardControl));
@@ -31,7 +31,7 @@ namespace Syncfusion.Windows.Tools.Controls
         }
     }
 
-    public class WizardPage : ContentControl
+    public partial class WizardPage : ContentControl
     {
     }
 }

@@ -95,5 +95,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         , value);
       return true;
     }
+
+    protected override bool ConvertBackCore(string value, Type targetType, object parameter,
+      System.Globalization.CultureInfo culture, out double output)
+    {
+      throw new NotSupportedException();
+    }
   }
 }
