@@ -24,6 +24,29 @@ namespace Syncfusion.Windows.ComponentModel
 
 namespace Syncfusion.Windows.Controls.Cells
 {
+    public partial struct RowColumnIndex
+    {
+        public static bool operator ==(RowColumnIndex a, RowColumnIndex b)
+        {
+            return a.RowIndex == b.RowIndex && a.ColumnIndex == b.ColumnIndex;
+        }
+
+        public static bool operator !=(RowColumnIndex a, RowColumnIndex b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is RowColumnIndex other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return RowIndex * 397 ^ ColumnIndex;
+        }
+    }
+
     public class ArrangeCellArgs
     {
         public Rect CellRect { get; set; }

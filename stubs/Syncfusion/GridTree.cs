@@ -26,7 +26,7 @@ namespace Syncfusion.Windows.Tools.Controls
 
 namespace Syncfusion.Windows.Controls.Cells
 {
-    public struct RowColumnIndex
+    public partial struct RowColumnIndex
     {
         public static readonly RowColumnIndex Empty = new RowColumnIndex(int.MinValue, int.MinValue);
 

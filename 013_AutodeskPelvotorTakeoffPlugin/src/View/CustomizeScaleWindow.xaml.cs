@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             this.m_measurement_data_control.Model.Grid.CurrentCell;
         if (currentCell != null && currentCell.IsEditing)
         {
-          if (System.Windows.Input.Keyboard.FocusedElement is ContextMenu)
+          if (System.Windows.Input.Keyboard.FocusedElement is System.Windows.Controls.ContextMenu)
           {
             return;
           }

@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                     var currentFocusElem = Keyboard.FocusedElement;
                     // Opening the context menu moves focus out of the grid; returning here keeps
                     // the edit alive so a menu command can act on it.
-                    if (currentFocusElem is ContextMenu)
+                    if (currentFocusElem is System.Windows.Controls.ContextMenu)
                     {
                         return;
                     }

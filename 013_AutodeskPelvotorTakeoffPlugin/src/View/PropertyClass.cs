@@ -402,7 +402,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       if (cell == null)
         return;
       string_value = cell.ValueOrFormulaForEditing.ToString();
-      units = cell.Units;
+      units = (TakeoffUnits)(int)cell.Units;
 
       LcTkUnit.GetFullNameByUnit(units, out unit_name);
 

@@ -263,7 +263,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         {
             // The commit is skipped when focus moved to a ContextMenu, so opening a context menu
             // does not push the text.
-            if (!(bool)e.NewValue && !(Keyboard.FocusedElement is ContextMenu))
+            if (!(bool)e.NewValue && !(Keyboard.FocusedElement is System.Windows.Controls.ContextMenu))
             {
                 TextBox control = sender as TextBox;
                 BindingExpression bindingExpression = control.GetBindingExpression(TextBox.TextProperty);

@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
             Binding binding = new Binding("GridDataHelper");
             binding.Mode = BindingMode.OneWay;
-            m_variable_data_control.SetBinding(Autodesk.Pelvotor.TakeoffPlugin.Utils.GridDataControlAttachedProperty.GridDataHelperProperty, binding);
+            m_variable_data_control.SetBinding(Autodesk.Pelvotor.TakeoffPlugin.View.GridDataControlAttachedProperty.GridDataHelperProperty, binding);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
                 {
                     // if the input has been change to the context menu of the variable data control.
                     // we do not want to commit the Grid Cell change.
-                    if (Keyboard.FocusedElement is ContextMenu)
+                    if (Keyboard.FocusedElement is System.Windows.Controls.ContextMenu)
                         return;
 
                     // Commit the changes to the Grid Cell without having to move the keyboard focus.

@@ -98,7 +98,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             // Cancel only closes the window after the user confirms with OK. The window's
             // DialogResult is then false.
             var choice = NWMessageBox.Show(setup_not_complete_warning, DialogButtons.OKCancel);
-            if (choice == NWDialogResult.Ok)
+            if (choice == NWDialogResult.OK)
             {
                 //Different from <Window.DialogResult>, you can't set the DialogResult of a WizardControl, here we get it's parent window and set the value.
                 var window = control.FindParentElementOfType<Window>();

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcTkFormula
+    public partial class LcTkFormula
     {
         private string m_text;
         private LcTkFormulaErrorCode m_parse_error;
