@@ -366,7 +366,7 @@ namespace Syncfusion.Windows.Controls.Grid
         internal void Refresh()
         {
             View.Records.Clear();
-            IEnumerable<object> items = (Owner.ItemsSource ?? new object[0]).Cast<object>();
+            IEnumerable<object> items = (Owner.Items ?? new object[0]).Cast<object>();
             IOrderedEnumerable<object> sorted = null;
             foreach (GridDataSortColumn sort in Owner.SortColumns)
             {
@@ -445,7 +445,7 @@ namespace Syncfusion.Windows.Controls.Grid
     public class GridDataControl : Control
     {
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
-            nameof(ItemsSource), typeof(IEnumerable), typeof(GridDataControl), new PropertyMetadata(null, OnItemsSourceChanged));
+            nameof(ItemsSource), typeof(object), typeof(GridDataControl), new PropertyMetadata(null, OnItemsSourceChanged));
 
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
             nameof(SelectedItem), typeof(object), typeof(GridDataControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
@@ -475,9 +475,10 @@ namespace Syncfusion.Windows.Controls.Grid
         public bool EnableTriStateSorting { get; set; }
         public bool AutoFocusCurrentItem { get; set; } = true;
 
-        public IEnumerable ItemsSource
+        /// <summary>The records: a list, or a list source such as a DataTable (its rows' views).</summary>
+        public object ItemsSource
         {
-            get { return (IEnumerable)GetValue(ItemsSourceProperty); }
+            get { return GetValue(ItemsSourceProperty); }
             set { SetValue(ItemsSourceProperty, value); }
         }
 
@@ -589,17 +590,29 @@ namespace Syncfusion.Windows.Controls.Grid
             Model.RaiseSelectionChanged(new GridSelectionChangedEventArgs(null));
         }
 
+        internal IEnumerable Items { get; private set; }
+
         private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = (GridDataControl)d;
-            if (e.OldValue is INotifyCollectionChanged oldItems)
+            if (control.Items is INotifyCollectionChanged oldItems)
                 oldItems.CollectionChanged -= control.OnItemsChanged;
-            if (e.NewValue is INotifyCollectionChanged newItems)
+            if (control.Items is IBindingList oldList)
+                oldList.ListChanged -= control.OnListChanged;
+            control.Items = e.NewValue is IListSource source ? source.GetList() : e.NewValue as IEnumerable;
+            if (control.Items is INotifyCollectionChanged newItems)
                 newItems.CollectionChanged += control.OnItemsChanged;
+            else if (control.Items is IBindingList newList)
+                newList.ListChanged += control.OnListChanged;
             control.Model.Refresh();
         }
 
         private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Model.Refresh();
+        }
+
+        private void OnListChanged(object sender, ListChangedEventArgs e)
         {
             Model.Refresh();
         }
