@@ -564,7 +564,13 @@ namespace Syncfusion.Windows.Controls.Grid
             Key = key;
         }
 
+        public GridCellKeyEventArgs(KeyEventArgs keyEventArgs) : this(keyEventArgs.Key)
+        {
+            KeyEventArgs = keyEventArgs;
+        }
+
         public Key Key { get; }
+        public KeyEventArgs KeyEventArgs { get; }
     }
 
     public delegate void GridCellKeyEventHandler(object sender, GridCellKeyEventArgs e);

@@ -463,6 +463,30 @@ namespace Syncfusion.Windows.Controls.Grid
             };
             SelectedItems.CollectionChanged += OnSelectedItemsChanged;
             Loaded += (s, e) => LoadModel();
+            AddVisualChild(Model.Grid);
+        }
+
+        // The inner grid is this control's visual child, so handlers given the inner grid find the control.
+        protected override int VisualChildrenCount
+        {
+            get { return base.VisualChildrenCount + 1; }
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            return index == base.VisualChildrenCount ? Model.Grid : base.GetVisualChild(index);
+        }
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            Model.Grid.Measure(constraint);
+            return base.MeasureOverride(constraint);
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            Model.Grid.Arrange(new Rect(arrangeBounds));
+            return base.ArrangeOverride(arrangeBounds);
         }
 
         public GridDataTableModel Model { get; }
@@ -577,17 +601,12 @@ namespace Syncfusion.Windows.Controls.Grid
                 VisibleColumns[columnIndex].Width = new GridDataControlLength(args.Width);
         }
 
-        /// <summary>Selects the rows of the given records (a new selection).</summary>
+        /// <summary>Selects the rows of the given records (a new selection), as clicks on their rows do.</summary>
         public void SelectRecords(IEnumerable records)
         {
-            Model.Selections.Clear();
+            SelectedItems.Clear();
             foreach (object record in records)
-            {
-                int row = GridDataTableModelHelper.ResolvePositionToIndex(Model, Model.View.Records.IndexOfRecord(record));
-                if (row >= 0)
-                    Model.Selections.Add(GridRangeInfo.Row(row));
-            }
-            Model.RaiseSelectionChanged(new GridSelectionChangedEventArgs(null));
+                SelectedItems.Add(record);
         }
 
         internal IEnumerable Items { get; private set; }
@@ -621,9 +640,18 @@ namespace Syncfusion.Windows.Controls.Grid
         {
             IList added = e.NewItems ?? new object[0];
             IList removed = e.OldItems ?? new object[0];
-            if (added.Count == 0 && removed.Count == 0)
-                return;
-            RecordsSelectionChanged?.Invoke(this, new GridDataRecordsSelectionChangedEventArgs(added, removed));
+            if (added.Count != 0 || removed.Count != 0)
+                RecordsSelectionChanged?.Invoke(this, new GridDataRecordsSelectionChangedEventArgs(added, removed));
+
+            // The selected records are the selected rows.
+            Model.Selections.Clear();
+            foreach (object record in SelectedItems)
+            {
+                int row = GridDataTableModelHelper.ResolvePositionToIndex(Model, Model.View.Records.IndexOfRecord(record));
+                if (row >= 0)
+                    Model.Selections.Add(GridRangeInfo.Row(row));
+            }
+            Model.RaiseSelectionChanged(new GridSelectionChangedEventArgs(null));
         }
     }
 }
