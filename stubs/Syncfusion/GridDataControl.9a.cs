@@ -365,6 +365,7 @@ namespace Syncfusion.Windows.Controls.Grid
         /// <summary>Reads the records again from the control's items, in its sort order.</summary>
         internal void Refresh()
         {
+            m_styles.Clear();
             View.Records.Clear();
             IEnumerable<object> items = (Owner.Items ?? new object[0]).Cast<object>();
             IOrderedEnumerable<object> sorted = null;
