@@ -61,13 +61,9 @@ namespace Syncfusion.Windows.Controls.Scroll
         string Name { get; }
     }
 
-    /// <summary>Sizes and hidden state of a grid's lines.</summary>
+    /// <summary>Hidden state of a grid's lines.</summary>
     public interface ILineSizeHost
     {
-        int GetLineCount();
-
-        double GetSize(int index, out int repeatValueCount);
-
         bool GetHidden(int index, out int repeatValueCount);
     }
 
@@ -134,12 +130,6 @@ namespace Syncfusion.Windows.Controls.Grid
 
     public partial class GridRangeInfo
     {
-        /// <summary>A block of cells from (top, left) to (bottom, right).</summary>
-        public static GridRangeInfo Cells(int top, int left, int bottom, int right)
-        {
-            return new GridRangeInfo(top, left, bottom, right);
-        }
-
         public static GridRangeInfo Col(int columnIndex)
         {
             return new GridRangeInfo(-1, columnIndex, -1, columnIndex);
@@ -287,19 +277,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public event GridSelectionChangedEventHandler SelectionChanged;
         public event GridQueryCellInfoEventHandler QueryCellInfo;
 
-        /// <summary>Asks the listeners whether a cut/copy/paste may run, then runs it unless one handled it.</summary>
-        public bool CutPaste(string operation)
-        {
-            GridCutPasteEventHandler can = operation == "Cut" ? ClipboardCanCut : operation == "Copy" ? ClipboardCanCopy : ClipboardCanPaste;
-            GridCutPasteEventHandler run = operation == "Cut" ? ClipboardCut : operation == "Copy" ? ClipboardCopy : ClipboardPaste;
-            var e = new GridCutPasteEventArgs();
-            can?.Invoke(this, e);
-            if (e.Handled)
-                return false;
-            run?.Invoke(this, e);
-            return !e.Handled;
-        }
-
         protected internal void RaiseSelectionChanged(GridSelectionChangedEventArgs e)
         {
             SelectionChanged?.Invoke(this, e);
@@ -400,7 +377,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridCurrentCell CurrentCell { get; } = new GridCurrentCell();
         public MouseControllerDispatcher MouseControllerDispatcher { get; } = new MouseControllerDispatcher();
         public ScrollAxis ScrollRows { get; } = new ScrollAxis();
-        public ScrollAxis ScrollColumns { get; } = new ScrollAxis();
         public ScrollViewer ScrollOwner { get; set; } = new ScrollViewer();
 
         public event GridCellCommentOpeningEventHandler CellCommentOpening;
@@ -424,12 +400,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public void InvalidateVisual(bool invalidateCells)
         {
             InvalidateVisual();
-        }
-
-        /// <summary>Tells the listeners a cell's comment pops up; they may fill the popup.</summary>
-        public void RaiseCellCommentOpening(GridCellCommentOpeningEventArgs e)
-        {
-            CellCommentOpening?.Invoke(this, e);
         }
     }
 
@@ -460,8 +430,6 @@ namespace Syncfusion.Windows.Controls.Grid
     {
         public GridModel GridModel { get; set; }
 
-        public abstract GridCellRendererBase CreateRenderer();
-
         public virtual Size CalculatePreferredCellSize(int rowIndex, int colIndex, GridStyleInfo style, GridQueryBounds queryBounds)
         {
             return new Size();
@@ -470,10 +438,6 @@ namespace Syncfusion.Windows.Controls.Grid
 
     public class GridCellModel<T> : GridCellModelBase where T : GridCellRendererBase, new()
     {
-        public override GridCellRendererBase CreateRenderer()
-        {
-            return new T();
-        }
     }
 
     public partial class GridCellRendererBase
@@ -536,11 +500,10 @@ namespace Syncfusion.Windows.Controls.Grid
     {
     }
 
-    /// <summary>The cells a renderer shows, with the value they are bound to.</summary>
+    /// <summary>A bound cell, with its style.</summary>
     public class GridCellBoundWrapper
     {
         public GridStyleInfo Style { get; set; }
-        public object Value { get; set; }
     }
 
     public class GridCellClickEventArgs : SyncfusionRoutedEventArgs

@@ -3,7 +3,8 @@
 // cell, selection and event args; the record view of Syncfusion.Windows.Data). Paid library, not served.
 // Called members only. WPF does not run here: the grid draws nothing, but it answers from what it is given:
 // row 0 is the header, row n the n-th record of ItemsSource (in SortColumns order), column c the c-th visible
-// column; the model's styles carry that record and column, and its selection gives back those records.
+// column; the model's styles carry that record and column, and its selection gives back those records. No
+// mouse or keyboard reaches it, so its cell events are raised by no one here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -247,7 +248,7 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    /// <summary>The column widths and hidden columns of the model, read off its visible columns.</summary>
+    /// <summary>The hidden columns of the model, read off its visible columns.</summary>
     public class GridDataColumnWidths : ILineSizeHost
     {
         private readonly GridDataTableModel m_model;
@@ -255,18 +256,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridDataColumnWidths(GridDataTableModel model)
         {
             m_model = model;
-        }
-
-        public int GetLineCount()
-        {
-            return m_model.Owner.VisibleColumns.Count;
-        }
-
-        public double GetSize(int index, out int repeatValueCount)
-        {
-            repeatValueCount = 1;
-            var columns = m_model.Owner.VisibleColumns;
-            return index >= 0 && index < columns.Count ? columns[index].ActualWidth : 0;
         }
 
         public bool GetHidden(int index, out int repeatValueCount)
@@ -527,87 +516,13 @@ namespace Syncfusion.Windows.Controls.Grid
         public event GridResizingColumnsEventHandler ResizingColumns;
 
         /// <summary>Tells the listeners the model is ready, once (the control does it when it is loaded).</summary>
-        public void LoadModel()
+        private void LoadModel()
         {
             if (m_model_loaded)
                 return;
             m_model_loaded = true;
             Model.Refresh();
             ModelLoaded?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>A click on a cell: it becomes the current cell, and the listeners are told.</summary>
-        public void RaiseCellClick(int rowIndex, int columnIndex)
-        {
-            MoveCurrentCell(rowIndex, columnIndex);
-            CellClick?.Invoke(this, new GridCellClickEventArgs(rowIndex, columnIndex));
-        }
-
-        /// <summary>A key on the current cell; false when a listener cancelled it.</summary>
-        public bool RaiseCellPreviewKeyDown(System.Windows.Input.Key key)
-        {
-            var args = new GridCellKeyEventArgs(key);
-            CellPreviewKeyDown?.Invoke(this, args);
-            return !args.Cancel;
-        }
-
-        /// <summary>Moves the current cell, as the grid does: moving (cancellable), deactivated, activated.</summary>
-        public bool MoveCurrentCell(int rowIndex, int columnIndex)
-        {
-            GridCurrentCell cell = Model.Grid.CurrentCell;
-            var moving = new GridCurrentCellMovingEventArgs(rowIndex, columnIndex);
-            CurrentCellMoving?.Invoke(this, moving);
-            if (moving.Cancel)
-                return false;
-            if (cell.HasCurrentCell)
-            {
-                RowColumnIndex old = cell.CellRowColumnIndex;
-                cell.Deactivate();
-                CurrentCellDeactivated?.Invoke(this, new GridCurrentCellDeactivatedEventArgs(old));
-            }
-            cell.MoveTo(rowIndex, columnIndex);
-            CurrentCellActivated?.Invoke(this, new SyncfusionRoutedEventArgs());
-            return true;
-        }
-
-        /// <summary>Starts editing the current cell unless a listener cancels it.</summary>
-        public bool BeginEdit()
-        {
-            var args = new SyncfusionCancelRoutedEventArgs();
-            CurrentCellStartEditing?.Invoke(this, args);
-            if (args.Cancel || !Model.Grid.CurrentCell.BeginEdit())
-                return false;
-            CurrentCellLoaded?.Invoke(this, new GridCurrentCellLoadedEventArgs());
-            return true;
-        }
-
-        /// <summary>Ends editing the current cell; the listeners may refuse the change first.</summary>
-        public bool EndEdit()
-        {
-            var changing = new SyncfusionCancelRoutedEventArgs();
-            CurrentCellChanging?.Invoke(this, changing);
-            if (changing.Cancel)
-                return false;
-            Model.Grid.CurrentCell.EndEdit();
-            CurrentCellEditingComplete?.Invoke(this, new SyncfusionRoutedEventArgs());
-            return true;
-        }
-
-        /// <summary>Resizes a column as a drag of its border does; listeners may change the width.</summary>
-        public void ResizeColumn(int columnIndex, double width)
-        {
-            var args = new GridResizingColumnsEventArgs { Width = width };
-            ResizingColumns?.Invoke(this, args);
-            if (columnIndex >= 0 && columnIndex < VisibleColumns.Count)
-                VisibleColumns[columnIndex].Width = new GridDataControlLength(args.Width);
-        }
-
-        /// <summary>Selects the rows of the given records (a new selection), as clicks on their rows do.</summary>
-        public void SelectRecords(IEnumerable records)
-        {
-            SelectedItems.Clear();
-            foreach (object record in records)
-                SelectedItems.Add(record);
         }
 
         internal IEnumerable Items { get; private set; }
