@@ -475,7 +475,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
           // empty or not a number.
           long id = long.Parse(m_row[Autodesk.Pelvotor.Api.Interop.LcTkUtility.ConfigTableIDColumnName].ToString());
           var objectId = TakeoffUtilities.GetReferencedObjectId(tkTableEnumType, id);
-          bool isRowHasMarkup = DatabaseUtilities.IsTableContainsValue(Constants.CONST_MARKUP_TABLE_ENUM, Autodesk.Pelvotor.Api.Interop.LcTkUtility.MarkupTableObjectIdColumnName, (long)objectId);
+          bool isRowHasMarkup = DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.Markup, Autodesk.Pelvotor.Api.Interop.LcTkUtility.MarkupTableObjectIdColumnName, (long)objectId);
           // Object rows that have a 2D markup select the markup and return early, so the model
           // items are not selected as well.
           if (isRowHasMarkup)

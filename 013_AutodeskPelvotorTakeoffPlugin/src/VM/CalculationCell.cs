@@ -78,8 +78,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             string difference;
             // A difference is calculated only when neither side has a formula error and the
             // original is numeric or empty.
-            if((original_error_code == LcTkFormulaErrorCode.eLcTkFormulaErrorCode0)
-                && (override_error_code == LcTkFormulaErrorCode.eLcTkFormulaErrorCode0)
+            if((original_error_code == LcTkFormulaErrorCode.eNO_ERROR)
+                && (override_error_code == LcTkFormulaErrorCode.eNO_ERROR)
                 && can_parse_double)
             {
                 difference = BaseCell.GetCalculationCellValueDifference(
@@ -91,9 +91,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 difference = "%ERROR%";
                 // An unparsable original is shown as %ERROR% even though its error code is clear.
-                if ((original_error_code != LcTkFormulaErrorCode.eLcTkFormulaErrorCode0) || !can_parse_double)
+                if ((original_error_code != LcTkFormulaErrorCode.eNO_ERROR) || !can_parse_double)
                     original_value = "%ERROR%";
-                if (override_error_code != LcTkFormulaErrorCode.eLcTkFormulaErrorCode0)
+                if (override_error_code != LcTkFormulaErrorCode.eNO_ERROR)
                     override_value = "%ERROR%";
             }
 

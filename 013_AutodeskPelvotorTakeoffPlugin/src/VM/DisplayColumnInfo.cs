@@ -86,4 +86,74 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         /// </summary>
         private string m_column_display_name;
     }
+
+    /// <summary>
+    /// A grid cell of a fixed column of a takeoff table (Name, Description, Full BS, Comment …): it shows the
+    /// value the row's "_Value" field holds. It has no formula, units or error, overrides nothing, and is not
+    /// edited in the grid.
+    /// </summary>
+    public class FixedCell : BaseCell
+    {
+        public FixedCell(string columnName, DataRow row, LcTkTableEnum rowType)
+            : base(columnName, row, rowType)
+        {
+        }
+
+        public override BaseCell Clone()
+        {
+            return new FixedCell(m_column_name, m_row, m_row_type);
+        }
+
+        public override object Value
+        {
+            get { return TryGetColumnValue(m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value]); }
+            set { SetColumnValue(m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value], value, EditField.EditValue); }
+        }
+
+        public override string ValueForViewing
+        {
+            get
+            {
+                object value = Value;
+                return value is DBNull || value == null ? String.Empty : value.ToString();
+            }
+        }
+
+        public override object Formula { get { return DBNull.Value; } set { } }
+        public override object Units { get { return 0; } set { } }
+        public override LcTkFormulaErrorCode Error { get { return LcTkFormulaErrorCode.eNO_ERROR; } }
+        public override bool Value_Editable { get { return false; } }
+        public override bool Formula_Editable { get { return false; } }
+        public override bool Units_Editable { get { return false; } }
+        public override bool Value_Override { get { return false; } }
+        public override bool Units_Override { get { return false; } }
+        public override bool Formula_Override { get { return false; } }
+        public override bool HasFormulaColumn { get { return false; } }
+        public override bool HasUnitsColumn { get { return false; } }
+        public override bool HasErrorColumn { get { return false; } }
+
+        protected override int CompareValueTo(object obj)
+        {
+            BaseCell rhs = (BaseCell)obj;
+            if (TempValue is int || rhs.TempValue is int)
+                return CompareIntValueTo(obj);
+            if (TempValue is double || rhs.TempValue is double)
+                return CompareDoubleValueTo(obj);
+            return String.Compare(TempValue is DBNull ? null : Convert.ToString(TempValue), rhs.TempValue is DBNull ? null : Convert.ToString(rhs.TempValue), StringComparison.CurrentCulture);
+        }
+
+        public override void GetOverridenInfo(out string originalString, out string overrideString, out string differenceString)
+        {
+            originalString = null;
+            overrideString = null;
+            differenceString = null;
+        }
+
+        public override bool Validate(string val, out string newVal, out string errorMessage)
+        {
+            newVal = val;
+            errorMessage = string.Empty;
+            return true;
+        }
+    }
 }

@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 // The assigned value lives in a column named after this cell's column plus the
                 // assigned-value suffix; a DBNull there means no override.
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
                 object val = GetColumnValue(n);
                 if (val == DBNull.Value)
                 {
@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     // changed.
                     return;
                 }
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
                 // Any non-equal value, including null when an original exists, is written as an
                 // edit of the value field.
                 SetColumnValue(n, value, EditField.EditValue);
@@ -127,7 +127,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 // A missing editable flag (DBNull) means not editable; a present flag must parse
                 // as a boolean or bool.Parse throws.
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueEditableColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value_Editable];
                 object val = GetColumnValue(n);
                 if (val != DBNull.Value)
                 {
@@ -164,7 +164,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
                 object val = GetColumnValue(n);
                 // An override exists exactly when the assigned-value column holds something,
                 // independent of whether it equals the original.
@@ -220,7 +220,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // Non-editable cells always report Normal, even if a status column is present.
                 if (Value_Editable)
                 {
-                    string property_status_column_name = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.PropertyStatusColumnIndex];
+                    string property_status_column_name = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Status];
                     // The status column is optional in the table, so its presence is checked
                     // before reading it.
                     if (m_row.Table.Columns.Contains(property_status_column_name))
@@ -243,7 +243,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.OriginalValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Original_Value];
                 // TryGetColumnValue is used because the original-value column may be absent for
                 // some rows.
                 object original_value = TryGetColumnValue(n);             

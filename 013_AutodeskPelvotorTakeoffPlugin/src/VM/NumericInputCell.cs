@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
                 object val = GetColumnValue(n);
                 if (val == DBNull.Value)
                 {
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     return;
                 }
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
                 // If the numeric value is null, reset the value to 0
                 //
                 if ((value == null) && (this.Value != DBNull.Value))
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueUnitColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
                 object val = GetColumnValue(n);
                 if (val == DBNull.Value)
                 {
@@ -130,7 +130,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     return;
                 }
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueUnitColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
                 SetColumnValue(n, value, EditField.EditUnits);
             }
         }
@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueUnitEditableColumnNameIndex];
+                string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units_Editable];
                 object val = GetColumnValue(n);
                 if (val != DBNull.Value)
                 {
@@ -166,8 +166,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     return false;
                 }
-                string value_column_name = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.AssignedValueUnitColumnNameIndex];
-                string valueOverrideUnits = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.OriginalUnitsColumnNameIndex];             
+                string value_column_name = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
+                string valueOverrideUnits = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Original_Units];             
 
                 // Without an original-units column there is nothing to compare against, so no
                 // override is reported.
@@ -210,7 +210,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 }
                 else
                 {
-                    string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixStringsMap.OriginalUnitsColumnNameIndex];
+                    string n = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Original_Units];
                     object original_units_value = TryGetColumnValue(n);
                     if (original_units_value is Int32)
                     {

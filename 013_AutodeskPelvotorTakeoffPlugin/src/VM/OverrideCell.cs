@@ -22,12 +22,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Value];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
             return GetColumnValue(columnName);
         }
         set
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Value];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value];
             SetColumnValue(columnName, value, BaseCell.EditField.EditValue);
         }
     }
@@ -36,12 +36,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Formula];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Formula];
             return GetColumnValue(columnName);
         }
         set
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Formula];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Formula];
             SetColumnValue(columnName, value, BaseCell.EditField.EditOther);
         }
     }
@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Units];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
             object val = GetColumnValue(columnName);
             // A missing or non-int units entry, including DBNull, reads back as 0 rather than
             // throwing.
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
         set
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Units];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
             SetColumnValue(columnName, value, BaseCell.EditField.EditUnits);
         }
     }
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.ErrorCode];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Error];
             object errorRecord = GetColumnValue(columnName);
         // A DBNull error column means no formula error; a stored value that does not parse as an
         // integer also falls back to cNoError.
@@ -98,7 +98,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Value_Editable];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Value_Editable];
             object editable = GetColumnValue(columnName);
         if (editable != System.DBNull.Value)
         {
@@ -115,7 +115,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Formula_Editable];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Formula_Editable];
             object editable = GetColumnValue(columnName);
         if (editable != System.DBNull.Value)
         {
@@ -134,7 +134,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     {
         get
         {
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Units_Editable];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units_Editable];
             object editable = GetColumnValue(columnName);
         if (editable != System.DBNull.Value)
         {
@@ -157,7 +157,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 m_row_type == LcTkTableEnum.cTkTableRule || 
                 m_row_type == LcTkTableEnum.cTkTableTag || m_row_type == LcTkTableEnum.cTkTableWorkSheet)
             return false;
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Formula_Inherited];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Formula_Type];
             // Rows whose table lacks the inherited column count as not overridden.
             if (m_row.Table.Columns.Contains(columnName))
             {
@@ -185,7 +185,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 m_row_type == LcTkTableEnum.cTkTableTag || m_row_type == LcTkTableEnum.cTkTableWorkSheet)
                 return false;
 
-            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffixEnum.Units_Inherited];
+            string columnName = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units_Type];
                 if (m_row.Table.Columns.Contains(columnName))
                 {
                     String inheritedType = m_row[columnName].ToString();

@@ -572,7 +572,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     // The edited row is recorded as modified before the transaction runs. It stays
                     // recorded even if the update is later rolled back.
                     var estimatingUi = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.PseudoTakeoffDatabaseChange;
-                    estimatingUi.Add(editTable, editRowId.Value, DatabaseChangeTypes.Modified);
+                    estimatingUi.Add(editTable, editRowId.Value, DatabaseChangeTypes.UpdatedRow);
                 }
                 // The update runs inside a labelled transaction, which makes it undoable under
                 // that label.
@@ -658,9 +658,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
 
             var inherited_table = LcTkTableUtility.GetFormulaInheritanceParentTableNameEnum(baseTable);
-            if ((LcTkTableEnum)(-1) == inherited_table)
+            if (LcTkTableEnum.INVALID == inherited_table)
             {
-                // When a table has no inheritance parent, DBNull's string form is placed inside
+                // When a table has no inheritance parent (INVALID), DBNull's string form is placed inside
                 // the enclosing In (...).
                 return DBNull.Value.ToString();
             }

@@ -564,7 +564,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
                     if (!(entity[DocTakeoff.Objects.ModelItemId.Name] is DBNull))
                         row[DocTakeoff.Objects.ModelItemId.Name] = (Guid)entity[DocTakeoff.Objects.ModelItemId.Name];
-                    else if (!DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.LCTKTABLE_OBJECTTAG, LcTkUtility.MarkupTableObjectIdColumnName, stepId))
+                    else if (!DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.Markup, LcTkUtility.MarkupTableObjectIdColumnName, stepId))
                         row[ExtensionField.Hyperlink.ToString()] = 1;
 
                     if (!(entity[DocTakeoff.Objects.Comment.Name] is DBNull))
@@ -618,7 +618,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             foreach (var columnInfo in m_config_columns_map.Values)
             {
                 string columnName = columnInfo.ColumnName;
-                if (!IsColumnOfType(columnName, ColumnTypeEnum.UserDefineField))
+                if (!IsColumnOfType(columnName, ColumnTypeEnum.NumericInputColumn | ColumnTypeEnum.NonNumericInputColumn))
                     continue;
 
                 int col = variableCollection.Find(columnName);
@@ -1440,7 +1440,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 // orphan and is shown with a hyperlink value of 1.
                 if (row[itemIdColumn] == null || row[itemIdColumn] is DBNull || row[itemIdColumn].Equals(Guid.Empty))
                 {
-                    if (!DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.LCTKTABLE_OBJECTTAG, LcTkUtility.MarkupTableObjectIdColumnName, cfgId))
+                    if (!DatabaseUtilities.IsTableContainsValue(LcTkTableEnum.Markup, LcTkUtility.MarkupTableObjectIdColumnName, cfgId))
                         row[ExtensionField.Hyperlink.ToString()] = 1;
                 }
             }

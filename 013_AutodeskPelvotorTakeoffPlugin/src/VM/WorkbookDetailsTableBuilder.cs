@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 var inherittype = CommonUtilities.GetInheritedDescription(stepResId, out refDescription);
                 // Only an inherited description overwrites the config column. A description the
                 // step resource owns itself stays as the base fill left it.
-                if (inherittype == CommonUtilities.InheritedTypeEnum.Inherited)
+                if (inherittype == CommonUtilities.InheritedTypeEnum.Inherit)
                 {
                     var descriptionConfigColumnName = TableBuilder.DocTakeoff.StepResources.Description.Name + "_" + ConfigColumnSuffix.Value;
                     row[descriptionConfigColumnName] = refDescription;

@@ -333,7 +333,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
 
         /// <summary>
-        /// For each input column present in the row's variables, decides whether its formula and
+        /// For each calculation or rollup column present in the row's variables, decides whether its formula and
         /// units are fixed, overridden or inherited, and writes that state into the row.
         /// </summary>
         private void UpdateOverrideData(DataRow row, TakeoffVariableCollection variableCollection)
@@ -344,9 +344,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 string columnName = columnInfo.ColumnName;
                 
-                // Only input columns carry inherited formulas and units; calculation and rollup
-                // columns are left as queried.
-                if (IsColumnOfType(columnName, ColumnTypeEnum.InputColumn))
+                // Only calculation and rollup columns carry formulas and inherited units (their
+                // Formula, Formula_Type and Units_Type fields); input columns are left as queried.
+                if (IsColumnOfType(columnName, ColumnTypeEnum.CalculationColumn | ColumnTypeEnum.RollupColumn))
                 {
                     int index = variableCollection.Find(columnName);
 
@@ -974,7 +974,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 
                 // Any purpose other than INPUT, OUTPUT or ROLLUPNUMERIC leaves the column type
                 // None.
-                if (variable.Purpose == Purpose.INPUT)
+                if (variable.Purpose == Purpose.Input)
                 {
                     if (variable.VariableType == VariableType.NUMERIC)
                     {
@@ -985,11 +985,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                         columnType = ColumnTypeEnum.NonNumericInputColumn;
                     }
                 }
-                else if (variable.Purpose == Purpose.OUTPUT)
+                else if (variable.Purpose == Purpose.Output)
                 {
                     columnType = ColumnTypeEnum.CalculationColumn;
                 }
-                else if (variable.Purpose == Purpose.ROLLUPNUMERIC)
+                else if (variable.Purpose == Purpose.Quantity)
                 {
                     columnType = ColumnTypeEnum.RollupColumn;
                 }
@@ -999,7 +999,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
                 GetVariableValueColumns(tableDefine, variable);
 
-                if (variable.Purpose == Purpose.OUTPUT || variable.Purpose == Purpose.ROLLUPNUMERIC)
+                if (variable.Purpose == Purpose.Output || variable.Purpose == Purpose.Quantity)
                 {
                     GetVariableFormulaColumns(tableDefine, variable);
                     GetVariableErrorColumns(tableDefine, variable);
@@ -1035,7 +1035,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // **2. If it is a numeric input variable, it has no meaning to treat NaN/Infinity as None, and thus we suppose
             //      the value passed from query is NaN/Infinity, and here we treat it as unknown value.
             //      So we will set the value as 0, any value other than NaN/Infinity or ignored is ok.
-            if (variable.Purpose == Purpose.INPUT)
+            if (variable.Purpose == Purpose.Input)
             {
                 // For input, only override value in Resource table is considered. Override value in step/item is not used.
                 if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)
@@ -1106,7 +1106,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
 
             // fourth Value_Editable column
-            bool editable = !variable.HasFixedValue && variable.Purpose == Purpose.INPUT;
+            bool editable = !variable.HasFixedValue && variable.Purpose == Purpose.Input;
             AddFiledInfo(new RowTypeField()
             {
                 DbQueryFieldName = string.Format("'{0}'", editable.ToString()),
@@ -1212,7 +1212,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // **For input variable, there are using special treatment for original unit which comes from PropertyMapping, and we
             //    will always query the latest value in Resource Properties here, so we ignore the original one
             //    stored in config table.
-            if (variable.Purpose == Purpose.INPUT)
+            if (variable.Purpose == Purpose.Input)
             {
                 // only apply to Resource
                 if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)

@@ -2,7 +2,7 @@
 // value, formula and units, and the value and units the model gave (Original*).
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
-    public class TakeoffVariable
+    public partial class TakeoffVariable
     {
         public TakeoffVariable(TakeoffVariableDefinition definition)
         {

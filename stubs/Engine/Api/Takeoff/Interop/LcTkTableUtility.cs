@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class LcTkTableUtility
+    public static partial class LcTkTableUtility
     {
         private static DocumentTakeoff DocTakeoff { get { return Application.MainDocument.GetTakeoff(); } }
 
