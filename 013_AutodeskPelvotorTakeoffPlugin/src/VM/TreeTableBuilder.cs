@@ -578,13 +578,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         sqlText.Append(",");
                     }
-                    // Step resources shown under a step get their UI parent from a SQL function of
-                    // their own ID, while their logic parent is the step ID column.
-                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    // Step resources shown straight under their item get their UI parent from a SQL
+                    // function of their own ID, while their logic parent is the step ID column.
+                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.eITEMS)
                     {
                         sqlText.AppendFormat("{0}({1}) as {2}",LcTkUtility.GetStepResourceItemId, LcTkUtility.ConfigTableIDColumnName,columnName.ToString());
                     }
-                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.eITEMS)
                     {
                         sqlText.AppendFormat("{0} as {1}", LcTkUtility.StepResourceTableStepIDColumnName, columnName.ToString());
                     }

@@ -161,7 +161,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 if (!itemid_to_prefixBSpath_map.ContainsKey(mapping.Value))
                 {
-                    List<string> prefixBSPath = CommonUtilities.GetBreakdownStringList(LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT, mapping.Value); ;
+                    List<string> prefixBSPath = CommonUtilities.GetBreakdownStringList(LcTkTableEnum.eITEMS, mapping.Value); ;
                     itemid_to_prefixBSpath_map.Add(mapping.Value, prefixBSPath);
                 }
             }
@@ -179,7 +179,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             long parentId = -1;
 
-            if (entityTable == LcTkTableEnum.LCTKTABLE_CONFIG)
+            if (entityTable == LcTkTableEnum.eOBJECTS)
             {
                 parentId = long.Parse(row[DocTakeoff.Objects.Parent.Name].ToString());
             }
@@ -194,13 +194,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
                 // Resources reach their parent item through two lookups: step to object, then
                 // object to its Parent column. A failure at either step yields null.
-                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, objectId.Value, DocTakeoff.Objects.Parent.Name), out parentId))
+                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId.Value, DocTakeoff.Objects.Parent.Name), out parentId))
                     return null;
             }
             else if (entityTable == LcTkTableEnum.LCTKTABLE_OBJECT_STEP)
             {
                 long objectId = long.Parse(row[DocTakeoff.ObjectSteps.ObjectId.Name].ToString());
-                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, objectId, DocTakeoff.Objects.Parent.Name), out parentId))
+                if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId, DocTakeoff.Objects.Parent.Name), out parentId))
                     return null;
             }
 
@@ -220,7 +220,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 return null;
 
             long parentId = -1;
-            if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.LCTKTABLE_CONFIG, objectId.Value, DocTakeoff.Objects.Parent.Name), out parentId))
+            if (!long.TryParse(DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, objectId.Value, DocTakeoff.Objects.Parent.Name), out parentId))
                 return null;
 
             return parentId;
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     prefixBSpath = (List<string>)m_GetItemFullBsForStep.Select(targetId);
                 }
-                else if (tableName == LcTkTableEnum.LCTKTABLE_CONFIG)
+                else if (tableName == LcTkTableEnum.eOBJECTS)
                 {
                     prefixBSpath = (List<string>)m_GetItemFullBsForItem.Select(targetId);
                 }
@@ -301,7 +301,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 step_id = sid;
             }
 
-            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT, step_id);
+            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.eITEMS, step_id);
         }
         private static List<String> GetItemFullBsForStep(Object stepid)
         {
@@ -319,11 +319,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 step_id = sid;
             }
 
-            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT, step_id);
+            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.eITEMS, step_id);
         }
         private static List<String> GetItemFullBsForItem(Object itemId)
         {
-            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT, (long)itemId);
+            return CommonUtilities.GetBreakdownStringList(LcTkTableEnum.eITEMS, (long)itemId);
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 {
                     DbQueryFieldName = string.Format("'{0}'", string.Empty),
                     DbWriteFieldName = DocTakeoff.Objects.WBS.Name,
-                    DbWriteTable = LcTkTableEnum.LCTKTABLE_CONFIG,
+                    DbWriteTable = LcTkTableEnum.eOBJECTS,
                     FieldName = DocTakeoff.Objects.WBS.Name + "_" + ConfigColumnSuffix.Value,
                     ColumnName = DocTakeoff.Objects.WBS.Name,
                     RowType = tableName,
@@ -612,7 +612,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             // Object rows keep the base behaviour. Steps and resources also get the user-defined
             // variable values, units, original value and original units written into suffixed
             // columns.
-            if (CommonUtilities.TableDisplayRelationMap[EntityType] == LcTkTableEnum.LCTKTABLE_CONFIG)
+            if (CommonUtilities.TableDisplayRelationMap[EntityType] == LcTkTableEnum.eOBJECTS)
                 return;
 
             foreach (var columnInfo in m_config_columns_map.Values)
@@ -706,7 +706,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             DataTable cachedTable = null;
             switch (table)
             {
-                case LcTkTableEnum.LCTKTABLE_CONFIG:
+                case LcTkTableEnum.eOBJECTS:
                     cachedTable = m_object_table;
                     break;
                 case LcTkTableEnum.LCTKTABLE_OBJECT_STEP:
@@ -728,7 +728,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             switch (GetTableNameSqlText())
             {
-                case LcTkTableEnum.LCTKTABLE_CONFIG:
+                case LcTkTableEnum.eOBJECTS:
                     m_object_table = m_table.Clone();
                     m_object_table_clone = m_table.Clone();
                     break;
@@ -753,7 +753,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             switch (tableName)
             {
-                case LcTkTableEnum.LCTKTABLE_CONFIG:
+                case LcTkTableEnum.eOBJECTS:
                     tempTable = m_object_table_clone;
                     break;
                 case LcTkTableEnum.LCTKTABLE_OBJECT_STEP:
@@ -967,7 +967,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 userData.RowtoItemIDMap.Add(id, lastItem.Value);
                 if (!userData.ItemIDtoPrefixBSPathMap.ContainsKey(lastItem.Value))
                 {
-                    List<string> prefixBSPath = CommonUtilities.GetBreakdownStringList(LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT, lastItem.Value); ;
+                    List<string> prefixBSPath = CommonUtilities.GetBreakdownStringList(LcTkTableEnum.eITEMS, lastItem.Value); ;
                     userData.ItemIDtoPrefixBSPathMap.Add(lastItem.Value, prefixBSPath);
                 }
 
@@ -1074,7 +1074,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             switch (GetTableNameSqlText())
             {
-                case LcTkTableEnum.LCTKTABLE_CONFIG:
+                case LcTkTableEnum.eOBJECTS:
                     parentName = LcTkUtility.ObjectTableParentColumnName;
                     break;
                 case LcTkTableEnum.LCTKTABLE_OBJECT_STEP:
@@ -1279,7 +1279,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             // Object fields shown in step or resource rows are written to the owning object, so
             // the row id is mapped to that object's id.
-            if (table == LcTkTableEnum.LCTKTABLE_CONFIG)
+            if (table == LcTkTableEnum.eOBJECTS)
             {
                 long refId = (long)row[LcTkUtility.ConfigTableIDColumnName];
                 id = TakeoffUtilities.GetReferencedObjectId(GetTableNameSqlText(), refId);
@@ -1430,7 +1430,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         protected override void UpdateHyperlinkType(DataRow row)
         {
             LcTkTableEnum rtype = GetRowType(row);
-            if (rtype == LcTkTableEnum.LCTKTABLE_CONFIG)
+            if (rtype == LcTkTableEnum.eOBJECTS)
             {
                 long cfgId = long.Parse(row[LcTkUtility.ConfigTableIDColumnName].ToString());
 
