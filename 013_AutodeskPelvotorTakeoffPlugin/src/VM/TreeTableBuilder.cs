@@ -590,9 +590,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     }
                     else if (columnName == TreeTableEnum.Status)
                     {
-                        // Status is read from the database only for steps and resources; other
-                        // tables get an empty string.
-                        if (TableName == LcTkTableEnum.LcTkTableStep || TableName == LcTkTableEnum.eRESOURCES)
+                        // Status is read from the database only for item groups and items (the
+                        // item tree's model refresh icons); other tables get an empty string.
+                        if (TableName == LcTkTableEnum.eITEM_GROUPS || TableName == LcTkTableEnum.eITEMS)
                         {
                             sqlText.AppendFormat("{0} as {1}", (string.IsNullOrEmpty(ColumnsMap[columnName]) ? "''" : ColumnsMap[columnName]), columnName.ToString());
                         }

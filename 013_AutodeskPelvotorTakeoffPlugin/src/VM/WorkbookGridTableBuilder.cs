@@ -927,10 +927,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             AddFiledInfo(rowTypeFieldForHyperlinkIcon);
 
             LcTkTableEnum tableEnum = tableDefine.TableEnum;
-            // Only items, steps and resources carry a current active sheet ID, starting at 0.
-            if (tableEnum == LcTkTableEnum.eITEMS
-                || tableEnum == LcTkTableEnum.LcTkTableStep
-                || tableEnum == LcTkTableEnum.eRESOURCES)
+            // Only objects, object steps and object resources carry a current active sheet ID, starting at 0.
+            if (tableEnum == LcTkTableEnum.eOBJECTS
+                || tableEnum == LcTkTableEnum.LCTKTABLE_OBJECT_STEP
+                || tableEnum == LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE)
             {
                 //Current Active Sheet Id
                 RowTypeField rowTypeFieldForCurrentActiveSheet = new RowTypeField();
@@ -1037,8 +1037,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             //      So we will set the value as 0, any value other than NaN/Infinity or ignored is ok.
             if (variable.Purpose == Purpose.Input)
             {
-                // For input, only override value in Resource table is considered. Override value in step/item is not used.
-                if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)
+                // For input, only override value in the object table is considered. Override value in object step/resource is not used.
+                if (tableDefine.TableEnum != LcTkTableEnum.eOBJECTS)
                 {
                     dbQueryField = string.Format("{0}", 0);
                     if (!variable.HasFixedValue)
@@ -1052,8 +1052,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     query_property_value_status = variable.PropertyStatusDbColumnName;
                 }
 
-                // Input edits are always written to the resources table, whatever the row type.
-                dbWriteTable = LcTkTableEnum.eRESOURCES;
+                // Input edits are always written to the objects table, whatever the row type.
+                dbWriteTable = LcTkTableEnum.eOBJECTS;
             }
 
             Type fieldType = null;
@@ -1214,10 +1214,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             //    stored in config table.
             if (variable.Purpose == Purpose.Input)
             {
-                // only apply to Resource
-                if (tableDefine.TableEnum != LcTkTableEnum.eRESOURCES)
+                // only apply to objects
+                if (tableDefine.TableEnum != LcTkTableEnum.eOBJECTS)
                 {
-                    // Input units on non-resource rows are queried as 0 and come from the resource
+                    // Input units on non-object rows are queried as 0 and come from the object
                     // instead.
                     dbQueryField = string.Format("'{0}'", 0);
                     if (!variable.HasFixedUnits)
@@ -1230,8 +1230,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     query_original_property_units = variable.OriginalUnitsDbColumnName;
                 }
 
-                // As with values, input unit edits are written to the resources table.
-                dbWriteTable = LcTkTableEnum.eRESOURCES;
+                // As with values, input unit edits are written to the objects table.
+                dbWriteTable = LcTkTableEnum.eOBJECTS;
 
                 // The first units column
                 RowTypeField t = new RowTypeField();

@@ -146,7 +146,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 return name;
             }
 
-            string itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, itemId, LcTkUtility.ConfigTableNameColumnName);
+            string itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, itemId, LcTkUtility.ConfigTableNameColumnName);
             if (itemName == null)
             {
                 return name;
@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // Item or step renames change labels on step-resource rows rather than rows of their
             // own, so they are routed to UpdateStepResourceName instead of the base update.
-            if (tableName == LcTkTableEnum.eOBJECTS || tableName == LcTkTableEnum.LcTkTableStep)
+            if (tableName == LcTkTableEnum.eITEMS || tableName == LcTkTableEnum.LcTkTableStep)
             {
                 UpdateStepResourceName(rowId, tableName);
             }
@@ -194,15 +194,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             string itemName = null;
             string stepName = null;
 
-            if (tableName == LcTkTableEnum.eOBJECTS)
+            if (tableName == LcTkTableEnum.eITEMS)
             {
-                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, rowId, LcTkUtility.ConfigTableNameColumnName);
+                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, rowId, LcTkUtility.ConfigTableNameColumnName);
                 if (itemName == null)
                 {
                     return;
                 }
 
-                stepIds.AddRange(GetChildIdsFromParentId(LcTkTableEnum.LcTkTableStep, LcTkTableEnum.eOBJECTS, rowId));
+                stepIds.AddRange(GetChildIdsFromParentId(LcTkTableEnum.LcTkTableStep, LcTkTableEnum.eITEMS, rowId));
             }
 
             if (tableName == LcTkTableEnum.LcTkTableStep)
@@ -213,7 +213,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     return;
                 }
 
-                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eOBJECTS, itemId, LcTkUtility.ConfigTableNameColumnName);
+                itemName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eITEMS, itemId, LcTkUtility.ConfigTableNameColumnName);
                 if (itemName == null)
                 {
                     return;

@@ -14,8 +14,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             RBS = Column("RBS", "TEXT");
             CatalogId = Column("CatalogId", "GUID");
             Comment = Column("Comment", "TEXT");
-            Status = Column("Status", "INTEGER");  // the item and resource trees show a step's and a resource's status
-            AddQuantityVariables(true);  // the resources hold the model values the property mapping gives (the workbook reads them)
+            AddQuantityVariables(false);
         }
 
         public TakeoffColumnDefinition Parent { get; private set; }
@@ -24,6 +23,5 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public TakeoffColumnDefinition RBS { get; private set; }
         public TakeoffColumnDefinition CatalogId { get; private set; }
         public TakeoffColumnDefinition Comment { get; private set; }
-        public TakeoffColumnDefinition Status { get; private set; }
     }
 }

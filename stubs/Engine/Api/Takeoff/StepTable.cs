@@ -13,7 +13,6 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             Description = Column("Description", "TEXT");
             CatalogId = Column("CatalogId", "GUID");
             Comment = Column("Comment", "TEXT");
-            Status = Column("Status", "INTEGER");  // the item and resource trees show a step's and a resource's status
             AddQuantityVariables(false);
         }
 
@@ -22,6 +21,5 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public TakeoffColumnDefinition Description { get; private set; }
         public TakeoffColumnDefinition CatalogId { get; private set; }
         public TakeoffColumnDefinition Comment { get; private set; }
-        public TakeoffColumnDefinition Status { get; private set; }
     }
 }

@@ -6,7 +6,7 @@ using Mono.Data.Sqlite;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class LcTkUtility
+    public static partial class LcTkUtility
     {
         public const string ConfigTableIDColumnName = "ID";
         public const string ConfigTableNameColumnName = "Name";
