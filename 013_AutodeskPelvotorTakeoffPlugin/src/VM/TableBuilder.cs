@@ -554,7 +554,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 string message;
                 // Table value 257 with column "Width" takes the column-width undo label. All other
                 // edits take the generic label.
-                if (((LcTkTableEnum)257 == table) && column.Equals("Width"))
+                if ((LcTkTableEnum.lcLctk_ColumnVisibilityTable == table) && column.Equals("Width"))
                 {
                     message = Application.Resources.TryGetString("TakeoffPlugin_Workbook_Adjust_Column_Width_ToolTip");
                 }
