@@ -134,12 +134,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
         protected override int CompareValueTo(object obj)
         {
-            BaseCell rhs = (BaseCell)obj;
-            if (TempValue is int || rhs.TempValue is int)
-                return CompareIntValueTo(obj);
-            if (TempValue is double || rhs.TempValue is double)
-                return CompareDoubleValueTo(obj);
-            return String.Compare(TempValue is DBNull ? null : Convert.ToString(TempValue), rhs.TempValue is DBNull ? null : Convert.ToString(rhs.TempValue), StringComparison.CurrentCulture);
+            // Values of one type (text, numbers, breakdown structures) compare as that type; an
+            // empty value sorts below any other.
+            object rhs = ((BaseCell)obj).TempValue;
+            bool lhsEmpty = TempValue == null || TempValue is DBNull;
+            bool rhsEmpty = rhs == null || rhs is DBNull;
+            if (lhsEmpty || rhsEmpty)
+                return lhsEmpty == rhsEmpty ? 0 : (lhsEmpty ? -1 : 1);
+            if (TempValue is IComparable && TempValue.GetType() == rhs.GetType())
+                return ((IComparable)TempValue).CompareTo(rhs);
+            return String.Compare(TempValue.ToString(), rhs.ToString(), StringComparison.CurrentCulture);
         }
 
         public override void GetOverridenInfo(out string originalString, out string overrideString, out string differenceString)
