@@ -144,7 +144,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             foreach (DataRow row in rows)
             {
-                if (EntityType == LcTkTableEnum.LCTKTABLE_OBJECT_SAVEDVIEWPOINT)
+                if (EntityType == LcTkTableEnum.eITEM_GROUPS)
                     itemid = GetParentItemID(row);
 
                 if (!itemid.HasValue)
@@ -952,10 +952,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     lastItem = GetParentItemID(id);
                 }
 
-                if (EntityType == LcTkTableEnum.LCTKTABLE_OBJECT_SAVEDVIEWPOINT)
+                if (EntityType == LcTkTableEnum.eITEM_GROUPS)
                 {
                     // first is already false here, so this re-resolves the parent item for every
-                    // id of a saved-viewpoint entity, the first included.
+                    // id of an item group entity (its objects lie under several items), the first included.
                     if (!first)
                         lastItem = GetParentItemID(id);
                 }
@@ -1389,14 +1389,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
 
         /// <summary>
-        /// Object saved-viewpoint entities filter by the saved-viewpoint table. Model-item page and
+        /// Item group entities filter by the items table (the objects of its items). Model-item page and
         /// model-item viewpoint entities have no reference table, so they give no rows and no
         /// updates.
         /// </summary>
         private LcTkTableEnum GetValidObjectReferenceTable(LcTkTableEnum table)
         {
-            if (LcTkTableEnum.LCTKTABLE_OBJECT_SAVEDVIEWPOINT == table)
-                return LcTkTableEnum.LCTKTABLE_SAVEDVIEWPOINT;
+            if (LcTkTableEnum.eITEM_GROUPS == table)
+                return LcTkTableEnum.eITEMS;
             else if (LcTkTableEnum.LCTKTABLE_OBJECT_MODELITEMPAGE == table
                   || LcTkTableEnum.LCTKTABLE_OBJECT_MODELITEMVIEWPOINT == table)
                 return LcTkTableEnum.INVALID;
