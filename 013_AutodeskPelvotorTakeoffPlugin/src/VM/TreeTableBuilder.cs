@@ -578,21 +578,21 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     {
                         sqlText.Append(",");
                     }
-                    // Step resources shown under a step get their UI parent from a SQL function of
-                    // their own ID, while their logic parent is the step ID column.
-                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    // Step resources shown straight under their item get their UI parent from a SQL
+                    // function of their own ID, while their logic parent is the step ID column.
+                    if (columnName == TreeTableEnum.UIParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.eITEMS)
                     {
                         sqlText.AppendFormat("{0}({1}) as {2}",LcTkUtility.GetStepResourceItemId, LcTkUtility.ConfigTableIDColumnName,columnName.ToString());
                     }
-                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.LcTkTableStep)
+                    else if (columnName == TreeTableEnum.LogicParent && TableName == LcTkTableEnum.StepResource && UIParentTableName == LcTkTableEnum.eITEMS)
                     {
                         sqlText.AppendFormat("{0} as {1}", LcTkUtility.StepResourceTableStepIDColumnName, columnName.ToString());
                     }
                     else if (columnName == TreeTableEnum.Status)
                     {
-                        // Status is read from the database only for steps and resources; other
-                        // tables get an empty string.
-                        if (TableName == LcTkTableEnum.LcTkTableStep || TableName == LcTkTableEnum.eRESOURCES)
+                        // Status is read from the database only for item groups and items (the
+                        // item tree's model refresh icons); other tables get an empty string.
+                        if (TableName == LcTkTableEnum.eITEM_GROUPS || TableName == LcTkTableEnum.eITEMS)
                         {
                             sqlText.AppendFormat("{0} as {1}", (string.IsNullOrEmpty(ColumnsMap[columnName]) ? "''" : ColumnsMap[columnName]), columnName.ToString());
                         }
