@@ -1,5 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.SearchConditionOptions, how a find condition compares string
-// values, whether it is negated and whether it starts an OR group.
+// values, whether it is negated and whether it starts an OR group; the takeoff's global map rules match the
+// category and property by display name (Ignore*Name).
 using System;
 
 namespace Autodesk.Pelvotor.Api
@@ -13,5 +14,7 @@ namespace Autodesk.Pelvotor.Api
         IgnoreStringValueDiacritics = 4,
         NegateCondition = 8,
         StartGroup = 16,
+        IgnoreCategoryName = 32,
+        IgnorePropertyName = 64,
     }
 }

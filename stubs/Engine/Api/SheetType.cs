@@ -25,6 +25,8 @@ namespace Autodesk.Pelvotor.Api
         Model3D = StandardView,
         // The 2D sheet under the name the view commands give it.
         Drawing = Sheet2D,
+        // The takeoff workbook's name for the 2D sheet it takes off on (013).
+        Takeoff2D = Sheet2D,
         // The multi-sheet search's names (030).
         SheetType2D = Sheet2D,
         SheetType3D = StandardView,

@@ -26,7 +26,8 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             ObjectSteps = new ObjectStepTable(this);
             ObjectResources = new ObjectResourceTable(this);
             SheetIds = new SheetIdTable(this);
-            m_tables = new List<TakeoffTable> { ItemGroups, Items, Steps, StepResources, ResourceGroups, Resources, Objects, ObjectSteps, ObjectResources };
+            MappedItems = new MappedItemTable(this);
+            m_tables = new List<TakeoffTable> { ItemGroups, Items, Steps, StepResources, ResourceGroups, Resources, Objects, ObjectSteps, ObjectResources, MappedItems };
             if (Database.IsOpen)
                 CreateTables();
             else

@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         internal bool HasModelValues { get; private set; }
 
-        private void AddVariable(TakeoffVariableDefinition definition)
+        protected void AddVariable(TakeoffVariableDefinition definition)
         {
             m_variables.Add(definition);
         }
@@ -191,8 +191,9 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         }
 
         /// <summary>
-        /// Puts the model item's quantities into the variables as the model's values: a property of the
-        /// item (any category) named as the variable (its name or display name) whose value is a number.
+        /// Puts the model item's quantities into the variables as the model's values: the property a global
+        /// map rule names for the variable, else a property of the item (any category) named as the variable
+        /// (its name or display name), whose value is a number.
         /// The item's own settings (itemId) do not change the mapping here.
         /// </summary>
         public void MapModelItemPropertiesToInputVariables(long itemId, ModelItem modelItem, TakeoffVariableCollection variables)
@@ -201,9 +202,10 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             {
                 if (variable.Purpose != Purpose.Input)
                     continue;
+                var mapped = DocumentTakeoff.MappedItems.FindMappedProperty(modelItem, variable.Name);
                 foreach (var category in modelItem.PropertyCategories)
                 {
-                    var property = category.Properties.FirstOrDefault(p => p.Name == variable.Name || p.DisplayName == variable.Name);
+                    var property = mapped ?? category.Properties.FirstOrDefault(p => p.Name == variable.Name || p.DisplayName == variable.Name);
                     if (property != null && property.Value.IsAnyDouble)
                     {
                         variable.OriginalValue = VariantData.FromDouble(property.Value.ToAnyDouble());
