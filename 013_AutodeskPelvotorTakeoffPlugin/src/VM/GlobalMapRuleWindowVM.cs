@@ -773,10 +773,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             for (int i = 0; i < cate_internal_name_list.Size(); ++i)
             {
-                string cate_display_name = cate_internal_name_list.ItemAt(i);
+                string cate_display_name = cate_display_name_list.ItemAt(i);
                 if (!m_category_name_dic.ContainsKey(cate_display_name))
                 {
-                    m_category_name_dic.Add(cate_internal_name_list.ItemAt(i), cate_display_name_list.ItemAt(i));
+                    m_category_name_dic.Add(cate_display_name, cate_internal_name_list.ItemAt(i));
                 }
             }
 
@@ -848,10 +848,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             for (int i = 0; i < prop_internal_name_list.Size(); ++i)
             {
-                string prop_display_name = prop_internal_name_list.ItemAt(i);
+                string prop_display_name = prop_display_name_list.ItemAt(i);
                 if (!m_property_name_dic.ContainsKey(prop_display_name))
                 {
-                    m_property_name_dic.Add(prop_display_name, prop_display_name_list.ItemAt(i));
+                    m_property_name_dic.Add(prop_display_name, prop_internal_name_list.ItemAt(i));
                 }
             }
 
