@@ -26,7 +26,7 @@ namespace Syncfusion.Windows.Tools.Controls
 
 namespace Syncfusion.Windows.Controls.Cells
 {
-    public struct RowColumnIndex
+    public partial struct RowColumnIndex
     {
         public static readonly RowColumnIndex Empty = new RowColumnIndex(int.MinValue, int.MinValue);
 
@@ -141,14 +141,18 @@ namespace Syncfusion.Windows.Controls.Grid
         Auto,
         PlusMinus,
         CircledPlusMinus,
-        TriangleGlyph
+        TriangleGlyph,
+        Glyph2,
+        FlatExpandGlyph,
+        RoundedProgressGlyph
     }
 
     public enum GridCellActivateAction
     {
         None,
         ClickOnCell,
-        DblClickOnCell
+        DblClickOnCell,
+        SelectCellOnMouseUpAndActivateCurrentCellOnF2 = 4
     }
 
     [Flags]
@@ -198,18 +202,18 @@ namespace Syncfusion.Windows.Controls.Grid
     {
     }
 
-    public class GridModelOptions
+    public partial class GridModelOptions
     {
         public GridCellActivateAction ActivateCurrentCellBehavior { get; set; }
     }
 
-    public class GridStyleInfo
+    public partial class GridStyleInfo
     {
         public string CellType { get; set; }
         public GridCellRendererBase CellRenderer { get; set; }
     }
 
-    public class GridModel
+    public partial class GridModel
     {
         private readonly Dictionary<long, GridStyleInfo> m_cells = new Dictionary<long, GridStyleInfo>();
 
@@ -227,7 +231,7 @@ namespace Syncfusion.Windows.Controls.Grid
             {
                 long key = ((long)rowIndex << 32) | (uint)columnIndex;
                 if (!m_cells.TryGetValue(key, out GridStyleInfo style))
-                    m_cells[key] = style = new GridStyleInfo();
+                    m_cells[key] = style = new GridStyleInfo { GridModel = this, RowIndex = rowIndex, ColumnIndex = columnIndex };
                 return style;
             }
         }
@@ -253,7 +257,7 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridCurrentCell
+    public partial class GridCurrentCell
     {
         public bool IsLocked { get; set; }
         public bool HasCurrentCell { get; set; }
@@ -292,14 +296,14 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridResizingColumnsEventArgs : EventArgs
+    public partial class GridResizingColumnsEventArgs : EventArgs
     {
         public double Width { get; set; }
     }
 
     public delegate void GridResizingColumnsEventHandler(object sender, GridResizingColumnsEventArgs args);
 
-    public class GridTreeNode
+    public partial class GridTreeNode
     {
         public object Item { get; set; }
         public int Level { get; set; }
@@ -344,7 +348,7 @@ namespace Syncfusion.Windows.Controls.Grid
     }
 
     /// <summary>The grid inside a GridTreeControl; also the grid inside that one (InternalGrid.InternalGrid).</summary>
-    public class GridTreeControlImpl : Control
+    public partial class GridTreeControlImpl : Control
     {
         public GridTreeControlImpl(GridTreeControl parent)
         {
@@ -451,7 +455,7 @@ namespace Syncfusion.Windows.Controls.Grid
     }
 
     /// <summary>A tree of rows bound to a hierarchy of items.</summary>
-    public class GridTreeControl : Control
+    public partial class GridTreeControl : Control
     {
         public GridTreeControlImpl InternalGrid { get; protected set; }
         public GridModel Model

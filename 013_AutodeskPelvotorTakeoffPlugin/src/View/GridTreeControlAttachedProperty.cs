@@ -20,6 +20,8 @@ using Syncfusion.Windows.Controls.Scroll;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.View
 {
+  using ContextMenu = System.Windows.Controls.ContextMenu;
+  using Color = System.Windows.Media.Color;
   #region GridTreeControlAttachedProperty
 
   /// <summary>
@@ -1166,7 +1168,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
           return;
 
         GridTreeControl parent_tree =
-          Syncfusion.Windows.Controls.Grid.DependencyObjectExtensions.FindParentElementOfType<GridTreeControl>(new_focus);
+          Syncfusion.Windows.Controls.Grid.VisualExtensions.FindParentElementOfType<GridTreeControl>(new_focus);
         // The edit is committed when focus moves to an element outside this tree. Focus going to a
         // context menu or into a combo box is ignored, because those are part of editing. Focus
         // moving to no framework element changes nothing.

@@ -17,6 +17,7 @@ using Syncfusion.Windows.Tools.Controls;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.View
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
     /// <summary>
     /// Interaction logic for ItemCatalogWindow.xaml
     /// </summary>

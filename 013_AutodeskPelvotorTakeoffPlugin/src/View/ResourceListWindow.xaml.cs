@@ -21,6 +21,7 @@ using Syncfusion.Windows.Controls.Grid;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.View
 {
+    using ICommand = System.Windows.Input.ICommand;
     /// <summary>
     /// Interaction logic for ResourceListWindow.xaml
     /// </summary>

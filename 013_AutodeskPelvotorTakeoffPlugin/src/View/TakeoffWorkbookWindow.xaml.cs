@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Autodesk.Pelvotor.TakeoffPlugin.VM;
+using Syncfusion.Windows.Controls.Cells;
 using Syncfusion.Windows.Controls.Grid;
 using System;
 using System.Collections.Generic;
@@ -41,7 +42,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             // here.
             Binding binding = new Binding("GridTreeVMHelper");
             binding.Mode = BindingMode.OneWay;
-            m_item_tree_control.SetBinding(Autodesk.Pelvotor.TakeoffPlugin.Utils.GridTreeControlAttachedProperty.GridTreeVMHelperProperty, binding);
+            m_item_tree_control.SetBinding(Autodesk.Pelvotor.TakeoffPlugin.View.GridTreeControlAttachedProperty.GridTreeVMHelperProperty, binding);
         }
 
         private void TakeoffWorkbookWindow_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)

@@ -1,0 +1,203 @@
+// Stand-in for more of the Syncfusion WPF GridTreeControl family (Syncfusion.Windows.Controls.Grid) that the
+// takeoff trees (013) use: the tree's request events (node images, child items), its nodes' children, the
+// inner grid's cell events (key, click, query cell info, start editing), its sort, columns and scroll owner.
+// WPF does not run here: members keep what is set on them; the sort orders the root nodes by the
+// sort property read off their items.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using Syncfusion.Windows.Controls.Cells;
+
+[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.Windows.Controls.Grid")]
+
+namespace Syncfusion.Windows.Controls.Cells
+{
+    public partial struct RowColumnIndex
+    {
+        public static bool operator ==(RowColumnIndex a, RowColumnIndex b)
+        {
+            return a.RowIndex == b.RowIndex && a.ColumnIndex == b.ColumnIndex;
+        }
+
+        public static bool operator !=(RowColumnIndex a, RowColumnIndex b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is RowColumnIndex other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return RowIndex * 397 ^ ColumnIndex;
+        }
+    }
+}
+
+namespace Syncfusion.Windows.Controls.Grid
+{
+    public enum InvalidateAction
+    {
+        InvalidateValue,
+        ReinitializeCell
+    }
+
+    public enum GridTreeStartUpExpandState
+    {
+        None,
+        ExpandToLevel1,
+        ExpandToLevel2,
+        FullyExpanded
+    }
+
+    public class GridTreeRequestNodeImageEventArgs : EventArgs
+    {
+        public GridTreeRequestNodeImageEventArgs(object item)
+        {
+            Item = item;
+        }
+
+        public object Item { get; }
+        public ImageSource NodeImage { get; set; }
+    }
+
+    public delegate void GridTreeRequestNodeImageEventHandler(object sender, GridTreeRequestNodeImageEventArgs args);
+
+    public class GridTreeRequestTreeItemsEventArgs : EventArgs
+    {
+        public GridTreeRequestTreeItemsEventArgs(object parentItem)
+        {
+            ParentItem = parentItem;
+        }
+
+        public object ParentItem { get; }
+        public IEnumerable ChildList { get; set; }
+    }
+
+    public delegate void GridTreeRequestTreeItemsEventHandler(object sender, GridTreeRequestTreeItemsEventArgs args);
+
+    /// <summary>The header cell of a tree column.</summary>
+    public class GridTreeHeaderCellControl : ContentControl
+    {
+    }
+
+    public partial class GridResizingColumnsEventArgs
+    {
+        public GridRangeInfo Columns { get; set; }
+    }
+
+    public partial class GridTreeNode
+    {
+        public bool Expanded
+        {
+            get { return IsExpanded; }
+            set { IsExpanded = value; }
+        }
+
+        public GridTreeNodes ChildNodes { get; } = new GridTreeNodes();
+
+        public bool HasChildNodes
+        {
+            get { return ChildNodes.Count > 0; }
+        }
+    }
+
+    public partial class GridTreeControlImpl
+    {
+        public GridTreeNodes RootNodes { get; } = new GridTreeNodes();
+        public InvalidateAction InvalidateActionOnCellChange { get; set; }
+        public GridTreeStartUpExpandState ExpandStateAtStartUp { get; set; }
+        public ScrollViewer ScrollOwner { get; set; } = new ScrollViewer();
+
+        /// <summary>"MappingName ASC" or "MappingName DESC": what <see cref="SortComparer"/> orders nodes by.</summary>
+        public string SortProperty { get; set; }
+
+        public ObservableCollection<GridTreeColumn> Columns
+        {
+            get { return ParentTreeControl?.Columns; }
+        }
+
+        public IComparer<GridTreeNode> SortComparer
+        {
+            get { return new NodeComparer(SortProperty); }
+        }
+
+        public event GridCellKeyEventHandler CurrentCellPreviewKeyDown;
+        public event GridRoutedEventHandler CurrentCellActivated;
+        public event GridCellClickEventHandler CellClick;
+        public event GridCancelRoutedEventHandler CurrentCellStartEditing;
+        public event GridQueryCellInfoEventHandler QueryCellInfo;
+
+        /// <summary>The mapping name of a grid column (column 0 is the row header).</summary>
+        public string PropertyNameFromColumnIndex(int columnIndex)
+        {
+            int index = columnIndex - 1;
+            return Columns != null && index >= 0 && index < Columns.Count ? Columns[index].MappingName : null;
+        }
+
+        public void InvalidateCell(RowColumnIndex cell)
+        {
+            InvalidateVisual();
+        }
+
+        private sealed class NodeComparer : IComparer<GridTreeNode>
+        {
+            private readonly string m_name;
+            private readonly int m_sign = 1;
+
+            public NodeComparer(string sortProperty)
+            {
+                string[] parts = (sortProperty ?? string.Empty).Trim().Split(' ');
+                m_name = parts[0];
+                if (parts.Length > 1 && string.Equals(parts[parts.Length - 1], "DESC", StringComparison.OrdinalIgnoreCase))
+                    m_sign = -1;
+            }
+
+            public int Compare(GridTreeNode x, GridTreeNode y)
+            {
+                object a = Value(x?.Item), b = Value(y?.Item);
+                if (a == null || b == null)
+                    return m_sign * ((a == null ? 0 : 1) - (b == null ? 0 : 1));
+                if (a.GetType() != b.GetType())
+                    return m_sign * string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCulture);
+                return m_sign * Comparer.Default.Compare(a, b);
+            }
+
+            private object Value(object item)
+            {
+                object value = null;
+                if (item is DataRowView row)
+                    value = row.Row.Table.Columns.Contains(m_name) ? row[m_name] : null;
+                else if (item != null && !string.IsNullOrEmpty(m_name))
+                    value = item.GetType().GetProperty(m_name)?.GetValue(item);
+                return value is DBNull ? null : value;
+            }
+        }
+    }
+
+    public partial class GridTreeControl
+    {
+        public GridStyleInfo ColumnHeaderStyle { get; } = new GridStyleInfo();
+        public bool ShowRowHeader { get; set; }
+
+        public event GridTreeRequestNodeImageEventHandler RequestNodeImage;
+        public event GridTreeRequestTreeItemsEventHandler RequestTreeItems;
+
+        public void CollapseNode(GridTreeNode node)
+        {
+            if (!node.IsExpanded)
+                return;
+            node.IsExpanded = false;
+            ExpandStateChanged?.Invoke(this, new GridTreeNodeEventArgs(node, GridTreeNodeActions.Collapse));
+        }
+    }
+}
