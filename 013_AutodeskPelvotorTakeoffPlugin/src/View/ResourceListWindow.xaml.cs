@@ -358,7 +358,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
 
       private void Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
       {
-         m_param.EventType = NumericCommandEventType.ValueChanged;
+         m_param.EventType = NumericCommandEventType.Change;
          m_param.Value = e.NewValue;
          m_param.OldValue = e.OldValue;
          if (Command != null && Command.CanExecute(m_param))
@@ -375,7 +375,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             m_drag_started = true;
          }
 
-         m_param.EventType = NumericCommandEventType.DragBegin;
+         m_param.EventType = NumericCommandEventType.BeginChange;
          if (Command != null && Command.CanExecute(m_param))
          {
              Command.Execute(m_param);
@@ -387,7 +387,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
          if (!m_drag_started)
          {
             m_drag_started = true;
-            m_param.EventType = NumericCommandEventType.DragBegin;
+            m_param.EventType = NumericCommandEventType.BeginChange;
             if (Command != null && Command.CanExecute(m_param))
             {
                 Command.Execute(m_param);
@@ -399,7 +399,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       {
          m_drag_started = false;
 
-         m_param.EventType = NumericCommandEventType.DragEnd;
+         m_param.EventType = NumericCommandEventType.EndChange;
          if (Command != null && Command.CanExecute(m_param))
          {
              Command.Execute(m_param);
