@@ -21,6 +21,32 @@ namespace Syncfusion.Windows.ComponentModel
     }
 }
 
+namespace Syncfusion.Windows.Controls.Cells
+{
+    public partial struct RowColumnIndex
+    {
+        public static bool operator ==(RowColumnIndex a, RowColumnIndex b)
+        {
+            return a.RowIndex == b.RowIndex && a.ColumnIndex == b.ColumnIndex;
+        }
+
+        public static bool operator !=(RowColumnIndex a, RowColumnIndex b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is RowColumnIndex other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return RowIndex * 397 ^ ColumnIndex;
+        }
+    }
+}
+
 namespace Syncfusion.Windows.Controls.Grid
 {
     public class GridCutPasteEventArgs : SyncfusionHandledEventArgs

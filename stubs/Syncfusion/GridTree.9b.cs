@@ -17,32 +17,6 @@ using Syncfusion.Windows.Controls.Cells;
 
 [assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.Windows.Controls.Grid")]
 
-namespace Syncfusion.Windows.Controls.Cells
-{
-    public partial struct RowColumnIndex
-    {
-        public static bool operator ==(RowColumnIndex a, RowColumnIndex b)
-        {
-            return a.RowIndex == b.RowIndex && a.ColumnIndex == b.ColumnIndex;
-        }
-
-        public static bool operator !=(RowColumnIndex a, RowColumnIndex b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is RowColumnIndex other && this == other;
-        }
-
-        public override int GetHashCode()
-        {
-            return RowIndex * 397 ^ ColumnIndex;
-        }
-    }
-}
-
 namespace Syncfusion.Windows.Controls.Grid
 {
     public enum InvalidateAction

@@ -91,14 +91,14 @@ namespace Syncfusion.Windows.Controls.Scroll
         public int Delta { get; }
     }
 
-    public class MouseControllerDispatcher
+    public partial class MouseControllerDispatcher
     {
         public void CancelMode()
         {
         }
     }
 
-    public class ScrollAxis
+    public partial class ScrollAxis
     {
         public double ViewSize { get; set; }
         public int LastBodyVisibleLineIndex { get; set; }
@@ -167,7 +167,7 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridSetCurrentCellOptions SetCurrentCellOptions { get; set; }
     }
 
-    public class GridRangeInfo
+    public partial class GridRangeInfo
     {
         private GridRangeInfo(int top, int left, int bottom, int right)
         {
@@ -198,7 +198,7 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
-    public class GridRangeInfoList : List<GridRangeInfo>
+    public partial class GridRangeInfoList : List<GridRangeInfo>
     {
     }
 
