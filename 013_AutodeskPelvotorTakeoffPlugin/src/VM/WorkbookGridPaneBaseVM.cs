@@ -23,7 +23,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff;
 using Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Autodesk.Pelvotor.TakeoffPlugin.View;
-using Autodesk.Pelvotor.TakeoffPlugin.View.GridDataControlAttachedProperty;
+using static Autodesk.Pelvotor.TakeoffPlugin.View.GridDataControlAttachedProperty;
 
 using Autodesk.Pelvotor.OdViewDll;
 

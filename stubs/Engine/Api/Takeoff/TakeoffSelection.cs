@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
-    public class TakeoffSelection
+    public partial class TakeoffSelection
     {
         private int m_edit_depth;
 
@@ -33,19 +33,19 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         public void BeginEdit()
         {
-            m_edit_depth++;
+            if (m_edit_depth++ == 0) Snapshot9c2();
         }
 
         public void EndEdit()
         {
             if (m_edit_depth > 0 && --m_edit_depth == 0)
-                Changed?.Invoke(this, new TakeoffSelectionChangeEventArgs());
+                Changed?.Invoke(this, ChangeArgs9c2());
         }
 
         public event EventHandler<TakeoffSelectionChangeEventArgs> Changed;
     }
 
-    public class TakeoffSelectionChangeEventArgs : EventArgs
+    public partial class TakeoffSelectionChangeEventArgs : EventArgs
     {
     }
 }

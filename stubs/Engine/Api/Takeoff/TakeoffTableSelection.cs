@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
-    public class TakeoffTableSelection : List<long>
+    public partial class TakeoffTableSelection : List<long>
     {
         internal TakeoffTableSelection(TakeoffSelection owner)
         {
