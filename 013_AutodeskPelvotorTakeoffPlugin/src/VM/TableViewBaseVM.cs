@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
     public abstract class TableViewBaseVM : BaseVM
     {
-        private readonly TableBuilder m_table_builder;
+        protected readonly TableBuilder m_table_builder;
         private DataTable m_grid_table;
         private readonly GridTreeSelectionCollection m_selected_rows = new GridTreeSelectionCollection();
         private ReadOnlyObservableCollection<object> m_read_only_selected_rows;

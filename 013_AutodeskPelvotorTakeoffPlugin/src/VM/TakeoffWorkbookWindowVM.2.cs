@@ -13,6 +13,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     public partial class TakeoffWorkbookWindowVM : TakeoffPanelBaseVM
     {
         #region Event handler
@@ -341,7 +342,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 selection.StepResources.Clear();
                 selection.ResourceGroups.Clear();
                 selection.Resources.Clear();
-                TakeoffTableSelection rows = TakeoffSelectionHelper.GetTableSelection(selection, evt.GetRowType());
+                TakeoffTableSelection rows = TakeoffSelectionHelper.GetTableSelection(selection, TakeoffTableEnumConverter.Convert(evt.GetRowType()));
                 rows.Add(evt.GetRowId());
             }
 

@@ -31,6 +31,7 @@ using Microsoft.Practices.Prism.Commands;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+   using ProgressHelper = Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressHelper;
 	public abstract class WorkbookGridPaneBaseVM
 		:TableViewBaseVM
 	{
@@ -247,7 +248,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
 					// Add the column unit as the first one if it is not in the unit list
 					string column_unit_string = string.Empty;
-					bool get_status = LcTkUnit.GetFullNameByUnit(TakeoffUnits.TU_COLUMN_UNIT, out column_unit_string);
+					bool get_status = LcTkUnit.GetFullNameByUnit(TakeoffUnits.Default, out column_unit_string);
 					if (get_status && !m_units_list.Contains(column_unit_string))
 					{
 						m_units_list.Insert(0, column_unit_string);
@@ -421,7 +422,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
          {
             foreach (TakeoffDatabaseChange change in args.Changes)
             {
-               if (change.ChangedType == DatabaseChangeTypes.eDeleted)
+               if (change.ChangedType == DatabaseChangeTypes.DeletedRow)
                {
                   LcTkTableEnum tableType = change.TableType;
                   DataRow theRow = m_wk_table_builder.GetRowFromTable(m_wk_table_builder.Table, change.RowId, tableType);
@@ -443,7 +444,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
          foreach (TakeoffDatabaseChange change in args.Changes)
          {
             LcTkTableEnum tableType = change.TableType;
-            if (change.ChangedType == DatabaseChangeTypes.eInserted || change.ChangedType == DatabaseChangeTypes.eDeleted)
+            if (change.ChangedType == DatabaseChangeTypes.InsertedRow || change.ChangedType == DatabaseChangeTypes.DeletedRow)
             {
                // after relationship change, requery the linking item
                if (LcTkTableEnum.eModelItemConfiguration == tableType)
@@ -1307,7 +1308,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
          foreach (CellInfo cellI in SelectedDataCells.Cells)
          {
             column = cellI.Column;
-            if (GridDataBuilder.IsColumnOfType(column, ColumnTypeEnum.eGenericColumn))
+            if (GridDataBuilder.IsColumnOfType(column, ColumnTypeEnum.NumericInputColumn))
             {
                if (GridTable.Columns.Contains(column + "_" + WorkbookGridTableBuilder.ConfigColumnSuffix.Formula.ToString()))
                {
@@ -2413,7 +2414,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
          if (!string.IsNullOrEmpty(message))
          {
             message = string.Format(message, not_taken_off_count);
-            NWMessageBox.Show(message, NWMessageBox.Icon.INFORMATION);
+            NWMessageBox.Show(message, NWMessageBox.Icon.Information);
          }
       }
       #endregion

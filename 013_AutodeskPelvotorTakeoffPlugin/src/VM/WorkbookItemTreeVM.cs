@@ -11,6 +11,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Rules;
 using Autodesk.Pelvotor.TakeoffPlugin.View;
 using Microsoft.Win32;
 using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using System.Windows.Media;
 using System.Drawing;
 using Rectangle = System.Windows.Shapes.Rectangle;

@@ -5,5 +5,6 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     {
         Imperial,
         Metric,
+        eUs_All,
     }
 }

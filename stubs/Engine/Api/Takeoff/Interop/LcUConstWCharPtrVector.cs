@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcUConstWCharPtrVector : List<string>
+    public partial class LcUConstWCharPtrVector : List<string>
     {
         public void PushBack(string value)
         {

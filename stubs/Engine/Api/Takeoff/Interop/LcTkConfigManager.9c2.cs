@@ -1,0 +1,37 @@
+// Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTkConfigManager, for the workbook: the row the engine's
+// comments follow (set when a row is selected from a comment), and whether the document's database holds the
+// 2D markup table.
+using Autodesk.Pelvotor.Api.Takeoff;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    public partial class LcTkConfigManager
+    {
+        public LcTkConfigTableEnum CurrentCommentTable { get; private set; }
+        public long CurrentCommentRowId { get; private set; } = -1;
+        public int CurrentCommentIndex { get; private set; } = -1;
+
+        public void ChangeCurrentCommentEntity(LcTkConfigTableEnum table, long rowId, int index)
+        {
+            CurrentCommentTable = table;
+            CurrentCommentRowId = rowId;
+            CurrentCommentIndex = index;
+        }
+
+        public bool IsMarkupTableExist()
+        {
+            var takeoff = DocumentTakeoff.TakeoffInstance(Application.MainDocument);
+            if (takeoff == null || takeoff.Database == null || takeoff.Database.Value == null)
+                return false;
+            using (var cmd = takeoff.Database.Value.CreateCommand())
+            {
+                cmd.CommandText = "SELECT count(*) FROM sqlite_master WHERE type = 'table' AND name = @name";
+                var p = cmd.CreateParameter();
+                p.ParameterName = "@name";
+                p.Value = LcTkUtility.MarkupTableName;
+                cmd.Parameters.Add(p);
+                return System.Convert.ToInt64(cmd.ExecuteScalar()) > 0;
+            }
+        }
+    }
+}
