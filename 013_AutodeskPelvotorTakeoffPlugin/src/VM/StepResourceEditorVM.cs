@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         #endregion
 
         #region constructor
-        public StepResourceEditorVM() : base(TableEnum.StepResourcesTable) { }
+        public StepResourceEditorVM() : base(TableEnum.StepResource) { }
         #endregion
 
         #region public properties
@@ -207,6 +207,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
         }
 
+        /// <summary> The original of a step resource is its master resource: editing it opens the master resource's editor. */
+        private void DoEditOriginal()
+        {
+            EditMasterResource.Execute(null);
+        }
+
         public DelegateCommand<object> EditMasterResource
         {
             get
@@ -222,7 +228,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                                 // loaded through its stored resource id; long.Parse throws if that
                                 // id is empty.
                                 string mater_resource_id =
-                                    DatabaseUtilities.SelectEntity(TableEnum.StepResourcesTable, ((long)EntityId), DocTakeoff.StepResources.ResourceId.Name);
+                                    DatabaseUtilities.SelectEntity(TableEnum.StepResource, ((long)EntityId), DocTakeoff.StepResources.ResourceId.Name);
 
                                 // The editor state is reset before each opening, so pending
                                 // changes from an earlier session are not carried over and edits
@@ -450,7 +456,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             isDescriptionOverride = descriptionInherited == CommonUtilities.InheritedTypeEnum.Override;
 
             // Get RBS
-            List<string> BSList = CommonUtilities.GetBreakdownStringList(TableEnum.ResourceTable, this.GetParentResourceId());
+            List<string> BSList = CommonUtilities.GetBreakdownStringList(TableEnum.eRESOURCES, this.GetParentResourceId());
             BreakdownObject bo = new BreakdownObject(BSList);
             fullBS = bo.ToString();
         }

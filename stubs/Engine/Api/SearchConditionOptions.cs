@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.SearchConditionOptions, how a find condition compares string
-// values, whether it is negated and whether it starts an OR group.
+// values, whether it is negated and whether it starts an OR group. The takeoff map rules match on display names only (Ignore…Name).
 using System;
 
 namespace Autodesk.Pelvotor.Api
@@ -13,5 +13,7 @@ namespace Autodesk.Pelvotor.Api
         IgnoreStringValueDiacritics = 4,
         NegateCondition = 8,
         StartGroup = 16,
+        IgnoreCategoryName = 32,
+        IgnorePropertyName = 64,
     }
 }

@@ -35,3 +35,35 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
     }
 }
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    // The project's global map rules (takeoff variable to model property), kept by the engine's configuration
+    // keeper: inserted rules get row ids, and are read back in the order stored.
+    public partial class LcTkConfigManager
+    {
+        private LcTkMapRuleDic m_global_map_rules = new LcTkMapRuleDic();
+        private long m_next_map_rule_id = 1;
+
+        public void GetGlobalMapRules(LcTkMapRuleDic rules)
+        {
+            for (int i = 0; i < m_global_map_rules.NumItem; i++)
+                rules.AddItem(m_global_map_rules.GetVariableName(i), m_global_map_rules.GetItem(i), m_global_map_rules.GetId(i));
+        }
+
+        public void DeleteGlobalMapRules()
+        {
+            m_global_map_rules = new LcTkMapRuleDic();
+        }
+
+        public void InsertGlobalMapRules(LcTkMapRuleDic rules)
+        {
+            for (int i = 0; i < rules.NumItem; i++)
+            {
+                long id = rules.GetId(i) > 0 ? rules.GetId(i) : m_next_map_rule_id;
+                m_next_map_rule_id = System.Math.Max(m_next_map_rule_id, id + 1);
+                m_global_map_rules.AddItem(rules.GetVariableName(i), rules.GetItem(i), id);
+            }
+        }
+    }
+}

@@ -2,7 +2,7 @@
 // treats as groups of takeoff objects: collections (layers, files, groups without an object of their own).
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public class LcTkPropertyMapManager
+    public partial class LcTkPropertyMapManager
     {
         public static LcTkPropertyMapManager Instance { get; } = new LcTkPropertyMapManager();
 
