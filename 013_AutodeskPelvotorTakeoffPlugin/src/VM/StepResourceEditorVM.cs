@@ -207,6 +207,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
         }
 
+        /// <summary> The original of a step resource is its master resource: editing it opens the master resource's editor. */
+        private void DoEditOriginal()
+        {
+            EditMasterResource.Execute(null);
+        }
+
         public DelegateCommand<object> EditMasterResource
         {
             get

@@ -13,6 +13,7 @@ using System.Linq;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
+    using LcUOption = Autodesk.Pelvotor.Api.Interop.LcUOption;
     public partial class TakeoffWorkbookWindowVM : TakeoffPanelBaseVM
     {
         #region Event handler
@@ -30,7 +31,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (Autodesk.Pelvotor.Api.Application.MainDocument != null && 
                 Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView != null)
             {
-                if (Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetType == SheetType.Takeoff2D)
+                if (Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetType == SheetType.Sheet2D)
                 {
                     // will resume last mode here.
                     if (HasSetUp && m_last_sheet_markup_tool_mode != MarkupToolMode.None)
@@ -341,7 +342,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 selection.StepResources.Clear();
                 selection.ResourceGroups.Clear();
                 selection.Resources.Clear();
-                TakeoffTableSelection rows = TakeoffSelectionHelper.GetTableSelection(selection, evt.GetRowType());
+                TakeoffTableSelection rows = TakeoffSelectionHelper.GetTableSelection(selection, TakeoffTableEnumConverter.Convert(evt.GetRowType()));
                 rows.Add(evt.GetRowId());
             }
 
