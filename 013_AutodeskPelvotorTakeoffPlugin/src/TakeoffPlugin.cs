@@ -14,6 +14,7 @@ using Autodesk.Pelvotor.TakeoffPlugin.Comments;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin
 {
+    using LcOwDocument = PelvoTor.clr.LcOwDocument;
     #region EventWatcherPlugin
 
     [Plugin("TakeoffPlugin", "Pelvotor")]

@@ -96,6 +96,8 @@ public partial class LcOpPluginEnum : NWBase
 	public		enum	Part
 	{
 		ePART_NONE	= (int) 0,	// 0x00000000
+		// The takeoff's watchers (013) name it so: no state part, only the events they add.
+		eStatePartData	= ePART_NONE,
 		/// <summary>
 		/// ePART_ALL is not every bit; 0x3fff8f3f leaves out some bits, including ePART_EVENT,
 		/// ePART_VIEWER and the undo bits 0x3000.

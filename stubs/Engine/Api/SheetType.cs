@@ -31,6 +31,10 @@ namespace Autodesk.Pelvotor.Api
         // The sheet browser's names (030).
         Type2D = Sheet2D,
         Type3D = StandardView,
-        D2Ddwf = Sheet2D
+        D2Ddwf = Sheet2D,
+        // The takeoff's names (013).
+        Model3d = StandardView,
+        Sheet3d = StandardView,
+        Drawing2d = Sheet2D
     }
 }

@@ -9,11 +9,11 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class Viewpoint
     {
-        public ViewpointProjection Projection { get { return ViewpointProjection.Perspective; } }
+        public ViewpointProjection Projection { get { return Kept.Projection; } set { Kept.Projection = value; } }
         public double AspectRatio { get { return 1.0; } }
         public double NearDistance { get { return 0.0; } }
         public double FarDistance { get { return 0.0; } }
-        public Rotation3D Rotation { get { return new Rotation3D(); } }
+        public Rotation3D Rotation { get { return Kept.Rotation; } set { Kept.Rotation = value; } }
 
         public string GetCamera()
         {

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api
             set { Camera.Position = value; }
         }
 
-        public UnitVector3D WorldUpVector { get { return UnitVector3D.UnitZ; } }
+        public UnitVector3D WorldUpVector { get { return Kept.WorldUpVector ?? UnitVector3D.UnitZ; } set { Kept.WorldUpVector = value; } }
 
         public void PointAt(Point3D target)
         {

@@ -3,7 +3,7 @@
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 28)]
-public struct LcOpSavedItem
+public partial struct LcOpSavedItem
 {
     public enum GuiState { eFLAG_GUI_EXPAND_NOT_SET = 0, eFLAG_GUI_EXPANDED = 268435456, eFLAG_GUI_COLLAPSED = 536870912, eFLAG_GUI_BITMASK = 805306368 }
 

@@ -9,7 +9,7 @@ using System.IO;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-    public static class Takeoff2DMarkupUtility
+    public static partial class Takeoff2DMarkupUtility
     {
         public static Matrix3 GetMatrix(Transform3D transform)
         {

@@ -384,8 +384,8 @@ namespace Autodesk.Pelvotor.Gui
         public static NWDialogResult Show(string msg, string caption, DialogButtons buttons, NWMessageBox.Icon icon, DialogButtonID defaultButton, string helpFile, string helpTopic, string button1Text, string button2Text, string button3Text)
         {
             // Before Initialise the custom button texts are dropped, because the standard message
-            // box cannot relabel its buttons.
-            if (!Initialised)
+            // box cannot relabel its buttons (nor show the Yes To All and caller-labelled sets).
+            if (!Initialised && buttons != DialogButtons.YesNoToAllNo && buttons != DialogButtons.ThreeCustom)
             {
                 return ShowStandardMessageBox(msg, caption, buttons, icon, defaultButton, helpFile, helpTopic);
             }

@@ -129,6 +129,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	  public event EventHandler ApplyClicked;
   
 	  public event EventHandler HelpClicked;
+
+	  // The answer of a YesNoToAllNo or ThreeCustom button.
+	  public event Action<NWDialogResult> AnswerClicked;
   
 	  public enum ButtonID {Button1, Button2, Button3};
 
@@ -232,6 +235,17 @@ namespace Autodesk.Pelvotor.Gui.Logic
 							button1.Text = NWString.GetResString("GenericGUI_Accept");
 							button2.Text = NWString.GetResString("GenericGUI_Reject");
 							button3.Text = NWString.GetResString("GenericGUI_Help");
+							break;
+
+					case DialogButtons.YesNoToAllNo :
+							button1.Text = NWString.GetResString("GenericGUI_Yes");
+							button2.Text = NWString.GetResString("GenericGUI_YesToAll");
+							button3.Text = NWString.GetResString("GenericGUI_No");
+							this.DialogCancel = button3;
+							break;
+
+					case DialogButtons.ThreeCustom :
+							this.DialogCancel = button3;
 							break;
 
 					// All three buttons are hidden, so any visible buttons must be supplied by the
@@ -358,6 +372,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 				case DialogButtons.AcceptRejectHelp:
 					OnAccept(e);
 					break;
+
+				case DialogButtons.YesNoToAllNo: OnAnswer(NWDialogResult.Yes); break;
+				case DialogButtons.ThreeCustom: OnAnswer(NWDialogResult.Custom3); break;
 			}
 
 	}
@@ -380,6 +397,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 				case DialogButtons.AcceptRejectHelp:
 					OnReject(e);
 					break;
+
+				case DialogButtons.YesNoToAllNo: OnAnswer(NWDialogResult.YesToAll); break;
+				case DialogButtons.ThreeCustom: OnAnswer(NWDialogResult.Custom4); break;
 
 			}
 	}
@@ -413,6 +433,9 @@ namespace Autodesk.Pelvotor.Gui.Logic
 					// property.
 					OnCancel(e);
 					break;
+
+				case DialogButtons.YesNoToAllNo: OnAnswer(NWDialogResult.No); break;
+				case DialogButtons.ThreeCustom: OnAnswer(NWDialogResult.Cancel); break;
 			}
 	}
 
@@ -449,6 +472,11 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	protected void OnReject(EventArgs e) {
 			if (this.RejectClicked != null)
 					this.RejectClicked(this, e);
+	}
+
+	protected void OnAnswer(NWDialogResult answer) {
+			if (this.AnswerClicked != null)
+					this.AnswerClicked(answer);
 	}
 
 	protected void OnApply(EventArgs e) {

@@ -93,6 +93,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 				m_button_set.RejectClicked += new EventHandler(OnReject);
 				m_button_set.ApplyClicked += new EventHandler(OnApply);
 				m_button_set.HelpClicked += new EventHandler(OnHelp);
+				m_button_set.AnswerClicked += delegate(NWDialogResult answer) { m_result = answer; Close(); };
 				// The button set decides which of its buttons act as the default accept and cancel
 				// buttons.
 				AcceptButton = m_button_set.DialogAccept;

@@ -22,5 +22,8 @@ namespace Autodesk.Pelvotor.Gui.Interface
 		Cancel = 12,
 		Close = 13,
 		ExplicitLayout = 14,
+		// Yes, Yes To All, No; and three buttons labelled by the caller (the takeoff prompts).
+		YesNoToAllNo = 15,
+		ThreeCustom = 16,
 	}
 }

@@ -75,7 +75,13 @@ namespace Autodesk.Pelvotor.Gui.Interface
         /// Nothing is returned from the dialog box.
         /// This means that the modal dialog is continuing to run.
         /// </summary>
-        None
+        None,
+        /// <summary>
+        /// Yes To All (DialogButtons.YesNoToAllNo); Custom3 and Custom4 are the first two buttons of DialogButtons.ThreeCustom.
+        /// </summary>
+        YesToAll,
+        Custom3,
+        Custom4
     }
 
     /// <summary>
