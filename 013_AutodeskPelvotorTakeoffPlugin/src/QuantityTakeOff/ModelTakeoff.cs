@@ -983,11 +983,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                         {
                             context.IgnoreExistingObjects = true;
                         }
+                        else // Yes: this one is ignored, the next duplicate asks again
+                        {
+                            return true;
+                        }
                     }
                 }
 
-                // Reading Value when the prompt returned a result other than No or Yes To All
-                // throws because nothing was set.
                 return context.IgnoreExistingObjects.Value;
             }
 
