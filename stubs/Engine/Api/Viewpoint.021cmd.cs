@@ -45,6 +45,7 @@ namespace Autodesk.Pelvotor.Api
             to.Roll = from.Roll;
             to.Up = from.Up;
             CopyEditedFrom(other);
+            CopyKeptFrom(other);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Viewpoint (partial): what the takeoff's saved viewpoints copy
 // from the current view and read back: rotation, projection, world up vector and render style (the
-// last two with whether they were set).
+// last two with whether they were set), copied with the viewpoint.
 namespace Autodesk.Pelvotor.Api
 {
     public partial class Viewpoint
@@ -14,6 +14,16 @@ namespace Autodesk.Pelvotor.Api
         }
 
         private unsafe KeptSide Kept { get { return SideState<KeptSide>.Of(m_handle.ToPointer()); } }
+
+        // What CopyFrom copies of these.
+        private void CopyKeptFrom(Viewpoint other)
+        {
+            KeptSide from = other.Kept, to = Kept;
+            to.Rotation = from.Rotation;
+            to.Projection = from.Projection;
+            to.WorldUpVector = from.WorldUpVector;
+            to.RenderStyle = from.RenderStyle;
+        }
 
         public bool HasWorldUpVector { get { return Kept.WorldUpVector != null; } }
 
