@@ -3,8 +3,8 @@
 // clipboard events, cell models, table style, selected ranges and options; a cell's style info; the current
 // cell's edit state; the cell event args (key, click, query cell info). Paid library, not served. Called members
 // only; WPF does not run here, so nothing is drawn: what is set is kept.
-// Merge note: the same types as stubs/Syncfusion/GridBase.9a.cs (written at the same time); keep one copy with
-// the members of both.
+// Merge note: the same types and members as stubs/Syncfusion/GridBase.9a.cs (written at the same time, which holds
+// them all): delete this file when both are in. What the trees need beyond it is in GridTreeBase.9b.cs.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -85,6 +85,11 @@ namespace Syncfusion.Windows.Controls.Grid
 
     public class GridCellKeyEventArgs : SyncfusionCancelRoutedEventArgs
     {
+        public GridCellKeyEventArgs(Key key)
+        {
+            Key = key;
+        }
+
         public GridCellKeyEventArgs(KeyEventArgs keyEventArgs)
         {
             KeyEventArgs = keyEventArgs;
@@ -108,15 +113,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public TextDecorationCollection TextDecorations { get; set; }
     }
 
-    /// <summary>The lines drawn around a cell.</summary>
-    public class GridBordersInfo
-    {
-        public Pen Top { get; set; }
-        public Pen Bottom { get; set; }
-        public Pen Left { get; set; }
-        public Pen Right { get; set; }
-    }
-
     /// <summary>The comment marks of a cell's corners and their texts.</summary>
     public class GridCommentStyleInfo
     {
@@ -135,7 +131,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public Brush Background { get; set; }
         public Brush Foreground { get; set; }
         public GridFontInfo Font { get; } = new GridFontInfo();
-        public GridBordersInfo Borders { get; } = new GridBordersInfo();
         public GridCommentStyleInfo GridCommentStyleInfo { get; set; }
         public bool ShowTooltip { get; set; }
         public object ToolTip { get; set; }
@@ -180,15 +175,6 @@ namespace Syncfusion.Windows.Controls.Grid
     {
         public GridCellModelCollection CellModels { get; } = new GridCellModelCollection();
 
-        /// <summary>The style every cell starts from.</summary>
-        public GridStyleInfo TableStyle { get; } = new GridStyleInfo();
-
-        /// <summary>The selected ranges: the same list as <see cref="Selections"/>.</summary>
-        public GridRangeInfoList SelectedRanges
-        {
-            get { return Selections; }
-        }
-
         public event GridCutPasteEventHandler ClipboardCanCut;
         public event GridCutPasteEventHandler ClipboardCanCopy;
         public event GridCutPasteEventHandler ClipboardCanPaste;
@@ -199,7 +185,6 @@ namespace Syncfusion.Windows.Controls.Grid
 
     public partial class GridModelOptions
     {
-        public bool ExcelLikeCurrentCell { get; set; }
         public bool ExcelLikeSelection { get; set; }
         public bool ExcelLikeFreezePane { get; set; }
         public Brush HighlightSelectionBackground { get; set; }
@@ -218,18 +203,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridCellRendererBase Renderer { get; set; }
         public bool IsInBeginEdit { get; private set; }
         public bool IsInEndEdit { get; private set; }
-        public bool IsInCancelEdit { get; private set; }
-        public bool IsInMove { get; private set; }
-
-        public bool BeginEdit(bool focusCellUIElement)
-        {
-            if (!HasCurrentCell)
-                return false;
-            IsInBeginEdit = true;
-            IsEditing = true;
-            IsInBeginEdit = false;
-            return true;
-        }
 
         public bool EndEdit()
         {
