@@ -1,8 +1,8 @@
 // Stand-in for more of the Syncfusion WPF GridTreeControl family (Syncfusion.Windows.Controls.Grid) that the
 // takeoff trees (013) use: the tree's request events (node images, child items), its nodes' children, the
 // inner grid's cell events (key, click, query cell info, start editing), its sort, columns and scroll owner.
-// WPF does not run here: members keep what is set on them; the sort orders the root nodes by the
-// sort property read off their items.
+// WPF does not run here: members keep what is set on them; the nodes come from the items source or the
+// request events; the sort orders the root nodes by the sort property read off their items.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -158,8 +158,30 @@ namespace Syncfusion.Windows.Controls.Grid
         }
     }
 
+    /// <summary>
+    /// The tree's nodes come from its ItemsSource (children through the ChildPropertyName relation of a row) or,
+    /// without one, from its RequestTreeItems listeners: the root items once the model is loaded, a node's
+    /// children when it expands. The inner grid's Nodes are the rows shown: the root nodes and the children of
+    /// expanded nodes, in tree order.
+    /// </summary>
     public partial class GridTreeControl
     {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(IEnumerable), typeof(GridTreeControl),
+            new PropertyMetadata(null, (d, e) => ((GridTreeControl)d).PopulateRootNodes()));
+
+        public GridTreeControl()
+        {
+            ModelLoaded += (sender, e) => PopulateRootNodes();
+            ExpandStateChanged += OnExpandStateChanged;
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get { return (IEnumerable)GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
         public GridStyleInfo ColumnHeaderStyle { get; } = new GridStyleInfo();
         public bool ShowRowHeader { get; set; }
 
@@ -172,6 +194,69 @@ namespace Syncfusion.Windows.Controls.Grid
                 return;
             node.IsExpanded = false;
             ExpandStateChanged?.Invoke(this, new GridTreeNodeEventArgs(node, GridTreeNodeActions.Collapse));
+        }
+
+        private IEnumerable ChildItems(object parentItem)
+        {
+            if (ItemsSource == null || RequestTreeItems != null)
+            {
+                var args = new GridTreeRequestTreeItemsEventArgs(parentItem);
+                RequestTreeItems?.Invoke(this, args);
+                return args.ChildList;
+            }
+            if (parentItem == null)
+                return ItemsSource;
+            var row = parentItem as DataRowView;
+            return row != null && !string.IsNullOrEmpty(ChildPropertyName) && row.Row.Table.ChildRelations.Contains(ChildPropertyName)
+                ? row.CreateChildView(ChildPropertyName) : null;
+        }
+
+        private void PopulateRootNodes()
+        {
+            if (InternalGrid == null)
+                return;
+            InternalGrid.RootNodes.Clear();
+            InternalGrid.Nodes.Clear();
+            foreach (object item in ChildItems(null) ?? new object[0])
+            {
+                var node = new GridTreeNode { Item = item };
+                InternalGrid.RootNodes.Add(node);
+                InternalGrid.Nodes.Add(node);
+            }
+        }
+
+        private void OnExpandStateChanged(object sender, GridTreeNodeEventArgs e)
+        {
+            GridTreeNodes shown = InternalGrid?.Nodes;
+            int index = shown == null ? -1 : shown.IndexOf(e.Node);
+            if (index < 0)
+                return;
+            if (e.Action == GridTreeNodeActions.Expand)
+            {
+                if (e.Node.ChildNodes.Count == 0)
+                    foreach (object item in ChildItems(e.Node.Item) ?? new object[0])
+                        e.Node.ChildNodes.Add(new GridTreeNode { Item = item, Level = e.Node.Level + 1 });
+                shown.InsertRange(index + 1, Shown(e.Node.ChildNodes));
+            }
+            else if (e.Action == GridTreeNodeActions.Collapse)
+            {
+                int end = index + 1;
+                while (end < shown.Count && shown[end].Level > e.Node.Level)
+                    end++;
+                shown.RemoveRange(index + 1, end - index - 1);
+            }
+        }
+
+        private static List<GridTreeNode> Shown(GridTreeNodes nodes)
+        {
+            var list = new List<GridTreeNode>();
+            foreach (GridTreeNode node in nodes)
+            {
+                list.Add(node);
+                if (node.IsExpanded)
+                    list.AddRange(Shown(node.ChildNodes));
+            }
+            return list;
         }
     }
 }
