@@ -14,7 +14,7 @@ using Autodesk.Pelvotor.Gui.Utilities;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 {
-    public abstract class TableViewBaseVM : BaseVM
+    public abstract class TableViewBaseVM : BaseVM, ITKWorkFlow
     {
         protected readonly TableBuilder m_table_builder;
         private DataTable m_grid_table;
