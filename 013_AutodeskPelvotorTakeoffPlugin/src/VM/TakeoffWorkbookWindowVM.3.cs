@@ -511,6 +511,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         public string FocusedCellValue
         {
             get { return m_focused_cell_value; }
+            set
+            {
+                // A commit from the formula bar writes the value or formula into the focused cell of
+                // the pane it belongs to; the cell's row change then reads it back.
+                if (value == m_focused_cell_value || !m_is_cell_enable || m_activated_pane == null || m_focused_row == null)
+                    return;
+                m_activated_pane.UpdateCellValueOrFormula(value ?? string.Empty, m_focused_row, m_focused_column_name);
+                UpdateFormulaBar();
+            }
         }
 
         /// <summary> True when the focused cell can be edited from the formula bar. */
