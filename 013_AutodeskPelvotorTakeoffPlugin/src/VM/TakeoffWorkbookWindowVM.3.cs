@@ -338,7 +338,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentSelection.Clear();
                             TakeoffUtilities.AddToModelItemsSelections(DatabaseUtilities.SelectAllTakeoffGuids());
                         },
-                        p => HasSetUp && HasModel);
+                        p => HasSetUp && HasModel && DatabaseUtilities.SelectAllTakeoffGuids().Count > 0);
                 }
                 return m_all_select_takeoff;
             }
@@ -354,9 +354,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     m_delete_selected_takeoff = new DelegateCommand<object>(
                         p =>
                         {
+                            // The rows go in one database transaction, rolled back when the deletion stops.
                             string caption = Autodesk.Pelvotor.Api.Application.Resources.TryGetString("TakeoffPlugin_Delete_Takeoff");
-                            using (Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressDisposable progress = Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressHelper.BeginProgress(caption, caption, false))
-                                BaseTakeoff.DeleteSelectedObjects(m_connection, ObjectsPane.SelectedRows, ObjectsPane.GridDataBuilder.GetTableNameSqlText(), progress.Progress);
+                            var rows = new ReadOnlyCollection<object>(ObjectsPane.SelectedRows.ToList());
+                            LcTkTableEnum table = ObjectsPane.GridDataBuilder.GetTableNameSqlText();
+                            DatabaseUtilities.DBExecute(connection =>
+                            {
+                                using (Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressDisposable progress = Autodesk.Pelvotor.TakeoffPlugin.Utils.ProgressHelper.BeginProgress(caption, caption, false))
+                                    return BaseTakeoff.DeleteSelectedObjects(connection, rows, table, progress.Progress)
+                                        ? EndTransactionType.Commit : EndTransactionType.Rollback;
+                            }, caption, Autodesk.Pelvotor.Api.Data.DatabaseChangedAction.Modified);
                         },
                         p => HasSetUp && ObjectsPane != null && ObjectsPane.SelectedRows.Count > 0 && BaseTakeoff.CanDeleteObjects());
                 }
