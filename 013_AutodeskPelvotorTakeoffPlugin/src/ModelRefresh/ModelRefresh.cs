@@ -7,6 +7,7 @@ using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
 {
+    using TakeoffPlugin = Autodesk.Pelvotor.TakeoffPlugin;
     /// <summary>
     /// Holds the result of checking one stored takeoff object against the model; ModelRefresh fills
     /// it in and later writes it back.
