@@ -1,12 +1,16 @@
 // Quantification (013): catalog import and export, quantity export and the model refresh comparison,
 // through the takeoff's own classes over the document database (engine stand-in, SQLite).
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Xml;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Data;
+using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Api.Takeoff;
+using Autodesk.Pelvotor.TakeoffPlugin.ContextMenu;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Common;
 using Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.Node;
@@ -236,6 +240,67 @@ namespace Pelvotor.Tests
 
             Assert.Equal("Shuttering", Sql("SELECT Name FROM TK_Resources WHERE ID = " + id));
             Assert.Equal("1.1", Sql("SELECT RBS FROM TK_Resources WHERE ID = " + id));
+        }
+
+        // The workbook pane as the take-off sees it (open, in item view, hiding nothing): the
+        // dependence the take-off offers for replacing the WPF workbook.
+        private sealed class OpenWorkbook : ModelTakeoffExternalDependence
+        {
+            private sealed class Window : WorkbookWindowVMProxy
+            {
+                public override bool IsNull { get { return false; } }
+                public override bool IsItemView { get { return true; } }
+                public override bool IsTakeoffHidden { get { return false; } }
+                public override bool IsOthersHidden { get { return false; } }
+                public override void SelectRowinItemViewTree(long rowID, LcTkTableEnum entity_type) { }
+                public override void SelectRowsinObjectViewPanel(List<long> object_ids, LcTkTableEnum parent_type, long parent_id) { }
+                public override void SelectRowsinItemViewTree(Collection<KeyValuePair<long, LcTkTableEnum>> row_ids) { }
+            }
+
+            public OpenWorkbook() { WorkbookWindowVM = new Window(); }
+            public override bool WorkbookPaneVisible { get { return true; } }
+            public override bool WorkbookPaneIsNull { get { return false; } }
+        }
+
+        // "Take off to" (selection context menu): the selected model item becomes an object of the item
+        // selected in the workbook, with the model's length as its quantity.
+        [Fact]
+        public void TakeOffToItemAddsTheSelectedModelItemAsAnObjectWithItsQuantity()
+        {
+            var wall = new ModelItem("Wall");
+            var category = new PropertyCategory("LcOaElement", "Element");
+            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
+            wall.PropertyCategories.Add(category);
+            var model = new Model("takeoff.nwd", wall);
+            Application.MainDocument.Models.Add(model);
+            try
+            {
+                Takeoff.SetHasSetUp(true);
+                Sql("INSERT INTO TK_Items (Name) VALUES ('Walls')");
+                long item = (long)Sql("SELECT ID FROM TK_Items");
+                TakeoffSelection selection = Takeoff.CurrentSelection;
+                foreach (TakeoffTableSelection rows in new[] { selection.ItemGroups, selection.Items, selection.Steps, selection.StepResources })
+                    rows.Clear();
+                selection.Items.Add(item);
+                Application.MainDocument.CurrentSelection.Clear();
+                Application.MainDocument.CurrentSelection.Add(wall);
+                BaseTakeoff.SetExternalDependence(new OpenWorkbook());
+
+                // What TakeoffToCommandPlugin (licence-guarded) checks and runs.
+                Assert.True(new TakeoffToCommandPlugin().CanExecute().IsEnabled);
+                Assert.True(new ModelTakeoff().ExecuteModelTakeoffCmd(ModelTakeoffOperationType.TakeoffToSelection));
+
+                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Object"));
+                Assert.Equal(item, Sql("SELECT Parent FROM TK_Object"));
+                Assert.Equal(3.0, Convert.ToDouble(Sql("SELECT ModelLength FROM TK_Object")));
+            }
+            finally
+            {
+                BaseTakeoff.SetExternalDependence(new ModelTakeoffExternalDependence());
+                Takeoff.CurrentSelection.Items.Clear();
+                Application.MainDocument.CurrentSelection.Clear();
+                Application.MainDocument.Models.Remove(model);
+            }
         }
     }
 }

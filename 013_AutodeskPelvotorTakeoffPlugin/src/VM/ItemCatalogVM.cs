@@ -1,4 +1,3 @@
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (as t9c2's files; see the csproj 013 section)
 using Autodesk.Pelvotor.Gui.Common.View;
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
@@ -49,4 +48,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
     }
 }
-#endif

@@ -1,4 +1,3 @@
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (as t9c2's files; see the csproj 013 section)
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Microsoft.Practices.Prism.Commands;
@@ -35,4 +34,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         public DelegateCommand<object> InvokeItemCatalog { get; private set; }
     }
 }
-#endif

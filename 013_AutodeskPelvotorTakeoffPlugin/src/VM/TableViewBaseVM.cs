@@ -1,7 +1,6 @@
 // Written from its callers (TreeViewBaseVM, WorkbookGridPaneBaseVM and the workbook window): the base of the
 // takeoff grid view models. It holds the builder's table, the grid's selected rows, the document's takeoff
 // selection, and forwards table and selection events to the virtual hooks its subclasses override.
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (see the csproj 013 section)
 using System;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -172,4 +171,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
     }
 }
-#endif

@@ -1,6 +1,5 @@
 // Written from its callers: the third part of TakeoffWorkbookWindowVM (the objects and details panes, the marked
 // cells, and the handlers the other two parts subscribe to the takeoff events).
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (see the csproj 013 section)
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -820,4 +819,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         #endregion
     }
 }
-#endif

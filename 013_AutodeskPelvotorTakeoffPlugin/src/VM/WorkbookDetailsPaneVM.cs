@@ -1,6 +1,5 @@
 // Written from its callers (TakeoffWorkbookWindowVM and the details pane view): the workbook's details pane, the
 // grid of the entity selected in the navigator (the item, step or step resource row with its quantities).
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (see the csproj 013 section)
 using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
@@ -18,4 +17,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
     }
 }
-#endif

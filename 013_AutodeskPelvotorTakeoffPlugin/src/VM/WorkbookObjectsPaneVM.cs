@@ -1,7 +1,6 @@
 // Written from its callers (TakeoffWorkbookWindowVM and the objects pane view): the workbook's objects pane, the
 // grid of the objects (object steps, object resources) that the entity selected in the navigator took off. Its
 // row selection and the document's takeoff selection follow each other.
-#if TAKEOFF_CYCLE // in the build with the takeoff workbook cycle only (see the csproj 013 section)
 using System;
 using System.Data;
 using Autodesk.Pelvotor.Api.Interop;
@@ -89,4 +88,3 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
     }
 }
-#endif
