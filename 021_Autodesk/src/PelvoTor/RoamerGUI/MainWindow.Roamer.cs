@@ -203,6 +203,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             ToggleCommandDefinition definition = new ToggleCommandDefinition(id);
             definition.Toggles = toggles;
+            definition.Shortcut = (Autodesk.Pelvotor.Api.Application.Plugins.FindPlugin(id) as AddInPluginRecord)?.Shortcut;   // an add-in's own key (Ctrl+F5, Ctrl+F8 …)
             ToggleCommand command = Autodesk.Pelvotor.Gui.Command.CommandManager.AddCommand("RoamerGUI_PluginsCategory", definition) as ToggleCommand;
             if (command == null)
             {
