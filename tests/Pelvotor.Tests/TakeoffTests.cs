@@ -52,6 +52,18 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A wall 3.0 long in a model of the stand-in document.
+        private static ModelItem WallOfLength3(out Model model)
+        {
+            var wall = new ModelItem("Wall");
+            var category = new PropertyCategory("LcOaElement", "Element");
+            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
+            wall.PropertyCategories.Add(category);
+            model = new Model("takeoff.nwd", wall);
+            Application.MainDocument.Models.Add(model);
+            return wall;
+        }
+
         private string Write(string name, string xml)
         {
             string file = Path.Combine(m_dir, name);
@@ -155,12 +167,7 @@ namespace Pelvotor.Tests
         [Fact]
         public void ModelRefreshComparesTheTakenOffValuesWithTheModel()
         {
-            var wall = new ModelItem("Wall");
-            var category = new PropertyCategory("LcOaElement", "Element");
-            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
-            wall.PropertyCategories.Add(category);
-            var model = new Model("takeoff.nwd", wall);
-            Application.MainDocument.Models.Add(model);
+            ModelItem wall = WallOfLength3(out Model model);
             try
             {
                 Sql("INSERT INTO TK_Items (Name) VALUES ('Wall')");
@@ -267,12 +274,7 @@ namespace Pelvotor.Tests
         [Fact]
         public void TakeOffToItemAddsTheSelectedModelItemAsAnObjectWithItsQuantity()
         {
-            var wall = new ModelItem("Wall");
-            var category = new PropertyCategory("LcOaElement", "Element");
-            category.Properties.Add(new DataProperty("Length", "Length", VariantData.FromDoubleLength(3.0)));
-            wall.PropertyCategories.Add(category);
-            var model = new Model("takeoff.nwd", wall);
-            Application.MainDocument.Models.Add(model);
+            ModelItem wall = WallOfLength3(out Model model);
             try
             {
                 Takeoff.SetHasSetUp(true);
