@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -302,6 +303,27 @@ namespace Pelvotor.Tests
                 Takeoff.CurrentSelection.Items.Clear();
                 Application.MainDocument.CurrentSelection.Clear();
                 Application.MainDocument.Models.Remove(model);
+            }
+        }
+
+        // The item catalog's tree (ItemCatalogVM holds WPF dialog hosts and no tree: the catalog tree over the item
+        // tree builder): the catalog's groups and items, each item named with the count of its objects.
+        [Fact]
+        public void ItemCatalogTreeShowsTheCatalogsGroupsAndItems()
+        {
+            Import(Catalog());
+            Sql("INSERT INTO TK_Object (Parent, WBS) VALUES ((SELECT ID FROM TK_Items), '1')");
+            using (var tree = new CatalogTreeVM(new ItemTreeBuilder()))
+            {
+                tree.FillData(Application.MainDocument.Database.Value);
+
+                var rows = tree.GridTable.Rows.Cast<DataRow>().ToList();
+                DataRow group = rows.Single(r => (LcTkTableEnum)r["Type"] == LcTkTableEnum.eITEM_GROUPS);
+                DataRow item = rows.Single(r => (LcTkTableEnum)r["Type"] == LcTkTableEnum.eITEMS);
+                Assert.Equal("Concrete", group["Name"]);
+                Assert.Equal(group["ID"], item["UIParent"]);
+                Assert.Equal("Wall(1)", item["DisplayName"]);
+                tree.ClearLastSession();
             }
         }
     }
