@@ -30,6 +30,24 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 param => ResourceCatalogDockPanePlugin.MyPlugin == null || !ResourceCatalogDockPanePlugin.MyPlugin.Visible);
         }
 
+        private CatalogTreeVM m_item_tree;
+
+        /// <summary>
+        /// The catalog's item groups, items, steps and step resources as the pane's tree, filled from the document's database when the pane first asks for it.
+        /// </summary>
+        public CatalogTreeVM ItemTree
+        {
+            get
+            {
+                if (m_item_tree == null)
+                {
+                    m_item_tree = new CatalogTreeVM(new ItemTreeBuilder());
+                    m_item_tree.FillData(Autodesk.Pelvotor.Api.Application.MainDocument.Database.Value);
+                }
+                return m_item_tree;
+            }
+        }
+
         public static ItemCatalogVM Instance
         {
             get { return s_instance ?? (s_instance = new ItemCatalogVM()); }

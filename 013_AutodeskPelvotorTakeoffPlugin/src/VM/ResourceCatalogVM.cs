@@ -26,6 +26,24 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 param => ItemCatalogDockPanePlugin.MyPlugin == null || !ItemCatalogDockPanePlugin.MyPlugin.Visible);
         }
 
+        private CatalogTreeVM m_resource_tree;
+
+        /// <summary>
+        /// The catalog's resource groups and resources as the pane's tree, filled from the document's database when the pane first asks for it.
+        /// </summary>
+        public CatalogTreeVM ResourceTree
+        {
+            get
+            {
+                if (m_resource_tree == null)
+                {
+                    m_resource_tree = new CatalogTreeVM(new ResourceTreeBuilder());
+                    m_resource_tree.FillData(Autodesk.Pelvotor.Api.Application.MainDocument.Database.Value);
+                }
+                return m_resource_tree;
+            }
+        }
+
         public static ResourceCatalogVM Instance
         {
             get { return s_instance ?? (s_instance = new ResourceCatalogVM()); }
