@@ -66,10 +66,13 @@ namespace Autodesk.Pelvotor.Api
         {
             if (DocumentInfo.IndexOfSheetId(sheetId) < 0)
                 return false;
+            bool change = sheetId != DocumentInfo.CurrentSheetId;
+            if (change) ActiveSheetChanging?.Invoke(this, System.EventArgs.Empty);
             DocumentInfo.CurrentSheetId = sheetId;
+            if (change) ActiveSheetChanged?.Invoke(this, System.EventArgs.Empty);
             return true;
         }
 
-        public SheetType ActiveSheetType { get; internal set; }
+        public SheetType ActiveSheetType { get { return ActiveSheet.SheetType; } }
     }
 }

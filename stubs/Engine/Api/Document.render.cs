@@ -1,4 +1,4 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Document: its active sheet (the stand-in document has one 3D model sheet)
+// Engine stand-in: Autodesk.Pelvotor.Api.Document: its active sheet (the current sheet; a 3D model sheet when it has none)
 // and its views (the windows showing it; none without a main window).
 using System.Collections.ObjectModel;
 
@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api
         private readonly SheetInfo m_active_sheet = new SheetInfo(SheetType.StandardView);
         private readonly Collection<View> m_views = new Collection<View>();
 
-        public SheetInfo ActiveSheet { get { return m_active_sheet; } }
+        public SheetInfo ActiveSheet { get { return DocumentInfo.CurrentSheet ?? m_active_sheet; } }
 
         public Collection<View> Views { get { return m_views; } }
     }

@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api
                 int n = m_sheets.Count + 1;
                 while (m_sheets.Any(s => s.Id == "sheet" + n))
                     n++;
-                var sheet = new SheetInfo("sheet" + n) { Model = model };
+                var sheet = new SheetInfo("sheet" + n) { Model = model, SheetType = model.SheetType };
                 sheet.DisplayName = sheet.Id;
                 m_sheets.Add(sheet);
                 changed = true;

@@ -25,6 +25,6 @@ namespace Autodesk.Pelvotor.Api
         {
         }
 
-        public SheetType SheetType { get; private set; }
+        public SheetType SheetType { get; internal set; }
     }
 }
