@@ -29,6 +29,7 @@ namespace Pelvotor.Tests
             Document doc = Application.MainDocument;
             var plan = new Model("plan.dwf", new ModelItem("plan"));
             var ui = TakeoffPanelBaseVM.TakeoffUIInstance.Instance;
+            bool setUp = doc.GetTakeoff().GetHasSetUp();
             try
             {
                 doc.GetTakeoff().SetHasSetUp(true);
@@ -42,7 +43,8 @@ namespace Pelvotor.Tests
                 ui.RegisterDatabaseChangedEvent();
                 Assert.True(doc.TrySetActiveSheet(doc.DocumentInfo.Children.Cast<SheetInfo>().Single(s => s.Model == plan).Id));
 
-                // Four clicks of the view (800 x 600) and a right-click that finishes the area (one timer tick later).
+                // Four clicks of the view (800 x 600) and a right-click that finishes the area (one timer tick later):
+                // a rectangle half the view wide and high, 0.25 in the stand-in camera space (the view as a unit square).
                 var tool = new PolygonToolHandle(MarkupToolMode.Polygon);
                 foreach (var p in new[] { new[] { 0, 0 }, new[] { 400, 0 }, new[] { 400, 300 }, new[] { 0, 300 } })
                     Assert.True(tool.MouseDown(doc.ActiveView, KeyModifiers.None, (ushort)MouseButtons.Left, p[0], p[1], 0));
@@ -64,7 +66,8 @@ namespace Pelvotor.Tests
                 ui.MarkupManager.Clear();
                 doc.Models.Remove(plan);
                 doc.GetTakeoff().CurrentSelection.Items.Clear();
-                foreach (string table in new[] { "TK_Markups", "TK_Object", "TK_Items" })
+                doc.GetTakeoff().SetHasSetUp(setUp);
+                foreach (string table in new[] { "TK_Markups", "TK_Object", "TK_Items", "TK_SheetIds" })
                     Sql("DELETE FROM " + table);
             }
         }
