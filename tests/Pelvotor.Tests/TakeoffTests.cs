@@ -306,8 +306,8 @@ namespace Pelvotor.Tests
             }
         }
 
-        // The item catalog's tree (ItemCatalogVM holds WPF dialog hosts and no tree: the catalog tree over the item
-        // tree builder): the catalog's groups and items, each item named with the count of its objects.
+        // The item catalog pane's tree (the one ItemCatalogVM hands its view; that VM holds WPF dialog hosts, which
+        // Mono cannot load): the catalog's groups and items, each item named with the count of its objects.
         [Fact]
         public void ItemCatalogTreeShowsTheCatalogsGroupsAndItems()
         {
