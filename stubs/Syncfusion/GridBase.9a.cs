@@ -369,11 +369,6 @@ namespace Syncfusion.Windows.Controls.Grid
             return obj != null && (bool)obj.GetValue(IgnoreChangedEventProperty);
         }
 
-        public static void SetIgnoreChangedEvent(DependencyObject obj, bool value)
-        {
-            obj.SetValue(IgnoreChangedEventProperty, value);
-        }
-
         public GridCurrentCell CurrentCell { get; } = new GridCurrentCell();
         public MouseControllerDispatcher MouseControllerDispatcher { get; } = new MouseControllerDispatcher();
         public ScrollAxis ScrollRows { get; } = new ScrollAxis();

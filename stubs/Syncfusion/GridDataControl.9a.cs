@@ -68,7 +68,6 @@ namespace Syncfusion.Windows.Controls.Grid
     public enum ContextMenuOptions
     {
         None,
-        Default,
         SystemContextMenu
     }
 
@@ -303,11 +302,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridDataColumnWidths ColumnWidths { get; }
         public GridDataCollectionView View { get; } = new GridDataCollectionView();
         public GridStyleInfo HeaderStyle { get; } = new GridStyleInfo();
-
-        public GridRangeInfoList SelectedRanges
-        {
-            get { return Selections; }
-        }
 
         public RowColumnIndex CurrentCellState
         {

@@ -1,6 +1,6 @@
 // Stand-in for more of the Syncfusion WPF GridTreeControl family (Syncfusion.Windows.Controls.Grid) that the
 // takeoff trees (013) use: the tree's request events (node images, child items), its nodes' children, the
-// inner grid's cell events (key, click, query cell info, start editing), its sort, columns and scroll owner.
+// inner grid's cell events (key, click, query cell info, start editing), its sort and columns.
 // WPF does not run here: members keep what is set on them; the nodes come from the items source or the
 // request events; the sort orders the root nodes by the sort property read off their items.
 using System;
@@ -11,11 +11,8 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
 using Syncfusion.Windows.Controls.Cells;
-
-[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.Windows.Controls.Grid")]
 
 namespace Syncfusion.Windows.Controls.Grid
 {
@@ -28,9 +25,7 @@ namespace Syncfusion.Windows.Controls.Grid
     public enum GridTreeStartUpExpandState
     {
         None,
-        ExpandToLevel1,
-        ExpandToLevel2,
-        FullyExpanded
+        ExpandToLevel2
     }
 
     public class GridTreeRequestNodeImageEventArgs : EventArgs
@@ -90,7 +85,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridTreeNodes RootNodes { get; } = new GridTreeNodes();
         public InvalidateAction InvalidateActionOnCellChange { get; set; }
         public GridTreeStartUpExpandState ExpandStateAtStartUp { get; set; }
-        public ScrollViewer ScrollOwner { get; set; } = new ScrollViewer();
 
         /// <summary>"MappingName ASC" or "MappingName DESC": what <see cref="SortComparer"/> orders nodes by.</summary>
         public string SortProperty { get; set; }
@@ -116,11 +110,6 @@ namespace Syncfusion.Windows.Controls.Grid
         {
             int index = columnIndex - 1;
             return Columns != null && index >= 0 && index < Columns.Count ? Columns[index].MappingName : null;
-        }
-
-        public void InvalidateCell(RowColumnIndex cell)
-        {
-            InvalidateVisual();
         }
 
         private sealed class NodeComparer : IComparer<GridTreeNode>

@@ -348,7 +348,7 @@ namespace Syncfusion.Windows.Controls.Grid
     }
 
     /// <summary>The grid inside a GridTreeControl; also the grid inside that one (InternalGrid.InternalGrid).</summary>
-    public partial class GridTreeControlImpl : Control
+    public partial class GridTreeControlImpl : GridControlBase
     {
         public GridTreeControlImpl(GridTreeControl parent)
         {
@@ -358,9 +358,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridTreeControl ParentTreeControl { get; }
         public GridModel Model { get; } = new GridModel();
         public GridTreeNodes Nodes { get; } = new GridTreeNodes();
-        public GridCurrentCell CurrentCell { get; } = new GridCurrentCell();
-        public MouseControllerDispatcher MouseControllerDispatcher { get; } = new MouseControllerDispatcher();
-        public ScrollAxis ScrollRows { get; } = new ScrollAxis();
         public ScrollAxis ScrollColumns { get; } = new ScrollAxis();
         public List<double> ColumnWidths { get; } = new List<double>();
         public double NodeColumnWidth { get; set; } = 20;
@@ -400,11 +397,6 @@ namespace Syncfusion.Windows.Controls.Grid
             return PointToCellRowColumnIndex(e.GetPosition(this));
         }
 
-        public RowColumnIndex PointToCellRowColumnIndexOutsideCells(Point point, bool allowOutsideLines)
-        {
-            return RowColumnIndex.Empty;
-        }
-
         public GridStyleInfo GetRenderStyleInfo(RowColumnIndex index)
         {
             return Model[index.RowIndex, index.ColumnIndex];
@@ -427,11 +419,6 @@ namespace Syncfusion.Windows.Controls.Grid
 
         public void ReloadNodes()
         {
-        }
-
-        public void InvalidateCells()
-        {
-            InvalidateVisual();
         }
 
         public void LineUp()

@@ -13,15 +13,13 @@ namespace Syncfusion.Windows.Tools.Controls
 
     public class WizardPageSelectionChangeEventArgs : RoutedEventArgs
     {
-        public WizardPageSelectionChangeEventArgs(WizardPage oldPage, WizardPage newPage, WizardPageSelectionChangeCause cause)
+        public WizardPageSelectionChangeEventArgs(WizardPage oldPage, WizardPageSelectionChangeCause cause)
         {
             OldPage = oldPage;
-            NewPage = newPage;
             Cause = cause;
         }
 
         public WizardPage OldPage { get; }
-        public WizardPage NewPage { get; }
         public WizardPageSelectionChangeCause Cause { get; }
         public bool Cancel { get; set; }
     }

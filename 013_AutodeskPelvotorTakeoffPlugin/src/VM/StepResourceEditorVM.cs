@@ -200,7 +200,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 if (m_edit_original == null)
                 {
-                    m_edit_original = new DelegateCommand<object>((p) => { EditMasterResource.Execute(p); }, (p) => { return true; });
+                    m_edit_original = new DelegateCommand<object>((p) => { DoEditOriginal(); }, (p) => { return true; });
                 }
                 return m_edit_original;
                     

@@ -1,21 +1,14 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTkConfigManager, for the workbook: the row the engine's
-// comments follow (set when a row is selected from a comment), whether the document's database holds the
-// 2D markup table.
+// comments follow (set when a row is selected from a comment; nothing here reads it back), whether the
+// document's database holds the 2D markup table.
 using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
     public partial class LcTkConfigManager
     {
-        public LcTkConfigTableEnum CurrentCommentTable { get; private set; }
-        public long CurrentCommentRowId { get; private set; } = -1;
-        public int CurrentCommentIndex { get; private set; } = -1;
-
         public void ChangeCurrentCommentEntity(LcTkConfigTableEnum table, long rowId, int index)
         {
-            CurrentCommentTable = table;
-            CurrentCommentRowId = rowId;
-            CurrentCommentIndex = index;
         }
 
         public bool IsMarkupTableExist()

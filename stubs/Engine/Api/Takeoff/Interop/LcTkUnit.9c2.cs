@@ -1,5 +1,5 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTkUnit, the full names of the units of a unit system (the
-// workbook's unit lists).
+// workbook's unit lists): those of each unit group, as GetFullNameUnitStrings gives them for one group.
 using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
@@ -8,21 +8,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
         public static void GetFullNameUnitStrings(LcUConstWCharPtrVector names, TakeoffUnitSystem system)
         {
-            var metric = new[] { TakeoffUnits.Meters, TakeoffUnits.SquareMeters, TakeoffUnits.CubicMeters, TakeoffUnits.Kilograms };
-            var imperial = new[] { TakeoffUnits.Feet, TakeoffUnits.SquareFeet, TakeoffUnits.CubicFeet, TakeoffUnits.Pounds };
-            if (system != TakeoffUnitSystem.Imperial)
-                foreach (TakeoffUnits unit in metric)
-                    AddFullName(names, unit);
-            if (system != TakeoffUnitSystem.Metric)
-                foreach (TakeoffUnits unit in imperial)
-                    AddFullName(names, unit);
-        }
-
-        private static void AddFullName(LcUConstWCharPtrVector names, TakeoffUnits unit)
-        {
-            string name;
-            if (GetFullNameByUnit(unit, out name))
-                names.PushBack(name);
+            foreach (TakeoffUnitGroup group in new[] { TakeoffUnitGroup.Length, TakeoffUnitGroup.Area, TakeoffUnitGroup.Volume, TakeoffUnitGroup.Mass })
+                GetFullNameUnitStrings(names, system, group, system == TakeoffUnitSystem.eUs_All);
         }
     }
 }
