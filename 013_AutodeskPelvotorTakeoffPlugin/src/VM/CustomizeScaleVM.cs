@@ -1,3 +1,4 @@
+// Written from its callers (CustomizeScaleDockPanePlugin): no file held it.
 using Autodesk.Pelvotor.Gui.Common.VM;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM

@@ -1,3 +1,4 @@
+// Written from its callers (ResourceCatalogDockPanePlugin, ItemCatalogDockPanePlugin): no file held it.
 using Autodesk.Pelvotor.Gui.Common.VM;
 using Autodesk.Pelvotor.TakeoffPlugin.Utils;
 using Microsoft.Practices.Prism.Commands;

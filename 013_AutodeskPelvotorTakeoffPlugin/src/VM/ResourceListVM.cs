@@ -1,3 +1,4 @@
+// Written from its callers (ResourceListWindow, CatalogTreeVM): no file held it.
 using System.Data;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.VM
