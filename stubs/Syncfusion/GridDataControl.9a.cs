@@ -21,14 +21,6 @@ using Syncfusion.Windows.Controls.Cells;
 using Syncfusion.Windows.Controls.Scroll;
 using Syncfusion.Windows.Data;
 
-namespace Syncfusion.Linq
-{
-    // The 013 views import this namespace but take no type from it.
-    internal static class NamespaceHelper
-    {
-    }
-}
-
 namespace Syncfusion.Windows.Data
 {
     public class GridDataRecord

@@ -12,3 +12,4 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.TakeoffDatabase { }
 namespace Autodesk.Pelvotor.TakeoffPlugin.ViewModels { }
 namespace Autodesk.Pelvotor.TakeoffPlugin.Configuration { }
 namespace Autodesk.Pelvotor.TakeoffPlugin.Queries { }
+namespace LcUIAddonLib { }
