@@ -21,14 +21,6 @@ using Syncfusion.Windows.Controls.Cells;
 using Syncfusion.Windows.Controls.Scroll;
 using Syncfusion.Windows.Data;
 
-namespace Syncfusion.Linq
-{
-    // The 013 views import this namespace but take no type from it.
-    internal static class NamespaceHelper
-    {
-    }
-}
-
 namespace Syncfusion.Windows.Data
 {
     public class GridDataRecord
@@ -68,7 +60,6 @@ namespace Syncfusion.Windows.Controls.Grid
     public enum ContextMenuOptions
     {
         None,
-        Default,
         SystemContextMenu
     }
 
@@ -303,11 +294,6 @@ namespace Syncfusion.Windows.Controls.Grid
         public GridDataColumnWidths ColumnWidths { get; }
         public GridDataCollectionView View { get; } = new GridDataCollectionView();
         public GridStyleInfo HeaderStyle { get; } = new GridStyleInfo();
-
-        public GridRangeInfoList SelectedRanges
-        {
-            get { return Selections; }
-        }
 
         public RowColumnIndex CurrentCellState
         {
