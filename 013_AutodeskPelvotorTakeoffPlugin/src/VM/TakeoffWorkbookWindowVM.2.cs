@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (Autodesk.Pelvotor.Api.Application.MainDocument != null && 
                 Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView != null)
             {
-                if (Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetType == SheetType.Sheet2D)
+                if (Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetType == SheetType.Takeoff2D)
                 {
                     // will resume last mode here.
                     if (HasSetUp && m_last_sheet_markup_tool_mode != MarkupToolMode.None)
