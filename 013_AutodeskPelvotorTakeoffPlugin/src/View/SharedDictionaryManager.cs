@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             {
                 if(m_spc_dictionary == null)
                 {
-                    m_spc_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor.Takeoff.Plugin;component/View/VMTemplatesDictionary.xaml");
+                    m_spc_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/src/view/vmtemplatesdictionary.xaml");
                 }
                 return m_spc_dictionary;
             }
