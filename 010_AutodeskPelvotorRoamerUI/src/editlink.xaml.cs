@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
                 return;
             }
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Pelvotor.Roamer.UI;component/links/editlink.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/Pelvotor;component/010/src/editlink.xaml", System.UriKind.Relative);
 
             #line 1 "..\..\links\editlink.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);
