@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 			get
 			{
 				if (m_spc_dictionary == null)
-					m_spc_dictionary = ResourceDictionaryHelper.LoadDictionary("/pelvotor.gui.common;component/WPF/Resource Dictionaries/StandardPopupContainerDictionary.xaml");
+					m_spc_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/wpf/resource%20dictionaries/standardpopupcontainerdictionary.xaml");
 				return m_spc_dictionary;
 			}
 		}
@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 			get
 			{
 				if (m_column_chooser_dictionary == null)
-					m_column_chooser_dictionary = ResourceDictionaryHelper.LoadDictionary("/pelvotor.gui.common;component/ColumnChooser/ColumnChooserDictionary.xaml");
+					m_column_chooser_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/columnchooser/columnchooserdictionary.xaml");
 				return m_column_chooser_dictionary;
 			}
 		}
@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 			get
 			{
 				if (m_login_dialog_dictionary == null)
-					m_login_dialog_dictionary = ResourceDictionaryHelper.LoadDictionary("/pelvotor.gui.common;component/LoginDialog/LoginDialogDictionary.xaml");
+					m_login_dialog_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/logindialog/logindialogdictionary.xaml");
 				return m_login_dialog_dictionary;
 			}
 		}
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 			get
 			{
 				if (m_saved_item_tree_dictionary == null)
-					m_saved_item_tree_dictionary = ResourceDictionaryHelper.LoadDictionary("/pelvotor.gui.common;component/WPF/Resource Dictionaries/SavedItemTreeDictionary.xaml");
+					m_saved_item_tree_dictionary = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/wpf/resource%20dictionaries/saveditemtreedictionary.xaml");
 				return m_saved_item_tree_dictionary;
 			}
 		}

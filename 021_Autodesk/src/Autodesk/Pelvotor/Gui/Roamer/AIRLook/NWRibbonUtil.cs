@@ -622,7 +622,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
          // dictionaries into the application resources.
          if (m_is_resource_merged == true) { return; }
 
-         ResourceDictionary mainDict = ResourceDictionaryHelper.LoadDictionary("/pelvotor.gui.roamer;component/Themes/NWCustomRibbonItems.xaml");
+         ResourceDictionary mainDict = ResourceDictionaryHelper.LoadDictionary("/Pelvotor;component/themes/nwcustomribbonitems.xaml");
 
          //
          // Check if I need translations for tooltips for ribbon items
