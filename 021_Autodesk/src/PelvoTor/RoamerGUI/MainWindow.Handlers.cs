@@ -83,6 +83,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateWpfScreens()
         {
+            // The program's WPF application (its theme and settings) and the shared resources its views read.
+            if (System.Windows.Application.Current == null)
+                new Autodesk.Pelvotor.Gui.Common.View.WPFApp();
+            Autodesk.Pelvotor.Gui.Common.WPFResources.MergeCommonResources();
+            Autodesk.Pelvotor.Gui.Roamer.AIRLook.NWRibbonUtil.MergeAIRLookResources();
             MeasurePanelHolder.Instance.CreateDockWindow(this);
             CivilAlignmentPanelHolder.Instance.CreateDockWindow(this);
             SectionPlaneSettingsDockWindow.Instance.CreateDockWindow(this);
