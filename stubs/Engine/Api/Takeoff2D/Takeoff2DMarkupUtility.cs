@@ -109,8 +109,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public static void ResetToolBackToPelvotorSelect()
         {
-            if (Application.MainDocument != null)
-                Application.MainDocument.Tool.Value = Tool.Select;
+            ResetToolBackToPelvotorSelect(Application.MainDocument);
         }
 
         public static void ZoomInCurViewOnBoundingBox(global::LcOaViewer viewer, Point2D minPoint, Point2D maxPoint, double factor, bool animate) { }
