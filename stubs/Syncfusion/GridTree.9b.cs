@@ -137,11 +137,7 @@ namespace Syncfusion.Windows.Controls.Grid
 
             private object Value(object item)
             {
-                object value = null;
-                if (item is DataRowView row)
-                    value = row.Row.Table.Columns.Contains(m_name) ? row[m_name] : null;
-                else if (item != null && !string.IsNullOrEmpty(m_name))
-                    value = item.GetType().GetProperty(m_name)?.GetValue(item);
+                object value = GridDataTable.ReadValue(item, m_name);
                 return value is DBNull ? null : value;
             }
         }
