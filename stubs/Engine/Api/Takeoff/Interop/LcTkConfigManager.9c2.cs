@@ -1,7 +1,6 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTkConfigManager, for the workbook: the row the engine's
 // comments follow (set when a row is selected from a comment; nothing here reads it back), whether the
 // document's database holds the 2D markup table.
-using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
@@ -13,8 +12,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public bool IsMarkupTableExist()
         {
-            var takeoff = DocumentTakeoff.TakeoffInstance(Application.MainDocument);
-            if (takeoff == null || takeoff.Database == null || takeoff.Database.Value == null)
+            var takeoff = DocTakeoff;
+            if (takeoff.Database == null || takeoff.Database.Value == null)
                 return false;
             using (var cmd = takeoff.Database.Value.CreateCommand())
             {

@@ -5,7 +5,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
         public Autodesk.Pelvotor.Api.Takeoff.SheetIdTable GetSheetId()
         {
-            return Autodesk.Pelvotor.Api.Takeoff.DocumentExtensions.GetTakeoff(Application.MainDocument).SheetIds;
+            return DocTakeoff.SheetIds;
         }
     }
 }
