@@ -623,7 +623,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             if (mode == MarkupToolMode.None && document != null && document.Tool.Value == Tool.CustomToolPlugin
                 && document.Tool.CustomToolPluginId == "Takeoff2DTool.Pelvotor")
             {
-                Takeoff2DMarkupUtility.ResetToolBackToPelvotorSelect();
+                Takeoff2DMarkupUtility.ResetToolBackToPelvotorSelect(document);
             }
             OnMarkupToolChanged();
         }
