@@ -62,7 +62,6 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         }
 
         private ModelItemCollection m_hidden_model_items_by_invert = new ModelItemCollection();
-        private string m_status_bar_text = null;
 
         #region Set-up
 
@@ -766,16 +765,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             args.IsEnable = IsMarkupToolEnabled && args.Tool != null;
         }
 
+        /// <summary> The workbook's view has no status bar: the markup tools' status text is shown nowhere. */
         private void OnTakeoff2DMarkupAddTextToStatusBarEvent(object sender, Takeoff2DMarkupAddTextToStatusBarEventArgs args)
         {
-            m_status_bar_text = args.Text;
-            OnPropertyChanged(PropertyUtils.GetName(() => StatusBarText));
-        }
-
-        /// <summary> The status text the markup tools give (shown in the workbook's status bar). */
-        public string StatusBarText
-        {
-            get { return m_status_bar_text; }
         }
 
         private void OnNavigationTreeVMSelectedRowsChangedEvent(object sender, TakeoffSelectionChangeEventArgs args)
