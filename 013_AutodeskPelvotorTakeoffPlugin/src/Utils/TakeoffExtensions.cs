@@ -1,6 +1,5 @@
 // The takeoff code's extension forms of TakeoffUtilities' look-ups and of the table selection's first id
 // (called as extensions on row ids and selections; no file held them).
-using System.Linq;
 using Autodesk.Pelvotor.Api.Takeoff;
 
 namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
@@ -17,10 +16,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             return TakeoffUtilities.GetItemIDbyStepResourceID(stepResourceID);
         }
 
-        /// <summary>The first row id of the selection; -1 when it is empty.</summary>
         public static long GetFirstIDInTakeoffTableSelection(this TakeoffTableSelection selection)
         {
-            return selection.Count > 0 ? selection.First() : -1;
+            return TakeoffUtilities.GetFirstIDInTakeoffTableSelection(selection);
         }
     }
 }
