@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
                     if (Rule != null
                      && Rule.SomeParamsAreSet
                      && m_selected.HasSomeChangedParameters()
-                     && NWMessageBox.Show(global::Pelvotor.Roamer.UI.Properties.UIStrings.RuleSwitchQuestion, global::Pelvotor.Roamer.UI.Properties.UIStrings.RuleSwitchTitle, DialogButtons.YesNo, NWMessageBox.Icon.Question) != NWDialogResult.Yes)
+                     && NWMessageBox.Show(UIStrings.RuleSwitchQuestion, UIStrings.RuleSwitchTitle, DialogButtons.YesNo, NWMessageBox.Icon.Question) != NWDialogResult.Yes)
                     {
                         RuleInfo old_value = m_selected;
                         Rule old_rule = m_selected.Rule; // re-activate with the unmodified rule
