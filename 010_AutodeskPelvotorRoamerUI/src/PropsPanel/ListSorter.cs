@@ -32,19 +32,5 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
     typeof(String),
     typeof(ListSorter),
     new FrameworkPropertyMetadata((PropertyChangedCallback)null));
-
-    public static Autodesk.Pelvotor.Gui.Common.View.ListSortingUtility GetState(DependencyObject obj)
-    {
-      return (Autodesk.Pelvotor.Gui.Common.View.ListSortingUtility)obj.GetValue(StateProperty);
-    }
-
-    public static void SetState(DependencyObject obj, Autodesk.Pelvotor.Gui.Common.View.ListSortingUtility value)
-    {
-      obj.SetValue(StateProperty, value);
-    }
-
-    public static readonly DependencyProperty StateProperty =
-    DependencyProperty.RegisterAttached("State", typeof(Autodesk.Pelvotor.Gui.Common.View.ListSortingUtility), typeof(ListSorter),
-    new FrameworkPropertyMetadata((PropertyChangedCallback)null));
   }
 }

@@ -108,13 +108,13 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 			};
 
 			//Hook into the list sorting tool, since when the columns widths are being set/updated are dependant on those settings.
-			var dpDescriptor = DependencyPropertyDescriptor.FromProperty(ListSorter.StateProperty, this.GetType());
+			var dpDescriptor = DependencyPropertyDescriptor.FromProperty(Gui.Common.View.ListSorter.StateProperty, this.GetType());
 
 			// Whenever the ListSorter state changes, it replaces the sorting utility, including
 			// one created by Grouping, and rebinds the list.
 			dpDescriptor.AddValueChanged(this, (s, e) =>
 			{
-				m_list_sorting_utility = ListSorter.GetState(this);
+				m_list_sorting_utility = Gui.Common.View.ListSorter.GetState(this);
 
 				OnPropertiesChanged();
 			});
