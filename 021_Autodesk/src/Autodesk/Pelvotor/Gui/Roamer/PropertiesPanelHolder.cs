@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public IDockWindow CreateDockWindow(MainWindow mainWin)
         {
             m_win = mainWin;
-            m_dockWindow = mainWin.CreateDockWindow(this, UIStrings.PropertiesTitle, WindowType.Properties.ToString(), Id, false, true);
+            m_dockWindow = mainWin.CreateDockWindow(this, Autodesk.Pelvotor.Roamer.UI.UIStrings.PropertiesTitle, WindowType.Properties.ToString(), Id, false, true);
 
             // The favourites panel is created alongside this one, so calling this twice also
             // creates its dock window twice.

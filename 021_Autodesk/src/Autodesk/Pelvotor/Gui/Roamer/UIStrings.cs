@@ -97,10 +97,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     public static string NWIAFindAddin => ResolveString();
     public static string NWIAOpenProductPage => ResolveString();
     public static string NWIALearnMore => ResolveString();
-    public static string PropertiesTitle => ResolveString();
     public static string PropertyFavouritesTitle => ResolveString();
-    public static string PropsPanelUserDataTab => ResolveString();
-    public static string PropsPanelRenameUserDataTab => ResolveString();
 
     /// <summary>
     /// CallerMemberName supplies the calling property's name, so properties must call this with no

@@ -158,7 +158,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 		void AddUserDataTab( object sender, RoutedEventArgs e )
 		{
 			var new_cat = new LcOaPropOverrideCategory();
-			new_cat.SetUserName( UIStrings.PropsPanelUserDataTab );
+			new_cat.SetUserName( Autodesk.Pelvotor.Roamer.UI.UIStrings.PropsPanelUserDataTab );
 
 			// The document state is written first and then the current item is reloaded so that
 			// the new tab appears in Categories.
@@ -187,7 +187,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 		{
 			var inputBox = new EditTextDialog();
 			inputBox.Text = m_props.EditableCategory.Name;
-			inputBox.Title = UIStrings.PropsPanelRenameUserDataTab;
+			inputBox.Title = Autodesk.Pelvotor.Roamer.UI.UIStrings.PropsPanelRenameUserDataTab;
 
 			var nameOk = inputBox.ShowDialog();
 
