@@ -49,7 +49,7 @@ using System.Collections.Generic;
       for (int i = 0; i != (int)eButtons.BUTTON_KEYFRAME; ++i) {
         eButtons b = (eButtons)i;
         LogCommandButton lb = Button(b);
-        // Relies on EditModeNames being indexed in the same order as eButtons up to eEND.
+        // Relies on EditModeNames being indexed in the same order as eButtons up to BUTTON_KEYFRAME.
         lb.SetCommand("pelvotor.animator.plugin.Animator_" + EditState.EditModeNames[i] + "Mode");
       }
       Button(eButtons.BUTTON_KEYFRAME).SetCommand(AnimatorPane.CommandPrefix + "Animator_TakeKeyframe");
