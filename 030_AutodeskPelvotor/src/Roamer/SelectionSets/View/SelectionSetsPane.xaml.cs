@@ -334,8 +334,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
                 if (tree_element is not null)
                 {
                     var vm = (SelectionSetsPaneVM)m_tree.DataContext;
-                    vm.SelectedItems.Clear();
-                    foreach (var cached in m_cached_selection) vm.SelectedItems.Add(cached);
+                    SelectCachedSelection(vm);
                     // Clearing the cache lets the next material drag take a fresh snapshot.
                     m_cached_selection = null;
                 }
@@ -408,8 +407,7 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
             {
                 if (m_cached_selection.Contains(item))
                 {
-                    pane_vm.SelectedItems.Clear();
-                    foreach (var cached in m_cached_selection) pane_vm.SelectedItems.Add(cached);
+                    SelectCachedSelection(pane_vm);
                 }
                 else
                 {
@@ -449,10 +447,16 @@ namespace Autodesk.Pelvotor.Roamer.SelectionSets.View
         {
             if (m_cached_selection is not null)
             {
-                m_vm.SelectedItems.Clear();
-                foreach (var cached in m_cached_selection) m_vm.SelectedItems.Add(cached);
+                SelectCachedSelection(m_vm);
                 m_cached_selection = null;
             }
+        }
+
+        /// <summary>The selection snapshot taken when the drag began becomes the pane's selection again.</summary>
+        private void SelectCachedSelection(SelectionSetsPaneVM vm)
+        {
+            vm.SelectedItems.Clear();
+            foreach (var cached in m_cached_selection) vm.SelectedItems.Add(cached);
         }
 
         /// <summary>
