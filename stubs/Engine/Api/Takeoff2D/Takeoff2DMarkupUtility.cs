@@ -107,11 +107,6 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public static void SetFocusOnViewerWindow() { }
 
-        public static void ResetToolBackToPelvotorSelect()
-        {
-            ResetToolBackToPelvotorSelect(Application.MainDocument);
-        }
-
         public static void ZoomInCurViewOnBoundingBox(global::LcOaViewer viewer, Point2D minPoint, Point2D maxPoint, double factor, bool animate) { }
 
         public static void FocusOnBoundingBox(global::LcOaViewer viewer, Point2D minPoint, Point2D maxPoint) { }
