@@ -130,13 +130,16 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// event plug-ins of the plug-in manager, and the host's add-ins and command handlers (a
         /// command each) and dock panes (a dock window each). They are let go when the window closes.
         /// </summary>
+        // The document's auto-recover control, made with the window's event plug-ins.
+        private AutoRecover.AutoRecoverControlImpl m_auto_recover;
+
         private void ActivateEventPlugins()
         {
             Autodesk.Pelvotor.Api.Application.OnGuiCreated();
             IdleMonitor.Initialize(this);
 
             // The document's backups: saved on the auto-recover timer, offered again at the next start.
-            var autoRecover = new AutoRecover.AutoRecoverControlImpl(Autodesk.Pelvotor.Api.Application.MainDocument.State, this);
+            var autoRecover = m_auto_recover = new AutoRecover.AutoRecoverControlImpl(Autodesk.Pelvotor.Api.Application.MainDocument.State, this);
             EventHandler onIdle = (sender, e) => autoRecover.OnIdle();
             System.Windows.Forms.Application.Idle += onIdle;
 
