@@ -1,18 +1,12 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.InfoPropertyCategory, a category of a sheet's information
-// properties (its size, author …), with its properties.
+// properties (its size, author …), with its properties (as a PropertyCategory).
 namespace Autodesk.Pelvotor.Api
 {
-    public class InfoPropertyCategory
+    public class InfoPropertyCategory : PropertyCategory
     {
         public InfoPropertyCategory(string name, string displayName)
+            : base(name, displayName)
         {
-            CombinedName = new NamedConstant(name, displayName);
-            Properties = new DataPropertyCollection();
         }
-
-        public NamedConstant CombinedName { get; private set; }
-        public string Name { get { return CombinedName.Name; } }
-        public string DisplayName { get { return CombinedName.DisplayName; } }
-        public DataPropertyCollection Properties { get; private set; }
     }
 }
