@@ -55,10 +55,9 @@ namespace Autodesk.Pelvotor.Api
         /// <summary>Makes the sheet current and selects its items that match the item; false when there is no such sheet.</summary>
         public bool ShowMatchingItemInSheet(string sheetId, ModelItem item)
         {
-            int index = DocumentInfo.IndexOfSheetId(sheetId);
-            if (index < 0)
+            SheetInfo sheet = DocumentInfo.FindSheet(sheetId);
+            if (sheet == null)
                 return false;
-            var sheet = (SheetInfo)DocumentInfo.Children[index];
             TrySetActiveSheet(sheetId);
             CurrentSelection.CopyFrom(System.Linq.Enumerable.ToList(sheet.MatchingItems(this, item)));
             return true;
