@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api
         internal IEnumerable<ModelItem> MatchingItems(Document document, ModelItem item)
         {
             int index = document.DocumentInfo.IndexOfSheetId(Id);
-            Model model = index >= 0 ? document.Models.ElementAt(index) : null;
+            Model model = index >= 0 ? Model : null;
             if (model == null || model.RootItem == null || item == null)
                 return Enumerable.Empty<ModelItem>();
             return model.RootItem.DescendantsAndSelf.Where(i => i.DisplayName == item.DisplayName && i.ClassDisplayName == item.ClassDisplayName);
