@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api
 
         public ModelItemCollection FindAll(Document document, bool ignoreHidden)
         {
-            return FindAll(document);
+            return new ModelItemCollection(Find(document, ignoreHidden));
         }
 
         public Search CreateCopy()
