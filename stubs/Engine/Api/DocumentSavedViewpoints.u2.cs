@@ -88,15 +88,7 @@ namespace Autodesk.Pelvotor.Api
 
         public SavedItem ResolveGuid(Guid guid)
         {
-            return guid == Guid.Empty ? null : Find(RootItem, guid);
-        }
-
-        private static SavedItem Find(SavedItem item, Guid guid)
-        {
-            if (item.Guid == guid)
-                return item;
-            var group = item as GroupItem;
-            return group == null ? null : group.Children.Select(c => Find(c, guid)).FirstOrDefault(i => i != null);
+            return guid == Guid.Empty ? null : SavedItem.FindByGuid(RootItem, guid);
         }
 
         /// <summary>The item's index under each group from the root down; null for an item not in the tree.</summary>

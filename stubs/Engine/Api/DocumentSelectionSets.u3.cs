@@ -97,16 +97,9 @@ namespace Autodesk.Pelvotor.Api
 
         public SavedItem ResolveGuid(Guid guid)
         {
-            return Find(RootItem, guid);
-        }
-
-        private static SavedItem Find(GroupItem group, Guid guid)
-        {
-            foreach (SavedItem child in group.Children)
+            foreach (SavedItem child in RootItem.Children)
             {
-                if (child.Guid == guid)
-                    return child;
-                SavedItem found = child is GroupItem g ? Find(g, guid) : null;
+                SavedItem found = SavedItem.FindByGuid(child, guid);
                 if (found != null)
                     return found;
             }

@@ -48,6 +48,15 @@ namespace Autodesk.Pelvotor.Api
                     child.NewGuids();
         }
 
+        /// <summary>The item or the first item under it (a group's, depth first) that has the guid; null if none has.</summary>
+        internal static SavedItem FindByGuid(SavedItem item, Guid guid)
+        {
+            if (item.Guid == guid)
+                return item;
+            var group = item as GroupItem;
+            return group == null ? null : group.Children.Select(c => FindByGuid(c, guid)).FirstOrDefault(i => i != null);
+        }
+
         /// <summary>Renames this item, if another child of the group has its name, to "Name 1", "Name 2" ….</summary>
         public void MakeDisplayNameUnique(GroupItem group)
         {

@@ -37,15 +37,7 @@ namespace Autodesk.Pelvotor.Api.Clash
 
         public SavedItem ResolveGuid(Guid guid)
         {
-            return Find(Value, guid);
-        }
-
-        private static SavedItem Find(SavedItem item, Guid guid)
-        {
-            if (item.Guid == guid)
-                return item;
-            var group = item as GroupItem;
-            return group == null ? null : group.Children.Select(c => Find(c, guid)).FirstOrDefault(i => i != null);
+            return SavedItem.FindByGuid(Value, guid);
         }
 
         public void TestsAddCopy(ClashTest test) { TestsAddCopy(Value, test); }
