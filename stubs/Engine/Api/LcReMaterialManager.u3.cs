@@ -1,11 +1,9 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcReMaterialManager (partial): the clipboard format of a
-// material dragged from the material browser, and the last material data dropped (kept, read back).
+// material dragged from the material browser, and material data dropped (the stand-in has no materials: taken and dropped).
 namespace Autodesk.Pelvotor.Api.Interop
 {
     public partial class LcReMaterialManager
     {
-        public string LastDropData { get; private set; }
-
         public string GetDragFormat()
         {
             return "Pelvotor.Material";
@@ -13,7 +11,6 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public void DropReceiveData(string data)
         {
-            LastDropData = data;
         }
     }
 }
