@@ -11,6 +11,12 @@ namespace Autodesk.Pelvotor.Api
         /// <summary>False when the document has no file to export.</summary>
         public bool TryExportToNwd(string fileName, NwdExportOptions options)
         {
+            return CopyFileTo(fileName);
+        }
+
+        // The document's file copied to the file name (unless it names the same file); false when the document has no file.
+        private bool CopyFileTo(string fileName)
+        {
             if (string.IsNullOrEmpty(m_file_name) || !File.Exists(m_file_name))
                 return false;
             if (string.Compare(Path.GetFullPath(m_file_name), Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase) != 0)

@@ -110,11 +110,7 @@ namespace Autodesk.Pelvotor.Api
         /// <summary>Saves the document as fileName, which becomes its file.</summary>
         public void SaveFile(string fileName, DocumentFileVersion version)
         {
-            if (!string.IsNullOrEmpty(m_file_name) && File.Exists(m_file_name)
-                && string.Compare(Path.GetFullPath(m_file_name), Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase) != 0)
-            {
-                File.Copy(m_file_name, fileName, true);
-            }
+            CopyFileTo(fileName);
             m_file_name = fileName;
             OnFileNameChanged();
             IsModified = false;
