@@ -36,10 +36,9 @@ namespace Autodesk.Pelvotor.Api
         public bool Remove(SavedItem item)
         {
             var sheet = item as SheetInfo;
-            int index = sheet == null ? -1 : IndexOfSheetId(sheet.Id);
-            if (index < 0)
+            sheet = sheet == null ? null : FindSheet(sheet.Id);
+            if (sheet == null)
                 return false;
-            sheet = FindSheet(sheet.Id);
             // The sheet goes with its model (the document tells Remove, Document.v2.cs).
             return m_document.Models.Remove(sheet.Model);
         }
