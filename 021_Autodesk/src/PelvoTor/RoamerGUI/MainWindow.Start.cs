@@ -20,7 +20,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
 
         /// <summary>
-        /// What the program does before its main window: the dialog font (DisplaySettings), the network gates the GUI asks
+        /// What the program does before its main window: the dialog font (DisplaySettings), the GUI
+        /// library's controls (ControlInit), the network gates the GUI asks
         /// (DarkSkyUI) set to the engine's (DarkSky), the program's [Plugin] classes registered
         /// with the plug-in host, and the older plug-in factories ([RoamerPluginFactory]) of the
         /// plug-in files loaded by the plug-in manager.
@@ -28,6 +29,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public static void StartUp()
         {
             DisplaySettings.Initialise();
+            // The GUI library's control factory: the physical control of each logical one.
+            Autodesk.Pelvotor.Gui.Common.ControlInit.Init();
             DarkSky.Initialize();
             DarkSkyUI.Init(DarkSky.AllowDownloads_Wait, DarkSky.AllowUploads_Wait,
                            DarkSky.AllowDownloads_NoWait, DarkSky.AllowUploads_NoWait);

@@ -19,6 +19,7 @@ using Autodesk.Pelvotor.Gui.Roamer.AIRLook;
 using System.IO.IsolatedStorage;
 using System.Xml.Serialization;
 using System.Windows.Media;
+using System.Runtime.CompilerServices;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
@@ -171,6 +172,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_SELECTION_SETS_OnExecute(ToggleCommand command)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_SELECTION_SETS_OnExecuteWpf(command);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_SELECTION_SETS_OnExecuteWpf(ToggleCommand command)
+    {
       // A toggling command flips the panel; a non-toggling one always shows the panel and brings
       // it to the front.
       if(command.Toggles)
@@ -187,6 +195,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     }
 
     public void RoamerGUI_SELECTION_SETS_CanExecute(ToggleCommand command)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_SELECTION_SETS_CanExecuteWpf(command);
+      else
+        command.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_SELECTION_SETS_CanExecuteWpf(ToggleCommand command)
     {
       // Keeps the checked state in step with the panel, which can also be closed from the panel
       // itself.
@@ -224,6 +241,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_OM_FIND_ITEM_OnExecute(ToggleCommand command)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_FIND_ITEM_OnExecuteWpf(command);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_FIND_ITEM_OnExecuteWpf(ToggleCommand command)
+    {
       // Unlike the other panels, Find Items always toggles, whatever command.Toggles says.
       FindItemsPanelHolder.Instance.Enabled = !FindItemsPanelHolder.Instance.Enabled;
       command.On = FindItemsPanelHolder.Instance.Enabled;
@@ -231,12 +255,28 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_OM_FIND_ITEM_CanExecute(ToggleCommand command)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_FIND_ITEM_CanExecuteWpf(command);
+      else
+        command.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_FIND_ITEM_CanExecuteWpf(ToggleCommand command)
+    {
       command.On = FindItemsPanelHolder.Instance.Enabled;
     }
 
     #region Find Comments Pane
 
     public void RoamerGUI_OM_FIND_BAR_OnExecute(ToggleCommand command)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_FIND_BAR_OnExecuteWpf(command);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_FIND_BAR_OnExecuteWpf(ToggleCommand command)
     {
       if(command.Toggles)
       {
@@ -252,6 +292,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     }
 
     public void RoamerGUI_OM_FIND_BAR_CanExecute(ToggleCommand command)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_FIND_BAR_CanExecuteWpf(command);
+      else
+        command.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_FIND_BAR_CanExecuteWpf(ToggleCommand command)
     {
       command.On = FindCommentsPanelHolder.Instance.Enabled;
     }
@@ -276,6 +325,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     }
 
     public void RoamerGUI_QUICK_FIND_COMMENTS_OnExecute(StringCommand cmd, StringCommandEventArgs e)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_QUICK_FIND_COMMENTS_OnExecuteWpf(cmd, e);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_QUICK_FIND_COMMENTS_OnExecuteWpf(StringCommand cmd, StringCommandEventArgs e)
     {
       // Just pass along the request, and populate the comments sidebar
       // with the results.

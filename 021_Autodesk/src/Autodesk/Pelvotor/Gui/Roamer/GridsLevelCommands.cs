@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.ToolkitWrappers;
@@ -723,6 +724,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private void Grids_Changed(object sender, EventArgs e)
         {
+            if (MainWindow.CanHostWpf)
+                UpdateRibbonGridCombos();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateRibbonGridCombos()
+        {
             if (Autodesk.Pelvotor.Gui.Roamer.AIRLook.NWRibbonControl.Instance != null)
             {
                 if (Autodesk.Pelvotor.Gui.Roamer.AIRLook.NWRibbonControl.Instance.FindItem("RoamerGUI_GRIDS_GRID_SYSTEMS", false) is NWRibbonCombo _grid_systems_combo)
@@ -817,7 +825,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Loading or removing models clears sections, because the stored heights and planes
             // may refer to grids that no longer exist.
             ResetSectioning();
+            if (MainWindow.CanHostWpf)
+                UpdateRibbonGridSystemsCombo();
+        }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateRibbonGridSystemsCombo()
+        {
             if (Autodesk.Pelvotor.Gui.Roamer.AIRLook.NWRibbonControl.Instance != null)
             {
                 if (Autodesk.Pelvotor.Gui.Roamer.AIRLook.NWRibbonControl.Instance.FindItem("RoamerGUI_GRIDS_GRID_SYSTEMS", false) is NWRibbonCombo _grid_systems_combo)

@@ -3,6 +3,7 @@ using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Gui.Command;
 using Autodesk.Pelvotor.Gui.Interface;
 using Autodesk.Pelvotor.Roamer.Interop;
+using System.Runtime.CompilerServices;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
 {
@@ -22,11 +23,27 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// </summary>
     public void RoamerGUI_MEASURE_PANEL_OnExecute(ToggleCommand command)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_MEASURE_PANEL_OnExecuteWpf(command);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_MEASURE_PANEL_OnExecuteWpf(ToggleCommand command)
+    {
       bool enabled = MeasurePanelHolder.Instance.Enabled;
       MeasurePanelHolder.Instance.Enabled = !enabled;
     }
 
     public void RoamerGUI_MEASURE_PANEL_CanExecute(ToggleCommand command)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_MEASURE_PANEL_CanExecuteWpf(command);
+      else
+        command.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_MEASURE_PANEL_CanExecuteWpf(ToggleCommand command)
     {
       command.Enabled = true;
       command.On = MeasurePanelHolder.Instance.Enabled;
@@ -34,11 +51,27 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_SAVEDMEASURES_PANEL_OnExecute(ToggleCommand command)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_SAVEDMEASURES_PANEL_OnExecuteWpf(command);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_SAVEDMEASURES_PANEL_OnExecuteWpf(ToggleCommand command)
+    {
       bool enabled = MeasurePanelItemsHolder.Instance.Enabled;
       MeasurePanelItemsHolder.Instance.Enabled = !enabled;
     }
 
     public void RoamerGUI_SAVEDMEASURES_PANEL_CanExecute(ToggleCommand command)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_SAVEDMEASURES_PANEL_CanExecuteWpf(command);
+      else
+        command.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_SAVEDMEASURES_PANEL_CanExecuteWpf(ToggleCommand command)
     {
       command.Enabled = true;
       command.On = MeasurePanelItemsHolder.Instance.Enabled;

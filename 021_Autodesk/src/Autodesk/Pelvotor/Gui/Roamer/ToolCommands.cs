@@ -8,6 +8,7 @@ using System;
 using System.Windows.Controls;
 using Autodesk.Pelvotor.Gui.Common;
 using System.Windows.Input;
+using System.Runtime.CompilerServices;
 using Autodesk.Pelvotor.OdViewDll;
 using Autodesk.Pelvotor.Roamer.UI;
 using Pelvotor.Options.UI;
@@ -35,6 +36,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public void RoamerGUI_OM_SECTION_PLANES_DIALOG_OnExecute(ToggleCommand cmd)
     {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_SECTION_PLANES_DIALOG_OnExecuteWpf(cmd);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_SECTION_PLANES_DIALOG_OnExecuteWpf(ToggleCommand cmd)
+    {
       // The dock window may not exist yet; toggling does nothing until it does.
       if ( SectionPlaneSettingsDockWindow.Instance.DockWindow != null )
       {
@@ -44,6 +52,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     }
 
     public void RoamerGUI_OM_SECTION_PLANES_DIALOG_CanExecute(ToggleCommand cmd)
+    {
+      if (MainWindow.CanHostWpf)
+        RoamerGUI_OM_SECTION_PLANES_DIALOG_CanExecuteWpf(cmd);
+      else
+        cmd.Enabled = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RoamerGUI_OM_SECTION_PLANES_DIALOG_CanExecuteWpf(ToggleCommand cmd)
     {
       // Without a dock window the command stays disabled and unchecked, so the toggle never shows
       // an on state it cannot back.

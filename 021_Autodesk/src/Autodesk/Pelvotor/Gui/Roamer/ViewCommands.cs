@@ -6,6 +6,7 @@ using Autodesk.Pelvotor.Roamer.UI;
 using Autodesk.Pelvotor.Roamer.UI.PropSets;
 using System;
 using System.Windows.Forms;
+using System.Runtime.CompilerServices;
 using Application = Autodesk.Pelvotor.Api.Application;
 
 namespace Autodesk.Pelvotor.Gui.Roamer
@@ -75,12 +76,28 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_OM_VP_ORG_OnExecute( ToggleCommand command )
         {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_OM_VP_ORG_OnExecuteWpf(command);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_OM_VP_ORG_OnExecuteWpf( ToggleCommand command )
+        {
             if (ViewpointsPanelHolder.Instance.DockWindow != null)
                 ViewpointsPanelHolder.Instance.DockWindow.Closed =
                     !ViewpointsPanelHolder.Instance.DockWindow.Closed;
         }
 
         public void RoamerGUI_OM_VP_ORG_CanExecute( ToggleCommand command )
+        {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_OM_VP_ORG_CanExecuteWpf(command);
+            else
+                command.Enabled = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_OM_VP_ORG_CanExecuteWpf( ToggleCommand command )
         {
             if (ViewpointsPanelHolder.Instance.DockWindow != null)
             {
@@ -115,6 +132,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         public void RoamerGUI_ManageSavedViewpoints_OnExecute(ToggleCommand command)
         {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_ManageSavedViewpoints_OnExecuteWpf(command);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_ManageSavedViewpoints_OnExecuteWpf(ToggleCommand command)
+        {
             var sv = ViewpointsPanelHolder.Instance.DockWindow;
             if (sv != null)
             {
@@ -138,6 +162,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         public void RoamerGUI_OM_MESSAGE_BOARD_OnExecute( ToggleCommand command )
         {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_OM_MESSAGE_BOARD_OnExecuteWpf(command);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_OM_MESSAGE_BOARD_OnExecuteWpf( ToggleCommand command )
+        {
             if (command.Toggles)
             {
                 CommentsPanelHolder.Instance.Enabled =
@@ -155,6 +186,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
 
         public void RoamerGUI_OM_MESSAGE_BOARD_CanExecute( ToggleCommand command )
+        {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_OM_MESSAGE_BOARD_CanExecuteWpf(command);
+            else
+                command.Enabled = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_OM_MESSAGE_BOARD_CanExecuteWpf( ToggleCommand command )
         {
             command.On = CommentsPanelHolder.Instance.Enabled;
         }
@@ -195,11 +235,27 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     #region SelectionInspector
         public void RoamerGUI_SelectionInspector_OnExecute( ToggleCommand command )
         {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_SelectionInspector_OnExecuteWpf(command);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_SelectionInspector_OnExecuteWpf( ToggleCommand command )
+        {
             SelectionInspectorPane.Instance.Enabled = !SelectionInspectorPane.Instance.Enabled;
             command.On = SelectionInspectorPane.Instance.Enabled;
         }
 
         public void RoamerGUI_SelectionInspector_CanExecute( ToggleCommand command )
+        {
+            if (MainWindow.CanHostWpf)
+                RoamerGUI_SelectionInspector_CanExecuteWpf(command);
+            else
+                command.Enabled = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RoamerGUI_SelectionInspector_CanExecuteWpf( ToggleCommand command )
         {
             command.On = SelectionInspectorPane.Instance.Enabled;
         }
