@@ -120,6 +120,35 @@ namespace Pelvotor.Tests
             }
         }
 
+        // Opening a model and appending another reach every watcher of the document's models: the
+        // grids' watcher (whose ribbon update runs only where WPF is hosted) no longer throws, so the
+        // saved viewpoints' watcher after it rebuilds its tree combo.
+        [Fact]
+        public void OpeningTwoModelsReachesTheWatchersAfterTheGrids()
+        {
+            string a = Path.GetTempFileName(), b = Path.GetTempFileName();
+            MainWindow.StartUp();
+            var window = new MainWindow();
+            window.Show();
+            Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            try
+            {
+                var combo = (TreeComboCommand)CommandManager.FindCommand("RoamerGUI_Viewpoints_TreeCombo");
+                object before = combo.TreeIterator;
+                Assert.True(document.TryOpenFile(a));
+                Assert.True(document.TryAppendFiles(new[] { b }));
+                Assert.Equal(new[] { a, b }, document.Models.Select(m => m.FileName));
+                Assert.NotSame(before, combo.TreeIterator);
+            }
+            finally
+            {
+                window.Close();
+                document.Clear();
+                File.Delete(a);
+                File.Delete(b);
+            }
+        }
+
         // An add-in of the plug-in host is a command of the main window: running it runs the add-in.
         [Fact]
         public void AddInPluginRunsAsACommandOfTheMainWindow()
