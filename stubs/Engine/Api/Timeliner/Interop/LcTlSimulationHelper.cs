@@ -1,7 +1,7 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTlSimulationHelper, the engine's TimeLiner simulation
-// player. Plain: the engine does not play a simulation here, so its GUI is not active and no task is
-// the playing one; the time and view the caller sets are kept and read back, and the callbacks are told
-// when they change.
+// player. Its GUI is active while a simulate tab has its callbacks registered; the engine does not play
+// a simulation here, so no task is the playing one; the time and view the caller sets are kept and read
+// back, and the callbacks are told when they change.
 using System;
 using Autodesk.Pelvotor.Api.Timeliner;
 
@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public bool IsGUIActive()
         {
-            return false;
+            return m_callbacks != null;
         }
 
         public bool IsActiveTask(TimelinerTask task)
