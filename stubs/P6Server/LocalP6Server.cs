@@ -4,7 +4,7 @@
 // ReadUDFTypes, ReadUDFValues) from the records it is given. A login with the user name and password it
 // was given gets a session cookie; the reads need that cookie (else a SOAP fault), a wrong password gets
 // "false". A read returns the records of its kind that match the filter ("Field=Value" or
-// "Field='Value'"), with all their fields. Compiled into the tests.
+// "Field='Value'"), with all their fields. Compiled into the tests; Program.cs makes it a program.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,6 +58,12 @@ namespace P6Server
                 fields[property.Name] = value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture)
                     : value is bool ? value.ToString().ToLowerInvariant() : Convert.ToString(value, CultureInfo.InvariantCulture);
             }
+            Add(kind, fields);
+        }
+
+        /// <summary>Adds a record of a kind with its fields as text (dates as xsd:dateTime).</summary>
+        public void Add(string kind, Dictionary<string, string> fields)
+        {
             lock (m_records)
                 m_records.Add(new KeyValuePair<string, Dictionary<string, string>>(kind, fields));
         }
