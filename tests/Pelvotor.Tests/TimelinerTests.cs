@@ -7,7 +7,10 @@ using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Timeliner;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Timeliner;
+using Autodesk.Pelvotor.Timeliner.CSVExport;
 using Autodesk.Pelvotor.Timeliner.MSProjectXML;
+using Autodesk.Pelvotor.Timeliner.VM;
+using Autodesk.Pelvotor.Timeliner.VM.Gantt;
 using Xunit;
 using WinForms = System.Windows.Forms;
 
@@ -189,6 +192,71 @@ namespace Pelvotor.Tests
             Assert.Equal(new[] { "0", "1", "11", "12", "2" }, tasks.Select(t => field(t, "UID")));
             Assert.Equal(new[] { "PT16H0M0S", "PT32H0M0S", "PT0H0M0S" }, tasks.Skip(2).Select(t => field(t, "Duration")));
             Assert.Equal("2024-03-04T08:00:00", field(tasks[2], "Start"));
+        }
+    
+        // The TimeLiner pane's simulate tab (always made) registers with the simulation player, so a simulation time
+        // shows each task's progress from its planned dates.
+        [Fact]
+        public void SimulateTabShowsEachTasksProgressAtTheSimulationTime()
+        {
+            var timeliner = Application.MainDocument.GetTimeliner();
+            timeliner.TasksClear();
+            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Dig", PlannedStartDate = new DateTime(2024, 3, 4), PlannedEndDate = new DateTime(2024, 3, 8) });
+            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Pour", PlannedStartDate = new DateTime(2024, 3, 5), PlannedEndDate = new DateTime(2024, 3, 7) });
+            new TimelinerDockPanePlugin();  // the pane (behind its licence) makes the tabs' view model
+            var tabs = new TabsWindowVM();
+            var simulate = tabs.Tabs.OfType<SimulateTabVM>().Single();
+            DateTime before = simulate.SimulationTime;
+            try
+            {
+                simulate.SimulationTime = new DateTime(2024, 3, 6);
+                Assert.Equal(new[] { "50%", "50%" }, simulate.Gantt.Model.Activities.Cast<GanttChartActivity>().Select(a => a.SimulationProgress));
+                simulate.SimulationTime = new DateTime(2024, 3, 5, 12, 0, 0);
+                Assert.Equal(new[] { "37.5%", "25%" }, simulate.Gantt.Model.Activities.Cast<GanttChartActivity>().Select(a => a.SimulationProgress));
+            }
+            finally
+            {
+                simulate.SimulationTime = before;
+                tabs.Dispose();
+                timeliner.TasksClear();
+            }
+        }
+
+        // The CSV export is offered and writes the document's tasks (a header row, then a row a task) in a form the
+        // CSV import reads back: names with commas, ids, dates and costs.
+        [Fact]
+        public void CsvExportWritesTheTasksSoTheCsvImportReadsThemBack()
+        {
+            var timeliner = Application.MainDocument.GetTimeliner();
+            timeliner.TasksClear();
+            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Pour slab, east", SynchronizationId = "A2", PlannedStartDate = new DateTime(2024, 3, 7, 8, 0, 0), PlannedEndDate = new DateTime(2024, 3, 8, 17, 0, 0), MaterialCost = 800.25 });
+            string file = Path.Combine(Path.GetTempPath(), "tlt_" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                Assert.True(new CSVExportPlugin().CanExecute().IsEnabled);
+                // Execute asks for the file through WPF's save dialog (not under Mono), then exports the document's state.
+                Assert.Equal(Autodesk.Pelvotor.Api.Interop.LcOpPluginExportStatus.eExportSucceeded,
+                    Autodesk.Pelvotor.Api.Interop.LcTlCsvExportSWIG.Export((PelvoTor.clr.LcOpState)Application.MainDocument.State, file));
+                var source = new TimelinerDataSource("CSV export")
+                {
+                    ProjectIdentifier = file, CsvUseRow1AsHeader = true, CsvInternalTaskName = "1",
+                    TaskSynchronizationIdField = new TimelinerDataSourceField("2", "Synchronization Id"),
+                    TaskPlannedEndField = new TimelinerDataSourceField("5", "Planned End"),
+                    TaskMaterialCostField = new TimelinerDataSourceField("8", "Material Cost"),
+                };
+                new TimelinerCsvImportProjectDataSourceProvider().ImportTasks(source);
+
+                var task = ImportedRoot("CSV export").Children.Single();
+                Assert.Equal("Pour slab, east", task.DisplayName);
+                Assert.Equal("A2", task.SynchronizationId);
+                Assert.Equal(new DateTime(2024, 3, 8, 17, 0, 0), task.PlannedEndDate);
+                Assert.Equal(800.25, task.MaterialCost);
+            }
+            finally
+            {
+                timeliner.TasksClear();
+                File.Delete(file);
+            }
         }
     }
 }
