@@ -48,5 +48,14 @@ namespace Autodesk.Pelvotor.Clash {
       m_inherited_tooltips_cancelled = true;
     }
     private bool m_inherited_tooltips_cancelled = false;
+
+    // The current clash is viewed while the View button is held down.
+    private void ViewButton_Pressed(object sender, System.Windows.Input.MouseButtonEventArgs e) {
+      ((DisplayOptionsVM)DataContext).ViewIsPressedCommand.Execute(true);
+    }
+
+    private void ViewButton_Released(object sender, System.Windows.Input.MouseButtonEventArgs e) {
+      ((DisplayOptionsVM)DataContext).ViewIsPressedCommand.Execute(false);
+    }
   }
 }

@@ -15,6 +15,18 @@ namespace Autodesk.Pelvotor.Timeliner.View
       NameScope.SetNameScope( m_menu_refresh, NameScope.GetNameScope( this ) );
     }
 
+    // Add offers the data source providers; the one picked makes the new data source.
+    private void Add_Click(object sender, RoutedEventArgs e)
+    {
+      var vm = (DataSourcesTabVM)DataContext;
+      var menu = new ContextMenu { PlacementTarget = (UIElement)sender };
+      foreach (var provider in vm.Providers)
+      {
+        menu.Items.Add(new MenuItem { Header = provider.Name, Command = vm.AddDataSource, CommandParameter = provider.Id });
+      }
+      menu.IsOpen = true;
+    }
+
     private void DataGrid_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
     {
       DependencyObject new_focus = e.NewFocus as DependencyObject;

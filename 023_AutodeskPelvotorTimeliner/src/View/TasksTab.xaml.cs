@@ -17,5 +17,12 @@ namespace Autodesk.Pelvotor.Timeliner.View
       // resolve named elements.
       NameScope.SetNameScope( m_column_sets_menu, NameScope.GetNameScope( this ) );
     }
+
+    // The column sets button shows its menu of column sets; the one checked is shown.
+    private void ColumnSets_Click(object sender, RoutedEventArgs e)
+    {
+      m_column_sets_menu.PlacementTarget = (UIElement)sender;
+      m_column_sets_menu.IsOpen = true;
+    }
   }
 }
