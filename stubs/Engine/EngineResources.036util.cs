@@ -4,6 +4,7 @@
 // `name=value` a line, `#` or `;` starting a comment, as resgen's text format) and found by name.
 // The user directory is the PELVOTOR_USER_DATA_DIR environment variable when set, else the user's
 // application data directory + "Pelvotor"; the install directory is the program's own directory.
+// The engine's own strings are the string files of the Strings section, read before the first look-up.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,11 @@ internal static unsafe class EngineResources
 {
     private static readonly Dictionary<string, string> s_strings = new Dictionary<string, string>();
     private static readonly Dictionary<string, IntPtr> s_chars = new Dictionary<string, IntPtr>();
+
+    static EngineResources()
+    {
+        AddStrings("Strings", null);
+    }
 
     public static string Find(string name)
     {

@@ -3,7 +3,8 @@
 // assembly by reflection, keeps a record per plug-in (id Name.DeveloperId) and loads the event watchers and
 // render plug-ins; the others are created when first asked for. It runs add-ins and the commands of command
 // handlers by id, tells the window that hosts dock panes when a pane is to be shown, hidden or activated,
-// and hands the views' drawing to the render plug-ins.
+// and hands the views' drawing to the render plug-ins. The strings of the plug-ins' [Strings] files are
+// added as they are registered.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,6 +16,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
     public partial class ApplicationPlugins
     {
         private readonly List<PluginRecord> m_records = new List<PluginRecord>();
+        private readonly HashSet<string> m_strings = new HashSet<string>();
 
         internal ApplicationPlugins()
         {
@@ -60,10 +62,20 @@ namespace Autodesk.Pelvotor.Api.Plugins
             }
             RegisterTimelinerComPlugins(types, added);
             foreach (var record in added)
+                AddStrings(record.GetAttribute<StringsAttribute>());
+            foreach (var record in added)
             {
                 if (record is EventWatcherPluginRecord || record is RenderPluginRecord)
                     record.TryLoadPlugin();
             }
+        }
+
+        // A plug-in's string file: [Strings("A.B.name")] names the string file A.B.name in the resource
+        // directories, whose strings the plug-in reads under "A.B." (Plugin.TryGetString); read once.
+        private void AddStrings(StringsAttribute strings)
+        {
+            if (strings != null && m_strings.Add(strings.Name))
+                global::PelvoTor.clr.LcUResource.AddStrings(strings.Name, Plugin.StringsPrefix(strings.Name));
         }
 
         private static bool IsPluginClass(Type type)

@@ -1,6 +1,6 @@
 // Plug-in host stand-in: Autodesk.Pelvotor.Api.Plugins.Plugin, the base of every plug-in the host
-// creates: its identity (from [Plugin] and the record the host gives it), its strings, help and the
-// load/unload notifications.
+// creates: its identity (from [Plugin] and the record the host gives it), its strings (those of its
+// [Strings] file), help and the load/unload notifications.
 using System.Reflection;
 
 namespace Autodesk.Pelvotor.Api.Plugins
@@ -40,10 +40,25 @@ namespace Autodesk.Pelvotor.Api.Plugins
             get { return GetType().GetCustomAttribute<PluginAttribute>(false); }
         }
 
-        /// <summary>The resource string called name, or null when there is none.</summary>
+        /// <summary>The resource string called name in the plug-in's strings, or null when there is none.</summary>
         public string TryGetString(string name)
         {
-            return global::PelvoTor.clr.LcUResource.FindString(name, null);
+            return TryGetString(GetType(), name);
+        }
+
+        /// <summary>
+        /// The string called name of the plug-in class type: its string file ([Strings] "A.B.name") is
+        /// added under "A.B." when the host registers it; a class without one reads the engine's strings.
+        /// </summary>
+        internal static string TryGetString(System.Type type, string name)
+        {
+            var strings = type.GetCustomAttribute<StringsAttribute>(false);
+            return global::PelvoTor.clr.LcUResource.FindString(strings == null ? name : StringsPrefix(strings.Name) + name, null);
+        }
+
+        internal static string StringsPrefix(string stringsName)
+        {
+            return System.IO.Path.GetFileNameWithoutExtension(stringsName) + ".";
         }
 
         /// <summary>The resource string called name, or the empty string when there is none.</summary>

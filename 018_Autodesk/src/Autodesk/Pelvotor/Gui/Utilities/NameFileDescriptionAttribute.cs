@@ -33,6 +33,8 @@ namespace Autodesk.Pelvotor.Gui.Utilities
             var attribute = member == null ? null : member.GetCustomAttribute<NameFileDescriptionAttribute>();
             if (attribute == null)
                 return value.ToString();
+            if (attribute.Plugin != null)
+                return Api.Plugins.Plugin.TryGetString(attribute.Plugin, attribute.Key) ?? attribute.Key;
             return Api.Application.Resources.GetStringSafe(attribute.Key);
         }
     }
