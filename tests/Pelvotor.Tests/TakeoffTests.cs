@@ -202,11 +202,6 @@ namespace Pelvotor.Tests
         [Fact]
         public void ExcelExportNumbersItemsOfTheSameName()
         {
-            // The plug-in's string file is not in the tree: the export's sheet and column names.
-            string strings = Write("export.txt", string.Join("\n", new[] { "All_Data=All data", "Group_Column=Group", "Item_Column=Item", "Step_Column=Step",
-                "Resource_Column=Resource", "Group_Pivot_Table=Group pivot", "Item_Pivot_Table=Item pivot", "Step_Pivot_Table=Step pivot",
-                "Resource_Pivot_Table=Resource pivot", "Group_Raw=Groups", "Item_Raw=Items", "Step_Raw=Steps", "Resource_Raw=Resources" }));
-            Assert.True(PelvoTor.clr.LcUResource.AddStrings(strings.Substring(0, strings.Length - 4), "TakeoffPlugin_Export_"));
             Import(Catalog());
             Sql("INSERT INTO TK_Items (Parent, Name, WBS) VALUES ((SELECT ID FROM TK_ItemGroups WHERE Name = 'Concrete'), 'Wall', '3.2')");
             long item = (long)Sql("SELECT MIN(ID) FROM TK_Items WHERE Name = 'Wall'");
@@ -323,6 +318,21 @@ namespace Pelvotor.Tests
                 Assert.Equal("Concrete", group["Name"]);
                 Assert.Equal(group["ID"], item["UIParent"]);
                 Assert.Equal("Wall(1)", item["DisplayName"]);
+                tree.ClearLastSession();
+            }
+        }
+
+        // A catalog item made without a name (as "take off to a new item" and the 2D tools make it) takes
+        // the engine's default item name, and the catalog tree lists it.
+        [Fact]
+        public void ANewItemWithoutANameIsNamedAndListedInTheCatalogTree()
+        {
+            TakeoffUtilities.CreateTakeoffItem(Takeoff.Database.Value, string.Empty, string.Empty, null);
+            using (var tree = new CatalogTreeVM(new ItemTreeBuilder()))
+            {
+                tree.FillData(Application.MainDocument.Database.Value);
+
+                Assert.Equal("New Item(0)", tree.GridTable.Rows.Cast<DataRow>().Single()["DisplayName"]);
                 tree.ClearLastSession();
             }
         }

@@ -8,6 +8,8 @@ using Autodesk.Pelvotor.Api.Timeliner;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Timeliner;
 using Autodesk.Pelvotor.Timeliner.MSProjectXML;
+using Autodesk.Pelvotor.Timeliner.VM;
+using Autodesk.Pelvotor.Timeliner.VM.Gantt;
 using Xunit;
 using WinForms = System.Windows.Forms;
 
@@ -83,6 +85,29 @@ namespace Pelvotor.Tests
             {
                 NWMessageBox.PreMessageBox -= silence;
             }
+        }
+
+        // An MPX file without field names (record 60): its fields take the names of the provider's string
+        // file, which the host loads as it registers the program's plug-ins, and a field mapped by name
+        // is read from its own column.
+        [Fact]
+        public void MpxImportOfAFileWithoutFieldNamesNamesThemFromTheProvidersStrings()
+        {
+            Application.Plugins.RegisterAll(typeof(TimelinerMPXDataSourceProvider).Assembly);
+            string file = WriteTemp(".mpx",
+                "MPX,Microsoft Project for Windows,4.0,ANSI\r\n" +
+                "61,1,90,98,52,50\r\n" +
+                "70,Excavate,1,101,1/3/2024 08:00,4/3/2024 08:00\r\n");
+            var source = new TimelinerDataSource("MPX without names")
+            {
+                ProjectIdentifier = file,
+                TaskPlannedStartField = new TimelinerDataSourceField("Start", "Start"),
+            };
+
+            new TimelinerMPXDataSourceProvider().ImportTasks(source);
+
+            Assert.Equal(new[] { "Name", "ID", "Unique ID", "Early Start", "Start" }, source.AvailableFields.Select(f => f.Id));
+            Assert.Equal(new DateTime(2024, 3, 4, 8, 0, 0), ImportedRoot("MPX without names").Children.Single().PlannedStartDate);
         }
 
         // A CSV file with a header row, its columns mapped to the task fields (dates in a format of the
@@ -189,6 +214,25 @@ namespace Pelvotor.Tests
             Assert.Equal(new[] { "0", "1", "11", "12", "2" }, tasks.Select(t => field(t, "UID")));
             Assert.Equal(new[] { "PT16H0M0S", "PT32H0M0S", "PT0H0M0S" }, tasks.Skip(2).Select(t => field(t, "Duration")));
             Assert.Equal("2024-03-04T08:00:00", field(tasks[2], "Start"));
+        }
+
+        // The tasks tab (its plug-in made behind the licence check, the program's plug-ins registered): a
+        // task added is named, and the tab and the Gantt's columns have their headers.
+        [Fact]
+        public void TasksTabNamesANewTaskAndHeadsTheTabAndColumns()
+        {
+            Application.Plugins.RegisterAll(typeof(TimelinerDockPanePlugin).Assembly);
+            new TimelinerDockPanePlugin();
+            var columns = new ColumnSets();
+            var tab = new TasksTabVM(new GanttChartModel(), columns);
+            var timeliner = Application.MainDocument.GetTimeliner();
+
+            tab.AddTask.Execute(null);
+
+            Assert.Equal("New Task", timeliner.Tasks.Last().DisplayName);
+            timeliner.TaskRemoveAt(timeliner.TasksRoot, timeliner.Tasks.Count - 1);
+            Assert.Equal("Tasks", tab.Header);
+            Assert.Equal(new[] { "Active", "Name" }, columns.Full.Order.Take(2).Select(c => c.Name));
         }
     }
 }
