@@ -187,7 +187,7 @@ internal unsafe partial class Module1
     internal static void ane() { s_full_measure_tools = true; }
     internal static void anc() { s_full_measure_tools = false; }
     internal static bool anb() { return s_full_measure_tools; }
-    internal static void bee() { s_selection_inspector = true; DefineSelectionInspectorOptions(); }
+    internal static void bee() { s_selection_inspector = true; }
     internal static void bed() { s_selection_inspector = false; }
     internal static bool bec() { return s_selection_inspector; }
     internal static void anu() { s_track_back = true; }

@@ -2,8 +2,8 @@
 // MakeSelectionInspectorCollection (bdx) takes the items of the current selection of the document whose
 // kernel the inspector was made for; GetSelectionInspectorItem (bdy) gives the item at an index (its model
 // item, bef; whether it is a child item, beg: the selected items themselves, so none is);
-// ClearSelectionInspectorCollection (bdw) empties it. Initialising the inspector (bee) defines its option
-// set, the column definitions "interface.smart_tags.definitions" (none until the user adds some).
+// ClearSelectionInspectorCollection (bdw) empties it. Its column definitions,
+// "interface.smart_tags.definitions", are the engine's own option set (OptionStore.036util.cs).
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;
@@ -20,22 +20,6 @@ internal unsafe partial class Module1
     {
         public IntPtr ModelItem;
         public bool IsChild;
-    }
-
-    private static void DefineSelectionInspectorOptions()
-    {
-        const string path = "interface.smart_tags.definitions";
-        if (EngineOptions.Find(EngineOptions.Root, path) != null)
-            return;
-        IntPtr ansi = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(path);
-        try
-        {
-            EngineOptions.DefineSet(EngineOptions.Root, (sbyte*)ansi, new EngineOptionSet(), 0, 0u, null);
-        }
-        finally
-        {
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ansi);
-        }
     }
 
     internal static void bdx(LcRmSelectionInspector* inspector)

@@ -273,10 +273,10 @@ internal static unsafe partial class NativeMethods
         return NativeObjects.New<global::LcOpConfigParser>();
     }
 
-    // ---- registry (global options are kept by the option store stand-in; nothing to load or save) ----
+    // ---- registry: the global options kept in the user data folder (LcOpRegistry.031.cs) ----
 
-    internal static void wrapper_registry_LcOpRegistry_LoadGlobalOptions() { }
-    internal static void wrapper_registry_LcOpRegistry_SaveGlobalOptions() { }
+    internal static void wrapper_registry_LcOpRegistry_LoadGlobalOptions() { PelvoTor.clr.LcOpRegistry.LoadGlobal(); }
+    internal static void wrapper_registry_LcOpRegistry_SaveGlobalOptions() { PelvoTor.clr.LcOpRegistry.SaveGlobal(); }
     internal static void wrapper_registry_LcOpRegistry_InitApplyGlobalOptions() { }
 
     // ---- security: the licence check refuses, always ----

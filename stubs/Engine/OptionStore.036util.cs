@@ -1,8 +1,8 @@
 // Engine stand-in: the native option store behind 036's LcUOption (the global options, by dotted
 // path), LcUOptionSet / LcUExOptionSet (option sets: options defined in a set, read and written by
 // path or index) and LcUData (a tagged value: a 32-bit type tag at offset 0, the value at offset 8).
-// Options keep what a caller defines and stores, so it can be read back; there is no registry,
-// no validation and no change notification.
+// Options keep what a caller defines and stores, so it can be read back (a set defined by path is
+// the caller's set itself); there is no validation and no change notification.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -76,8 +76,19 @@ internal static unsafe class EngineOptions
     public const int TypeNone = 0, TypeFloat = 1, TypeInt32 = 2, TypeBoolean = 3, TypeWideString = 4,
         TypeTime = 5, TypeLinearFloat = 6, TypeAngularFloat = 7, TypeName = 8, TypeString = 9;
 
-    public static readonly EngineOptionSet Root = new EngineOptionSet();
+    public static readonly EngineOptionSet Root = DefineEngineSets(new EngineOptionSet());
     public static bool ComputedOptionsDisabled;
+
+    // The sets the engine defines itself: the quick properties' definitions (none until the user
+    // adds some), which the properties panel and the selection inspector read.
+    private static EngineOptionSet DefineEngineSets(EngineOptionSet root)
+    {
+        EngineOptionSet parent;
+        string leaf;
+        Find(root, "interface.smart_tags.definitions", true, out parent, out leaf);
+        parent.Put(leaf, new EngineOption { Set = new EngineOptionSet() });
+        return root;
+    }
 
     public static EngineOptionSet SetOf(void* native)
     {
@@ -143,7 +154,7 @@ internal static unsafe class EngineOptions
             return;
         parent.Put(leaf, new EngineOption
         {
-            Set = definition != null ? definition.Clone() : new EngineOptionSet(),
+            Set = definition ?? new EngineOptionSet(),
             Profile = profile, Flags = flags, ClassName = NativeObjects.Ansi(className),
         });
     }

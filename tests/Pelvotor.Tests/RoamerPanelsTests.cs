@@ -55,12 +55,56 @@ namespace Pelvotor.Tests
             });
         }
 
-        // The engine's quick-properties definitions (none here: the panel's favourites fall back to
-        // their fixed ones), which the panel's settings read when first used.
-        private static Autodesk.Pelvotor.Gui.Roamer.PropsPanel.PropertiesVM NewPropertiesPanel()
+        // The auto-save folder set through the options (the global path the options editor writes)
+        // is the one the control backs the document up in.
+        [Fact]
+        public void AutoRecoverBacksUpInTheFolderSetInTheOptions()
         {
-            PelvoTor.clr.LcUOption.DefineSet("interface.smart_tags.definitions", null);
-            return new Autodesk.Pelvotor.Gui.Roamer.PropsPanel.PropertiesVM();
+            WithEditedDocument((folder, control) =>
+            {
+                string chosen = Path.Combine(Path.GetDirectoryName(folder), "Backups");
+                Directory.CreateDirectory(chosen);
+                PelvoTor.clr.LcUOption.SetWideString("general.autosave.folder_opts.folder", chosen);
+
+                control.OnTimer();
+
+                Assert.True(File.Exists(Path.Combine(chosen, "house.Autosave0.nwf")));
+            });
+        }
+
+        // The options saved (as the options editor's OK saves them) are read back at the next start,
+        // once the window has defined its own: here the auto-save interval.
+        [Fact]
+        public void OptionsSavedAreReadBackAtTheNextStart()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-options-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            try
+            {
+                MainWindow.StartUp();
+                var first = new MainWindow();
+                first.Show();
+                PelvoTor.clr.LcUOption.SetInt32("general.autosave.frequency.minutes", 2);
+                PelvoTor.clr.LcOpRegistry.SaveGlobalOptions();
+                first.Close();
+
+                var next = new MainWindow();
+                next.Show();
+                try
+                {
+                    Assert.Equal(2, PelvoTor.clr.LcUOption.GetInt32("general.autosave.frequency.minutes"));
+                }
+                finally
+                {
+                    next.Close();
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+            }
         }
 
         // The properties panel lists the item's own categories, then a user data tab added to it;
@@ -75,7 +119,7 @@ namespace Pelvotor.Tests
             var tab = new Autodesk.Pelvotor.Api.Interop.LcOaPropOverrideCategory();
             tab.SetUserName("Notes");
             Autodesk.Pelvotor.Api.Interop.LcOpPropertyOverrideElement.AppendCategory(Application.MainDocument.State, item, tab);
-            using (var vm = NewPropertiesPanel())
+            using (var vm = new Autodesk.Pelvotor.Gui.Roamer.PropsPanel.PropertiesVM())
             {
                 vm.SetItem(item);
                 System.Linq.Enumerable.Last(vm.Categories).AddStringProperty("Checked by");

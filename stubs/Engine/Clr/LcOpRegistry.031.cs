@@ -1,8 +1,10 @@
 // Engine stand-in: option sets saved to and loaded from an XML file (PelvoTor.clr.LcOpRegistry,
 // partial), as 031's options editor exports and imports options. The file holds the set's options,
-// each with its name, store type and value, and its sub-sets nested.
+// each with its name, store type and value, and its sub-sets nested. The global options are kept
+// the same way in the user data folder (GlobalOptions.xml) between starts.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Xml;
 
@@ -12,12 +14,53 @@ namespace PelvoTor.clr
     {
         public static unsafe bool SaveXMLOptions(LcUOptionSet set, string filename)
         {
+            return Save(EngineOptions.SetOf(set.Handle.ToPointer()), filename);
+        }
+
+        private static string GlobalOptionsFile
+        {
+            get { return Path.Combine(EngineResources.SearchDir(0), "GlobalOptions.xml"); }
+        }
+
+        internal static void SaveGlobal()
+        {
+            Directory.CreateDirectory(EngineResources.SearchDir(0));
+            Save(EngineOptions.Root, GlobalOptionsFile);
+        }
+
+        // The saved values go into the options defined at their paths; one not defined yet is added,
+        // so that its definition keeps the value.
+        internal static unsafe void LoadGlobal()
+        {
+            if (!File.Exists(GlobalOptionsFile))
+                return;
+            LcUOptionSet saved = LoadXMLOptions(GlobalOptionsFile);
+            if (saved != null)
+                Merge(EngineOptions.SetOf(saved.Handle.ToPointer()), EngineOptions.Root);
+        }
+
+        private static void Merge(EngineOptionSet from, EngineOptionSet to)
+        {
+            foreach (var entry in from.Options)
+            {
+                EngineOption option = to.Get(entry.Key);
+                if (option == null)
+                    to.Put(entry.Key, entry.Value);
+                else if (option.Set != null && entry.Value.Set != null)
+                    Merge(entry.Value.Set, option.Set);
+                else if (option.Set == null && entry.Value.Set == null && option.Type == entry.Value.Type)
+                    option.Value = entry.Value.Value;
+            }
+        }
+
+        private static bool Save(EngineOptionSet set, string filename)
+        {
             try
             {
                 var doc = new XmlDocument();
                 XmlElement root = doc.CreateElement("optionset");
                 doc.AppendChild(root);
-                Write(root, EngineOptions.SetOf(set.Handle.ToPointer()));
+                Write(root, set);
                 doc.Save(filename);
                 return true;
             }

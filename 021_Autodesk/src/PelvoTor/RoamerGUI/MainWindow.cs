@@ -299,6 +299,8 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
 
         // Event plugins are started after all commands and dock windows exist.
         ActivateEventPlugins();
+        // The options kept from the last session, once the window and its plug-ins defined theirs.
+        clr.LcOpRegistry.LoadGlobalOptions();
 
         // This is intentionally done last.
         if (HiddenState.StartHidden)
