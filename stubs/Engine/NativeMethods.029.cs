@@ -157,13 +157,26 @@ internal static unsafe partial class NativeMethods
         return state.Manager;
     }
 
+    internal class TreeListenerState
+    {
+        public EventHandler<EventArgs> ModelsChanged;
+    }
+
+    // The listener is told the tree interfaces changed when the main document's models change (the
+    // standard page then has children or none).
     internal static SelectionTreeListener* SelectionTreeListener_New(LcRmSelectionTreeManager* manager)
     {
-        return NativeObjects.New<SelectionTreeListener>();
+        var state = new TreeListenerState();
+        SelectionTreeListener* listener = NativeObjects.New<SelectionTreeListener>(state);
+        IntPtr block = (IntPtr)listener;
+        state.ModelsChanged = (sender, e) => Module1.GetSelectionTreeListener((ex*)block)?.OnTreeInterfacesChanged();
+        Application.MainDocument.Models.CollectionChanged += state.ModelsChanged;
+        return listener;
     }
 
     internal static void SelectionTreeListener_Delete(SelectionTreeListener* listener)
     {
+        Application.MainDocument.Models.CollectionChanged -= NativeObjects.State<TreeListenerState>(listener).ModelsChanged;
         NativeObjects.Delete(listener);
     }
 

@@ -1,7 +1,7 @@
 // Engine stand-in: the native functions that the 029 SWIG-style wrappers call by name inside
 // their classes (selection sets comments set, selection tree manager, tree interfaces). The
-// selection tree manager keeps the selection and locator the caller sets; it has no tree
-// interfaces (tabs), since there is no model to show.
+// selection tree manager keeps the selection and locator the caller sets; its one tree interface
+// (tab) is the standard page over the main document's models, with children once a model is loaded.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -51,29 +51,32 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
     public partial class LcRmSelectionTreeInterface
     {
-        private static readonly IntPtr s_empty_text = Marshal.AllocHGlobal(2);
+        // A tree page, the standard one: the document's models at its root, each model's items below.
+        // Its block stands for its name strings too (base_GetUserNameW, base_GetCreatorName).
+        internal sealed class Page
+        {
+            public readonly IntPtr Name = Marshal.StringToHGlobalUni("Standard");
+            public readonly IntPtr Creator = Marshal.StringToHGlobalAnsi("standard");
+        }
 
-        // Every tree interface is named by the engine; none exists here (see GetTreeInterfaces).
         private static unsafe global::LcUWideString* LcRmSelectionTreeInterface_base_GetUserNameW(global::LcRmSelectionTreeInterface* item)
         {
-            return null;
+            return (global::LcUWideString*)item;
         }
 
         private static unsafe char* LcRmSelectionTreeInterface_GetUserNameW(global::LcUWideString* name)
         {
-            *(char*)s_empty_text = '\0';
-            return (char*)s_empty_text;
+            return (char*)NativeObjects.State<Page>(name).Name;
         }
 
         private static unsafe global::LcUWideString* LcRmSelectionTreeInterface_base_GetCreatorName(global::LcRmSelectionTreeInterface* item)
         {
-            return null;
+            return (global::LcUWideString*)item;
         }
 
         private static unsafe sbyte* LcRmSelectionTreeInterface_GetCreatorName(global::LcUWideString* name)
         {
-            *(sbyte*)s_empty_text = 0;
-            return (sbyte*)s_empty_text;
+            return (sbyte*)NativeObjects.State<Page>(name).Creator;
         }
 
         private static unsafe bool LcRmSelectionTreeInterface_base_GetIsInternal(global::LcRmSelectionTreeInterface* item)
@@ -83,12 +86,13 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
         private static unsafe bool LcRmSelectionTreeInterface_GetHasChildren(global::LcRmSelectionTreeInterface* item)
         {
-            return false;
+            return Application.MainDocument.Models.Count > 0;
         }
 
+        // The page holds every item, so it can stand for all of them selected.
         private static unsafe bool LcRmSelectionTreeInterface_IsSyncWithSelection(global::LcRmSelectionTreeInterface* item)
         {
-            return false;
+            return true;
         }
     }
 
@@ -117,7 +121,8 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             public ModelItemCollection Selection = new ModelItemCollection();
             public SelectionSourceCollection Locator = new SelectionSourceCollection();
             public bool SyncWithState = true;
-            public unsafe global::LcRmSelectionTreeInterfaces* Interfaces = NativeObjects.New<global::LcRmSelectionTreeInterfaces>();
+            public unsafe global::LcRmSelectionTreeInterfaces* Interfaces = NativeObjects.New<global::LcRmSelectionTreeInterfaces>(
+                new List<IntPtr> { (IntPtr)NativeObjects.New<global::LcRmSelectionTreeInterface>(new LcRmSelectionTreeInterface.Page()) });
         }
 
         private static unsafe ManagerState State(LcRmSelectionTreeManager* manager)
