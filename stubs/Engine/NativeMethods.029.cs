@@ -1,10 +1,12 @@
 // Engine stand-in: the native functions behind the 029 Roamer.Interop wrappers (hyperlinks,
 // animation listeners, rules, selection tree, comment dialog and search, file options) and the
 // 037 LcRmAutoCAM navigation calls. What a caller stores through a wrapper (a link's name, URL,
-// category and attachment points; a rule's plug-in) is kept; the rest has no engine behind it
+// category and attachment points; a rule's plug-in) is kept; link categories are the engine's two
+// and those the document's links use; the rest has no engine behind it
 // (no viewer, no window, no animation) and gives the empty value.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Pelvotor.Api;
 
 internal static unsafe partial class NativeMethods
@@ -68,10 +70,17 @@ internal static unsafe partial class NativeMethods
         return LinkState(link).Category;
     }
 
-    // The categories come from the links already on the model, which this engine has none of.
+    // The engine's own link categories, then those of the links already on the document's items.
     internal static NamedConstantCollection LcRmLinks_GetCategories(LcOmWin32KernelEx* state, LcOaModelItem* item, bool initial_build)
     {
-        return new NamedConstantCollection();
+        var categories = new NamedConstantCollection { new NamedConstant("Hyperlink"), new NamedConstant("Label") };
+        foreach (Hyperlink link in Application.MainDocument.Hyperlinks.All)
+        {
+            NamedConstant category = link.State.Category;
+            if (category != null && !categories.Any(c => c.DisplayName == category.DisplayName))
+                categories.Add(category);
+        }
+        return categories;
     }
 
     internal static string LcRmLinks_BuildBrowseFilter()

@@ -1,6 +1,7 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.DocumentHyperlinks, the document's user links by model item:
 // the links set on an item are read back (as a new collection) until they are deleted.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Pelvotor.Api
 {
@@ -22,6 +23,12 @@ namespace Autodesk.Pelvotor.Api
         public void SetHyperlinks(ModelItem item, HyperlinkCollection links)
         {
             m_links[item] = new List<Hyperlink>(links);
+        }
+
+        // Every link set on the document's items.
+        internal IEnumerable<Hyperlink> All
+        {
+            get { return m_links.Values.SelectMany(links => links); }
         }
 
         public void DeleteHyperlinks(ModelItem item)
