@@ -1,5 +1,5 @@
 // Engine stand-in: host API document clash tests (Api.Clash): holds the tests and results callers add
-// and applies the edits they ask for, telling Changed. Running a test is the engine's clash
+// and applies the edits and sorts they ask for, telling Changed. Running a test is the engine's clash
 // detection, which is not here: a test's results are the ones the document holds for it.
 using System;
 using System.Collections.Generic;
@@ -101,7 +101,60 @@ namespace Autodesk.Pelvotor.Api.Clash
         public void TestsEditResultAssignedTo(IClashResult issue, Assignee assignedTo) { issue.AssignedTo = assignedTo; AlteredWithParents((SavedItem)issue); }
         public void TestsEditResultApprovedBy(IClashResult issue, Assignee approvedBy) { issue.ApprovedBy = approvedBy; AlteredWithParents((SavedItem)issue); }
         public void TestsEditResultApprovedTime(IClashResult issue, DateTime approvedTime) { issue.ApprovedTime = approvedTime; AlteredWithParents((SavedItem)issue); }
-        public void TestsSortTests(ClashTestSortMode sortBy, ClashSortDirection direction) { }
-        public void TestsSortResults(ClashTest test, ClashResultSortMode sortBy, ClashSortDirection direction, Point3D center) { }
+        public void TestsSortTests(ClashTestSortMode sortBy, ClashSortDirection direction)
+        {
+            if (sortBy == ClashTestSortMode.None)
+                return;
+            Sort(Value, item =>
+            {
+                var test = item as ClashTest;
+                if (sortBy == ClashTestSortMode.Status) return test?.Status;
+                if (sortBy == ClashTestSortMode.LastRun) return test?.LastRun;
+                return item.DisplayName;
+            }, direction);
+        }
+
+        // A test's results, and those in its groups, by the value sorted on (Level and GridIntersection:
+        // the grid intersection of the active grid system closest to the result's centre).
+        public void TestsSortResults(ClashTest test, ClashResultSortMode sortBy, ClashSortDirection direction, Point3D center)
+        {
+            if (test == null || sortBy == ClashResultSortMode.None)
+                return;
+            var grids = Application.MainDocument.Grids.ActiveSystem;
+            Func<SavedItem, object> key = item =>
+            {
+                var result = (IClashResult)item;
+                switch (sortBy)
+                {
+                    case ClashResultSortMode.Status: return result.Status;
+                    case ClashResultSortMode.Distance: return result.Distance;
+                    case ClashResultSortMode.AssignedTo: return result.AssignedTo?.DisplayName;
+                    case ClashResultSortMode.Found: return result.CreatedTime;
+                    case ClashResultSortMode.Approved: return result.ApprovedTime;
+                    case ClashResultSortMode.ApprovedBy: return result.ApprovedBy?.DisplayName;
+                    case ClashResultSortMode.Priority: return result.Priority;
+                    case ClashResultSortMode.Level: return grids?.ClosestIntersection(result.Center)?.Level?.Elevation;
+                    case ClashResultSortMode.GridIntersection: return grids?.ClosestIntersection(result.Center)?.DisplayName;
+                }
+                return result.DisplayName;
+            };
+            Sort(test, key, direction);
+            foreach (var group in test.Children.OfType<ClashResultGroup>())
+                Sort(group, key, direction);
+        }
+
+        // Puts a group's children in the order of their keys (equal keys keep their order).
+        private void Sort(GroupItem group, Func<SavedItem, object> key, ClashSortDirection direction)
+        {
+            var children = group.Children.ToList();
+            var sorted = direction == ClashSortDirection.Descending
+                ? children.OrderByDescending(key, Comparer<object>.Default).ToList()
+                : children.OrderBy(key, Comparer<object>.Default).ToList();
+            foreach (var child in children)
+                group.Detach(child);
+            for (int i = 0; i < sorted.Count; i++)
+                group.Insert(i, sorted[i]);
+            Altered(group, true);
+        }
     }
 }
