@@ -141,6 +141,83 @@ namespace Pelvotor.Tests
             Assert.Empty(Application.MainDocument.Hyperlinks.GetHyperlinks(item));
         }
 
+        // Runs the test on the main document with a model file of its own, then leaves the document empty.
+        private static void WithModel(Action<Document, string> test)
+        {
+            Document doc = Application.MainDocument;
+            string model = Path.Combine(Path.GetTempPath(), "r26-model-" + Guid.NewGuid() + ".nwd");
+            File.WriteAllText(model, "model");
+            try
+            {
+                test(doc, model);
+            }
+            finally
+            {
+                doc.CurrentSelection.Clear();
+                doc.Clear();
+                doc.Units = Units.Meters;
+                File.Delete(model);
+            }
+        }
+
+        // The selection tree (made, as the Find Items pane's, before a file is opened) offers its page
+        // over the document's models once a model is loaded.
+        [Fact]
+        public void SelectionTreeOffersItsPageOnceAModelIsLoaded()
+        {
+            WithModel((doc, model) =>
+            {
+                using (var vm = new Autodesk.Pelvotor.Roamer.UI.SelectionTree.SelectionTreeVM())
+                {
+                    bool told = false;
+                    vm.PropertyChanged += (s, e) => told |= e.PropertyName == "ActivePages";
+                    Assert.Empty(vm.ActivePages);
+
+                    doc.TryAppendFiles(new[] { model });
+
+                    Assert.True(told);
+                    Assert.Equal("Standard", Assert.Single(vm.ActivePages).Name);
+                }
+            });
+        }
+
+        // Millimetres chosen in the file units dialog for a selected item are set on its model, and
+        // so on the document.
+        [Fact]
+        public void FileUnitsChosenForASelectedItemAreSetOnItsModel()
+        {
+            WithModel((doc, model) =>
+            {
+                doc.TryAppendFiles(new[] { model });
+                doc.CurrentSelection.Add(doc.Models.First.RootItem);
+                var vm = new FileUnitsAndTransformDialogVM();
+                Assert.Equal(1, vm.NumberOfFileSelected);
+
+                vm.ModelUnits = vm.Units.Find(u => u.Value == Units.Millimeters);
+                vm.Apply();
+
+                Assert.Equal(Units.Millimeters, doc.Models.First.Units);
+                Assert.Equal(Units.Millimeters, doc.Units);
+            });
+        }
+
+        // A new link in the link editor takes the first link category, so an address alone makes it
+        // complete; it is saved with that category.
+        [Fact]
+        public void NewLinkWithAnAddressIsCompleteAndSavedWithTheFirstCategory()
+        {
+            var item = new ModelItem("Valve");
+            var vm = new EditLinkVM(new ModelItemCollection { item }, null);
+            vm.URL = "file:///valve.pdf";
+            Assert.True(vm.IsComplete);
+
+            vm.Save(true);
+
+            Hyperlink saved = Assert.Single(Application.MainDocument.Hyperlinks.GetHyperlinks(item));
+            Assert.Equal("Hyperlink", Links.GetCategory(saved).DisplayName);
+            Application.MainDocument.Hyperlinks.DeleteHyperlinks(item);
+        }
+
         private static Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing> LocalisedEnumFor(EditVPAnimationVM vm, SavedViewpointAnimationSmoothing value)
         {
             return Autodesk.Pelvotor.Gui.Common.LocalisedEnum<SavedViewpointAnimationSmoothing>.Find(value, vm.SmoothingOptions);
