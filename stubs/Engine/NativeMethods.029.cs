@@ -1,10 +1,12 @@
 // Engine stand-in: the native functions behind the 029 Roamer.Interop wrappers (hyperlinks,
 // animation listeners, rules, selection tree, comment dialog and search, file options) and the
 // 037 LcRmAutoCAM navigation calls. What a caller stores through a wrapper (a link's name, URL,
-// category and attachment points; a rule's plug-in) is kept; the rest has no engine behind it
+// category and attachment points; a rule's plug-in) is kept; link categories are the engine's two
+// and those the document's links use; the rest has no engine behind it
 // (no viewer, no window, no animation) and gives the empty value.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Pelvotor.Api;
 
 internal static unsafe partial class NativeMethods
@@ -68,10 +70,17 @@ internal static unsafe partial class NativeMethods
         return LinkState(link).Category;
     }
 
-    // The categories come from the links already on the model, which this engine has none of.
+    // The engine's own link categories, then those of the links already on the document's items.
     internal static NamedConstantCollection LcRmLinks_GetCategories(LcOmWin32KernelEx* state, LcOaModelItem* item, bool initial_build)
     {
-        return new NamedConstantCollection();
+        var categories = new NamedConstantCollection { new NamedConstant("Hyperlink"), new NamedConstant("Label") };
+        foreach (Hyperlink link in Application.MainDocument.Hyperlinks.All)
+        {
+            NamedConstant category = link.State.Category;
+            if (category != null && !categories.Any(c => c.DisplayName == category.DisplayName))
+                categories.Add(category);
+        }
+        return categories;
     }
 
     internal static string LcRmLinks_BuildBrowseFilter()
@@ -157,13 +166,26 @@ internal static unsafe partial class NativeMethods
         return state.Manager;
     }
 
+    internal class TreeListenerState
+    {
+        public EventHandler<EventArgs> ModelsChanged;
+    }
+
+    // The listener is told the tree interfaces changed when the main document's models change (the
+    // standard page then has children or none).
     internal static SelectionTreeListener* SelectionTreeListener_New(LcRmSelectionTreeManager* manager)
     {
-        return NativeObjects.New<SelectionTreeListener>();
+        var state = new TreeListenerState();
+        SelectionTreeListener* listener = NativeObjects.New<SelectionTreeListener>(state);
+        IntPtr block = (IntPtr)listener;
+        state.ModelsChanged = (sender, e) => Module1.GetSelectionTreeListener((ex*)block)?.OnTreeInterfacesChanged();
+        Application.MainDocument.Models.CollectionChanged += state.ModelsChanged;
+        return listener;
     }
 
     internal static void SelectionTreeListener_Delete(SelectionTreeListener* listener)
     {
+        Application.MainDocument.Models.CollectionChanged -= NativeObjects.State<TreeListenerState>(listener).ModelsChanged;
         NativeObjects.Delete(listener);
     }
 
