@@ -1,6 +1,6 @@
 // Engine stand-in: the native animator and scripter functions (012 LcAn* wrappers) behind Module1.
 // Animation flags, key frame times, scene end times, camera key frame values, selection key frame
-// transforms and the scripting switch are kept on the native object (EngineBag) and read back; the
+// transforms, the scripting switch and the scripts' activity are kept on the native object (EngineBag) and read back; the
 // rest (playback, script actions and events) is the engine's and gives the empty value.
 using System;
 using Autodesk.Pelvotor.Api;
@@ -128,8 +128,8 @@ internal partial class Module1
     public static unsafe void ady(void* p) { EngineBag.Set(p, "scripting", !adz(p)); }
     public static unsafe bool adu(void* p, bool notify, void* item) { return ScripterSide.Delete(item); }
     public static unsafe bool adt(void* p, bool notify, void* item, void* parent, int index) { return false; }
-    public static unsafe global::LcAnScriptGUI.FolderStatus ads(void* p, void* item) { return global::LcAnScriptGUI.FolderStatus.eACTIVE; }
-    public static unsafe bool adr(void* p, bool notify, void* item, bool active) { return false; }
+    public static unsafe global::LcAnScriptGUI.FolderStatus ads(void* p, void* item) { return ScripterSide.Status(item); }
+    public static unsafe bool adr(void* p, bool notify, void* item, bool active) { return ScripterSide.SetActive(item, active); }
     public static unsafe bool adp(void* p, bool notify, void* item, int index, int movement) { return ScripterSide.Move(item, "actions", index, movement); }
     public static unsafe bool ado(void* p, bool notify, void* item, int index) { return ScripterSide.Remove(item, "actions", index); }
     public static unsafe void adn(void* p, void* item, int index) { }

@@ -1,7 +1,7 @@
 // Engine stand-in: the native animator functions (012 LcAn* wrappers) behind NativeMethods. An
 // animation's key frames are its children in the saved items tree (SavedItem.State): adding a core
-// key frame puts a key frame of the animation's kind at the captured key frame's time, replacing one
-// within the stomp tolerance; the look-ups and the ordered list read them back by time. New
+// key frame puts a key frame of the animation's kind at the captured key frame's time (a selection key
+// frame with the captured transform and colour), replacing one within the stomp tolerance; the look-ups and the ordered list read them back by time. New
 // animator items (scenes, folders, animations) are native items of the wrapper's kind.
 using System;
 using System.Collections.Generic;
@@ -33,6 +33,18 @@ internal static unsafe partial class NativeMethods
         EngineBag.Set(frame.ToPointer(), "time", time);
         EngineBag.Set(frame.ToPointer(), "interpolate", keyframe->m_interpolate != 0);
         SavedItem.StateOf(frame).Parent = (IntPtr)anim;
+        // A selection key frame keeps the edited items' transform and colour.
+        var edited = KeyFrameKind(item.Kind) == typeof(Interop.LcAnSelectionKeyFrame) ? (Interop.LcAnSelectionKeyFrame)SavedItem.Wrap(frame, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.NotOwned, null, typeof(Interop.LcAnSelectionKeyFrame)) : null;
+        var transform = EngineBag.Get<Transform3D>(keyframe, "edit_transform");
+        var color = EngineBag.Get<Color>(keyframe, "edit_color");
+        if (edited != null && transform != null)
+        {
+            Transform3DComponents parts = transform.Factor();
+            edited.SetTranslation(parts.Translation);
+            edited.SetRotation(parts.Rotation);
+        }
+        if (edited != null && color != null)
+            edited.SetColor(color);
         int index = item.Children.FindIndex(k => EngineBag.Get(k.ToPointer(), "time", 0.0) > time);
         item.Children.Insert(index < 0 ? item.Children.Count : index, frame);
         return true;

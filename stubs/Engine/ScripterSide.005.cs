@@ -1,6 +1,7 @@
 // Engine stand-in: the scripter engine behind LcAnScriptGUI and LcAnScript (Module1's scripter entry
 // points hand on to it). It keeps the scripts' root folder, and each script's events and actions as
-// native blocks named after their kind; it adds, moves, removes them and deletes items from the tree.
+// native blocks named after their kind, with their properties; it adds, moves, removes them, deletes items from the tree and
+// keeps which scripts are active.
 // No script runs here: the events never fire and a tested action does nothing.
 using System;
 using System.Collections.Generic;
@@ -51,8 +52,30 @@ internal static unsafe partial class ScripterSide
             return false;
         IntPtr line = (IntPtr)NativeObjects.New<TNative>();
         EngineBag.Set(line.ToPointer(), "name", kind);
+        EngineBag.Set(line.ToPointer(), "options", NewOptions(kind));
         Lines(item, key).Add(line);
         return true;
+    }
+
+    // An event's or action's properties, the options of its kind: a timer's interval, a key press's
+    // key, a pause's delay.
+    private static PelvoTor.clr.LcUOptionSet NewOptions(string kind)
+    {
+        var options = new PelvoTor.clr.LcUExOptionSet();
+        var profile = PelvoTor.clr.LcUOptionSet.Profile.Default;
+        var flags = PelvoTor.clr.LcUOptionSet.Flag.Default;
+        if (kind == "On Timer")
+            options.DefineFloat("interval", 1.0, profile, flags, "seconds");
+        else if (kind == "On Key Press")
+            options.DefineInt32("key", 0, profile, flags, "key");
+        else if (kind == "Pause")
+            options.DefineFloat("delay", 1.0, profile, flags, "seconds");
+        return options;
+    }
+
+    public static PelvoTor.clr.LcUOptionSet OptionsOf(void* line)
+    {
+        return EngineBag.Get<PelvoTor.clr.LcUOptionSet>(line, "options");
     }
 
     public static bool Remove(void* item, string key, int index)
@@ -72,6 +95,32 @@ internal static unsafe partial class ScripterSide
         IntPtr line = lines[index];
         lines.RemoveAt(index);
         lines.Insert(to, line);
+        return true;
+    }
+
+    // A script is active until deactivated; a folder is as active as the scripts under it.
+    public static global::LcAnScriptGUI.FolderStatus Status(void* item)
+    {
+        if (IsScript(item))
+            return EngineBag.Get(item, "active", true) ? global::LcAnScriptGUI.FolderStatus.eACTIVE : global::LcAnScriptGUI.FolderStatus.eINACTIVE;
+        global::LcAnScriptGUI.FolderStatus? status = null;
+        foreach (IntPtr child in item == null ? new List<IntPtr>() : SavedItem.StateOf((IntPtr)item).Children)
+        {
+            var of = Status(child.ToPointer());
+            status = status == null || status == of ? of : global::LcAnScriptGUI.FolderStatus.ePARTIAL;
+        }
+        return status ?? global::LcAnScriptGUI.FolderStatus.eACTIVE;
+    }
+
+    // (De)activates a script, or every script under a folder.
+    public static bool SetActive(void* item, bool active)
+    {
+        if (item == null)
+            return false;
+        if (IsScript(item))
+            EngineBag.Set(item, "active", active);
+        foreach (IntPtr child in SavedItem.StateOf((IntPtr)item).Children)
+            SetActive(child.ToPointer(), active);
         return true;
     }
 

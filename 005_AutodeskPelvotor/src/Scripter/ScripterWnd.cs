@@ -1,7 +1,9 @@
 // ScripterWnd: the Scripter's window, missing from the files; written from its callers (ScripterDockPanePlugin,
-// ScripterPlugin): the scripts, events and actions panes, with the commands handed to the scripter back end (LcAnScriptGUI).
+// ScripterPlugin): the scripts, events, actions and properties panes, with the commands handed to the scripter
+// back end (LcAnScriptGUI).
 using System;
 using Autodesk.Pelvotor.Api;
+using Autodesk.Pelvotor.Gui.Common.OptionsEditor;
 using Autodesk.Pelvotor.Gui.Logic;
 
 namespace Autodesk.Pelvotor.Scripter
@@ -12,19 +14,25 @@ namespace Autodesk.Pelvotor.Scripter
         ScriptsPane m_scripts;
         EventsPane m_events;
         ActionsPane m_actions;
+        PropertiesPane m_properties;
 
         public ScripterWnd(string caption) : base(caption)
         {
             m_scripts = new ScriptsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Scripts"));
             m_actions = new ActionsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Actions"));
             m_events = new EventsPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Events"));
+            m_properties = new PropertiesPane(Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "Properties"));
             AddControl(m_scripts);
             AddControl(m_events);
             AddControl(m_actions);
+            AddControl(m_properties);
+            // The properties pane edits the selected event's or action's properties.
+            m_events.SelectionChanged += (s, e) => ShowProperties(EventSelected ? ((LcAnScript)Current).GetEvent(m_event_index).GetOptions() : null);
+            m_actions.SelectionChanged += (s, e) => ShowProperties(m_actions.SelectedItem?.GetOptions());
             m_scripts.AddScriptClicked += (s, e) => AddNewScript();
             m_scripts.AddFolderClicked += (s, e) => AddNewFolder();
             m_scripts.DeleteScriptClicked += (s, e) => DeleteItem();
-            m_scripts.SelectionChanged += (s, e) => { m_events.UpdateAll(m_scripts.SelectedItem); m_actions.UpdateAll(m_scripts.SelectedItem); };
+            m_scripts.SelectionChanged += (s, e) => { m_events.UpdateAll(m_scripts.SelectedItem); m_actions.UpdateAll(m_scripts.SelectedItem); m_properties.Clear(); };
             m_events.AddEvent_OnStart += (s, e) => AddEvent_OnStart();
             m_events.AddEvent_OnTimer += (s, e) => AddEvent_OnTimer();
             m_events.AddEvent_OnKeyPress += (s, e) => AddEvent_OnKeyPress();
@@ -122,6 +130,14 @@ namespace Autodesk.Pelvotor.Scripter
         {
             if (cmd == null) return;
             cmd.Enabled = ActionSelected;
+        }
+
+        void ShowProperties(PelvoTor.clr.LcUOptionSet options)
+        {
+            m_properties.Clear();
+            if (options == null) return;
+            m_properties.OptionRoot = new OptionRoot(options);
+            m_properties.MakePropertyPage(Option.GetRoot(m_properties.OptionRoot));
         }
 
         void AddedEvent(bool changed)

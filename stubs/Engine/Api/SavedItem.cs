@@ -95,11 +95,13 @@ namespace Autodesk.Pelvotor.Api
 
         public virtual bool IsGroup { get { return false; } }
 
-        public virtual SavedItem CreateCopy()
+        public virtual unsafe SavedItem CreateCopy()
         {
             State from = Item;
             IntPtr copy = NewNative<global::LcOpSavedItem>(from.Kind ?? GetType(), from.Name);
             StateOf(copy).Guid = from.Guid;
+            // The engine's values of the item (a key frame's time, an animation's flags ...).
+            EngineBag.CopyValues(m_handle.ToPointer(), copy.ToPointer());
             foreach (var comment in from.Comments)
                 StateOf(copy).Comments.Add(comment);
             foreach (IntPtr child in from.Children)

@@ -73,7 +73,8 @@ namespace PelvoTor.clr
             return path == null ? null : new LcOpAnimation(new NWInit(NativeObjects.New<global::LcOpAnimation>(), NWInit.EPtrType.eDOES_NOT_OWN, null));
         }
 
-        // A key frame of the animation at the player's position (interpolated from the one before).
+        // A key frame of the animation at the player's position (interpolated from the one before), with
+        // the transform and colour the edit bars put on the document's edited items.
         public unsafe LcOpKeyFrame CaptureKeyFrame(LcOpAnimation animation, LcOpAnimationKeyFrameContext context)
         {
             if (animation == null)
@@ -81,6 +82,9 @@ namespace PelvoTor.clr
             var frame = NativeObjects.New<global::LcOpKeyFrame>();
             frame->m_tick = SideState<EngineSide>.Of(Handle.ToPointer()).Player.Position;
             frame->m_interpolate = 1;
+            void* state = Autodesk.Pelvotor.Api.Application.MainDocument.State.Handle.ToPointer();
+            EngineBag.Set(frame, "edit_transform", EngineBag.Get<Autodesk.Pelvotor.Api.Transform3D>(state, "temp_transform"));
+            EngineBag.Set(frame, "edit_color", EngineBag.Get<Autodesk.Pelvotor.Api.Color>(state, "temp_color"));
             return new LcOpKeyFrame(new NWInit(frame, NWInit.EPtrType.eDOES_NOT_OWN, null));
         }
     }

@@ -1,7 +1,8 @@
 // Engine stand-in: the animator interface (PelvoTor.clr.LcOpAnimatorInterface, partial), the one
 // simulation source the Scripter asks what it displays, and the display kinds it reports
-// (PelvoTor.clr.LcOpSimulationSource.DisplayType). Nothing here plays a simulation: the display is
-// what was last set, none at first.
+// (PelvoTor.clr.LcOpSimulationSource.DisplayType, the bits of its Display flags). Nothing here plays a
+// simulation: the display is what was last set, at first all of it (Display.eDISPLAY_ALL: the
+// animator's own player, live).
 namespace PelvoTor.clr
 {
     public partial class LcOpSimulationSource
@@ -15,7 +16,7 @@ namespace PelvoTor.clr
 
         public unsafe DisplayType GetDisplay()
         {
-            return (DisplayType)EngineBag.Get(m_nwi_ptr, "display", 0);
+            return (DisplayType)EngineBag.Get(m_nwi_ptr, "display", (int)Display.eDISPLAY_ALL);
         }
 
         public unsafe void SetDisplay(DisplayType display)

@@ -1,7 +1,8 @@
 // The members of Autodesk.Pelvotor.Gui.Roamer.MainWindow that the newer code calls and the older
 // window did not hold (no file held them), written from their callers; and the window's start of the
-// plug-ins: the older event plug-ins of the plug-in manager, and the plug-in host's add-ins, command
-// handlers and dock panes, which become the window's commands and dock windows.
+// plug-ins: the older plug-ins of the plug-in manager (command layouts, multi-command handlers, event
+// plug-ins), and the plug-in host's add-ins, command handlers and dock panes, which become the
+// window's commands and dock windows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -143,12 +144,22 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             EventHandler onIdle = (sender, e) => autoRecover.OnIdle();
             System.Windows.Forms.Application.Idle += onIdle;
 
+            // The older plug-ins are compiled into the program: they share the one prefix their lines name.
+            string prefix = Autodesk.Pelvotor.Animator.Plugin.AnimatorDockPanePlugin.prefix;
+            foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
+            {
+                PelvoTor.api.v0600.ICommandLayoutPlugin layout = plugin.PluginInterface as PelvoTor.api.v0600.ICommandLayoutPlugin;
+                if (layout != null)
+                {
+                    AddPluginLayout(layout.LayoutFile, plugin.DataDir, prefix);
+                }
+            }
             foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
             {
                 PelvoTor.api.v0600.IEventPlugin events = plugin.PluginInterface as PelvoTor.api.v0600.IEventPlugin;
                 if (events != null)
                 {
-                    events.Initialise(NWString.CurrentLocaleCode, plugin.AssemblyPrefix);
+                    events.Initialise(NWString.CurrentLocaleCode, prefix);
                     events.AppInitialised();
                 }
             }
@@ -199,6 +210,41 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 System.Windows.Forms.Application.Idle -= onIdle;
                 autoRecover.Dispose();
             };
+        }
+
+        /// <summary>
+        /// Loads an older plug-in's command layout (found in its data directory) with the prefix, and
+        /// hands each of its commands to the multi-command plug-ins that handle it.
+        /// </summary>
+        internal void AddPluginLayout(string file, string dataDir, string prefix)
+        {
+            string path;
+            if (string.IsNullOrEmpty(file) || !PelvoTor.clr.LcUResource.FindDataFile(dataDir, file, out path))
+            {
+                return;
+            }
+            ICommandStructureDefinition structure = CommandDocument.LoadFile(path).GetCommandStructureDefinition(prefix);
+            Autodesk.Pelvotor.Gui.Command.CommandManager.AddCommands(structure);
+            foreach (ICategoryDefinition category in structure.Categories)
+            {
+                foreach (IBaseCommandDefinition definition in category.Commands)
+                {
+                    string id = definition.Id;
+                    string local = id.StartsWith(prefix) ? id.Substring(prefix.Length) : id;
+                    foreach (PelvoTor.core.utils.plugins.Plugin plugin in PelvoTor.core.utils.plugins.Manager.Plugins)
+                    {
+                        // A plug-in names the commands of its own layout by their layout ids, others by their whole ids.
+                        PelvoTor.api.v0600.IMultiCommandHandlerPlugin handler = plugin.PluginInterface as PelvoTor.api.v0600.IMultiCommandHandlerPlugin;
+                        string handled = handler == null ? null : handler.Handles(local) ? local : handler.Handles(id) ? id : null;
+                        if (handled != null)
+                        {
+                            Autodesk.Pelvotor.Gui.Command.CommandManager.AddCommandHandlers(id,
+                                new CommandExecuteHandler(cmd => handler.OnCmd(handled, cmd)),
+                                new CommandCanExecuteHandler(cmd => handler.OnUpdateCmd(handled, cmd)));
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>A command of the window that runs a plug-in and takes its state from it.</summary>

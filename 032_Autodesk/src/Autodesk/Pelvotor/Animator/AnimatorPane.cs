@@ -590,6 +590,8 @@ using Autodesk.Pelvotor.Animator.Plugin;
 		/// </summary>
 		void AnimatorPane_HandleDestroyed(object sender, EventArgs e)
 		{
+			// A pane torn down sets up no commands when more are loaded.
+			CommandManager.CommandsLoaded -= OnCommandsLoaded;
 			if (m_state != null)
 			{
 				m_state.EditMode = EditState.eEditMode.eNONE;

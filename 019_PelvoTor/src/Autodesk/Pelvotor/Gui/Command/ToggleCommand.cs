@@ -6,10 +6,10 @@ using Autodesk.Pelvotor.Api.Interop;
 namespace Autodesk.Pelvotor.Gui.Command
 {
   /// <summary>
-  /// Defines a command that the client may execute but not undo.
+  /// Defines a command that the client may execute but not undo (the older plug-ins are handed it as their IGUICommand).
   /// </summary>
 
-  public class ToggleCommand : BaseCommand, IToggleCommand
+  public class ToggleCommand : BaseCommand, IToggleCommand, PelvoTor.api.v0600.IGUICommand
   {
     /// <summary>
     /// The command's toggle on or off.
