@@ -142,5 +142,128 @@ namespace Pelvotor.Tests
                 File.Delete(model);
             }
         }
+
+        // The window loads the plug-ins' layouts (behind the checks: the name ScripterPlugin gives when
+        // licensed) and routes their commands to the plug-in: a script added and deactivated through
+        // the window's commands, with the Scripter pane made as its dock pane makes it.
+        [Fact]
+        public void ScripterCommandsReachTheScripterThroughTheMainWindow()
+        {
+            const string prefix = "pelvotor.animator.plugin.";
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-scripter-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, typeof(ScripterPlugin).Assembly.GetName().Name + ".plugin.dll"), new byte[0]);
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            PropertyInfo loaded = typeof(ScripterDockPanePlugin).GetProperty("LoadedInstance", BindingFlags.NonPublic | BindingFlags.Static);
+            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+            int before = root.Children.Count;
+            Manager.Plugins.Clear();
+            Autodesk.Pelvotor.Gui.Roamer.MainWindow.StartUp();
+            var window = new Autodesk.Pelvotor.Gui.Roamer.MainWindow();
+            try
+            {
+                window.Show();
+                window.AddPluginLayout("ScripterCommands.xml", "", prefix);
+                var pane = new ScripterDockPanePlugin();
+                typeof(ScripterDockPanePlugin).GetField("ScripterWnd", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pane, new ScripterWnd(null));
+                loaded.SetValue(null, pane);
+
+                Assert.NotNull(CommandManager.FindMenu(prefix + "ActionsContextMenu"));
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "AddNewScript"));
+                var script = Assert.IsType<LcAnScript>(root.Children[before]);
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "DeactivateScriptItem"));
+                Assert.Equal(LcAnScriptGUIFolderStatus.kAnScriptGUIFiltered, LcAnScriptGUI.Instance().IsItemActive(script));
+                Assert.False(CommandManager.OnExecuteCommand(prefix + "DeactivateScriptItem"));   // disabled while inactive
+            }
+            finally
+            {
+                loaded.SetValue(null, null);
+                window.Close();
+                while (root.Children.Count > before)
+                    LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
+                Manager.Plugins.Clear();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // The properties pane of the Scripter window edits the selected event's properties: a timer's
+        // interval typed into its box and committed is kept with the event.
+        [Fact]
+        public void TimerIntervalIsSetThroughThePropertiesPane()
+        {
+            var wnd = new ScripterWnd(null);
+            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+            int before = root.Children.Count;
+            try
+            {
+                wnd.AddNewScript();
+                wnd.AddEvent_OnTimer();
+                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
+                events.SelectedIndex = 0;
+
+                var props = typeof(ScripterWnd).GetField("m_properties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
+                var page = props.GetType().GetField("m_control_root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(props);
+                var layouts = (System.Collections.IList)typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.SetControlHandle<Autodesk.Pelvotor.Gui.Logic.LogContainer>).GetField("m_child_controls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                var interval = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.FloatControl)((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout)layouts[0]).ControlHandle;
+                interval.MyControl.Text = "5";
+                Assert.True(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.IFocusedControl)interval).CommitSelection());
+
+                Assert.Equal(5.0, ((LcAnScript)root.Children[before]).GetEvent(0).GetOptions().GetFloat("interval"));
+            }
+            finally
+            {
+                LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
+            }
+        }
+
+        // A selection animation's key frame keeps the transform and colour the edit bars put on its
+        // items; the scene keeps its key frames (times, transforms, colours) and gains its loop flag
+        // through an edit, which the Animator applies by copy and replace.
+        [Fact]
+        public void SceneKeepsItsKeyFramesThroughAnEdit()
+        {
+            const string prefix = "pelvotor.animator.plugin.";
+            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
+            File.WriteAllText(model, "");
+            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();
+            Assert.True(Application.MainDocument.TryOpenFile(model));
+            try
+            {
+                CommandManager.AddCommands(CommandDocument.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml")).GetCommandStructureDefinition(prefix));
+                var pane = new AnimatorPane(prefix);
+                var state = (EditState)typeof(AnimatorPane).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+                state.DefineCommonPopups();
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddScene"));
+                var scene = (LcAnScene)state.Selection;
+                Application.MainDocument.CurrentSelection.CopyFrom(new[] { new ModelItem("Door") { Geometry = new ModelGeometry() } });
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddSelectionFromCurrentSelection"));
+                state.Time = 3.0;
+                pane.IdleUpdate();
+                var edit = SelectedAnimState.Make(state);
+                ColourEditBar.SetStateColor(edit, new Color(1, 0, 0));   // the colour bar's handler
+                PelvoTor.clr.LcOpShadFragTransformElement.ApplyTempOverride(edit.Document.State, null, Transform3D.CreateTranslation(new Vector3D(1, 2, 3)));   // as the translate bar does
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+
+                state.Selection = scene;
+                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AnimLoop"));
+
+                FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
+                var copy = (LcAnScene)root.Children.Last();
+                Assert.True(copy.IsLooped());
+                var frame = (LcAnSelectionKeyFrame)((LcAnSelectionAnim)copy.Children.Single()).Children.Single();
+                Assert.Equal(3.0, frame.GetTime());
+                Assert.Equal(2.0, frame.GetTranslation().Y);
+                Assert.Equal(1.0, frame.GetColor().R);
+            }
+            finally
+            {
+                PelvoTor.clr.LcOpShadFragMaterialElement.ResetTempColor(Application.MainDocument.State, null);
+                ((PelvoTor.api.v0600.IEventPlugin)new Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin()).AppTerminating();
+                Application.MainDocument.CurrentSelection.Clear();
+                Application.MainDocument.Clear();
+                File.Delete(model);
+            }
+        }
     }
 }
