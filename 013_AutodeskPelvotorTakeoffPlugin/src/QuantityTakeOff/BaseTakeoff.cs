@@ -362,7 +362,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                             }
                             // The saved viewpoint is removed from the model before the object row
                             // goes, since its id is read from that row.
-                            TakeoffSavedViewpointsManager.RemoveSavedViewpointInNW(guid);
+                            RemoveSavedViewpoint(guid);
                             break;
                         }
 
@@ -390,14 +390,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     stopDelete = true;
                 }
             }
-            if (!stopDelete)
+            if (!stopDelete && MainWindow.CanHostWpf)
             {
-                // Visibility is refreshed only while the workbook view model exists, using its
-                // current hide flags.
-                if (TakeoffWorkbookWindowVM.Instance != null)
-                {
-                    TakeoffUtilities.UpdateModelItemHiddenStatusAfterDeleteTakeoffObjects(materialDbIds, TakeoffWorkbookWindowVM.Instance.IsTakeoffHidden, TakeoffWorkbookWindowVM.Instance.IsOthersHidden);
-                }
+                UpdateHiddenStatusAfterDelete(materialDbIds);
             }
             progress.Update(1);
             // A cancel during the final refresh still reports failure, though all deletions have
@@ -407,6 +402,25 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                 stopDelete = true;
             }
             return !stopDelete;
+        }
+
+        // The viewpoints manager holds a WPF image: its own method, so the rest of the delete runs without WPF.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RemoveSavedViewpoint(Guid guid)
+        {
+            TakeoffSavedViewpointsManager.RemoveSavedViewpointInNW(guid);
+        }
+
+        // The workbook view model is WPF: only where WPF is hosted.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void UpdateHiddenStatusAfterDelete(HashSet<Guid> materialDbIds)
+        {
+            // Visibility is refreshed only while the workbook view model exists, using its
+            // current hide flags.
+            if (TakeoffWorkbookWindowVM.Instance != null)
+            {
+                TakeoffUtilities.UpdateModelItemHiddenStatusAfterDeleteTakeoffObjects(materialDbIds, TakeoffWorkbookWindowVM.Instance.IsTakeoffHidden, TakeoffWorkbookWindowVM.Instance.IsOthersHidden);
+            }
         }
     }
 }

@@ -7,6 +7,14 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     {
         public long InsertVirtualTakeoff(long itemId, TakeoffVariableCollection variables)
         {
+            long objectId = InsertObjectRow(itemId, System.DBNull.Value);
+            UpdateVariables(objectId, variables);
+            return objectId;
+        }
+
+        /// <summary>A new object row under the item, on the active sheet, naming the model item (or none); its row id.</summary>
+        private long InsertObjectRow(long itemId, object modelItemId)
+        {
             SheetInfo sheet = DocumentTakeoff.Document.ActiveSheet;
             object sheetId = System.DBNull.Value;
             if (sheet != null)
@@ -14,30 +22,25 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                 long rowId = DocumentTakeoff.SheetIds.GetRowId(sheet.Guid);
                 sheetId = rowId != -1 ? rowId : DocumentTakeoff.SheetIds.AddSheetId(sheet.Guid, sheet.DisplayName);
             }
-            long objectId = InsertObjectRow(itemId, SheetId.Name, sheetId);
-            UpdateVariables(objectId, variables);
-            return objectId;
-        }
-
-        /// <summary>A new object row under the item, with one more column's value; its row id.</summary>
-        private long InsertObjectRow(long itemId, string column, object value)
-        {
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
-                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + column + ") VALUES (@parent, @value)";
-                var p = cmd.CreateParameter();
-                p.ParameterName = "@parent";
-                p.Value = itemId;
-                cmd.Parameters.Add(p);
-                p = cmd.CreateParameter();
-                p.ParameterName = "@value";
-                p.Value = value;
-                cmd.Parameters.Add(p);
+                cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + SheetId.Name + ", " + ModelItemId.Name + ") VALUES (@parent, @sheet, @item)";
+                AddParameter(cmd, "@parent", itemId);
+                AddParameter(cmd, "@sheet", sheetId);
+                AddParameter(cmd, "@item", modelItemId);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = "SELECT last_insert_rowid()";
                 cmd.Parameters.Clear();
                 return System.Convert.ToInt64(cmd.ExecuteScalar());
             }
+        }
+
+        private static void AddParameter(Data.PelvotorCommand cmd, string name, object value)
+        {
+            var p = cmd.CreateParameter();
+            p.ParameterName = name;
+            p.Value = value;
+            cmd.Parameters.Add(p);
         }
     }
 }
