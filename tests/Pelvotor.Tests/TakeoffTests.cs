@@ -33,7 +33,7 @@ namespace Pelvotor.Tests
         public TakeoffTests()
         {
             Directory.CreateDirectory(m_dir);
-            foreach (string table in new[] { "TK_ItemGroups", "TK_Items", "TK_Steps", "TK_StepResources", "TK_ResourceGroups", "TK_Resources", "TK_Object", "TK_ObjectSteps", "TK_ObjectResources" })
+            foreach (string table in new[] { "TK_ItemGroups", "TK_Items", "TK_Steps", "TK_StepResources", "TK_ResourceGroups", "TK_Resources", "TK_Object", "TK_ObjectSteps", "TK_ObjectResources", "TK_SheetIds" })
                 Sql("DELETE FROM " + table);
         }
 
@@ -270,17 +270,14 @@ namespace Pelvotor.Tests
             public override bool WorkbookPaneIsNull { get { return false; } }
         }
 
-        // "Take off to" (selection context menu): the selected model item becomes an object of the item
-        // selected in the workbook, with the model's length as its quantity.
-        [Fact]
-        public void TakeOffToItemAddsTheSelectedModelItemAsAnObjectWithItsQuantity()
+        // "Take off to" (selection context menu): a wall 3.0 long, selected, becomes an object of the item selected
+        // in the workbook (what TakeoffToCommandPlugin, licence-guarded, checks and runs); then the check.
+        private static void TakeOffAWallTo(long item, Action check)
         {
             ModelItem wall = WallOfLength3(out Model model);
             try
             {
                 Takeoff.SetHasSetUp(true);
-                Sql("INSERT INTO TK_Items (Name) VALUES ('Walls')");
-                long item = (long)Sql("SELECT ID FROM TK_Items");
                 TakeoffSelection selection = Takeoff.CurrentSelection;
                 foreach (TakeoffTableSelection rows in new[] { selection.ItemGroups, selection.Items, selection.Steps, selection.StepResources })
                     rows.Clear();
@@ -289,21 +286,76 @@ namespace Pelvotor.Tests
                 Application.MainDocument.CurrentSelection.Add(wall);
                 BaseTakeoff.SetExternalDependence(new OpenWorkbook());
 
-                // What TakeoffToCommandPlugin (licence-guarded) checks and runs.
                 Assert.True(new TakeoffToCommandPlugin().CanExecute().IsEnabled);
                 Assert.True(new ModelTakeoff().ExecuteModelTakeoffCmd(ModelTakeoffOperationType.TakeoffToSelection));
-
-                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Object"));
-                Assert.Equal(item, Sql("SELECT Parent FROM TK_Object"));
-                Assert.Equal(3.0, Convert.ToDouble(Sql("SELECT ModelLength FROM TK_Object")));
+                check();
             }
             finally
             {
                 BaseTakeoff.SetExternalDependence(new ModelTakeoffExternalDependence());
                 Takeoff.CurrentSelection.Items.Clear();
+                Takeoff.CurrentSelection.Objects.Clear();
                 Application.MainDocument.CurrentSelection.Clear();
                 Application.MainDocument.Models.Remove(model);
             }
+        }
+
+        [Fact]
+        public void TakeOffToItemAddsTheSelectedModelItemAsAnObjectWithItsQuantity()
+        {
+            Sql("INSERT INTO TK_Items (Name) VALUES ('Walls')");
+            long item = (long)Sql("SELECT ID FROM TK_Items");
+            TakeOffAWallTo(item, () =>
+            {
+                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Object"));
+                Assert.Equal(item, Sql("SELECT Parent FROM TK_Object"));
+                Assert.Equal(3.0, Convert.ToDouble(Sql("SELECT ModelLength FROM TK_Object")));
+            });
+        }
+
+        // The item's formula reaches its object, which gets its value from it; the quantity export carries that value.
+        [Fact]
+        public void TakenOffObjectGetsItsValueFromTheItemsFormula()
+        {
+            Sql("INSERT INTO TK_Items (Name, LengthFormula) VALUES ('Walls', 'ModelLength * 2')");
+            TakeOffAWallTo((long)Sql("SELECT ID FROM TK_Items"), () =>
+            {
+                long row = (long)Sql("SELECT ID FROM TK_Object");
+                TakeoffVariableCollection variables = Takeoff.Objects.SelectVariables(row);
+                Assert.Equal("ModelLength * 2", variables.GetItem(variables.Find("Length")).InheritedFormula);
+                Assert.Equal(6.0, Convert.ToDouble(Sql("SELECT Length FROM TK_Object")));
+
+                string exported = Path.Combine(m_dir, "quantities.xml");
+                new QuantityXMLExporter().TakeoffNodeToXML(new DatabaseQuantityParser().ParseDatabase(null), exported, null);
+                Assert.Contains("<Variable Name=\"Length\" Value=\"6\"", File.ReadAllText(exported));
+            });
+        }
+
+        // The workbook's delete (its view model is WPF): the model takeoff lies on the current sheet, so the model
+        // refresh compares it and the delete takes it without asking.
+        [Fact]
+        public void ModelTakeoffOnTheCurrentSheetIsRefreshedAndDeleted()
+        {
+            Sql("INSERT INTO TK_Items (Name) VALUES ('Walls')");
+            TakeOffAWallTo((long)Sql("SELECT ID FROM TK_Items"), () =>
+            {
+                long row = (long)Sql("SELECT ID FROM TK_Object");
+                Assert.True(new ModelRefresh().Refresh());
+                Takeoff.CurrentSelection.Objects.Add(row);
+                Assert.True(BaseTakeoff.CanDeleteObjects());
+                var rows = new DataTable();
+                rows.Columns.Add(LcTkUtility.ConfigTableIDColumnName, typeof(long));
+                rows.Rows.Add(row);
+
+                DatabaseUtilities.DBExecute(connection =>
+                {
+                    using (ProgressDisposable progress = ProgressHelper.BeginProgress("", ""))
+                        return BaseTakeoff.DeleteSelectedObjects(connection, new ReadOnlyCollection<object>(rows.DefaultView.Cast<object>().ToList()),
+                            LcTkTableEnum.eOBJECTS, progress.Progress) ? EndTransactionType.Commit : EndTransactionType.Rollback;
+                });
+
+                Assert.Equal(0L, Sql("SELECT COUNT(*) FROM TK_Object"));
+            });
         }
 
         // The item catalog pane's tree (the one ItemCatalogVM hands its view; that VM holds WPF dialog hosts, which

@@ -1,4 +1,5 @@
-// Host API stand-in: Autodesk.Pelvotor.Api.Takeoff.ItemTable, the document's TK_Items table (see TakeoffTable).
+// Host API stand-in: Autodesk.Pelvotor.Api.Takeoff.ItemTable, the document's TK_Items table (see TakeoffTable);
+// when an item's variables are written, its objects' values are worked out again (see ObjectTable).
 using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api.Takeoff
@@ -35,5 +36,24 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         public TakeoffColumnDefinition CountSize { get; private set; }
         public TakeoffColumnDefinition Comment { get; private set; }
         public TakeoffColumnDefinition Status { get; private set; }
+
+        /// <summary>The item's objects are worked out again from its formulas.</summary>
+        internal override void VariablesWritten(long rowId)
+        {
+            var objects = new System.Collections.Generic.List<long>();
+            using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
+            {
+                cmd.CommandText = "SELECT rowid FROM " + DocumentTakeoff.Objects.DbTableName + " WHERE " + DocumentTakeoff.Objects.Parent.Name + " = @id";
+                var p = cmd.CreateParameter();
+                p.ParameterName = "@id";
+                p.Value = rowId;
+                cmd.Parameters.Add(p);
+                using (var reader = cmd.ExecuteReader())
+                    while (reader.Read())
+                        objects.Add(System.Convert.ToInt64(reader[0]));
+            }
+            foreach (long id in objects)
+                DocumentTakeoff.Objects.UpdateVariables(id, DocumentTakeoff.Objects.SelectVariables(id));
+        }
     }
 }

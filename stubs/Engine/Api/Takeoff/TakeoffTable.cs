@@ -135,12 +135,29 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                     }
                 }
             }
+            InheritFormulas(rowId, variables);
             return variables;
         }
 
-        /// <summary>Writes the variables' values, formulas and units (and the model's) to the row.</summary>
+        /// <summary>Gives the row's variables the formulas of the row they inherit from (none here; see ObjectTable).</summary>
+        internal virtual void InheritFormulas(long rowId, TakeoffVariableCollection variables)
+        {
+        }
+
+        /// <summary>Works out the row's values before they are written (none here; see ObjectTable).</summary>
+        internal virtual void WorkOutValues(long rowId, TakeoffVariableCollection variables)
+        {
+        }
+
+        /// <summary>After the row's variables are written (nothing here; see ItemTable).</summary>
+        internal virtual void VariablesWritten(long rowId)
+        {
+        }
+
+        /// <summary>Writes the variables' values (worked out first), formulas and units (and the model's) to the row.</summary>
         public void UpdateVariables(long rowId, TakeoffVariableCollection variables)
         {
+            WorkOutValues(rowId, variables);
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
                 var sets = new List<string>();
@@ -171,6 +188,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
                 cmd.CommandText = "UPDATE " + DbTableName + " SET " + string.Join(", ", sets) + " WHERE rowid = @p" + (n - 1);
                 cmd.ExecuteNonQuery();
             }
+            VariablesWritten(rowId);
         }
 
         public void UpdateInputVariables(long rowId, TakeoffVariableCollection variables)

@@ -1,10 +1,10 @@
-// Host API stand-in: TakeoffVariable (partial), the formula the row takes from the row it inherits from (null
-// when it inherits none; nothing here stores one, so it is null).
+// Host API stand-in: TakeoffVariable (partial), the formula the row takes from the row it inherits from (an
+// object's from its item; null when it inherits none).
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
     public partial class TakeoffVariable
     {
-        public string InheritedFormula { get; }
+        public string InheritedFormula { get; internal set; }
         public bool IsInheritedFormulaNull { get { return InheritedFormula == null; } }
     }
 }

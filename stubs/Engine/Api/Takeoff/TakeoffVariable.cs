@@ -49,8 +49,8 @@ namespace Autodesk.Pelvotor.Api.Takeoff
         /// <summary>How the variable stands against the model after a model refresh.</summary>
         public ModelRefreshPropertyStatus PropertyStatus { get; set; }
 
-        /// <summary>True when the row's value (or formula) stands in place of the model's.</summary>
-        public bool IsOverridden { get { return !Value.IsNone || !IsFormulaNull; } }
+        /// <summary>True when the row's own formula, or a value no inherited formula gave, stands in place of the model's.</summary>
+        public bool IsOverridden { get { return !IsFormulaNull || (!Value.IsNone && IsInheritedFormulaNull); } }
 
         public double ValueToDouble()
         {

@@ -1,8 +1,9 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTkFormula, a takeoff formula: display text in, storage
-// text out (the same text here), and the value of a formula that names no variable (arithmetic on numbers,
-// worked out with System.Data's expression evaluator). A formula naming a variable the list does not hold
-// is a syntax error.
+// text out (the same text here), and its value (arithmetic worked out with System.Data's expression
+// evaluator, a variable's name replaced by its value). A formula may name the variables of the list and their
+// model values ("Model" + a name, which the object table keeps); any other name is a syntax error.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -27,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             m_parse_error = LcTkFormulaErrorCode.eNO_ERROR;
             foreach (Match m in Regex.Matches(m_text, @"[A-Za-z_][A-Za-z_0-9]*"))
             {
-                if (variables == null || !variables.Contains(m.Value))
+                if (variables == null || !(variables.Contains(m.Value) || m.Value.StartsWith("Model") && variables.Contains(m.Value.Substring(5))))
                 {
                     m_parse_error = LcTkFormulaErrorCode.eSYNTAX_ERROR;
                     errorMessage = m.Value;
@@ -60,11 +61,18 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// <summary>Puts the formula's value into result (a double) when it names no variable.</summary>
         public bool Evaluate(VariantData result)
         {
+            return Evaluate(result, new Dictionary<string, double>());
+        }
+
+        /// <summary>Puts the formula's value into result (a double), each name it holds standing for its value in values.</summary>
+        internal bool Evaluate(VariantData result, IDictionary<string, double> values)
+        {
             if (m_parse_error != LcTkFormulaErrorCode.eNO_ERROR || string.IsNullOrWhiteSpace(m_text))
                 return false;
             try
             {
-                object value = new DataTable().Compute(m_text, null);
+                string text = Regex.Replace(m_text, @"[A-Za-z_][A-Za-z_0-9]*", m => "(" + values[m.Value].ToString("0.0##################", CultureInfo.InvariantCulture) + ")");
+                object value = new DataTable().Compute(text, null);
                 result.SetDouble(Convert.ToDouble(value, CultureInfo.InvariantCulture));
                 return true;
             }
