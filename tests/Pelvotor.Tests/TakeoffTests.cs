@@ -146,6 +146,31 @@ namespace Pelvotor.Tests
             Assert.Single(again.RootNodes.OfType<ResourceGroupNode>());
         }
 
+        private sealed class Resolver : IResolveCatalogItemConflict
+        {
+            public List<string> Conflicts = new List<string>();
+            public CatalogItemConflictResult ResolveConflict(string message, string caption) { Conflicts.Add(message); return CatalogItemConflictResult.Replace; }
+        }
+
+        // A catalog exported and imported again: a row with no catalog id is not doubled; the item whose formula
+        // changed goes to the resolver, which replaces it.
+        [Fact]
+        public void ReimportedCatalogHandsTheChangedItemToTheResolver()
+        {
+            Import(Catalog());
+            Sql("INSERT INTO TK_Items (Parent, Name, WBS, Color, Transparency) VALUES ((SELECT ID FROM TK_ItemGroups), 'Columns', '3.2', 255, 0.5)");
+            string exported = Path.Combine(m_dir, "exported.xml");
+            new CatalogXMLExporter().TakeoffNodeToXML(new DatabaseCatalogParser().ParseDatabase(null), exported, null);
+            File.WriteAllText(exported, File.ReadAllText(exported).Replace("Formula=\"2*3\"", "Formula=\"2*4\""));
+            var resolver = new Resolver();
+
+            Assert.True(new ImportCatalog().Import(new DatabaseCatalogImporter { Resolver = resolver }, new XMLFilePaser(exported).ParseCatalog()));
+
+            Assert.Equal(new[] { "Wall" }, resolver.Conflicts);
+            Assert.Equal("2*4", Sql("SELECT LengthFormula FROM TK_Items WHERE Name = 'Wall'"));
+            Assert.Equal(2L, Sql("SELECT COUNT(*) FROM TK_Items"));
+        }
+
         [Fact]
         public void QuantityExportWritesTheObjectsOfAnItemWithTheirValues()
         {
