@@ -71,5 +71,33 @@ namespace Pelvotor.Tests
                     Sql("DELETE FROM " + table);
             }
         }
+
+        // The scale pane (licence-guarded) lists what the measure tool measures: two clicks of the view, a measurement
+        // half the view (a unit square in the stand-in camera space) long; its delete item takes the selected one.
+        [Fact]
+        public void ScalePaneListsTheMeasureToolsMeasurements()
+        {
+            Document doc = Application.MainDocument;
+            var plan = new Model("plan.dwf", new ModelItem("plan"));
+            CustomizeScaleVM scale = CustomizeScaleVM.Instance;
+            try
+            {
+                doc.Models.Add(plan);
+                Assert.True(doc.TrySetActiveSheet(doc.DocumentInfo.Children.Cast<SheetInfo>().Single(s => s.Model == plan).Id));
+                var tool = new MeasureToolHandle(MarkupToolMode.Measure);
+                foreach (int x in new[] { 0, 400 })
+                    Assert.True(tool.MouseDown(doc.ActiveView, KeyModifiers.None, (ushort)MouseButtons.Left, x, 0, 0));
+
+                Assert.Equal(0.5, scale.Measurements.Single().Length, 9);
+                scale.SelectedMeasurement = scale.Measurements.Single();
+                scale.DeleteMeasurement.Execute(null);
+                Assert.Empty(scale.Measurements);
+            }
+            finally
+            {
+                scale.Measurements.Clear();
+                doc.Models.Remove(plan);
+            }
+        }
     }
 }
