@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             }
         }
 
-        private static void AddParameter(Data.PelvotorCommand cmd, string name, object value)
+        internal static void AddParameter(Data.PelvotorCommand cmd, string name, object value)
         {
             var p = cmd.CreateParameter();
             p.ParameterName = name;
