@@ -1,6 +1,7 @@
 // Engine stand-in helper: what the engine keeps for a kernel (document) that the command handlers reach
 // through the wrappers: its current view (with the section planes), its saved views and the one now
-// current, its viewer and partition, its gizmo tool. Kept beside the kernel's native block (SideState).
+// current, its viewer and partition, its gizmo tool, its home view. Kept beside the kernel's native block
+// (SideState). The viewer's navigator looks through the current view's view point: one camera.
 internal sealed unsafe class KernelSide
 {
     public Autodesk.Pelvotor.Api.Viewpoint CurrentView = new Autodesk.Pelvotor.Api.Viewpoint();
@@ -10,6 +11,12 @@ internal sealed unsafe class KernelSide
     public Autodesk.Pelvotor.Api.FolderItem SavedViews = new Autodesk.Pelvotor.Api.FolderItem();
     public Autodesk.Pelvotor.Api.SavedItem CurrentSavedView;
     public global::LcOpSavedViewsElement* SavedViewsElement = NativeObjects.New<global::LcOpSavedViewsElement>();
+    public Autodesk.Pelvotor.Api.Viewpoint HomeView;
+
+    public KernelSide()
+    {
+        NavigatorSide.Of(ViewerSide.Of(Viewer).Navigator).ViewPoint = (global::LcNvViewPoint*)CurrentView.InternalViewpoint.Handle.ToPointer();
+    }
 
     public static KernelSide Of(PelvoTor.clr.NWBase kernel)
     {

@@ -2,9 +2,9 @@
 // 037 Api.Interop LcRm* wrappers call through Module1: the C++ runtime's start-up and exit
 // globals and allocation helpers, the viewpoint tags, measure tools, selection inspector,
 // animation observer, link attachment points, track-back, navigation and object manipulation
-// calls. There is no viewer, model or window here: queries give the empty value, and only what a
-// caller stores is kept (current tag, attachment points, the edit-default-viewpoint command,
-// initialised flags, the current material's transparency).
+// calls. There is no viewer or window here: queries give the empty value, and only what a caller
+// stores is kept (current tag, attachment points, the edit-default-viewpoint command, initialised
+// flags, the current material's transparency); the current transform is the selection's.
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Gui.Interface;
@@ -229,7 +229,8 @@ internal unsafe partial class Module1
 
     internal static LcRmFrameworkInterfaceNative* yq() { return null; }
 
-    // ---- Navigation (LcRmAutoCAM): no viewer, so nothing to move, open or show --------------
+    // ---- Navigation (LcRmAutoCAM): no viewer, so nothing to open or show; zoom selected (xj) moves
+    // the current view (NativeMethods.029.cs) -----------------------------------------------------
 
     internal static void yb() { }
     internal static void xz(LcRmToolImpl type) { }
@@ -238,7 +239,7 @@ internal unsafe partial class Module1
     internal static void xu() { }
     internal static void xt() { }
     internal static void xs() { }
-    internal static void xj() { }
+    internal static void xj() { NativeMethods.LcRmAutoCAM_OnZoomSelected(); }
     internal static int xb(LcRmAutoCAMNavBarToolGroupImpl group) { return 0; }
     internal static int xa(int tag) { return 0; }
     internal static void wz(LcRmAutoCAMNavBarToolGroupImpl group, bool enable) { }
@@ -255,8 +256,25 @@ internal unsafe partial class Module1
     private static double s_current_transparency;
     private static LcLColor* s_current_diffuse;
 
-    // Nothing is being moved, so the current transform is the identity (a new, zeroed one).
-    internal static LcLTransform3f* aox() { return NativeObjects.New<LcLTransform3f>(); }
+    // The current transform: none with nothing selected, else the first selected item's that has one
+    // (the identity when none has).
+    internal static LcLTransform3f* aox()
+    {
+        Autodesk.Pelvotor.Api.ModelItemCollection selected = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentSelection.SelectedItems;
+        if (selected.IsEmpty)
+            return null;
+        LcLTransform3f* transform = NativeObjects.New<LcLTransform3f>();
+        foreach (Autodesk.Pelvotor.Api.ModelItem item in selected)
+        {
+            if (!item.HasTransform)
+                continue;
+            Autodesk.Pelvotor.Api.Transform3D.Affine from = item.Transform.Value.Matrix, to = NativeObjects.State<Autodesk.Pelvotor.Api.Transform3D.Affine>(transform);
+            to.L = from.L;
+            to.T = from.T;
+            break;
+        }
+        return transform;
+    }
     internal static double wr() { return s_current_transparency; }
     internal static void wq(double transparency) { s_current_transparency = transparency; }
 

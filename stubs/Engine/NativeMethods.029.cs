@@ -252,21 +252,65 @@ internal static unsafe partial class NativeMethods
         return s_inspectors.TryGetValue((IntPtr)kernel, out inspector) ? (LcRmSelectionInspector*)inspector : null;
     }
 
-    // ---- Navigation (LcRmAutoCAM): no viewer, so no tool, wheel, bar or cube to act on ------
+    // ---- Navigation (LcRmAutoCAM): the current tool is the main document's; zoom all, zoom
+    // selected, focus and home move its current view onto the models' or the selection's box. No
+    // viewer is drawn, so there is no wheel, bar or cube to act on. -------------------------------
 
-    internal static void LcRmAutoCAM_OnHome() { }
+    internal static void LcRmAutoCAM_OnHome()
+    {
+        Document document = Application.MainDocument;
+        Viewpoint home = KernelSide.Of(document.State).HomeView;
+        if (home != null)
+            document.CurrentViewpoint.CopyFrom(home);
+        else
+            LcRmAutoCAM_OnZoomAll();
+    }
+
     internal static void LcRmAutoCAM_OnLockToSelection() { }
-    internal static void LcRmAutoCAM_OnSetHomeView() { }
+
+    internal static void LcRmAutoCAM_OnSetHomeView()
+    {
+        Document document = Application.MainDocument;
+        KernelSide.Of(document.State).HomeView = document.CurrentViewpoint.CreateCopy();
+    }
+
     internal static void LcRmAutoCAM_OnSetFrontView() { }
     internal static void LcRmAutoCAM_OnDecreaseWalkSpeed() { }
-    internal static void LcRmAutoCAM_OnTool(LcRmToolImpl type) { }
-    internal static bool LcRmAutoCAM_OnToolUI(LcRmToolImpl type) { return false; }
+    internal static void LcRmAutoCAM_OnTool(LcRmToolImpl type) { Application.MainDocument.Tool.Value = (Tool)(int)type; }
+    internal static bool LcRmAutoCAM_OnToolUI(LcRmToolImpl type) { return Application.MainDocument.Tool.Value == (Tool)(int)type; }
     internal static void LcRmAutoCAM_OnSpaceMouseMode(LcRmAutoCAMCam3DControllerModeImpl mode) { }
     internal static bool LcRmAutoCAM_OnSpaceMouseModeUI(LcRmAutoCAMCam3DControllerModeImpl mode) { return false; }
     internal static int LcRmAutoCAM_NavModeFor3DControllerMode(LcRmAutoCAMCam3DControllerModeImpl mode) { return 0; }
     internal static int LcRmAutoCAM_NavBarTagFor3DControllerMode(LcRmAutoCAMCam3DControllerModeImpl mode) { return 0; }
-    internal static void LcRmAutoCAM_OnZoomAll() { }
-    internal static void LcRmAutoCAM_OnFocus() { }
+    internal static void LcRmAutoCAM_OnZoomAll() { FrameBox(Application.MainDocument.Models.CreateCollectionFromRootItems().BoundingBox(true), false); }
+
+    internal static void LcRmAutoCAM_OnZoomSelected() { FrameBox(Application.MainDocument.CurrentSelection.SelectedItems.BoundingBox(true), false); }
+
+    // The camera stays where it is and turns to the centre of the selection (of the models when
+    // nothing is selected).
+    internal static void LcRmAutoCAM_OnFocus()
+    {
+        Document document = Application.MainDocument;
+        ModelItemCollection items = document.CurrentSelection.SelectedItems;
+        FrameBox((items.IsEmpty ? document.Models.CreateCollectionFromRootItems() : items).BoundingBox(true), true);
+    }
+
+    // Backs the current view off from the box's centre along its view direction (or, to focus,
+    // turns it to the centre), looking at the centre.
+    private static void FrameBox(BoundingBox3D box, bool focus)
+    {
+        if (box.IsEmpty)
+            return;
+        Document document = Application.MainDocument;
+        Viewpoint view = document.CurrentViewpoint.CreateCopy();
+        if (focus)
+            view.PointAt(box.Center);
+        else
+            view.ZoomBox(box);
+        view.FocalDistance = (view.Position - box.Center).Length;
+        document.CurrentViewpoint.CopyFrom(view);
+    }
+
     internal static void LcRmAutoCAM_OnItemExcludedIf(LcRmAutoCAMNavBarToolGroupImpl type) { }
     internal static void LcRmAutoCAM_OnLinkToViewCube() { }
     internal static void LcRmAutoCAM_OnNavBarPosition(LcRmAutoCAMNavBarPositionImpl type) { }

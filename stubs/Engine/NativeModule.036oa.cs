@@ -40,6 +40,8 @@ internal static unsafe partial class NativeModule
     internal static LcOwDocument* ConstructDocument(LcOwDocument* document)
     {
         DocumentEditViewers(document);
+        // A new document's kernel has no gizmo on (its tool block reads eGIZMO_NONE).
+        ((global::LcOpKernelTool*)document)->SetGizmoType((global::LcOpKernelTool.GizmoType)(-1), 0);
         return document;
     }
 

@@ -1,6 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.ModelItem (partial): the categories the properties panel
 // shows (the item's own, then its user-defined ones from LcOpPropertyOverrideElement, editable) and its
-// bounding box (the stand-in holds no geometry: empty).
+// bounding box (its geometry's box and its children's; empty without geometry).
 using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
@@ -16,6 +16,12 @@ namespace Autodesk.Pelvotor.Api
             return cats;
         }
 
-        public BoundingBox3D BoundingBox() { return BoundingBox3D.Empty; }
+        public BoundingBox3D BoundingBox()
+        {
+            BoundingBox3D box = Geometry != null ? Geometry.BoundingBox : BoundingBox3D.Empty;
+            foreach (ModelItem child in Children)
+                box = box.Extend(child.BoundingBox());
+            return box;
+        }
     }
 }

@@ -25,6 +25,12 @@ namespace Autodesk.Pelvotor.Api
             return IsEmpty ? new BoundingBox3D() : new BoundingBox3D(Min + v, Max + v);
         }
 
+        /// <summary>The box that holds this one and box.</summary>
+        public BoundingBox3D Extend(BoundingBox3D box)
+        {
+            return box.IsEmpty ? this : Extend(box.Min).Extend(box.Max);
+        }
+
         /// <summary>The point of the box nearest p (p itself when inside).</summary>
         public Point3D ClosestPoint(Point3D p)
         {
@@ -59,8 +65,15 @@ namespace Autodesk.Pelvotor.Api
     {
         public bool IsEmpty { get { return Count == 0; } }
 
-        /// <summary>The items' bounds; the stand-in loads no geometry, so they are empty.</summary>
-        public BoundingBox3D BoundingBox(bool ignoreHidden) { return BoundingBox3D.Empty; }
+        /// <summary>The items' bounds (hidden items left out when ignoreHidden).</summary>
+        public BoundingBox3D BoundingBox(bool ignoreHidden)
+        {
+            BoundingBox3D box = BoundingBox3D.Empty;
+            foreach (ModelItem item in this)
+                if (!ignoreHidden || !item.IsHidden)
+                    box = box.Extend(item.BoundingBox());
+            return box;
+        }
     }
 }
 

@@ -52,6 +52,10 @@ namespace Autodesk.Pelvotor.OdViewDll
             NWCMD_TAGS_MNU_CURRENT, NWCMD_TAGS_MNU_FIND, NWCMD_TAGS_MNU_FIND_FIRST, NWCMD_TAGS_MNU_FIND_LAST,
             NWCMD_TAGS_MNU_NEXT, NWCMD_TAGS_MNU_PREV,
             SAVEMESSAGE, appAbout, appHelp, ecmdFileAppend, ecmdFileCloseAll, ecmdFileMergeLast, eID_CMD_ZOOM_EXTENTS,
+            // The navigation mode commands (no handler of their own): the main window's DoCmd parses
+            // their ids, which name the native modes they run.
+            RoamerGUI_OM_MODE_EXAMINE = eOM_MODE_EXAMINE, RoamerGUI_OM_MODE_FLY = eOM_MODE_FLY, RoamerGUI_OM_MODE_ORBIT = eOM_MODE_ORBIT,
+            RoamerGUI_OM_MODE_TURNTABLE = eOM_MODE_TURNTABLE, RoamerGUI_OM_MODE_WALK = eOM_MODE_WALK,
         }
 
         public enum EMsgBoxResult { None, Ok, Cancel, Abort, Retry, Ignore, Yes, No, Timeout }
@@ -64,9 +68,10 @@ namespace Autodesk.Pelvotor.OdViewDll
         /// <summary>Shows the tooltips of the native bars; set by the main window.</summary>
         public static ITooltipCB TooltipHandler { get; set; }
 
-        /// <summary>Runs a native command: the stand-in has no native commands.</summary>
+        /// <summary>Runs a native command: here only the navigation modes (Bridge.navigation.cs).</summary>
         public static void DoCmd(ECmdId id)
         {
+            DoNavigationModeCmd(id);
         }
 
         /// <summary>Updates a command's state from its native command: there is none, so the state stays.</summary>
