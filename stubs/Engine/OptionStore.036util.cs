@@ -76,7 +76,22 @@ internal static unsafe class EngineOptions
     public const int TypeNone = 0, TypeFloat = 1, TypeInt32 = 2, TypeBoolean = 3, TypeWideString = 4,
         TypeTime = 5, TypeLinearFloat = 6, TypeAngularFloat = 7, TypeName = 8, TypeString = 9;
 
-    public static readonly EngineOptionSet Root = new EngineOptionSet();
+    public static readonly EngineOptionSet Root = DefineEngineOptions(new EngineOptionSet());
+
+    // The engine's own display options that the GUI reads and toggles (view cube, head-up display
+    // readouts, grids): defined, off, as the engine defines them when it starts.
+    private static EngineOptionSet DefineEngineOptions(EngineOptionSet root)
+    {
+        foreach (string path in new[] { "interface.view_cube.show", "interface.display.hud.xyz_triad", "interface.display.hud.show_position",
+            "interface.display.hud.show_grid_location", "interface.display.grids.enabled" })
+        {
+            EngineOptionSet parent;
+            string leaf;
+            Find(root, path, true, out parent, out leaf);
+            parent.Put(leaf, new EngineOption { Type = TypeBoolean, Value = false, Default = false });
+        }
+        return root;
+    }
     public static bool ComputedOptionsDisabled;
 
     public static EngineOptionSet SetOf(void* native)
