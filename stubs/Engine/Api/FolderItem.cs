@@ -8,7 +8,10 @@ namespace Autodesk.Pelvotor.Api
     {
         protected FolderItem(ref NativeHandleInit init) : base(ref init) { }
 
-        private FolderItem(NativeHandleInit init) : base(ref init) { }
+        private FolderItem(NativeHandleInit init) : base(ref init)
+        {
+            Item.Type = (int)PelvoTor.clr.LcOpSavedItemTypes.Type.eTYPE_FOLDER;
+        }
 
         public FolderItem() : this(NewBlock(typeof(FolderItem))) { }
 

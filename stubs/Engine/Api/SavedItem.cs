@@ -100,6 +100,7 @@ namespace Autodesk.Pelvotor.Api
             State from = Item;
             IntPtr copy = NewNative<global::LcOpSavedItem>(from.Kind ?? GetType(), from.Name);
             StateOf(copy).Guid = from.Guid;
+            StateOf(copy).Type = from.Type;
             foreach (var comment in from.Comments)
                 StateOf(copy).Comments.Add(comment);
             foreach (IntPtr child in from.Children)
