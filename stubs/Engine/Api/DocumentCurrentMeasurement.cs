@@ -1,6 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.DocumentParts.DocumentCurrentMeasurement, the measurement under
 // way in the document: the measure tool in use, the points picked so far (first and end, and the
-// difference between them) and the result. It reads the kernel's measure tool; nothing is drawn here,
+// difference between them) and the result (a distance, or the angle tool's angle). It reads the kernel's measure tool; nothing is drawn here,
 // so points are picked only through the tool (LcOpMeasureTool.PickPoint).
 using PelvoTor.clr;
 
@@ -27,9 +27,25 @@ namespace Autodesk.Pelvotor.Api.DocumentParts
         public Point3D EndPoint { get { return MeasureTool.EndPoint; } }
         public Vector3D Difference { get { return HasDifference ? EndPoint - FirstPoint : null; } }
 
-        /// <summary>A distance between two points; the stand-in's tools measure nothing else.</summary>
+        /// <summary>The angle at the corner picked between the two points (radians), else the distance between them.</summary>
         public bool HasMeasurement { get { return HasDifference; } }
-        public MeasurementType MeasurementType { get { return HasMeasurement ? MeasurementType.Distance : MeasurementType.None; } }
-        public double MeasurementValue { get { return HasMeasurement ? Difference.Length : 0; } }
+        public MeasurementType MeasurementType
+        {
+            get { return !HasMeasurement ? MeasurementType.None : MeasureTool.CornerPoint != null ? MeasurementType.Angle : MeasurementType.Distance; }
+        }
+
+        public double MeasurementValue
+        {
+            get
+            {
+                if (!HasMeasurement)
+                    return 0;
+                Point3D corner = MeasureTool.CornerPoint;
+                if (corner == null)
+                    return Difference.Length;
+                Vector3D a = FirstPoint - corner, b = EndPoint - corner;
+                return System.Math.Acos(System.Math.Max(-1, System.Math.Min(1, a.Dot(b) / (a.Length * b.Length))));
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Engine stand-in: PelvoTor.clr.LcOpMeasureTool, the kernel's measure tool (no file holds it): whether
 // it is the active tool, the direction its measurements are locked along, and the points picked for the
 // measurement under way (PickPoint stands for a click in the view: the first point, then the end point,
-// then a new measurement). Reset clears the measurement (and the lock).
+// then a new measurement; the angle tool takes the corner of the angle between them). Reset clears the
+// measurement (and the lock).
 namespace PelvoTor.clr
 {
     public class LcOpMeasureTool
@@ -39,12 +40,16 @@ namespace PelvoTor.clr
         {
             m_lock_mode = MeasureAlong.eNULL;
             FirstPoint = null;
+            CornerPoint = null;
             EndPoint = null;
         }
 
         public Autodesk.Pelvotor.Api.Point3D FirstPoint { get; private set; }
 
         public Autodesk.Pelvotor.Api.Point3D EndPoint { get; private set; }
+
+        /// <summary>The angle tool's second pick, where the angle is measured.</summary>
+        public Autodesk.Pelvotor.Api.Point3D CornerPoint { get; private set; }
 
         public void PickPoint(Autodesk.Pelvotor.Api.Point3D point)
         {
@@ -53,7 +58,12 @@ namespace PelvoTor.clr
             if (FirstPoint == null || EndPoint != null)
             {
                 FirstPoint = point;
+                CornerPoint = null;
                 EndPoint = null;
+            }
+            else if (CornerPoint == null && m_kernel.GetTool() == LcOpKernelTool.Tool.eTOOL_MEASURE_ANGLE)
+            {
+                CornerPoint = point;
             }
             else
             {

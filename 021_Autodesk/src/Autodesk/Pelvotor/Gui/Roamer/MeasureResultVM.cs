@@ -128,11 +128,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       }
       else
       {
-        // No unit model fires here, so DisplayValue is cleared and raised directly.
         m_result_type= MeasurementType.None;
-        DisplayValue= "";
-        OnPropertyChanged("DisplayValue");
       }
+      // The shown text is taken again from the unit model: a unit model whose value did not
+      // change does not fire, yet the units it shows may have changed.
+      OnValueChanged(this, new PropertyChangedEventArgs("DisplayValue"));
 
       OnPropertyChanged("ResultType");
       OnPropertyChanged("IsEnabled");
