@@ -520,9 +520,9 @@ namespace Autodesk.Pelvotor.Gui.Command
                     m_opening_handler(this);
                 }
 
-                // Check the last item and remove it if it is a separator
-                ToolStripItem lastItem = m_cxtMenu.Items[m_cxtMenu.Items.Count - 1];
-                if (lastItem is ToolStripSeparator)
+                // Check the last item and remove it if it is a separator (the opening handler may
+                // have left none)
+                if (m_cxtMenu.Items.Count > 0 && m_cxtMenu.Items[m_cxtMenu.Items.Count - 1] is ToolStripSeparator)
                 {
                     m_cxtMenu.Items.RemoveAt(m_cxtMenu.Items.Count - 1);
                 }

@@ -87,13 +87,21 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         /// <summary>
         /// Ties each command to the first added handler that has a method for it (commands the
-        /// handlers have none for keep theirs); bar commands that have no handler yet also to the
-        /// window's own "_OnCmd"/"_OnCmdUI" methods.
+        /// handlers have none for keep theirs), and each popup menu to its "_PopupOpening" and
+        /// "_PopupClosed" methods; bar commands that have no handler yet also to the window's own
+        /// "_OnCmd"/"_OnCmdUI" methods.
         /// </summary>
         public void BindCommandHandlers()
         {
             foreach (BaseCommand command in CommandManager.Commands.OfType<BaseCommand>().ToList())
             {
+                PopupMenu menu = command as PopupMenu;
+                if (menu != null)
+                {
+                    menu.PopupOpeningHandler = m_command_handlers.FindPopupHandler(menu, typeof(PopupOpeningHandler)) ?? menu.PopupOpeningHandler;
+                    menu.PopupClosedHandler = m_command_handlers.FindPopupClosedHandler(menu, typeof(PopupClosedHandler)) ?? menu.PopupClosedHandler;
+                    continue;
+                }
                 Type[] types;
                 if (!s_handler_types.TryGetValue(command.GetType(), out types))
                 {
