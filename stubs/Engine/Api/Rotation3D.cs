@@ -46,10 +46,12 @@ namespace Autodesk.Pelvotor.Api
         public double C { get { return Values.C; } }
         public double D { get { return Values.D; } }
 
-        // Rotations about X, then Y, then Z (radians).
+        // Rotations about X, then Y, then Z, in degrees (the API's Euler angles, as the GUI's angle
+        // fields hold them).
         public static Rotation3D CreateFromEulerAngles(double x, double y, double z)
         {
-            return new Rotation3D(UnitVector3D.UnitZ, z).Multiply(new Rotation3D(UnitVector3D.UnitY, y)).Multiply(new Rotation3D(UnitVector3D.UnitX, x));
+            const double radians = Math.PI / 180;
+            return new Rotation3D(UnitVector3D.UnitZ, z * radians).Multiply(new Rotation3D(UnitVector3D.UnitY, y * radians)).Multiply(new Rotation3D(UnitVector3D.UnitX, x * radians));
         }
 
         // this * r: r is applied first.
@@ -68,7 +70,8 @@ namespace Autodesk.Pelvotor.Api
             double sinY = 2 * (D * B - C * A);
             double y = Math.Abs(sinY) >= 1 ? Math.PI / 2 * Math.Sign(sinY) : Math.Asin(sinY);
             double z = Math.Atan2(2 * (D * C + A * B), 1 - 2 * (B * B + C * C));
-            return new EulerAngleResult(x, y, z);
+            const double degrees = 180 / Math.PI;
+            return new EulerAngleResult(x * degrees, y * degrees, z * degrees);
         }
 
         public Vector3D Rotate(Vector3D v)
