@@ -157,6 +157,9 @@ namespace Pelvotor.Tests
                 Assert.Equal(id + "_PopupOpening", menu.PopupOpeningHandler.Method.Name);
                 Assert.Equal(id + "_PopupClosed", menu.PopupClosedHandler.Method.Name);
             }
+            // With every tool group on the navigation bar, the more-controls menu's opening handler
+            // takes all its entries out: the menu does not show (it threw).
+            ((PopupMenu)CommandManager.FindMenu("RoamerGUI_NavBarMoreControl_ContextMenu")).ShowPopupMenu(new System.Drawing.Point(10, 10), string.Empty);
         }
 
         [Fact]
