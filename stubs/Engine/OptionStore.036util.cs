@@ -79,14 +79,21 @@ internal static unsafe class EngineOptions
     public static readonly EngineOptionSet Root = DefineEngineSets(new EngineOptionSet());
     public static bool ComputedOptionsDisabled;
 
-    // The sets the engine defines itself: the quick properties' definitions (none until the user
-    // adds some), which the properties panel and the selection inspector read.
+    // What the engine defines itself when it starts: the quick properties' definitions (none until
+    // the user adds some), which the properties panel and the selection inspector read; and the display
+    // options that the GUI reads and toggles (view cube, head-up display readouts, grids), off.
     private static EngineOptionSet DefineEngineSets(EngineOptionSet root)
     {
         EngineOptionSet parent;
         string leaf;
         Find(root, "interface.smart_tags.definitions", true, out parent, out leaf);
         parent.Put(leaf, new EngineOption { Set = new EngineOptionSet() });
+        foreach (string path in new[] { "interface.view_cube.show", "interface.display.hud.xyz_triad", "interface.display.hud.show_position",
+            "interface.display.hud.show_grid_location", "interface.display.grids.enabled" })
+        {
+            Find(root, path, true, out parent, out leaf);
+            parent.Put(leaf, new EngineOption { Type = TypeBoolean, Value = false, Default = false });
+        }
         return root;
     }
 

@@ -100,6 +100,7 @@ namespace Autodesk.Pelvotor.Api
             State from = Item;
             IntPtr copy = NewNative<global::LcOpSavedItem>(from.Kind ?? GetType(), from.Name);
             StateOf(copy).Guid = from.Guid;
+            StateOf(copy).Type = from.Type;
             // The engine's values of the item (a key frame's time, an animation's flags ...).
             EngineBag.CopyValues(m_handle.ToPointer(), copy.ToPointer());
             foreach (var comment in from.Comments)
