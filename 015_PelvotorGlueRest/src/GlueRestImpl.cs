@@ -4538,10 +4538,10 @@ namespace Pelvotor.Glue.Rest
                 var apply_these = transform.Factor();
 
                 var angles = apply_these.Rotation.ToEulerAngles();
-                // ToEulerAngles gives degrees, the units the Glue interface takes.
-                rpi.Transform.Rotation.X = angles.X;
-                rpi.Transform.Rotation.Y = angles.Y;
-                rpi.Transform.Rotation.Z = angles.Z;
+                // Rotation angles from ToEulerAngles are converted to degrees here.
+                rpi.Transform.Rotation.X = RadToDeg(angles.X);
+                rpi.Transform.Rotation.Y = RadToDeg(angles.Y);
+                rpi.Transform.Rotation.Z = RadToDeg(angles.Z);
                 rpi.Transform.Translation.X = apply_these.Translation.X;
                 rpi.Transform.Translation.Y = apply_these.Translation.Y;
                 rpi.Transform.Translation.Z = apply_these.Translation.Z;

@@ -234,7 +234,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             Transform3D scale = new Transform3D();
             scale.Matrix.L = new double[] { sx, 0, 0, 0, sy, 0, 0, 0, sz };
-            Transform3D rotation = new Transform3D(Rotation3D.CreateFromEulerAngles(rx, ry, rz));
+            Transform3D rotation = new Transform3D(Rotation3D.CreateFromEulerAngles(rx * Math.PI / 180.0, ry * Math.PI / 180.0, rz * Math.PI / 180.0));
             return Transform3D.Multiply(Transform3D.Multiply(scale, rotation), Transform3D.CreateTranslation(new Vector3D(tx, ty, tz)));
         }
 

@@ -1,6 +1,8 @@
 // Host API stand-in: the override transform of a model item (ModelItem.Transform): the position,
 // rotation (degrees about X, Y, Z) and scale set on it, read back, and the transform they make (scale,
 // then rotation, then the move to the position), which object manipulation changes.
+using System;
+
 namespace Autodesk.Pelvotor.Api
 {
     public class ModelItemTransform
@@ -25,14 +27,17 @@ namespace Autodesk.Pelvotor.Api
         {
             get
             {
-                return Transform3D.Compose(Scale, Rotation3D.CreateFromEulerAngles(Rotation.X, Rotation.Y, Rotation.Z), Position, Vector3D.Zero);
+                const double radians = Math.PI / 180;
+                Rotation3D rotation = Rotation3D.CreateFromEulerAngles(Rotation.X * radians, Rotation.Y * radians, Rotation.Z * radians);
+                return Transform3D.Compose(Scale, rotation, Position, Vector3D.Zero);
             }
             set
             {
+                const double degrees = 180 / Math.PI;
                 Transform3DComponents parts = value.Factor();
                 EulerAngleResult angles = parts.Rotation.ToEulerAngles();
                 Position = parts.Translation;
-                Rotation = new Vector3D(angles.X, angles.Y, angles.Z);
+                Rotation = new Vector3D(angles.X * degrees, angles.Y * degrees, angles.Z * degrees);
                 Scale = parts.Scale;
             }
         }

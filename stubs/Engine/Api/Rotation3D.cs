@@ -46,12 +46,10 @@ namespace Autodesk.Pelvotor.Api
         public double C { get { return Values.C; } }
         public double D { get { return Values.D; } }
 
-        // Rotations about X, then Y, then Z, in degrees (the API's Euler angles, as the GUI's angle
-        // fields hold them).
+        // Rotations about X, then Y, then Z (radians).
         public static Rotation3D CreateFromEulerAngles(double x, double y, double z)
         {
-            const double radians = Math.PI / 180;
-            return new Rotation3D(UnitVector3D.UnitZ, z * radians).Multiply(new Rotation3D(UnitVector3D.UnitY, y * radians)).Multiply(new Rotation3D(UnitVector3D.UnitX, x * radians));
+            return new Rotation3D(UnitVector3D.UnitZ, z).Multiply(new Rotation3D(UnitVector3D.UnitY, y)).Multiply(new Rotation3D(UnitVector3D.UnitX, x));
         }
 
         // this * r: r is applied first.
@@ -70,8 +68,7 @@ namespace Autodesk.Pelvotor.Api
             double sinY = 2 * (D * B - C * A);
             double y = Math.Abs(sinY) >= 1 ? Math.PI / 2 * Math.Sign(sinY) : Math.Asin(sinY);
             double z = Math.Atan2(2 * (D * C + A * B), 1 - 2 * (B * B + C * C));
-            const double degrees = 180 / Math.PI;
-            return new EulerAngleResult(x * degrees, y * degrees, z * degrees);
+            return new EulerAngleResult(x, y, z);
         }
 
         public Vector3D Rotate(Vector3D v)
