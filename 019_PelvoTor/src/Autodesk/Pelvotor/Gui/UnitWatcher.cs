@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Gui
         /// <summary>Units the model's angles are held in.</summary>
         public static LcOaUnitAngular AngularFileUnits
         {
-            get { return LcOaUnitAngular.eDEGREES; }
+            get { return LcOaUnitAngular.eRADIANS; }
         }
 
         /// <summary>Units the user reads angles in.</summary>
