@@ -10,50 +10,50 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     public class StatusDisplayCommands : Autodesk.Pelvotor.Gui.Command.NWCommandHandler
     {
         /// <summary>
-        /// The method name carries the command id and the OnCmdUI suffix that the handler base
+        /// The method name carries the command id and the CanExecute suffix that the handler base
         /// class binds to, so renaming it detaches the handler.
         /// </summary>
-        public void RoamerGUI_OM_STATS_FRAME_AVG_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_FRAME_AVG_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_FRAME_AVG, command );
         }
 
-        public void RoamerGUI_OM_STATS_TIME_AVG_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_TIME_AVG_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_TIME_AVG, command );
         }
 
-        public void RoamerGUI_OM_STATS_RATE_AVG_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_RATE_AVG_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_RATE_AVG, command );
         }
 
-        public void RoamerGUI_OM_STATS_TIME_GRAPH_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_TIME_GRAPH_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_TIME_GRAPH, command );
         }
 
-        public void RoamerGUI_OM_STATS_RATE_GRAPH_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_RATE_GRAPH_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_RATE_GRAPH, command );
         }
 
-        public void RoamerGUI_OM_STATS_MEM_ALLOC_CALC_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_MEM_ALLOC_CALC_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_MEM_ALLOC_CALC, command );
         }
 
-        public void RoamerGUI_OM_STATS_MEM_ALLOC_GRAPH_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_MEM_ALLOC_GRAPH_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_MEM_ALLOC_GRAPH, command );
         }
 
-        public void RoamerGUI_OM_STATS_MEM_USAGE_CALC_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_MEM_USAGE_CALC_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_MEM_USAGE_CALC, command );
         }
 
-        public void RoamerGUI_OM_STATS_MEM_USAGE_GRAPH_OnCmdUI( Autodesk.Pelvotor.Gui.Interface.IToolbarCommand command )
+        public void RoamerGUI_OM_STATS_MEM_USAGE_GRAPH_CanExecute( Autodesk.Pelvotor.Gui.Command.ToggleCommand command )
         {
             Bridge.DoUpdateCmdUI( Bridge.ECmdId.OM_STATS_MEM_USAGE_GRAPH, command );
         }
