@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Gui.Common
         /// will allow us to get at the split/docking/tab window for updating after
         /// things like drags and drops of the window.
         /// </summary>
-        public SplitViewer DockingParent
+        public Autodesk.Pelvotor.Gui.Roamer.SplitViewer DockingParent
         {
             get { return m_parent_dockwnd; }
             set { m_parent_dockwnd = value; }
@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             return true;
         }
 
-        SplitViewer m_parent_dockwnd;
+        Autodesk.Pelvotor.Gui.Roamer.SplitViewer m_parent_dockwnd;
         string m_help_file;
         string m_help_id;
 

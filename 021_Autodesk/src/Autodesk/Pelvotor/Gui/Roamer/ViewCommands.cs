@@ -333,10 +333,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             // If the last selected window is a split viewer, that viewer is split; otherwise the
             // active view is. selview may be null when passed to DockSplitView.
-            Gui.Common.SplitViewer selview = m_win.GetLastSelectedWindow() as Gui.Common.SplitViewer;
-            Gui.Common.SplitViewer view = ( selview != null
-                                                      ? ( Gui.Common.SplitViewer ) selview.SplitVertical()
-                                                      : ( Gui.Common.SplitViewer ) m_win.GetActiveView().SplitVertical() );
+            SplitViewer selview = m_win.GetLastSelectedWindow() as SplitViewer;
+            SplitViewer view = ( selview != null
+                                                      ? ( SplitViewer ) selview.SplitVertical()
+                                                      : ( SplitViewer ) m_win.GetActiveView().SplitVertical() );
             m_win.DockSplitView( view, selview );
         }
 
@@ -352,10 +352,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_SplitViewHorizontal_OnExecute( ToggleCommand command )
         {
-            Gui.Common.SplitViewer selview = m_win.GetLastSelectedWindow() as Gui.Common.SplitViewer;
-            Gui.Common.SplitViewer view = ( selview != null
-                                                      ? ( Gui.Common.SplitViewer ) selview.SplitHorizontal()
-                                                      : ( Gui.Common.SplitViewer ) m_win.GetActiveView().SplitHorizontal() );
+            SplitViewer selview = m_win.GetLastSelectedWindow() as SplitViewer;
+            SplitViewer view = ( selview != null
+                                                      ? ( SplitViewer ) selview.SplitHorizontal()
+                                                      : ( SplitViewer ) m_win.GetActiveView().SplitHorizontal() );
             m_win.DockSplitView( view, selview );
         }
 
