@@ -164,6 +164,7 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
         if (LcOpSecurity.Check("commands.RoamerGUI_FileCategory"))
         {
             AddCommandHandler(new ExportPluginCommands());
+            ExportPluginCommands.LoadImportExportPlugins();
         }
 
         // Add comment board commands

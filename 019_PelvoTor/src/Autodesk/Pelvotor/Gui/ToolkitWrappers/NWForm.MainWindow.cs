@@ -69,7 +69,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 
         /// <summary>
         /// Adds a command handler: its "&lt;command id&gt;_OnExecute"/"_CanExecute" methods run the
-        /// commands of those ids, and "&lt;command id&gt;_OnCmd"/"_OnCmdUI" methods the bar commands.
+        /// commands of those ids, and "&lt;command id&gt;_OnCmd"/"_OnCmdUI"/"_OnPopup" methods the bar commands.
         /// </summary>
         public void AddCommandHandler(object handler)
         {
@@ -88,7 +88,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
         /// <summary>
         /// Ties each command to the first added handler that has a method for it (commands the
         /// handlers have none for keep theirs); bar commands that have no handler yet also to the
-        /// window's own "_OnCmd"/"_OnCmdUI" methods.
+        /// window's own "_OnCmd"/"_OnCmdUI" methods, and bar menus to "_OnPopup" methods.
         /// </summary>
         public void BindCommandHandlers()
         {
@@ -121,6 +121,11 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 string id = ToolbarCommand.StripControlId(command.Id);
                 NWCommandEventHandler click = FindToolbarHandler(id + "_OnCmd");
                 NWCommandEventHandler update = FindToolbarHandler(id + "_OnCmdUI");
+                NWCommandEventHandler popup = FindToolbarHandler(id + "_OnPopup");
+                if (popup != null)
+                {
+                    command.PopupHandler = popup;
+                }
                 if (click != null || update != null)
                 {
                     ToolbarManager.AddCommandHandlers(command.Id, click, update);
