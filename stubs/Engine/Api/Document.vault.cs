@@ -97,10 +97,11 @@ namespace Autodesk.Pelvotor.Api
                 Models.RaiseChanged();
         }
 
-        /// <summary>The document becomes new: no file, no models.</summary>
+        /// <summary>The document becomes new: no file, no models, nothing selected.</summary>
         public void Clear()
         {
             Models.Clear();
+            CurrentSelection.Clear();
             m_file_name = string.Empty;
             OnFileNameChanged();
             IsModified = false;

@@ -1,11 +1,15 @@
 // Engine stand-in: Autodesk.Pelvotor.OdViewDll.Bridge, the bridge from the managed main window to the
 // native viewer application (its commands and their state, the frame's life, message boxes, the
-// document state). No part holds it; called members only. There is no native frame here: commands run
-// nothing and leave their state as it is, the frame may always close, and the document state is the
-// stand-in main document's. (The older code names the same class PelvoTor.OdViewDll.Bridge.)
+// document state). No part holds it; called members only. There is no native frame here: the file,
+// select, unhide and reset commands act on the stand-in main document, others do nothing; command
+// states stay as they are, the frame may always close, and the document state is the main document's. (The older code names the same class PelvoTor.OdViewDll.Bridge.)
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+
+using Autodesk.Pelvotor.Api;
 
 using Autodesk.Pelvotor.Gui.Interface;
 
@@ -52,6 +56,13 @@ namespace Autodesk.Pelvotor.OdViewDll
             NWCMD_TAGS_MNU_CURRENT, NWCMD_TAGS_MNU_FIND, NWCMD_TAGS_MNU_FIND_FIRST, NWCMD_TAGS_MNU_FIND_LAST,
             NWCMD_TAGS_MNU_NEXT, NWCMD_TAGS_MNU_PREV,
             SAVEMESSAGE, appAbout, appHelp, ecmdFileAppend, ecmdFileCloseAll, ecmdFileMergeLast, eID_CMD_ZOOM_EXTENTS,
+            // The main window's commands that have no handler of their own: the window's DoCmd
+            // parses their ids, which name the native commands they run.
+            RoamerGUI_FILE_OPEN, RoamerGUI_FILE_SAVE = eFILE_SAVE, RoamerGUI_FILE_SAVE_AS = eFILE_SAVE_AS,
+            RoamerGUI_FILE_APPEND = ecmdFileAppend, RoamerGUI_FILE_MERGE = ecmdFileMergeLast,
+            RoamerGUI_EDIT_SELECT_ALL = eEDIT_SELECTALL, RoamerGUI_EDIT_SELECT_NONE = eEDIT_SELECTNONE,
+            RoamerGUI_EDIT_SELECT_INVERT = eEDIT_SELECTINVERT, RoamerGUI_EDIT_UNHIDE = eOM_UNHIDE,
+            RoamerGUI_EDIT_RESET_ALL_COLOURS = eATT_RESETALL,
         }
 
         public enum EMsgBoxResult { None, Ok, Cancel, Abort, Retry, Ignore, Yes, No, Timeout }
@@ -64,9 +75,78 @@ namespace Autodesk.Pelvotor.OdViewDll
         /// <summary>Shows the tooltips of the native bars; set by the main window.</summary>
         public static ITooltipCB TooltipHandler { get; set; }
 
-        /// <summary>Runs a native command: the stand-in has no native commands.</summary>
+        /// <summary>
+        /// Runs a native command on the main document: open, append, merge (the files asked for in a
+        /// file dialog), save, save as, close; select all, none, invert; unhide and reset the colours
+        /// of every item. Other commands do nothing here.
+        /// </summary>
         public static void DoCmd(ECmdId id)
         {
+            Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            Selection selection = document.CurrentSelection;
+            List<ModelItem> items = document.Models.RootItemDescendantsAndSelf.ToList();
+            string[] files;
+            string name = document.FileName;
+            switch (id)
+            {
+                case ECmdId.RoamerGUI_FILE_OPEN:
+                    if ((files = PromptForOpenFiles()) != null)
+                        OpenFiles(string.Join(";", files));
+                    break;
+                case ECmdId.ecmdFileAppend:
+                    if ((files = PromptForOpenFiles()) != null && document.TryAppendFiles(files))
+                        AddRecentFiles(files);
+                    break;
+                case ECmdId.ecmdFileMergeLast:
+                    if ((files = PromptForOpenFiles()) != null && document.TryMergeFiles(files))
+                        AddRecentFiles(files);
+                    break;
+                case ECmdId.eFILE_SAVE:
+                case ECmdId.eFILE_SAVE_AS:
+                    if ((id == ECmdId.eFILE_SAVE && !string.IsNullOrEmpty(name)) || PromptForSaveFilename(ref name, id == ECmdId.eFILE_SAVE_AS, IntPtr.Zero))
+                    {
+                        document.SaveFile(name, DocumentFileVersion.LatestVersion);
+                        AddRecentFiles(new[] { name });
+                    }
+                    break;
+                case ECmdId.ecmdFileCloseAll:
+                    document.Clear();
+                    break;
+                case ECmdId.eEDIT_SELECTALL:
+                    selection.CopyFrom(items);
+                    break;
+                case ECmdId.eEDIT_SELECTNONE:
+                    selection.Clear();
+                    break;
+                case ECmdId.eEDIT_SELECTINVERT:
+                    ModelItemCollection selected = selection.SelectedItems;
+                    selection.CopyFrom(items.Where(item => !selected.Contains(item)).ToList());
+                    break;
+                case ECmdId.eOM_UNHIDE:
+                    document.Models.SetHidden(items, false);
+                    break;
+                case ECmdId.eATT_RESETALL:
+                    document.Models.ResetAllPermanentMaterials();
+                    break;
+            }
+        }
+
+        // The files chosen in a file dialog, as the native program asks for them; null when cancelled.
+        private static string[] PromptForOpenFiles()
+        {
+            using (var dialog = new OpenFileDialog { Multiselect = true, CheckFileExists = true })
+            {
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.FileNames : null;
+            }
+        }
+
+        // Opened and saved files go to the recent files, as the native program adds them.
+        private static void AddRecentFiles(IEnumerable<string> files)
+        {
+            if (Autodesk.Pelvotor.Gui.Command.MRUList.Instance == null)
+                return;
+            foreach (string file in files)
+                Autodesk.Pelvotor.Gui.Command.MRUList.Instance.Add(file);
         }
 
         /// <summary>Updates a command's state from its native command: there is none, so the state stays.</summary>
@@ -139,10 +219,15 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
         }
 
-        /// <summary>Opens the files (';'-separated): the stand-in reads no 3D file formats, so none opens.</summary>
+        /// <summary>Opens the files (';'-separated): the first becomes the document, the others are appended.</summary>
         public static bool OpenFiles(string files)
         {
-            return false;
+            string[] names = files.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            if (names.Length == 0 || !document.TryOpenFile(names[0]) || !document.TryAppendFiles(names.Skip(1)))
+                return false;
+            AddRecentFiles(names);
+            return true;
         }
 
         public static void DisplayCIPDialog()
@@ -170,10 +255,16 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
         }
 
-        /// <summary>Asks for a file name to save to: no native dialog here, so nothing is chosen.</summary>
+        /// <summary>Asks for a file name to save to in a file dialog; false when cancelled.</summary>
         public static bool PromptForSaveFilename(ref string filename, bool saveAs, IntPtr owner)
         {
-            return false;
+            using (var dialog = new SaveFileDialog { FileName = filename, OverwritePrompt = true })
+            {
+                if (dialog.ShowDialog(Control.FromHandle(owner)) != DialogResult.OK)
+                    return false;
+                filename = dialog.FileName;
+                return true;
+            }
         }
     }
 }

@@ -79,11 +79,16 @@ namespace Autodesk.Pelvotor.Gui.Command
         /// <summary>The id the engine's usage tracking counts the command under (its own id when unset); commands made on the fly share one.</summary>
         public string CIPCommandId { get; set; }
 
-        /// <summary>Runs the command, bracketed for the engine's usage tracking.</summary>
+        /// <summary>
+        /// Runs the command, bracketed for the engine's usage tracking; a command with no execute
+        /// handler of its own goes to the main window's linker (ICommandLinker.DoCmd).
+        /// </summary>
         protected void ExecuteCommand(EventArgs e, LcUCIPExecutionContext context)
         {
             PelvoTor.clr.LcUCIP.BeginCommand(CIPCommandId ?? CommandId);
-            DoCmd(e);
+            ICommandLinker linker = ToolkitWrappers.NWForm.ApplicationMainWnd;
+            if (!DoCmd(e) && linker != null)
+                linker.DoCmd(this);
             PelvoTor.clr.LcUCIP.EndCommand(CIPCommandId ?? CommandId);
         }
 
