@@ -13,7 +13,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             using (RegistryKey root = Registry.CurrentUser.CreateSubKey(UserRoot))
             {
-                root.CreateSubKey("Recent File List").Dispose();
+                // Left open: under Mono, closing a key closes the other open keys of its folder
+                // (the recent files list's, which writes to it after asking for the root).
+                root.CreateSubKey("Recent File List");
             }
             return UserRoot;
         }

@@ -36,6 +36,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             AddCommandHandler(new ViewpointCommands());
             AddCommandHandler(new Autodesk.Pelvotor.Roamer.UI.QuickPropertiesCommands());
             AddCommandHandler(HomeScreenCommands.Instance);
+            // A command for each of the recent files.
+            MRUFileCommands.CreateDynamicMRUFileListCommands();
         }
 
         System.Windows.Forms.IWin32Window Autodesk.Pelvotor.Api.IApplicationGui.MainWindow

@@ -21,7 +21,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         /// <summary>
         /// What the program does before its main window: the dialog font (DisplaySettings), the GUI
-        /// library's controls (ControlInit), the network gates the GUI asks
+        /// library's controls (ControlInit), the recent files (MRUList), the network gates the GUI asks
         /// (DarkSkyUI) set to the engine's (DarkSky), the program's [Plugin] classes registered
         /// with the plug-in host, and the older plug-in factories ([RoamerPluginFactory]) of the
         /// plug-in files loaded by the plug-in manager.
@@ -31,6 +31,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             DisplaySettings.Initialise();
             // The GUI library's control factory: the physical control of each logical one.
             Autodesk.Pelvotor.Gui.Common.ControlInit.Init();
+            // The recent files list and its options.
+            Autodesk.Pelvotor.Gui.Command.MRUList.Initialise();
             DarkSky.Initialize();
             DarkSkyUI.Init(DarkSky.AllowDownloads_Wait, DarkSky.AllowUploads_Wait,
                            DarkSky.AllowDownloads_NoWait, DarkSky.AllowUploads_NoWait);
