@@ -145,5 +145,73 @@ namespace Pelvotor.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        // File Open and Save As (their file dialogs answered as a user would) and Close run through the
+        // main window's command system to the bridge: the file opens, is written under the new name, the
+        // document closes empty, and both files are in the recent files.
+        [Fact]
+        public void OpenSaveAsAndCloseRunThroughTheMainWindowsCommands()
+        {
+            // The files stand in the temp folder itself: the dialogs start in the last folder they showed.
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-open-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = dir + ".nwd", saved = dir + "-2.nwd";
+            File.WriteAllText(file, "tower");
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            Document document = Application.MainDocument;
+            MainWindow window = null;
+            try
+            {
+                MainWindow.StartUp();
+                window = new MainWindow();
+                window.Show();
+                using (AnswerFileDialog(file))
+                    Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_OPEN"));
+                Assert.Equal(file, document.FileName);
+                using (AnswerFileDialog(saved))
+                    Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_SAVE_AS"));
+                Assert.Equal("tower", File.ReadAllText(saved));
+                Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_CLOSE"));
+                Assert.True(document.IsClear);
+                Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == file);
+                Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == saved);
+            }
+            finally
+            {
+                document.Clear();
+                MRUList.Instance.Remove(file);
+                MRUList.Instance.Remove(saved);
+                window?.Close();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+                File.Delete(file);
+                File.Delete(saved);
+            }
+        }
+
+        // Answers the next file dialog (Mono's WinForms dialog) as a user would: types the name, and a
+        // moment later presses its Open/Save button.
+        internal static System.Windows.Forms.Timer AnswerFileDialog(string name)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 300 };
+            System.Windows.Forms.ComboBox typed = null;
+            timer.Tick += (sender, e) =>
+            {
+                var dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                    .LastOrDefault(f => f.Modal && f.AcceptButton != null);
+                if (dialog == null)
+                    return;
+                if (typed == null || typed.FindForm() != dialog)
+                {
+                    typed = dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown);
+                    typed.Text = name;
+                    return;
+                }
+                timer.Stop();
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
     }
 }

@@ -9,7 +9,6 @@ using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Timeliner;
 using Autodesk.Pelvotor.Timeliner.MSProjectXML;
 using Xunit;
-using WinForms = System.Windows.Forms;
 
 namespace Pelvotor.Tests
 {
@@ -123,38 +122,6 @@ namespace Pelvotor.Tests
             Assert.Equal(1200.5, tasks[0].MaterialCost);
             Assert.Null(tasks[2].MaterialCost);
         }
-        private static System.Collections.Generic.IEnumerable<WinForms.Control> AllControls(WinForms.Control parent)
-        {
-            foreach (WinForms.Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (var grandchild in AllControls(child))
-                    yield return grandchild;
-            }
-        }
-
-        // Answers the next save dialog (Mono's WinForms file dialog) with the path, as a user would.
-        private static WinForms.Timer AnswerSaveDialog(string path)
-        {
-            var timer = new WinForms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToList())
-                {
-                    var name = AllControls(form).OfType<WinForms.ComboBox>().FirstOrDefault(c => c.GetType() == typeof(WinForms.ComboBox) && c.DropDownStyle != WinForms.ComboBoxStyle.DropDownList);
-                    var save = AllControls(form).OfType<WinForms.Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
-                    if (name != null && save != null)
-                    {
-                        timer.Stop();
-                        name.Text = path;
-                        save.PerformClick();
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
-        }
 
         // The export writes the task tree as MS Project XML: after the hidden root task, the tasks in
         // outline order with their WBS / outline numbers and levels, summary flags, UIDs (from numeric
@@ -174,7 +141,7 @@ namespace Pelvotor.Tests
             string file = Path.Combine(Path.GetTempPath(), "tlt_" + Guid.NewGuid().ToString("N") + ".xml");
 
             int result;
-            using (AnswerSaveDialog(file))
+            using (FileCommandsTests.AnswerFileDialog(file))
                 result = new MSProjectXmlExportPlugin().Execute();
 
             Assert.Equal(1, result);
