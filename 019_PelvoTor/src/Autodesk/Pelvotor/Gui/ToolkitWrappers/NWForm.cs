@@ -163,11 +163,11 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             m_registered_dock_windows[id] = windowType;
         }
 
-        /// <summary>Adds a dock window to the window's dock panels.</summary>
+        /// <summary>Adds a dock window to the window's dock panels; one already in a group of them stays there.</summary>
         public virtual void AddDockWindow(IDockWindow window)
         {
             NWDockWindow dockWindow = window as NWDockWindow;
-            if (dockWindow != null && !m_panel_manager.Panels.Contains(dockWindow))
+            if (dockWindow != null && dockWindow.ParentGroup == null && !m_panel_manager.Panels.Contains(dockWindow))
             {
                 m_panel_manager.Panels.Add(dockWindow);
             }
