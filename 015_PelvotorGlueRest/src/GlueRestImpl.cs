@@ -762,6 +762,13 @@ namespace Pelvotor.Glue.Rest
         /// <returns>the client info blob URL</returns>
         public string GetClientInfoJsonUrl()
         {
+            // A status server set in the registry (Bim360Glue, StatusServer) stands for the
+            // service's own address.
+            LcURegistry.GetString("Bim360Glue", "StatusServer", null, out string server);
+            if (!string.IsNullOrEmpty(server))
+            {
+                return server + "/pelvotor/client_info.json";
+            }
             // DEV and CUSTOMER_PREVIEW share one status endpoint; any other environment throws
             // rather than guessing.
             switch (GetGlueRestServerType())

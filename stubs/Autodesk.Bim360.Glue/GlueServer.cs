@@ -1,7 +1,7 @@
 // Stand-in for the BIM 360 Glue REST server, for the calls the program makes over HTTP itself rather
-// than through the client (008's view_delete): a small local server on 127.0.0.1 answering from
-// GlueStore. Start(port) serves and points GlueStore.BaseUrl (the clients' mURLBase) at it; port 0
-// takes a free port.
+// than through the client (008's view_delete, 015's client info): a small local server on 127.0.0.1
+// answering from GlueStore (a GET by path from GlueStore.Resources). Start(port) serves and points
+// GlueStore.BaseUrl (the clients' mURLBase) at it; port 0 takes a free port.
 using System;
 using System.IO;
 using System.Linq;
@@ -64,6 +64,10 @@ namespace Autodesk.Bim360.Glue
                 {
                     var deleted = (form["view_ids"] ?? "").Split(',').Where(id => id.Length > 0 && GlueStore.DeleteView(id)).ToArray();
                     answer = new { view_ids = deleted };
+                }
+                else
+                {
+                    lock (GlueStore.Sync) { GlueStore.Resources.TryGetValue(path.TrimStart('/'), out answer); }
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(answer == null ? "{}" : JsonConvert.SerializeObject(answer));
                 context.Response.StatusCode = answer == null ? 404 : 200;
