@@ -34,7 +34,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         public LcGrDataLock AcquireLock() { return AcquireLock(null); }
 
         // Natively ProcessChanges / ProcessErrors (Module1.tv / tu) run the director's managed
-        // processing under the data lock: changes and the status, or the errors.
+        // processing under the data lock: changes (then the log is cleared: each is told once) and
+        // the status, or the errors.
         internal static unsafe void DispatchProcess(global::LcGrInterface* native, bool errors)
         {
             LcGrInterface d;
@@ -53,6 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 else
                 {
                     d.ProcessChangesManaged(data_lock);
+                    d.ClearChanges(data_lock);
                     d.ProcessGlueStatusChangedManaged(data_lock);
                 }
             }
