@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Pelvotor.Api.DocumentParts;
+using Autodesk.Pelvotor.Api.Plugins;
 
 namespace Autodesk.Pelvotor.Api
 {
@@ -42,9 +43,12 @@ namespace Autodesk.Pelvotor.Api
 
         public event EventHandler<FileSaveEventArgs> FileSaved;
 
-        /// <summary>Clears the document, then loads the file as its one model; false when there is no such file.</summary>
+        /// <summary>Clears the document, then loads the file as its one model (a URI through its protocol plug-in); false when there is no such file.</summary>
         public bool TryOpenFile(string fileName)
         {
+            FileProtocolPlugin protocol = FindProtocol(fileName);
+            if (protocol != null)
+                return TryOpenThroughProtocol(fileName, protocol);
             if (!File.Exists(fileName))
                 return false;
             Clear();
@@ -64,12 +68,14 @@ namespace Autodesk.Pelvotor.Api
                 var resolving = new FileResolvingEventArgs(m_file_name, fileName);
                 Application.OnFileResolving(resolving);
                 string resolved = resolving.Handled ? resolving.FileNameToOpen : fileName;
-                bool found = File.Exists(resolved);
+                FileProtocolPlugin protocol = FindProtocol(resolved);
+                string local = protocol != null ? FetchThroughProtocol(resolved, protocol) : resolved;
+                bool found = local != null && File.Exists(local);
                 Application.OnFileResolved(new FileResolvedEventArgs(m_file_name, resolved,
                     FileReferenceType.Model, found ? FileReferenceType.Model : FileReferenceType.Missing, false));
                 if (!found)
                     return false;
-                models.Add(new Model(resolved));
+                models.Add(new Model(local));
             }
             if (models.Count == 0)
                 return true;

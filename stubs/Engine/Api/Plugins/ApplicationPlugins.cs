@@ -1,9 +1,9 @@
 // Plug-in host stand-in: Autodesk.Pelvotor.Api.Plugins.ApplicationPlugins, the host's registry reached
 // through Application.Plugins. At start RegisterAll(assembly) finds the [Plugin] classes of the program's
-// assembly by reflection, keeps a record per plug-in (id Name.DeveloperId) and loads the event watchers and
-// render plug-ins; the others are created when first asked for. It runs add-ins and the commands of command
-// handlers by id, tells the window that hosts dock panes when a pane is to be shown, hidden or activated,
-// and hands the views' drawing to the render plug-ins.
+// assembly by reflection, keeps a record per plug-in (id Name.DeveloperId) and loads the event watchers,
+// render and file protocol plug-ins; the others are created when first asked for. It runs add-ins and the
+// commands of command handlers by id, tells the window that hosts dock panes when a pane is to be shown,
+// hidden or activated, and hands the views' drawing to the render plug-ins.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
 
         /// <summary>
         /// Registers every [Plugin] class of the assembly (a class already registered under the same id is
-        /// kept), then loads the event watchers and render plug-ins among them.
+        /// kept), then loads the event watchers, render and file protocol plug-ins among them.
         /// </summary>
         public void RegisterAll(Assembly assembly)
         {
@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
             RegisterTimelinerComPlugins(types, added);
             foreach (var record in added)
             {
-                if (record is EventWatcherPluginRecord || record is RenderPluginRecord)
+                if (record is EventWatcherPluginRecord || record is RenderPluginRecord || record is FileProtocolPluginRecord)
                     record.TryLoadPlugin();
             }
         }
