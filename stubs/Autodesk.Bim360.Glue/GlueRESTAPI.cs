@@ -86,7 +86,7 @@ namespace Autodesk.Glue
 
         public model_info_response_v2 model_info(string model_id, string version_id)
         {
-            return Answer("model/v1/info", () => Guid.TryParse(model_id, out Guid id) && GlueStore.Models.TryGetValue(id, out var m) ? m : null);
+            return Answer("model/v1/info", () => Guid.TryParse(model_id, out Guid id) && GlueStore.Models.TryGetValue(id, out var m) ? m : GlueStore.FindModelInfo(model_id, version_id));
         }
 
         public WebHeaderCollection model_download_header(string model_id, string version_id, string format)

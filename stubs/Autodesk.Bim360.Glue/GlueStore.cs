@@ -18,7 +18,7 @@ namespace Autodesk.Bim360.Glue
         public static Dictionary<string, List<project_info>> Projects = new Dictionary<string, List<project_info>>();
         /// <summary>Folder trees by project id.</summary>
         public static Dictionary<string, project_tree_response_v1> ProjectTrees = new Dictionary<string, project_tree_response_v1>();
-        /// <summary>Model information by model id.</summary>
+        /// <summary>Model information by model id (a model in a project's folder tree is known too: FindModelInfo).</summary>
         public static Dictionary<Guid, model_info_response_v2> Models = new Dictionary<Guid, model_info_response_v2>();
         /// <summary>Merged model information by merged model id.</summary>
         public static Dictionary<Guid, merged_model_info_detailed> MergedModels = new Dictionary<Guid, merged_model_info_detailed>();
@@ -109,6 +109,30 @@ namespace Autodesk.Bim360.Glue
                 node.parent_id = parentId;
                 AddView(modelId, node);
             }
+        }
+
+        /// <summary>The information of a model that stands in a project's folder tree (its latest version; a version given must be it); null when none does.</summary>
+        public static model_info_response_v2 FindModelInfo(string modelId, string versionId)
+        {
+            lock (Sync)
+            {
+                foreach (var folder in ProjectTrees.Values.SelectMany(t => t.folder_tree ?? new glue_folder_node[0]).SelectMany(FlattenFolders))
+                {
+                    var n = (folder.folder_contents ?? new glue_folder_node[0]).FirstOrDefault(c => c.object_id == modelId && c.type == "MODEL");
+                    if (n != null && (versionId == null || versionId == n.version_id))
+                    {
+                        return new model_info_response_v2 { model_id = n.object_id, model_version_id = n.version_id, model_name = n.name, parent_folder_id = folder.object_id,
+                            is_merged_model = n.is_merged_model, model_version = n.version, file_parsed_status = n.file_parsed_status, created_date = n.created_date,
+                            modified_date = n.modified_date, created_by_first_name = n.created_by_first_name, created_by_last_name = n.created_by_last_name };
+                    }
+                }
+                return null;
+            }
+        }
+
+        private static IEnumerable<glue_folder_node> FlattenFolders(glue_folder_node node)
+        {
+            return new[] { node }.Concat((node.folder_contents ?? new glue_folder_node[0]).Where(c => c.type == "FOLDER").SelectMany(FlattenFolders));
         }
 
         private static IEnumerable<model_view_node_pelvotor> Flatten(model_view_node_pelvotor node)
