@@ -1,15 +1,14 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.ComApi.InwOpState10, the COM API's view of the
-// document: it makes property objects and keeps the user-defined property tabs set on model items
-// (by model index and item path id), which the properties window shows and a caller reads back.
-using System;
-using System.Collections.Generic;
+// document: it makes property objects and sets user-defined property tabs on model items (by model
+// index and item path id): a tab is the item's user-defined category of that name
+// (LcOpPropertyOverrideElement), which the properties panel lists.
+using System.Linq;
+using Autodesk.Pelvotor.Api.DocumentParts;
 
 namespace Autodesk.Pelvotor.Api.Interop.ComApi
 {
     public class InwOpState10
     {
-        private readonly Dictionary<Tuple<int, string, string>, InwOaPropertyVec> m_user_defined = new Dictionary<Tuple<int, string, string>, InwOaPropertyVec>();
-
         public object ObjectFactory(nwEObjectType type, object a, object b)
         {
             switch (type)
@@ -20,16 +19,21 @@ namespace Autodesk.Pelvotor.Api.Interop.ComApi
             }
         }
 
-        /// <summary>Sets (replaces) the user-defined tab of that name on the item.</summary>
+        /// <summary>Sets (replaces) the user-defined tab of that name on the active document's item; none where no item stands.</summary>
         public void SetUserDefined(int modelIndex, string pathId, string tabName, InwOaPropertyVec properties)
         {
-            lock (m_user_defined) { m_user_defined[Tuple.Create(modelIndex, pathId, tabName)] = properties; }
-        }
-
-        /// <summary>The user-defined tab of that name on the item, or null.</summary>
-        public InwOaPropertyVec GetUserDefined(int modelIndex, string pathId, string tabName)
-        {
-            lock (m_user_defined) { return m_user_defined.TryGetValue(Tuple.Create(modelIndex, pathId, tabName), out var v) ? v : null; }
+            Document document = Application.ActiveDocument;
+            ModelItem item = document.Models.ResolvePathId(new ModelItemPathId { ModelIndex = modelIndex, PathId = pathId });
+            if (item == null)
+                return;
+            var tab = new LcOaPropOverrideCategory();
+            tab.SetUserName(tabName);
+            tab.SetProperties(new DataPropertyCollection(properties.Properties().Select(p =>
+                new DataProperty(p.name ?? p.UserName, p.UserName ?? p.name, VariantData.FromDisplayString(System.Convert.ToString(p.value))))));
+            LcOaPropOverrideCatVec tabs = LcOpPropertyOverrideElement.GetCategories(document.State, item);
+            tabs.RemoveAll(c => c.GetName().DisplayName == tabName);
+            tabs.Add(tab);
+            LcOpPropertyOverrideElement.SetCategories(document.State, item, tabs);
         }
     }
 }
