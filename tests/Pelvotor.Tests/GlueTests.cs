@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Autodesk.Bim360.Glue;
 using Autodesk.Pelvotor.Api.Bim360;
-using Autodesk.Pelvotor.Api.ComApi;
 using Autodesk.Pelvotor.Api.Interop;
+using Autodesk.Pelvotor.Api.Plugins;
+using Autodesk.Pelvotor.Glue.Plugin;
+using Autodesk.Pelvotor.OdViewDll;
 using Autodesk.Pelvotor.Bim360.Equipment.Entities;
 using Autodesk.Pelvotor.Bim360.Equipment.Utilities;
 using Pelvotor.Glue.Rest;
@@ -35,6 +38,9 @@ namespace Pelvotor.Tests
             {
                 GlueRestImpl.Term();
             }
+            AppFrameBridge.LoginAccountName = null;
+            LcURegistry.SetString("Bim360Glue", "StatusServer", "");
+            VMFactory.DisableTimer = false;
             GlueStore.Clear();
             Directory.Delete(m_temp, true);
         }
@@ -44,6 +50,85 @@ namespace Pelvotor.Tests
             using (var dl = new DataLockHelper(glue))
             {
                 glue.SetLogInResult(dl.Lock, LcGrInterfaceLogInResult.Success);
+                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
+            }
+        }
+
+        // As a user signs in: the frame's account named, the service's status on this machine
+        // (GlueServer, at the registry setting), then the log-in the Glue commands run first.
+        private static GlueServer SignInThroughTheFrame()
+        {
+            GlueStore.AuthToken = "token";
+            GlueStore.Companies.Add(new Autodesk.Bim360.Glue.Entities.user_company { company_id = "acct", company_guid = Guid.NewGuid().ToString(), company_name = "Acme", user_type = "ADMIN" });
+            GlueStore.Resources["pelvotor/client_info.json"] = new { Type = "pelvotor", Version = 1, Forbidden = new object[0] };
+            var server = new GlueServer();
+            LcURegistry.SetString("Bim360Glue", "StatusServer", "http://127.0.0.1:" + server.Port);
+            AppFrameBridge.LoginAccountName = "user@example.com";
+            Assert.Equal(LcGrInterfaceLogInResult.Success, Autodesk.Pelvotor.Api.Interop.LcGrInterface.Instance.OnDemandLogIn());
+            return server;
+        }
+
+        private static Autodesk.Bim360.Glue.Entities.glue_folder_node Node(Guid id, string name, string type, Guid version, params Autodesk.Bim360.Glue.Entities.glue_folder_node[] contents)
+        {
+            return new Autodesk.Bim360.Glue.Entities.glue_folder_node { object_id = id.ToString(), name = name, type = type, version_id = version.ToString(), version = 1,
+                file_parsed_status = 1, created_date = "2024-05-01 10:00:00", modified_date = "2024-05-02 10:00:00", folder_contents = contents };
+        }
+
+        [Fact]
+        public void SignedInUserStaysSignedInWhenAFailedTaskLogsInAgain()
+        {
+            GlueRestImpl.Init();
+            using (SignInThroughTheFrame())
+            {
+                var glue = GlueRestImpl.CSharpInstance;
+                TaskManager.Instance.RunOnDemandTask(glue.LogInTask);
+                glue.LogInTask.Wait();
+
+                using (var dl = new DataLockHelper(glue))
+                {
+                    Assert.Equal(LcGrInterfaceLogInResult.Success, glue.GetLogInResult(dl.Lock));
+                }
+                Assert.Contains("pelvotor/client_info.json", GlueStore.Requests);
+            }
+        }
+
+        // The open window's view model, driven as its project and model panes drive it, with the
+        // change timer's ticks run by hand: the projects stay listed once, the chosen project's
+        // models are found in their folder.
+        [Fact]
+        public void ModelSelectionListsTheProjectsOnceAndTheModelsOfTheChosenProject()
+        {
+            // The program's plug-ins registered, as at its start.
+            Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(VMFactory).Assembly);
+            GlueRestImpl.Init();
+            Guid project = Guid.NewGuid();
+            using (SignInThroughTheFrame())
+            {
+                GlueStore.Projects["acct"] = new[] { "Site", "Depot" }.Select((n, i) => new Autodesk.Bim360.Glue.Entities.project_info { project_id = i == 0 ? project.ToString() : Guid.NewGuid().ToString(), project_name = n, company_id = "acct" }).ToList();
+                GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1 { project_id = project.ToString(), company_id = "acct", folder_tree = new[] {
+                    Node(Guid.NewGuid(), "Models", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Architecture", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Tower", "MODEL", Guid.NewGuid()))) } };
+                VMFactory.DisableTimer = true;
+                using (var vm = new GluePluginMainWindowVM(GluePluginMainWindowVM.DisplayMode.Open))
+                {
+                    Tick(() => vm.Initialized);
+                    Tick(() => false);
+                    Assert.Equal(new[] { "Site", "Depot" }, vm.Projects.Select(p => p.ProjectName));
+
+                    vm.SelectedProject = vm.Projects[0];
+                    vm.UpdateWorkingProject();
+                    vm.RequestProjectContentsRefresh();
+                    Tick(() => VMFactory.DataContext.AllModels.Any());
+                    Assert.Equal(new[] { "Tower in Architecture" }, VMFactory.DataContext.AllModels.Select(m => m.Name + " in " + m.ParentFolder.Name));
+                }
+            }
+        }
+
+        private static void Tick(Func<bool> until)
+        {
+            for (int i = 0; i < 100 && !until(); i++)
+            {
+                VMFactory.ProcessTimer(false);
+                Thread.Sleep(20);
             }
         }
 
@@ -101,20 +186,21 @@ namespace Pelvotor.Tests
             TaskManager.Init();
             var glue = GlueRestImpl.CSharpInstance;
             SignIn(glue);
-            using (var dl = new DataLockHelper(glue))
-            {
-                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
-            }
             Guid project = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
             GlueStore.Files[version.ToString()] = new byte[] { 1, 2, 3, 4, 5 };
             glue.UriForResourceVersion(new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct", project, model, version, LcGrUriDescUriType.Model), "Tower", out string uri);
             var folder = new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Levels", type = "FOLDER" };
             GlueStore.AddView(model, folder);
             var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
+            Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(Bim360FileProtocolPlugin).Assembly);
+            var record = Autodesk.Pelvotor.Api.Application.Plugins.FindPlugin("BIM360FileProtocolPlugin.JALRANIX");
+            Assert.False(record.IsLoadable);
+            // Behind the licence check: the host's record holds the protocol plug-in as loaded.
+            var loaded = typeof(PluginRecord).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Instance);
+            loaded.SetValue(record, new Bim360FileProtocolPlugin());
             try
             {
-                // Behind the licence check: the protocol plug-in the host would load, called directly.
-                Assert.True(document.TryOpenThroughProtocol(uri, new Bim360FileProtocolPlugin()));
+                Assert.True(document.TryOpenFile(uri));
                 Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(document.Models.First.FileName));
 
                 using (new GlueServer())
@@ -134,9 +220,41 @@ namespace Pelvotor.Tests
             }
             finally
             {
+                loaded.SetValue(record, null);
                 document.Clear();
                 TaskManager.Term().Wait();
             }
+        }
+
+        // Two models of a project not yet browsed: the service is asked about each, then the
+        // merged model and its file are stored.
+        [Fact]
+        public void MergedModelOfTwoModelsIsPublished()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            TaskManager.Init();
+            var glue = GlueRestImpl.CSharpInstance;
+            SignIn(glue);
+            Guid project = Guid.NewGuid(), tower = Guid.NewGuid(), annex = Guid.NewGuid();
+            GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1 { project_id = project.ToString(), company_id = "acct", folder_tree = new[] {
+                Node(Guid.NewGuid(), "Models", "FOLDER", Guid.Empty, Node(tower, "Tower", "MODEL", Guid.NewGuid()), Node(annex, "Annex", "MODEL", Guid.NewGuid())) } };
+            var merged = new Autodesk.Pelvotor.Api.Interop.LcGrAggregateDef(new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct", project, Guid.Empty, Guid.Empty, LcGrUriDescUriType.MergedModel), "Campus");
+            foreach (var model in GlueStore.ProjectTrees[project.ToString()].folder_tree[0].folder_contents)
+            {
+                merged.AddModel(Guid.NewGuid(), Guid.Parse(model.object_id), Guid.Parse(model.version_id), model.name);
+            }
+            string nwf = Path.Combine(m_temp, "Campus.nwf");
+            File.WriteAllBytes(nwf, new byte[] { 7, 8, 9 });
+            bool saved = false;
+            var publish = new Thread(() => saved = Autodesk.Pelvotor.Api.Interop.LcGrInterface.Instance.SaveAggregateToGlue(merged, nwf, null, out _));
+            publish.Start();
+
+            Assert.True(publish.Join(60000));
+            Assert.True(saved);
+            var stored = GlueStore.MergedModels.Values.Single();
+            Assert.Equal(new[] { tower, annex }, stored.merged_model_definition.Models.Select(m => m.ModelId.Value));
+            Assert.Equal(new byte[] { 7, 8, 9 }, GlueStore.Files[stored.model_version_id.ToString()]);
+            TaskManager.Term().Wait();
         }
 
         [Fact]
@@ -156,10 +274,6 @@ namespace Pelvotor.Tests
                         created_date = "2024-05-01 10:00:00", modified_date = "2024-05-02 10:00:00" } } } },
             };
             SignIn(glue);
-            using (var dl = new DataLockHelper(glue))
-            {
-                glue.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
-            }
             TaskManager.Instance.RunOnDemandTask(glue.RetrieveProjects);
             glue.RetrieveProjects.Wait();
             var details = glue.RetrieveProjectDetails("acct", project);
@@ -216,17 +330,22 @@ namespace Pelvotor.Tests
             PelvoTor.clr.LcUOption.SetInt32("bim360featureplugin.equipment.page_size", 2);
             var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
             document.Clear();
-            document.Models.Add(new Autodesk.Pelvotor.Api.Model(Path.Combine(m_temp, "Tower.nwd"), new Autodesk.Pelvotor.Api.ModelItem("Tower")));
+            var level = new Autodesk.Pelvotor.Api.ModelItem("Level 0");
+            var root = new Autodesk.Pelvotor.Api.ModelItem("Tower");
+            root.Children.Add(level);
+            var pumps = Enumerable.Range(0, 7).Select(i => new Autodesk.Pelvotor.Api.ModelItem("Pump " + i)).ToList();
+            pumps.ForEach(level.Children.Add);
+            document.Models.Add(new Autodesk.Pelvotor.Api.Model(Path.Combine(m_temp, "Tower.nwd"), root));
 
             // As ModelConvertor gives it: ID the version, VersionId the model.
             new BIM360FieldIntegrator().AddBIM360PropertiesToModel(new AccountInfo { AccountId = "acct" },
                 new Model { ID = version.ToString(), VersionId = model.ToString(), Name = "Tower.nwd" });
-            document.Clear();
 
+            // Read back where the properties panel reads an item's categories.
+            var tabs = pumps.Select(p => p.GetUserFilteredPropertyCategories().Single(c => c.DisplayName == "BIM 360")).ToList();
+            document.Clear();
             Assert.True(GlueStore.Requests.Count(r => r.StartsWith("field/")) >= 4);
-            Assert.All(Enumerable.Range(0, 7), i => Assert.NotNull(ComApiBridge.State.GetUserDefined(0, "0/" + i, "BIM 360")));
-            Assert.Equal(new[] { "Tag=P-6", "Manual=http://manuals/6" },
-                ComApiBridge.State.GetUserDefined(0, "0/6", "BIM 360").Properties().Select(p => (p.UserName ?? p.name) + "=" + p.value));
+            Assert.Equal(new[] { "Tag=P-6", "Manual=http://manuals/6" }, tabs[6].Properties.Select(p => p.DisplayName + "=" + p.Value.ToDisplayString()));
         }
     }
 }
