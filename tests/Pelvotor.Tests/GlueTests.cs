@@ -25,6 +25,7 @@ namespace Pelvotor.Tests
     public class GlueRestTests : IDisposable
     {
         private readonly string m_temp = Path.Combine(Path.GetTempPath(), "glue-tests-" + Guid.NewGuid().ToString("N"));
+        private GlueServer m_server;
 
         public GlueRestTests()
         {
@@ -38,6 +39,7 @@ namespace Pelvotor.Tests
             {
                 GlueRestImpl.Term();
             }
+            m_server?.Dispose();
             AppFrameBridge.LoginAccountName = null;
             LcURegistry.SetString("Bim360Glue", "StatusServer", "");
             VMFactory.DisableTimer = false;
@@ -56,16 +58,15 @@ namespace Pelvotor.Tests
 
         // As a user signs in: the frame's account named, the service's status on this machine
         // (GlueServer, at the registry setting), then the log-in the Glue commands run first.
-        private static GlueServer SignInThroughTheFrame()
+        private void SignInThroughTheFrame()
         {
             GlueStore.AuthToken = "token";
             GlueStore.Companies.Add(new Autodesk.Bim360.Glue.Entities.user_company { company_id = "acct", company_guid = Guid.NewGuid().ToString(), company_name = "Acme", user_type = "ADMIN" });
             GlueStore.Resources["pelvotor/client_info.json"] = new { Type = "pelvotor", Version = 1, Forbidden = new object[0] };
-            var server = new GlueServer();
-            LcURegistry.SetString("Bim360Glue", "StatusServer", "http://127.0.0.1:" + server.Port);
+            m_server = new GlueServer();
+            LcURegistry.SetString("Bim360Glue", "StatusServer", "http://127.0.0.1:" + m_server.Port);
             AppFrameBridge.LoginAccountName = "user@example.com";
             Assert.Equal(LcGrInterfaceLogInResult.Success, Autodesk.Pelvotor.Api.Interop.LcGrInterface.Instance.OnDemandLogIn());
-            return server;
         }
 
         private static Autodesk.Bim360.Glue.Entities.glue_folder_node Node(Guid id, string name, string type, Guid version, params Autodesk.Bim360.Glue.Entities.glue_folder_node[] contents)
@@ -78,18 +79,16 @@ namespace Pelvotor.Tests
         public void SignedInUserStaysSignedInWhenAFailedTaskLogsInAgain()
         {
             GlueRestImpl.Init();
-            using (SignInThroughTheFrame())
-            {
-                var glue = GlueRestImpl.CSharpInstance;
-                TaskManager.Instance.RunOnDemandTask(glue.LogInTask);
-                glue.LogInTask.Wait();
+            SignInThroughTheFrame();
+            var glue = GlueRestImpl.CSharpInstance;
+            TaskManager.Instance.RunOnDemandTask(glue.LogInTask);
+            glue.LogInTask.Wait();
 
-                using (var dl = new DataLockHelper(glue))
-                {
-                    Assert.Equal(LcGrInterfaceLogInResult.Success, glue.GetLogInResult(dl.Lock));
-                }
-                Assert.Contains("pelvotor/client_info.json", GlueStore.Requests);
+            using (var dl = new DataLockHelper(glue))
+            {
+                Assert.Equal(LcGrInterfaceLogInResult.Success, glue.GetLogInResult(dl.Lock));
             }
+            Assert.Contains("pelvotor/client_info.json", GlueStore.Requests);
         }
 
         // The open window's view model, driven as its project and model panes drive it, with the
@@ -102,24 +101,22 @@ namespace Pelvotor.Tests
             Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(VMFactory).Assembly);
             GlueRestImpl.Init();
             Guid project = Guid.NewGuid();
-            using (SignInThroughTheFrame())
+            SignInThroughTheFrame();
+            GlueStore.Projects["acct"] = new[] { "Site", "Depot" }.Select((n, i) => new Autodesk.Bim360.Glue.Entities.project_info { project_id = i == 0 ? project.ToString() : Guid.NewGuid().ToString(), project_name = n, company_id = "acct" }).ToList();
+            GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1 { project_id = project.ToString(), company_id = "acct", folder_tree = new[] {
+                Node(Guid.NewGuid(), "Models", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Architecture", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Tower", "MODEL", Guid.NewGuid()))) } };
+            VMFactory.DisableTimer = true;
+            using (var vm = new GluePluginMainWindowVM(GluePluginMainWindowVM.DisplayMode.Open))
             {
-                GlueStore.Projects["acct"] = new[] { "Site", "Depot" }.Select((n, i) => new Autodesk.Bim360.Glue.Entities.project_info { project_id = i == 0 ? project.ToString() : Guid.NewGuid().ToString(), project_name = n, company_id = "acct" }).ToList();
-                GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1 { project_id = project.ToString(), company_id = "acct", folder_tree = new[] {
-                    Node(Guid.NewGuid(), "Models", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Architecture", "FOLDER", Guid.Empty, Node(Guid.NewGuid(), "Tower", "MODEL", Guid.NewGuid()))) } };
-                VMFactory.DisableTimer = true;
-                using (var vm = new GluePluginMainWindowVM(GluePluginMainWindowVM.DisplayMode.Open))
-                {
-                    Tick(() => vm.Initialized);
-                    Tick(() => false);
-                    Assert.Equal(new[] { "Site", "Depot" }, vm.Projects.Select(p => p.ProjectName));
+                Tick(() => vm.Initialized);
+                Tick(() => false);
+                Assert.Equal(new[] { "Site", "Depot" }, vm.Projects.Select(p => p.ProjectName));
 
-                    vm.SelectedProject = vm.Projects[0];
-                    vm.UpdateWorkingProject();
-                    vm.RequestProjectContentsRefresh();
-                    Tick(() => VMFactory.DataContext.AllModels.Any());
-                    Assert.Equal(new[] { "Tower in Architecture" }, VMFactory.DataContext.AllModels.Select(m => m.Name + " in " + m.ParentFolder.Name));
-                }
+                vm.SelectedProject = vm.Projects[0];
+                vm.UpdateWorkingProject();
+                vm.RequestProjectContentsRefresh();
+                Tick(() => VMFactory.DataContext.AllModels.Any());
+                Assert.Equal(new[] { "Tower in Architecture" }, VMFactory.DataContext.AllModels.Select(m => m.Name + " in " + m.ParentFolder.Name));
             }
         }
 
@@ -263,8 +260,6 @@ namespace Pelvotor.Tests
             GlueRestImpl.Init();
             var glue = GlueRestImpl.CSharpInstance;
             Guid project = Guid.NewGuid(), models = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
-            GlueStore.AuthToken = "token";
-            GlueStore.Companies.Add(new Autodesk.Bim360.Glue.Entities.user_company { company_id = "acct", company_guid = Guid.NewGuid().ToString(), company_name = "Acme", user_type = "ADMIN" });
             GlueStore.Projects["acct"] = new List<Autodesk.Bim360.Glue.Entities.project_info> { new Autodesk.Bim360.Glue.Entities.project_info { project_id = project.ToString(), project_name = "Site", company_id = "acct" } };
             GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1
             {
@@ -273,7 +268,7 @@ namespace Pelvotor.Tests
                     folder_contents = new[] { new Autodesk.Bim360.Glue.Entities.glue_folder_node { object_id = model.ToString(), version_id = version.ToString(), name = "Tower.nwd", type = "MODEL", version = 3, file_parsed_status = 1,
                         created_date = "2024-05-01 10:00:00", modified_date = "2024-05-02 10:00:00" } } } },
             };
-            SignIn(glue);
+            SignInThroughTheFrame();
             TaskManager.Instance.RunOnDemandTask(glue.RetrieveProjects);
             glue.RetrieveProjects.Wait();
             var details = glue.RetrieveProjectDetails("acct", project);
