@@ -110,6 +110,10 @@ namespace Pelvotor.Tests
             m_doc.CurrentSelection.CopyFrom(new[] { m_door });
             CommandManager.OnExecuteCommand("RoamerGUI_AutoCAM_Zoom_Selected");
             Assert.Equal(new[] { 4.5, 0.5, 1 }, LookAt().Select(v => Math.Round(v, 6)));
+
+            // View All, a command with no handler of its own, reaches the engine through the window's DoCmd.
+            CommandManager.OnExecuteCommand("RoamerGUI_OM_VIEW_ALL");
+            Assert.Equal(new[] { 5, 0.5, 1.5 }, LookAt().Select(v => Math.Round(v, 6)));
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.OdViewDll
             RoamerGUI_FILE_APPEND = ecmdFileAppend, RoamerGUI_FILE_MERGE = ecmdFileMergeLast,
             RoamerGUI_EDIT_SELECT_ALL = eEDIT_SELECTALL, RoamerGUI_EDIT_SELECT_NONE = eEDIT_SELECTNONE,
             RoamerGUI_EDIT_SELECT_INVERT = eEDIT_SELECTINVERT, RoamerGUI_EDIT_UNHIDE = eOM_UNHIDE,
-            RoamerGUI_EDIT_RESET_ALL_COLOURS = eATT_RESETALL,
+            RoamerGUI_EDIT_RESET_ALL_COLOURS = eATT_RESETALL, RoamerGUI_OM_VIEW_ALL = eOM_VIEW_ALL,
             // The navigation mode commands (no handler of their own): the main window's DoCmd parses
             // their ids, which name the native modes they run.
             RoamerGUI_OM_MODE_EXAMINE = eOM_MODE_EXAMINE, RoamerGUI_OM_MODE_FLY = eOM_MODE_FLY, RoamerGUI_OM_MODE_ORBIT = eOM_MODE_ORBIT,
@@ -82,7 +82,8 @@ namespace Autodesk.Pelvotor.OdViewDll
         /// <summary>
         /// Runs a native command on the main document: open, append, merge (the files asked for in a
         /// file dialog), save, save as, close; select all, none, invert; unhide and reset the colours
-        /// of every item; the navigation modes (Bridge.navigation.cs). Other commands do nothing here.
+        /// of every item; view all (the models framed); the navigation modes (Bridge.navigation.cs).
+        /// Other commands do nothing here.
         /// </summary>
         public static void DoCmd(ECmdId id)
         {
@@ -132,6 +133,9 @@ namespace Autodesk.Pelvotor.OdViewDll
                     break;
                 case ECmdId.eATT_RESETALL:
                     document.Models.ResetAllPermanentMaterials();
+                    break;
+                case ECmdId.eOM_VIEW_ALL:
+                    Autodesk.Pelvotor.Api.Interop.LcRmAutoCAM.OnZoomAll();
                     break;
             }
         }
