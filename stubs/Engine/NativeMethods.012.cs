@@ -113,12 +113,47 @@ internal static unsafe partial class NativeMethods
     public static void SelectionAnimSetSelection(global::LcAnSelectionAnim* anim, global::LcOpFindSelection* selection) { EngineBag.Set(anim, "selection", (IntPtr)selection); }
     public static void SelectionAnimPropogateImplicitCenter(global::LcAnSelectionAnim* anim, global::LcOpState* state) { }
 
-    // The saved animations and scripts elements of a document: a root folder each.
+    // The saved animations and scripts elements of a document: a root folder each (a saved views
+    // element's is the kernel's saved views, LcOpSavedViewsElement.021cmd.cs).
     public static global::LcOpElementClass* ScriptElementGetClass() { return EngineBag.Singleton<global::LcOpElementClass>("LcAnScriptElement.class"); }
     public static global::LcOpElementClass* SavedAnimationsElementGetClass() { return EngineBag.Singleton<global::LcOpElementClass>("LcAnSavedAnimationsElement.class"); }
     public static int SavedItemsElementGetNum(global::LcOpSavedItemsElement* element) { return SavedItem.StateOf((IntPtr)Root(element)).Children.Count; }
-    public static void SavedItemsElementMakePath(global::LcOpSavedItemsElement* element, global::LcOpSavedItem* item, global::LcOpElementItemPath* path) { }
-    public static global::LcOpSavedItem* SavedAnimationsElementGet(global::LcAnSavedAnimationsElement* element, global::LcOpElementItemPath* path) { return null; }
+    public static global::LcOpSavedItem* SavedItemsElementGet(global::LcOpSavedItemsElement* element) { return Root(element); }
+
+    // A path names its element and the item's child index at each level below the element's root (no
+    // indexes: no item).
+    public static void SavedItemsElementMakePath(global::LcOpSavedItemsElement* element, global::LcOpSavedItem* item, global::LcOpElementItemPath* path)
+    {
+        List<int> indexes = null;
+        IntPtr root = (IntPtr)Root(element);
+        for (IntPtr at = (IntPtr)item; at != IntPtr.Zero && at != root; at = SavedItem.StateOf(at).Parent)
+        {
+            IntPtr parent = SavedItem.StateOf(at).Parent;
+            (indexes = indexes ?? new List<int>()).Insert(0, parent == IntPtr.Zero ? -1 : SavedItem.StateOf(parent).Children.IndexOf(at));
+        }
+        EngineBag.Set(path, "element", (IntPtr)element);
+        EngineBag.Set(path, "indexes", indexes);
+    }
+
+    public static global::LcOpSavedItemsElement* ElementItemPathElement(global::LcOpElementItemPath* path) { return (global::LcOpSavedItemsElement*)EngineBag.Get<IntPtr>(path, "element"); }
+
+    public static global::LcOpSavedItem* SavedItemsElementGet(global::LcOpSavedItemsElement* element, global::LcOpElementItemPath* path)
+    {
+        var indexes = EngineBag.Get<List<int>>(path, "indexes");
+        if (indexes == null || EngineBag.Get<IntPtr>(path, "element") != (IntPtr)element)
+            return null;
+        IntPtr item = (IntPtr)Root(element);
+        foreach (int index in indexes)
+        {
+            var children = SavedItem.StateOf(item).Children;
+            if (index < 0 || index >= children.Count)
+                return null;
+            item = children[index];
+        }
+        return (global::LcOpSavedItem*)item;
+    }
+
+    public static global::LcOpSavedItem* SavedAnimationsElementGet(global::LcAnSavedAnimationsElement* element, global::LcOpElementItemPath* path) { return SavedItemsElementGet((global::LcOpSavedItemsElement*)element, path); }
     public static global::LcOpSavedItem* SavedAnimationsElementGet(global::LcAnSavedAnimationsElement* element, int index)
     {
         var children = SavedItem.StateOf((IntPtr)Root(element)).Children;

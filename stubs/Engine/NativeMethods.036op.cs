@@ -261,7 +261,8 @@ internal static unsafe partial class NativeMethods
     }
 
     internal static sbyte* wrapper_LcOpOptionSet_FindSelectionClass() { return null; }
-    internal static sbyte* wrapper_LcOpOptionSet_ElementItemPathClass() { return null; }
+    // The class of element item path options, which the options editors' saved-item picker is registered for.
+    internal static sbyte* wrapper_LcOpOptionSet_ElementItemPathClass() { return EngineBag.Ansi("element_item_path"); }
 
     internal static void* wrapper_LcOpOptionSetRefPtr_LcOpOptionSetRefPtr_ctor_Exp_0_()
     {

@@ -58,10 +58,12 @@ internal static unsafe partial class ScripterSide
     }
 
     // An event's or action's properties, the options of its kind: a timer's interval, a key press's
-    // key, a pause's delay.
+    // key, a pause's delay, the animation played, stopped or waited for, the viewpoint shown (a path
+    // into the document's saved animations or saved viewpoints).
     private static PelvoTor.clr.LcUOptionSet NewOptions(string kind)
     {
-        var options = new PelvoTor.clr.LcUExOptionSet();
+        var options = new PelvoTor.clr.LcOpOptionSet();
+        var state = Application.MainDocument.State;
         var profile = PelvoTor.clr.LcUOptionSet.Profile.Default;
         var flags = PelvoTor.clr.LcUOptionSet.Flag.Default;
         if (kind == "On Timer")
@@ -70,7 +72,19 @@ internal static unsafe partial class ScripterSide
             options.DefineInt32("key", 0, profile, flags, "key");
         else if (kind == "Pause")
             options.DefineFloat("delay", 1.0, profile, flags, "seconds");
+        else if (kind == "Play Animation" || kind == "Stop Animation" || kind == "On Animation")
+            options.DefineElementItemPath("animation", PathIn(Autodesk.Pelvotor.Api.Interop.LcAnSavedAnimationsElement.Get(state)));
+        else if (kind == "Show Viewpoint")
+            options.DefineElementItemPath("viewpoint", PathIn(PelvoTor.clr.LcOpSavedViewsElement.Get(state)));
         return options;
+    }
+
+    // A path into the element that refers to no item yet.
+    private static SavedItemReference PathIn(PelvoTor.clr.LcOpSavedItemsElement element)
+    {
+        var path = new SavedItemReference();
+        element.MakePath(null, path);
+        return path;
     }
 
     public static PelvoTor.clr.LcUOptionSet OptionsOf(void* line)

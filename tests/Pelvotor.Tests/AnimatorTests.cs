@@ -217,6 +217,56 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The properties pane's saved-item picker sets a Play Animation action's animation and a Show
+        // Viewpoint action's viewpoint, listing the document's saved animations and viewpoints; the
+        // script keeps the paths.
+        [Fact]
+        public void AnimationAndViewpointAreSetThroughThePropertiesPane()
+        {
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            var doc = Application.MainDocument;
+            FolderItem scenes = LcAnSavedAnimationsElement.Get(doc.State).Get();
+            var scene = new LcAnScene { DisplayName = "Walk" };
+            Assert.True(LcAnSavedAnimationsElement.InsertItem(doc.State, scenes, scenes.Children.Count, scene));
+            doc.SavedViewpoints.AddCopy(new SavedViewpoint(new Viewpoint()) { DisplayName = "Entrance" });
+            SavedItem view = doc.SavedViewpoints.RootItem.Children.Last();
+            var wnd = new ScripterWnd(null);
+            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+            int before = root.Children.Count;
+            try
+            {
+                wnd.AddNewScript();
+                wnd.AddAction_PlayAnimation();
+                wnd.AddAction_ShowViewpoint();
+                var actions = (ActionsPane)typeof(ScripterWnd).GetField("m_actions", Private).GetValue(wnd);
+                var list = (Autodesk.Pelvotor.Gui.Logic.LogListControl)typeof(ActionsPane).GetField("m_action_list", Private).GetValue(actions);
+                var props = typeof(ScripterWnd).GetField("m_properties", Private).GetValue(wnd);
+                var script = (LcAnScript)root.Children[before];
+                foreach (var (index, name, item) in new[] { (0, "animation", scenes.Children.Last()), (1, "viewpoint", view) })
+                {
+                    list.SetSelected(list.SelectedIndex, false);   // a click selects its line alone
+                    actions.SelectedItemIndex = index;
+                    var page = props.GetType().GetField("m_control_root", Private).GetValue(props);
+                    var layouts = (System.Collections.IList)typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.SetControlHandle<Autodesk.Pelvotor.Gui.Logic.LogContainer>).GetField("m_child_controls", Private).GetValue(page);
+                    var picker = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl)((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout)layouts[0]).ControlHandle;
+                    // Dropped down, the picker lists the element's items; the item picked is stored.
+                    typeof(Autodesk.Pelvotor.Gui.Common.SavedItemsCombo<SavedItem>).GetMethod("OnBeforeDropDown", Private).Invoke(picker.MyControl, new object[] { null, null });
+                    picker.MyControl.SelectedItem = item;
+                    typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl).GetMethod("MyControl_SelectionChanged", Private).Invoke(picker, new object[] { picker.MyControl, EventArgs.Empty });
+
+                    var options = (PelvoTor.clr.LcOpOptionSet)script.GetAction(index).GetOptions();
+                    int at = options.FindOption(name);
+                    Assert.Equal(item.DisplayName, options.GetElementItemPathInfo(at, new PelvoTor.clr.LcUInt32Vector()).Get(options.GetElementItemPath(at))?.DisplayName);
+                }
+            }
+            finally
+            {
+                LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
+                LcAnSavedAnimationsElement.DeleteItem(doc.State, scenes, scenes.Children.Count - 1);
+                doc.SavedViewpoints.Remove(doc.SavedViewpoints.RootItem, view);
+            }
+        }
+
         // A selection animation's key frame keeps the transform and colour the edit bars put on its
         // items; the scene keeps its key frames (times, transforms, colours) and gains its loop flag
         // through an edit, which the Animator applies by copy and replace.

@@ -80,6 +80,8 @@ using Autodesk.Pelvotor.Api.Interop;
             //Create a factory
             m_factory = new ControlFactory();
             CustomControls.Register(m_factory);
+            // The saved-item and selection pickers, as the options editor has them.
+            Autodesk.Pelvotor.Gui.Roamer.MainWindow.RegisterRoamerOptionControls(m_factory);
 
 
             //Create a LogControlHolder

@@ -1,28 +1,29 @@
 // Engine stand-in: the saved-item lookups 005's saved-item path picker (OpSetItemPathControl) makes
 // over host API saved items (PelvoTor.clr.LcOpSavedItemsElement and LcOpGroupItem, partial), and the
 // flattened name LcOpSavedItemType it gives the engine's saved item types. An element's items are the
-// engine's; the stand-in holds none in an element, so an element resolves no path.
+// engine's (its root folder and paths: NativeMethods.012.cs).
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace PelvoTor.clr
 {
     public partial class LcOpSavedItemsElement
     {
-        /// <summary>Makes path refer to item.</summary>
-        public void MakePath(SavedItem item, SavedItemReference path)
+        /// <summary>Makes path refer to item in this element.</summary>
+        public unsafe void MakePath(SavedItem item, SavedItemReference path)
         {
-            path.SavedItemId = item == null ? null : item.Guid.ToString();
+            NativeMethods.SavedItemsElementMakePath((global::LcOpSavedItemsElement*)Handle.ToPointer(), item == null ? null : (global::LcOpSavedItem*)NativeHandleImpl.GetHandle(item).ToPointer(), (global::LcOpElementItemPath*)NativeHandleImpl.GetHandle(path).ToPointer());
         }
 
-        public SavedItem Get(SavedItemReference path)
+        public unsafe SavedItem Get(SavedItemReference path)
         {
-            return null;
+            return SavedItem.InternalCreator((System.IntPtr)NativeMethods.SavedItemsElementGet((global::LcOpSavedItemsElement*)Handle.ToPointer(), (global::LcOpElementItemPath*)NativeHandleImpl.GetHandle(path).ToPointer()), NativeHandleOwnership.NotOwned, null);
         }
 
-        public FolderItem Get()
+        public unsafe FolderItem Get()
         {
-            return null;
+            return FolderItem.InternalCreator((System.IntPtr)NativeMethods.SavedItemsElementGet((global::LcOpSavedItemsElement*)Handle.ToPointer()), NativeHandleOwnership.NotOwned, null);
         }
     }
 

@@ -1,24 +1,15 @@
 // Engine stand-in: a kernel's saved views element and the folder of saved views it holds
-// (PelvoTor.clr.LcOpSavedViewsElement, partial).
+// (PelvoTor.clr.LcOpSavedViewsElement, partial); the element's root is read as every saved items
+// element's (LcOpSavedItemsElement.018opt.cs).
 namespace PelvoTor.clr
 {
     public partial class LcOpSavedViewsElement
     {
-        private sealed class ElementSide
-        {
-            public Autodesk.Pelvotor.Api.FolderItem Root;
-        }
-
         public static unsafe LcOpSavedViewsElement Get(LcOpState state)
         {
             KernelSide kernel = KernelSide.Of(state);
-            SideState<ElementSide>.Of(kernel.SavedViewsElement).Root = kernel.SavedViews;
+            EngineBag.Set(kernel.SavedViewsElement, "root", kernel.SavedViews.m_handle);
             return new LcOpSavedViewsElement(new NWInit(kernel.SavedViewsElement, NWInit.EPtrType.eDOES_NOT_OWN, null));
-        }
-
-        public unsafe Autodesk.Pelvotor.Api.FolderItem Get()
-        {
-            return SideState<ElementSide>.Of(Handle.ToPointer()).Root;
         }
     }
 }

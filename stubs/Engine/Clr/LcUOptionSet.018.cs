@@ -236,12 +236,14 @@ namespace PelvoTor.clr
         }
 
         /// <summary>
-        /// The saved items element the path option's items are in; the store ties no option to an
-        /// element, so none (and cachepath is left as it is).
+        /// The saved items element the path option's items are in: the one its path was made in (none
+        /// for a path no element made); cachepath is left as it is.
         /// </summary>
-        public LcOpSavedItemsElement GetElementItemPathInfo(int index, LcUInt32Vector cachepath)
+        public unsafe LcOpSavedItemsElement GetElementItemPathInfo(int index, LcUInt32Vector cachepath)
         {
-            return null;
+            SavedItemReference path = GetElementItemPath(index);
+            void* element = path == null ? null : NativeMethods.ElementItemPathElement((global::LcOpElementItemPath*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer());
+            return element == null ? null : new LcOpSavedItemsElement(new NWInit(element, NWInit.EPtrType.eDOES_NOT_OWN, null));
         }
     }
 }
