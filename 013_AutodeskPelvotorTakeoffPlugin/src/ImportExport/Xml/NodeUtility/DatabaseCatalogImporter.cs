@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var entity = (ItemGroupEntity)itemGroup.Entity;
             var table = DocTakeoff.ItemGroups;
             entity.Parent = parentId;
-            long id = Write(entity, table.Parent.Name, table.Name.Name, () => new Dictionary<string, object>
+            long id = Write(entity, table.Parent.Name, table.Name.Name, new Dictionary<string, object>
             {
                 { table.Parent.Name, parentId }, { table.Name.Name, entity.Name }, { table.Description.Name, entity.Description },
                 { table.WBS.Name, entity.WBS }, { table.CatalogId.Name, entity.CatalogId }
@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var entity = (ItemEntity)item.Entity;
             var table = DocTakeoff.Items;
             entity.Parent = parentId;
-            long id = Write(entity, table.Parent.Name, table.Name.Name, () => new Dictionary<string, object>
+            long id = Write(entity, table.Parent.Name, table.Name.Name, new Dictionary<string, object>
             {
                 { table.Parent.Name, parentId }, { table.Name.Name, entity.Name }, { table.Description.Name, entity.Description },
                 { table.WBS.Name, entity.WBS }, { table.Transparency.Name, entity.Transparency }, { table.Color.Name, entity.Color },
@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var entity = (StepEntity)step.Entity;
             var table = DocTakeoff.Steps;
             entity.ItemId = ItemId;
-            long id = Write(entity, table.ItemId.Name, table.Name.Name, () => new Dictionary<string, object>
+            long id = Write(entity, table.ItemId.Name, table.Name.Name, new Dictionary<string, object>
             {
                 { table.ItemId.Name, ItemId }, { table.Name.Name, entity.Name }, { table.Description.Name, entity.Description },
                 { table.CatalogId.Name, entity.CatalogId }
@@ -127,7 +127,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var entity = (ResourceGroupEntity)resourceGroup.Entity;
             var table = DocTakeoff.ResourceGroups;
             entity.Parent = parentId;
-            long id = Write(entity, table.Parent.Name, table.Name.Name, () => new Dictionary<string, object>
+            long id = Write(entity, table.Parent.Name, table.Name.Name, new Dictionary<string, object>
             {
                 { table.Parent.Name, parentId }, { table.Name.Name, entity.Name }, { table.Description.Name, entity.Description },
                 { table.RBS.Name, entity.RBS }, { table.CatalogId.Name, entity.CatalogId }
@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var entity = (ResourceEntity)resource.Entity;
             var table = DocTakeoff.Resources;
             entity.Parent = parentId;
-            Write(entity, table.Parent.Name, table.Name.Name, () => new Dictionary<string, object>
+            Write(entity, table.Parent.Name, table.Name.Name, new Dictionary<string, object>
             {
                 { table.Parent.Name, parentId }, { table.Name.Name, entity.Name }, { table.Description.Name, entity.Description },
                 { table.RBS.Name, entity.RBS }, { table.CatalogId.Name, entity.CatalogId }
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
             var table = DocTakeoff.StepResources;
             entity.StepId = stepId;
             entity.ResourceId = resourceId;
-            Write(entity, table.StepId.Name, table.ResourceId.Name, () => new Dictionary<string, object>
+            Write(entity, table.StepId.Name, table.ResourceId.Name, new Dictionary<string, object>
             {
                 { table.StepId.Name, stepId }, { table.ResourceId.Name, resourceId }, { table.Description.Name, entity.Description },
                 { table.CatalogId.Name, entity.CatalogId }
@@ -170,10 +170,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Xml.NodeUtility
         /// none and the same key values: its parent and name), its values settled by the Resolver when they
         /// differ; else a new row.
         /// </summary>
-        private long Write(Entity entity, string parentColumn, string nameColumn, Func<Dictionary<string, object>> fields)
+        private long Write(Entity entity, string parentColumn, string nameColumn, Dictionary<string, object> values)
         {
             long id;
-            Dictionary<string, object> values = fields();
             if (m_exist_test.Test(entity, out id) || FindWithoutCatalogId(entity, values, parentColumn, nameColumn, out id))
             {
                 entity.RowId = id;
