@@ -362,7 +362,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                             }
                             // The saved viewpoint is removed from the model before the object row
                             // goes, since its id is read from that row.
-                            RemoveSavedViewpoint(guid);
+                            if (MainWindow.CanHostWpf)
+                                RemoveSavedViewpoint(guid);
                             break;
                         }
 
@@ -404,7 +405,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             return !stopDelete;
         }
 
-        // The viewpoints manager holds a WPF image: its own method, so the rest of the delete runs without WPF.
+        // The viewpoints manager holds a WPF image: only where WPF is hosted.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void RemoveSavedViewpoint(Guid guid)
         {
