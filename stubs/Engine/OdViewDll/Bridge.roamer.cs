@@ -228,10 +228,10 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
         }
 
-        /// <summary>Opens the files (';'-separated): the first becomes the document, the others are appended.</summary>
+        /// <summary>Opens the files (';'- or '|'-separated): the first becomes the document, the others are appended.</summary>
         public static bool OpenFiles(string files)
         {
-            string[] names = files.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] names = files.Split(new[] { ';', '|' }, StringSplitOptions.RemoveEmptyEntries);
             Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             if (names.Length == 0 || !document.TryOpenFile(names[0]) || !document.TryAppendFiles(names.Skip(1)))
                 return false;
