@@ -90,7 +90,6 @@ namespace Autodesk.Pelvotor.OdViewDll
             DoNavigationModeCmd(id);
             Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             Selection selection = document.CurrentSelection;
-            List<ModelItem> items = document.Models.RootItemDescendantsAndSelf.ToList();
             string[] files;
             string name = document.FileName;
             switch (id)
@@ -119,17 +118,17 @@ namespace Autodesk.Pelvotor.OdViewDll
                     document.Clear();
                     break;
                 case ECmdId.eEDIT_SELECTALL:
-                    selection.CopyFrom(items);
+                    selection.CopyFrom(document.Models.RootItemDescendantsAndSelf);
                     break;
                 case ECmdId.eEDIT_SELECTNONE:
                     selection.Clear();
                     break;
                 case ECmdId.eEDIT_SELECTINVERT:
                     ModelItemCollection selected = selection.SelectedItems;
-                    selection.CopyFrom(items.Where(item => !selected.Contains(item)).ToList());
+                    selection.CopyFrom(document.Models.RootItemDescendantsAndSelf.Where(item => !selected.Contains(item)).ToList());
                     break;
                 case ECmdId.eOM_UNHIDE:
-                    document.Models.SetHidden(items, false);
+                    document.Models.SetHidden(document.Models.RootItemDescendantsAndSelf.ToList(), false);
                     break;
                 case ECmdId.eATT_RESETALL:
                     document.Models.ResetAllPermanentMaterials();
