@@ -90,7 +90,6 @@ namespace Autodesk.Pelvotor.OdViewDll
             DoNavigationModeCmd(id);
             Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             Selection selection = document.CurrentSelection;
-            List<ModelItem> items = document.Models.RootItemDescendantsAndSelf.ToList();
             string[] files;
             string name = document.FileName;
             switch (id)
@@ -119,17 +118,17 @@ namespace Autodesk.Pelvotor.OdViewDll
                     document.Clear();
                     break;
                 case ECmdId.eEDIT_SELECTALL:
-                    selection.CopyFrom(items);
+                    selection.CopyFrom(document.Models.RootItemDescendantsAndSelf);
                     break;
                 case ECmdId.eEDIT_SELECTNONE:
                     selection.Clear();
                     break;
                 case ECmdId.eEDIT_SELECTINVERT:
                     ModelItemCollection selected = selection.SelectedItems;
-                    selection.CopyFrom(items.Where(item => !selected.Contains(item)).ToList());
+                    selection.CopyFrom(document.Models.RootItemDescendantsAndSelf.Where(item => !selected.Contains(item)).ToList());
                     break;
                 case ECmdId.eOM_UNHIDE:
-                    document.Models.SetHidden(items, false);
+                    document.Models.SetHidden(document.Models.RootItemDescendantsAndSelf.ToList(), false);
                     break;
                 case ECmdId.eATT_RESETALL:
                     document.Models.ResetAllPermanentMaterials();
@@ -228,10 +227,10 @@ namespace Autodesk.Pelvotor.OdViewDll
         {
         }
 
-        /// <summary>Opens the files (';'-separated): the first becomes the document, the others are appended.</summary>
+        /// <summary>Opens the files (';'- or '|'-separated): the first becomes the document, the others are appended.</summary>
         public static bool OpenFiles(string files)
         {
-            string[] names = files.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] names = files.Split(new[] { ';', '|' }, StringSplitOptions.RemoveEmptyEntries);
             Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             if (names.Length == 0 || !document.TryOpenFile(names[0]) || !document.TryAppendFiles(names.Skip(1)))
                 return false;
