@@ -24,6 +24,64 @@ namespace Pelvotor.Tests
     [Collection("PELVOTOR_USER_DATA_DIR")]
     public class AnimatorTests
     {
+        private const string Prefix = "pelvotor.animator.plugin.";
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        // Runs the test on a script added in a new Scripter window, then deletes the script.
+        private static void WithScript(Action<ScripterWnd, LcAnScript> test)
+        {
+            var wnd = new ScripterWnd(null);
+            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+            int before = root.Children.Count;
+            try
+            {
+                wnd.AddNewScript();
+                test(wnd, (LcAnScript)root.Children[before]);
+            }
+            finally
+            {
+                LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
+            }
+        }
+
+        // The first control of the Scripter window's properties pane (the selected event's or action's
+        // first property).
+        private static Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandle FirstProperty(ScripterWnd wnd)
+        {
+            var props = typeof(ScripterWnd).GetField("m_properties", Private).GetValue(wnd);
+            var page = props.GetType().GetField("m_control_root", Private).GetValue(props);
+            var layouts = (System.Collections.IList)typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.SetControlHandle<Autodesk.Pelvotor.Gui.Logic.LogContainer>).GetField("m_child_controls", Private).GetValue(page);
+            return ((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout)layouts[0]).ControlHandle;
+        }
+
+        // Runs the test on an opened model with the Animator pane (the plug-in's command layout loaded),
+        // then ends the plug-in and empties the document.
+        private static void WithAnimatorPane(Action<AnimatorPane, EditState> test)
+        {
+            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
+            File.WriteAllText(model, "");
+            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();   // the engine's start, as the main window makes it
+            Assert.True(Application.MainDocument.TryOpenFile(model));
+            try
+            {
+                string layout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml");
+                CommandManager.AddCommands(CommandDocument.LoadFile(layout).GetCommandStructureDefinition(Prefix));
+                var pane = new AnimatorPane(Prefix);
+                var state = (EditState)typeof(AnimatorPane).GetField("m_state", Private).GetValue(pane);
+                state.DefineCommonPopups();   // as the pane's add menu does when it first opens
+                test(pane, state);
+            }
+            finally
+            {
+                PelvoTor.clr.LcOpShadFragMaterialElement.ResetTempColor(Application.MainDocument.State, null);
+                // The program's end: the plug-in's termination tears the pane down (its idle updates stop).
+                ((PelvoTor.api.v0600.IEventPlugin)new Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin()).AppTerminating();
+                Application.MainDocument.CurrentSelection.Clear();
+                Application.MainDocument.Clear();
+                File.Delete(model);
+            }
+        }
+
         // The Scripter window's commands (the ones ScripterPlugin hands it): a script added, an event
         // and an action added to it, renamed in place and deleted, in the scripter engine's tree.
         [Fact]
@@ -101,46 +159,28 @@ namespace Pelvotor.Tests
         [Fact]
         public void SceneWithACameraAnimationAndKeyFramesIsAddedThroughTheAnimatorCommands()
         {
-            const string prefix = "pelvotor.animator.plugin.";
-            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
-            File.WriteAllText(model, "");
-            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();   // the engine's start, as the main window makes it
-            Assert.True(Application.MainDocument.TryOpenFile(model));
-            // The engine's animator shows the animator's own (live) display, not a simulation.
-            ((PelvoTor.clr.LcOpSimulationSource)PelvoTor.clr.LcOpAnimatorInterface.GetAnimatorInterface()).SetDisplay(PelvoTor.clr.LcOpSimulationSource.DisplayType.ePLAYER);
-            try
+            WithAnimatorPane((pane, state) =>
             {
-                string layout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml");
-                CommandManager.AddCommands(CommandDocument.LoadFile(layout).GetCommandStructureDefinition(prefix));
-                var pane = new AnimatorPane(prefix);
-                var state = (EditState)typeof(AnimatorPane).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
-                state.DefineCommonPopups();   // as the pane's add menu does when it first opens
-
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddScene"));
+                // The engine's animator shows the animator's own (live) display, not a simulation.
+                ((PelvoTor.clr.LcOpSimulationSource)PelvoTor.clr.LcOpAnimatorInterface.GetAnimatorInterface()).SetDisplay(PelvoTor.clr.LcOpSimulationSource.DisplayType.ePLAYER);
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AddScene"));
                 var scene = Assert.IsType<LcAnScene>(state.Selection);
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddCameraAnimBlank"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AddCameraAnimBlank"));
                 var camera = Assert.IsType<LcAnCameraAnim>(state.Selection);
                 Assert.True(NativeHandle.ReferenceEquals(scene, camera.Parent));
 
                 pane.IdleUpdate();   // the program's idle: the player takes the selected scene
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_TakeKeyframe"));
                 pane.IdleUpdate();
                 state.Time = 2.0;
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_TakeKeyframe"));
 
                 FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
                 var anim = (LcAnCameraAnim)((GroupItem)root.Children.Last()).Children.Single();
                 Assert.Equal(2, anim.Children.Count);
                 Assert.Equal(2.0, state.KeyFrameAt(anim, 2.0, 0.01).GetTime());
                 Assert.Null(state.KeyFrameAt(anim, 1.0, 0.01));
-            }
-            finally
-            {
-                // The program's end: the plug-in's termination tears the pane down (its idle updates stop).
-                ((PelvoTor.api.v0600.IEventPlugin)new Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin()).AppTerminating();
-                Application.MainDocument.Clear();
-                File.Delete(model);
-            }
+            });
         }
 
         // The window loads the plug-ins' layouts (behind the checks: the name ScripterPlugin gives when
@@ -149,7 +189,6 @@ namespace Pelvotor.Tests
         [Fact]
         public void ScripterCommandsReachTheScripterThroughTheMainWindow()
         {
-            const string prefix = "pelvotor.animator.plugin.";
             string dir = Path.Combine(Path.GetTempPath(), "pelvotor-scripter-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllBytes(Path.Combine(dir, typeof(ScripterPlugin).Assembly.GetName().Name + ".plugin.dll"), new byte[0]);
@@ -163,17 +202,17 @@ namespace Pelvotor.Tests
             try
             {
                 window.Show();
-                window.AddPluginLayout("ScripterCommands.xml", "", prefix);
+                window.AddPluginLayout("ScripterCommands.xml", "", Prefix);
                 var pane = new ScripterDockPanePlugin();
                 typeof(ScripterDockPanePlugin).GetField("ScripterWnd", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pane, new ScripterWnd(null));
                 loaded.SetValue(null, pane);
 
-                Assert.NotNull(CommandManager.FindMenu(prefix + "ActionsContextMenu"));
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "AddNewScript"));
+                Assert.NotNull(CommandManager.FindMenu(Prefix + "ActionsContextMenu"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "AddNewScript"));
                 var script = Assert.IsType<LcAnScript>(root.Children[before]);
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "DeactivateScriptItem"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "DeactivateScriptItem"));
                 Assert.Equal(LcAnScriptGUIFolderStatus.kAnScriptGUIFiltered, LcAnScriptGUI.Instance().IsItemActive(script));
-                Assert.False(CommandManager.OnExecuteCommand(prefix + "DeactivateScriptItem"));   // disabled while inactive
+                Assert.False(CommandManager.OnExecuteCommand(Prefix + "DeactivateScriptItem"));   // disabled while inactive
             }
             finally
             {
@@ -192,29 +231,18 @@ namespace Pelvotor.Tests
         [Fact]
         public void TimerIntervalIsSetThroughThePropertiesPane()
         {
-            var wnd = new ScripterWnd(null);
-            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
-            int before = root.Children.Count;
-            try
+            WithScript((wnd, script) =>
             {
-                wnd.AddNewScript();
                 wnd.AddEvent_OnTimer();
-                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
+                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", Private).GetValue(wnd);
                 events.SelectedIndex = 0;
 
-                var props = typeof(ScripterWnd).GetField("m_properties", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wnd);
-                var page = props.GetType().GetField("m_control_root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(props);
-                var layouts = (System.Collections.IList)typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.SetControlHandle<Autodesk.Pelvotor.Gui.Logic.LogContainer>).GetField("m_child_controls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
-                var interval = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.FloatControl)((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout)layouts[0]).ControlHandle;
+                var interval = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.FloatControl)FirstProperty(wnd);
                 interval.MyControl.Text = "5";
                 Assert.True(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.IFocusedControl)interval).CommitSelection());
 
-                Assert.Equal(5.0, ((LcAnScript)root.Children[before]).GetEvent(0).GetOptions().GetFloat("interval"));
-            }
-            finally
-            {
-                LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
-            }
+                Assert.Equal(5.0, script.GetEvent(0).GetOptions().GetFloat("interval"));
+            });
         }
 
         // The properties pane's saved-item picker sets a Play Animation action's animation and a Show
@@ -223,45 +251,38 @@ namespace Pelvotor.Tests
         [Fact]
         public void AnimationAndViewpointAreSetThroughThePropertiesPane()
         {
-            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
             var doc = Application.MainDocument;
             FolderItem scenes = LcAnSavedAnimationsElement.Get(doc.State).Get();
             var scene = new LcAnScene { DisplayName = "Walk" };
             Assert.True(LcAnSavedAnimationsElement.InsertItem(doc.State, scenes, scenes.Children.Count, scene));
             doc.SavedViewpoints.AddCopy(new SavedViewpoint(new Viewpoint()) { DisplayName = "Entrance" });
             SavedItem view = doc.SavedViewpoints.RootItem.Children.Last();
-            var wnd = new ScripterWnd(null);
-            FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
-            int before = root.Children.Count;
             try
             {
-                wnd.AddNewScript();
-                wnd.AddAction_PlayAnimation();
-                wnd.AddAction_ShowViewpoint();
-                var actions = (ActionsPane)typeof(ScripterWnd).GetField("m_actions", Private).GetValue(wnd);
-                var list = (Autodesk.Pelvotor.Gui.Logic.LogListControl)typeof(ActionsPane).GetField("m_action_list", Private).GetValue(actions);
-                var props = typeof(ScripterWnd).GetField("m_properties", Private).GetValue(wnd);
-                var script = (LcAnScript)root.Children[before];
-                foreach (var (index, name, item) in new[] { (0, "animation", scenes.Children.Last()), (1, "viewpoint", view) })
+                WithScript((wnd, script) =>
                 {
-                    list.SetSelected(list.SelectedIndex, false);   // a click selects its line alone
-                    actions.SelectedItemIndex = index;
-                    var page = props.GetType().GetField("m_control_root", Private).GetValue(props);
-                    var layouts = (System.Collections.IList)typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.SetControlHandle<Autodesk.Pelvotor.Gui.Logic.LogContainer>).GetField("m_child_controls", Private).GetValue(page);
-                    var picker = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl)((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout)layouts[0]).ControlHandle;
-                    // Dropped down, the picker lists the element's items; the item picked is stored.
-                    typeof(Autodesk.Pelvotor.Gui.Common.SavedItemsCombo<SavedItem>).GetMethod("OnBeforeDropDown", Private).Invoke(picker.MyControl, new object[] { null, null });
-                    picker.MyControl.SelectedItem = item;
-                    typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl).GetMethod("MyControl_SelectionChanged", Private).Invoke(picker, new object[] { picker.MyControl, EventArgs.Empty });
+                    wnd.AddAction_PlayAnimation();
+                    wnd.AddAction_ShowViewpoint();
+                    var actions = (ActionsPane)typeof(ScripterWnd).GetField("m_actions", Private).GetValue(wnd);
+                    var list = (Autodesk.Pelvotor.Gui.Logic.LogListControl)typeof(ActionsPane).GetField("m_action_list", Private).GetValue(actions);
+                    foreach (var (index, name, item) in new[] { (0, "animation", scenes.Children.Last()), (1, "viewpoint", view) })
+                    {
+                        list.SetSelected(list.SelectedIndex, false);   // a click selects its line alone
+                        actions.SelectedItemIndex = index;
+                        var picker = (Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl)FirstProperty(wnd);
+                        // Dropped down, the picker lists the element's items; the item picked is stored.
+                        typeof(Autodesk.Pelvotor.Gui.Common.SavedItemsCombo<SavedItem>).GetMethod("OnBeforeDropDown", Private).Invoke(picker.MyControl, new object[] { null, null });
+                        picker.MyControl.SelectedItem = item;
+                        typeof(Autodesk.Pelvotor.Gui.Common.OptionsEditor.OpSetItemPathControl).GetMethod("MyControl_SelectionChanged", Private).Invoke(picker, new object[] { picker.MyControl, EventArgs.Empty });
 
-                    var options = (PelvoTor.clr.LcOpOptionSet)script.GetAction(index).GetOptions();
-                    int at = options.FindOption(name);
-                    Assert.Equal(item.DisplayName, options.GetElementItemPathInfo(at, new PelvoTor.clr.LcUInt32Vector()).Get(options.GetElementItemPath(at))?.DisplayName);
-                }
+                        var options = (PelvoTor.clr.LcOpOptionSet)script.GetAction(index).GetOptions();
+                        int at = options.FindOption(name);
+                        Assert.Equal(item.DisplayName, options.GetElementItemPathInfo(at, new PelvoTor.clr.LcUInt32Vector()).Get(options.GetElementItemPath(at))?.DisplayName);
+                    }
+                });
             }
             finally
             {
-                LcAnScriptGUI.Instance().DeleteItem(true, root.Children[before]);
                 LcAnSavedAnimationsElement.DeleteItem(doc.State, scenes, scenes.Children.Count - 1);
                 doc.SavedViewpoints.Remove(doc.SavedViewpoints.RootItem, view);
             }
@@ -273,30 +294,21 @@ namespace Pelvotor.Tests
         [Fact]
         public void SceneKeepsItsKeyFramesThroughAnEdit()
         {
-            const string prefix = "pelvotor.animator.plugin.";
-            string model = Path.Combine(Path.GetTempPath(), "animtest_" + Guid.NewGuid().ToString("N") + ".nwd");
-            File.WriteAllText(model, "");
-            Autodesk.Pelvotor.OdViewDll.InitDll.DummyInit();
-            Assert.True(Application.MainDocument.TryOpenFile(model));
-            try
+            WithAnimatorPane((pane, state) =>
             {
-                CommandManager.AddCommands(CommandDocument.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AnimatorCommands.xml")).GetCommandStructureDefinition(prefix));
-                var pane = new AnimatorPane(prefix);
-                var state = (EditState)typeof(AnimatorPane).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
-                state.DefineCommonPopups();
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddScene"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AddScene"));
                 var scene = (LcAnScene)state.Selection;
                 Application.MainDocument.CurrentSelection.CopyFrom(new[] { new ModelItem("Door") { Geometry = new ModelGeometry() } });
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AddSelectionFromCurrentSelection"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AddSelectionFromCurrentSelection"));
                 state.Time = 3.0;
                 pane.IdleUpdate();
                 var edit = SelectedAnimState.Make(state);
                 ColourEditBar.SetStateColor(edit, new Color(1, 0, 0));   // the colour bar's handler
                 PelvoTor.clr.LcOpShadFragTransformElement.ApplyTempOverride(edit.Document.State, null, Transform3D.CreateTranslation(new Vector3D(1, 2, 3)));   // as the translate bar does
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_TakeKeyframe"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_TakeKeyframe"));
 
                 state.Selection = scene;
-                Assert.True(CommandManager.OnExecuteCommand(prefix + "Animator_AnimLoop"));
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AnimLoop"));
 
                 FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
                 var copy = (LcAnScene)root.Children.Last();
@@ -305,15 +317,7 @@ namespace Pelvotor.Tests
                 Assert.Equal(3.0, frame.GetTime());
                 Assert.Equal(2.0, frame.GetTranslation().Y);
                 Assert.Equal(1.0, frame.GetColor().R);
-            }
-            finally
-            {
-                PelvoTor.clr.LcOpShadFragMaterialElement.ResetTempColor(Application.MainDocument.State, null);
-                ((PelvoTor.api.v0600.IEventPlugin)new Autodesk.Pelvotor.Animator.Plugin.AnimatorPlugin()).AppTerminating();
-                Application.MainDocument.CurrentSelection.Clear();
-                Application.MainDocument.Clear();
-                File.Delete(model);
-            }
+            });
         }
     }
 }
