@@ -124,26 +124,12 @@ namespace Pelvotor.Tests
         public void ExitCommandReachesFileCommandsAndClosesTheMainWindow()
         {
             const string id = "RoamerGUI_APP_EXIT";
-            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-file-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
-            MainWindow window = null;
-            try
+            WithMainWindow((window, dir) =>
             {
-                MainWindow.StartUp();
-                window = new MainWindow();
-                window.Show();
                 Assert.Equal("FileCommands", ((BaseCommand)CommandManager.FindCommand(id)).ExecuteHandler.Target.GetType().Name);
                 Assert.True(CommandManager.OnExecuteCommand(id));
                 Assert.True(window.IsDisposed);
-            }
-            finally
-            {
-                if (window != null && !window.IsDisposed)
-                    window.Close();
-                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         // File Open and Save As (their file dialogs answered as a user would) and Close run through the
@@ -152,40 +138,57 @@ namespace Pelvotor.Tests
         [Fact]
         public void OpenSaveAsAndCloseRunThroughTheMainWindowsCommands()
         {
-            // The files stand in the temp folder itself: the dialogs start in the last folder they showed.
-            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-open-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string file = dir + ".nwd", saved = dir + "-2.nwd";
-            File.WriteAllText(file, "tower");
-            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
             Document document = Application.MainDocument;
+            WithMainWindow((window, dir) =>
+            {
+                // The files stand in the temp folder itself: the dialogs start in the last folder they showed.
+                string file = dir + ".nwd", saved = dir + "-2.nwd";
+                File.WriteAllText(file, "tower");
+                try
+                {
+                    using (AnswerFileDialog(file))
+                        Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_OPEN"));
+                    Assert.Equal(file, document.FileName);
+                    using (AnswerFileDialog(saved))
+                        Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_SAVE_AS"));
+                    Assert.Equal("tower", File.ReadAllText(saved));
+                    Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_CLOSE"));
+                    Assert.True(document.IsClear);
+                    Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == file);
+                    Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == saved);
+                }
+                finally
+                {
+                    document.Clear();
+                    MRUList.Instance.Remove(file);
+                    MRUList.Instance.Remove(saved);
+                    File.Delete(file);
+                    File.Delete(saved);
+                }
+            });
+        }
+
+        // Runs the test with the main window up, its user data in a folder of its own (the test may
+        // close the window).
+        internal static void WithMainWindow(Action<MainWindow, string> test)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-window-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
             MainWindow window = null;
             try
             {
                 MainWindow.StartUp();
                 window = new MainWindow();
                 window.Show();
-                using (AnswerFileDialog(file))
-                    Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_OPEN"));
-                Assert.Equal(file, document.FileName);
-                using (AnswerFileDialog(saved))
-                    Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_SAVE_AS"));
-                Assert.Equal("tower", File.ReadAllText(saved));
-                Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_FILE_CLOSE"));
-                Assert.True(document.IsClear);
-                Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == file);
-                Assert.Contains(MRUList.Instance.Items, i => i.LogicalPath == saved);
+                test(window, dir);
             }
             finally
             {
-                document.Clear();
-                MRUList.Instance.Remove(file);
-                MRUList.Instance.Remove(saved);
-                window?.Close();
+                if (window != null && !window.IsDisposed)
+                    window.Close();
                 Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
                 Directory.Delete(dir, true);
-                File.Delete(file);
-                File.Delete(saved);
             }
         }
 

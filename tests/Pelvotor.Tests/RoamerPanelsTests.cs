@@ -77,14 +77,8 @@ namespace Pelvotor.Tests
         [Fact]
         public void OptionsSavedAreReadBackAtTheNextStart()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-options-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
-            try
+            FileCommandsTests.WithMainWindow((first, dir) =>
             {
-                MainWindow.StartUp();
-                var first = new MainWindow();
-                first.Show();
                 PelvoTor.clr.LcUOption.SetInt32("general.autosave.frequency.minutes", 2);
                 PelvoTor.clr.LcOpRegistry.SaveGlobalOptions();
                 first.Close();
@@ -99,12 +93,7 @@ namespace Pelvotor.Tests
                 {
                     next.Close();
                 }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         // The properties panel lists the item's own categories, then a user data tab added to it;
