@@ -320,26 +320,18 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The object has the model's length; the item's formula reaches it, and it gets its value from it; the
+        // quantity export carries that value.
         [Fact]
         public void TakeOffToItemAddsTheSelectedModelItemAsAnObjectWithItsQuantity()
         {
-            Sql("INSERT INTO TK_Items (Name) VALUES ('Walls')");
+            Sql("INSERT INTO TK_Items (Name, LengthFormula) VALUES ('Walls', 'ModelLength * 2')");
             long item = (long)Sql("SELECT ID FROM TK_Items");
             TakeOffAWallTo(item, () =>
             {
                 Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Object"));
                 Assert.Equal(item, Sql("SELECT Parent FROM TK_Object"));
                 Assert.Equal(3.0, Convert.ToDouble(Sql("SELECT ModelLength FROM TK_Object")));
-            });
-        }
-
-        // The item's formula reaches its object, which gets its value from it; the quantity export carries that value.
-        [Fact]
-        public void TakenOffObjectGetsItsValueFromTheItemsFormula()
-        {
-            Sql("INSERT INTO TK_Items (Name, LengthFormula) VALUES ('Walls', 'ModelLength * 2')");
-            TakeOffAWallTo((long)Sql("SELECT ID FROM TK_Items"), () =>
-            {
                 long row = (long)Sql("SELECT ID FROM TK_Object");
                 TakeoffVariableCollection variables = Takeoff.Objects.SelectVariables(row);
                 Assert.Equal("ModelLength * 2", variables.GetItem(variables.Find("Length")).InheritedFormula);
