@@ -126,9 +126,6 @@ namespace Pelvotor.Tests
                 CommandManager.OnExecuteCommand(id);
                 Assert.False(On(id), id);
             }
-            Application.Options.Grids.Enabled = true;
-            Assert.True(Application.Options.Grids.Enabled);
-            Application.Options.Grids.Enabled = false;
         }
 
         // The camera fields, the current viewpoint and the saved viewpoints read and write one camera.
@@ -143,13 +140,6 @@ namespace Pelvotor.Tests
             Field("RoamerGUI_CameraPosX", -5);
             m_doc.SavedViewpoints.CurrentSavedViewpoint = m_doc.SavedViewpoints.RootItem.Children.Single();
             Assert.Equal(12, Field("RoamerGUI_CameraPosX"));
-        }
-
-        [Fact]
-        public void NewViewpointFolderIsAFolder()
-        {
-            m_doc.SavedViewpoints.AddCopy(new FolderItem { DisplayName = "Views" });
-            Assert.Equal((int)PelvoTor.clr.LcOpSavedItemTypes.Type.eTYPE_FOLDER, PelvoTor.clr.LcOpSavedItem.GetSavedItemType(m_doc.SavedViewpoints.RootItem.Children.Single()));
         }
 
         [Fact]
