@@ -1,13 +1,10 @@
 // Engine stand-in: Autodesk.Pelvotor.Api.Interop.LcTlCsvExportSWIG, the engine's TimeLiner CSV writer.
 // Writes the tasks of the document over the state (a header row, then one row per task, parents before
 // their children) with the fields a CSV import maps: id, name, synchronization id, task type, the
-// planned and actual dates (yyyy-MM-dd HH:mm:ss) and the costs.
+// planned and actual dates (yyyy-MM-dd HH:mm:ss) and the costs, through the engine's CSV writer (LcUCsvWriter).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
-using System.Linq;
-using System.Text;
 using Autodesk.Pelvotor.Api.Timeliner;
 
 namespace Autodesk.Pelvotor.Api.Interop
@@ -30,31 +27,27 @@ namespace Autodesk.Pelvotor.Api.Interop
             Document document = Application.MainDocument;
             if (state == null || document.State.Handle != state.Handle)
                 return LcOpPluginExportStatus.eExportInputFailure;
-            var text = new StringBuilder();
-            Row(text, s_header);
-            Write(text, document.GetTimeliner().Tasks);
-            try
+            using (var writer = new LcUCsvWriter())
             {
-                File.WriteAllText(fileName, text.ToString(), Encoding.UTF8);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
-            {
-                return LcOpPluginExportStatus.eExportFailed;
+                if (!writer.OpenFile(fileName, LcUCsvWriterEEncoding.LcuCsvEncodingUTF8))
+                    return LcOpPluginExportStatus.eExportFailed;
+                Row(writer, s_header);
+                Write(writer, document.GetTimeliner().Tasks);
             }
             return LcOpPluginExportStatus.eExportSucceeded;
         }
 
-        private static void Write(StringBuilder text, IEnumerable<TimelinerTask> tasks)
+        private static void Write(LcUCsvWriter writer, IEnumerable<TimelinerTask> tasks)
         {
             foreach (TimelinerTask task in tasks)
             {
-                Row(text, new[]
+                Row(writer, new[]
                 {
                     task.DisplayId, task.DisplayName, task.SynchronizationId, task.SimulationTaskTypeName,
                     Date(task.PlannedStartDate), Date(task.PlannedEndDate), Date(task.ActualStartDate), Date(task.ActualEndDate),
                     Cost(task.MaterialCost), Cost(task.LaborCost), Cost(task.EquipmentCost), Cost(task.SubcontractorCost),
                 });
-                Write(text, task.Children);
+                Write(writer, task.Children);
             }
         }
 
@@ -68,16 +61,11 @@ namespace Autodesk.Pelvotor.Api.Interop
             return cost.HasValue ? cost.Value.ToString(CultureInfo.CurrentCulture) : "";
         }
 
-        private static void Row(StringBuilder text, IEnumerable<string> fields)
+        private static void Row(LcUCsvWriter writer, IEnumerable<string> fields)
         {
-            text.Append(string.Join(",", fields.Select(Quote))).Append("\r\n");
-        }
-
-        private static string Quote(string field)
-        {
-            if (field == null)
-                return "";
-            return field.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? field : "\"" + field.Replace("\"", "\"\"") + "\"";
+            foreach (string field in fields)
+                writer.WriteField(field);
+            writer.ForceNewLine();
         }
     }
 }
