@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
                 cmd.CommandText = "SELECT rowid FROM " + DocumentTakeoff.Objects.DbTableName + " WHERE " + DocumentTakeoff.Objects.Parent.Name + " = @id";
-                ObjectTable.AddParameter(cmd, "@id", rowId);
+                LcTkTableUtility.Add(cmd, "@id", rowId);
                 using (var reader = cmd.ExecuteReader())
                     while (reader.Read())
                         objects.Add(System.Convert.ToInt64(reader[0]));

@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
                 cmd.CommandText = "SELECT " + Parent.Name + " FROM " + DbTableName + " WHERE rowid = @id";
-                AddParameter(cmd, "@id", rowId);
+                LcTkTableUtility.Add(cmd, "@id", rowId);
                 object parent = cmd.ExecuteScalar();
                 if (parent != null && !(parent is DBNull))
                     item = DocumentTakeoff.Items.SelectVariables(Convert.ToInt64(parent));

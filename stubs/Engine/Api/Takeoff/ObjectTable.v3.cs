@@ -1,6 +1,8 @@
 // Host API stand-in: ObjectTable.InsertVirtualTakeoff, a takeoff object of an item that stands for no model
 // item (a 2D markup's object): a new row under the item, on the document's active sheet (its row in the sheet
 // id table, added when the sheet has none), with the given variables; its row id.
+using Autodesk.Pelvotor.Api.Interop;
+
 namespace Autodesk.Pelvotor.Api.Takeoff
 {
     public partial class ObjectTable
@@ -25,22 +27,14 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             using (var cmd = DocumentTakeoff.Database.Value.CreateCommand())
             {
                 cmd.CommandText = "INSERT INTO " + DbTableName + " (" + Parent.Name + ", " + SheetId.Name + ", " + ModelItemId.Name + ") VALUES (@parent, @sheet, @item)";
-                AddParameter(cmd, "@parent", itemId);
-                AddParameter(cmd, "@sheet", sheetId);
-                AddParameter(cmd, "@item", modelItemId);
+                LcTkTableUtility.Add(cmd, "@parent", itemId);
+                LcTkTableUtility.Add(cmd, "@sheet", sheetId);
+                LcTkTableUtility.Add(cmd, "@item", modelItemId);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = "SELECT last_insert_rowid()";
                 cmd.Parameters.Clear();
                 return System.Convert.ToInt64(cmd.ExecuteScalar());
             }
-        }
-
-        internal static void AddParameter(Data.PelvotorCommand cmd, string name, object value)
-        {
-            var p = cmd.CreateParameter();
-            p.ParameterName = name;
-            p.Value = value;
-            cmd.Parameters.Add(p);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
         }
 
-        private static void Add(PelvotorCommand cmd, string name, object value)
+        internal static void Add(PelvotorCommand cmd, string name, object value)
         {
             var p = cmd.CreateParameter();
             p.ParameterName = name;
