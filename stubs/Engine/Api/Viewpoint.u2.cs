@@ -69,7 +69,6 @@ namespace Autodesk.Pelvotor.Api
             RightOffsetFactor = other.RightOffsetFactor;
             UpOffsetFactor = other.UpOffsetFactor;
             HorizontalScale = other.HorizontalScale;
-            FocalDistance = other.FocalDistance;
             var from = other.InternalViewpoint;
             var to = InternalViewpoint;
             to.SetLinearSpeed(from.GetLinearSpeed());
