@@ -151,6 +151,27 @@ namespace Pelvotor.Tests
                 Assert.Equal(id + "_PopupOpening", menu.PopupOpeningHandler.Method.Name);
                 Assert.Equal(id + "_PopupClosed", menu.PopupClosedHandler.Method.Name);
             }
+            // The saved viewpoints menu lists the saved views, not a new folder beside them.
+            SavedViewpoint east = Autodesk.Pelvotor.Roamer.Interop.Viewpoints.CreateView(m_doc);
+            east.DisplayName = "East";
+            m_doc.SavedViewpoints.AddCopy(east);
+            m_doc.SavedViewpoints.AddCopy(new FolderItem { DisplayName = "Views" });
+            var views = (PopupMenu)CommandManager.FindMenu("RoamerGUI_SavedViewpointsMenu");
+            string[] entries = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                // The open menu's entries, as the user reads them; then the menu is closed.
+                timer.Stop();
+                var open = (System.Windows.Forms.ContextMenuStrip)typeof(PopupMenu)
+                    .GetField("m_cxtMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(views);
+                entries = open.Items.Cast<System.Windows.Forms.ToolStripItem>().Select(i => i.Text).ToArray();
+                open.Close();
+            };
+            timer.Start();
+            views.ShowPopupMenu(new System.Drawing.Point(10, 10), string.Empty);
+            Assert.Contains("East", entries);
+            Assert.DoesNotContain("Views", entries);
             // With every tool group on the navigation bar, the more-controls menu's opening handler
             // takes all its entries out: the menu does not show (it threw).
             ((PopupMenu)CommandManager.FindMenu("RoamerGUI_NavBarMoreControl_ContextMenu")).ShowPopupMenu(new System.Drawing.Point(10, 10), string.Empty);
