@@ -194,6 +194,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
         internal Guid InstanceId, ModelId, VersionId;
         internal string Name;
+        // A loaded scene's sub-model keeps its own account and project; else they are the aggregate's.
+        internal string Account;
+        internal Guid Project;
         internal Units HintUnits = Units.Meters;
         internal Units? UnitsOverride;
         internal Transform3D Transform;
@@ -210,8 +213,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             var list = Of(aggregate);
             if (idx < 0 || idx >= list.Count) { return false; }
             var own = global::NativeMethods.LcGrAggregateDefGetIds((global::LcGrAggregateDef*)aggregate);
-            EngineBag.Set(ids, "account", EngineBag.Get(own, "account", ""));
-            EngineBag.Set(ids, "project", EngineBag.Get(own, "project", Guid.Empty));
+            EngineBag.Set(ids, "account", list[idx].Account ?? EngineBag.Get(own, "account", ""));
+            EngineBag.Set(ids, "project", list[idx].Account != null ? list[idx].Project : EngineBag.Get(own, "project", Guid.Empty));
             EngineBag.Set(ids, "resource", list[idx].ModelId);
             EngineBag.Set(ids, "version", list[idx].VersionId);
             EngineBag.Set(ids, "type", (global::LcGrUriDesc.UriType)(int)LcGrUriDescUriType.Model);

@@ -3,9 +3,10 @@
 // made with "new" owns a native block and registers itself as the director of that block, and a
 // plain wrapper of the same block (LcGrInterface.Instance) hands each call on to it. With no
 // director, a call answers the empty value. ProcessChanges / ProcessErrors run the director's
-// processing (DispatchProcess).
+// processing (DispatchProcess); the loaded scene is read from the main document's models.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
@@ -62,6 +63,44 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 d.ReleaseLock(data_lock);
             }
+        }
+
+        // Natively GetLoadedSceneAsAggregate (Module1.tw) describes the kernel's loaded scene: each model of
+        // the main document whose file is a URI that the director parses as a model version is a sub-model
+        // with that URI's ids (a local model adds none); the aggregate's own ids are the document file's.
+        internal static unsafe global::LcGrAggregateDef.ConversionResult LoadedSceneAsAggregate(global::LcGrInterface* native, global::LcOpKernel* kernel, global::LcGrAggregateDef* aggregate)
+        {
+            LcGrInterface d;
+            lock (s_directors) { s_directors.TryGetValue((IntPtr)native, out d); }
+            var models = LcGrAggregateModels.Of(aggregate);
+            models.Clear();
+            Document document = Application.MainDocument;
+            if (d == null || document == null || NativeHandleImpl.GetHandle(document.State) != (IntPtr)kernel)
+            {
+                return (global::LcGrAggregateDef.ConversionResult)LcGrAggregateDefConversionResult.NoModels;
+            }
+            var file = new LcGrUriDesc();
+            string name;
+            if (d.ParseUri(document.FileName, file, out name) == LcGrInterfaceParseUriResult.ResourceVersion)
+            {
+                LcGrNew.Copy(file, global::NativeMethods.LcGrAggregateDefGetIds(aggregate));
+            }
+            bool local = false;
+            foreach (var model in document.Models)
+            {
+                var ids = new LcGrUriDesc();
+                if (d.ParseUri(model.FileName, ids, out name) != LcGrInterfaceParseUriResult.ResourceVersion)
+                {
+                    local = true;
+                }
+                else if (ids.UriType == LcGrUriDescUriType.Model)
+                {
+                    models.Add(new LcGrAggregateModels { InstanceId = Guid.NewGuid(), ModelId = ids.ResourceId, VersionId = ids.VersionId, Name = name, Account = ids.AccountId, Project = ids.ProjectId });
+                }
+            }
+            LcGrAggregateDefConversionResult result = models.Count == 0 ? LcGrAggregateDefConversionResult.NoModels : local ? LcGrAggregateDefConversionResult.Local
+                : models.Select(m => m.Project).Distinct().Count() > 1 ? LcGrAggregateDefConversionResult.MixedProjects : LcGrAggregateDefConversionResult.Perfect;
+            return (global::LcGrAggregateDef.ConversionResult)result;
         }
 
         public virtual void GetLoadedAccount(out string account_id, LcGrDataLock data_lock) { var d = Director; if (d != null) { d.GetLoadedAccount(out account_id, data_lock); return; } account_id = default; }

@@ -2,7 +2,8 @@
 // descriptors, the Glue interface) behind Module1. There is no Glue server: the descriptors hold no
 // server data (empty strings, zero times and states), a URI descriptor keeps its account, type and
 // parent id, the interface its server location and instance, and Initialise/Terminate a switch; a
-// descriptor made by its constructor (LcGr.015.cs) reads back what it was made with.
+// descriptor made by its constructor (LcGr.015.cs) reads back what it was made with. The loaded scene as
+// an aggregate is made from the main document's models (LcGrInterface.015.cs).
 using System;
 
 internal partial class Module1
@@ -53,7 +54,7 @@ internal partial class Module1
     internal static unsafe global::LcGrInterface.ServerType uc(global::LcGrInterface* glue) { return default(global::LcGrInterface.ServerType); }
     internal static unsafe global::LcGrInterface.ServerGeo ub(global::LcGrInterface* glue) { return EngineBag.Get(glue, "geo", default(global::LcGrInterface.ServerGeo)); }
     internal static unsafe void ua(global::LcGrInterface* glue, global::LcGrInterface.ServerGeo geo) { EngineBag.Set(glue, "geo", geo); }
-    internal static unsafe global::LcGrAggregateDef.ConversionResult tw(global::LcGrInterface* glue, global::LcOpKernel* kernel, global::LcGrAggregateDef* aggregate) { return default(global::LcGrAggregateDef.ConversionResult); }
+    internal static unsafe global::LcGrAggregateDef.ConversionResult tw(global::LcGrInterface* glue, global::LcOpKernel* kernel, global::LcGrAggregateDef* aggregate) { return Autodesk.Pelvotor.Api.Interop.LcGrInterface.LoadedSceneAsAggregate(glue, kernel, aggregate); }
     internal static unsafe void tv(global::LcGrInterface* glue, bool blocking) { Autodesk.Pelvotor.Api.Interop.LcGrInterface.DispatchProcess(glue, false); }
     internal static unsafe void tu(global::LcGrInterface* glue) { Autodesk.Pelvotor.Api.Interop.LcGrInterface.DispatchProcess(glue, true); }
     internal static unsafe void tt(global::LcGrInterface* glue, global::LcOpKernel* kernel) { }

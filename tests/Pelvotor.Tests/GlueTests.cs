@@ -189,16 +189,11 @@ namespace Pelvotor.Tests
             var folder = new Autodesk.Bim360.Glue.Entities.model_view_node_pelvotor { object_id = Guid.NewGuid().ToString(), name = "Levels", type = "FOLDER" };
             GlueStore.AddView(model, folder);
             var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
-            Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(Bim360FileProtocolPlugin).Assembly);
-            var record = Autodesk.Pelvotor.Api.Application.Plugins.FindPlugin("BIM360FileProtocolPlugin.JALRANIX");
-            Assert.False(record.IsLoadable);
-            // Behind the licence check: the host's record holds the protocol plug-in as loaded.
-            var loaded = typeof(PluginRecord).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Instance);
-            loaded.SetValue(record, new Bim360FileProtocolPlugin());
+            var record = LoadProtocolPlugin();
             try
             {
                 Assert.True(document.TryOpenFile(uri));
-                Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(document.Models.First.FileName));
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(document.Models.First.LocalFileName));
 
                 using (new GlueServer())
                 {
@@ -217,9 +212,69 @@ namespace Pelvotor.Tests
             }
             finally
             {
-                loaded.SetValue(record, null);
+                s_loaded.SetValue(record, null);
                 document.Clear();
                 TaskManager.Term().Wait();
+            }
+        }
+
+        private static readonly FieldInfo s_loaded = typeof(PluginRecord).GetField("m_loaded", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        // The program's plug-ins registered, as at its start; behind the licence check, the host's
+        // record holds the bim360:// file protocol plug-in as loaded.
+        private static PluginRecord LoadProtocolPlugin()
+        {
+            Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(Bim360FileProtocolPlugin).Assembly);
+            var record = Autodesk.Pelvotor.Api.Application.Plugins.FindPlugin("BIM360FileProtocolPlugin.JALRANIX");
+            Assert.False(record.IsLoadable);
+            s_loaded.SetValue(record, new Bim360FileProtocolPlugin());
+            return record;
+        }
+
+        // The service told of the main document as its event watcher tells it: the models opened and
+        // appended through bim360:// are the loaded BIM 360 models, one the server does not have is
+        // not appended, and after File Close none is open.
+        [Fact]
+        public void ModelsOpenedThroughBim360AreOpenUntilTheDocumentIsClosed()
+        {
+            GlueRestImpl.Init();
+            var glue = GlueRestImpl.CSharpInstance;
+            SignInThroughTheFrame();
+            var document = Autodesk.Pelvotor.Api.Application.MainDocument;
+            glue.SetDocument(document);
+            Guid project = Guid.NewGuid();
+            var versions = Enumerable.Range(0, 4).Select(i => Guid.NewGuid()).ToList();
+            var uris = versions.Select(version =>
+            {
+                glue.UriForResourceVersion(new Autodesk.Pelvotor.Api.Interop.LcGrUriDesc("acct", project, Guid.NewGuid(), version, LcGrUriDescUriType.Model), "Model", out string uri);
+                return uri;
+            }).ToList();
+            foreach (Guid version in versions.Take(3))
+            {
+                GlueStore.Files[version.ToString()] = new byte[] { 1, 2 };
+            }
+            var record = LoadProtocolPlugin();
+            try
+            {
+                Assert.True(document.TryOpenFile(uris[0]));
+                Assert.True(Autodesk.Pelvotor.Api.Application.Bim360.HasAnyBim360ModelOpen);
+
+                Assert.True(document.TryAppendFiles(uris.Skip(1).Take(2)));
+                Assert.False(document.TryAppendFiles(uris.Skip(3)));
+                Assert.Equal(3, document.Models.Count);
+                using (var dl = new DataLockHelper(glue))
+                {
+                    Assert.Equal(versions.Take(3), glue.GetLoadedModelIds(dl.Lock).Select(ids => ids.VersionId));
+                }
+
+                document.Clear();
+                Assert.False(Autodesk.Pelvotor.Api.Application.Bim360.HasAnyBim360ModelOpen);
+            }
+            finally
+            {
+                s_loaded.SetValue(record, null);
+                glue.SetDocument(null);
+                document.Clear();
             }
         }
 

@@ -2,7 +2,7 @@
 // raised when the document's file name changes (open, clear, save as: Document.vault.cs); and opening or
 // appending a file named by a URI through the loaded file protocol plug-in that serves its scheme, as
 // the host does for a remote file: its size (GetFileInfo), then its bytes read through the plug-in's
-// handle into a local cache file, the model; an opened one leaves the document under the URI's name.
+// handle into a local cache file, the model, named by the URI (no bytes: no model).
 using System;
 using System.IO;
 using System.Linq;
@@ -16,16 +16,6 @@ namespace Autodesk.Pelvotor.Api
 
         public event EventHandler<EventArgs> FileNameChanged;
 
-        internal bool TryOpenThroughProtocol(string uri, FileProtocolPlugin protocol)
-        {
-            string cache = FetchThroughProtocol(uri, protocol);
-            if (cache == null || !TryOpenFile(cache))
-                return false;
-            m_file_name = uri;
-            OnFileNameChanged();
-            return true;
-        }
-
         /// <summary>The loaded file protocol plug-in that serves the scheme of the URI fileName; null for a local file.</summary>
         private static FileProtocolPlugin FindProtocol(string fileName)
         {
@@ -37,12 +27,12 @@ namespace Autodesk.Pelvotor.Api
                 .FirstOrDefault(p => p != null && p.SupportedSchemes.Contains(address.Scheme));
         }
 
-        /// <summary>The local cache file the URI's bytes were read into; null when they could not be read.</summary>
+        /// <summary>The local cache file the URI's bytes were read into; null when they could not be read, or there were none.</summary>
         private static string FetchThroughProtocol(string uri, FileProtocolPlugin protocol)
         {
             var address = new Uri(uri);
             var info = new FileMetadata();
-            if (!protocol.GetFileInfo(address, info))
+            if (!protocol.GetFileInfo(address, info) || info.Size == 0)
                 return null;
             FileProtocolHandle handle = protocol.OpenFile(address, FileProtocolOpenMode.Read);
             if (handle == null)

@@ -47,14 +47,13 @@ namespace Autodesk.Pelvotor.Api
         public bool TryOpenFile(string fileName)
         {
             FileProtocolPlugin protocol = FindProtocol(fileName);
-            if (protocol != null)
-                return TryOpenThroughProtocol(fileName, protocol);
-            if (!File.Exists(fileName))
+            string local = protocol != null ? FetchThroughProtocol(fileName, protocol) : fileName;
+            if (local == null || !File.Exists(local))
                 return false;
             Clear();
             m_file_name = fileName;
             OnFileNameChanged();
-            Models.Add(new Model(fileName));
+            Models.Add(new Model(fileName, local));
             IsModified = false;
             return true;
         }
@@ -75,7 +74,7 @@ namespace Autodesk.Pelvotor.Api
                     FileReferenceType.Model, found ? FileReferenceType.Model : FileReferenceType.Missing, false));
                 if (!found)
                     return false;
-                models.Add(new Model(local));
+                models.Add(new Model(resolved, local));
             }
             if (models.Count == 0)
                 return true;

@@ -1,5 +1,6 @@
-// Engine stand-in: Autodesk.Pelvotor.Api.Model, a model of a document: the file it was loaded from and its
-// root item (the stand-in reads no 3D format, so the root item has no children).
+// Engine stand-in: Autodesk.Pelvotor.Api.Model, a model of a document: the file it was loaded from (a URI's
+// model: the URI, its bytes in a local cache file) and its root item (the stand-in reads no 3D format, so
+// the root item has no children).
 using System;
 using System.IO;
 
@@ -13,15 +14,18 @@ namespace Autodesk.Pelvotor.Api
         {
             FileName = fileName;
             SourceFileName = fileName;
+            LocalFileName = fileName;
             RootItem = rootItem;
         }
 
-        internal Model(string fileName)
+        /// <summary>A model named fileName whose bytes were loaded from localFileName.</summary>
+        internal Model(string fileName, string localFileName)
         {
             FileName = fileName;
             SourceFileName = fileName;
-            RootItem = new ModelItem(Path.GetFileName(fileName));
-            m_loaded_write_time = File.GetLastWriteTimeUtc(fileName);
+            LocalFileName = localFileName;
+            RootItem = new ModelItem(Path.GetFileName(localFileName));
+            m_loaded_write_time = File.GetLastWriteTimeUtc(localFileName);
         }
 
         public string FileName { get; private set; }
@@ -30,14 +34,17 @@ namespace Autodesk.Pelvotor.Api
 
         public ModelItem RootItem { get; private set; }
 
+        /// <summary>The local file the model's bytes were loaded from.</summary>
+        internal string LocalFileName { get; private set; }
+
         /// <summary>Loads the file again when it changed since it was loaded; true when it did.</summary>
         internal bool Reload()
         {
-            DateTime now = File.GetLastWriteTimeUtc(FileName);
+            DateTime now = File.GetLastWriteTimeUtc(LocalFileName);
             if (now == m_loaded_write_time)
                 return false;
             m_loaded_write_time = now;
-            RootItem = new ModelItem(Path.GetFileName(FileName));
+            RootItem = new ModelItem(Path.GetFileName(LocalFileName));
             return true;
         }
     }
