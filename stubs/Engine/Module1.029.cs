@@ -6,6 +6,7 @@
 // stores is kept (current tag, attachment points, the edit-default-viewpoint command, initialised
 // flags, the current material's transparency); the current transform is the selection's.
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Gui.Interface;
 
@@ -263,17 +264,9 @@ internal unsafe partial class Module1
         Autodesk.Pelvotor.Api.ModelItemCollection selected = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentSelection.SelectedItems;
         if (selected.IsEmpty)
             return null;
-        LcLTransform3f* transform = NativeObjects.New<LcLTransform3f>();
-        foreach (Autodesk.Pelvotor.Api.ModelItem item in selected)
-        {
-            if (!item.HasTransform)
-                continue;
-            Autodesk.Pelvotor.Api.Transform3D.Affine from = item.Transform.Value.Matrix, to = NativeObjects.State<Autodesk.Pelvotor.Api.Transform3D.Affine>(transform);
-            to.L = from.L;
-            to.T = from.T;
-            break;
-        }
-        return transform;
+        // The block's state is that item's transform (Value makes a new one); without one it reads the identity.
+        Autodesk.Pelvotor.Api.ModelItem item = selected.FirstOrDefault(i => i.HasTransform);
+        return NativeObjects.New<LcLTransform3f>(item == null ? null : item.Transform.Value.Matrix);
     }
     internal static double wr() { return s_current_transparency; }
     internal static void wq(double transparency) { s_current_transparency = transparency; }
