@@ -127,22 +127,21 @@ namespace Pelvotor.Tests
         public void OpeningTwoModelsReachesTheWatchersAfterTheGrids()
         {
             string a = Path.GetTempFileName(), b = Path.GetTempFileName();
-            MainWindow.StartUp();
-            var window = new MainWindow();
-            window.Show();
             Autodesk.Pelvotor.Api.Document document = Autodesk.Pelvotor.Api.Application.MainDocument;
             try
             {
-                var combo = (TreeComboCommand)CommandManager.FindCommand("RoamerGUI_Viewpoints_TreeCombo");
-                object before = combo.TreeIterator;
-                Assert.True(document.TryOpenFile(a));
-                Assert.True(document.TryAppendFiles(new[] { b }));
-                Assert.Equal(new[] { a, b }, document.Models.Select(m => m.FileName));
-                Assert.NotSame(before, combo.TreeIterator);
+                FileCommandsTests.WithMainWindow((window, dir) =>
+                {
+                    var combo = (TreeComboCommand)CommandManager.FindCommand("RoamerGUI_Viewpoints_TreeCombo");
+                    object before = combo.TreeIterator;
+                    Assert.True(document.TryOpenFile(a));
+                    Assert.True(document.TryAppendFiles(new[] { b }));
+                    Assert.Equal(new[] { a, b }, document.Models.Select(m => m.FileName));
+                    Assert.NotSame(before, combo.TreeIterator);
+                });
             }
             finally
             {
-                window.Close();
                 document.Clear();
                 File.Delete(a);
                 File.Delete(b);
