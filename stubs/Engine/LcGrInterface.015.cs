@@ -26,10 +26,17 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             get
             {
-                LcGrInterface d;
-                lock (s_directors) { s_directors.TryGetValue(m_handle, out d); }
+                LcGrInterface d = DirectorOf(m_handle);
                 return d == this ? null : d;
             }
+        }
+
+        // The director registered for a native block; null when there is none.
+        private static LcGrInterface DirectorOf(IntPtr native)
+        {
+            LcGrInterface d;
+            lock (s_directors) { s_directors.TryGetValue(native, out d); }
+            return d;
         }
 
         public LcGrDataLock AcquireLock() { return AcquireLock(null); }
@@ -39,8 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         // the status, or the errors.
         internal static unsafe void DispatchProcess(global::LcGrInterface* native, bool errors)
         {
-            LcGrInterface d;
-            lock (s_directors) { s_directors.TryGetValue((IntPtr)native, out d); }
+            LcGrInterface d = DirectorOf((IntPtr)native);
             if (d == null)
             {
                 return;
@@ -70,8 +76,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         // with that URI's ids (a local model adds none); the aggregate's own ids are the document file's.
         internal static unsafe global::LcGrAggregateDef.ConversionResult LoadedSceneAsAggregate(global::LcGrInterface* native, global::LcOpKernel* kernel, global::LcGrAggregateDef* aggregate)
         {
-            LcGrInterface d;
-            lock (s_directors) { s_directors.TryGetValue((IntPtr)native, out d); }
+            LcGrInterface d = DirectorOf((IntPtr)native);
             var models = LcGrAggregateModels.Of(aggregate);
             models.Clear();
             Document document = Application.MainDocument;
