@@ -92,5 +92,10 @@ namespace Microsoft.Office.Interop.MSProject
         {
             ActiveProject = null;
         }
+
+        public void Quit(object SaveChanges)
+        {
+            ActiveProject = null;
+        }
     }
 }

@@ -192,7 +192,9 @@ namespace Autodesk.Pelvotor.Timeliner
                     }
 
                     // Yes, we have Microsoft Project, but which version ?
-                    if (Double.Parse(msProject.Version, CultureInfo.InvariantCulture) <= 11.0)
+                    string version = msProject.Version;
+                    msProject.Quit(PjSaveType.pjDoNotSave);
+                    if (Double.Parse(version, CultureInfo.InvariantCulture) <= 11.0)
                     {
                         NWDialogResult result = NWMessageBox.Show(
                             GetStringSafe("MSP_DS_OFFICE_VERSION_MESSAGE"),
@@ -320,7 +322,7 @@ namespace Autodesk.Pelvotor.Timeliner
  
         /// <summary>
         /// Opens the plan read-only in a fresh COM instance, copies the summary task's outline
-        /// children under a new root, then closes every file without saving.
+        /// children under a new root, then closes every file without saving and quits the instance.
         /// </summary>
         protected override TimelinerImportTasksResult ImportTasksCore(TimelinerDataSource dataSource)
         {
@@ -336,7 +338,7 @@ namespace Autodesk.Pelvotor.Timeliner
 
             bool fileWasOpened = false;
 
-            Microsoft.Office.Interop.MSProject.Application msProject;
+            Microsoft.Office.Interop.MSProject.Application msProject = null;
 
             // The Microsoft Project application class (no COM registry here: the interop's own class)
             try
@@ -371,6 +373,11 @@ namespace Autodesk.Pelvotor.Timeliner
             }
             catch (COMException)
             {
+                if (msProject != null)
+                {
+                    msProject.Quit(PjSaveType.pjDoNotSave);
+                }
+
                 throw new TimelinerDataSourceProviderException(
                     TimelinerDataSourceProviderExceptionStatus.ErrorExceptionThrown,
                     GetStringSafe("MSP_DS_LOADING_EXCEPTION_MESSAGE")
@@ -383,6 +390,7 @@ namespace Autodesk.Pelvotor.Timeliner
 
             if (!fileWasOpened || (project == null))
             {
+                msProject.Quit(PjSaveType.pjDoNotSave);
                 throw new TimelinerDataSourceProviderException(
                     TimelinerDataSourceProviderExceptionStatus.Error,
                     GetStringSafe("MSP_DS_LOADING_EXCEPTION_MESSAGE")
@@ -393,6 +401,7 @@ namespace Autodesk.Pelvotor.Timeliner
 
             if (projectRoot == null)
             {
+                msProject.Quit(PjSaveType.pjDoNotSave);
                 throw new TimelinerDataSourceProviderException(
                     TimelinerDataSourceProviderExceptionStatus.Error,
                     GetStringSafe("MSP_DS_LOADING_EXCEPTION_MESSAGE")
@@ -446,8 +455,9 @@ namespace Autodesk.Pelvotor.Timeliner
                 
                 Application.EndProgress();
 
-                // Closes without saving whether the import succeeded, failed or was cancelled.
+                // Closes without saving and quits whether the import succeeded, failed or was cancelled.
                 msProject.FileCloseAll(PjSaveType.pjDoNotSave);
+                msProject.Quit(PjSaveType.pjDoNotSave);
 
                 // Cancellation takes priority over an error, and either one discards the partial
                 // tree.
