@@ -181,9 +181,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 // button updates, leaving the buttons as they were.
                 bool flag1 = ((int)asSet.GetMyFlags() & 16) == 0 && !this.Option.IsDisabled;
                 bool flag2 = this.m_panel != null;
-                // Assumes the buttons were created. m_buttons entries are null when the toolbar
-                // was not shown.
-                if (((int)asSet.GetMyFlags() & 128) == 0)
+                // Button updates are skipped when the buttons were not created. m_buttons entries
+                // are null when the toolbar was not shown.
+                if (((int)asSet.GetMyFlags() & 128) == 0 && this.m_buttons[0] != null)
                 {
                     this.m_buttons[0].Enabled = flag1;
                     // Delete needs a live selection that still indexes inside the set, since the
