@@ -185,9 +185,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     this.SetUpColumn(header, opt, olock);
                 }
                 DataGridViewCell cell = row.Cells[0];
+                cell.Tag = (object)opt;
                 string str = this.CellText(asData, cell);
                 this.SetDataSource(cell, asData);
-                cell.Tag = (object)opt;
                 cell.Value = (object)str;
             }
             else
@@ -255,9 +255,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             {
                 DataGridViewCell cell = this.GetCell(e.ColumnIndex, e.RowIndex);
                 Option option = this.OptionFor(cell);
-                // When the set has at least as many options as the row index, the handler returns
+                // When the row index is past the last option of the set, the handler returns
                 // here without submitting anything.
-                if (this.Option.GetAsSet(olock).GetNumOptions() >= e.RowIndex)
+                if (e.RowIndex >= this.Option.GetAsSet(olock).GetNumOptions())
                     return;
                 VariantData asData = option.GetAsData(olock);
                 bool flag = true;

@@ -208,11 +208,11 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 }
 
                 var cell = row.Cells[0];
-                var textVal = CellText(val, cell);
-                SetDataSource(cell, val);
                 // The cell Tag must hold the option before CellText, which reads the Tag of
                 // dropdown cells.
                 cell.Tag = opt;
+                var textVal = CellText(val, cell);
+                SetDataSource(cell, val);
                 cell.Value = textVal;
             }
             else
