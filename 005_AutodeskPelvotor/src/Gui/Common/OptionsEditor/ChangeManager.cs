@@ -269,8 +269,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
         /// <summary>
         /// Starts at the selected option's own set, or its parent set for a data option, and walks
-        /// up through the parents. It stops at the first set whose InvokeHelp returns true; a help
-        /// id only opens the help file and the walk continues, so several topics can open.
+        /// up through the parents. It stops at the first set whose InvokeHelp returns true or that
+        /// carries a help id, which is then opened in the help file.
         /// </summary>
         public bool DisplayPerOptionHelp()
         {
@@ -298,6 +298,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 if (!string.IsNullOrEmpty(helpId))
                 {
                     NWHelp.ShowHelp(NWHelp.DefaultHelpFile, helpId);
+                    return true;
                 }
 
                 lcUOptionSet = lcUOptionSet.GetParent();
