@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         /// </summary>
         public Option GetParentOption()
         {
-            if (!String.IsNullOrEmpty(OwnerPath))
+            if (!String.IsNullOrEmpty(OwnerPath) || m_parent_index != -1)
             {
                 if (m_parent_index != -1)
                 {

@@ -812,7 +812,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
         public Option GetParentOption()
         {
-            if (!string.IsNullOrEmpty(OwnerPath))
+            if (!string.IsNullOrEmpty(OwnerPath) || m_parent_index != -1)
             {
                 // A sub option of an array goes back to the array entry; a top-level option goes
                 // back to its owner set.
