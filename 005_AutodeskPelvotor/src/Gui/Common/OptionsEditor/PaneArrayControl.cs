@@ -65,7 +65,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 {
                     PanelHandle childpanel = m_child_controls[count];
                     childpanel.Refresh(nestSettings, null);
-                    if (ChangeManager.SelectedOption == childpanel.Option)
+                    if (ChangeManager.SelectedOption == childpanel.Option
+                        || (ChangeManager.SelectedOption != null && ChangeManager.SelectedOption.ParentIndex == count))
                         selectedChildIndex = count;
                 }
                 // When the selected option belongs to no panel, the first panel becomes selected
@@ -147,9 +148,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 using (LcUOptionLock olock = new LcUOptionLock())
                 {
                     int num_options = Option.GetAsSet(olock).GetNumOptions();
-                    // Indexes past the set's count are ignored; a negative value is not checked
-                    // here.
-                    if (new_sel >= num_options)
+                    // Indexes past the set's count and negative indexes are ignored.
+                    if (new_sel < 0 || new_sel >= num_options)
                     {
                         return;
                     }
