@@ -52,15 +52,18 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         }
 
         /// <summary>
-        /// Only the shown entry is refreshed, and stateSettings is not used. This depends on
-        /// CreateSubPanel having set m_child_control.
+        /// Only the shown entry is refreshed, and stateSettings is not used. Nothing is refreshed
+        /// when CreateSubPanel did not set m_child_control.
         /// </summary>
         public override void Refresh(CreateSettings fromSettings, RefreshState stateSettings)
         {
             using (CreateSettings settings = new CreateSettings(fromSettings, base.MyControl))
             {
                 RefreshState state = new RefreshState();
-                this.m_child_control.Refresh(settings, state);
+                if (this.m_child_control != null)
+                {
+                    this.m_child_control.Refresh(settings, state);
+                }
             }
         }
 
@@ -78,7 +81,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                         // Switches the pane to that entry before asking the child panel to select
                         // the option inside it.
                         this.Selection = parentIndex;
-                        return this.m_child_control.TrySelectOption(opt);
+                        return this.m_child_control != null && this.m_child_control.TrySelectOption(opt);
                     }
                 }
                 return false;
@@ -101,7 +104,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     this.m_rolled_index = value;
                     Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(base.Option.OwnerPath, base.Option.Index, this.m_rolled_index, base.Option.Root);
                     // The existing child panel is pointed at the new entry rather than rebuilt.
-                    this.m_child_control.SetNewOption(opt);
+                    if (this.m_child_control != null)
+                    {
+                        this.m_child_control.SetNewOption(opt);
+                    }
                 }
             }
             get
