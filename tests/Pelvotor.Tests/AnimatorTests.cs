@@ -226,6 +226,26 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The events pane's toolbar has a button for each event the Scripter adds: its On Script button,
+        // clicked, adds an On Script event to the script.
+        [Fact]
+        public void OnScriptEventIsAddedFromTheEventsToolbar()
+        {
+            WithScript((wnd, script) =>
+            {
+                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", Private).GetValue(wnd);
+                var toolbar = (EventsToolbar)typeof(EventsPane).GetField("m_event_tools", Private).GetValue(events);
+                Autodesk.Pelvotor.Gui.Logic.LogButton button = Enumerable.Range(0, toolbar.ControlCount).Select(i => toolbar[i])
+                    .OfType<Autodesk.Pelvotor.Gui.Logic.LogButton>().SingleOrDefault(b => b.ToolTip == Application.Resources.GetStringSafe(ScripterPlugin.Prefix + "AddEvent_OnScript"));
+                Assert.NotNull(button);
+
+                button.EventReceiver(button, new Autodesk.Pelvotor.Gui.Events.ClickArgs());
+
+                Assert.Equal(1, script.NumEvents());
+                Assert.Equal("On Script", script.GetEvent(0).GetLocalisedName());
+            });
+        }
+
         // The properties pane of the Scripter window edits the selected event's properties: a timer's
         // interval typed into its box and committed is kept with the event.
         [Fact]

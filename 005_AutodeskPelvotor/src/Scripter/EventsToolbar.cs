@@ -111,6 +111,7 @@ namespace Autodesk.Pelvotor.Scripter
             AddButton(layout, images[4], "AddEvent_OnHotspot", delegate { AddEvent_OnHotspot(); });
             AddButton(layout, images[5], "AddEvent_OnVariable", delegate { AddEvent_OnVariable(); });
             AddButton(layout, images[6], "AddEvent_OnAnimation", delegate { AddEvent_OnAnimation(); });
+            AddButton(layout, images[7], "AddEvent_OnScript", delegate { AddEvent_OnScript(); });
 
             // These three are returned and kept so their Enabled state can be set from outside.
             m_moveup_button = AddButton(layout, images[8], "MoveUpEvent", delegate { Event_MoveUp(); });
