@@ -397,5 +397,46 @@ namespace Pelvotor.Tests
             Assert.True(GlueStore.Requests.Count(r => r.StartsWith("field/")) >= 4);
             Assert.Equal(new[] { "Tag=P-6", "Manual=http://manuals/6" }, tabs[6].Properties.Select(p => p.DisplayName + "=" + p.Value.ToDisplayString()));
         }
+
+        // A service that answers no page of the model's equipment (the requests all fail): the download
+        // ends after its first round and says once that it failed, rather than asking again until the
+        // user cancels. Should it still be asking after a while, the service answers again, so the test
+        // ends either way.
+        [Fact]
+        public void EquipmentDownloadEndsWhenNoPageArrives()
+        {
+            GlueRestImpl.Init(GlueRestImpl.InitMode.NoTaskManager);
+            using (var dl = new DataLockHelper(GlueRestImpl.CSharpInstance))
+            {
+                GlueRestImpl.CSharpInstance.SetAuthToken("acct", Guid.NewGuid(), new Union2<string, Exception>("token"), "user", dl.Lock);
+            }
+            Guid model = Guid.NewGuid(), version = Guid.NewGuid();
+            Autodesk.Pelvotor.Bim360.Equipment.Options.DefineOptions();
+            var document = Autodesk.Pelvotor.Api.Application.ActiveDocument;
+            document.Clear();
+            document.Models.Add(new Autodesk.Pelvotor.Api.Model(Path.Combine(m_temp, "Tower.nwd"), new Autodesk.Pelvotor.Api.ModelItem("Tower")));
+            int messages = 0;
+            System.ComponentModel.CancelEventHandler silence = (s, e) => { Interlocked.Increment(ref messages); e.Cancel = true; };
+            Autodesk.Pelvotor.Gui.NWMessageBox.PreMessageBox += silence;
+            try
+            {
+                var download = System.Threading.Tasks.Task.Run(() => new BIM360FieldIntegrator().AddBIM360PropertiesToModel(new AccountInfo { AccountId = "acct" },
+                    new Model { ID = version.ToString(), VersionId = model.ToString(), Name = "Tower.nwd" }));
+                bool ended = download.Wait(TimeSpan.FromSeconds(10));
+                lock (GlueStore.Sync)
+                {
+                    GlueStore.Resources["field/" + model + "/properties/" + version] = new List<Autodesk.Pelvotor.Bim360.Equipment.Entities.field_properties_response>();
+                }
+                download.Wait();
+
+                Assert.True(ended);
+                Assert.Equal(1, messages);
+            }
+            finally
+            {
+                Autodesk.Pelvotor.Gui.NWMessageBox.PreMessageBox -= silence;
+                document.Clear();
+            }
+        }
     }
 }

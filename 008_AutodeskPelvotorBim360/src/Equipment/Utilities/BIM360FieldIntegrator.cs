@@ -90,8 +90,8 @@ namespace Autodesk.Pelvotor.Bim360.Equipment.Utilities
 
                     // Only successful pages count toward the expected size. Example: with 5
                     // threads, 50 per page and 1 failed page, 200 items are expected, so 180 means
-                    // the end was reached.
-                    if (query_result.Item1.Count() < (requestThreads - query_result.Item2.Count()) * defaultLimit)
+                    // the end was reached. A round in which every page failed ends it too.
+                    if (query_result.Item2.Count() >= requestThreads || query_result.Item1.Count() < (requestThreads - query_result.Item2.Count()) * defaultLimit)
                     {
                         // The last request gave less results than defaultLimit requests * amount of threads, I.e. the last page
                         break;
