@@ -478,8 +478,8 @@ namespace Autodesk.Pelvotor.Bim360.Views
                     }
                 }
                 else {
-                    // Node types other than FOLDER and VIEW leave vm null, and the null is still
-                    // inserted and indexed.
+                    // Node types other than FOLDER and VIEW leave vm null, and such nodes are
+                    // skipped.
                     switch (child.type)
                     {
                         case "FOLDER":
@@ -489,6 +489,10 @@ namespace Autodesk.Pelvotor.Bim360.Views
                             vm = new ViewVM(child, parentFolder);
                             break;
 
+                    }
+                    if (vm == null)
+                    {
+                        continue;
                     }
                     addToParent.Insert(manualModelIndex, vm);
                     m_all_tree_items.Add(vm);
