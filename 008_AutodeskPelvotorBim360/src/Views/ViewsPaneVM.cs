@@ -42,8 +42,8 @@ namespace Autodesk.Pelvotor.Bim360.Views
         {
             // Edit and delete depend on CurrentSelectedItem, so their enabled state must follow
             // every selection change.
-            EditSharedViewCommand.RaiseCanExecuteChanged();
-            DeleteSharedViewCommand.RaiseCanExecuteChanged();
+            if (EditSharedViewCommand != null) EditSharedViewCommand.RaiseCanExecuteChanged();
+            if (DeleteSharedViewCommand != null) DeleteSharedViewCommand.RaiseCanExecuteChanged();
         }
 
         public ViewsAndMarkupsVMTree ViewsAndMarkupsTree
@@ -139,9 +139,9 @@ namespace Autodesk.Pelvotor.Bim360.Views
                 ViewsAndMarkupsVMTree.GetInstance().RequestRefresh();
             }
             // Re-evaluate all commands coming from this panel
-            CreateSharedViewCommand.RaiseCanExecuteChanged();
-            EditSharedViewCommand.RaiseCanExecuteChanged();
-            DeleteSharedViewCommand.RaiseCanExecuteChanged();
+            if (CreateSharedViewCommand != null) CreateSharedViewCommand.RaiseCanExecuteChanged();
+            if (EditSharedViewCommand != null) EditSharedViewCommand.RaiseCanExecuteChanged();
+            if (DeleteSharedViewCommand != null) DeleteSharedViewCommand.RaiseCanExecuteChanged();
         }
 
 
