@@ -119,6 +119,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
 
                 m_authService.LoginCompleted += new LoginCompletedEventHandler(OnLoginCompleted);
                 m_authService.LogoutCompleted += new LogoutCompletedEventHandler(OnLogoutCompleted);
+                m_asyncCompleted = false;
                 m_authService.LoginAsync(m_login);
             }
         }
@@ -421,9 +422,11 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 // Removing a fresh delegate instance works because delegates compare equal by
                 // target and method. Disposing and nulling the binding is what lets the next
                 // BeginEnumerateProjects call pass its null check.
-                this.m_projectBinding.ReadProjectsCompleted -= new Primavera.Ws.P6.Project.ReadProjectsCompletedEventHandler(this.OnReadProjectsCompleted);
-                this.m_projectBinding.Dispose();
-                this.m_projectBinding = null;
+                ProjectPortBinding binding = (ProjectPortBinding)sender;
+                binding.ReadProjectsCompleted -= new Primavera.Ws.P6.Project.ReadProjectsCompletedEventHandler(this.OnReadProjectsCompleted);
+                binding.Dispose();
+                if (this.m_projectBinding == binding)
+                    this.m_projectBinding = null;
 
                 m_asyncCompleted = true;
             }
@@ -436,9 +439,11 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 m_completedException = e.Error;
 
                     this.m_udfTypes = (m_completedException != null) ? null : this.m_udfTypes = new List<UDFType>(e.Result);
-                    this.m_udfTypeBinding.ReadUDFTypesCompleted -= new Primavera.Ws.P6.UDFType.ReadUDFTypesCompletedEventHandler(this.OnReadUDFTypesCompleted);
-                    this.m_udfTypeBinding.Dispose();
-                    this.m_udfTypeBinding = null;
+                    UDFTypePortBinding binding = (UDFTypePortBinding)sender;
+                    binding.ReadUDFTypesCompleted -= new Primavera.Ws.P6.UDFType.ReadUDFTypesCompletedEventHandler(this.OnReadUDFTypesCompleted);
+                    binding.Dispose();
+                    if (this.m_udfTypeBinding == binding)
+                        this.m_udfTypeBinding = null;
 
                 m_asyncCompleted = true;
             }
@@ -451,9 +456,11 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 m_completedException = e.Error;
 
                 this.m_udfValues = (m_completedException != null) ? null : this.m_udfValues = new List<UDFValue>(e.Result);
-                this.m_udfValueBinding.ReadUDFValuesCompleted -= new ReadUDFValuesCompletedEventHandler(this.OnReadUDFValuesCompleted);
-                this.m_udfValueBinding.Dispose();
-                this.m_udfValueBinding = null;
+                UDFValuePortBinding binding = (UDFValuePortBinding)sender;
+                binding.ReadUDFValuesCompleted -= new ReadUDFValuesCompletedEventHandler(this.OnReadUDFValuesCompleted);
+                binding.Dispose();
+                if (this.m_udfValueBinding == binding)
+                    this.m_udfValueBinding = null;
 
                 m_asyncCompleted = true;
             }
@@ -466,9 +473,11 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 m_completedException = e.Error;
 
                     this.m_retrievedActivities = (m_completedException != null) ? null : this.m_retrievedActivities = new List<Activity>(e.Result);
-                    this.m_activityBinding.ReadActivitiesCompleted -= new Primavera.Ws.P6.Activity.ReadActivitiesCompletedEventHandler(this.OnReadActivitiesCompleted);
-                    this.m_activityBinding.Dispose();
-                    this.m_activityBinding = null;
+                    ActivityPortBinding binding = (ActivityPortBinding)sender;
+                    binding.ReadActivitiesCompleted -= new Primavera.Ws.P6.Activity.ReadActivitiesCompletedEventHandler(this.OnReadActivitiesCompleted);
+                    binding.Dispose();
+                    if (this.m_activityBinding == binding)
+                        this.m_activityBinding = null;
 
                 m_asyncCompleted = true;
             }
@@ -481,9 +490,11 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 m_completedException = e.Error;
 
                     this.m_retrievedWBS = (m_completedException != null) ? null : this.m_retrievedWBS = new List<WBS>(e.Result);
-                    this.m_wbsBinding.ReadWBSCompleted -= new Primavera.Ws.P6.WBS.ReadWBSCompletedEventHandler(this.OnReadWBSCompleted);
-                    this.m_wbsBinding.Dispose();
-                    this.m_wbsBinding = null;
+                    WBSPortBinding binding = (WBSPortBinding)sender;
+                    binding.ReadWBSCompleted -= new Primavera.Ws.P6.WBS.ReadWBSCompletedEventHandler(this.OnReadWBSCompleted);
+                    binding.Dispose();
+                    if (this.m_wbsBinding == binding)
+                        this.m_wbsBinding = null;
 
 
                 m_asyncCompleted = true;
