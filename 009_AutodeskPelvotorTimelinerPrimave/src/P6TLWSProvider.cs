@@ -131,6 +131,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 else
                 {
                     m_connection = ProjectProviderPrimaveraP6.PreviousConnection;
+                    m_databaseId = m_connection.ActiveDatabaseInstanceId;
                     // The reused connection skips login, so the project listing below runs
                     // straight away with result already OK.
                     please_wait.CancelMethod = m_connection.CancelAsynchronousRequest;
