@@ -222,7 +222,10 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                     int nativeHandle = 0;
                     // The native handle comes back as an int and is converted to IntPtr for the
                     // window wrapper.
-                    m_tlContainer3.GetMainWindow(out nativeHandle);
+                    if (m_tlContainer3 != null)
+                    {
+                        m_tlContainer3.GetMainWindow(out nativeHandle);
+                    }
                     m_parentWindow = new PluginParentWindow((IntPtr)nativeHandle);
                 });
         }
