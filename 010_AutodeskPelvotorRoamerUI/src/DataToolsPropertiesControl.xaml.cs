@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       get
       {
         if (m_new_command == null)
-          m_new_command = new DelegateCommand(() => { this.OnNew(m_odbc_drivers); } );
+          m_new_command = new DelegateCommand(() => { this.OnNew(m_odbc_drivers); }, () => { return this.m_can_edit; } );
 
         return m_new_command;
       }
@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       get
       {
         if (m_import_command == null)
-          m_import_command = new DelegateCommand(() => { this.OnImport(); });
+          m_import_command = new DelegateCommand(() => { this.OnImport(); }, () => { return this.m_can_edit; });
 
         return m_import_command;
       }
