@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
       var names = datatools.GetLinks();
       // An index outside the link list, or a negative one, opens the dialog in new-link mode with
       // an empty name.
-      m_link_name = link_idx < 0 || link_idx > names.Count ? "" : names[link_idx];
+      m_link_name = link_idx < 0 || link_idx >= names.Count ? "" : names[link_idx];
       m_link_idx = link_idx;
 
       // The view model is filled before InitializeComponent, so the combo box and bound text boxes
