@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
           // instead.
           if (intensity_prev == 0)
           {
-            var grey = UnitIntervalToByte(intensity / 100.0);
+            var grey = intensity;
 
             m_global_ambient_color = new Color(grey, grey, grey);
           }

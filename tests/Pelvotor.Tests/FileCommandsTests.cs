@@ -53,6 +53,37 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A black global ambient has no hue to scale: the lighting tab's slider makes it the grey of the
+        // chosen intensity, which the next dialog shows on its slider again.
+        [Fact]
+        public void FileOptionsAmbientSliderTurnsABlackAmbientIntoTheChosenGrey()
+        {
+            Document document = Application.MainDocument;
+            try
+            {
+                var vm = new FileOptionsDialogVM(FileOptions.Create(document));
+                Assert.Equal(0, vm.LightingVM.GlobalAmbientSlider);
+                vm.LightingVM.GlobalAmbientSlider = 400;
+                vm.UiUnloaded();
+            }
+            finally
+            {
+                FileOptions.Delete();
+            }
+
+            FileOptions options = FileOptions.Create(document);
+            try
+            {
+                Assert.Equal(0.4, options.GetGlobalAmbient().Item1, 6);
+                Assert.Equal(400, new FileOptionsDialogVM(options).LightingVM.GlobalAmbientSlider, 6);
+            }
+            finally
+            {
+                options.SetGlobalAmbient(new Color(0, 0, 0));
+                FileOptions.Delete();
+            }
+        }
+
         // Publishing (behind the nw_publish licence check, refused here: the test starts at the publish
         // dialog's view model): what the user enters becomes the file's publish properties, the expiry
         // as the day after the last valid day; the dialog's settings are there for the next publish.
