@@ -260,7 +260,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
                              || m_condition.Value == SearchConditionComparison.LessThan)
                                 EntryMustMatch = false;
                             else
-                                EntryMustMatch = false;
+                                EntryMustMatch = true;
                             break;
                     }
                 }
