@@ -334,6 +334,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
       var vm = new EditVM() { m_nameSet = new Roamer.PropertyNameSet() };
       vm.Init();
       vm.LoadAllProperties();
+      vm.BuildFilter();
       return vm;
     }
 
@@ -343,6 +344,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
       vm.Init();
       vm.LoadAllProperties();
       vm.LoadFromSet();
+      vm.BuildFilter();
       return vm;
     }
 
@@ -353,6 +355,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
       // document.
       vm.Init();
       vm.LoadFromSet();
+      vm.BuildFilter();
       return vm;
     }
 
@@ -365,7 +368,6 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
     {
       m_searchText = new BehaviorSubject<string>( string.Empty );
       m_categories = new List<CategoryVM>();
-      BuildFilter();
     }
 
     private void LoadAllProperties()
