@@ -50,6 +50,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 			{
 				list.m_list_sorting_utility = new ListSortingUtility(list.Resources);
 				list.m_list_sorting_utility.SetGrouping(new CategoryGroupDescription(), "CategoryDisplayName");
+				list.OnPropertiesChanged();
 			}
 		}
 
@@ -132,9 +133,8 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 
 		private void Rename(object sender, RoutedEventArgs e)
 		{
-			// Only the first selected property is renamed. The cast expects every selected item to
-			// be an EditablePropertyVM.
-			EditablePropertyVM selectedProp = u_list.SelectedItems.Cast<EditablePropertyVM>().FirstOrDefault();
+			// Only the first selected property is renamed, and only if it is an EditablePropertyVM.
+			EditablePropertyVM selectedProp = u_list.SelectedItems.Cast<object>().FirstOrDefault() as EditablePropertyVM;
 			if (selectedProp != null)
 			{
 				selectedProp.IsEditing = true;
