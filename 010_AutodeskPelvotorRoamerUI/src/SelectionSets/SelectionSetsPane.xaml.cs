@@ -337,6 +337,9 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
 
                 if (node != null)
                 {
+                    // Any earlier edit is ended first, so its pending deselect is applied before
+                    // this edit notes its own.
+                    BeginEdit(node);
                     // A new item starts with an empty selection. An existing item that was not
                     // selected will be selected for the edit, so it is noted here and taken out of
                     // the selection again when the edit ends.
@@ -349,15 +352,18 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
                         m_remove_after_edit = last_requested_item;
                     }
                     // The tree's own edit may or may not raise ItemBeginEdit, so the local state
-                    // is set directly as well. BeginEdit cancels any earlier edit first, which
-                    // keeps at most one node in m_current_edit.
+                    // is set directly above. BeginEdit ignores the node already being edited and
+                    // cancels any other edit first, which keeps at most one node in m_current_edit.
                     u_tree.BeginEdit(node);
-                    BeginEdit(node);
                 }
             }
         }
         void BeginEdit(TreeViewNode editNode)
         {
+            if (editNode == m_current_edit)
+            {
+                return;
+            }
             CancelEdit(null, null);
             m_current_edit = editNode;
         }
