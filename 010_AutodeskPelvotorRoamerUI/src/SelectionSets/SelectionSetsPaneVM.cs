@@ -1106,12 +1106,17 @@ namespace Autodesk.Pelvotor.Roamer.UI.SelectionSets
         ModelItemCollection items = new ModelItemCollection(Autodesk.Pelvotor.Api.Application.MainDocument.CurrentSelection.Value.ExplicitSelection) ;
         foreach (SelectionSource source in removal)
         {
-          foreach (ModelItem item in source.TryGetSelectedItems (Autodesk.Pelvotor.Api.Application.MainDocument))
+          ModelItemCollection removed_items = source.TryGetSelectedItems (Autodesk.Pelvotor.Api.Application.MainDocument);
+          if (removed_items == null)
+            continue;
+          foreach (ModelItem item in removed_items)
             items.Remove (item);
         }
         foreach (SelectionSource source in addition)
         {
-          items.AddRange (source.TryGetSelectedItems (Autodesk.Pelvotor.Api.Application.MainDocument));
+          ModelItemCollection added_items = source.TryGetSelectedItems (Autodesk.Pelvotor.Api.Application.MainDocument);
+          if (added_items != null)
+            items.AddRange (added_items);
         }
         Autodesk.Pelvotor.Api.Application.MainDocument.CurrentSelection.CopyFrom (items);
       }
