@@ -435,6 +435,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints {
 			// multiple-viewpoint editor below.
 			if (to_edit.Count == 1) {
 				var resolved_item = to_edit.First().ResolvedSavedItem;
+				item = to_edit.First();
 
 				if (resolved_item is SavedViewpointAnimation) {
 					var vm = new EditVPAnimationVM();
@@ -443,8 +444,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints {
 
 					if (dlg.ShowModal() == true)
                     {
-						// Changes are written through Modify on the clicked item, not on to_edit's
-						// item, so the two are assumed to be the same item when there is only one.
+						// Changes are written through Modify on the single item in to_edit.
 						item.Impl.Modify(delegate (SavedItem saved_item) {
 							vm.Save((SavedViewpointAnimation)saved_item);
 						});
@@ -492,9 +492,10 @@ namespace Autodesk.Pelvotor.Roamer.UI.Viewpoints {
 				                                                                .ContainsAppearanceOverrides));
 				var multiple = new EditMultipleViewpointsDialog { VM = multiple_vm };
 
-				// The dialog result is not checked; every selected viewpoint is saved after the
-				// dialog closes.
-				multiple.ShowModal();
+				// Every selected viewpoint is saved only if the dialog is accepted.
+				if (multiple.ShowModal() != true) {
+					return;
+				}
 
 				foreach (var v_item in vp_sel) {
 					var old_vp = v_item.ResolvedSavedItem as SavedViewpoint;
