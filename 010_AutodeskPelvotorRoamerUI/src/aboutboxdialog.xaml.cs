@@ -27,7 +27,11 @@ namespace Autodesk.Pelvotor.Roamer.UI
             // fills their placeholders.
             Title = String.Format(LcUResource.FindString("RoamerUI_AboutBox_Title"),
                 LcUSession.ReleaseNameW());
-            Logo.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(GetImagePath()));
+            string image_path = GetImagePath();
+            if (!String.IsNullOrEmpty(image_path))
+            {
+                Logo.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(image_path));
+            }
             // The argument order must match the placeholders in the RoamerUI_AboutBox_BuildDetails
             // resource string.
             VersionText.Text = String.Format(LcUResource.FindString("RoamerUI_AboutBox_BuildDetails"),
@@ -57,8 +61,8 @@ namespace Autodesk.Pelvotor.Roamer.UI
         }
 
         /// <summary>
-        /// Returns null when no about image is configured or the data file is not found; new
-        /// Uri(null) in the constructor throws ArgumentNullException.
+        /// Returns null when no about image is configured or the data file is not found; the
+        /// constructor then leaves the logo unset.
         /// </summary>
         private string GetImagePath()
         {
