@@ -180,7 +180,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
                     if (i_checked == 3)
                     {
                         System.Windows.Forms.MessageBox.Show("Fragment List Sorting is the only option");
-                        Trans_FragmentList = String.Equals(Options.m_od_options.TranslucencyAlgorithm, "FragmentListSorting");
+                        OnPropertyChanged("Trans_FragmentList");
                     }
                 }
             }
