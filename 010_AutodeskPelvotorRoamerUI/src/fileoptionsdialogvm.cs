@@ -23,6 +23,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
             : base("FileOptionsDialogVM")
         {
             PerformanceVM = new OdDisplayPerfsOptionsVM(options.m_od_options);
+            PerformanceVM.PropertyChanged += PerformanceVM_PropertyChanged;
             if (options.GetIs3dModel())
             {
                 OrientationVM = new FileOptionsOrientationVM(options);
