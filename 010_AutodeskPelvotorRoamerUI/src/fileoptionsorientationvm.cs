@@ -22,10 +22,10 @@ namespace Autodesk.Pelvotor.Roamer.UI
             Options = options;
             OrientationOptions = options.m_orientation_options;
 
-            SegmentsEnabled = OrientationOptions.FaceFlip != "Off";
-            Hotspot_CornerChecked = String.Equals(OrientationOptions.CubeType, "HotSpot") && String.Equals(OrientationOptions.HotspotRegion, "corner");
-            Hotspot_MidRadiusChecked = String.Equals(OrientationOptions.CubeType, "HotSpot") && String.Equals(OrientationOptions.HotspotRegion, "outer-segment");
-            Hotspot_MidPlaneChecked = String.Equals(OrientationOptions.CubeType, "HotSpot") && String.Equals(OrientationOptions.HotspotRegion, "segment");
+            if (OrientationOptions.FaceFlip != "Small") SegmentsEnabled = OrientationOptions.FaceFlip != "Off";
+            Hotspot_CornerChecked = String.Equals(OrientationOptions.CubeType, "hotspot") && String.Equals(OrientationOptions.HotspotRegion, "corner");
+            Hotspot_MidRadiusChecked = String.Equals(OrientationOptions.CubeType, "hotspot") && String.Equals(OrientationOptions.HotspotRegion, "outer-segment");
+            Hotspot_MidPlaneChecked = String.Equals(OrientationOptions.CubeType, "hotspot") && String.Equals(OrientationOptions.HotspotRegion, "segment");
         }
 
         public readonly FileOptions Options;
