@@ -31,6 +31,7 @@ namespace PelvoTor.clr
         /// library.
         /// </summary>
         [DllImport("pelvotor.animator.clr.l64.dll"), System.Runtime.CompilerServices.SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs(UnmanagedType.U1)]
         private static extern unsafe bool  LcAnSavedViewPlayer_RegisterNotify(void* __NWXthis , void* notify );
 
         /// <summary>
@@ -49,6 +50,7 @@ namespace PelvoTor.clr
         }
 
         [DllImport("pelvotor.animator.clr.l64.dll"), System.Runtime.CompilerServices.SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs(UnmanagedType.U1)]
         private static extern unsafe bool  LcAnSavedViewPlayer_SetSavedViewAnimation(void* __NWXthis , void* activeAnim );
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -79,6 +81,7 @@ namespace PelvoTor.clr
         }
 
         [DllImport("pelvotor.animator.clr.l64.dll"), System.Runtime.CompilerServices.SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs(UnmanagedType.U1)]
         private static extern unsafe bool  LcAnSavedViewPlayer_SetPosition(void* __NWXthis , double pos );
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -353,6 +356,7 @@ namespace PelvoTor.clr
         }
 
         [DllImport("pelvotor.animator.clr.l64.dll"), System.Runtime.CompilerServices.SuppressUnmanagedCodeSecurity]
+        [return: MarshalAs(UnmanagedType.U1)]
         private static extern  bool  LcAnRootFolder_IsInitialised();
 
         /// <summary>
