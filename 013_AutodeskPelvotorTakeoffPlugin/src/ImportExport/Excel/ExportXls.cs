@@ -390,7 +390,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
                             {
                                 pivotTable.DataFields.Add(ipivotField, ipivotField.Name, PivotSubtotalTypes.Max);
                             }
-                            else if (!isValueField)
+                            else if (isValueField)
                             {
                                 pivotTable.DataFields.Add(ipivotField, ipivotField.Name, PivotSubtotalTypes.Sum);
                             }
