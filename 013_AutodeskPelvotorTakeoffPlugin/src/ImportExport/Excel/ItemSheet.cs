@@ -144,6 +144,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
         string itemName = string.Empty;
         long itemId = -1;
         itemName = CommonUtilities.GetItemNameOfObject((long)row[IDColumnName], out itemId);
+        row[ExportExcelHelper.ItemColumnName] = itemName;
 
 
         //TKComment
