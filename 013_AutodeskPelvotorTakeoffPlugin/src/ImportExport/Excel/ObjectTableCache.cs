@@ -223,8 +223,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
         {
             long objectId = GetRelatedObjectID(table, id);
             DataRow row = m_objectDataTable.Rows.Find(objectId);
-            // Unlike GetComment, this does not check for a missing row, so an unmatched id throws
-            // here.
+            // Like GetComment, a missing row yields an empty string.
+            if (row == null)
+            {
+                return string.Empty;
+            }
             return row[DocTakeoff.Objects.WBS.Name].ToString();
         }
 
