@@ -192,7 +192,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         {
             List<Int64> actual_itemIDs = null;
             HaveSingleActualIteminItemViewTree(out actual_itemIDs);
-            if (actual_itemIDs != null)
+            if (actual_itemIDs != null && actual_itemIDs.Count > 0)
                 return actual_itemIDs[0];
             else return -1;
         }
@@ -209,7 +209,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         }
         public static bool CanDeleteObjects()                                                           // 判断当前是否可以删除 objects
         {
-            if (ExternalDependence.CurrentTakeoffSelection.Objects.Count > 0) return true;
+            if (ExternalDependence.CurrentTakeoffSelection != null && ExternalDependence.CurrentTakeoffSelection.Objects.Count > 0) return true;
             else return false;
         }
         /// <summary>
@@ -332,12 +332,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
                     const string parameterName = "@Id";
 
                     command.CommandText = string.Format("Select {0},{1} from {2} where {3} = {4}", DocTakeoff.Objects.ModelItemId.Name, DocTakeoff.Objects.SavedViewpointId.Name, DocTakeoff.Objects.DbTableName, DocTakeoff.Objects.RowId.Name, parameterName);
+                    PelvotorParameter parameter = command.CreateParameter();
+                    parameter.ParameterName = parameterName;
+                    command.Parameters.Add(parameter);
                     foreach (long id in objectIdList)
                     {
-                        PelvotorParameter parameter = command.CreateParameter();
-                        parameter.ParameterName = parameterName;
                         parameter.Value = id;
-                        command.Parameters.Add(parameter);
                         // Only the first row is used; every path ends in break.
                         foreach (DataReaderRef row in DataReaderHelper.Select(command))
                         {
