@@ -153,8 +153,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {
                                         copied_ids.AddRange(ids);
                                         subProgress.SubProgress.Update(1.0d);
                                         // Cancel is checked only after an item's batch is saved;
-                                        // the rollback then drops all batches, yet copied_ids
-                                        // still holds the rolled-back ids.
+                                        // the rollback then drops all batches, so the ids in
+                                        // copied_ids are not selected.
                                         if (subProgress.SubProgress.IsCanceled) {
                                             cancel = true;
                                             break;
@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D {
                         Takeoff2DMarkupUtility.SetFocusOnViewerWindow();
                     }, 1);
 
-                    if (copied_ids.Count > 0) {
+                    if (!cancel && copied_ids.Count > 0) {
                         List<Takeoff2DMarkup> markups = new List<Takeoff2DMarkup>();
                         foreach (var id in copied_ids) {
                             var markup = this.m_manager.GetMarkup(id);
