@@ -65,6 +65,18 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             pts.Add(new Point2D(p.X + x, p.Y + y));
 
           m_markup.ReplacePoints(pts);
+
+          if (m_markup.Type == MarkupType.Polygon)
+          {
+            foreach (var backout_markup in (m_markup as TakeoffPolygonMarkup).Backouts)
+            {
+              pts = new List<Point2D>();
+              foreach (var p in backout_markup.PointList)
+                pts.Add(new Point2D(p.X + x, p.Y + y));
+
+              backout_markup.ReplacePoints(pts);
+            }
+          }
         }
         else
         {
@@ -124,6 +136,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
               if (m_markup != null)
               {
                 Takeoff2DMarkup.Update(m_markup);
+
+                if (m_markup.Type == MarkupType.Polygon)
+                {
+                  foreach (var backout_markup in (m_markup as TakeoffPolygonMarkup).Backouts)
+                    Takeoff2DMarkup.Update(backout_markup);
+                }
               }
               else
               {
