@@ -72,6 +72,30 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The eraser with no markup selected: a press on empty space of a sheet, a drag that makes a box, and the
+        // release erase nothing.
+        [Fact]
+        public void EraserBoxWithNoMarkupSelectedErasesNothing()
+        {
+            Document doc = Application.MainDocument;
+            var plan = new Model("plan.dwf", new ModelItem("plan"));
+            try
+            {
+                doc.Models.Add(plan);
+                Assert.True(doc.TrySetActiveSheet(doc.DocumentInfo.Children.Cast<SheetInfo>().Single(s => s.Model == plan).Id));
+                TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager.ClearSelection();
+                var eraser = new EraseTooHandle(MarkupToolMode.Erase);
+
+                Assert.True(eraser.MouseDown(doc.ActiveView, KeyModifiers.None, (ushort)MouseButtons.Left, 100, 100, 0));
+                Assert.True(eraser.MouseDrag(doc.ActiveView, KeyModifiers.None, 400, 300, 0));
+                Assert.True(eraser.MouseUp(doc.ActiveView, KeyModifiers.None, (ushort)MouseButtons.Left, 400, 300, 0));
+            }
+            finally
+            {
+                doc.Models.Remove(plan);
+            }
+        }
+
         // The scale pane (licence-guarded) lists what the measure tool measures: two clicks of the view, a measurement
         // half the view (a unit square in the stand-in camera space) long; its delete item takes the selected one.
         [Fact]

@@ -199,7 +199,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           Takeoff2DMarkup selectedMarkup = markupManager.SelectedMarkup;
           // Only rectangles, polygons and lines preview a box erase, so polylines get no highlight
           // while dragging.
-          if (selectedMarkup.Type != MarkupType.Measure && (selectedMarkup.Type == MarkupType.Rectangle || selectedMarkup.Type == MarkupType.Polygon || selectedMarkup.Type == MarkupType.Line))
+          if (selectedMarkup != null && selectedMarkup.Type != MarkupType.Measure && (selectedMarkup.Type == MarkupType.Rectangle || selectedMarkup.Type == MarkupType.Polygon || selectedMarkup.Type == MarkupType.Line))
             this.HighlightBoxSelection(selectedMarkup, selectionBoundingBox);
         }
       }
@@ -292,7 +292,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       if (complete)
       {
         TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;
-        if (this.m_box_selection != null && this.m_box_selection.Available)
+        if (this.m_box_selection != null && this.m_box_selection.Available && markupManager.SelectedMarkup != null)
         {
           BoundingBox2D selectionBoundingBox = this.m_box_selection.GetSelectionBoundingBox();
           Takeoff2DMarkup selectedMarkup = markupManager.SelectedMarkup;
