@@ -71,11 +71,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // 0.3 transparency.
             long? item_id = GetCurrentItem();
             LineThicknessScale = 1.0;
-            if (item_id.HasValue)
+            // GetItemNameandColorAndTransparency returns null when no row matches the id, and
+            // then the default color is used.
+            NameAndColorAndTransparency item = item_id.HasValue ? GetItemNameandColorAndTransparency(item_id.Value) : null;
+            if (null != item)
             {
-                // GetItemNameandColorAndTransparency returns null when no row matches the id, and
-                // that would throw here.
-                NameAndColorAndTransparency item = GetItemNameandColorAndTransparency(item_id.Value);
                 Color = item.m_color;
                 this.Transparency = item.m_transparency;
                 this.LineThickness = item.m_line_thickness;
@@ -1268,7 +1268,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
         /// <summary>
         /// A crossing is reported as soon as any point's set of containing viewports differs from
-        /// the first point's set. An empty list throws, because pts[0] is read without a check.
+        /// the first point's set. An empty list is not reported as a crossing.
         /// </summary>
         public bool IsCrossViewport(IReadOnlyList<Point2D> pts)
         {
@@ -1280,6 +1280,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
             Transform3D inverse_ref = sheetinfo.Transform.Inverse();
             Matrix3 transform = Takeoff2DMarkupUtility.GetMatrix(inverse_ref);
+
+            if (0 == pts.Count)
+            {
+                return false;
+            }
 
             int i = 0;
             Point2D model_pt = ConvertToModelSpace(pts[i++], transform);
