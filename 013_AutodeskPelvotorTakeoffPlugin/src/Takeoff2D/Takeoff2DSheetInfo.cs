@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     if (foundModel != null)
                         modelGuid = foundModel.Guid;
                 }
-                else if (modelGuid != item.Model.Guid)
+                else if (item.Model == null || modelGuid != item.Model.Guid)
                     return Pelvotor.Api.Application.MainDocument.Models.First;
             }
 
