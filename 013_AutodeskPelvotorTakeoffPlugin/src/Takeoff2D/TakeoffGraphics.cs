@@ -97,7 +97,7 @@ public class TakeoffGraphics : ITakeoffGraphics {
         double radius = big_pixel_size_vertex * 0.5;
         Takeoff2DMarkupUtility.RectangleVertex(m_graphics, centre_point, radius);
       } else {
-        double line_width = Takeoff2DDrawOptions.instance.LinePixelWidth;
+        double line_width = Takeoff2DDrawOptions.instance.LinePixelWidth * PixelSize;
         // The outline square is larger by one line width so its stroke sits outside the area the
         // filled square would cover.
         double radius = big_pixel_size_vertex * 0.5f + line_width;
