@@ -44,7 +44,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// <summary>
         /// A backout is stored in the collection before its polygon is looked up. The backout is
         /// attached to the first polygon with the same ObjectId, and that polygon moves to the
-        /// front. Returns false only when the backout has no such polygon.
+        /// front. Returns false only when the backout has no such polygon, and then the backout is
+        /// taken out of the collection again.
         /// </summary>
         public bool AddMarkup( Takeoff2DMarkup markup )
         {
@@ -69,6 +70,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     }
                 }
 
+                m_markup_collection.Remove(markup.Id);
                 return false;//couldn't find the corresponding polygon markup
             }
             
