@@ -1044,6 +1044,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             // The command is taken from a per-table cache, so its table name is fixed at first
             // use. Only the row id is bound for each call.
             PelvotorCommand cmd = GetDeleteEntityCmd(dbTable);
+            cmd.Parameters.Clear();
             PelvotorParameter param = cmd.CreateParameter();
             param.ParameterName = IdParameter;
             param.Value = id;
@@ -1199,7 +1200,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             }
             // 去除最后的 ", "
             strSql.Remove(strSql.Length - 2, 2);
-            strSql.Append("WHERE rowId = " + id);
+            strSql.Append(" WHERE rowId = " + id);
 
             // 执行sql
             using (PelvotorCommand cmd = connection.CreateCommand())
@@ -1432,17 +1433,17 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             {
                 // The document is rolled back here only when the handler asked for a rollback. If
                 // the handler threw instead, canCommit is still false, so the result is a
-                // successful Rollback with code 0. That document was already rolled back in the
-                // catch block.
+                // failed Rollback with the caught error code and message. That document was
+                // already rolled back in the catch block.
                 if (isRolllbackDocument)
                 {
                     // 回滚所有数据库操作
                     TakeoffImpl.RollbackDocument(LorravexApp.MainDocument);
                 }
 
-                // A rollback the handler asked for counts as a successful outcome. IsSuccessful
-                // false is produced only by the failed-commit branch above.
-                result = new DatabaseExecuteResult(EndTransactionType.Rollback, true, 0, null);
+                // A rollback the handler asked for counts as a successful outcome. A caught
+                // database error makes IsSuccessful false.
+                result = new DatabaseExecuteResult(EndTransactionType.Rollback, exceptionInfo == null, exceptionCode, exceptionInfo);
             }
 
             // 触发事件
