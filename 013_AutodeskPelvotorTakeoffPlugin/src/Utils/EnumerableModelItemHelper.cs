@@ -134,17 +134,18 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils {
                 /// keeps only the first hit.
                 /// </summary>
                 public bool MoveNext() {
-                    currentPos++;
-                    if (currentPos >= m_guids.Count) { return false; }
-                    m_current_model = null;
-                    foreach (ModelItem model in m_models.WhereInstanceGuid(m_guids[currentPos])) {
-                        m_current_model = model;
-                        break;
-                    }
-                    // An unmatched guid recurses to the next one. Each consecutive miss adds one
-                    // stack frame.
-                    if (m_current_model != null) { return true; }
-                    else { return MoveNext(); }
+                    do
+                    {
+                        currentPos++;
+                        if (currentPos >= m_guids.Count) { return false; }
+                        m_current_model = null;
+                        foreach (ModelItem model in m_models.WhereInstanceGuid(m_guids[currentPos])) {
+                            m_current_model = model;
+                            break;
+                        }
+                        // An unmatched guid moves on to the next one.
+                    } while (m_current_model == null);
+                    return true;
                 }
 
                 /// <summary>
