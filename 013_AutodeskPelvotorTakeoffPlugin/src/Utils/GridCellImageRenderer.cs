@@ -11,11 +11,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils {
     /// </summary>
     public class GridCellImageRenderer : GridCellRendererBase {
         /// <summary>
-        /// RenderImage reads the image size, so a cell value that is not a BitmapImage leaves it
-        /// with null.
+        /// RenderImage reads the image size, so a cell value that is not a BitmapImage draws
+        /// nothing.
         /// </summary>
         protected override void OnRender(DrawingContext dc, RenderCellArgs rca, GridRenderStyleInfo style) {
             BitmapImage image = style.CellValue as BitmapImage;
+            if (image == null)
+                return;
             RenderImage(dc, image, rca, style);
         }
         /// <summary>
