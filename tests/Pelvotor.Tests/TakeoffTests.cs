@@ -391,6 +391,25 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A step resource's name edited in the item catalog tree (the row shows the name of the resource the step
+        // uses): that resource is renamed, and no other.
+        [Fact]
+        public void RenamingAStepResourceInTheCatalogTreeRenamesTheResourceItUses()
+        {
+            Sql("INSERT INTO TK_Resources (Name, RBS) VALUES ('Rebar', '2')");
+            Import(Catalog());
+            using (var tree = new CatalogTreeVM(new ItemTreeBuilder()))
+            {
+                tree.FillData(Application.MainDocument.Database.Value);
+
+                tree.GridTable.Rows.Cast<DataRow>().Single(r => (LcTkTableEnum)r["Type"] == LcTkTableEnum.StepResource)["Name"] = "Shuttering";
+
+                Assert.Equal("Shuttering", Sql("SELECT r.Name FROM TK_StepResources sr JOIN TK_Resources r ON r.ID = sr.ResourceId"));
+                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM TK_Resources WHERE Name = 'Rebar'"));
+                tree.ClearLastSession();
+            }
+        }
+
         // A catalog item made without a name (as "take off to a new item" and the 2D tools make it) takes
         // the engine's default item name, and the catalog tree lists it.
         [Fact]

@@ -88,7 +88,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             string columnName = TreeTableEnum.MarkupVisibilityLocked.ToString();
             foreach (var row in m_table.Rows)
             {
-                if (!string.IsNullOrEmpty(((DataRow)row)[TreeTableEnum.MarkupVisibilityLocked.ToString()].ToString()))
+                if ((((DataRow)row).RowState != DataRowState.Deleted) && (((DataRow)row).RowState != DataRowState.Detached) &&
+                    !string.IsNullOrEmpty(((DataRow)row)[TreeTableEnum.MarkupVisibilityLocked.ToString()].ToString()))
                 {
                     ((DataRow)row)[columnName] = string.Empty;
                     ((DataRow)row).AcceptChanges();
@@ -243,6 +244,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                     table = LcTkTableEnum.eRESOURCES;
                     filed = columnName;
                     long resourceId = long.Parse(row[TreeTableEnum.ResourceId.ToString()].ToString());                    
+                    id = resourceId;
 
                 }
             }
