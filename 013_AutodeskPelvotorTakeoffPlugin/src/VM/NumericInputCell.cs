@@ -202,11 +202,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             get
             {
-                // When units are not editable, the current units are taken as the original; Units
-                // only falls back here if its column is DBNull.
-                if (!Units_Editable)
+                // When units are not editable, the current units are taken as the original if set;
+                // otherwise the original-units column is read.
+                string assigned_column = m_column_name + "_" + WorkbookGridTableBuilder.ConfigColumnSuffixStrings[(int)WorkbookGridTableBuilder.ConfigColumnSuffix.Units];
+                object assigned_units_value = GetColumnValue(assigned_column);
+                if (!Units_Editable && assigned_units_value != DBNull.Value)
                 {
-                    return (int)Units;
+                    return (int)assigned_units_value;
                 }
                 else
                 {
