@@ -410,6 +410,32 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The takeoff UI's hold on the document, as the workbook pane takes it when the takeoff loads and lets it go
+        // when the takeoff unloads: after an unload and a load, a tool change reaches the panels once.
+        [Fact]
+        public void AfterTheTakeoffUnloadsAndLoadsAToolChangeReachesThePanelsOnce()
+        {
+            var ui = TakeoffPanelBaseVM.TakeoffUIInstance.Instance;
+            int toolChanges = 0;
+            EventHandler<EventArgs> count = (sender, args) => toolChanges++;
+            ui.DocumentToolChanged += count;
+            try
+            {
+                ui.RegisterDatabaseChangedEvent();
+                ui.UnRegisterDatabaseChangedEvent();
+                ui.RegisterDatabaseChangedEvent();
+
+                Application.MainDocument.Tool.Value = Tool.Select;
+
+                Assert.Equal(1, toolChanges);
+            }
+            finally
+            {
+                ui.UnRegisterDatabaseChangedEvent();
+                ui.DocumentToolChanged -= count;
+            }
+        }
+
         // A catalog item made without a name (as "take off to a new item" and the 2D tools make it) takes
         // the engine's default item name, and the catalog tree lists it.
         [Fact]

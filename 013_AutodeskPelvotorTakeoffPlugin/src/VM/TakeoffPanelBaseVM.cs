@@ -537,6 +537,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 if (m_registered)
                 {
                     DatabaseUtilities.DBExecuteResult -= OnRaisePseudoDatabaseChange;
+                    Autodesk.Pelvotor.Api.Application.MainDocument.Tool.Changed -= OnMainDocumentToolChanged;
 
                     Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetChanging -= OnMainDocumentActiveSheetChanging;
                     Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetChanged -= OnMainDocumentActiveSheetChanged;
