@@ -258,6 +258,17 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             }
         }
 
+        /// <override />
+        public override bool Validate(DataRow row, string columnName, string val, out string newVal, out string errorMessage)
+        {
+            // A width edit arrives in the current culture and is written with the invariant
+            // culture, as AddColumnToDatabase writes it.
+            double width;
+            newVal = (columnName == m_width_key_name && double.TryParse(val, out width)) ? width.ToString(System.Globalization.CultureInfo.InvariantCulture) : val;
+            errorMessage = string.Empty;
+            return true;
+        }
+
         private long AddColumnToDatabase(PelvotorConnection connection, string columnName, bool visible, double width)
         {
             ColumnVisiblityTable columnVisibilityTable = DocTakeoff.GetColumnVisibilityTable();
@@ -266,9 +277,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             parameters.Add(columnVisibilityTable.Column.Name, columnName);
             parameters.Add(columnVisibilityTable.Panel.Name, ((int)this.m_panel).ToString());
             parameters.Add(columnVisibilityTable.Visibility.Name, visible ? "1" : "0");
-            // Uses the current culture, so a fractional width may be written with a comma as the
-            // decimal separator.
-            parameters.Add(columnVisibilityTable.Width.Name, width.ToString());
+            // Uses the invariant culture, so a fractional width is always written with a period as
+            // the decimal separator.
+            parameters.Add(columnVisibilityTable.Width.Name, width.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             // Add new record
             DatabaseUtilities.AddEntity(connection, LcTkTableEnum.lcLctk_ColumnVisibilityTable, parameters);
