@@ -184,6 +184,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             {
                 arrowButton.Click += new RoutedEventHandler(OnDropdownClicked);
             }
+
+            // Applies an ImageSource that was set before this template existed.
+            Image image = this.Template.FindName("Content_Image", this) as Image;
+            if (image != null && ImageSource != null)
+            {
+                image.Source = GetBitmapImage(ImageSource, 16);
+            }
         }
 
         /// <summary>
