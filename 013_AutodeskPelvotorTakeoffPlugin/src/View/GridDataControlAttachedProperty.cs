@@ -1473,12 +1473,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             GridDataControl control = (GridDataControl)sender;
             System.Collections.IList bindingSelectedItems = GetBindingSelectedItems (control);
 
-            // The list is rebuilt from this event's AddedItems only. Items selected in earlier
-            // events are not carried over, and RemovedItems are removed after the clear.
-            bindingSelectedItems.Clear ();
+            // The list is updated incrementally: this event's AddedItems are appended to the
+            // items selected in earlier events, and RemovedItems are then removed.
             foreach (object obj in args.AddedItems)
             {
-                bindingSelectedItems.Add (obj);
+                if (!bindingSelectedItems.Contains (obj))
+                {
+                    bindingSelectedItems.Add (obj);
+                }
             }
 
             foreach (object obj in args.RemovedItems)
