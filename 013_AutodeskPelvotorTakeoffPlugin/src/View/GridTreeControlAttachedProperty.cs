@@ -159,9 +159,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       {
         var request = new TraversalRequest(FocusNavigationDirection.Next);
         var element = Keyboard.FocusedElement as UIElement;
+        var visited = new HashSet<UIElement>();
         // A single MoveFocus may land on another part of the same tree (the inner grid or a header
-        // cell), so focus keeps moving until it leaves the tree or no element has focus.
-        while (null != element)
+        // cell), so focus keeps moving until it leaves the tree, no element has focus, or focus
+        // returns to an element already seen.
+        while ((null != element) && visited.Add(element))
         {
           element.MoveFocus(request);
           element = Keyboard.FocusedElement as UIElement;
@@ -1406,8 +1408,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       if (null == tree)
         throw new ArgumentException("Element is not a GridTreeControl");
 
-      // One manager per tree is created lazily. The helper passed in must not be null, because the
-      // manager subscribes to it directly.
+      // One manager per tree is created lazily. A null helper just detaches the previous one.
       GridTreeManager manager = GetGridTreeManager(tree);
       if (null == manager)
       {
@@ -1913,11 +1914,25 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       private readonly List<DataRow> m_initial_collapsed_row = new List<DataRow>();
       private readonly List<DataRow> m_collapsed_row = new List<DataRow>();
       private readonly List<DataRow> m_already_collapsed_row = new List<DataRow>();
+      private GridTreeCollapseHelper m_helper;
 
       public void InitializeListeningCollection(GridTreeCollapseHelper helper)
       {
-        // Subscriptions are only ever added. Assigning a new helper leaves the old helper's
-        // handlers attached.
+        // The previous helper is unsubscribed before the new one is attached. A null helper just
+        // detaches.
+        if (null != m_helper)
+        {
+          m_helper.Collapse -= Collapse;
+          m_helper.BeforeDelete -= BeforeDeleteOneRow;
+          m_helper.AfterInsert -= AfterInsertOneRow;
+          m_helper.AfterDatabaseChange -= ClearSession;
+          m_helper.BeforeCollapseThenDelete -= BeforeCollapseThenDelete;
+        }
+
+        m_helper = helper;
+        if (null == helper)
+          return;
+
         helper.Collapse += Collapse;
         helper.BeforeDelete += BeforeDeleteOneRow;
         helper.AfterInsert += AfterInsertOneRow;
