@@ -25,13 +25,22 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
     {
         /// <summary>
         /// The handler added to the static TakeoffEvents instance keeps this control reachable from
-        /// that event for as long as the event lives.
+        /// that event until the control is unloaded; it is added again when the control is loaded.
         /// </summary>
         public ItemCatalogWindow()
         {
             this.InitializeComponent();
             this.DataContextChanged += new DependencyPropertyChangedEventHandler(this.ItemCatalogWindow_DataContextChanged);
             TakeoffEvents.Instance.ItemCatalogShowModalDialogEvent += new EventHandler<ModalDialogEventArgs>(this.OnItemCatalogShowModalDialogEvent);
+            this.Loaded += (s, args) =>
+            {
+                TakeoffEvents.Instance.ItemCatalogShowModalDialogEvent -= new EventHandler<ModalDialogEventArgs>(this.OnItemCatalogShowModalDialogEvent);
+                TakeoffEvents.Instance.ItemCatalogShowModalDialogEvent += new EventHandler<ModalDialogEventArgs>(this.OnItemCatalogShowModalDialogEvent);
+            };
+            this.Unloaded += (s, args) =>
+            {
+                TakeoffEvents.Instance.ItemCatalogShowModalDialogEvent -= new EventHandler<ModalDialogEventArgs>(this.OnItemCatalogShowModalDialogEvent);
+            };
         }
 
         /// <summary>
