@@ -78,9 +78,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         return;
       }
 
-      // Assumes the page sits inside a WizardControl; control is used without a null check.
+      // Nothing is rewired while the page is not yet inside a WizardControl.
       var control = page.FindParentElementOfType<
         Syncfusion.Windows.Tools.Controls.WizardControl>();
+
+      if (control == null)
+      {
+        return;
+      }
 
       // Finds the last non-null item. If every item is null, lastPageIndex stays -1 and the
       // indexing below would fail.
