@@ -199,11 +199,11 @@ namespace Autodesk.Pelvotor.VaultPlugin.Framework
 
         public override int GetHashCode()
         {
-            // Untitled documents hash by suggested name and titled ones by local path. Neither
-            // matches the master-id rule in Equals.
+            // Untitled documents hash by suggested name. Titled ones share one hash, because
+            // Equals can match them by master id even when their local paths differ.
             if (IsUntitled)
                 return SuggestedFileName.GetHashCode();
-            return File.LocalFile.GetHashCode();
+            return 0;
         }
 
         #endregion Override of object
