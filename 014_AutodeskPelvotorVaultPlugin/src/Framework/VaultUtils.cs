@@ -222,10 +222,10 @@ namespace Autodesk.Pelvotor.VaultPlugin.Framework
             CombinePathWithSeperator(ref vaultWorkingFolder, @"\");
             CombinePathWithSeperator(ref path, @"\");
 
-            // This is a substring search, not a prefix test. A match anywhere in path counts, and
-            // the comparison is case-sensitive.
-            int index = path.IndexOf(vaultWorkingFolder, 0);
-            if (index != -1) //if path lies in the vault working folder
+            // This is a prefix test. Only a match at the start of path counts, and
+            // the comparison ignores case.
+            int index = path.IndexOf(vaultWorkingFolder, 0, StringComparison.OrdinalIgnoreCase);
+            if (index == 0) //if path lies in the vault working folder
             {
                 return true;
             }
