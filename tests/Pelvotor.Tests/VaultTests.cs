@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Pelvotor.VaultPlugin;
 using Autodesk.Pelvotor.VaultPlugin.Application;
 using Autodesk.Pelvotor.VaultPlugin.Framework;
+using Autodesk.Pelvotor.VaultPlugin.VM;
 using Connectivity.Common;
 using Connectivity.Common.Vault;
 using Xunit;
@@ -86,6 +87,41 @@ namespace Pelvotor.Tests
             Assert.False(document.File.CheckedOut);
             Assert.Equal(2, document.File.VaultFileInfo.LatestVersion.VersionNumber);
             Assert.Equal("version 2", File.ReadAllText(Path.Combine(Server, "Designs", "site.nwd")));
+        }
+
+        // The browser's check-in acts on the node the user selected (here an appended model), not on the
+        // active document, as its enabled state does.
+        [Fact]
+        public void BrowserChecksInTheSelectedFile()
+        {
+            File.WriteAllText(Path.Combine(Server, "Designs", "part.nwc"), "part 1");
+            string localPart = Path.Combine(WorkingFolder, "Designs", "part.nwc");
+            var browser = new VaultBrowserVM();
+            browser.EnableUpdatingFilesView = true;
+            try
+            {
+                LogInAndOpen();
+                VaultPluginApplication vault = VaultPluginApplication.Instance;
+                vault.FrameworkContext.CurrentSelection = vault.FrameworkContext.GetDocument(localPart, true);
+                Assert.True(vault.ExecuteCommand("Vault_Refresh", CommandSource.SelectedDocument));
+                Assert.True(Autodesk.Pelvotor.Api.Application.MainDocument.TryAppendFiles(new[] { localPart }));
+                Assert.Equal(1, m_commands.ExecuteCommand("Vault_CheckOut"));
+
+                var partNode = (VaultBrowserTreeItemVM)browser.RootFiles.Single().Children.Single();
+                partNode.IsSelected = true;
+                browser.CheckOutCommand.Execute(null);
+                File.WriteAllText(localPart, "part 2");
+                Assert.True(browser.CheckInCommand.CanExecute(null));
+                browser.CheckInCommand.Execute(null);
+
+                Assert.Equal("part 2", File.ReadAllText(Path.Combine(Server, "Designs", "part.nwc")));
+                Assert.False(partNode.Document.File.CheckedOut);
+                Assert.True(vault.FrameworkContext.ActiveVaultDocument.File.IsFileCheckedOutToCurrentUser);
+            }
+            finally
+            {
+                browser.EnableUpdatingFilesView = false;
+            }
         }
 
         [Fact]

@@ -568,9 +568,9 @@ namespace Autodesk.Pelvotor.VaultPlugin.VM
                 {
                     this.m_check_in_command = new DelegateCommand<Object>((o) =>
                     {
-                        // Runs with the active document as its source, while whether it is enabled
-                        // is checked against the selected document.
-                        VaultPluginApplication.Instance.ExecuteCommand("Vault_CheckIn", CommandSource.ActiveDocument);
+                        // Runs with the selected document as its source, the same document against
+                        // which whether it is enabled is checked.
+                        VaultPluginApplication.Instance.ExecuteCommand("Vault_CheckIn", CommandSource.SelectedDocument);
                     },
                     (o) =>
                     {
