@@ -350,9 +350,9 @@ namespace Autodesk.Pelvotor.VaultPlugin
                     if (inst.FrameworkContext.ActiveVaultDocument != null)
                     {
                         // Dependencies whose previous local path no longer matches any model are
-                        // removed. The comparison here is case-sensitive.
+                        // removed. The comparison here ignores case.
                         List<VaultDocument> toBeRemoved = inst.FrameworkContext.ActiveVaultDocument.Dependencies
-                            .Where(dependency => !Autodesk.Pelvotor.Api.Application.ActiveDocument.Models.Any(model => dependency.File.PreLocalFile == model.FileName))
+                            .Where(dependency => !Autodesk.Pelvotor.Api.Application.ActiveDocument.Models.Any(model => string.Compare(dependency.File.PreLocalFile, model.FileName, true) == 0))
                             .ToList();
                         toBeRemoved.ForEach(d => inst.RemoveDocumentDependency(d.File.LocalFile));
                     }
