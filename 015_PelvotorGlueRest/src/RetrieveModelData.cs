@@ -36,7 +36,7 @@ namespace Pelvotor.Glue.Rest
                 // The end of the range is inclusive: offset 1000 with count 500 requests bytes
                 // 1000 to 1499.
                 buffer = restApi.model_download(ids.ResourceId.ToString(), ids.VersionId.ToString(), "nwd", (long)offset, (long)(offset + count) - 1L, "");
-                if (buffer == null || !restApi.mAPISuccess)
+                if (buffer == null || !restApi.mAPISuccess || buffer.LongLength < (long)count)
                     throw new Exception(restApi.mLastError);
             }
             catch (Exception)
@@ -45,8 +45,8 @@ namespace Pelvotor.Glue.Rest
                 return false;
             }
 
-            // Exactly count bytes are copied, so dataOut must hold at least count bytes and the
-            // reply must be no shorter.
+            // Exactly count bytes are copied, so dataOut must hold at least count bytes; a shorter
+            // reply has failed above.
             Array.Copy((Array)buffer, 0L, (Array)dataOut, 0L, (long)count);
             return true;
         }
