@@ -29,10 +29,24 @@ namespace Autodesk.Pelvotor.Gui.Common
                 var dpd = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(
                     Expander.IsExpandedProperty, typeof(Expander));
 
-                // The value-changed handler is added on every Loaded event, and Loaded can fire
-                // more than once, for example after re-parenting.
+                // The value-changed handler is re-added on every Loaded event, and Loaded can fire
+                // more than once, for example after re-parenting, so any earlier one is removed first.
+                dpd.RemoveValueChanged(expander, Expander_IsExpandedChanged);
                 dpd.AddValueChanged(expander, Expander_IsExpandedChanged);
+                expander.Unloaded -= Expander_Unloaded;
+                expander.Unloaded += Expander_Unloaded;
                 expander.SetValue(RememberExpandedProperty, expander.IsExpanded);
+            }
+        }
+
+        private void Expander_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var expander = sender as Expander;
+            if (expander != null)
+            {
+                var dpd = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(
+                    Expander.IsExpandedProperty, typeof(Expander));
+                dpd.RemoveValueChanged(expander, Expander_IsExpandedChanged);
             }
         }
 
