@@ -33,7 +33,8 @@ namespace Autodesk.Pelvotor.Gui.Common.ColumnChooser
                     ColumnChooserControlVM vm = e.NewValue as ColumnChooserControlVM;
                     m_vm = vm;
 
-                    vm.SelectedColumns.CollectionChanged += VM_SelectionChanged;
+                    if (null != vm)
+                        vm.SelectedColumns.CollectionChanged += VM_SelectionChanged;
                 };
 
             this.Unloaded += (s, e) =>
