@@ -329,11 +329,11 @@ namespace Autodesk.Pelvotor.Gui.Common.ColumnChooser
         /// </summary>
         public void Commit()
         {
-            Columns.Clear();
+            m_columns.Clear();
             foreach (ColumnVM col_vm in WorkingColumns)
             {
                 col_vm.CommitEdit();
-                Columns.Add(col_vm.DataModel);
+                m_columns.Add(col_vm.DataModel);
             }
 
             Dirty = false;
