@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Gui.Common.DataVirtualization
 
       public override Type PropertyType
       {
-        get { return typeof( T ); }
+        get { return this.propDesc.PropertyType; }
       }
 
       public override void ResetValue(object component)
