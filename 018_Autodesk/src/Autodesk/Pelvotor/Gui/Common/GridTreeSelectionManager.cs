@@ -351,6 +351,8 @@ namespace Autodesk.Pelvotor.Gui.Common
         /// </summary>        
         public void LoadExistingSelection()
         {
+            if (BoundSelectionCollection == null)
+                return;
             // The block with edit lock stops selection changes from being copied back into the
             // bound collection, and groups them into one event.
             using (BeginBlockSelectionOperation(true))
