@@ -45,6 +45,7 @@ namespace PelvoTor.CommonGUI
 			Dictionary<OptionsEditor.Option, string> expanded = ExpandedNodes();
 			pathNodes.Clear();
 			this.Clear();
+			m_mapped_tree_root = null;
 			// With no base path on an unmapped root, each top-level set that has options or
 			// sub-options for the current profile becomes its own root node.
 			if(String.IsNullOrEmpty(m_base_path) && !m_root.IsMapped)

@@ -40,6 +40,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
             pathNodes.Clear();
             Clear();
+            m_mapped_tree_root = null;
 
             // With no base path and an unmapped root, every top-level set that has options for the
             // current profile becomes a root node; otherwise the tree starts at the base path.
