@@ -191,7 +191,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       bool can_expand = m_panel != null;
 
       // While the set is only partly selected the buttons keep their previous state.
-      if ((set_option.GetMyFlags() & LcEOptionsFlags.PartiallySelected) == 0)
+      if (m_buttons[(int)(eButtons.BUTTON_ADD)] != null && (set_option.GetMyFlags() & LcEOptionsFlags.PartiallySelected) == 0)
       {
         m_buttons[(int)(eButtons.BUTTON_ADD)].Hidden = !show_row_controls;
         m_buttons[(int)(eButtons.BUTTON_DELETE)].Hidden = !show_row_controls;
