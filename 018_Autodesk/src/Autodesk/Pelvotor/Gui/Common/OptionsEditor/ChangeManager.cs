@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 		#region per-option help
 		// Displays help for the selected option, working up through its parent sets
-		// returns true if a set handled its own help
+		// returns true if a set handled its own help or the nearest help id was shown
 		public bool DisplayPerOptionHelp()
 		{
 			Option ss = SelectedOption;
@@ -276,6 +276,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 					if ( !string.IsNullOrEmpty( helpid ) )
 					{
 						NWHelp.ShowHelp( NWHelp.DefaultHelpFile, helpid );
+						return true;
 					}
 					subset = subset.GetParent();
 				}
