@@ -160,6 +160,31 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A megabyte option (as the engine defines one: an int in bytes shown by the "megabytes"
+        // control) takes a size typed in megabytes when the box loses focus, and keeps its value when
+        // the size does not fit in bytes: 4096 MB is refused rather than wrapped round to 0 bytes.
+        [Fact]
+        public void MegabyteEntryTooLargeForBytesIsRefusedNotWrapped()
+        {
+            var set = new LcUExOptionSet();
+            set.DefineInt32("cache", 100 * 1048576, LcUOptionSet.Profile.eGlobal, 0, "megabytes");
+            LcUOption.DefineSet("optionseditortests_mb", set);
+
+            InEditorAt("optionseditortests_mb", form =>
+            {
+                TextBox box = Descendants(form).OfType<TextBox>().Single(c => c.Text == "100");
+                box.Focus();
+                box.Text = "50";
+                Descendants(form).OfType<TreeView>().Single().Focus();
+                Assert.Equal(50 * 1048576, LcUOption.GetInt32("optionseditortests_mb.cache"));
+
+                box.Focus();
+                box.Text = "4096";
+                Descendants(form).OfType<TreeView>().Single().Focus();
+                Assert.Equal(50 * 1048576, LcUOption.GetInt32("optionseditortests_mb.cache"));
+            });
+        }
+
         // The auto-save page the main window registers (for the folder options the auto-recover control
         // defines): its second radio button stores false in folder_mode, the first puts true back.
         [Fact]

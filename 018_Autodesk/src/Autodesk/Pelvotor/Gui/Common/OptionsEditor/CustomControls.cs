@@ -160,9 +160,16 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 					return false;
 				}
 
-				// This multiply is unchecked, so a large typed value can wrap, e.g. 4096 megabytes
-				// times 1048576 exceeds int range.
-				val *= m_scale;
+				// This multiply is checked, so a typed value that would exceed int range, e.g. 4096
+				// megabytes times 1048576, is refused rather than stored.
+				try
+				{
+					val = checked( val * m_scale );
+				}
+				catch( OverflowException )
+				{
+					return false;
+				}
 				return base.Commit( val.ToString() );
 			}
 			private string m_label;
