@@ -293,7 +293,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 				m_last_profile = new_profile;
 				m_last_show_internal_names = new_show_internal_names;
 				PersistTree();
-				m_tree.Create();
+				if (m_tree != null)
+					m_tree.Create();
 				m_has_persisted = false;
 				m_refresh_tree = false;
 			}
