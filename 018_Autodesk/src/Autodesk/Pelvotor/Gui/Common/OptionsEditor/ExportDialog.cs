@@ -380,7 +380,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 }
                 else if ((state == eCheckIcon.eGREYCHECK) || ((checks > 0) && (unchecks > 0)))
                 {
-                    return state;
+                    return eCheckIcon.eGREYCHECK;
                 }
             }
             // A set with no options returns unchecked.
