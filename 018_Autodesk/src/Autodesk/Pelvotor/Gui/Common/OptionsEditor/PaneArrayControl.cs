@@ -76,7 +76,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 {
                     PanelHandle panel = this.m_child_controls[f];
                     panel.Refresh(settings, null);
-                    if (this.ChangeManager.SelectedOption == panel.Option)
+                    Option sel_opt = this.ChangeManager.SelectedOption;
+                    if (sel_opt == panel.Option || (sel_opt != null && sel_opt.ParentIndex == panel.Option.Index))
                     {
                         sel = f;
                     }
@@ -517,7 +518,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             {
                 RefreshState settings_state = new RefreshState();
 
-                m_child_control.Refresh(settings, settings_state);
+                if (m_child_control != null)
+                    m_child_control.Refresh(settings, settings_state);
             }
         }
 
@@ -564,7 +566,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
                 this.m_rolled_index = value;
                 Option optSel = Option.CreateHandle(this.Option.OwnerPath, this.Option.Index, this.m_rolled_index, this.Option.Root);
-                this.m_child_control.SetNewOption(optSel);
+                if (this.m_child_control != null)
+                    this.m_child_control.SetNewOption(optSel);
             }
         }
 
@@ -590,7 +593,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     if (i_opt < this.Option.GetAsSet(optlock).GetNumOptions())
                     {
                         this.Selection = i_opt;
-                        return this.m_child_control.TrySelectOption(opt);
+                        return this.m_child_control != null && this.m_child_control.TrySelectOption(opt);
                     }
                 }
                 return false;
