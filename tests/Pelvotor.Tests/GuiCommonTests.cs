@@ -40,6 +40,32 @@ namespace Pelvotor.Tests
             Assert.Equal(new[] { "views", "plan" }, RowNames(grid));
         }
 
+        // Collapsing a folder above the selected row (a click on its expander stores the collapsed
+        // state and rebuilds the grid) keeps the same item selected at its new row.
+        [Fact]
+        public void SavedItemsGridKeepsTheSelectedItemWhenAFolderAboveItCollapses()
+        {
+            var root = new FolderItem { DisplayName = "root" };
+            var folder = new FolderItem { DisplayName = "views" };
+            folder.Children.Add(new FolderItem { DisplayName = "front" });
+            folder.Children.Add(new FolderItem { DisplayName = "back" });
+            root.Children.Add(folder);
+            var plan = new FolderItem { DisplayName = "plan" };
+            root.Children.Add(plan);
+            root.Children.Add(new FolderItem { DisplayName = "roof" });
+
+            var grid = new Grid<SavedItem>();
+            grid.Interface = new TreeSource(root);
+            grid.Update();
+            grid.Selection = plan;
+
+            LcOpSavedItem.SetGuiExpanded(folder, LcOpSavedItem.GuiState.eFLAG_GUI_COLLAPSED);
+            grid.Update();
+
+            Assert.Equal(new[] { "views", "plan", "roof" }, RowNames(grid));
+            Assert.Equal("plan", grid.Selection?.DisplayName);
+        }
+
         private static List<string> RowNames(Grid<SavedItem> grid)
         {
             var names = new List<string>();

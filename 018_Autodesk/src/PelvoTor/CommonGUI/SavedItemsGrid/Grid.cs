@@ -827,6 +827,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
             int delta = e.Delta > 0 ? -1 : 1;
             m_first_element += delta;
             FixUpScroll();
+            Invalidate();
         }
         private void m_grid_KeyUp(object sender, KeyEventArgs e)
         {

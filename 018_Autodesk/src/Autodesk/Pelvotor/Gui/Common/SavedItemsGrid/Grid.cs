@@ -474,9 +474,9 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             {
                 m_first_element = m_selection;
             }
-            else if (m_selection > m_first_element + NumVisibleRows)
+            else if (m_selection >= m_first_element + NumFullyVisibleRows)
             {
-                m_first_element = Math.Max(m_selection - NumVisibleRows + 1, 0);
+                m_first_element = Math.Max(m_selection - NumFullyVisibleRows + 1, 0);
             }
             FixUpScroll();
         }
@@ -672,6 +672,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             int delta = e.Delta > 0 ? -1 : 1;
             m_first_element += delta;
             FixUpScroll();
+            Invalidate();
         }
 
         private void m_grid_KeyUp(object sender, KeyEventArgs e)
@@ -1046,6 +1047,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             {
                 sel = m_entries.IndexOf(selected);
             }
+            m_selection = sel;
             // Need normal rebuild mode to be deactivated to get 
             m_rebuilding = false;
             if ((selected != null) && (Selection == null) && (SelectionChanged != null))
@@ -1303,6 +1305,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         System.Drawing.Point m_dragstart;
         EntryT<SavedType> m_drag_item = null;
         bool m_is_dragging = false;
+        bool m_drag_can_move = true;
 
         /// <summary>
         /// A press during a drag cancels it; otherwise a left or right press arms a possible drag
@@ -1421,6 +1424,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         eDragDropPossible DragPossible(EntryT<SavedType> dragging, EntryT<SavedType> target, out bool canCopy)
         {
             canCopy = true;
+            m_drag_can_move = true;
             if (dragging == null || target == null)
             {
                 return eDragDropPossible.eNONE;
@@ -1457,6 +1461,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                 if( inter.CanDrag(di, ti,  ref canMove, ref canCop ) )
                 {
                     canCopy = canCop;
+                    m_drag_can_move = canMove;
                     if(!canCop && !canMove)
                     {
                         return eDragDropPossible.eNONE;
@@ -1551,6 +1556,10 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                 // Is drop possible
                 bool canCopy;
                 eDragDropPossible drop_possible = DragPossible(m_drag_item, target_entry, out canCopy);
+                if (!copy && !m_drag_can_move)
+                {
+                    drop_possible = eDragDropPossible.eNONE;
+                }
 
                 // The resource key name itself holds the {0} placeholder, and the target's display
                 // name fills it in as the undo scope text.
@@ -1738,7 +1747,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             bool canCopy;
             eDragDropPossible drop_possible = DragPossible(m_drag_item,GetRowEntry(row), out canCopy);
             // These flags feed the CanExecute handlers of the Move Here and Copy Here commands.
-            GridStatics.s_can_move = drop_possible != eDragDropPossible.eNONE ;
+            GridStatics.s_can_move = drop_possible != eDragDropPossible.eNONE && m_drag_can_move;
             GridStatics.s_can_copy = drop_possible != eDragDropPossible.eNONE && canCopy;
 
             var menu = GetDropMenu();
