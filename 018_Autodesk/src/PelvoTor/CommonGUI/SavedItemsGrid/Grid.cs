@@ -1112,9 +1112,9 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                         && data.Disabled == false)
                     {
                         if (celltype == typeof(bool))
-                            data.Value = m_bool_checkbox.Toggle((bool)(data.Value));
+                            data.Value = m_bool_checkbox.Toggle((bool)(data.Value ?? false));
                         else if (celltype == typeof(NWCheckState))
-                            data.Value = m_tri_checkbox.Toggle((NWCheckState)(data.Value));
+                            data.Value = m_tri_checkbox.Toggle((NWCheckState)(data.Value ?? NWCheckState.Unchecked));
                     }
                 }
                 // Need to tell the grid about the changed datas.

@@ -213,7 +213,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
             if(m_pressing)
             {
                 m_pressing = false;
-                Value = Toggle((Type)Value);
+                Value = Toggle(Value != null ? (Type)Value : OffValue);
             }
         }
 

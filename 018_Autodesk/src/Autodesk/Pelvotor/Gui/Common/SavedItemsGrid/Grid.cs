@@ -883,11 +883,11 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                     {
                         if (type == typeof(bool))
                         {
-                            dat.Value = m_bool_checkbox.Toggle((bool)dat.Value);
+                            dat.Value = m_bool_checkbox.Toggle((bool)(dat.Value ?? false));
                         }
                         else if (type == typeof(NWCheckState))
                         {
-                            dat.Value = m_tri_checkbox.Toggle((NWCheckState)dat.Value);
+                            dat.Value = m_tri_checkbox.Toggle((NWCheckState)(dat.Value ?? NWCheckState.Unchecked));
                         }
                     }
                 }

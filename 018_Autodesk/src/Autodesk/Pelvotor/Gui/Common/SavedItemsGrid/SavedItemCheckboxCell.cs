@@ -143,8 +143,8 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             if (m_pressing)
             {
                 m_pressing = false;
-                // The cast assumes Value holds a Type.
-                Value = Toggle((Type)Value);
+                // A null value counts as off, as Paint draws it.
+                Value = Toggle(Value != null ? (Type)Value : OffValue);
             }
         }
 
