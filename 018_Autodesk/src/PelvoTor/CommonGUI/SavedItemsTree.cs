@@ -39,7 +39,22 @@ namespace PelvoTor.CommonGUI
 		public ISavedItemsTree<SavedType>	Interface
 		{
 			get { return m_interface; }
-			set { m_interface = value; }
+			set
+			{
+				m_interface = value;
+				// The node types were made before Interface could be set, so they get their images now.
+				for (int itemType = 0; m_interface != null && itemType < 8; ++itemType)
+				{
+					LcOpSavedItem.CommentImage	iconMapping = (LcOpSavedItem.CommentImage)System.Enum.ToObject(
+						typeof(LcOpSavedItem.CommentImage), itemType);
+					NWNodeType	nodetype = GetNodeType(iconMapping.ToString());
+					Icon	icon = m_interface.GetImage(iconMapping);
+					if (nodetype != null && icon != null)
+					{
+						nodetype.Image = icon;
+					}
+				}
+			}
 		}
 
 		private void SetupNodeTypes()
@@ -56,7 +71,7 @@ namespace PelvoTor.CommonGUI
 				AddNodeType(nodetype);
 				
 				// This runs from the constructor, before Interface can be set, so these node types
-				// start without images.
+				// start without images; the Interface setter gives them theirs.
 				if (Interface != null)
 				{
 					Icon icon = Interface.GetImage(iconMapping);

@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Gui.Common
       ShowPlusSigns = true;
 
       // Node types are registered here, before Interface can be set, so the Interface check inside
-      // SetupNodeTypes is false at this point and the types get no image.
+      // SetupNodeTypes is false at this point and the types get their images when Interface is set.
       SetupNodeTypes();
 
       BeforeSelect += OnBeforeSelect;
@@ -62,7 +62,23 @@ namespace Autodesk.Pelvotor.Gui.Common
     public ISavedItemsTree<SavedType> Interface
     {
       get { return m_interface; }
-      set { m_interface = value; }
+      set
+      {
+        m_interface = value;
+        if (m_interface != null)
+        {
+          for (int i = 0; i <= 7; i++)
+          {
+            LcOpSavedItemCommentImage img = (LcOpSavedItemCommentImage)Enum.ToObject(typeof(LcOpSavedItemCommentImage), i);
+            NWNodeType nt = GetNodeType(img.ToString());
+            Icon icon = m_interface.GetImage(img);
+            if ((nt != null) && (icon != null))
+            {
+              nt.Image = icon;
+            }
+          }
+        }
+      }
     }
 
     /// <summary>
