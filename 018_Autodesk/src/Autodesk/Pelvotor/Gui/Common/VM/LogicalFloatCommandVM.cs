@@ -77,6 +77,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM {
                 if (value != m_cached_value) {
                     m_cached_value = value;
                     OnPropertyChanged(PropertyUtils.GetName(() => Value));
+                    OnPropertyChanged(PropertyUtils.GetName(() => ValueAsText));
                 }
             }
         }
@@ -130,8 +131,8 @@ namespace Autodesk.Pelvotor.Gui.Common.VM {
                                 // setter would raise nothing.
                                 OnPropertyChanged(PropertyUtils.GetName(() => ValueAsText));
                             }
-                            // Value's own notification does not cover ValueAsText, so bindings to
-                            // the text update only on a config change.
+                            // Value's setter also notifies ValueAsText, so bindings to the text
+                            // update whenever the value changes.
                             Value = value;
                             return (can_execute);
                         });
