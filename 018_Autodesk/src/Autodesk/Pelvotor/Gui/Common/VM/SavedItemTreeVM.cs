@@ -349,6 +349,9 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
 
                 case SavedItemChangedAction.Replace:
                 {
+                    // With no tree (not built yet, or disposed) there is nothing to mirror.
+                    if (Root == null)
+                        break;
                     // Replacing the root itself cannot be mirrored in place, so every view model
                     // is discarded and the tree is rebuilt.
                     if ((e.OldItem == Root.ResolvedSavedItem) || (e.NewItem == Root.ResolvedSavedItem))
@@ -399,7 +402,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
                                 new_vm.IsExpanded = old_item.IsExpanded;
                             }
 
-                            old_parent.Children.RemoveAt( e.OldIndex );
+                            old_parent?.Children.RemoveAt( e.OldIndex );
                             new_parent.Children.Insert( e.NewIndex, new_vm );
                         }
 
