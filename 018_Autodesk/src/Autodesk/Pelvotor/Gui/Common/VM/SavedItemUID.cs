@@ -85,8 +85,10 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
     
         public override bool Equals(Object rhs)
         {
-            // The cast throws for a non-UID argument, and dereferencing it throws for null.
-            var rhs_uid = (SavedItemUID)rhs;
+            // A null or non-UID argument is never equal.
+            var rhs_uid = rhs as SavedItemUID;
+            if ((object)rhs_uid == null)
+                return false;
 
             var i1 = ResolvedSavedItem;
             var i2 = rhs_uid.ResolvedSavedItem;

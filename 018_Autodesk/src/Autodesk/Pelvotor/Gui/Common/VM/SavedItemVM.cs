@@ -682,7 +682,10 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
         public override bool Equals(object rhs)
         {
             var lhs = this;
-            SavedItemUID<SavedItemHandlerType> uid1 = (SavedItemUID<SavedItemHandlerType>)rhs;
+            // A null or non-UID argument is never equal.
+            var uid1 = rhs as SavedItemUID<SavedItemHandlerType>;
+            if ((object)uid1 == null)
+                return false;
             SavedItem lhs_si = lhs.TryResolvedSavedItem;
             SavedItem rhs_si = uid1.TryResolvedSavedItem;
             if (lhs.m_is_root && uid1.m_is_root)
