@@ -94,6 +94,29 @@ namespace Pelvotor.Tests
             Assert.Single(pane.Root.Children);
         }
 
+        // While a search hides some viewpoints, a row dropped in the pane's tree (taken out of the
+        // shown rows and put in at the drop position) lands just after the shown row above the drop,
+        // both when it is brought up and when it is moved down.
+        [Fact]
+        public void DropWhileSearchingPlacesTheViewpointJustAfterTheShownRowAbove()
+        {
+            Document doc = FreshDocument("Entry A", "Roof", "Entry B", "Entry C", "Entry D");
+            var pane = new ViewpointsVM();
+            pane.SearchFilter = "Entry";
+            var shown = pane.Root.FilteredChildren;
+            Assert.Equal(new[] { "Entry A", "Entry B", "Entry C", "Entry D" }, shown.Select(c => c.Name));
+
+            var entry_d = shown[3];
+            shown.Remove(entry_d);
+            shown.Insert(1, entry_d);
+            Assert.Equal(new[] { "Entry A", "Entry D", "Roof", "Entry B", "Entry C" }, doc.SavedViewpoints.RootItem.Children.Select(c => c.DisplayName));
+
+            var entry_a = shown[0];
+            shown.Remove(entry_a);
+            shown.Insert(2, entry_a);
+            Assert.Equal(new[] { "Entry D", "Roof", "Entry B", "Entry A", "Entry C" }, doc.SavedViewpoints.RootItem.Children.Select(c => c.DisplayName));
+        }
+
         [Fact]
         public void SelectSameCommandSelectsTheItemsWithTheSamePropertyValue()
         {

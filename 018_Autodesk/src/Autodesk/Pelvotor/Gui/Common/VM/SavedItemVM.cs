@@ -385,8 +385,8 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
 
         /// <summary>
         /// A drop into a filtered view uses filtered positions, so the index is mapped back to
-        /// Children. For example, dropping at filtered index 2 places the item at the Children
-        /// index of filtered item 1.
+        /// Children. For example, dropping at filtered index 2 places the item just after
+        /// filtered item 1 in Children.
         /// </summary>
         private void FilteredChildren_CollectionChanged(object sender,
             System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -403,7 +403,9 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
                         if (e.NewStartingIndex != 0)
                         {
                             var before_dest = FilteredChildren[e.NewStartingIndex - 1];
-                            where_to_place = Children.IndexOf(before_dest);
+                            // Counted without the dropped items, which leave their old places
+                            // first when they move within this group.
+                            where_to_place = Children.Where(c => !e.NewItems.Contains(c)).ToList().IndexOf(before_dest) + 1;
                         }
                         else if (e.NewItems.Count < FilteredChildren.Count)
                         {
