@@ -26,8 +26,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 	{
 		/// <summary>
 		/// Ignores unset and non-bool values. True if any bool is true, which stops the scan early.
-		/// With no bools at all it reports failure and outputs false. A null entry would throw on
-		/// GetType.
+		/// With no bools at all it reports failure and outputs false. A null entry is ignored
+		/// like any other non-bool value.
 		/// </summary>
 		protected override bool ConvertCore(object[] values, Type targetType, object parameter, CultureInfo culture, out bool output)
 		{
@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 			bool flag2 = false;
 			foreach (object obj in values)
 			{
-				if (obj != DependencyProperty.UnsetValue && obj.GetType() == typeof(bool))
+				if (obj != null && obj != DependencyProperty.UnsetValue && obj.GetType() == typeof(bool))
 				{
 					flag2 = true;
 					if ((bool)obj)
