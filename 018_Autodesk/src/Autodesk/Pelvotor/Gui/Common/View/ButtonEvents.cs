@@ -44,7 +44,11 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             // IsPressed is watched through a property descriptor because ButtonBase raises no
             // event when it changes.
             DependencyPropertyDescriptor cmdDescriptor = DependencyPropertyDescriptor.FromProperty(ButtonBase.IsPressedProperty, typeof(Button));
-            cmdDescriptor.AddValueChanged(cmdBtn, button_IsPressed);
+            cmdDescriptor.RemoveValueChanged(cmdBtn, button_IsPressed);
+            if (e.NewValue != null)
+            {
+                cmdDescriptor.AddValueChanged(cmdBtn, button_IsPressed);
+            }
         }
 
         /// <summary>
