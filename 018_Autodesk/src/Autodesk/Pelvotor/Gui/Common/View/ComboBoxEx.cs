@@ -71,6 +71,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             // Clearing the selection raises SelectionChanged, and so does restoring it below,
             // unless nothing was selected to begin with.
             cmb.SelectedIndex = -1;
+            // Drop the MinWidth set by an earlier load so it does not inflate the measured width.
+            cmb.ClearValue(FrameworkElement.MinWidthProperty);
             // This forces layout now, so ActualWidth is that of the empty combo box rather than
             // the last arranged width.
             cmb.UpdateLayout();
