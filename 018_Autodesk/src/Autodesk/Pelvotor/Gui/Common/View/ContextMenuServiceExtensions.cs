@@ -38,8 +38,11 @@ namespace Autodesk.Pelvotor.Gui.Common.View
     {
       var element = (FrameworkElement)d;
       // A ContextMenu does not inherit DataContext through the element tree, so the value is
-      // pushed to it here. This throws if the element has no ContextMenu when the value changes.
-      element.ContextMenu.DataContext = GetDataContext(element);
+      // pushed to it here. Elements with no ContextMenu when the value changes are skipped.
+      if (element.ContextMenu != null)
+      {
+        element.ContextMenu.DataContext = GetDataContext(element);
+      }
     }
   }
 }
