@@ -121,7 +121,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
     public static void SetIsInstant(DependencyObject obj, string value)
     {
-      obj.SetValue(IsInstantProperty, value);
+      obj.SetValue(IsInstantProperty, bool.Parse(value));
     }
 
     private static void OnIsInstantChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
@@ -261,6 +261,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       }
 
       DataGridColumn column = null;
+      var row_index = -1;
 
       foreach (var selected_cell in data_grid.SelectedCells)
       {
@@ -268,6 +269,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         {
           data_grid.CurrentCell = selected_cell;
           column = selected_cell.Column;
+          row_index = data_grid.Items.IndexOf(selected_cell.Item);
           break;
         }
       }
@@ -277,7 +279,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         return null;
       }
 
-      var cell = GetCell(data_grid.SelectedIndex, column, data_grid);
+      var cell = GetCell(row_index, column, data_grid);
       return cell;
     }
 
