@@ -138,11 +138,11 @@ namespace Autodesk.Pelvotor.Gui.Common.View
           where ChildType : DependencyObject
         {
             // This is a pre-order depth-first search, so the first match in document order wins,
-            // not the shallowest one. The cast to Visual throws if a child is a Visual3D.
+            // not the shallowest one. Visual3D children are searched as well.
             int child_count = VisualTreeHelper.GetChildrenCount( visual );
             for ( int i = 0 ; i < child_count ; ++i )
             {
-                var child = (Visual)VisualTreeHelper.GetChild( visual, i );
+                var child = VisualTreeHelper.GetChild( visual, i );
                 if ( child != null )
                 {
                     var obj = child as ChildType;
