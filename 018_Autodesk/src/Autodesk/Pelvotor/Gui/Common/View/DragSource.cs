@@ -329,12 +329,12 @@ namespace Autodesk.Pelvotor.Gui.Common.View
                     {
                         // The source is not inside a WPF Window, so the code assumes it is hosted
                         // in a Windows Forms ElementHost and adorns that host's root child. If the
-                        // handle belongs to some other control, the cast fails and throws.
+                        // handle belongs to some other control, no preview is shown.
                         var hwnd_source = PresentationSource.FromDependencyObject( ui_sender ) as HwndSource;
                         if ( hwnd_source != null )
                         {
-                            var element_host = (System.Windows.Forms.Integration.ElementHost)System.Windows.Forms.Control.FromChildHandle( hwnd_source.Handle );
-                            var child = element_host.Child;
+                            var element_host = System.Windows.Forms.Control.FromChildHandle( hwnd_source.Handle ) as System.Windows.Forms.Integration.ElementHost;
+                            var child = element_host != null ? element_host.Child : null;
                             if ( child != null )
                             {
                                 adorned_element = child;
@@ -380,7 +380,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
                 adorned_element.PreviewDragEnter -= AdornerTrackingPreviewDragEnter;
                 // Removes the preview in case the drag ended without a DragLeave event. This is
                 // the reverse of the setup done before the drag.
-                GetCachedAdornerLayer( adorned_element ).Remove( adorner );
+                var cached_layer = GetCachedAdornerLayer( adorned_element );
+                if ( cached_layer != null )
+                    cached_layer.Remove( adorner );
                 UnsetCachedAdornerLayer( adorned_element );
                 UnsetDragUIElement( adorned_element );
                 adorned_element.AllowDrop = previous_allow_drop;
