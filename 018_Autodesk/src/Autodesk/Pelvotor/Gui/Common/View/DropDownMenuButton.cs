@@ -75,8 +75,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             }
             else
             {
-                // DropDown must be assigned before the button can be checked.
-                DropDown.IsOpen = true;
+                // The menu opens only while DropDown is assigned.
+                if (DropDown != null)
+                    DropDown.IsOpen = true;
             }
 
             // Reset so the flag only affects the click that recorded it.
@@ -87,7 +88,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         protected override void OnUnchecked(RoutedEventArgs e)
         {
             base.OnUnchecked(e);
-            DropDown.IsOpen = false;
+            if (DropDown != null)
+                DropDown.IsOpen = false;
         }
 
         /// <inheritdoc/>
