@@ -43,6 +43,10 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         /// <summary>Drop parameters reused for each command query and execution</summary>
         private static DropParameters m_cached_params;
 
+        /// <summary>Element last flagged as a possible drop target, stored on the drop target</summary>
+        private static readonly DependencyProperty FlaggedElementProperty = DependencyProperty.RegisterAttached(
+            "FlaggedElement", typeof(UIElement), typeof(DropTarget));
+
         /// <summary>Static constructor</summary>
         static DropTarget()
         {
@@ -135,7 +139,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
             // The drop ends the drag for this element too, so the possible-target flag and drag
             // leave delegate are processed just as on a real leave.
+            var drop_effects = e.Effects;
             DragLeaveHandler(sender, e);
+            e.Effects = drop_effects;
             // Marking the event handled keeps ancestor drop targets from acting on the same drop.
             e.Handled = true;
         }
@@ -147,10 +153,18 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             var ui = (UIElement)sender;
             UIElement affected_ui;
             UpdateDropEffects(ui, e, out affected_ui);
+            var flagged = (UIElement)ui.GetValue(FlaggedElementProperty);
+            if (flagged != null && (flagged != affected_ui || e.Effects == 0))
+                UnsetIsPossibleDropTarget(flagged);
             // The flag goes on the element chosen by the hit test, which may differ from the
             // sender.
             if (e.Effects != 0)
+            {
                 SetIsPossibleDropTarget(affected_ui, true);
+                ui.SetValue(FlaggedElementProperty, affected_ui);
+            }
+            else
+                ui.ClearValue(FlaggedElementProperty);
 
             e.Handled = true;
         }
@@ -161,10 +175,14 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         {
             var ui_sender = (UIElement) sender;
             UIElement affected_ui;
-            // Recomputing yields the same affected element that DragOver flagged, so the flag is
-            // cleared on that element rather than on the sender.
+            // The flag is cleared on the element DragOver last flagged and on the recomputed
+            // affected element rather than on the sender.
             UpdateDropEffects(ui_sender, e, out affected_ui);
             UnsetIsPossibleDropTarget(affected_ui);
+            var flagged = (UIElement)ui_sender.GetValue(FlaggedElementProperty);
+            if (flagged != null)
+                UnsetIsPossibleDropTarget(flagged);
+            ui_sender.ClearValue(FlaggedElementProperty);
 
             // The drag leave delegate runs later on the dispatcher, after the current drag or drop
             // event has finished.
