@@ -30,6 +30,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             {
                 m_label = value;
                 this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Label"));
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("LabelVisibility"));
             }
         }
 
