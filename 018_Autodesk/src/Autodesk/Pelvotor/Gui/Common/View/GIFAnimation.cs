@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         }
 
         /// <summary>
-        /// A non-null URI adds keyframes for its frames. A null URI clears all keyframes.
+        /// A non-null URI replaces the keyframes with keyframes for its frames. A null URI clears all keyframes.
         /// </summary>
         private static void UriSourceChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -60,6 +60,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             var uri = (Uri)e.NewValue;
             if (uri != null)
             {
+                animation.KeyFrames.Clear();
                 MakeGIFAnimation(uri, animation);
             }
             else
