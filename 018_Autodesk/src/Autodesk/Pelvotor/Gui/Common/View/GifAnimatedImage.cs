@@ -65,6 +65,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
                 return;
             }
 
+            BeginAnimation(FrameIndexProperty, null);
+            m_animation_is_working = false;
+
             m_anim = new Int32Animation(0,
                                         m_gif_decoder.Frames.Count - 1,
                                         new Duration(new TimeSpan(0,
@@ -76,6 +79,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
                                                                     m_gif_decoder.Frames.Count / 10) * 1000))));
             m_anim.RepeatBehavior = RepeatBehavior.Forever;
             Source = m_gif_decoder.Frames[0];
+            InvalidateVisual();
         }
 
         public int FrameIndex
@@ -115,7 +119,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
         /// <summary>
         /// The animation starts on the first render rather than at construction. The flag makes
-        /// BeginAnimation run only once per control.
+        /// BeginAnimation run only once per loaded GIF.
         /// </summary>
         protected override void OnRender(DrawingContext dc)
         {
