@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         }
 
         /// <summary>
-        /// A null image fails. Otherwise the output is the AbsolutePath of the image's UriSource.
+        /// A null image fails. Otherwise the output is the LocalPath of the image's UriSource.
         /// </summary>
         protected override bool ConvertBackCore(BitmapImage image, Type targetType, object parameter, CultureInfo culture, out string output)
         {
@@ -89,7 +89,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
             Uri uri = image.UriSource;
 
-            string ab_path = uri.AbsolutePath;
+            string ab_path = uri.LocalPath;
 
             output = ab_path;
             return true;
