@@ -88,7 +88,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
             // Test the window against a factor and reset to the minimum length
             // if the window is larger than anticipated
-            if (ActualHeight > unresizable_height || ActualWidth > unresizable_width)
+            if (unresizable_height > 0 && unresizable_width > 0 &&
+                (ActualHeight > unresizable_height || ActualWidth > unresizable_width))
             {
               Height = unresizable_height;
               Width = unresizable_width;
