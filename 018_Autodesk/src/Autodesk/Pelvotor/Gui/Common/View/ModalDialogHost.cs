@@ -40,9 +40,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       SizeToContentProperty = DependencyProperty.Register("SizeToContent",
         typeof (bool), typeof (ModalDialogHost), null);
 
-      // The registered name differs from the CLR wrapper name, so XAML bindings by path
-      // "CanResize" resolve through the wrapper and not through this registered name.
-      CanResizeProperty = DependencyProperty.Register("CanResizeProperty",
+      // The registered name matches the CLR wrapper name, so XAML can find the property
+      // "CanResize" by this registered name.
+      CanResizeProperty = DependencyProperty.Register("CanResize",
         typeof (bool), typeof (ModalDialogHost), null);
 
       // AddOwner reuses the Window title property so the value binds straight onto the dialog's
@@ -324,12 +324,14 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       if (dlg.Owner == null) {
         var hwnd_source = PresentationSource.FromDependencyObject(this) as System.Windows.Interop.HwndSource;
         if (hwnd_source != null) {
-          // The HwndSource handle is a child of an ElementHost in this fallback; FromChildHandle
+          // When the HwndSource handle is a child of an ElementHost, FromChildHandle
           // walks up to that control so its handle can own the dialog.
-          var host = (ElementHost)System.Windows.Forms.Control.FromChildHandle(hwnd_source.Handle);
-          WindowInteropHelper helper = new WindowInteropHelper(dlg);
-          dlg.Helper = helper;
-          helper.Owner = host.Handle;
+          var host = System.Windows.Forms.Control.FromChildHandle(hwnd_source.Handle) as ElementHost;
+          if (host != null) {
+            WindowInteropHelper helper = new WindowInteropHelper(dlg);
+            dlg.Helper = helper;
+            helper.Owner = host.Handle;
+          }
         }
       }
 
