@@ -24,6 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         public WindowsFormsVMHost()
         {
             Initialized += WindowsFormsVMHost_Initialized;
+            Loaded += WindowsFormsVMHost_Loaded;
             Unloaded += WindowsFormsVMHost_Unloaded;
         }
         
@@ -65,12 +66,22 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         WindowsFormsHost m_host;
 
         /// <summary>
-        /// Covers a HostedVM set before initialisation or a control loaded again after Unloaded
-        /// dropped the host.
+        /// Covers a HostedVM set before initialisation.
         /// </summary>
         private void WindowsFormsVMHost_Initialized(object sender, EventArgs e)
         {
             PerformHosting();
+        }
+
+        /// <summary>
+        /// Covers a control loaded again after Unloaded dropped the host.
+        /// </summary>
+        private void WindowsFormsVMHost_Loaded(object sender, RoutedEventArgs e)
+        {
+            if(m_host==null)
+            {
+                PerformHosting();
+            }
         }
 
         /// <summary>
