@@ -38,8 +38,10 @@ namespace Autodesk.Pelvotor.Gui.Common
       Stream stream = Application.GetResourceStream(new Uri(String.Format("/{0};component/{1}", name, path), UriKind.Relative)).Stream;
 
       // Disposing the stream after creating a Bitmap can break it later, as GDI+ may read from it
-      // lazily.
-      System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(stream);
+      // lazily, so a copy that owns its own pixel data is returned instead.
+      System.Drawing.Bitmap bitmap;
+      using (System.Drawing.Bitmap source = new System.Drawing.Bitmap(stream))
+        bitmap = new System.Drawing.Bitmap(source);
       stream.Dispose();
       return bitmap;
     }
