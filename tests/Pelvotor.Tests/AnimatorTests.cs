@@ -265,6 +265,54 @@ namespace Pelvotor.Tests
             });
         }
 
+        // The events pane's grid (018's LogicGrid): an event moved down, to the last row, takes that
+        // row in the grid as in the script (the last event's row moving up in its place), and stays
+        // selected there.
+        [Fact]
+        public void EventMovedDownToTheLastRowStaysSelectedInTheScriptsOrder()
+        {
+            WithScript((wnd, script) =>
+            {
+                wnd.AddEvent_OnKeyPress();
+                wnd.AddEvent_OnStart();
+                wnd.AddEvent_OnScript();
+                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", Private).GetValue(wnd);
+                var grid = (EventsGrid)typeof(EventsPane).GetField("m_event_grid", Private).GetValue(events);
+                string start = script.GetEvent(1).GetLocalisedName();
+                object last_row = grid.Rows[2].Tag;   // the row's condition (the event's line)
+                events.SelectedIndex = 1;
+
+                wnd.MoveDownEvent();
+
+                Assert.Equal(start, script.GetEvent(2).GetLocalisedName());
+                Assert.Same(last_row, grid.Rows[1].Tag);   // the last event moved up in its place
+                Assert.Equal(2, events.SelectedIndex);
+            });
+        }
+
+        // A bracket picked in the events grid and then the empty item picked in its place: the
+        // event's line has the bracket, then none, as the cell shows.
+        [Fact]
+        public void BracketPickedAndClearedInTheEventsGridIsClearedOnTheEvent()
+        {
+            WithScript((wnd, script) =>
+            {
+                wnd.AddEvent_OnStart();
+                var events = (EventsPane)typeof(ScripterWnd).GetField("m_events", Private).GetValue(wnd);
+                var grid = (EventsGrid)typeof(EventsPane).GetField("m_event_grid", Private).GetValue(events);
+                foreach (var (name, has) in new (string, Func<PelvoTor.clr.LcOpBoolLineItem, bool>)[] {
+                    ("m_openbracket_column", l => l.HasOpenBracket()), ("m_closebracket_column", l => l.HasClosedBracket()) })
+                {
+                    var column = (DataGridViewColumn)typeof(Autodesk.Pelvotor.Gui.Common.LogicGrid.LogicGrid<PelvoTor.clr.LcOpBoolLineItem>).GetField(name, Private).GetValue(grid);
+                    var cell = (DataGridViewComboBoxCell)grid.Rows[0].Cells[column.Index];
+                    cell.Value = cell.Items[0];   // the bracket, as a pick in the cell's list commits it
+                    Assert.True(has(script.GetLineItem(0)));
+                    cell.Value = cell.Items[1];   // the empty item
+                    Assert.False(has(script.GetLineItem(0)));
+                }
+            });
+        }
+
         // The properties pane's saved-item picker sets a Play Animation action's animation and a Show
         // Viewpoint action's viewpoint, listing the document's saved animations and viewpoints; the
         // script keeps the paths.

@@ -344,18 +344,18 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
 
       if (e.ColumnIndex == m_negated_column.Index)
       {
-        // Any value, including the empty item, counts as set. Only null means false here.
-        bool negated = combo.Value == null ? false : true;
+        // Null and the empty item mean false. Any other value counts as set.
+        bool negated = combo.Value != null && !String.IsNullOrEmpty(combo.Value.ToString());
         container.SetNegated(negated);
       }
       else if (e.ColumnIndex == m_openbracket_column.Index)
       {
-        bool obracket = combo.Value == null ? false : true;
+        bool obracket = combo.Value != null && !String.IsNullOrEmpty(combo.Value.ToString());
         container.SetOpenBracket(obracket);
       }
       else if (e.ColumnIndex == m_closebracket_column.Index)
       {
-        bool cbracket = combo.Value == null ? false : true;
+        bool cbracket = combo.Value != null && !String.IsNullOrEmpty(combo.Value.ToString());
         container.SetClosedBracket(cbracket);
       }
       else if (e.ColumnIndex == m_operand_column.Index)
@@ -500,7 +500,7 @@ namespace Autodesk.Pelvotor.Gui.Common.LogicGrid
       m_updating = true;
 
       // check if I have to copy the empty operator from top to bottom.
-      m_grid.Rows.InsertCopy(oldIndex, newIndex);
+      m_grid.Rows.InsertCopy(oldIndex, oldIndex < newIndex ? newIndex + 1 : newIndex);
       if (oldIndex < newIndex)
         m_grid.Rows.RemoveAt(oldIndex);
       else
