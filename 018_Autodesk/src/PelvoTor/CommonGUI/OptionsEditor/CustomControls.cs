@@ -144,7 +144,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
 
             /// <summary>
             /// Text that is not an integer, or overflows Int32, is rejected. The product with
-            /// m_scale is unchecked, so a large input can wrap. For example, 2048 * 1048576 exceeds
+            /// m_scale is checked, so a large input is rejected too. For example, 2048 * 1048576 exceeds
             /// Int32.MaxValue.
             /// </summary>
             protected override bool Commit(string text)
@@ -154,6 +154,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
                 try
                 {
                     int_val = Int32.Parse(text);
+                    int_val = checked(int_val * m_scale);
                 }
                 catch (FormatException)
                 {
@@ -164,7 +165,6 @@ namespace PelvoTor.CommonGUI.OptionsEditor
                     return false;
                 }
 
-                int_val *= m_scale;
 
 
                 return base.Commit(int_val.ToString());
