@@ -394,7 +394,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor
                 // that restore.
                 PersistTree();
 
-                m_tree.Create();
+                if (null != m_tree)
+                    m_tree.Create();
 
                 m_has_persisted = false;
 
@@ -619,7 +620,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
         }
 
         /// <summary>
-        /// Defaults act on the tree's selected node, so they assume a tree. The cached page is
+        /// Defaults act on the tree's selected node, or on the single root option without a tree. The cached page is
         /// dropped and pending edits discarded so that the rebuilt page shows the reset values.
         /// </summary>
         void Defaults_Clicked(object sender, EventArgs e)
@@ -627,7 +628,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
             string warning = NWString.GetResString("RoamerGui_OptionsDefaultsWarning");
             if (NWMessageBox.Show(warning, "", NWMessageBox.Buttons.eYESNO) == NWMessageBox.Result.eYES)
             {
-                Option selected = ((NWTreeNodeData<Option>)m_tree.SelectedNode).Data;
+                Option selected = (null != m_tree) ? ((NWTreeNodeData<Option>)m_tree.SelectedNode).Data : m_single_root_option;
 
                 using (LcUOptionLock olock = new LcUOptionLock())
                 {

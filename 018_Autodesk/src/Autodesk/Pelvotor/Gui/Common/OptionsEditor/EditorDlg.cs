@@ -525,8 +525,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 			string message = Application.Resources.GetStringSafe("RoamerGui_OptionsDefaultsWarning");
 			if (NWMessageBox.Show(message, string.Empty, DialogButtons.OKCancel) == NWDialogResult.OK)
 			{
-				// Like TryApplyChanges, this uses m_tree and expects a tree with a selected node.
-				Option sel_opt = ((NWTreeNodeData<Option>)m_tree.SelectedNode).Data;
+				// The tree's selected node, or the single root option when there is no tree.
+				Option sel_opt = SelectedOption();
 				using (LcUOptionLock olock = new LcUOptionLock())
 				{
 					string fqn = sel_opt.GetFullyQualifiedName(olock);
