@@ -342,7 +342,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
                 else if (subcheck == eCheckIcon.eGREYCHECK || 
                          ( numChecked > 0 && numUnchecked > 0 ) )
 				{	// return at the first unchecked item we find
-					return subcheck;
+					return eCheckIcon.eGREYCHECK;
 				}
 			}
             if (numChecked > 0)
