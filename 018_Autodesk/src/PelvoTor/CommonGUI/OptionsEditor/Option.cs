@@ -163,7 +163,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
         /// </summary>
         public Option GetParentOption()
         {
-            if (!string.IsNullOrEmpty(OwnerPath))
+            if (!string.IsNullOrEmpty(OwnerPath) || m_parent_index != -1)
             {
                 if (m_parent_index != -1)
                     return CreateHandle(OwnerPath, m_parent_index, m_root);
