@@ -39,7 +39,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor {
 			// state is not passed down to the child pane.
 			using(CreateSettings nestSettings = new CreateSettings(fromSettings, MyControl)) {
 				RefreshState rolledSettings = new RefreshState();
-				m_child_control.Refresh(nestSettings, rolledSettings);
+				if (m_child_control != null)
+					m_child_control.Refresh(nestSettings, rolledSettings);
 			}
 		}
 
@@ -51,7 +52,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor {
 			PanelHandle panel = PanelHandle.CreatePanelHandle(subopt, nestSettings, PanelHandle.eSpacer.eDONT_ADD_SPACER);
 			if (panel != null) {
 				// Only a successfully created panel is stored; if creation returned null,
-				// m_child_control stays null and Refresh and Selection will throw.
+				// m_child_control stays null and Refresh and Selection skip the child.
 				m_child_control = panel;
 
 				// Show the border for this
@@ -100,7 +101,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor {
 				Option tmp = Option.CreateHandle(this.Option.OwnerPath, this.Option.Index, m_rolled_index, this.Option.Root);
 				// The existing child panel is pointed at the new entry instead of being rebuilt,
 				// so the layout stays as it is.
-				m_child_control.SetNewOption(tmp);
+				if (m_child_control != null)
+					m_child_control.SetNewOption(tmp);
             }
 		}
 		
@@ -129,7 +131,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor {
 						// The selection must change before the child is asked, so the child is
 						// already showing the entry that contains opt.
 						this.Selection = target;
-						return m_child_control.TrySelectOption(opt);
+						return m_child_control != null && m_child_control.TrySelectOption(opt);
 					}
 				}
 				return false;
