@@ -600,8 +600,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor
 				Option opt = OptionFor(cell);
 
 				int data_size = Option.GetAsSet(olock).GetNumOptions();
-				// The early return is taken whenever the row index is at most the element count.
-				if (data_size >= e.RowIndex)
+				// The early return is taken whenever the row index is past the last element.
+				if (e.RowIndex >= data_size)
 				{
 					// Not a data cell:
 					return;
