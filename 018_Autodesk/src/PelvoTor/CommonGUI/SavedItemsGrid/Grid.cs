@@ -72,6 +72,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
         private Point m_dragstart;
         private EntryT<SavedType> m_drag_item;
         private bool m_is_dragging;
+        private bool m_can_move = true;
         private HeaderStrip m_columns = new HeaderStrip();
         private GridScrollbar m_scroll = new GridScrollbar();
         private int m_selection = -1;
@@ -229,7 +230,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                     GridElement data = null;
                     // m_datas may have fewer rows than are being painted, because the table is
                     // only rebuilt in UpdateDatas. Rows beyond it paint no check box.
-                    if (i < m_datas.GetLength(0))
+                    if (i < m_datas.GetLength(0) && j < m_datas.GetLength(1))
                         data = m_datas[i, j];
 
                     // The tree column is the one whose Tag is null (see AddColumn). It is always
@@ -482,7 +483,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                 m_selection = -1;
             else if (m_selection < m_first_element)
                 m_first_element = m_selection;
-            else if (m_selection > m_first_element + NumVisibleRows)
+            else if (m_selection >= m_first_element + NumVisibleRows)
                 m_first_element = System.Math.Max(m_selection - NumVisibleRows + 1, 0);
             FixUpScroll();
         }
@@ -1236,12 +1237,11 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
             m_entries.Update();
 
             if (selected != null)
-                m_entries.IndexOf(selected);
+                m_selection = m_entries.IndexOf(selected);
             m_rebuilding = false;
 
 
-            // The old selected item is no longer at m_selection, so listeners are told even though
-            // m_selection did not change.
+            // The old selected item is no longer in the entries, so listeners are told.
             if (selected != null && Selection == null)
             {
                 // The previously selected object has become unselected
@@ -1330,6 +1330,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
         private eDragDropPossible DragPossible(EntryT<SavedType> dragging, EntryT<SavedType> target, out bool canCopy)
         {
             canCopy = true;
+            m_can_move = true;
             if (dragging == null || target == null)
                 return eDragDropPossible.eNONE;
 
@@ -1358,6 +1359,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                 if (mgx.CanDrag(item, target_item, ref can_move, ref can_copy))
                 {
                     canCopy = can_copy;
+                    m_can_move = can_move;
                     if (can_copy == false && can_move == false)
                         return eDragDropPossible.eNONE;
                 }
@@ -1416,6 +1418,8 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                     // Is the dragging possible?
                     bool can_copy;
                     eDragDropPossible possible = DragPossible(m_drag_item, target, out can_copy);
+                    if (copy == false && m_can_move == false)
+                        possible = eDragDropPossible.eNONE;
 
                     // The undo label names the target item, not the one being dragged.
                     string resid = NWString.GetResString(copy == true ? "GenericGUI_CopyGridElement{0}" : "GenericGUI_MoveGridElement{0}");
@@ -1448,7 +1452,11 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                                 new_index += 1;
                         }
                         else if (possible != eDragDropPossible.eCHILD_ONLY)
+                        {
+                            CancelDrag();
+                            m_interface.FinishedUpdating();
                             return;
+                        }
 
                         ISavedItemElement<SavedType> srvc_interface = Interface.GetElementInterface();
                         if (copy)
@@ -1570,7 +1578,7 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
             eDragDropPossible possible = DragPossible(m_drag_item, GetRowEntry(row), out can_copy);
 
 
-            GridStatics.s_can_move = possible != eDragDropPossible.eNONE;
+            GridStatics.s_can_move = possible != eDragDropPossible.eNONE && m_can_move;
             // Copying is offered only when some drop is possible and the interface allows copies.
             GridStatics.s_can_copy = possible == eDragDropPossible.eNONE ? false : can_copy;
 

@@ -188,8 +188,9 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 
                     GridElement dat = null;
                     // m_datas is indexed by visible row, not by entry index, and may have fewer
-                    // rows than are painted right after a resize.
-                    if (r < m_datas.GetLength(0))
+                    // rows than are painted right after a resize, and fewer columns once a column
+                    // is added after it was built.
+                    if (r < m_datas.GetLength(0) && j < m_datas.GetLength(1))
                     {
                         dat = m_datas[r, j];
                     }
@@ -1603,6 +1604,8 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                     }
                     else if (drop_possible != eDragDropPossible.eCHILD_ONLY)
                     {
+                        CancelDrag();
+                        m_interface.FinishedUpdating();
                         return;
                     }
 
