@@ -231,12 +231,11 @@ public class TransportControls : LogComposite
     }
 
     /// <summary>
-    /// Reads the slot one past the last button, so the loaded image array must hold more entries
-    /// than s_imagefiles lists.
+    /// Returns the image of the play button.
     /// </summary>
     static public Image PlayingImage
     {
-        get{return s_images[(int)eButton.eNUM_BUTTONS];}
+        get{return s_images[(int)eButton.ePLAY];}
     }
 }
 

@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             eFORWARD,
 			eTO_END,
 			/// <summary>
-			/// Count marker, not a button; its index into the image array is used by PlayingImage.
+			/// Count marker, not a button.
 			/// </summary>
 			eNUM_BUTTONS
 		};
@@ -73,9 +73,8 @@ namespace Autodesk.Pelvotor.Gui.Common
 		{
 			get
 			{
-				// Reads the slot after the last button, so it exists only if the image list holds
-				// one more entry than there are buttons.
-				return s_images[ (int) eButton.eNUM_BUTTONS ];
+				// The image of the play button.
+				return s_images[ (int) eButton.ePLAY ];
 			}
 		}
 
