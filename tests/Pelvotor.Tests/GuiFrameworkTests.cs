@@ -88,6 +88,33 @@ namespace Pelvotor.Tests
             Assert.Equal(1, runs);
         }
 
+        // A combo command whose item list is cleared and filled again runs its handler when the user
+        // picks the item at the index that was current before.
+        [Fact]
+        public void ComboCommandRunsAPickAfterItsItemsAreRefilled()
+        {
+            string file = WriteTemp(".xml",
+                "<CommandDefinition><Category ID='GftComboCategory'><ComboCommand ID='GftCombo'/></Category></CommandDefinition>");
+            CommandManager.AddCommands(CommandDocument.LoadFile(file).GetCommandStructureDefinition());
+            var combo = (ComboCommand)CommandManager.FindCommand("GftCombo");
+            var picks = new System.Collections.Generic.List<int>();
+            CommandManager.AddCommandHandlers("GftCombo",
+                new ComboCommandExecuteHandler((cmd, e) => { picks.Add(e.NewValue); cmd.CurrentItem = e.NewValue; }),
+                null);
+            combo.AddItem("Front");
+            combo.AddItem("Back");
+            combo.Execute(null, 1, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.UserInterface);
+
+            combo.Clear();
+            int index, configId;
+            combo.CanExecute(null, out index, out configId);
+            Assert.Equal(-1, index);
+            combo.AddItem("Left");
+            combo.AddItem("Right");
+            combo.Execute(null, 1, Autodesk.Pelvotor.Api.Interop.LcUCIPExecutionContext.UserInterface);
+            Assert.Equal(new[] { 1, 1 }, picks.ToArray());
+        }
+
         // A PreMessageBox listener may stop a message box from opening (batch use): the box built
         // for the message does not show, ShowModal returns, and PostMessageBox still follows.
         [Fact]

@@ -358,6 +358,7 @@ namespace  Autodesk.Pelvotor.Gui.Command
 		public void Clear()
 		{
 			m_items.Clear();
+			m_current = -1;
 			m_icons.Clear();
 			IncConfigId();
 		}
