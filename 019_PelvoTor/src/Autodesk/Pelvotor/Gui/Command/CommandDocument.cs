@@ -130,9 +130,9 @@ namespace Autodesk.Pelvotor.Gui.Command
             Prefix = prefix;
 
             CommandStructureDefinition commandStructure = new CommandStructureDefinition();
-            // Command definitions are built before popups, and both calls rename ID and CommandID
-            // attributes in the XML itself, so calling this again with a prefix adds it a second
-            // time.
+            // Command definitions are built before popups; both calls prefix ID and CommandID
+            // attributes only while each definition is built and then restore them, so the
+            // document can be read again.
             CreateCommandDefinitions(commandStructure);
             CreatePopupMenuDefinitions(commandStructure);
 
@@ -271,12 +271,19 @@ namespace Autodesk.Pelvotor.Gui.Command
             string cmdId = cmdNode.Attribute(IdAttribute).Value;
 
             // The prefixed id is written back into the element because each creator reads the id
-            // from the attribute, not from cmdId.
+            // from the attribute, not from cmdId; the original id is restored afterwards.
             cmdNode.Attribute(IdAttribute).Value = AddPrefix(cmdId);
 
-            CreateCommandDefMethod method = m_cmd_def_creators[cmdNode.Name.LocalName];
+            try
+            {
+                CreateCommandDefMethod method = m_cmd_def_creators[cmdNode.Name.LocalName];
 
-            return method(cmdNode);
+                return method(cmdNode);
+            }
+            finally
+            {
+                cmdNode.Attribute(IdAttribute).Value = cmdId;
+            }
         }
 
         // Create a command definition
@@ -383,15 +390,27 @@ namespace Autodesk.Pelvotor.Gui.Command
         /// </summary>
         private CommandRefDefinition CreateCommandRef(XElement cmdNode)
         {
+            string originalRefId = null;
             if (cmdNode.Attribute(CommandRefId) != null)
             {
-                cmdNode.Attribute(CommandRefId).Value = AddPrefix(cmdNode.Attribute(CommandRefId).Value);
+                originalRefId = cmdNode.Attribute(CommandRefId).Value;
+                cmdNode.Attribute(CommandRefId).Value = AddPrefix(originalRefId);
             }
 
-            // An unrecognised element name in a CommandList throws KeyNotFoundException.
-            CreateCommandRefMethod method = m_cmd_ref_creators[cmdNode.Name.LocalName];
+            try
+            {
+                // An unrecognised element name in a CommandList throws KeyNotFoundException.
+                CreateCommandRefMethod method = m_cmd_ref_creators[cmdNode.Name.LocalName];
 
-            return method(cmdNode);
+                return method(cmdNode);
+            }
+            finally
+            {
+                if (originalRefId != null)
+                {
+                    cmdNode.Attribute(CommandRefId).Value = originalRefId;
+                }
+            }
         }
 
         // Create a base command reference
