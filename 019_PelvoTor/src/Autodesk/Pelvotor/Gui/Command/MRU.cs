@@ -306,10 +306,9 @@ namespace Autodesk.Pelvotor.Gui.Command
 
         private RegistryKey RootKey()
         {
-            // The section is opened writable; a missing section yields null and the callers do not
-            // check for it.
-            return Registry.CurrentUser.OpenSubKey(LcURegistry.GetUserRoot() +
-                "\\" + REGISTRY_SECTION, true);
+            // The section is opened writable; a missing section is created empty.
+            return Registry.CurrentUser.CreateSubKey(LcURegistry.GetUserRoot() +
+                "\\" + REGISTRY_SECTION);
         }
 
 
