@@ -86,10 +86,16 @@ namespace Autodesk.Pelvotor.Gui.Command
         protected void ExecuteCommand(EventArgs e, LcUCIPExecutionContext context)
         {
             PelvoTor.clr.LcUCIP.BeginCommand(CIPCommandId ?? CommandId);
-            ICommandLinker linker = ToolkitWrappers.NWForm.ApplicationMainWnd;
-            if (!DoCmd(e) && linker != null)
-                linker.DoCmd(this);
-            PelvoTor.clr.LcUCIP.EndCommand(CIPCommandId ?? CommandId);
+            try
+            {
+                ICommandLinker linker = ToolkitWrappers.NWForm.ApplicationMainWnd;
+                if (!DoCmd(e) && linker != null)
+                    linker.DoCmd(this);
+            }
+            finally
+            {
+                PelvoTor.clr.LcUCIP.EndCommand(CIPCommandId ?? CommandId);
+            }
         }
 
         /// <summary>Lets the can-execute handler set the state, then reports whether the command can run.</summary>

@@ -41,12 +41,18 @@ namespace Autodesk.Pelvotor.Gui.Command
         public void Execute(Object parameter, LcUCIPExecutionContext context)
         {            
             // Begin and End are called only when the bound command can run. If Execute throws,
-            // EndCommand is not reached.
+            // EndCommand is still reached.
             if (m_bound_cmd.CanExecute(parameter))
             {
                 LcUCIP.BeginCommand(CommandId, context);
-                m_bound_cmd.Execute(parameter);
-                LcUCIP.EndCommand(CommandId);
+                try
+                {
+                    m_bound_cmd.Execute(parameter);
+                }
+                finally
+                {
+                    LcUCIP.EndCommand(CommandId);
+                }
             }
         }
 
