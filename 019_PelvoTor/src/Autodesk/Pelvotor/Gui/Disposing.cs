@@ -54,6 +54,8 @@ namespace Autodesk.Pelvotor.Gui
             // See http://msdn.microsoft.com/coding4fun/MiscGeek/AgileDispose/blogpost/Default.aspx
             // for more details on why we need the m_is_disposed flag and
             // what it is for
+            if ( m_is_disposed )
+                return;
             m_is_disposed = true;
 
             // If disposing equals true, dispose all managed resources.
@@ -126,8 +128,8 @@ namespace Autodesk.Pelvotor.Gui
         #endregion Private Methods
 
         /// <summary>
-        /// Nothing here reads this flag before disposing, so a second Dispose call still runs every
-        /// hook again.
+        /// Dispose(bool) reads this flag before disposing, so a second Dispose call runs no hook
+        /// again.
         /// </summary>
         private bool m_is_disposed = false;
     }
