@@ -95,7 +95,8 @@ namespace Autodesk.Pelvotor.Gui.Dock
 			}
 			else
 			{
-				SaveState();
+				if (m_saved_state.Count == 0)
+					SaveState();
 				foreach (IDockWindow window in List)
 					window.Closed = !visible;
 			}
