@@ -94,7 +94,7 @@ namespace Autodesk.Pelvotor.Gui.Dock
 
         /// <summary>
         /// Returns null when the file has no usable top-level children. A missing file produces an
-        /// empty document, and GetLayout on it then fails because no root is found.
+        /// empty document, for which GetLayout also returns null.
         /// </summary>
         public static IDockLayout FromFile(string filepath)
         {

@@ -117,6 +117,9 @@ namespace Autodesk.Pelvotor.Gui.Dock
         /// </summary>
         public IDockLayout GetLayout()
         {
+            if (RootLayout == null)
+                return null;
+
             var layout = new NWDockLayout();
 
             foreach (XmlNode node in RootLayout.ChildNodes)
@@ -170,7 +173,7 @@ namespace Autodesk.Pelvotor.Gui.Dock
             {
                 // Passing the registered internal layout types lets the serializer handle derived
                 // child layout types.
-                var deserializer = new XmlSerializer(typeof(NWDockWindowLayout), NWLayoutDocument.RegisteredInternalLayoutTypes.ToArray());
+                var deserializer = GetWindowSerializer();
                 windowLayout = (NWDockWindowLayout)deserializer.Deserialize(stream);
            }
             catch (ExternalException ex)
@@ -185,6 +188,32 @@ namespace Autodesk.Pelvotor.Gui.Dock
             }
 
             return windowLayout;
+        }
+
+        private static XmlSerializer GetWindowSerializer()
+        {
+            Type[] types = NWLayoutDocument.RegisteredInternalLayoutTypes.ToArray();
+            lock (windowSerializerLock)
+            {
+                if (windowSerializer == null || !SameTypes(windowSerializerTypes, types))
+                {
+                    windowSerializer = new XmlSerializer(typeof(NWDockWindowLayout), types);
+                    windowSerializerTypes = types;
+                }
+                return windowSerializer;
+            }
+        }
+
+        private static bool SameTypes(Type[] a, Type[] b)
+        {
+            if (a == null || b == null || a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (a[i] != b[i])
+                    return false;
+            }
+            return true;
         }
 
         /// <summary>
@@ -338,6 +367,10 @@ namespace Autodesk.Pelvotor.Gui.Dock
         public static readonly string AutoHideNode = "AutoHide";
         
         private string file = string.Empty;
+
+        private static readonly object windowSerializerLock = new object();
+        private static XmlSerializer windowSerializer;
+        private static Type[] windowSerializerTypes;
 
         #endregion
     }
