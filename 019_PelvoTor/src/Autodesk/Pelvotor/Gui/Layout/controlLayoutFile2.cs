@@ -203,7 +203,8 @@ namespace Autodesk.Pelvotor.Gui.Layout
       }
 
       // Create the node and insert it at the top of the document.
-      XmlNode dockingNode = ImportNode(dockLayoutDoc.DocumentElement, true);
+      XmlNode dockingNode = CreateElement(DockingLayoutNode);
+      dockingNode.AppendChild(ImportNode(dockLayoutDoc.DocumentElement, true));
       RootLayout.InsertAfter(dockingNode, null);
     }
 
@@ -214,6 +215,8 @@ namespace Autodesk.Pelvotor.Gui.Layout
     /// desired dialog).</param>
     public void SaveDialogLayout(NWDialogLayout dlgLayout)
     {
+      // With no Workspace root the dialog layout is dropped without error.
+      if (RootLayout == null) return;
       // Search for this dialog's layout node and if found delete it.
       XmlNode dialogNode = DialogLayoutNode(dlgLayout.LayoutId);
       if (dialogNode != null)
