@@ -588,11 +588,12 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     CommandRefList diffAgainstCommandList = null;
                     if (m_base_command_layout != null)
                     {
-                        // The lookup uses Id here, while the element attribute above uses Key. The
-                        // result is dereferenced without a null check, so the base layout must
-                        // contain every popup.
+                        // The lookup uses Id here, while the element attribute above uses Key. A
+                        // popup missing from the base layout gets no diff list, so all of its
+                        // commands are written in full.
                         IPopupMenuLayout p = m_base_command_layout.GetPopupMenu(commandBar.Id);
-                        diffAgainstCommandList = p.Commands as CommandRefList;
+                        if (p != null)
+                            diffAgainstCommandList = p.Commands as CommandRefList;
                     }
 
                     WriteCommandList(commandBar.Commands, diffAgainstCommandList);
