@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 {
                     m_menuList = new ArrayList();
                     XmlNode tempNode = null;
-                    for (int i = 0; i < Root.ChildNodes.Count; i++)
+                    for (int i = 0; Root != null && i < Root.ChildNodes.Count; i++)
                     {
                         tempNode = Root.ChildNodes[i];
                         if (tempNode.LocalName.Equals(MenuNode, StringComparison.OrdinalIgnoreCase))
@@ -227,7 +227,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 {
                     m_toolbarList = new ArrayList();
                     XmlNode tempNode = null;
-                    for (int i = 0; i < Root.ChildNodes.Count; i++)
+                    for (int i = 0; Root != null && i < Root.ChildNodes.Count; i++)
                     {
                         tempNode = Root.ChildNodes[i];
                         if (tempNode.LocalName.Equals(ToolbarNode, StringComparison.OrdinalIgnoreCase))
@@ -249,7 +249,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 {
                     m_popupList = new ArrayList();
                     XmlNode tempNode = null;
-                    for (int i = 0; i < Root.ChildNodes.Count; i++)
+                    for (int i = 0; Root != null && i < Root.ChildNodes.Count; i++)
                     {
                         tempNode = Root.ChildNodes[i];
                         if (tempNode.LocalName.Equals(PopupNode, StringComparison.OrdinalIgnoreCase))
@@ -640,7 +640,10 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
         private void AddCommandList(ICommandContainerDefinition parentLayout, XmlNode commandListNode, LegacyToolbarLayout topLayout)
         {
-            // Assumes a CommandList child exists; a bar or popup without one makes this throw.
+            // A bar or popup without a CommandList child gets no commands.
+            if (commandListNode == null)
+                return;
+
             foreach (XmlNode tempRef in commandListNode)
             {
                 NWCommandType refType = NWCommandType.Undefined;
