@@ -449,13 +449,12 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 container = existingContainer;
               }
             }
-            // If the following neighbour is found, the insertion index becomes the slot before it.
-            // An index of -1 (the neighbour at position 0) fails the check below and falls through
-            // to the later fallbacks.
+            // If the following neighbour is found, the insertion index becomes its slot, so the
+            // command lands right before it, including when the neighbour is at position 0.
             if (index < 0 && nextCommandRef != null) {
               int ix = existingList.FindIndexOf (nextCommandRef.Id);
               if (ix >= 0) {
-                index = ix - 1;
+                index = ix;
                 container = existingContainer;
               }
             }
@@ -473,7 +472,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
               if (container == null && nextCommandRef != null) {
                 int ix = FindCommandRef (nextCommandRef.Id, ref existingContainer);
                 if (ix >= 0) {
-                  index = ix - 1;
+                  index = ix;
                   container = existingContainer;
                 }
               }
