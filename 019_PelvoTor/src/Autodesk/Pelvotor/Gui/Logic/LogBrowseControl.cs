@@ -63,6 +63,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
             m_BrowseButton = new LogButton();
             AddControl(m_BrowseButton);
+            m_BrowseButton.Clicked += Browse;
             m_BrowseButton.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(@"GenericGUI_Browse");
 
             CreateLayout();
