@@ -15,6 +15,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
         protected static Type[] ctorSig;
         protected static AssemblyBuilder asmBldr;
         protected static ModuleBuilder modBldr;
+        protected static readonly object s_build_lock = new object();
 
         ///<summary>
         /// returns the parameterless constructor for type
@@ -61,6 +62,8 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
             Thread.BeginCriticalRegion();
 
+            lock (s_build_lock)
+            {
             if (s_my_ctor == null)
             {
                 Type the_type = typeof(ControlType);
@@ -98,6 +101,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
                 s_my_ctor = (ControlCtor)Delegate.CreateDelegate(typeof(ControlCtor), mi);
 
                 #endregion
+            }
             }
 
             new_ctrl = s_my_ctor();
