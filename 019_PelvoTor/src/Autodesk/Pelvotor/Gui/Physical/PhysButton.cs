@@ -51,9 +51,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
             if (logic != null)
             {
                 LogButton lb = logic as LogButton;
-                // This line runs before the null check on the cast, so a logical control that is
-                // not a LogButton fails here.
-                this.TextAlign = lb.AlignText;
+                // The alignment is taken only when the logical control is a LogButton.
+                if (lb != null)
+                    this.TextAlign = lb.AlignText;
 
                 ButtonBase bc = baseControl as ButtonBase;
 
