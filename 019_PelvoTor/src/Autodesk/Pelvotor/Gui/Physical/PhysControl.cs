@@ -272,10 +272,13 @@ namespace Autodesk.Pelvotor.Gui.Physical
         m_balloon.OnLinkClicked += BalloonOnLinkClicked;
       }
 
-      // The anchor point uses the parent to convert to screen coordinates, so this needs the
-      // control to have a parent.
+      // The anchor point uses the parent to convert to screen coordinates when the control has
+      // a parent; otherwise the location is used unconverted.
+      Point anchor = this.BaseCtrl.Location;
+      if (this.BaseCtrl.Parent != null)
+        anchor = this.BaseCtrl.Parent.PointToScreen(this.BaseCtrl.Location);
       m_balloon.ShowBalloon(ba.Message, ba.LinkText, 1000, ba.Duration, 
-        this.BaseCtrl.Parent.PointToScreen(this.BaseCtrl.Location), ba.Icon);
+        anchor, ba.Icon);
     }
 
     /// <summary>
