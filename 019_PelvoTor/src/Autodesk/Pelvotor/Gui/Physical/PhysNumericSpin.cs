@@ -70,7 +70,8 @@ namespace Autodesk.Pelvotor.Gui.Physical
             NumericUpDown numControl = baseControl as NumericUpDown;
 
             // Reversed bounds are swapped; SetRange(10, 0, s) gives a range of 0 to 10. The step
-            // argument is ignored here, since Step is set separately.
+            // argument sets the increment.
+            numControl.Increment = Convert.ToDecimal (step);
             if (min > max) {
                 // Swap values (NUM did not like it if max < min)
                 numControl.Minimum = Convert.ToDecimal (max);
