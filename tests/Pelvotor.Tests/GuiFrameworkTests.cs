@@ -59,6 +59,47 @@ namespace Pelvotor.Tests
             }
         }
 
+        // Range controls in a dialog take the step of their logical control and keep it in step
+        // when the logical range changes; a vertical slider stands on end.
+        [Fact]
+        public void RangeControlsFollowTheirLogicalStepRangeAndOrientation()
+        {
+            ControlInit.Init();
+            var contents = new LogContainer { Name = "gftRanges" };
+            var spin = new LogNumericSpin();
+            spin.SetRange(0, 10, 0.5, 1);
+            var slider = new LogSlider();
+            slider.SetRange(0, 10, 0.1, 1);
+            var upright = new LogSlider { Orientation = NWOrientation.Vertical };
+            IFlowLayout row = contents.Layout.AddFlowPanel(LayoutDirection.LeftToRight, false);
+            foreach (LogControl control in new LogControl[] { spin, slider, upright })
+            {
+                contents.AddControl(control);
+                row.AddControl(control);
+            }
+
+            var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
+            dialog.Show();
+            try
+            {
+                Assert.Equal(0.5m, ((NumericUpDown)((PhysControl)spin.PhysicalControl).BaseCtrl).Increment);
+
+                // The track has 100000 positions across the range: a step of 0.1 in 0..10 is 1000.
+                var track = (TrackBar)((PhysControl)slider.PhysicalControl).BaseCtrl;
+                Assert.Equal(1000, track.SmallChange);
+                Assert.Equal(1000, track.LargeChange);
+                slider.Maximum = 100;
+                Assert.Equal(100, track.SmallChange);
+
+                Control uprightTrack = ((PhysControl)upright.PhysicalControl).BaseCtrl;
+                Assert.True(uprightTrack.Height > uprightTrack.Width, uprightTrack.Size.ToString());
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
         // A command XML gives the commands and popup menus; a handler bound by id runs when the
         // command is run by id, after its can-execute handler lets it.
         [Fact]

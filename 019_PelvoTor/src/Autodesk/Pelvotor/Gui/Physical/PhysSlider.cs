@@ -28,9 +28,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
             SetRange(0.0, 1.0, 0.1);
             // Order matters: SetRange must run first so the scale used to convert these values to
             // track units is already set.
-            ControlSmallChange = 1.0;
-            // A large change of 0 maps to track position 0.
-            ControlLargeChange = 0.0;
+            ControlSmallChange = m_step;
+            // Both increments match the default step stored by SetRange.
+            ControlLargeChange = m_step;
             ControlValue = 0.0;
         }
 
@@ -162,7 +162,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
 
             // Step is stored in range units, so it is reapplied after the range changes to
             // recompute the track increments.
-            Step = step;
+            m_step = step;
+            ControlSmallChange = step;
+            ControlLargeChange = step;
             // Repositions the thumb even if Value did not change, because the same double maps to
             // a different track position under the new range.
             ControlValue = m_value;

@@ -25,11 +25,8 @@ namespace Autodesk.Pelvotor.Gui.Physical
             slider_control.SetRange(0, m_slider_max);
             this.baseControl = slider_control;
 
-            // Define a default range of 0 to 1 by 0.1
+            // Define a default range of 0 to 1 by 0.1; both track increments take that step.
             SetRange(0, 1, 0.1);
-            ControlSmallChange = 1;
-            // A large change of zero means page clicks do not move the slider.
-            ControlLargeChange = 0;
             // Runs under the change guard, so setting the starting value raises no value change
             // event.
             ControlValue = 0d;
