@@ -205,9 +205,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 page.Text = newPage.Text;
                 page.Tag = newPage;
                 page.UseVisualStyleBackColor = true;
-                // The index is checked against the number of known pages, including hidden ones,
-                // but it is used as a position among the visible TabPages.
-                if (index >= 0 && index < pageCollection.Count)
+                // The index is checked against the number of visible TabPages, since it is used as
+                // a position among them.
+                if (index >= 0 && index < ctrl.TabPages.Count)
                 {
                     ctrl.TabPages.Insert(index, page);
                 }
