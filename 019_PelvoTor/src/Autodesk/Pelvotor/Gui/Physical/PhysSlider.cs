@@ -209,8 +209,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
                         var prevSize = pCtrl.Size;
                         pCtrl.Orientation = System.Windows.Forms.Orientation.Vertical;
                         // Width and height are swapped so a horizontal-shaped slider keeps its
-                        // length when stood on end. Switching back to horizontal does not swap
-                        // them again.
+                        // length when stood on end; the minimum size locked by the style step is
+                        // swapped with them. Switching back to horizontal does not swap them again.
+                        pCtrl.MinimumSize = new Size(prevSize.Height, prevSize.Width);
                         pCtrl.Size = new Size(prevSize.Height, prevSize.Width);
                         break;
                     }

@@ -93,6 +93,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
                     // can be swapped below; for example, 100 by 20 becomes 20 by 100.
                     Size base_size = slider_control.Size;
                     slider_control.Orientation = System.Windows.Forms.Orientation.Vertical;
+                    slider_control.MinimumSize = new Size(base_size.Height, base_size.Width);
                     slider_control.Size = new Size(base_size.Height, base_size.Width);
                     break;
 
