@@ -766,12 +766,18 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 // The old image is removed by key before the new one is added, so a key is not
                 // left holding more than one image.
                 this.ImageList.Images.RemoveByKey(changedType.ImageKey);
-                this.ImageList.Images.Add(changedType.ImageKey,
-                    changedType.Image);
+                if (changedType.Image != null)
+                {
+                    this.ImageList.Images.Add(changedType.ImageKey,
+                        changedType.Image);
+                }
 
                 this.ImageList.Images.RemoveByKey(changedType.SelectedImageKey);
-                this.ImageList.Images.Add(changedType.SelectedImageKey,
-                    changedType.SelectedImage);
+                if (changedType.SelectedImage != null)
+                {
+                    this.ImageList.Images.Add(changedType.SelectedImageKey,
+                        changedType.SelectedImage);
+                }
             }
         }
 
