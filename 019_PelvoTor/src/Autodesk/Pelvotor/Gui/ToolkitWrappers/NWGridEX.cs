@@ -213,32 +213,32 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 		}
 		/// <summary>
 		/// Copies the current column's value from the first selected row into the other selected
-		/// rows; with fewer than two nothing is written. The list is cleared afterwards.
+		/// rows; with fewer than two nothing is written. The multi-edit selection is left alone.
 		/// </summary>
 		public void CopyDown()
 		{
 			GridEXColumn col = this.CurrentColumn;
+			List<GridEXRow> selection = new List<GridEXRow>();
 
 			// Collect selection.
 			foreach (GridEXSelectedItem item in this.SelectedItems)
 			{
-				m_current_selection.Add(item.GetRow());
+				selection.Add(item.GetRow());
 			}
 
-			if (m_current_selection.Count > 1)
+			if (selection.Count > 1)
 			{
-				GridEXRow firstRow = m_current_selection[0];
+				GridEXRow firstRow = selection[0];
 				object value = firstRow.Cells[col].Value;
-				for (int i = 1; i < m_current_selection.Count; i++)
+				for (int i = 1; i < selection.Count; i++)
 				{
-					GridEXRow row = m_current_selection[i];
+					GridEXRow row = selection[i];
 
 					row.BeginEdit();
 					row.Cells[col].Value = value;
 					row.EndEdit();
 				}
 			}
-			m_current_selection.Clear();
 		}
 		GridEXRow m_current_row = null;
 		List<GridEXRow> m_current_selection = new List<GridEXRow>();
