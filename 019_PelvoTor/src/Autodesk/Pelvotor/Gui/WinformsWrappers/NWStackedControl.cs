@@ -208,6 +208,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 			if (i >= 0)
 			{
 				pageManager.Controls.RemoveAt(i);
+				pageList.Remove(page);
 				// Removing a child shifts every later child down by one, so all stored indices are
 				// rebuilt. For example, with pages at 0, 1 and 2, removing 1 moves the former 2 to
 				// index 1.
@@ -220,11 +221,19 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 		/// </summary>
 		private void RenumberPageList()
 		{
-			pageList.Clear();
-			for (int i = 0; i < pageManager.Controls.Count; i++)
+			object[] keys = new object[pageList.Count];
+			int[] numbers = new int[pageList.Count];
+			pageList.Keys.CopyTo(keys, 0);
+			for (int i = 0; i < keys.Length; i++)
 			{
-				// After a rebuild, the keys are the hosted child Controls themselves.
-				pageList[pageManager.Controls[i]] = i;
+				numbers[i] = (int)pageList[keys[i]];
+			}
+			Array.Sort(numbers, keys);
+			pageList.Clear();
+			for (int i = 0; i < keys.Length; i++)
+			{
+				// After a rebuild, the keys are still the page objects as passed in, in child order.
+				pageList[keys[i]] = i;
 			}
 		}
 
