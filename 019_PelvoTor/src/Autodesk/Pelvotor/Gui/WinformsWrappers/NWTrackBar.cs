@@ -115,6 +115,10 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
                     //  we don't know why, just put a default number in height
                     height = 20;
                 }
+                finally
+                {
+                    graphics.Dispose();
+                }
                 // This uses the same height rule as the TickStyle setter, so layout and the set
                 // Size agree.
                 return new Size(DefaultSize.Width, height + 2);
