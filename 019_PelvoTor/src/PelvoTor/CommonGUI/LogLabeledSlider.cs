@@ -118,9 +118,9 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		public void SetRange(double min, double max, double step, int decimals)
 		{
-			// Labels are not reformatted here, so the old end texts stay until a unit, Minimum or
-			// Maximum change.
+			// The labels show the range, so they are reformatted after the range changes.
 			m_slider.SetRange(min, max, step, decimals);
+			UpdateDisplay();
 		}
 
 		public double LargeStepSize
