@@ -36,8 +36,11 @@ namespace PelvoTor.Gui.Dock
 		/// </summary>
 		public NWDockGroupLayout(IDockGroup group)
 		{
-			// GroupType is not copied from the group, so the new layout keeps the default type.
+			// GroupType is copied from the group's dock group control, which holds the type.
 			LayoutId = System.Guid.NewGuid().ToString();
+			ToolkitWrappers.NWDockGroupControl groupControl = group.DockGroupControl as ToolkitWrappers.NWDockGroupControl;
+			if(null != groupControl)
+				GroupType = groupControl.GroupType;
 			// Recurse through all children
 			for(int i=0; i < group.Count; ++i)
 			{
