@@ -113,8 +113,8 @@ namespace PelvoTor.Gui.Dock
         /// <param name="inputStream"></param>
         public NWDockLayoutDocument(Stream inputStream)
         {
-            // A null stream leaves an empty document, and GetLayout would then fail on the null
-            // root.
+            // A null stream leaves an empty document, and GetLayout then returns no layout for the
+            // null root.
             if (inputStream != null)
             {
                 XmlResolver = null;
@@ -191,6 +191,11 @@ namespace PelvoTor.Gui.Dock
         {
             NWDockLayout layout = new NWDockLayout();
             IDockWindowLayout windowLayout = null;
+
+            if (this.RootLayout == null)
+            {
+                return null;
+            }
 
             // there should only ever be dock windows and/or dock groups in the docking layout node
             foreach (XmlNode node in this.RootLayout.ChildNodes)
