@@ -50,7 +50,7 @@ namespace PelvoTor.Gui.Layout {
 
         /// <summary>
         /// A missing file leaves an empty document with no root, so every reader returns null and
-        /// the save methods for commands and docking do nothing.
+        /// the save methods for commands, docking and dialogs do nothing.
         /// </summary>
         public NWLayoutDocument(string filepath) {
             if (File.Exists(filepath)) {
@@ -278,6 +278,10 @@ namespace PelvoTor.Gui.Layout {
         /// </summary>
         /// <param name="dlgLayout"></param>
         public void SaveDialogLayout(NWDialogLayout dlgLayout) {
+            if (RootLayout == null) {
+                return;
+            }
+
             // Replaces any layout with the same ID, so each ID appears once; the new one goes to
             // the end.
             XmlNode existingDlgNode = DialogLayoutNode(dlgLayout.LayoutId);
