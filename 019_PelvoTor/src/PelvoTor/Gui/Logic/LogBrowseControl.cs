@@ -42,6 +42,7 @@ namespace PelvoTor.Gui.Logic
 
          m_BrowseButton = new LogButton();
          AddControl(m_BrowseButton);
+         m_BrowseButton.Clicked += Browse;
 
          m_BrowseButton.Text = NWString.GetResString("GenericGUI_Browse");
 
@@ -108,7 +109,7 @@ namespace PelvoTor.Gui.Logic
       #region Event Handling
 
       /// <summary>
-      /// No shown code subscribes this handler to the button.
+      /// Subscribed to the browse button's Clicked event in InitControls.
       /// </summary>
       void Browse(Object sender, EventArgs e)
       {
