@@ -78,11 +78,11 @@ namespace PelvoTor.Gui.Logic
 
 		/// <summary>
 		/// Retry of the lookup; leaves m_cmd null and returns quietly if the button was never
-		/// linked or the id is still unknown.
+		/// linked, the command manager does not exist yet or the id is still unknown.
 		/// </summary>
 		private void DoCommandInit()
 		{
-			if (m_cmd_link == null)
+			if (m_cmd_link == null || m_cmd_link.CommandManager == null)
 				return;
 
 			m_cmd = m_cmd_link.CommandManager.GetCommand(m_command_id);
