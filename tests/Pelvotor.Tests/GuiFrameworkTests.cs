@@ -100,6 +100,19 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A dialog with no button row has neither an accept nor a cancel button; clearing the accept
+        // button then leaves both unset.
+        [Fact]
+        public void DialogWithoutButtonsTakesNoAcceptButton()
+        {
+            var dialog = new LogDialog(new LogContainer(), DialogButtons.None, "Framework test");
+
+            dialog.AcceptButton = null;
+
+            Assert.Null(dialog.AcceptButton);
+            Assert.Null(dialog.CancelButton);
+        }
+
         // A command XML gives the commands and popup menus; a handler bound by id runs when the
         // command is run by id, after its can-execute handler lets it.
         [Fact]

@@ -196,7 +196,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			set
 			{
 				m_accept_button = value;
-				if (m_accept_button == m_cancel_button)
+				if (m_accept_button != null && m_accept_button == m_cancel_button)
 					CancelButton = null;
 			}
 		}
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			set
 			{
 				m_cancel_button = value;
-				if (m_cancel_button == m_accept_button)
+				if (m_cancel_button != null && m_cancel_button == m_accept_button)
 					AcceptButton = null;
 			}
 		}
