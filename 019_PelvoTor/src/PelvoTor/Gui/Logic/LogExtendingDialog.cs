@@ -240,8 +240,9 @@ namespace PelvoTor.Gui.Logic
             }
             set
             {
-                // Switches back to the default extension first, so setting the text also shows it.
-                if (!object.ReferenceEquals(m_extension_control, m_default_extension))
+                // Installs the default extension only when no extension control is present; an
+                // external control stays in place.
+                if (m_extension_control == null)
                 {
                     SetDefaultExtension();
                 }
