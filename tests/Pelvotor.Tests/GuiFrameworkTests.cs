@@ -113,6 +113,27 @@ namespace Pelvotor.Tests
             Assert.Null(dialog.CancelButton);
         }
 
+        // Items taken out of a list leave its selection: after removing the selected range or clearing
+        // the list nothing is selected, and the input reads as null.
+        [Fact]
+        public void ListSelectionForgetsRemovedItems()
+        {
+            var list = new LogCombo(false);
+            Assert.Null(list.InputData);
+            list.InsertRange(new System.Collections.Generic.List<string> { "a", "b", "c" }, -1);
+
+            list.SetSelected("b", true);
+            list.RemoveRange(1, 1);
+            Assert.False(list.HasSelection);
+            Assert.Null(list.SelectedItem);
+            Assert.Null(list.InputData);
+
+            list.SetSelected("c", true);
+            list.Clear();
+            Assert.False(list.HasSelection);
+            Assert.Null(list.SelectedItem);
+        }
+
         // A command XML gives the commands and popup menus; a handler bound by id runs when the
         // command is run by id, after its can-execute handler lets it.
         [Fact]

@@ -201,8 +201,10 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		/// <param name="count">The number of items to remove from the starting position.</param>
 		public void RemoveRange(int index, int count)
 		{
-			// Items are removed without clearing their selection, and a bad range throws before
+			// Removed items leave the selection silently, and a bad range throws before
 			// any event is sent.
+			foreach (IListItem item in m_items.GetRange(index, count))
+				m_current_selection.Remove(item);
 			m_items.RemoveRange(index, count);
 			OnLogicChanged(this, new ListControlArgs(ListControlArgs.EventType.RemoveRange, count, index));
 		}
@@ -212,8 +214,8 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		/// </summary>
 		public void Clear()
 		{
-			// The selection is not cleared, so SelectedItem can still return an item that is no
-			// longer listed.
+			// The selection is cleared silently along with the items.
+			m_current_selection.Clear();
 			m_items.Clear();
 			OnLogicChanged(this, new ListControlArgs(ListControlArgs.EventType.Clear));
 		}
@@ -359,8 +361,8 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		/// </summary>
 		public override object InputData
 		{
-			// Throws when nothing is selected, since SelectedItem is then null.
-			get { return SelectedItem.ToString(); }
+			// Returns null when nothing is selected.
+			get { return SelectedItem == null ? null : SelectedItem.ToString(); }
 			set
 			{
 				// Types other than IListItem, int or string are ignored, and a null value throws.
