@@ -134,6 +134,33 @@ namespace Pelvotor.Tests
             Assert.Null(list.SelectedItem);
         }
 
+        // Removing a tab takes it off the shown tab control, and the removed page is no longer the
+        // active one.
+        [Fact]
+        public void RemovedTabPageLeavesTheShownTabs()
+        {
+            ControlInit.Init();
+            var tabs = new LogTabControl();
+            tabs.InsertPage("One", new LogLabel { Text = "1" }, -1);
+            NWTabPage second = tabs.InsertPage("Two", new LogLabel { Text = "2" }, -1);
+            var dialog = new LogDialog(tabs, DialogButtons.None, "Framework test");
+            dialog.Show();
+            try
+            {
+                TabControl tabControl = Descendants(((PhysControl)dialog.PhysicalControl).BaseCtrl).OfType<TabControl>().Single();
+                tabs.ActivePage = second;
+
+                tabs.RemovePage(second);
+
+                Assert.Equal(new[] { "One" }, tabControl.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray());
+                Assert.NotSame(second, tabs.ActivePage);
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
         // A command XML gives the commands and popup menus; a handler bound by id runs when the
         // command is run by id, after its can-execute handler lets it.
         [Fact]

@@ -99,11 +99,16 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		/// </summary>
 		public void RemovePage(int index)
 		{
-			// Out-of-range indexes are ignored. No event is raised for removals, and the active
-			// page is left as it was even when it was the removed one.
+			// Out-of-range indexes are ignored. A Remove event is raised for removals, and the
+			// active page is cleared when it was the removed one.
 			if(0 <= index && index < pageList.Count)
 			{
+				NWTabPage page = pageList[index];
 				pageList.RemoveAt(index);
+				if(page == activePage)
+					activePage = null;
+
+				OnLogicChanged(this, new TabPageArgs(TabPageArgs.EventType.Remove, page, index));
 			}
 		}
 
@@ -112,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 		/// </summary>
 		public void RemovePage(NWTabPage page)
 		{
-			pageList.Remove(page);
+			RemovePage(pageList.IndexOf(page));
 		}
 
 		/// <summary>
