@@ -32,8 +32,8 @@ namespace PelvoTor.Gui.Physical
       SetBaseControl();
       baseControl.Tag = this;
       baseControl.Font = DisplaySettings.DialogFont;
-      // The static FontChanged event keeps a reference to this wrapper, and Dispose does not
-      // unsubscribe it.
+      // The static FontChanged event keeps a reference to this wrapper until Dispose
+      // unsubscribes it.
       DisplaySettings.FontChanged += new EventHandler(OnDialogFontChanged);
       baseControl.AutoSize = true;
       SetControlStyle();
@@ -50,6 +50,7 @@ namespace PelvoTor.Gui.Physical
 
     public void Dispose()
     {
+      DisplaySettings.FontChanged -= new EventHandler(OnDialogFontChanged);
       baseControl.Dispose();
     }
 
