@@ -20,19 +20,22 @@ namespace Autodesk.Pelvotor.Gui.Common
                                                 typeof(ApplicationStyles),
                                                 new FrameworkPropertyMetadata());
 
+        /// <summary>
+        /// Raises the value-changed handler when an expander's IsExpanded changes.
+        /// </summary>
+        private static readonly System.ComponentModel.DependencyPropertyDescriptor s_is_expanded_descriptor =
+            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(Expander.IsExpandedProperty, typeof(Expander));
+
         private void Expander_Loaded(object sender, EventArgs e)
         {
             var expander = sender as Expander;
 
             if (expander != null)
             {
-                var dpd = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(
-                    Expander.IsExpandedProperty, typeof(Expander));
-
                 // The value-changed handler is re-added on every Loaded event, and Loaded can fire
                 // more than once, for example after re-parenting, so any earlier one is removed first.
-                dpd.RemoveValueChanged(expander, Expander_IsExpandedChanged);
-                dpd.AddValueChanged(expander, Expander_IsExpandedChanged);
+                s_is_expanded_descriptor.RemoveValueChanged(expander, Expander_IsExpandedChanged);
+                s_is_expanded_descriptor.AddValueChanged(expander, Expander_IsExpandedChanged);
                 expander.Unloaded -= Expander_Unloaded;
                 expander.Unloaded += Expander_Unloaded;
                 expander.SetValue(RememberExpandedProperty, expander.IsExpanded);
@@ -44,9 +47,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             var expander = sender as Expander;
             if (expander != null)
             {
-                var dpd = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(
-                    Expander.IsExpandedProperty, typeof(Expander));
-                dpd.RemoveValueChanged(expander, Expander_IsExpandedChanged);
+                s_is_expanded_descriptor.RemoveValueChanged(expander, Expander_IsExpandedChanged);
             }
         }
 
