@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml;
 using System.Xml.Serialization;
@@ -195,25 +196,13 @@ namespace Autodesk.Pelvotor.Gui.Dock
             Type[] types = NWLayoutDocument.RegisteredInternalLayoutTypes.ToArray();
             lock (windowSerializerLock)
             {
-                if (windowSerializer == null || !SameTypes(windowSerializerTypes, types))
+                if (windowSerializer == null || !windowSerializerTypes.SequenceEqual(types))
                 {
                     windowSerializer = new XmlSerializer(typeof(NWDockWindowLayout), types);
                     windowSerializerTypes = types;
                 }
                 return windowSerializer;
             }
-        }
-
-        private static bool SameTypes(Type[] a, Type[] b)
-        {
-            if (a == null || b == null || a.Length != b.Length)
-                return false;
-            for (int i = 0; i < a.Length; i++)
-            {
-                if (a[i] != b[i])
-                    return false;
-            }
-            return true;
         }
 
         /// <summary>
