@@ -65,18 +65,10 @@ namespace Autodesk.Pelvotor.Gui.Common
       set
       {
         m_interface = value;
-        if (m_interface != null)
+        for (int i = 0; m_interface != null && i <= 7; i++)
         {
-          for (int i = 0; i <= 7; i++)
-          {
-            LcOpSavedItemCommentImage img = (LcOpSavedItemCommentImage)Enum.ToObject(typeof(LcOpSavedItemCommentImage), i);
-            NWNodeType nt = GetNodeType(img.ToString());
-            Icon icon = m_interface.GetImage(img);
-            if ((nt != null) && (icon != null))
-            {
-              nt.Image = icon;
-            }
-          }
+          LcOpSavedItemCommentImage img = (LcOpSavedItemCommentImage)Enum.ToObject(typeof(LcOpSavedItemCommentImage), i);
+          SetNodeTypeImage(GetNodeType(img.ToString()), img);
         }
       }
     }
@@ -94,13 +86,21 @@ namespace Autodesk.Pelvotor.Gui.Common
         LcOpSavedItemCommentImage img = (LcOpSavedItemCommentImage)Enum.ToObject(typeof(LcOpSavedItemCommentImage), i);
         NWNodeType nt = new NWNodeType(img.ToString());
         AddNodeType(nt); 
-        if (Interface != null)
+        SetNodeTypeImage(nt, img);
+      }
+    }
+
+    /// <summary>
+    /// Gives the node type the interface's image for its comment image, when both exist.
+    /// </summary>
+    private void SetNodeTypeImage(NWNodeType nt, LcOpSavedItemCommentImage img)
+    {
+      if (nt != null && Interface != null)
+      {
+        Icon icon = Interface.GetImage(img);
+        if (icon != null)
         {
-          Icon icon = Interface.GetImage(img);
-          if (icon != null)
-          {
-            nt.Image = icon;
-          }
+          nt.Image = icon;
         }
       }
     }
