@@ -112,13 +112,6 @@ namespace Autodesk.Pelvotor.Roamer.UI
     }
 
     // ......................................................................
-    private double UnitIntervalToByte(double value)
-    {
-      // Maps 0..1 onto 0..255, e.g. 0.5 gives 127.5; the result is not rounded.
-      return 255.0 * value;
-    }
-
-    // ......................................................................
     private bool IsUnitInterval(double value)
     {
       return value >= 0.0 && value <= 1.0;
