@@ -128,8 +128,8 @@ namespace PelvoTor.Gui.Physical
             set
             {
                 NWTrackBar trackbar = this.baseControl as NWTrackBar;
-                // The cast truncates toward zero, so 1.259 with scale 100 becomes 125 and not 126.
-                int newValue = (int)(value * this.scale);
+                // The product is rounded to the nearest integer, so 1.259 with scale 100 becomes 126.
+                int newValue = (int)System.Math.Round(value * this.scale);
                 // Skipping an unchanged value avoids raising ValueChanged, and so an echo event,
                 // to the logical control.
                 if (newValue == trackbar.Value)
@@ -163,11 +163,11 @@ namespace PelvoTor.Gui.Physical
             // Reversed limits are swapped so the trackbar always receives min <= max.
             if (min > max)
             {
-                trackbar.SetRange((int)(max * this.scale), (int)(min * this.scale));
+                trackbar.SetRange((int)System.Math.Round(max * this.scale), (int)System.Math.Round(min * this.scale));
             }
             else
             {
-                trackbar.SetRange((int)(min * this.scale), (int)(max * this.scale));
+                trackbar.SetRange((int)System.Math.Round(min * this.scale), (int)System.Math.Round(max * this.scale));
             }
             if (trackbar.LargeChange == 0)
             {
@@ -186,7 +186,7 @@ namespace PelvoTor.Gui.Physical
         public override void SetStep(double stepSize)
         {
             NWTrackBar trackbar = this.baseControl as NWTrackBar;
-            trackbar.SmallChange = (int)(stepSize * this.scale);
+            trackbar.SmallChange = (int)System.Math.Round(stepSize * this.scale);
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace PelvoTor.Gui.Physical
         public virtual void SetLargeStep(double stepSize)
         {
             NWTrackBar trackbar = this.baseControl as NWTrackBar;
-            trackbar.LargeChange = (int)(stepSize * this.scale);
+            trackbar.LargeChange = (int)System.Math.Round(stepSize * this.scale);
         }
 
         /// <summary>
@@ -208,13 +208,13 @@ namespace PelvoTor.Gui.Physical
             if (decPlaces >= 0)
             {
                 NWTrackBar trackbar = this.baseControl as NWTrackBar;
-                // The raw integers are read before the scale changes and are passed back as
-                // logical values under the new scale. For example, going from 0 to 1 place turns a
-                // stored 100 into 1000, so the value reads as 100 again.
-                int oldVal = trackbar.Value;
-                int min = trackbar.Minimum;
-                int max = trackbar.Maximum;
-                int stepSize = trackbar.SmallChange;
+                // The logical values are read before the scale changes and are passed back under
+                // the new scale. For example, going from 0 to 1 place turns a stored 100 into
+                // 1000, so the value reads as 100 again.
+                double oldVal = Value;
+                double min = trackbar.Minimum / (double)this.scale;
+                double max = trackbar.Maximum / (double)this.scale;
+                double stepSize = trackbar.SmallChange / (double)this.scale;
 
                 this.decimalPlaces = decPlaces;
                 // Pow gives a double, and the cast to int limits precision; past 9 places the

@@ -71,9 +71,9 @@ namespace PelvoTor.Gui.Physical
             set
             {
                 NWToolbarSliderBase slider = this.baseControl as NWToolbarSliderBase;
-                // Truncates toward zero when scaling, so precision beyond the set decimal places
-                // is dropped.
-                int newValue = (int)(value * this.scale);
+                // Rounds to the nearest integer when scaling, so 0.29 with scale 100 becomes 29;
+                // precision beyond the set decimal places is dropped.
+                int newValue = (int)System.Math.Round(value * this.scale);
                 // An unchanged scaled value is skipped so ValueChanged does not fire again.
                 if (newValue == slider.Value)
                 {
