@@ -198,9 +198,9 @@ namespace PelvoTor.Gui.Physical {
                 newTabPage.Tag = newPage;
                 newTabPage.UseVisualStyleBackColor = true;
 
-                // The bound uses pageCollection.Count, which includes hidden pages, while the
-                // insert is into the visible TabPages.
-                if (index >= 0 && index < pageCollection.Count) {
+                // The bound uses the visible TabPages count, since the insert is into the visible
+                // TabPages.
+                if (index >= 0 && index < tabCtrl.TabPages.Count) {
                     tabCtrl.TabPages.Insert(index, newTabPage);
                 } else {
                     tabCtrl.TabPages.Add(newTabPage);
