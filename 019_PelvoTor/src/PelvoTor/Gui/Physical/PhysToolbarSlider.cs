@@ -105,11 +105,11 @@ namespace PelvoTor.Gui.Physical
             // Reversed limits are swapped before they are applied.
             if (min > max)
             {
-                slider.SetRange((int)(max * this.scale), (int)(min * this.scale));
+                slider.SetRange((int)System.Math.Round(max * this.scale), (int)System.Math.Round(min * this.scale));
             }
             else
             {
-                slider.SetRange((int)(min * this.scale), (int)(max * this.scale));
+                slider.SetRange((int)System.Math.Round(min * this.scale), (int)System.Math.Round(max * this.scale));
             }
             if (slider.LargeChange == 0)
             {
@@ -127,7 +127,7 @@ namespace PelvoTor.Gui.Physical
         public override void SetStep(double stepSize)
         {
             NWToolbarSliderBase slider = this.baseControl as NWToolbarSliderBase;
-            slider.SmallChange = (int)(stepSize * this.scale);
+            slider.SmallChange = (int)System.Math.Round(stepSize * this.scale);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace PelvoTor.Gui.Physical
         public override void SetLargeStep(double stepSize)
         {
             NWToolbarSliderBase slider = this.baseControl as NWToolbarSliderBase;
-            slider.LargeChange = (int)(stepSize * this.scale);
+            slider.LargeChange = (int)System.Math.Round(stepSize * this.scale);
         }
 
         /// <summary>
@@ -149,12 +149,12 @@ namespace PelvoTor.Gui.Physical
             if (decPlaces >= 0)
             {
                 NWToolbarSliderBase slider = this.baseControl as NWToolbarSliderBase;
-                // The raw values are captured under the old scale and then reapplied as logical
-                // values under the new one, the same way as in PhysSlider.
-                int oldVal = slider.Value;
-                int min = slider.Minimum;
-                int max = slider.Maximum;
-                int stepSize = slider.SmallChange;
+                // The logical values are captured under the old scale and then reapplied
+                // under the new one, the same way as in PhysSlider.
+                double oldVal = Value;
+                double min = (double)slider.Minimum / (double)this.scale;
+                double max = (double)slider.Maximum / (double)this.scale;
+                double stepSize = (double)slider.SmallChange / (double)this.scale;
 
                 this.decimalPlaces = decPlaces;
                 this.scale = (int)System.Math.Pow(10, this.decimalPlaces);
