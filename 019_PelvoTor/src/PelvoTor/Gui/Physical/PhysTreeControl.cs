@@ -272,6 +272,7 @@ namespace PelvoTor.Gui.Physical
             if (nodeType.SelectedImage != null)
               ImageList.Images.Add(nodeType.SelectedImageKey,
                 nodeType.SelectedImage);
+            nodeType.NodeTypeChanged += UpdateNodeType;
           }
             break;
           
@@ -449,10 +450,12 @@ namespace PelvoTor.Gui.Physical
         // Replaces the images by removing the old key before adding, which avoids duplicate keys
         // in the list.
         ImageList.Images.RemoveByKey(nodeType.ImageKey);
-        ImageList.Images.Add(nodeType.ImageKey, nodeType.Image);
+        if (nodeType.Image != null)
+          ImageList.Images.Add(nodeType.ImageKey, nodeType.Image);
         ImageList.Images.RemoveByKey(nodeType.SelectedImageKey);
-        ImageList.Images.Add(nodeType.SelectedImageKey,
-          nodeType.SelectedImage);
+        if (nodeType.SelectedImage != null)
+          ImageList.Images.Add(nodeType.SelectedImageKey,
+            nodeType.SelectedImage);
       }
     }
 

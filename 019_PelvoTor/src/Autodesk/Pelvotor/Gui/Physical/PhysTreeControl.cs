@@ -523,6 +523,9 @@ namespace Autodesk.Pelvotor.Gui.Physical
                                 this.ImageList.Images.Add(newNodeType.SelectedImageKey,
                                     newNodeType.SelectedImage);
                             }
+
+                            newNodeType.NodeTypeChanged +=
+                                new EventHandler(this.UpdateNodeType);
                         }
                         break;
 
