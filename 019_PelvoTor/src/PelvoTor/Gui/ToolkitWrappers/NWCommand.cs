@@ -592,7 +592,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 		{
 			get
 			{
-				return base.Enabled == Janus.Windows.UI.InheritableBoolean.True;
+				return base.Enabled != Janus.Windows.UI.InheritableBoolean.False;
 			}
 			set
 			{
@@ -614,7 +614,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 		{
 			get
 			{
-				return base.Visible == Janus.Windows.UI.InheritableBoolean.True;
+				return base.Visible != Janus.Windows.UI.InheritableBoolean.False;
 			}
 			set
 			{
