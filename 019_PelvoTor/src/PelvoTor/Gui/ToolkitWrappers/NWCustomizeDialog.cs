@@ -115,7 +115,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
       // 
       this.btnReset.Location = new System.Drawing.Point(340, 118);
       this.btnReset.Size = new System.Drawing.Size(110, 23);
-      this.btnReset.Visible = false;
+      this.btnReset.Visible = true;
       // 
       // lblInfo1
       // 
