@@ -275,28 +275,29 @@ namespace PelvoTor.Gui.ToolkitWrappers
     public void CopyDown()
     {
       GridEXColumn column = CurrentColumn;
+      List<GridEXRow> copyRows = new List<GridEXRow>();
       foreach (GridEXSelectedItem item in SelectedItems)
       {
-        // Adds to currentSelection and clears it at the end, so any saved multi-edit selection is
-        // used and then dropped.
-        currentSelection.Add(item.GetRow());
+        // Collects the selected rows in a local list, so the saved multi-edit selection is left
+        // untouched.
+        copyRows.Add(item.GetRow());
       }
-      if (currentSelection.Count > 1)
+      if (copyRows.Count > 1)
       {
         // The first collected row is the source value; every later row is overwritten in the
         // current column.
-        GridEXRow topRow = currentSelection[0];
+        GridEXRow topRow = copyRows[0];
         object value0 = topRow.Cells[column].Value;
 
-        for (int i = 1; i < (int)currentSelection.Count; ++i)
+        for (int i = 1; i < (int)copyRows.Count; ++i)
         {
-          GridEXRow row = currentSelection[i];
+          GridEXRow row = copyRows[i];
           row.BeginEdit();
           row.Cells[column].Value = value0;
           row.EndEdit();
         }
       }
-      currentSelection.Clear();
+      copyRows.Clear();
     }
 
     public void SetLayout(PelvoTor.Gui.Layout.NWDialogControlLayout layout)
