@@ -165,10 +165,10 @@ namespace PelvoTor.Gui.ToolkitWrappers
         if (!CommandManager.Commands.Contains(pMenu.Key))
         {
           // The first instance seen with a key becomes the registered one, and the menu gets a
-          // fresh instance built from its id.
+          // copy that points back at it.
           CommandManager.Commands.Add(pMenu);
           // ... and then create a copy of the menu 
-          pMenu = new NWPopupMenu(pMenu.Id);
+          pMenu = new NWPopupMenu(pMenu);
         }
         else if (ReferenceEquals(CommandManager.Commands[pMenu.Key], pMenu))
         {
