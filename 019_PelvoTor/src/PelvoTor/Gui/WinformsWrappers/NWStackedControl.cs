@@ -219,8 +219,18 @@ namespace PelvoTor.Gui.WinformsWrappers
             if (n >= 0)
             {
                 // Later pages move down by one, so every stored index is rebuilt afterwards.
+                Control removed = pageManager.Controls[n];
                 pageManager.Controls.RemoveAt(n);
+                pageList.Remove(page);
                 RenumberPageList();
+                if (removed == currentPage)
+                {
+                    currentPage = null;
+                    if (pageManager.Controls.Count > 0)
+                    {
+                        SetCurrentPage(Math.Min(n, pageManager.Controls.Count - 1));
+                    }
+                }
             }
         }
 
@@ -230,11 +240,17 @@ namespace PelvoTor.Gui.WinformsWrappers
         /// </summary>
         private void RenumberPageList()
         {
-            pageList.Clear();
-            for (int i = 0; i < pageManager.Controls.Count; i++)
+            System.Collections.ArrayList keys = new System.Collections.ArrayList(pageList.Keys);
+            List<int> indices = new List<int>();
+            foreach (object key in keys)
             {
-                // After the rebuild, the stored keys are the child controls themselves.
-                pageList[pageManager.Controls[i]] = i;
+                indices.Add((int) pageList[key]);
+            }
+            indices.Sort();
+            foreach (object key in keys)
+            {
+                // The stored keys are kept; their indices are closed up to match the panel.
+                pageList[key] = indices.IndexOf((int) pageList[key]);
             }
         }
 
@@ -312,7 +328,10 @@ namespace PelvoTor.Gui.WinformsWrappers
             }
             // The scroll area follows the current page's minimum size, which is also what
             // GetPreferredSize reports.
-            pageManager.AutoScrollMinSize = currentPage.MinimumSize;
+            if (currentPage != null)
+            {
+                pageManager.AutoScrollMinSize = currentPage.MinimumSize;
+            }
             pageManager.ResumeLayout(true);
             ResumeLayout(true);
         }

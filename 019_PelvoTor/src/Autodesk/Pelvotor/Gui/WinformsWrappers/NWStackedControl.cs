@@ -207,12 +207,21 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 			int i = PageNumber(page);
 			if (i >= 0)
 			{
+				Control removed = pageManager.Controls[i];
 				pageManager.Controls.RemoveAt(i);
 				pageList.Remove(page);
 				// Removing a child shifts every later child down by one, so all stored indices are
 				// rebuilt. For example, with pages at 0, 1 and 2, removing 1 moves the former 2 to
 				// index 1.
 				RenumberPageList();
+				if (removed == currentPage)
+				{
+					currentPage = null;
+					if (pageManager.Controls.Count > 0)
+					{
+						SetCurrentPage(Math.Min(i, pageManager.Controls.Count - 1));
+					}
+				}
 			}
 		}
 
