@@ -299,6 +299,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             {
                 // Simply set the IsChecked.
                 this.IsChecked = !this.DockWindow.Closed;
+                this.IsEnabled = true;
             }
             else
             {
