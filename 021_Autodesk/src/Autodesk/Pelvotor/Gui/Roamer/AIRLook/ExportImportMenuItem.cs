@@ -53,9 +53,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 
         public void Execute(object parameter)
         {
-           // Calls with a null parameter do nothing, matching CanExecute, which treats null as a
-           // query of the cached state only.
-           if (parameter == null)
+           // Calls with a null parameter follow the cached state, matching CanExecute, which treats
+           // null as a query of the cached state only.
+           if (parameter == null && !IsEnabled)
               return;
 
            ICommand cmd = CommandManager.FindCommand(Id) as ICommand;
