@@ -85,11 +85,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             IsEnabled = isEnabled;
 
             // Items are rebuilt only when the command reports a new configuration id, so idle
-            // updates don't clear the list each time.
-            if (temp != m_configId)
+            // updates don't clear the list each time. The first update always builds the list.
+            if (!m_configSet || (temp != m_configId))
             {
                 RebuildGUI(cmd);
                 m_configId = temp;
+                m_configSet = true;
             }
 
 
@@ -214,6 +215,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
         #endregion
         #region Mebers
         private int m_configId; // To track if we need to rebuild the gui
+        private bool m_configSet;
         private NWRibbonCheckComboItem m_dummy_item;//For action when nothing is selected.
         #endregion
 

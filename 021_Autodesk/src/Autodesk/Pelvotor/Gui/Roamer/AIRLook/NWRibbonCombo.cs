@@ -93,12 +93,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
       int config;
       bool enabled = combo_cmd.CanExecute(this, out sel, out config);
       // The configuration id from the command decides when the list is rebuilt; rebuilding only on
-      // a change keeps idle updates from clearing the items each time. m_configId starts at 0, so
-      // a command reporting 0 first gets no rebuild.
-      if (config != m_configId)
+      // a change keeps idle updates from clearing the items each time. The first update always
+      // builds the list.
+      if (!m_configSet || (config != m_configId))
       {
         RebuildGUI(combo_cmd);
         m_configId = config;
+        m_configSet = true;
       }
       if (Items.Count > 0)
       {
@@ -148,6 +149,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
 
 
     private int m_configId;
+    private bool m_configSet;
     private static System.Windows.Input.RoutedCommand s_comboItemCommand;
 
     private NWRibbonComboItem m_dummy_item;
