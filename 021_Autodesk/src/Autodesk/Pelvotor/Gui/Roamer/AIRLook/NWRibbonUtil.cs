@@ -456,11 +456,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AIRLook
             }
          }
 
-         // A panel is only ever hidden here, never shown; one hidden earlier stays hidden even
-         // after its commands become visible again.
+         // A panel is hidden when it has no counted items or none is visible, and shown again
+         // once one of its items is visible.
          if (!foundContent || !foundVisible)
          {
             ribbonpanel.IsVisible = false;
+         }
+         else
+         {
+            ribbonpanel.IsVisible = true;
          }
       }
 
