@@ -300,7 +300,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 bool hasupdate = false;
                 string url = null;
                 xml.Read();
-                while (xml.NodeType != XmlNodeType.EndElement || xml.Name != "App")
+                while (!xml.EOF && (xml.NodeType != XmlNodeType.EndElement || xml.Name != "App"))
                 {
                   if (xml.NodeType == XmlNodeType.Element)
                   {
@@ -323,7 +323,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                         break;
                     }
                   }
-                  xml.Read();
+                  else
+                  {
+                    xml.Read();
+                  }
                 }
                 if (id != null && hasupdate)
                 {
