@@ -191,6 +191,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
          // buttons' stale colours, and OnModeChange would re-enter this method.
          m_changing_controls = true;
 
+         // Horizon is not in the combo on sheets other than 3D, so an offered style is shown instead.
+         if (m_mode == LcOpBackgroundBackgroundStyle.lcOpBackground_CylindricalHorizonStyle && Api.Application.MainDocument.ActiveSheetType != SheetType.View3D)
+            m_mode = LcOpBackgroundBackgroundStyle.lcOpBackground_GraduatedBackgroundStyle;
+
          m_mode_combo.SelectedIndex = (int) m_mode;
 
          // Every style uses m_color1, so it is never hidden. The others are hidden here and
