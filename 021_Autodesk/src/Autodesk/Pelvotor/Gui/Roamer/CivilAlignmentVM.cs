@@ -293,8 +293,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         private void Application_MainDocumentChanging(object sender, EventArgs e)
         {
-            Application.MainDocument.Models.CollectionChanging -= Application_DocumentChanging;
-            Application.MainDocument.Models.CollectionChanged -= Application_DocumentChanged;
+            if (Application.MainDocument != null)
+            {
+                Application.MainDocument.Models.CollectionChanging -= Application_DocumentChanging;
+                Application.MainDocument.Models.CollectionChanged -= Application_DocumentChanged;
+            }
         }
 
         private void Application_MainDocumentChanged(object sender, EventArgs e)
