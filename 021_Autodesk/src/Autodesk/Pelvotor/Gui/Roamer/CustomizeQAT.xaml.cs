@@ -198,7 +198,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // index 2 of 3 leaves 2 items and selects index 1.
       int idx = m_vm.QATItems.IndexOf(m_vm.SelectedQATItem);
       m_vm.QATItems.Remove(m_vm.SelectedQATItem);
-      if (m_vm.QATItems.Count > 0)
+      if (idx >= 0 && m_vm.QATItems.Count > 0)
       {
         if (idx >= m_vm.QATItems.Count)
         {
@@ -228,8 +228,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private void AddSelectedCommandToQAT()
     {
-      // SelectedButton is non-null here only through the can-execute check; the double-tap handler
-      // calls this without it.
+      // SelectedButton is checked here as well because the double-tap handler calls this without
+      // the can-execute check.
+      if (m_vm.SelectedButton == null)
+      {
+        return;
+      }
+
       RibbonItem ribbon_item = m_vm.SelectedButton.Item;
 
       // Don't allow adding a duplicate command.
