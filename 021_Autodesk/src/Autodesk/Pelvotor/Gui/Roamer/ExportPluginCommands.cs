@@ -316,9 +316,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                {
                   statusMessageId = "RoamerGUI_OperationCanceled";
                }
-               // A cancelled run deletes the file named by filename, even for a loader, where that
-               // file is the chosen input.
-               if (!String.IsNullOrEmpty(filename))
+               // A cancelled export deletes the file named by filename; for a loader that file is
+               // the chosen input and is kept.
+               if (!String.IsNullOrEmpty(filename) && exportType != LcOpPluginEnumCaps.eCAP_EXPORT_IMPORT)
                {
                   System.IO.File.Delete(filename);
                }
