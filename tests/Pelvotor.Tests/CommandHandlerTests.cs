@@ -85,6 +85,43 @@ namespace Pelvotor.Tests
             });
         }
 
+        // A section placed above the locked level is taken off when the level display changes: the
+        // plane the section placed is no longer enabled. (The grid system is added as a model with
+        // grids brings it.)
+        [Fact]
+        public void ChangingTheLevelDisplayTakesTheLevelSectionOff()
+        {
+            Document document = Application.MainDocument;
+            var ground = new GridLevel("Ground", 0.0);
+            var system = new GridSystem("Main", new Point3D(0, 0, 0), new[] { ground, new GridLevel("First", 4.0) });
+            Viewpoint saved = document.CurrentViewpoint.CreateCopy();
+            using (EnsureMainWindow())
+            try
+            {
+                document.Grids.AddSystem(system);
+                var grids = new GridsLevelCommands();
+                Bind(grids, "RoamerGUI_GRIDS_SECTION_ABOVE");
+                Bind(grids, "RoamerGUI_GRIDS_DISPLAY_LEVEL_ALL");
+                document.Grids.ActiveSystem = system;
+                document.Grids.SetSystemLockedLevel(system, ground);
+                document.Grids.RenderMode = GridsRenderMode.eLevelIsolated;
+                Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_GRIDS_SECTION_ABOVE"));
+                ClipPlaneSet planes = document.CurrentViewpoint.Value.ClipPlanes;
+                int above = Enumerable.Range(0, 6).Single(i => planes.Get(i).Alignment == ClipPlaneAlignment.Above);
+                Assert.True(planes.Get(above).Enabled);
+
+                Assert.True(CommandManager.OnExecuteCommand("RoamerGUI_GRIDS_DISPLAY_LEVEL_ALL"));
+
+                Assert.False(document.CurrentViewpoint.Value.ClipPlanes.Get(above).Enabled);
+            }
+            finally
+            {
+                document.Grids.RemoveSystem(system);
+                document.Grids.RenderMode = GridsRenderMode.eAllLevels;
+                document.CurrentViewpoint.CopyFrom(saved);
+            }
+        }
+
         [Fact]
         public void PointToPointMeasurementIsTakenWithTheToolTheCommandPicks()
         {

@@ -269,9 +269,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_GRIDS_GRID_SYSTEMS_OnExecute(ComboCommand command, ComboCommandEventArgs e)
         {
             // e.NewValue is the combo index. It matches Systems only because the combo items are
-            // built in Systems order with one item per system. Note that choosing a system is
-            // ignored while ActiveSystem is null.
-            if (Application.MainDocument.Grids.ActiveSystem != null &&
+            // built in Systems order with one item per system.
+            if (Application.MainDocument.Grids != null &&
                 Application.MainDocument.Grids.Systems.Count > e.NewValue)
             {
                 Application.MainDocument.Grids.ActiveSystem = Application.MainDocument.Grids.Systems[e.NewValue];
@@ -389,6 +388,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     {
                         command.AddItem(_value);
                     }
+                    else
+                    {
+                        command.AddItem(string.Empty);
+                    }
                 }
             }
 
@@ -462,18 +465,19 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         }
 
         /// <summary>
-        /// NaN heights make DidWeSet report false. DoSectioning here therefore will not disable
-        /// planes left from an earlier placement. It only sets the exclude mode when a toggle is
-        /// on, which is never the case here.
+        /// DoSectioning runs before the stored heights are cleared, so DidWeSet can still recognise
+        /// and disable planes left from an earlier placement. It only sets the exclude mode when a
+        /// toggle is on, which is never the case here.
         /// </summary>
         private void ResetSectioning()
         {
             m_section_above = false;
             m_section_below = false;
-            m_current_section_top = double.NaN;
-            m_current_section_bottom = double.NaN;
 
             DoSectioning();
+
+            m_current_section_top = double.NaN;
+            m_current_section_bottom = double.NaN;
         }
 
         /// <summary>
