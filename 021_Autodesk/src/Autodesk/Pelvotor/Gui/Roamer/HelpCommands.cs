@@ -71,9 +71,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         public void RoamerGUI_CONTEXT_HELP_CanExecute(ToggleCommand command)
         {
-            // Enabled only while context-help mode is already on and downloads are allowed; the
+            // Enabled only while context-help mode is off and downloads are allowed; the
             // native side is told the mode on every update.
-            command.Enabled = NWForm.InContextHelpMode && DarkSkyUI.AllowDownloads_NoWait();
+            command.Enabled = !NWForm.InContextHelpMode && DarkSkyUI.AllowDownloads_NoWait();
             Bridge.SetContextHelpMode(NWForm.InContextHelpMode);
         }
 
