@@ -6,8 +6,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
     using Autodesk.Pelvotor.Roamer.UI.PropsPanel;
 
     /// <summary>
-    /// Compares names with UserEquals while hashing with the default hash, so names equal by
-    /// UserEquals may hash differently.
+    /// Compares names with UserEquals and gives every name the same hash, so names equal by
+    /// UserEquals always hash alike.
     /// </summary>
     class NamedConstantComparer : IEqualityComparer<NamedConstant>
     {
@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 
         public int GetHashCode(NamedConstant name)
         {
-            return name.GetHashCode();
+            return 0;
         }
     }
 }
