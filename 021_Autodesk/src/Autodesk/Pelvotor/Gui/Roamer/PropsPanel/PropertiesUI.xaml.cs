@@ -437,6 +437,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
 
 			m_favourites.Enabled = m_settings.EnableFavourites;
 			m_favourites.WithQuickProperties = m_settings.WithQuickProperties;
+			m_favourites.WithFindSpecs = m_settings.WithFindSpecs;
 
 			foreach ( var item in m_settings.Favourites.Items )
 				m_favourites.AddFavourite( item );
