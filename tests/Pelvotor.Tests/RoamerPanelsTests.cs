@@ -120,5 +120,19 @@ namespace Pelvotor.Tests
                 Assert.Equal("Checked by", Assert.Single(cats[1].Properties).DisplayName);
             }
         }
+
+        // With the categories sorted (the panel's default), an item with no category to show leaves
+        // the panel without categories.
+        [Fact]
+        public void PropertiesPanelShowsNoCategoriesForAnItemWithoutAny()
+        {
+            Assert.True(Autodesk.Pelvotor.Gui.Roamer.PropsPanel.Settings.TheSettings.SortCategories);
+            using (var vm = new Autodesk.Pelvotor.Gui.Roamer.PropsPanel.PropertiesVM())
+            {
+                vm.SetItem(new ModelItem("Empty"));
+
+                Assert.Empty(vm.Categories);
+            }
+        }
     }
 }

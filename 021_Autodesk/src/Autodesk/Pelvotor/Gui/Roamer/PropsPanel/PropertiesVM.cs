@@ -271,7 +271,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
           .Where(cat => cat.Show())
           .ToList()
           ;
-        if (Settings.TheSettings.SortCategories)
+        if (Settings.TheSettings.SortCategories && catVMs.Any())
         {
           // The first category is held aside so that, when it is the "LcOaNode" category, it stays
           // at the top while the rest are sorted by name; catVMs must not be empty here.
