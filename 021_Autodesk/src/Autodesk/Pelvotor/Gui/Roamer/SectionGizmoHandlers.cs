@@ -540,9 +540,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// <param name="transform"> The target's transformation </param>
     public override void CommitTransform(Transform3D transform)
     {
-      // Uses m_starting_transform as it was left by the most recent StartDrag. Before any drag it
-      // is the identity transform set at construction.
-      var final_transform = new Transform3D( m_starting_transform );
+      // Uses the current transform of the current plane as the starting point.
+      ClipPlaneSet clip_plane_set = SectionBarCommands.GetClipPlaneSet( );
+
+      var final_transform = new Transform3D( clip_plane_set.GetTransform( clip_plane_set.CurrentPlaneIndex ) );
 
       final_transform = Transform3D.Multiply( final_transform, transform );
 
@@ -628,7 +629,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
     /// <param name="transform"> The target's transformation </param>
     public override void CommitTransform(Transform3D transform)
     {
-      var final_transform = new Transform3D( m_starting_transform );
+      ClipPlaneSet clip_plane_set = SectionBarCommands.GetClipPlaneSet( );
+
+      var final_transform = new Transform3D( clip_plane_set.GetTransform( clip_plane_set.CurrentPlaneIndex ) );
 
       final_transform = Transform3D.Multiply( final_transform, transform );
 
