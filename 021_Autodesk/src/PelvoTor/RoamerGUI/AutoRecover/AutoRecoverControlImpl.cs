@@ -128,6 +128,14 @@ namespace PelvoTor.RoamerGUI.AutoRecover
             {
                 // I guess not
             }
+            catch (InvalidOperationException)
+            {
+                // the process exited while it was being examined
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // the process's modules cannot be read from here
+            }
 
             return false;
         }

@@ -175,6 +175,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
             {
                 // Access denied to the process's data. OK. OK.
             }
+            catch (InvalidOperationException)
+            {
+                // The process has exited.
+            }
 
             return false;
         }
