@@ -432,11 +432,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 
                 } catch (UnauthorizedAccessException ex) {
                     error = ex.Message;
-                    i--;
+                    bytes_removed_so_far -= filenames[i].Length;
                 
                 } catch (IOException ex) {
                     error = ex.Message;
-                    i--;
+                    bytes_removed_so_far -= filenames[i].Length;
                 }
             }
 
@@ -917,14 +917,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 
         public void OnIdle()
         {
+            // The guard is reset in the finally block only by the call that set it. The early
+            // return here leaves it set for the outer call.
+            if (m_recursion_guard) {
+                return;
+            }
+
+            m_recursion_guard = true;
             try {
-                // The guard is reset in the finally block only by the call that set it. The early
-                // return here leaves it set for the outer call.
-                if (m_recursion_guard) {
-                    return;
-                }
-                
-                m_recursion_guard = true;
                 // Idle work is skipped while a modal dialog is up, so prompts never stack on top
                 // of it.
                 if (!IsEnabled() || IsModalDialogActive()) {
