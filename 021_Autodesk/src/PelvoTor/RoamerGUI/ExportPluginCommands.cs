@@ -335,9 +335,9 @@ namespace PelvoTor.RoamerGUI
 					}
 					else
 						messageId = "RoamerGUI_OperationCanceled";
-					// A cancelled run deletes whatever file name was in use, so a partly written
+					// A cancelled export deletes whatever file name was in use, so a partly written
 					// output is removed.
-					if (!string.IsNullOrEmpty(exportFilename))
+					if (exportType != LcOpPluginEnum.Caps.ImportMenu && !string.IsNullOrEmpty(exportFilename))
 						System.IO.File.Delete(exportFilename);
 					break;
 				case LcOpPluginEnum.ExportStatus.NotAvailable:
