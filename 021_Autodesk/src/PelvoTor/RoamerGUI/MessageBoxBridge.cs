@@ -24,8 +24,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 case MFCMessageBoxResult.Ok:        return( NWMessageBox.Result.OK );
                 case MFCMessageBoxResult.Cancel:    return( NWMessageBox.Result.Cancel );
                 case MFCMessageBoxResult.Ignore:    return( NWMessageBox.Result.Ignore );
+                case MFCMessageBoxResult.Retry:     return( NWMessageBox.Result.Retry );
             }
-            // Any result without a case here, such as Retry, comes back as None.
+            // Any result without a case here comes back as None.
             return( NWMessageBox.Result.None );
         }
 
