@@ -197,6 +197,21 @@ namespace Pelvotor.Tests
             Assert.Equal(90, m_door.Transform.Rotation.Z, 6);
         }
 
+        // Rotate mode chosen with nothing selected: the item selected afterwards turns by the
+        // angle typed.
+        [Fact]
+        public void RotationTypedForAnItemSelectedInRotateModeTurnsIt()
+        {
+            m_doc.State.SetGizmoType(PelvoTor.clr.LcOpKernelTool.GizmoType.eGIZMO_NONE);
+            CommandManager.OnExecuteCommand("RoamerGUI_ObjRotate");
+            m_doc.CurrentSelection.CopyFrom(new[] { m_door });
+            System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
+
+            Field("RoamerGUI_ObjManipRotateZ", 90);
+
+            Assert.Equal(90, m_door.Transform.Rotation.Z, 6);
+        }
+
         [Fact]
         public void MeasuredAngleAndAUnitsChangeShowInTheResult()
         {

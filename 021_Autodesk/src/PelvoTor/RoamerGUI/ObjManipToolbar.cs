@@ -131,7 +131,10 @@ namespace PelvoTor.RoamerGUI
 
                 ObjManipUpdate.Handler = this;
                 Application.Idle += ObjBar_Idle;
-                NWForm.ApplicationMainWnd.Closing += new System.ComponentModel.CancelEventHandler(ActiveForm_Closing);
+                Application.ApplicationExit += delegate(object exitSender, EventArgs exitArgs)
+                {
+                    ActiveForm_Closing(exitSender, new System.ComponentModel.CancelEventArgs());
+                };
             }
 
             m_bar = MakeVecBarFromLayout(LAYOUT_TOOLS);
@@ -150,8 +153,8 @@ namespace PelvoTor.RoamerGUI
         }
 
         /// <summary>
-        /// Both watchers are released here and set to null. A second Closing event would therefore
-        /// throw on the null watchers.
+        /// Both watchers are released here and set to null. This runs once, when the application
+        /// exits, so a cancelled close leaves the watchers in place.
         /// </summary>
         void ActiveForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -272,6 +275,7 @@ namespace PelvoTor.RoamerGUI
             }
 
             ObjManipUpdate.UpdateToolCentre();
+            RefreshTransformComponents();
             m_our_textbox_update = false;
         }
 

@@ -1047,6 +1047,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 return;
 
             GizmoUtils.ResetActiveGizmo();
+            RefreshTransformComponents();
         }
 
         private void UpdateChangedTransform()
