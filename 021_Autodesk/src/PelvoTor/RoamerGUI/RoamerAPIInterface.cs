@@ -23,12 +23,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		}
 
 		/// <summary>
-		/// Clears the autosave control implementation before base disposal, so it is no longer
+		/// Clears this framework interface implementation before base disposal, so it is no longer
 		/// reachable once this interface is torn down.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			LcOpAutosaveControlInterface.SetImpl(null);
+			SetImpl(null);
 
 			base.Dispose(disposing);
 		}
