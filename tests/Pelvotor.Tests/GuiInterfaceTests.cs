@@ -30,6 +30,14 @@ namespace Pelvotor.Tests
             Assert.Null(NWShortcut.FromString(""));
         }
 
+        // A shortcut in Keys enum text reaches WinForms under the Shortcut enum's own key name:
+        // Delete as Del.
+        [Fact]
+        public void ShortcutFromKeysTextConvertsKeysWithOtherShortcutNames()
+        {
+            Assert.Equal(Shortcut.CtrlDel, NWShortcut.FromString("Delete, Control").ToWinFormsShortcut());
+        }
+
         // Each network gate asks its own callback; a gate with no callback refuses.
         [Fact]
         public void NetworkGatesAskTheirOwnCallbackAndRefuseWithoutOne()

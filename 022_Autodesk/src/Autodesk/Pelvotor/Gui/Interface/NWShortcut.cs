@@ -124,10 +124,10 @@ namespace Autodesk.Pelvotor.Gui.Interface
                     else
                         str_to_convert += str;
                 }
-                str_to_convert += m_key;
+                str_to_convert += ToShortcutKeyName( m_key );
             }
             else
-                str_to_convert = m_key;
+                str_to_convert = ToShortcutKeyName( m_key );
 
 
             // Parse the string value to the known enums
@@ -240,6 +240,24 @@ namespace Autodesk.Pelvotor.Gui.Interface
                 // Unmatched names, letters included, pass through unchanged.
                 default:
                     return key;
+            }
+        }
+
+        /// <summary>
+        /// Maps a Keys enum key name to the spelling used in the Shortcut enum names.
+        /// </summary>
+        private static string ToShortcutKeyName( string key )
+        {
+            switch ( key )
+            {
+                case "Delete": return "Del";
+                case "Insert": return "Ins";
+                case "Back": return "Bksp";
+                case "Left": return "LeftArrow";
+                case "Right": return "RightArrow";
+                case "Up": return "UpArrow";
+                case "Down": return "DownArrow";
+                default: return key;
             }
         }
 
