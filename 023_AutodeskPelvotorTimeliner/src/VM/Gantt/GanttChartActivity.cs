@@ -109,7 +109,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         public void Refresh()
         {
             ActivitiesChangeEventArgs e = new ActivitiesChangeEventArgs(ActivitiesAction.PropertyValueChange, this);
-            OnActivityChanging(e);
+            base.OnActivityChanging(e);
             if (e.Cancel)
             {
                 return;
