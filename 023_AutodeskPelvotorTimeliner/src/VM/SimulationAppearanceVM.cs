@@ -185,10 +185,9 @@ namespace Autodesk.Pelvotor.Timeliner.VM
         public void UpdateProperties(SimulationAppearance newModel)
         {
             SetNameFromModel(newModel.DisplayName);
-            // Unlike the constructor, this casts the model channels straight to bytes rather than
-            // using scRGB floats, so it goes through the Colour setter and also writes the colour
-            // back into the copy.
-            Colour = Color.FromRgb((Byte)newModel.Color.R, (Byte)newModel.Color.G, (Byte)newModel.Color.B);
+            // Like the constructor, this reads the model channels as scRGB floats, but it goes
+            // through the Colour setter and so also writes the colour back into the copy.
+            Colour = Color.FromScRgb(1.0f, (float)newModel.Color.R, (float)newModel.Color.G, (float)newModel.Color.B);
             // Transparency also goes through the setter, so the copy is rewritten and all three
             // transparency notifications fire.
             Transparency = newModel.Transparency;
