@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         public void KeyDown(KeyEventArgs e)
         {
             // Only a bare space toggles, and only when there is a current row.
-            if (e.KeyCode == Keys.Space && e.Modifiers == 0 && Table.CurrentRow != -1)
+            if (Table.Enabled && !Table.ReadOnly && e.KeyCode == Keys.Space && e.Modifiers == 0 && Table.CurrentRow != -1)
             {
                 SetActive(Table.CurrentRow);
             }
