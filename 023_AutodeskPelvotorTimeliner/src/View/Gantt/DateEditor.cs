@@ -32,6 +32,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
             m_picker.KeyDown += (s, args) => AbortOnException.CallAction(m_picker_KeyDown, s, args);
             m_picker.Value = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Utc);
 
+            EditingStopped -= OnDateEdited;
             EditingStopped += OnDateEdited;
         }
 
@@ -47,8 +48,8 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         protected override Control WrappedGetEditorControl(TreeTable table, DateTime value, bool isSelected, int row, int column)
         {
             // A new picker is made for every edit, so no custom format or ShowUpDown setting
-            // carries over from an earlier edit. Each call also adds another EditingStopped
-            // handler.
+            // carries over from an earlier edit. The EditingStopped handler stays registered
+            // only once.
             MakeDatePicker();
             m_value_na = false;
 
