@@ -133,9 +133,14 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
                 // rectangle.
                 AlterRect(ref rect);
 
-                // GetPath returns null for every shape but ePENTAGON, so other shapes throw when
-                // used below.
+                // GetPath returns null for every shape but ePENTAGON, so other shapes are painted
+                // by the base class in the halved rectangle.
                 var path = GetPath(Shape, rect);
+                if (path == null)
+                {
+                    base.Paint(g, rect, back);
+                    return;
+                }
                 var anchorPoint = new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
                 Brush brush = new SolidBrush(Color);
                 Brush borderBrush = new SolidBrush(BorderColor);
@@ -215,7 +220,12 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
 
                 AlterRect(ref ri);
 
-                var rect1 = GetPath(Shape, ri).GetBounds();
+                var path = GetPath(Shape, ri);
+                if (path == null)
+                {
+                    return base.GetBounds(ri);
+                }
+                var rect1 = path.GetBounds();
                 rect1.Offset(ri.X + ri.Width / 2, ri.Y + ri.Height / 2);
                 return rect1;
             }
