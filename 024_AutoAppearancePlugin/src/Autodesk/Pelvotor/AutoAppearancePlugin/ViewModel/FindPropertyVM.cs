@@ -106,9 +106,8 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
             // offset stays at 0, so each pass searches the whole reloaded list except a trailing
             // "Load more" entry.
             int found_index = -1;
-            // The loop runs while the last entry is "Load more". Each pass calls RefreshCategories
-            // with the same force_validate, so the loop only ends once a reload returns a
-            // different result.
+            // The loop runs while the last entry is "Load more". Later passes reload with
+            // validation forced, and a forced pass is the last one.
             do
             {
                 // Get a new set of categories
@@ -127,6 +126,9 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                     SelectedCategoryIndex = found_index;
                     return true;
                 }
+                if (force_validate)
+                    break;
+                force_validate = true;
             }
             while (Categories.LastOrDefault() is FindComboLoadMoreItem); // ...Otherwise, hit Load More
 
@@ -208,6 +210,9 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                     SelectedPropertyIndex = found_index;
                     return true;
                 }
+                if (force_validate)
+                    break;
+                force_validate = true;
             }
             while (Properties.Last() is FindComboLoadMoreItem);
 
@@ -270,6 +275,9 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin.ViewModel
                     SelectedValueIndex = found_index;
                     return true;
                 }
+                if (force_validate)
+                    break;
+                force_validate = true;
             }
             while (Values.Last() is FindComboLoadMoreItem);
 
