@@ -127,7 +127,6 @@ namespace Autodesk.Pelvotor.RenderPlugin.Framework
                 // Cancellation during upload stops before Render, so no cloud job is started.
                 if (progressBar.IsCanceled)
                 {
-                    Application.EndProgress();
                     return true;
                 }
 
