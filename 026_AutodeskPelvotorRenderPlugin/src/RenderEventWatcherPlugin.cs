@@ -43,6 +43,7 @@ namespace Autodesk.Pelvotor.RenderPlugin
             LoadedInstance = this;
             // Document-level handlers are attached later, on each main document change, not here.
             Autodesk.Pelvotor.Api.Application.MainDocumentChanged += Application_MainDocumentChanged;
+            Autodesk.Pelvotor.Api.Application.MainDocumentChanging += Application_MainDocumentChanging;
         }
 
         public override void OnUnloading()
@@ -61,6 +62,7 @@ namespace Autodesk.Pelvotor.RenderPlugin
 
             Autodesk.Pelvotor.Api.Interop.RenderInteropExtensions.RayTraceOnFail -= RenderInteropExtensions_RayTraceOnFail;
             Autodesk.Pelvotor.Api.Application.MainDocumentChanged -= Application_MainDocumentChanged;
+            Autodesk.Pelvotor.Api.Application.MainDocumentChanging -= Application_MainDocumentChanging;
             LoadedInstance = null;
         }
 
@@ -69,9 +71,21 @@ namespace Autodesk.Pelvotor.RenderPlugin
             // Handlers are attached only when there is an active document.
             if (Autodesk.Pelvotor.Api.Application.ActiveDocument != null)
             {
+                Autodesk.Pelvotor.Api.Application.ActiveDocument.DocumentInfo.Changed -= DocumentInfo_Changed;
                 Autodesk.Pelvotor.Api.Application.ActiveDocument.DocumentInfo.Changed += DocumentInfo_Changed;
+                MainDocumentInteropExtensions.GlobalOptionsChanged -= OnGlobalOptionsChanged;
                 MainDocumentInteropExtensions.GlobalOptionsChanged += OnGlobalOptionsChanged;
+                Autodesk.Pelvotor.Api.Interop.RenderInteropExtensions.RayTraceOnFail -= RenderInteropExtensions_RayTraceOnFail;
                 Autodesk.Pelvotor.Api.Interop.RenderInteropExtensions.RayTraceOnFail += RenderInteropExtensions_RayTraceOnFail;
+            }
+        }
+
+        void Application_MainDocumentChanging(object sender, EventArgs e)
+        {
+            // The outgoing document's handler is detached, so no document keeps it once replaced.
+            if (Autodesk.Pelvotor.Api.Application.ActiveDocument != null)
+            {
+                Autodesk.Pelvotor.Api.Application.ActiveDocument.DocumentInfo.Changed -= DocumentInfo_Changed;
             }
         }
 
@@ -115,7 +129,7 @@ namespace Autodesk.Pelvotor.RenderPlugin
                 }
             }
             // The controls also stay disabled while a render is running.
-            UpdateRenderGUIState(this.IsRenderGUIEnabled && !CommandHandlerManager.Instance.IsRendering);
+            UpdateRenderGUIState(this.IsRenderGUIEnabled && (CommandHandlerManager.Instance == null || !CommandHandlerManager.Instance.IsRendering));
         }
 
         /// <summary>
