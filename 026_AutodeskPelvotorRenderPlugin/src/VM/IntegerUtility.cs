@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
         {
             // The count truncates, so 0.To(59, 15) gives 4 values: 0, 15, 30, 45. A negative count
             // makes Enumerable.Range throw.
-            return Enumerable.Range(start, (end - start + 1) / step).Select(i => start + (i - start) * step);
+            return Enumerable.Range(start, (end - start + step) / step).Select(i => start + (i - start) * step);
         }
 
         /// <summary>
@@ -18,7 +18,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
         /// </summary>
         public static IEnumerable<int> From(this int end, int start, int step = 1)
         {
-            return Enumerable.Range(start, (end - start + 1) / step).Select(i => start + (i - start) * step);
+            return Enumerable.Range(start, (end - start + step) / step).Select(i => start + (i - start) * step);
         }
     }
 }
