@@ -38,6 +38,10 @@ namespace Autodesk.Pelvotor.Clash
       {
         return 0;
       }
+      else if (left != null && right != null && !left.Assigned && !right.Assigned)
+      {
+        return 0;
+      }
       else if (left != null && (right == null || !right.Assigned))
       {
         return 1;

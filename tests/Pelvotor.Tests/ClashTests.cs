@@ -28,6 +28,17 @@ namespace Pelvotor.Tests
 
             Assert.Equal(new[] { "", "Adam", "Zoe" }, sorted);
         }
+
+        // Two results nobody is assigned to are equal for the sort, whichever comes first.
+        [Fact]
+        public void AssigneeComparerTiesUnassignedResults()
+        {
+            IComparer<object> comparer = new AssigneeComparer(x => (Assignee)x);
+            object first = new Assignee(""), second = new Assignee("");
+
+            Assert.Equal(0, comparer.Compare(first, second));
+            Assert.Equal(0, comparer.Compare(second, first));
+        }
     
         // The assign dialog's view model: a typed name is a valid assignment; the person the results
         // are already assigned to is refused unless notes go with it.
