@@ -310,8 +310,8 @@ namespace Autodesk.Pelvotor.Clash
     public bool Matches(Assignee a)
     {
       // Also true when both the typed string and a's name are null, since a?.DisplayName is null
-      // for a null a.
-      return (a != null && m_assignee == a) || m_assignee_string == a?.DisplayName;
+      // for a null a, provided nothing is selected when a is null.
+      return (a != null && m_assignee == a) || (m_assignee_string == a?.DisplayName && (a != null || m_assignee == null));
     }
 
     private void BuildAssignee()

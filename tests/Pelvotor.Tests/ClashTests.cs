@@ -58,6 +58,18 @@ namespace Pelvotor.Tests
             Assert.True(vm.DialogIsValid);
         }
 
+        // Assigning results with different assignees (no previous assignee, as the results tab
+        // sets it) starts the dialog on the test's default assignee: that pick is valid without notes.
+        [Fact]
+        public void AssignDialogAcceptsPickedAssigneeWithNoPreviousAssignee()
+        {
+            var vm = new AssignToVM { PreviousAssigned = null };
+            vm.UpdateAssignees(new Assignee("id-d", "Dora"));
+
+            Assert.Equal("Dora", vm.Assignee.DisplayName);
+            Assert.True(vm.DialogIsValid);
+        }
+
         // The clash event watcher defines the pane's options when it loads: the results grid's
         // columns (with their defaults, and what the grid stores in them read back), the time
         // formats; unloading takes them away again.
