@@ -220,8 +220,12 @@ namespace Autodesk.Pelvotor.Clash
                 image_source = new Uri(IMAGE_BASE_URI + image_type + "_" + Enum.GetName(typeof(ClashResultStatus), item.Status.Value) + ".png");
             }
 
-            // Non-issue items get an image with no source. Freezing makes the image read-only and
+            // Non-issue items get no image. Freezing makes the image read-only and
             // shareable.
+            if (image_source == null)
+            {
+                return;
+            }
             BitmapImage source = new BitmapImage();
             source.BeginInit();
             source.UriSource = image_source;
