@@ -431,7 +431,7 @@ namespace Autodesk.Pelvotor.Clash
                     // extra slots are stale.
                     int diffCount = Children.Count - group.Children.Count;
 
-                    if (diffCount > 0)
+                    if (diffCount > 0 || removedTmpItems.Count > 0)
                     {
                         IEnumerable<ClashIssueVM> fullCheck =
                             Children.Skip(Children.Count - diffCount).Concat(removedTmpItems);
