@@ -134,6 +134,7 @@ namespace Autodesk.Pelvotor.Clash
    }
 
    MainDocumentInteropExtensions.GlobalOptionsChanged -= MainDocumentInteropExtensions_GlobalOptionsChanged;
+   UnitWatcher.UnitsChanged -= UnitWatcher_UnitsChanged;
    // MainDocument or its Models may be null at shutdown, so each step is guarded before
    // unsubscribing.
    if (Autodesk.Pelvotor.Api.Application.MainDocument != null)
@@ -142,6 +143,7 @@ namespace Autodesk.Pelvotor.Clash
     if (Autodesk.Pelvotor.Api.Application.MainDocument.Models != null)
     {
      Autodesk.Pelvotor.Api.Application.MainDocument.Models.CollectionChanged -= ModelsCollectionChanged;
+     Autodesk.Pelvotor.Api.Application.MainDocument.Models.CollectionChanging -= ModelsCollectionChanging;
     }
    }
    Autodesk.Pelvotor.Api.Application.MainDocumentChanged -= Application_MainDocumentChanged;
@@ -656,9 +658,9 @@ namespace Autodesk.Pelvotor.Clash
 
   public bool IsAnimating
   {
-   // This uses the field rather than the lazy property, so it throws if the highlighter has not
-   // been created, or after the main document has changed.
-   get { return m_highlighter.IsAnimating(); }
+   // This uses the lazy property, so the highlighter is created on demand if it has not been
+   // created yet, or after the main document has changed.
+   get { return Highlighter.IsAnimating(); }
   }
  }
 

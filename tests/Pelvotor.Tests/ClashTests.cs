@@ -150,5 +150,13 @@ namespace Pelvotor.Tests
 
             Assert.Equal("Zoe", result.AssignedTo.DisplayName);
         }
+
+        // The results tab asks whether a result view is animating (to enable "save viewpoint")
+        // before the service has used its highlighter.
+        [Fact]
+        public void ServiceAnswersIsAnimatingBeforeTheHighlighterIsUsed()
+        {
+            WithService(service => Assert.False(service.IsAnimating));
+        }
     }
 }
