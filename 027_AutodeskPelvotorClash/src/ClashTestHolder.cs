@@ -640,8 +640,10 @@ namespace Autodesk.Pelvotor.Clash
             var grid = Service.GetGridIntersection(res);
             if (grid != null)
             {
-                // This assumes the level and both lines are set whenever an intersection is
-                // returned.
+                // This assumes both lines are set whenever an intersection is returned; an
+                // intersection with no level gives the blank key.
+                if (grid.Level == null)
+                    return "";
                 return grid.Level.DisplayName + " : " + grid.Line1.DisplayName + "-" + grid.Line2.DisplayName;
             }
             return "";
