@@ -266,6 +266,9 @@ namespace Autodesk.Pelvotor.Clash {
     }
 
     private void SaveUserPreferences() {
+      if(HasModel) {
+        m_savedExpanderHeight = ExpanderHeight;
+      }
       TestGridOptions.SetExpanded(m_savedExpanded);
       TestGridOptions.SetHeight(m_savedExpanderHeight);
     }
