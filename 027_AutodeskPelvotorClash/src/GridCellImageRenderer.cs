@@ -14,6 +14,8 @@ namespace Autodesk.Pelvotor.Clash
         protected override void OnRender(DrawingContext dc, RenderCellArgs rca, GridRenderStyleInfo style)
         {
             BitmapImage img = style.CellValue as BitmapImage;
+            if (img == null)
+                return;
             RenderImage(dc, img, rca, style);
         }
 
