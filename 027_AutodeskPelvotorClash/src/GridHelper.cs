@@ -120,9 +120,9 @@ namespace Autodesk.Pelvotor.Clash
                 grid.ItemsSource = new List<object>();
             }
 
-            // Restores the one saved column when the new source wiped them; with no backup this
-            // assigns null.
-            if (grid.Columns.Count == 0)
+            // Restores the one saved column when the new source wiped them; with no backup the
+            // columns are left as they are.
+            if (grid.Columns.Count == 0 && backup != null)
             {
                 grid.Columns = backup;
             }
