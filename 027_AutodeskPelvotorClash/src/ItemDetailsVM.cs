@@ -650,7 +650,7 @@ namespace Autodesk.Pelvotor.Clash
 
                 m_enable_switchback_button_1 = value;
                 OnPropertyChanged(() => EnableSwitchbackButton1);
-				SwitchbackItem1Command.RaiseCanExecuteChanged();
+				SwitchbackItem1Command?.RaiseCanExecuteChanged();
 			}
         }
 
@@ -663,7 +663,7 @@ namespace Autodesk.Pelvotor.Clash
 
                 m_enable_switchback_button_2 = value;
                 OnPropertyChanged(() => EnableSwitchbackButton2);
-				SwitchbackItem2Command.RaiseCanExecuteChanged();
+				SwitchbackItem2Command?.RaiseCanExecuteChanged();
 			}
         }
 
