@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Clash
         {
             // The area has no child until the trees are created, so early size changes are
             // ignored.
-            if (SelectionTreeArea_Item1.Child == null) return;
+            if (SelectionTreeArea_Item1.Child == null || m_vm == null) return;
 
             var sel_tree = SelectionTreeArea_Item1.Child as SelectionTreeHwndHost;
             sel_tree.Resize((int)e.NewSize.Width, (int)e.NewSize.Height);
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Clash
 
         public void SizeChangedEventHandler_SelB(object sender, SizeChangedEventArgs e)
         {
-            if (SelectionTreeArea_Item2.Child == null) return;
+            if (SelectionTreeArea_Item2.Child == null || m_vm == null) return;
 
             var sel_tree = SelectionTreeArea_Item2.Child as SelectionTreeHwndHost;
             sel_tree.Resize((int)e.NewSize.Width, (int)e.NewSize.Height);
