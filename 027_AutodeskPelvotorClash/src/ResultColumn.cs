@@ -32,10 +32,10 @@ namespace Autodesk.Pelvotor.Clash
             get { return m_visible && !m_forceHidden; }
             set
             {
-                // Setting this while ForceHidden is on still restores the grid width; the column
-                // stays hidden only by the ForceHidden flag.
+                // Setting this while ForceHidden is on keeps the grid width at zero; the width is
+                // restored when ForceHidden is cleared.
                 m_visible = value;
-                if (value)
+                if (value && !m_forceHidden)
                 {
                     base.Width = Width;
                 }
