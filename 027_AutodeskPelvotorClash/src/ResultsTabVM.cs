@@ -409,10 +409,11 @@ namespace Autodesk.Pelvotor.Clash
                     return;
 
             var transaction_name = ClashDockPane.GetLocalisedString("delete_all_saved_viewpoints_transaction");
-            using (Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(transaction_name))
+            using (Transaction t = Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(transaction_name))
             using (Service.Tests.RunOperation(IsOverItemThreshold(UIService.CurrentTest.Children), false))
             {
                 Service.DeleteAllResultViews();
+                t.Commit();
             }
         }
 
