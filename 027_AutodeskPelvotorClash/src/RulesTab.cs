@@ -212,8 +212,10 @@ namespace Autodesk.Pelvotor.Clash
 
                 var copy_test = (ClashTest)apiTest.CreateCopyWithoutChildren();
                 CopyEnabledRules(copy_test);
-                // Marks the test as manually edited.
-                copy_test.Status = ClashTestStatus.Manual;
+                // Marks a test that has been run as out of date so its results are re-run; a New
+                // test stays New.
+                if (copy_test.Status != ClashTestStatus.New)
+                    copy_test.Status = ClashTestStatus.Old;
                 
                 var edit_from_copy_transaction_name = ClashDockPane.GetLocalisedString("edit_test_rules_transaction");
 
