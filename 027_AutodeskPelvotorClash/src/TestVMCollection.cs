@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.Clash
     {
       if (test == null)
         throw new ArgumentNullException("test");
-      return RunOperation(test.AsEnumerable(), rebuildAfter);
+      return RunOperation(test.AsEnumerable(), true, rebuildAfter);
     }
 
 
