@@ -125,6 +125,10 @@ namespace Autodesk.Pelvotor.Clash
         public Rect CellRect(int column, int row)
         {
             var fixed_column = FixupColumnIndex(column);
+            if (fixed_column < 0)
+            {
+                return new Rect();
+            }
             try
             {
                 // Adds one because grid column zero holds the expand/collapse buttons.
@@ -141,7 +145,7 @@ namespace Autodesk.Pelvotor.Clash
 
         public string CellString(int column, int row)
         {
-            if (column >= NumColumns)
+            if (FixupColumnIndex(column) < 0)
             {
                 return null;
             }
