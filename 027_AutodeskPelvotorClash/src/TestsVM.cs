@@ -252,7 +252,7 @@ namespace Autodesk.Pelvotor.Clash
 	  DeleteAllTestsCommand = AddCommand(DeleteAllTests, HasAnyTests);
 	  CompactAllTestsCommand = AddCommand(CompactAllTests, HasAnyTests);
 	  ResetAllTestsCommand = AddCommand(ResetAllTests, HasAnyTests);
-	  SetDefaultAssigneeCommand = AddCommand(SetDefaultAssignee, HasAnyTests);
+	  SetDefaultAssigneeCommand = AddCommand(SetDefaultAssignee, HasCurrentTest);
 	  // The clear command is enabled only when the current test actually has an assignee set; a
 	  // null test or null assignee counts as none.
 	  ClearDefaultAssigneeCommand = AddCommand(ClearDefaultAssignee, () => HasAnyTests() && (CurrentTest?.DefaultAssignee?.Assigned ?? false));
@@ -343,11 +343,11 @@ namespace Autodesk.Pelvotor.Clash
 		{
 		  UIService.APIDisconnectionLock.AcquireLock();
 
-		  // The change notification is raised before the field turns false, so handlers still read
-		  // the old value during it.
-		  OnPropertyChanged(() => DataGridEnabled);
-
+		  // The field turns false before the change notification is raised, so handlers read the
+		  // new value during it.
 		  m_data_grid_enabled = false;
+
+		  OnPropertyChanged(() => DataGridEnabled);
 		}
 	  }
 	}
