@@ -70,9 +70,8 @@ namespace Autodesk.Pelvotor.Clash
             IList<GroupingOptionVM> coll = values[1] as IList<GroupingOptionVM>;
             GroupingOptionVM val = values[2] as GroupingOptionVM;
 
-            // The collection is not null-checked here, so values[1] must be an
-            // IList<GroupingOptionVM> whenever values[2] is a GroupingOptionVM.
-            if (val == null)
+            // Both the collection and the item must be of the expected types.
+            if (val == null || coll == null)
             {
                 return Binding.DoNothing;
             }
