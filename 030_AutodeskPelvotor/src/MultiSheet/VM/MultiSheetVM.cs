@@ -630,7 +630,10 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
                             ObservableCollection<SheetVM> collection = FileVM.SheetCollection;
                             // The previous sheet is deactivated before the new one is activated.
                             // The new active sheet is also marked as loaded.
-                            collection[old_index].IsActive = false;
+                            if (SheetVMIndexInRange(old_index))
+                            {
+                                collection[old_index].IsActive = false;
+                            }
                             collection[new_index].IsActive = true;
                             collection[new_index].IsUnloaded = false;
                             DeleteCommand.RaiseCanExecuteChanged();
