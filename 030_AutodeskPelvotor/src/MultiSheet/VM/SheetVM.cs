@@ -301,7 +301,7 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
       get
       {
         // Keyed by "category_name", so rows come out sorted by category then property name; a
-        // repeated key throws from Add.
+        // repeated key is made unique before it is added.
         var propertys = new SortedList<string, SheetProperties>();
         if (m_property_categories != null && (!m_property_categories.IsDisposed))
         {
@@ -331,7 +331,12 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
               {
                 data.Value = property.Value.ToDisplayString();
               }
-              propertys.Add(data.Category + '_' + data.DisplayName, data);
+              var key = data.Category + '_' + data.DisplayName;
+              while (propertys.ContainsKey(key))
+              {
+                key += '_';
+              }
+              propertys.Add(key, data);
             }
           }
         }
@@ -391,10 +396,10 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
       var resized = new System.Drawing.Bitmap(img, new System.Drawing.Size(90, 80));
       System.IO.Stream stream = new MemoryStream();
       resized.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+      stream.Position = 0;
       var img_source = new BitmapImage();
       img_source.BeginInit();
-      // The stream is left at its end after Save and is not rewound before it is handed to the
-      // bitmap.
+      // The stream is rewound after Save before it is handed to the bitmap.
       img_source.StreamSource = stream;
       img_source.CreateOptions = BitmapCreateOptions.PreservePixelFormat;
       img_source.EndInit();
