@@ -356,6 +356,7 @@ namespace Autodesk.Pelvotor.SelectionInspector.VM
                 AddVariantDataColumn( category, property, 0 );
                 AddVariantDataColumn( category, classProperty, 1 );
             }
+            lock_.Dispose();
         }
 
         void AddVariantDataColumn( NamedConstant categoryName, NamedConstant propertyName, int index )
