@@ -60,10 +60,9 @@ namespace Pelvotor.Options.UI
             get { return ToValue(Value); }
             set {
                 // FromValue returns null when the incoming object cannot be cast to the stored
-                // variant type, which makes set_value differ from Value and writes null through to
-                // the option set.
+                // variant type; such a value is ignored and the option keeps its current value.
                 var set_value = FromValue(Value, value);
-                if (set_value != Value)
+                if (!ReferenceEquals(set_value, null) && set_value != Value)
                 {
                     Value = set_value;
                 }
