@@ -46,7 +46,7 @@ using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
     public override bool CanSnapToFragment(LcOaFragment fragment) {
       ModelItemCollection selection = ValidSelection;
       // don't snap to selection!
-      if (selection.IsContained(fragment.GetFragPath().Item))
+      if (selection != null && selection.IsContained(fragment.GetFragPath().Item))
         return false;
 
       // Only fragments outside the animated selection may be snap targets.
