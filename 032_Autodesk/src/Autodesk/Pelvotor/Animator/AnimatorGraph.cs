@@ -449,6 +449,8 @@ using Application = Autodesk.Pelvotor.Api.Application;
 			DrawTime(b_graphics, bounds);
 
 			gr.DrawImageUnscaled(bmap, 0, 0);
+			b_graphics.Dispose();
+			bmap.Dispose();
 
 			// This publishes the time at the right edge of the view so that other code can read
 			// the visible time range.
@@ -516,11 +518,11 @@ using Application = Autodesk.Pelvotor.Api.Application;
 			// For maths convenience, we consider the values in the original native time scale,
 			// but have to convert back to the metric scale periodically.
 
-			int firstscreen_mark_ns = (int)(m_scroll_pos / sectionsize);
+			int firstscreen_mark_ns = (int)(m_scroll_pos / unit_conversion / sectionsize);
 
 			double first_mark_time = firstscreen_mark_ns*sectionsize;
 			// This value is zero or negative, so the first mark may sit just off the left edge.
-			double first_pixel_delta = (first_mark_time - m_scroll_pos) / graph_resolution;
+			double first_pixel_delta = (first_mark_time * unit_conversion - m_scroll_pos) / graph_resolution;
 
 			bool shouldposlabel = (firstscreen_mark_ns & 1)==0;
 
@@ -1629,9 +1631,8 @@ using Application = Autodesk.Pelvotor.Api.Application;
 
 			FixBarExtents();
 			// The move is replayed at the current cursor so the dragged item follows the new
-			// scroll position. The screen point is passed as it is, not converted to client
-			// coordinates.
-			MouseMoveHandler(where);
+			// scroll position. The screen point is converted to client coordinates first.
+			MouseMoveHandler(m_control.PointToClient(where));
 		}
 
 		#endregion
