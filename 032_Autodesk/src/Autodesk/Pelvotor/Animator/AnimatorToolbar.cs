@@ -58,9 +58,9 @@ using System.Collections.Generic;
       l.AddSpacer();
       m_scene_combo.DefaultText = Application.Resources.GetStringSafe("Animator_NoScene");
       m_scene_combo.ToolTip = Application.Resources.GetStringSafe("Animator_SceneCombo");
-      // This handler does not check m_updating, so setting SelectedItem in Update also writes the
+      // This handler checks m_updating, so setting SelectedItem in Update does not write the
       // selection back to the state.
-      m_scene_combo.SelectionChanged += delegate(object a, EventArgs b) { m_state.Selection = m_scene_combo.SelectedItem; };
+      m_scene_combo.SelectionChanged += delegate(object a, EventArgs b) { if (!m_updating) m_state.Selection = m_scene_combo.SelectedItem; };
 
       this.AddControl(m_scene_combo);
       IControlLayoutItem i1 = l.AddControl(m_scene_combo);
