@@ -183,6 +183,31 @@ namespace Pelvotor.Tests
             });
         }
 
+        // A saved viewpoint animation, in a model whose animations root holds no scene: in the
+        // animation picker the views root is the only top node, and the animation's path starts there.
+        [Fact]
+        public void ViewpointAnimationsPathInThePickerStartsAtTheViewsRoot()
+        {
+            WithAnimatorPane((pane, state) =>
+            {
+                FolderItem scenes = AnimationsTreeIterator.SavedAnimationsItem;
+                while (scenes.Children.Count > 0)   // scenes left by other tests
+                    LcAnSavedAnimationsElement.DeleteItem(Application.MainDocument.State, scenes, 0);
+                var views = Application.MainDocument.SavedViewpoints;
+                views.AddCopy(new SavedViewpointAnimation { DisplayName = "Tour" });
+                SavedItem tour = views.RootItem.Children.Last();
+                try
+                {
+                    Assert.Single(AnimationsTreeIteratorRoot.GetRootItem().GetChildren());
+                    Assert.Equal(new[] { 0, views.RootItem.Children.Count - 1 }, AnimationsTreeIteratorRoot.GetSavedItemPath(tour));
+                }
+                finally
+                {
+                    views.Remove(views.RootItem, tour);
+                }
+            });
+        }
+
         // The window loads the plug-ins' layouts (behind the checks: the name ScripterPlugin gives when
         // licensed) and routes their commands to the plug-in: a script added and deactivated through
         // the window's commands, with the Scripter pane made as its dock pane makes it.

@@ -189,24 +189,24 @@ namespace Autodesk.Pelvotor.Animator
 
         /// <summary>
         /// Builds the index path used to locate an item in the tree. The first entry picks the
-        /// root: 0 for animations, or 1 for views, which drops to 0 when there is no animations
-        /// root, so the path matches GetChildren. For example, the third child of the second views
-        /// folder gives [1, 1, 2]. Unknown items give an empty path.
+        /// root: 0 for animations, or 1 for views, which drops to 0 when the animations root is
+        /// missing or not shown, so the path matches GetChildren. For example, the third child of
+        /// the second views folder gives [1, 1, 2]. Unknown items give an empty path.
         /// </summary>
         public static List<int> GetSavedItemPath(Api.SavedItem item)
         {
             var path = new List<int>();
             if (item == null)
                 return path;
-            // These root checks use only non-null roots, so indices can still be off when a root
-            // exists but is hidden by DisplayItem.
+            // These root checks use only non-null roots; the views index allows for an animations
+            // root that exists but is hidden by DisplayItem.
             if (AnimationsTreeIterator.SavedAnimationsItem != null && Api.NativeHandle.ReferenceEquals(item, AnimationsTreeIterator.SavedAnimationsItem))
             {
                 path.Add(0);
             }
             else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, AnimationsTreeIterator.SavedViewsItem))
             {
-                if (AnimationsTreeIterator.SavedAnimationsItem == null)
+                if (AnimationsTreeIterator.SavedAnimationsTreeIterator == null)
                     path.Add(0);
                 else
                     path.Add(1);
@@ -224,7 +224,7 @@ namespace Autodesk.Pelvotor.Animator
                 }
                 else if (AnimationsTreeIterator.SavedViewsItem != null && Api.NativeHandle.ReferenceEquals(item, PelvoTor.clr.LcOpGroupItem.GetChild(AnimationsTreeIterator.SavedViewsItem, itemPath)))
                 {
-                    if (AnimationsTreeIterator.SavedAnimationsItem == null)
+                    if (AnimationsTreeIterator.SavedAnimationsTreeIterator == null)
                         index = 0;
                     else
                         index = 1;
