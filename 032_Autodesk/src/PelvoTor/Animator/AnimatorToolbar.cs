@@ -425,10 +425,16 @@ namespace PelvoTor.Animator
 		private void Toolbar_KeyFrame()
 		{
 			// The keyframe is wrapped in one named edit step on the roamer state. EndEdit runs
-			// only if the inner method returns normally.
+			// even if the inner method throws.
 			Bridge.GetRoamerState().BeginEdit(NWString.GetResString("Animator_Keyframe"));
-			Toolbar_KeyFrameI();
-			Bridge.GetRoamerState().EndEdit();
+			try
+			{
+				Toolbar_KeyFrameI();
+			}
+			finally
+			{
+				Bridge.GetRoamerState().EndEdit();
+			}
 		}
 
 		private void Toolbar_KeyFrameI()

@@ -61,8 +61,8 @@ namespace PelvoTor.Animator
                 m_animation_mode = value;
 
                 // While an external player is swapped in through SwitchAnimPlayer, the mode is
-                // still recorded but m_player is left alone, so RestoreAnimPlayer hands back the
-                // kept player untouched.
+                // still recorded but m_player is left alone; RestoreAnimPlayer then applies the
+                // recorded mode.
                 if (m_kept_player != null)
                     return;
 
@@ -1383,6 +1383,7 @@ namespace PelvoTor.Animator
         {
             m_player = m_kept_player;
             m_kept_player = null;
+            Mode = m_animation_mode;
             // After restoring, the player is inactive and the selection flag is raised, so the
             // next Update runs InitPlayer on it again.
             m_is_active = false;

@@ -286,19 +286,24 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
         {
 
             // Command UI updates are suppressed while the edit is open, and BeginEdit and EndEdit
-            // bracket the capture as one undoable step. If Toolbar_KeyFrameI throws, neither
-            // EndEdit nor the reset of IgnoreCommandUpdates is reached.
+            // bracket the capture as one undoable step. If Toolbar_KeyFrameI throws, EndEdit and
+            // the reset of IgnoreCommandUpdates are still reached.
             IgnoreCommandUpdates = true;
 
             LcOpState state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             string name = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AnimatorPane.CommandPrefix + "Animator_TakeKeyframe");
             state.BeginEdit(name);
 
-            Toolbar_KeyFrameI();
+            try
+            {
+                Toolbar_KeyFrameI();
+            }
+            finally
+            {
+                state.EndEdit();
 
-            state.EndEdit();
-
-            IgnoreCommandUpdates = false;
+                IgnoreCommandUpdates = false;
+            }
 
             return;
         }
@@ -1873,6 +1878,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
             m_player = m_kept_player;
             m_kept_player = null;
+            Mode = m_animation_mode;
 
             // invalidate player config via selection way to trigger graph reload
             m_is_active = false;
