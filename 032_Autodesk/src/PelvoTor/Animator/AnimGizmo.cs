@@ -39,7 +39,7 @@ namespace PelvoTor.Animator
 		{
 			LcOpSelection selection = ValidSelection;
 			// Returning false stops the gizmo snapping onto the geometry it is dragging.
-			if ( selection.IsContained( fragment.GetFragPath() ) )
+			if ( selection != null && selection.IsContained( fragment.GetFragPath() ) )
 				return false;
 			return true;
 		}
