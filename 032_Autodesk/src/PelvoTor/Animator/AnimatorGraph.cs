@@ -532,7 +532,7 @@ namespace PelvoTor.Animator
             m_drag_lasttime = m_scroll_pos + XPixelToTime(rect.Width);
 
             FixBarExtents();
-            MouseMoveHandler(point);
+            MouseMoveHandler(m_control.PointToClient(point));
         }
 
 
@@ -1107,12 +1107,12 @@ namespace PelvoTor.Animator
 
             // Starts the ticks at the last whole multiple of the tick spacing at or before the
             // scroll position, so labels stay on round values while scrolling.
-            int longs_to_start = (int)(ScrollSeconds / direction);
+            int longs_to_start = (int)(ScrollSeconds / seconds_ratio / direction);
             double secs_to_start = longs_to_start * direction;
 
             // Negative or zero pixel offset of that first tick; the loop adds one tick spacing per
             // step from here.
-            double ypos_to_start_secs = (secs_to_start - ScrollSeconds) / res_in_seconds;
+            double ypos_to_start_secs = (secs_to_start * seconds_ratio - ScrollSeconds) / res_in_seconds;
 
             // Long and short ticks alternate, so the parity of the tick index keeps a tick the
             // same length when the view scrolls by an odd number of ticks.
