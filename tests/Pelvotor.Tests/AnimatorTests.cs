@@ -412,5 +412,24 @@ namespace Pelvotor.Tests
                 Assert.Equal(1.0, frame.GetColor().R);
             });
         }
+
+        // A model open and no scene picked yet: the toolbar's scene combo is there to pick one.
+        [Fact]
+        public void SceneComboCanBeUsedBeforeASceneIsPicked()
+        {
+            WithAnimatorPane((pane, state) =>
+            {
+                // The engine's animator shows its own player in the fragment view (no saved view player).
+                var animator = (PelvoTor.clr.LcOpSimulationSource)PelvoTor.clr.LcOpAnimatorInterface.GetAnimatorInterface();
+                animator.SetDisplay(PelvoTor.clr.LcOpSimulationSource.DisplayType.ePLAYER | (PelvoTor.clr.LcOpSimulationSource.DisplayType)PelvoTor.clr.LcOpSimulationSource.LiveViewType.eFRAGS);
+                Assert.Null(state.Selection);
+
+                pane.IdleUpdate();
+
+                var toolbar = typeof(AnimatorPane).GetField("m_toolbar", Private).GetValue(pane);
+                var combo = (ScenesCombo)typeof(AnimatorToolbar).GetField("m_scene_combo", Private).GetValue(toolbar);
+                Assert.True(combo.Enabled);
+            });
+        }
     }
 }

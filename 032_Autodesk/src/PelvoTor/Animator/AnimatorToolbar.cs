@@ -67,9 +67,9 @@ namespace PelvoTor.Animator
 			// scene combo
 			m_scene_combo.DefaultText = NWString.GetResString("Animator_NoScene");
 			m_scene_combo.ToolTip = NWString.GetResString("Animator_SceneCombo");
-			// SelectionChanged has no m_updating guard, so setting SelectedItem from
-			// IEditWatcher.Update also writes the selection back into m_state.
-			m_scene_combo.SelectionChanged += (a,b) => m_state.Selection = m_scene_combo.SelectedItem;
+			// SelectionChanged is ignored while m_updating is set, so setting SelectedItem from
+			// IEditWatcher.Update does not write the selection back into m_state.
+			m_scene_combo.SelectionChanged += (a,b) => { if (!m_updating) m_state.Selection = m_scene_combo.SelectedItem; };
 			AddControl(m_scene_combo);
 
 			IControlLayoutItem scene_box_layout_item = layout.AddControl(m_scene_combo);
@@ -239,7 +239,7 @@ namespace PelvoTor.Animator
 			}
 
 			// Changing scene during playback or while an external player is active is not allowed.
-			m_scene_combo.Enabled = (has_document && can_animate && !playing_at_all && !external_anim_player && !no_animation_toggles);
+			m_scene_combo.Enabled = (has_document && !playing_at_all && !external_anim_player && !no_animation_toggles);
 
 			// Editing control access is allowed only if we are editing an animation - not a light or camera for example
 			EditState.eEditMode emode = m_state.EditMode;

@@ -186,9 +186,9 @@ using System.Collections.Generic;
         m_time_pos.Enabled = !play && !saved_view_anim_player && scene;
       }
 
-      // Scene choice requires an open file, a scene, no playback and neither external nor saved
-      // view players.
-      m_scene_combo.Enabled = has_file && scene && !play && !anim_player && !saved_view_anim_player;
+      // Scene choice requires an open file, no playback and neither external nor saved view
+      // players; no scene needs to be selected first.
+      m_scene_combo.Enabled = has_file && !play && !anim_player && !saved_view_anim_player;
 
       m_updating = false;
     }
