@@ -1468,7 +1468,16 @@ namespace PelvoTor.Animator
             LcOpGroupItem parent = selection.GetParent();
             if (parent == null) return false;
 
-            return parent.CanAddType(clipboard.GetType());
+            if (!parent.CanAddType(clipboard.GetType())) return false;
+            if (type == (int)LcOpSavedItemTypes.Type.LANIM_REFERENCE)
+            {
+                if (selScene != null && !selScene.CanAddClipAnim()) return false;
+            }
+            else if (type == (int)LcOpSavedItemTypes.Type.LcANSTATE)
+            {
+                if (selScene != null && !selScene.CanAddCameraAnim()) return false;
+            }
+            return true;
         }
         #endregion // Copy and Paste
 

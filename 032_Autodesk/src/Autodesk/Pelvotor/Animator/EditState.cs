@@ -1970,7 +1970,8 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             int type = LcOpSavedItem.GetSavedItemType(cut);
             if (LcOpGroupItem.CanAddType(selection, type))
             {
-                // The scene is only dereferenced when the selection accepts the type.
+                // When the selection accepts the type, the scene is dereferenced without a null
+                // check.
                 if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
                     return false;
 
@@ -1986,7 +1987,17 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             if ((parent == null))
                 return false;
 
-            return (LcOpGroupItem.CanAddType(parent, LcOpSavedItem.GetSavedItemType(cut)));
+            if (!LcOpGroupItem.CanAddType(parent, type))
+                return false;
+
+            // The scene-level clip and camera checks apply to a paste beside the selection too.
+            if (scene != null && type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
+                return false;
+
+            if (scene != null && type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN && !scene.CanAddCameraAnim())
+                return false;
+
+            return true;
         }
 
         #region IPlayTarget Members
