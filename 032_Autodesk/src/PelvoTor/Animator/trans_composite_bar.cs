@@ -68,7 +68,7 @@ namespace PelvoTor.Animator
 				LcLComponentAffine3f parts = VecUtils.FactorComponents( tool_transform );
 				ToolUpdate( parts );
 				// The centre field is not overwritten while the user is typing in it.
-				if ( !CenterHasFocus )
+				if ( CenterBar != null && !CenterHasFocus )
 					CenterBar.Value = parts.GetTranslation();
 			}
 		}
