@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                 BitmapImage bitmap_image = new BitmapImage();
                 bitmap_image.BeginInit();
                 // Falls back to DefaultThumbnail, which subclasses may override.
-                bitmap_image.UriSource = this.m_image_uri != null ? this.m_image_uri : DefaultThumbnail;
+                bitmap_image.UriSource = this.m_image_uri != null && File.Exists(this.m_image_uri.LocalPath) ? this.m_image_uri : DefaultThumbnail;
                 bitmap_image.CacheOption = BitmapCacheOption.OnLoad;
                 bitmap_image.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
                 bitmap_image.EndInit();

@@ -102,8 +102,9 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
                 BitmapImage bitmap_image = new BitmapImage();
                 bitmap_image.BeginInit();
-                // With no thumbnail path known, the packaged default image is shown instead.
-                bitmap_image.UriSource = this.m_image_uri != null ? this.m_image_uri : DefaultThumbnail;
+                // With no thumbnail path known, or no file at it, the packaged default image is shown
+                // instead.
+                bitmap_image.UriSource = this.m_image_uri != null && File.Exists(this.m_image_uri.LocalPath) ? this.m_image_uri : DefaultThumbnail;
                 // OnLoad with IgnoreImageCache reads the file now and skips the WPF cache, so a
                 // rewritten thumbnail at the same path is picked up.
                 bitmap_image.CacheOption = BitmapCacheOption.OnLoad;
