@@ -100,8 +100,8 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
 		/// <summary>
 		/// For a non-folder whose id is already known, the old view model is taken out of its
-		/// folder only if its version or parent differs. In every case the dictionary entry for the
-		/// id ends up pointing at the new view model.
+		/// folder only if its version or parent differs; otherwise it is kept and returned. In the
+		/// other cases the dictionary entry for the id ends up pointing at the new view model.
 		/// </summary>
 		private FileSystemItemVM AddFileSystemItemVM(LcGrFileDesc file_desc, FolderVM folder, Dictionary<Guid, FileSystemItemVM> file_system_items, LcGrDataLock datalock)
         {
@@ -116,6 +116,10 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                     {
                         file_system_items.Remove(file_desc.Id);
                         item.ParentFolder.Entries.Remove(item);
+                    }
+                    else
+                    {
+                        return item;
                     }
                 }
             }
@@ -252,7 +256,12 @@ namespace Autodesk.Pelvotor.Glue.Plugin
                         item = folder.Entries.FirstOrDefault(p => p.Id == item_desc.Id); 
                     }
 
-                    if (item != null)
+                    if (item is FolderVM)
+                    {
+                        // A folder's children hang off the old view model, so the tree is rebuilt.
+                        reset(lockHelper.Lock);
+                    }
+                    else if (item != null)
                     {
                         var new_file_sys_item = MakeFileSystemItemVM(item_desc, folder, lockHelper.Lock);
                         file_system_items[item.Id] = new_file_sys_item;

@@ -120,6 +120,37 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A folder renamed on the server: after the refresh the models pane still shows the folder's
+        // model in it, under its new name.
+        [Fact]
+        public void RenamedFolderKeepsItsModelsInTheModelsPane()
+        {
+            Autodesk.Pelvotor.Api.Application.Plugins.RegisterAll(typeof(VMFactory).Assembly);
+            GlueRestImpl.Init();
+            Guid project = Guid.NewGuid(), root = Guid.NewGuid(), folder = Guid.NewGuid(), model = Guid.NewGuid(), version = Guid.NewGuid();
+            SignInThroughTheFrame();
+            GlueStore.Projects["acct"] = new List<Autodesk.Bim360.Glue.Entities.project_info> { new Autodesk.Bim360.Glue.Entities.project_info { project_id = project.ToString(), project_name = "Site", company_id = "acct" } };
+            Action<string> tree = name => GlueStore.ProjectTrees[project.ToString()] = new Autodesk.Bim360.Glue.Entities.project_tree_response_v1 { project_id = project.ToString(), company_id = "acct",
+                folder_tree = new[] { Node(root, "Models", "FOLDER", Guid.Empty, Node(folder, name, "FOLDER", Guid.Empty, Node(model, "Tower", "MODEL", version))) } };
+            tree("Architecture");
+            VMFactory.DisableTimer = true;
+            using (var vm = new GluePluginMainWindowVM(GluePluginMainWindowVM.DisplayMode.Open))
+            {
+                Tick(() => vm.Initialized);
+                Tick(() => false);
+                vm.SelectedProject = vm.Projects[0];
+                vm.UpdateWorkingProject();
+                vm.RequestProjectContentsRefresh();
+                Tick(() => VMFactory.DataContext.AllModels.Any());
+
+                tree("Arch");
+                vm.RequestProjectContentsRefresh();
+                Func<IEnumerable<string>> shown = () => VMFactory.DataContext.ModelsRoot.FolderEntries.SelectMany(f => f.ModelEntries.Select(m => m.Name + " in " + f.Name));
+                Tick(() => shown().Contains("Tower in Arch"));
+                Assert.Equal(new[] { "Tower in Arch" }, shown());
+            }
+        }
+
         private static void Tick(Func<bool> until)
         {
             for (int i = 0; i < 100 && !until(); i++)
