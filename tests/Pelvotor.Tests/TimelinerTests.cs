@@ -149,6 +149,22 @@ namespace Pelvotor.Tests
             Assert.Null(tasks[2].MaterialCost);
         }
 
+        // A CSV file with a header row and a single task row is valid: it is not taken as empty.
+        [Fact]
+        public void CsvFileWithHeaderAndOneTaskRowIsValid()
+        {
+            string file = WriteTemp(".csv", "Code,Task\r\nA1,Excavate\r\n");
+            var source = new TimelinerDataSource("CSV one row")
+            {
+                ProjectIdentifier = file,
+                CsvUseRow1AsHeader = true,
+                CsvInternalTaskName = "1",
+                TaskSynchronizationIdField = new TimelinerDataSourceField("0", "Code"),
+            };
+
+            Assert.True(new TimelinerCsvImportProjectDataSourceProvider().ValidateSettings(source).Success);
+        }
+
         // The export writes the task tree as MS Project XML: after the hidden root task, the tasks in
         // outline order with their WBS / outline numbers and levels, summary flags, UIDs (from numeric
         // synchronization ids, else free numbers) and, with durations fixed, 8 hours per planned day.

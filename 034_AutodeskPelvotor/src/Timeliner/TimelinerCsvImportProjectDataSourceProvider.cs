@@ -338,10 +338,10 @@ namespace Autodesk.Pelvotor.Timeliner
         {
             var result = new TimelinerValidateSettingsResult(true);  // default is valid
 
-            // The file needs at least one line beyond the first data line, e.g. with a header it
-            // needs 3 or more lines, else it is treated as empty.
+            // The file needs at least one data line, e.g. with a header it
+            // needs 2 or more lines, else it is treated as empty.
             int first_line = dataSource.CsvUseRow1AsHeader ? 2 : 1;
-            if (NumberOfCsvRows(dataSource) <= first_line)
+            if (NumberOfCsvRows(dataSource) < first_line)
             {
                 result.DisplayCaption = GetStringSafe("CSV_VALIDATION_CAPTION");
                 result.DisplayMessage = GetStringSafe("CSV_EMPTYFILE");
