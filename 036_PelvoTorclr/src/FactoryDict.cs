@@ -16,20 +16,29 @@ namespace PelvoTor.clr
         /// </summary>
         public static NWBase Factory(String key, System.ValueType init)
         {
-            // The dictionary is built on first use, not at type load, so it sees every assembly
-            // loaded by then.
-            Load();
-            
-            if (false == m_dict.ContainsKey(key))
+            nwiFactoryDelegate func;
+            lock (m_lock)
             {
-                return null;
+                // The dictionary is built on first use, not at type load, so it sees every assembly
+                // loaded by then.
+                Load();
+
+                if (false == m_dict.ContainsKey(key))
+                {
+                    return null;
+                }
+
+                func = m_dict[key];
             }
 
-            return m_dict[key](init);
+            return func(init);
         }
 
         // dictionary of wrapper object creation functions
         private static Dictionary<String, nwiFactoryDelegate> m_dict;
+
+        // guards m_dict and its initialization
+        private static readonly object m_lock = new object();
 
         /// <summary>
         /// Fills the dictionary once from every assembly already loaded, then registers for later
@@ -56,10 +65,13 @@ namespace PelvoTor.clr
         private static void MyAssemblyLoadEventHandler(System.Object sender,
             System.AssemblyLoadEventArgs args)
         {
-            // The load event can fire before any Factory call, so the dictionary must exist before
-            // it is filled.
-            Load();
-            LoadFromAssembly(args.LoadedAssembly);
+            lock (m_lock)
+            {
+                // The load event can fire before any Factory call, so the dictionary must exist before
+                // it is filled.
+                Load();
+                LoadFromAssembly(args.LoadedAssembly);
+            }
         }
 
         private static void LoadFromAssembly(Assembly ass)
