@@ -134,6 +134,7 @@ namespace PelvoTor.clr
             // The identity and zero tests are done natively, unlike the exact field comparison in
             // the rotation type. Any non-zero result means true.
             int  result0 = NativeMethods.nwa_LcLMatrix4f_isIdentity(args_0);
+            GC.KeepAlive(this);
             bool  result = ((result0==0)? false:true);
             return result;
         }
@@ -146,6 +147,7 @@ namespace PelvoTor.clr
 
             NativeMethods.NW_LcLMatrix4f* args_0 = NativePtr;
             int  result0 = NativeMethods.nwa_LcLMatrix4f_isZero(args_0);
+            GC.KeepAlive(this);
             bool  result = ((result0==0)? false:true);
             return result;
         }
