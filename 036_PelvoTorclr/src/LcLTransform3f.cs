@@ -292,9 +292,8 @@ namespace PelvoTor.clr
         //------
         public override bool Equals(object obj)
         {
-            // Always false, even when obj is this same instance, so these wrappers are never equal
-            // by Equals.
-            return false; 
+            // True only when obj is this same instance; distinct wrappers are never equal by Equals.
+            return ReferenceEquals(this, obj); 
         }
         //------ TRANSFORM METHODS
         public unsafe void MakeIdentity()
