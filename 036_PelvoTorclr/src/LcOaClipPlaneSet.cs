@@ -73,14 +73,13 @@ public partial class LcOaClipPlaneSet : NWBase
 
 
 	/// <summary>
-	/// Reports one more than the native planes count; for example, 3 stored planes gives a Size of
-	/// 4.
+	/// Reports the native planes count; for example, 3 stored planes gives a Size of 3.
 	/// </summary>
 	public int Size() {
 		nwiRuntimeChecks(false);
 		unsafe {
 		//## begin LcOaClipPlaneSet.Size preserve=yes
-		return (((global::LcOaClipPlaneSet*)NativePtr)->planes.Size() + 1);
+		return (((global::LcOaClipPlaneSet*)NativePtr)->planes.Size());
     		//## end LcOaClipPlaneSet.Size
 		}
 	}

@@ -75,5 +75,13 @@ namespace Pelvotor.Tests
             Assert.Equal(LcOaUnit.Linear.eFEET, state.GetLinear());
             Assert.False(state.UpdateHasChanged(null));
         }
+
+        [Fact]
+        public void NewClipPlaneSetHoldsNoPlanes()
+        {
+            var planes = new LcOaClipPlaneSet();
+
+            Assert.Equal(0, planes.Size());
+        }
     }
 }
