@@ -21,7 +21,9 @@ public class LcOpKernelFileEvent : LcOpStateEvent {
     this.nwiRuntimeChecks(false);
     // The int casts assume 32-bit pointers; the native layout must keep the name pointer at +4.
     sbyte* t_ret = (sbyte*)(*(int*)((int)this.NativePtr+4));
-    return new String(t_ret);
+    String name = new String(t_ret);
+    GC.KeepAlive(this);
+    return name;
   }
 
   /// <summary>

@@ -39,7 +39,9 @@ public class LcOpStateEvent : NWBase
 		nwiRuntimeChecks(false);
 		unsafe {
 		//## begin LcOpStateEvent.GetName preserve=yes
-		return new string((char*)((global::LcOpStateEvent*)NativePtr)->name);
+		string name = new string((char*)((global::LcOpStateEvent*)NativePtr)->name);
+		GC.KeepAlive(this);
+		return name;
 		//## end LcOpStateEvent.GetName
 		}
 	}
