@@ -19,8 +19,8 @@ public class LcOpKernelFileEvent : LcOpStateEvent {
   /// </summary>
   unsafe public String GetFilename() {
     this.nwiRuntimeChecks(false);
-    // The int casts assume 32-bit pointers; the native layout must keep the name pointer at +4.
-    sbyte* t_ret = (sbyte*)(*(int*)((int)this.NativePtr+4));
+    // The int read assumes a 32-bit name pointer; the native layout must keep it at +4.
+    sbyte* t_ret = (sbyte*)(*(int*)((byte*)this.NativePtr+4));
     String name = new String(t_ret);
     GC.KeepAlive(this);
     return name;

@@ -27,7 +27,7 @@ public class LcOpKernelPublishEvent : LcOpKernelFileEvent {
   unsafe public Phase GetPhase() {
     this.nwiRuntimeChecks(false);
     LcOpKernelPublishEvent__Phase* t_ret = (LcOpKernelPublishEvent__Phase*)
-    ((int)this.NativePtr+8);
+    ((byte*)this.NativePtr+8);
     LcOpKernelPublishEvent__Phase ret = (LcOpKernelPublishEvent__Phase)(*t_ret);
     return (Phase)ret;
   }

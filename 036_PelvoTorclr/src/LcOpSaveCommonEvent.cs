@@ -28,7 +28,7 @@ public class LcOpSaveCommonEvent : LcOpKernelFileEvent {
     this.nwiRuntimeChecks(false);
     LcOpSaveCommonEvent__SaveCommonEventPhase* t_ret = 
     (LcOpSaveCommonEvent__SaveCommonEventPhase*)
-    ((int)this.NativePtr+8);
+    ((byte*)this.NativePtr+8);
     LcOpSaveCommonEvent__SaveCommonEventPhase ret = 
     (LcOpSaveCommonEvent__SaveCommonEventPhase)(*t_ret);
     return (SaveCommonEventPhase)ret;

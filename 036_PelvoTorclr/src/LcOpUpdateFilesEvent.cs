@@ -18,8 +18,8 @@ public class LcOpUpdateFilesEvent : LcOpStateEvent {
   /// </summary>
   unsafe public bool AnyFilesUpdated() {
     this.nwiRuntimeChecks(false);
-    // The int cast of the pointer assumes a 32-bit native layout.
-    int t_ret = *(int*)((int)NativePtr+4);
+    // The byte pointer cast keeps the full native address on any platform.
+    int t_ret = *(int*)((byte*)NativePtr+4);
     bool ret = t_ret != 0;
     return ret;
   }
