@@ -154,6 +154,7 @@ namespace PelvoTor.clr
          }
          Int32
              tmp = NativeModule.VoidPtrVectorFind( (LcUVoidPtrVector*)pThis, rhs );
+         GC.KeepAlive( this );
          return tmp;
       }
 

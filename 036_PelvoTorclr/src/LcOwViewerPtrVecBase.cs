@@ -160,6 +160,7 @@ namespace PelvoTor.clr
          // absent or null is decided there.
          Int32
              tmp = NativeModule.VoidPtrVectorFind( (LcUVoidPtrVector*)pThis, rhs );
+         GC.KeepAlive( this );
          return tmp;
       }
 
