@@ -59,8 +59,9 @@ namespace PelvoTor.clr
             bool fail = true;
             try
             {
-               // Twelve bytes for three 4-byte pointers, as in the base class.
-               global::LcOwDocumentPtrVec* new_obj = (global::LcOwDocumentPtrVec*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
+               // Three pointers, as in the base class: twelve bytes with 4-byte pointers,
+               // twenty-four with 8-byte pointers.
+               global::LcOwDocumentPtrVec* new_obj = (global::LcOwDocumentPtrVec*)NativeModule.MemoryAllocate( IntPtr.Size == 8 ? 24u : 12u, LcUMemory.Alignment.eDEFAULT );
                global::LcOwDocumentPtrVec* pThis = null;
                bool new_fail = true;
                try

@@ -17,8 +17,9 @@ namespace PelvoTor.clr
             bool fail = true;
             try
             {
-               // Twelve bytes for start, finish and end-of-storage, which assumes 32-bit pointers.
-               LcOwDocumentPtrVecBaseNative* new_obj = (LcOwDocumentPtrVecBaseNative*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
+               // Start, finish and end-of-storage: twelve bytes with 4-byte pointers, twenty-four
+               // with 8-byte pointers.
+               LcOwDocumentPtrVecBaseNative* new_obj = (LcOwDocumentPtrVecBaseNative*)NativeModule.MemoryAllocate( IntPtr.Size == 8 ? 24u : 12u, LcUMemory.Alignment.eDEFAULT );
                LcOwDocumentPtrVecBaseNative* pThis = null;
                bool new_fail = true;
                try

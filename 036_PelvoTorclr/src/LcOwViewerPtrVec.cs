@@ -61,9 +61,9 @@ namespace PelvoTor.clr
             bool fail = true;
             try
             {
-               // Twelve bytes for the three vector pointers, sized as in the base class for 4-byte
-               // pointers.
-               global::LcOwViewerPtrVec* new_obj = (global::LcOwViewerPtrVec*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
+               // The three vector pointers, sized as in the base class: twelve bytes with 4-byte
+               // pointers, twenty-four with 8-byte pointers.
+               global::LcOwViewerPtrVec* new_obj = (global::LcOwViewerPtrVec*)NativeModule.MemoryAllocate( IntPtr.Size == 8 ? 24u : 12u, LcUMemory.Alignment.eDEFAULT );
                global::LcOwViewerPtrVec* pThis = null;
                bool new_fail = true;
                try

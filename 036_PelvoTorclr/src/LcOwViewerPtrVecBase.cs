@@ -18,9 +18,11 @@ namespace PelvoTor.clr
             bool fail = true;
             try
             {
-               // Twelve bytes holds the three pointer fields, which assumes 4-byte pointers; a
-               // 64-bit build would need a larger block.
-               LcOwViewerPtrVecBaseNative* new_obj = (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
+               // The block holds the three pointer fields: twelve bytes with 4-byte pointers,
+               // twenty-four with 8-byte pointers.
+               LcOwViewerPtrVecBaseNative* new_obj = IntPtr.Size == 8
+                     ? (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( 24, LcUMemory.Alignment.eDEFAULT )
+                     : (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
                LcOwViewerPtrVecBaseNative* pThis = null;
                bool new_fail = true;
                try
