@@ -35,7 +35,7 @@ namespace PelvoTor.clr
 		protected unsafe override void nwiRef() {
 			m_nwi_ptr_type = NWInit.EPtrType.eREF;
 			global::LcUOptionValidator *validator = (global::LcUOptionValidator *)nwiXPtr();
-			validator->m_ref_count++;
+			validator->m_references++;
 		}
 		protected unsafe global::LcUOptSwigValidator* nwiXPtr() {
 			return (global::LcUOptSwigValidator*) m_nwi_ptr;
