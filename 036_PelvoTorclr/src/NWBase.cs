@@ -96,9 +96,8 @@ namespace PelvoTor.clr
 			if (instance != null)
 			{
 				NWInit.EPtrType nwPtrType = instance.m_nwi_ptr_type;
-				// (uint)(type - 1) <= 1 accepts only eOWN and eREF; eINVALID wraps around to a
-				// large value and is rejected.
-				if ((uint)(nwPtrType - 1) > 1u)
+				// Only eOWN and eREF count as owned; any other type is rejected.
+				if (nwPtrType != NWInit.EPtrType.eOWN && nwPtrType != NWInit.EPtrType.eREF)
 				{
 					throw new ArgumentException("Argument wasn't owned !");
 				}
@@ -114,7 +113,7 @@ namespace PelvoTor.clr
 			if (instance != null)
 			{
 				NWInit.EPtrType nwPtrType = instance.m_nwi_ptr_type;
-				if ((uint)(nwPtrType - 1) <= 1u)
+				if (nwPtrType == NWInit.EPtrType.eOWN || nwPtrType == NWInit.EPtrType.eREF)
 				{
 					instance.m_nwi_ptr_type = NWInit.EPtrType.eDOES_NOT_OWN;
 					GC.SuppressFinalize(instance);

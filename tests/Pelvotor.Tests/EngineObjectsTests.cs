@@ -80,6 +80,18 @@ namespace Pelvotor.Tests
         }
 
         [Fact]
+        public void ASavedItemAlreadyAddedToAGroupIsNotAddedToAnother()
+        {
+            var first = new LcOpFolderItem();
+            var second = new LcOpFolderItem();
+            var child = new LcOpFolderItem();
+            first.AddChild(child);
+
+            Assert.Throws<System.ArgumentException>(() => second.AddChild(child));
+            Assert.Equal(0, second.GetNumChildren());
+        }
+
+        [Fact]
         public void BooleanLineItemsKeepTheirSettingsAndCompareByThem()
         {
             var a = new LcOpBoolLineItem();
