@@ -97,5 +97,15 @@ namespace Pelvotor.Tests
             Assert.Contains("plug-in failed to load", log.ToString());
             Assert.Contains("eWARNING", log.ToString());
         }
+
+        [Fact]
+        public void AVectorIsFoundInTheListThatHoldsIt()
+        {
+            var path = new LcUInt32Vector();
+            var paths = new System.Collections.Generic.List<LcUInt32Vector> { new LcUInt32Vector(), path };
+
+            Assert.Equal(1, paths.IndexOf(path));
+            Assert.True(paths.Remove(path));
+        }
     }
 }
