@@ -504,9 +504,9 @@ public partial class LcUSysRegistry : NWBase {
 
 
   /// <summary>
-  /// Equals returns false for every argument, including this same instance.
+  /// Equals returns true only for this same instance.
   /// </summary>
-  public override bool Equals(object obj) { return false; }
+  public override bool Equals(object obj) { return object.ReferenceEquals(this, obj); }
 
   /** \brief Copy the given value into this object */
   public override void nwAssign(object obj) {}
