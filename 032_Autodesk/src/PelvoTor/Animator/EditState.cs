@@ -1453,29 +1453,24 @@ namespace PelvoTor.Animator
             // Camera and section animations also need the scene-level check, just as CanAddType
             // does when adding.
             if (selection.CanAddType(type))
-            {
-                if (type == (int)LcOpSavedItemTypes.Type.LANIM_REFERENCE)
-                {
-                    if (!selScene.CanAddClipAnim()) return false;
-                }
-                else if (type == (int)LcOpSavedItemTypes.Type.LcANSTATE)
-                {
-                    if (!selScene.CanAddCameraAnim()) return false;
-                }
-                return true;
-            }
+                return SceneCanAdd(selScene, type);
 
             LcOpGroupItem parent = selection.GetParent();
             if (parent == null) return false;
 
             if (!parent.CanAddType(clipboard.GetType())) return false;
+            return selScene == null || SceneCanAdd(selScene, type);
+        }
+
+        private static bool SceneCanAdd(LcAnScene scene, int type)
+        {
             if (type == (int)LcOpSavedItemTypes.Type.LANIM_REFERENCE)
             {
-                if (selScene != null && !selScene.CanAddClipAnim()) return false;
+                if (!scene.CanAddClipAnim()) return false;
             }
             else if (type == (int)LcOpSavedItemTypes.Type.LcANSTATE)
             {
-                if (selScene != null && !selScene.CanAddCameraAnim()) return false;
+                if (!scene.CanAddCameraAnim()) return false;
             }
             return true;
         }

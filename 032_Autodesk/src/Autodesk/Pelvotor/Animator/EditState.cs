@@ -1970,16 +1970,9 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
             int type = LcOpSavedItem.GetSavedItemType(cut);
             if (LcOpGroupItem.CanAddType(selection, type))
             {
-                // When the selection accepts the type, the scene is dereferenced without a null
-                // check.
-                if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
-                    return false;
-
-                if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN && !scene.CanAddCameraAnim())
-                    return false;
-
-                // allowable to add to current selection
-                return true;
+                // allowable to add to current selection, if the scene takes it; the scene is
+                // dereferenced here without a null check
+                return SceneCanAdd(scene, type);
             }
 
             // load failed? maybe it's OK to paste after the current selection's item
@@ -1991,10 +1984,16 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
                 return false;
 
             // The scene-level clip and camera checks apply to a paste beside the selection too.
-            if (scene != null && type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
+            return scene == null || SceneCanAdd(scene, type);
+        }
+
+        // The scene-level checks for a pasted clip or camera animation; other types always pass.
+        private static bool SceneCanAdd(LcAnScene scene, int type)
+        {
+            if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_SECTION_AN && !scene.CanAddClipAnim())
                 return false;
 
-            if (scene != null && type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN && !scene.CanAddCameraAnim())
+            if (type == (int)LcOpSavedItemTypesType.eTYPE_ANIM_CAMERA_AN && !scene.CanAddCameraAnim())
                 return false;
 
             return true;
