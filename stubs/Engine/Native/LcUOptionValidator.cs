@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Explicit, Size = 16)]
 public struct LcUOptionValidator
 {
-    // The validator's reference count; the wrappers name it two ways.
+    // The validator's reference count.
     [FieldOffset(0)] public int m_references;
-    [FieldOffset(0)] public int m_ref_count;
 }
