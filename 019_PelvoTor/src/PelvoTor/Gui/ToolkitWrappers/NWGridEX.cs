@@ -297,7 +297,6 @@ namespace PelvoTor.Gui.ToolkitWrappers
           row.EndEdit();
         }
       }
-      copyRows.Clear();
     }
 
     public void SetLayout(PelvoTor.Gui.Layout.NWDialogControlLayout layout)
