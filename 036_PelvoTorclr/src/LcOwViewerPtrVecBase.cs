@@ -20,9 +20,7 @@ namespace PelvoTor.clr
             {
                // The block holds the three pointer fields: twelve bytes with 4-byte pointers,
                // twenty-four with 8-byte pointers.
-               LcOwViewerPtrVecBaseNative* new_obj = IntPtr.Size == 8
-                     ? (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( 24, LcUMemory.Alignment.eDEFAULT )
-                     : (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( 12, LcUMemory.Alignment.eDEFAULT );
+               LcOwViewerPtrVecBaseNative* new_obj = (LcOwViewerPtrVecBaseNative*)NativeModule.MemoryAllocate( IntPtr.Size == 8 ? 24u : 12u, LcUMemory.Alignment.eDEFAULT );
                LcOwViewerPtrVecBaseNative* pThis = null;
                bool new_fail = true;
                try
