@@ -973,7 +973,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       // change the gizmo to point to the centre of the new selecion in case it has changed
       LcOpKernelToolGizmoType gizmo = Application.MainDocument.State.GetGizmoType();
       // The gizmo is reset only in the three manipulation modes. This moves it onto the new
-      // selection without disturbing other gizmo types, and the components are refactored for
+      // selection without disturbing other gizmo types, and the components are refreshed for
       // the new selection.
       if (IsObjManipMode(gizmo))
       {
