@@ -1,5 +1,5 @@
 // Engine stand-in: the native LcLPos3f struct (a position: three doubles); public because the
-// wrappers name it in protected members. 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs adds
+// wrappers name it in protected members. Pelvotor/std/Module1.cs adds
 // its members.
 using System.Runtime.InteropServices;
 

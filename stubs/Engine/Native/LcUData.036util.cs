@@ -1,6 +1,6 @@
 // Engine stand-in: the native LcUData struct (a tagged value: a 32-bit type tag at offset 0 and the
 // value at offset 8) with the nested type the 036 wrappers name; public because they name it in
-// protected members. 029_AutodeskPelvotorRoamerInterop/src/std/Module1.cs adds its members.
+// protected members. Pelvotor/std/Module1.cs adds its members.
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 16)]
