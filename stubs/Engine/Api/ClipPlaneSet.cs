@@ -1,4 +1,4 @@
-// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). The planes (and the rest of the set, see ClipPlaneSet.021cmd.cs) live in the native block's state.
+// Engine stand-in: the host API's ClipPlaneSet (Autodesk.Pelvotor.Api.ClipPlaneSet), a set of section (clip) planes (native LcOaClipPlaneSet). The planes (and the rest of the set, see ClipPlaneSet.State.cs) live in the native block's state.
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Internal.ApiImplementation;

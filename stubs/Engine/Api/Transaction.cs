@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Transaction, a named undo step over changes to a document.
-// Committing puts the step's name on the document's undo list (Document.u3.cs); no change is rolled back.
+// Committing puts the step's name on the document's undo list (Document.UndoRedo.cs); no change is rolled back.
 using System;
 
 namespace Autodesk.Pelvotor.Api

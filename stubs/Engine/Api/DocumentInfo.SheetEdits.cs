@@ -1,6 +1,6 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.DocumentInfo (partial), the document's top as a saved item, as the
 // sheet browser (030) edits it: a sheet found by id, renamed, removed (with its model), and the current sheet
-// made another; each tells Changed (Change with the edited part; a removal as Document.v2.cs tells it).
+// made another; each tells Changed (Change with the edited part; a removal as Document.Sheets.cs tells it).
 namespace Autodesk.Pelvotor.Api
 {
     public partial class DocumentInfo : SavedItem
@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api
             sheet = sheet == null ? null : FindSheet(sheet.Id);
             if (sheet == null)
                 return false;
-            // The sheet goes with its model (the document tells Remove, Document.v2.cs).
+            // The sheet goes with its model (the document tells Remove, Document.Sheets.cs).
             return m_document.Models.Remove(sheet.Model);
         }
     }
