@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class SavedItem : NativeHandle
     {
-        // What the engine keeps for a saved item (the older wrappers' native calls, NativeMethods.036op.cs,
+        // What the engine keeps for a saved item (the older wrappers' native calls in NativeMethods
         // read and write the same state: its type and GUI state flags).
         internal sealed class State
         {
