@@ -22,7 +22,7 @@ namespace Autodesk.Pelvotor.Api
 
 namespace Autodesk.Pelvotor.Api
 {
-    // The document's sheets as the multi-sheet search works on them (see SheetInfo.u4.cs): which are
+    // The document's sheets as the multi-sheet search works on them (see SheetInfo.Search.cs): which are
     // converted, their information properties, and showing a matching item in another sheet.
     public partial class Document
     {

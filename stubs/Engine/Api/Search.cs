@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Search, a search for model items: the document's items that
-// meet its conditions (Search.u3.cs).
+// meet its conditions (Search.Find.cs).
 namespace Autodesk.Pelvotor.Api
 {
     public partial class Search

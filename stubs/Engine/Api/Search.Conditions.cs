@@ -1,5 +1,5 @@
 // Host API stand-in: Autodesk.Pelvotor.Api.Search (partial): where it searches (a selection), its
-// conditions, and a copy of another search (finding: Search.u3.cs).
+// conditions, and a copy of another search (finding: Search.Find.cs).
 using System.Collections.Generic;
 
 namespace Autodesk.Pelvotor.Api
