@@ -1,6 +1,6 @@
 // Engine stand-in: a new, empty script (Autodesk.Pelvotor.Api.Interop.LcAnScript, partial) over a
 // native saved item of its own, not yet in any folder; its events and actions are the scripter
-// engine's (ScripterSide).
+// engine's (ScripterSide.cs).
 namespace Autodesk.Pelvotor.Api.Interop
 {
     public partial class LcAnScript

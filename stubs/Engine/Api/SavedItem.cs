@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api
 {
     public partial class SavedItem : NativeHandle
     {
-        // What the engine keeps for a saved item (the older wrappers' native calls in NativeMethods
+        // What the engine keeps for a saved item (the older wrappers' native calls, NativeMethods.Operations.cs,
         // read and write the same state: its type and GUI state flags).
         internal sealed class State
         {

@@ -1,5 +1,5 @@
 // Engine stand-in: PelvoTor.clr.LcUName, a name with its number made from a host NamedConstant (GetPtr,
-// in LcUName.031.cs, gives it back as one).
+// in LcUName.NamedConstant.cs, gives it back as one).
 using System;
 using System.Runtime.InteropServices;
 

@@ -2,7 +2,7 @@
 // (PelvoTor.clr.LcUOptionSet/LcUExOptionSet, partial): a wide string and a value by path, an option defined from a
 // host value, a wide string option with its editor class and validator, a help topic by name; and the newer
 // engine's names for the option-set profile, flags and own flags (LcUOptionSetProfile.ALL …), on the PelvoTor.clr
-// enums. Values live in the option store (OptionStore.036util.cs).
+// enums. Values live in the option store (OptionStore.cs).
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api;

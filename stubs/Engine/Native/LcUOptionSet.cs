@@ -1,5 +1,5 @@
 // Engine stand-in: the native LcUOptionSet struct (an option set), opaque to the wrappers; its state
-// lives in the option store (OptionStore.036util.cs). Public because the wrappers name it in
+// lives in the option store (OptionStore.cs). Public because the wrappers name it in
 // protected members.
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,6 @@
 // Engine stand-in: a kernel's saved views element and the folder of saved views it holds
 // (PelvoTor.clr.LcOpSavedViewsElement, partial); the element's root is read as every saved items
-// element's (LcOpSavedItemsElement.018opt.cs).
+// element's (LcOpSavedItemsElement.ItemPaths.cs).
 namespace PelvoTor.clr
 {
     public partial class LcOpSavedViewsElement

@@ -1,6 +1,6 @@
 // Engine stand-in: the native functions and module globals that 036's Module1 (C++/CLI module
 // start-up, native cleaners) and 036's utility wrappers (LcU*, LcL*, lc_*) call through Module1:
-// the native heap, LcUData values, option sets (OptionStore.036util.cs), names, strings, integer
+// the native heap, LcUData values, option sets (OptionStore.cs), names, strings, integer
 // vectors, the session. What a caller stores is kept; the engine's geometry and the rest give the
 // empty value.
 using System;

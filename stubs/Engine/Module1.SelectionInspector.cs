@@ -3,7 +3,7 @@
 // kernel the inspector was made for; GetSelectionInspectorItem (bdy) gives the item at an index (its model
 // item, bef; whether it is a child item, beg: the selected items themselves, so none is);
 // ClearSelectionInspectorCollection (bdw) empties it. Its column definitions,
-// "interface.smart_tags.definitions", are the engine's own option set (OptionStore.036util.cs).
+// "interface.smart_tags.definitions", are the engine's own option set (OptionStore.cs).
 using System;
 using System.Collections.Generic;
 using Autodesk.Pelvotor.Api;

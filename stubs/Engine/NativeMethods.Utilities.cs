@@ -1,7 +1,7 @@
 // Engine stand-in: the native functions that 036's utility wrappers (LcU*, LcL*, lc_*, the generated
 // LcOp animation wrappers) call through NativeMethods or, unqualified, with `using static
 // NativeMethods`, and the native geometry blocks (NW_*) the LcL wrappers hold. Options keep what is
-// stored (OptionStore.036util.cs), the registry and the resource strings keep what is set; the rest
+// stored (OptionStore.cs), the registry and the resource strings keep what is set; the rest
 // gives the empty value.
 using System;
 using System.Collections.Generic;

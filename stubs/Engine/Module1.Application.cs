@@ -8,8 +8,8 @@ using System.Runtime.InteropServices;
 
 internal partial class Module1
 {
-    // --- native memory: Module1.@new, delete, cwe (Module1.036util.cs, on EngineMemory), the
-    // unwinding destructor call (Module1.036op.cs) ---
+    // --- native memory: Module1.@new, delete, cwe (Module1.Utilities.cs, on EngineMemory), the
+    // unwinding destructor call (Module1.Operations.cs) ---
 
     // Destructors of the property and path link vectors.
     internal static unsafe void cgh(void* p)

@@ -1,7 +1,7 @@
 // Engine stand-in: the saved-item lookups 005's saved-item path picker (OpSetItemPathControl) makes
 // over host API saved items (PelvoTor.clr.LcOpSavedItemsElement and LcOpGroupItem, partial), and the
 // flattened name LcOpSavedItemType it gives the engine's saved item types. An element's items are the
-// engine's (its root folder and paths: NativeMethods.012.cs).
+// engine's (its root folder and paths: NativeMethods.Animator.cs).
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Gui.Common;
 using Autodesk.Pelvotor.Internal.ApiImplementation;

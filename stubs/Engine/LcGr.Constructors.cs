@@ -1,7 +1,7 @@
 // Engine stand-in: the constructors of 028's Glue descriptor wrappers (Api.Interop LcGr*) that the Glue
 // REST back end (015) and the Glue UI (033) call. Natively each makes a descriptor object; here each
-// makes a native block whose values (EngineBag, under the keys the getters in Module1.028.cs,
-// NativeMethods.028.cs and LcGr.028.cs read) are the ones it was made with; a copy copies them.
+// makes a native block whose values (EngineBag, under the keys the getters in Module1.Glue.cs,
+// NativeMethods.Glue.cs and LcGr.Natives.cs read) are the ones it was made with; a copy copies them.
 using System;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 

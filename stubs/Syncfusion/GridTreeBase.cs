@@ -1,5 +1,5 @@
 // Stand-in for the parts of Syncfusion's WPF grid (Syncfusion.Windows.Controls.Grid) that the takeoff trees (013)
-// use beyond the base shared with the GridDataControl (GridBase.9a.cs): the lines around a cell,
+// use beyond the base shared with the GridDataControl (GridBase.cs): the lines around a cell,
 // the grid model's table style and selected ranges, the current cell's cancel/move state and its BeginEdit with
 // focus. Paid library, not served. WPF does not run here: what is set is kept.
 using System.Windows.Media;

@@ -17,7 +17,7 @@ internal unsafe partial class Module1
     internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
     internal static __scrt_native_startup_state __scrt_current_native_startup_state;
     // __onexitbegin_app_domain, __onexitend_app_domain, __exit_list_size_app_domain,
-    // _app_exit_callback, _exit_callback and _cexit: one copy, in Module1.036util.cs.
+    // _app_exit_callback, _exit_callback and _cexit: one copy, in Module1.Utilities.cs.
 
     internal static bool xk;
     internal static bool xq;
@@ -215,7 +215,7 @@ internal unsafe partial class Module1
 
     internal static LcUWeakReferenceHandle* ajt(LcUWeakReferenceTarget* target) { return null; }
 
-    // The inspector's collection (bdx, bdy, bdw, bef, beg): Module1.u4.cs.
+    // The inspector's collection (bdx, bdy, bdw, bef, beg): Module1.SelectionInspector.cs.
     internal static LcOaModelItem* azn(LcOaPathLinkHandle* path) { return (LcOaModelItem*)path; }
 
     // ---- Track-back, section picks, framework interface --------------------------------------
@@ -231,7 +231,7 @@ internal unsafe partial class Module1
     internal static LcRmFrameworkInterfaceNative* yq() { return null; }
 
     // ---- Navigation (LcRmAutoCAM): no viewer, so nothing to open or show; zoom selected (xj) moves
-    // the current view (NativeMethods.029.cs) -----------------------------------------------------
+    // the current view (NativeMethods.RoamerInterop.cs) -----------------------------------------------------
 
     internal static void yb() { }
     internal static void xz(LcRmToolImpl type) { }

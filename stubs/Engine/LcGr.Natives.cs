@@ -1,7 +1,7 @@
 // Engine stand-in: the native calls of 028's Glue descriptor wrappers (Api.Interop LcGrAccountDesc,
 // LcGrAggregateDef, LcGrChangeDesc, LcGrDataLock call them as their own LcGrXxx_Yyy members). There
 // is no Glue server: server data is empty; an aggregate keeps its world units, directions, sub-models
-// (LcGr.015.cs) and lock (EngineBag),
+// (LcGr.Constructors.cs) and lock (EngineBag),
 // assignment copies them, and value comparison compares them.
 using System;
 

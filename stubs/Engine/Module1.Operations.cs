@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 internal partial class Module1
 {
-    // ---- native allocator: Module1.@new, delete, cwe (Module1.036util.cs, on EngineMemory) ----
+    // ---- native allocator: Module1.@new, delete, cwe (Module1.Utilities.cs, on EngineMemory) ----
 
     // Runs a deleting destructor while unwinding a failed construction.
     internal static unsafe void ___CxxCallUnwindDelDtor(delegate*<void*, void> dtor, void* p)

@@ -114,13 +114,13 @@ internal partial class Module1
     public static unsafe void abz(void* p, double currentPos) { EngineBag.Set(p, "position", currentPos); }
     public static unsafe global::LcAnSavedViewPlayer* aby() { return EngineBag.Singleton<global::LcAnSavedViewPlayer>("LcAnSavedViewPlayer"); }
 
-    // LcAnScript: its actions and events (the scripter engine's, ScripterSide.005.cs).
+    // LcAnScript: its actions and events (the scripter engine's, ScripterSide.cs).
     public static unsafe int aep(void* p) { return ScripterSide.Count(p, "actions"); }
     public static unsafe void* aeo(void* p, int index) { return ScripterSide.At(p, "actions", index); }
     public static unsafe int aen(void* p) { return ScripterSide.Count(p, "events"); }
     public static unsafe void* aem(void* p, int index) { return ScripterSide.At(p, "events", index); }
 
-    // LcAnScriptGUI: notify, root folder, scripting switch; editing scripts goes to the scripter engine (ScripterSide.005.cs).
+    // LcAnScriptGUI: notify, root folder, scripting switch; editing scripts goes to the scripter engine (ScripterSide.cs).
     public static unsafe bool aec(void* p, void* notify) { EngineBag.Set(p, "notify", (IntPtr)notify); return true; }
     public static unsafe void aeb(void* p, void* notify) { EngineBag.Clear(p, "notify"); }
     public static unsafe void* aea(void* p) { return ScripterSide.Root(p); }

@@ -2,8 +2,8 @@
 // descriptors, the Glue interface) behind Module1. There is no Glue server: the descriptors hold no
 // server data (empty strings, zero times and states), a URI descriptor keeps its account, type and
 // parent id, the interface its server location and instance, and Initialise/Terminate a switch; a
-// descriptor made by its constructor (LcGr.015.cs) reads back what it was made with. The loaded scene as
-// an aggregate is made from the main document's models (LcGrInterface.015.cs).
+// descriptor made by its constructor (LcGr.Constructors.cs) reads back what it was made with. The loaded scene as
+// an aggregate is made from the main document's models (LcGrInterface.cs).
 using System;
 
 internal partial class Module1

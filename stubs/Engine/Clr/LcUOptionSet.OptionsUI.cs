@@ -2,7 +2,7 @@
 // (PelvoTor.clr.LcUOptionSet, partial), as 031's options editor calls them: the options of a set by
 // index (name, class, flags, profile, lock flags, sub-set, value as a host VariantData), a value set
 // by name, whether a set has options for a profile, a copy of a set. They read and write the option
-// store (OptionStore.036util.cs). An option is shown for a profile when it is tagged with it or with
+// store (OptionStore.cs). An option is shown for a profile when it is tagged with it or with
 // the normal profile. The store keeps no ranges, enumerated names, disabled states, user names or
 // custom editors: those give the empty value.
 using System;

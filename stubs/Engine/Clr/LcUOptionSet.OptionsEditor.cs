@@ -1,7 +1,7 @@
 // Engine stand-in: the option-set members 018's WinForms options editor (Gui.Common.OptionsEditor)
-// reads and writes a set through, beyond those of LcUOptionSet.031.cs: a set by dotted path, the set
+// reads and writes a set through, beyond those of LcUOptionSet.OptionsUI.cs: a set by dotted path, the set
 // holding a set, an option's value or sub-set by index, a value set by index, a copy taken as an
-// undo point. They work on the option store (OptionStore.036util.cs). The store keeps no help
+// undo point. They work on the option store (OptionStore.cs). The store keeps no help
 // handlers, so InvokeHelp finds none.
 using System;
 using Autodesk.Pelvotor.Api;
