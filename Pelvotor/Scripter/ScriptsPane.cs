@@ -248,11 +248,11 @@ namespace Autodesk.Pelvotor.Scripter
             {
                 // no item selected, select first
 
-                IEnumerator<SavedItem> rit = m_script_list.Interface.GetRootItems();
+                IEnumerator<SavedItem> root_items = m_script_list.Interface.GetRootItems();
                 // With no root items MoveNext is false and the selection stays null.
-                if (rit.MoveNext())
+                if (root_items.MoveNext())
                 {
-                    SelectedItem = rit.Current;
+                    SelectedItem = root_items.Current;
                 }
             }
 
@@ -272,11 +272,11 @@ namespace Autodesk.Pelvotor.Scripter
             {
                 // no item selected, select first
 
-                IEnumerator<SavedItem> rit = m_script_list.Interface.GetRootItems();
+                IEnumerator<SavedItem> root_items = m_script_list.Interface.GetRootItems();
                 // An empty list leaves SelectedItem null.
-                if (rit.MoveNext())
+                if (root_items.MoveNext())
                 {
-                    SelectedItem = rit.Current;
+                    SelectedItem = root_items.Current;
                 }
             }
         }

@@ -28,25 +28,25 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
          String newpath = path.Replace('\n', '\\');
          if (System.Windows.Forms.TextRenderer.MeasureText(newpath, font).Width < width)
             return newpath;
-         var chathdrs = path.Split(new Char[] { '\n' });
-         int elipwidth = System.Windows.Forms.TextRenderer.MeasureText("...", font).Width;
-         String trunpath = "";
-         Int32 icounter = chathdrs.Length;
-         for (Int32 index = icounter - 1; index >= 0; -- index)
+         var segments = path.Split(new Char[] { '\n' });
+         int ellipsisWidth = System.Windows.Forms.TextRenderer.MeasureText("...", font).Width;
+         String truncated = "";
+         Int32 segmentCount = segments.Length;
+         for (Int32 index = segmentCount - 1; index >= 0; -- index)
          {
-            String newpath2 = chathdrs[index] + "\\" + trunpath;
-            if (System.Windows.Forms.TextRenderer.MeasureText(newpath2, font).Width > width - elipwidth )
+            String extended = segments[index] + "\\" + truncated;
+            if (System.Windows.Forms.TextRenderer.MeasureText(extended, font).Width > width - ellipsisWidth )
             {
-               return "..." + trunpath;
+               return "..." + truncated;
             }
             else
             {
-               trunpath = newpath2;
+               truncated = extended;
             }
          }
          // Reached only when every segment fits, which cannot happen once the full path has
          // already failed the width check.
-         return "..." + chathdrs[icounter - 1];
+         return "..." + segments[segmentCount - 1];
       }
 
       void MyControl_SelectionChanged(object sender, EventArgs e)
@@ -56,10 +56,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
          if (m_refreshing)
             return;
 
-         using (LcUOptionLock lock1 = new LcUOptionLock())
+         using (LcUOptionLock optionLock = new LcUOptionLock())
          {
-            LcOpOptionSet optset = Option.GetParentSet(lock1) as LcOpOptionSet;
-            int index = optset.FindOption(Option.GetInternalName(lock1));
+            LcOpOptionSet optset = Option.GetParentSet(optionLock) as LcOpOptionSet;
+            int index = optset.FindOption(Option.GetInternalName(optionLock));
 
             SavedItem item = MyControl.SelectedItem;
             LcOpSavedItemsElement root = GetRootFrom(optset, index);
