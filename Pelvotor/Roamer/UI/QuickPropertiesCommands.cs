@@ -169,11 +169,11 @@ namespace Autodesk.Pelvotor.Roamer.UI
             PropertyNameSet default_pset = new PropertyNameSet(LcUResource.FindString("lcuopt.interface.smart_tags", "Quick Properties*"));
 
             NamedConstant node = new NamedConstant("LcOaNode");
-            NamedConstant sbname = new NamedConstant("LcOaSceneBaseUserName");
-            NamedConstant sbtname = new NamedConstant("LcOaSceneBaseClassUserName");
+            NamedConstant scene_base_name = new NamedConstant("LcOaSceneBaseUserName");
+            NamedConstant scene_base_class_name = new NamedConstant("LcOaSceneBaseClassUserName");
 
-            default_pset.ExplicitProperties.Add(new PropertyName(node, sbname));
-            default_pset.ExplicitProperties.Add(new PropertyName(node, sbtname));
+            default_pset.ExplicitProperties.Add(new PropertyName(node, scene_base_name));
+            default_pset.ExplicitProperties.Add(new PropertyName(node, scene_base_class_name));
             return default_pset;
         }
 

@@ -269,25 +269,25 @@ namespace Autodesk.Pelvotor.Roamer.UI
                 foreach (var item in m_items)
                 {
                     var hyperlinks = Autodesk.Pelvotor.Api.Application.MainDocument.Hyperlinks.GetHyperlinks(item);
-                    HyperlinkCollection ohy = new HyperlinkCollection();
-                    ohy.AddRange(hyperlinks);
+                    HyperlinkCollection new_hyperlinks = new HyperlinkCollection();
+                    new_hyperlinks.AddRange(hyperlinks);
                     // Matching by identity keeps the edited link at its original position; if it
                     // was removed meanwhile it is appended instead.
-                    if (m_original_link != null && ohy.Contains(m_original_link.Link))
+                    if (m_original_link != null && new_hyperlinks.Contains(m_original_link.Link))
                     {
                         //update the storage with our editted copy
-                        int index = ohy.IndexOf(m_original_link.Link);
-                        ohy.RemoveAt(index);
-                        ohy.Insert(index, m_link);
+                        int index = new_hyperlinks.IndexOf(m_original_link.Link);
+                        new_hyperlinks.RemoveAt(index);
+                        new_hyperlinks.Insert(index, m_link);
                     }
                     else
                     {
                         //add our hyperlink as a new link at the end
-                        ohy.Add(m_link);
+                        new_hyperlinks.Add(m_link);
                     }
                     // Writes back the full list for each item; with several items the same
                     // Hyperlink object is added to each.
-                    Autodesk.Pelvotor.Api.Application.MainDocument.Hyperlinks.SetHyperlinks(item, ohy);
+                    Autodesk.Pelvotor.Api.Application.MainDocument.Hyperlinks.SetHyperlinks(item, new_hyperlinks);
                 }
             }
         }

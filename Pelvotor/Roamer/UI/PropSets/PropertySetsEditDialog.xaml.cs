@@ -183,10 +183,10 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
       DisplayProperties = FullProperties;
       if ( all_props )
       {
-        bool cas = false;
+        bool loadedEverything = false;
         // With all_props, every property the document knows for this category is listed. Otherwise
         // only properties added later through AddProperty appear.
-        foreach ( var prop in LcOpFindCacheApi.FindPropertiesForCategory( Api.Application.MainDocument.State, catName, LcOpFindCacheEnumValidateMode.VALIDATE_OFF, ref cas ) )
+        foreach ( var prop in LcOpFindCacheApi.FindPropertiesForCategory( Api.Application.MainDocument.State, catName, LcOpFindCacheEnumValidateMode.VALIDATE_OFF, ref loadedEverything ) )
         {
           AddProperty( prop );
         }
@@ -374,8 +374,8 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
     {
       // The return value is not used here. The call is made before the category query below.
       LcOpFindCacheApi.FindAllProperties( Api.Application.MainDocument.State );
-      var cas = false;
-      var cats = LcOpFindCacheApi.FindCategories( Api.Application.MainDocument.State, LcOpFindCacheEnumValidateMode.VALIDATE_OFF, ref cas );
+      var loadedEverything = false;
+      var cats = LcOpFindCacheApi.FindCategories( Api.Application.MainDocument.State, LcOpFindCacheEnumValidateMode.VALIDATE_OFF, ref loadedEverything );
       foreach ( var cat in cats.Cast<NamedConstant>() )
       {
         var catVm = new CategoryVM( cat, true );

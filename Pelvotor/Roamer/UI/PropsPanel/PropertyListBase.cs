@@ -291,10 +291,10 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
         ListView.UpdateLayout();
 
         // Size the name column and calculate the rest of the available size, then set the value column to the remaining size, if still above 0
-        double namey = ListView.ActualWidth * 0.4;
-        if (nameCol.ActualWidth > namey)
+        double maxNameWidth = ListView.ActualWidth * 0.4;
+        if (nameCol.ActualWidth > maxNameWidth)
         {
-          nameCol.Width = namey;
+          nameCol.Width = maxNameWidth;
           ListView.UpdateLayout();
         }
 
