@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Clash
     public sealed class ClashDockPane : UnityPlugin
     {
         static private ClashDockPane s_plugin = null;
-        private System.Windows.FrameworkElement m_ele;
+        private System.Windows.FrameworkElement m_root_visual;
 
         public ClashDockPane() : base()
         {
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Clash
             this.Container.Resolve<IClashService>().IsDockPaneVisible = this.Visible;
            
             ClashWindow clash_win = this.Container.Resolve<ClashWindow>();
-            s_plugin.m_ele = clash_win;
+            s_plugin.m_root_visual = clash_win;
             return clash_win;
         }
 
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Clash
         internal static FrameworkElement RootVisual
         {
             // Null until the root visual has been created, or while no plugin instance exists.
-            get {return (FrameworkElement)s_plugin?.m_ele; }
+            get {return (FrameworkElement)s_plugin?.m_root_visual; }
         }
 
         // provide access to plugin's id string

@@ -579,10 +579,10 @@ namespace Autodesk.Pelvotor.Clash
                         if (LcOaData.ConvertAndPrettyPrint(prop.Value,
                                                     Autodesk.Pelvotor.Api.Application.MainDocument.Units,
                                                     LcOaUnitAngular.eDEGREES,
-                                                    out string _ts,
+                                                    out string value_text,
                                                     true))
                         {
-                            return _ts;
+                            return value_text;
                         }
                     }
                 }

@@ -232,7 +232,7 @@ namespace Autodesk.Pelvotor.Clash
 				string transactionText = Autodesk.Pelvotor.Clash.ClashDockPane.GetLocalisedString("add_group_action_transaction");
 				using (IDisposable test_command = Service.Tests.RunOperation(true, true))
 				{
-					using (Autodesk.Pelvotor.Api.Transaction tranny = Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(transactionText))
+					using (Autodesk.Pelvotor.Api.Transaction transaction = Autodesk.Pelvotor.Api.Application.MainDocument.BeginTransaction(transactionText))
 					{
 
 						string name = ClashDockPane.GetLocalisedString("new_group_name");
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Clash
 
 						InsertNewGroup(new_group, indexOfNewGroup);
 
-						tranny.Commit();
+						transaction.Commit();
 					}
 				}
 
