@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Clash
         internal static FrameworkElement RootVisual
         {
             // Null until the root visual has been created, or while no plugin instance exists.
-            get {return (FrameworkElement)s_plugin?.m_root_visual; }
+            get {return s_plugin?.m_root_visual; }
         }
 
         // provide access to plugin's id string

@@ -185,8 +185,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             GroupItem root = new OpSetItemEnumerator(m_option).GetRoot();
             if (root == null)
                return null;
-            SavedItem item = LcOpGroupItem.GetChild(root, path);
-            return item;
+            return LcOpGroupItem.GetChild(root, path);
          }
 
          public Icon GetImage(LcOpSavedItemCommentImage imageEnum)

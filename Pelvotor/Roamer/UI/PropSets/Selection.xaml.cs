@@ -202,11 +202,7 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropSets
         public void Load()
         {
             var psets = PropertyNameSetStore.Instance.NamedSets.
-                Select(a =>
-                {
-                    var result = new SetSelectionVM(a);
-                    return result;
-                }).ToList();
+                Select(a => new SetSelectionVM(a)).ToList();
 
             Load(psets);
         }
