@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Roamer.UI
 
 		public FindItems()
 		{
-			// Workaround for NG-65768: We must not create the viewmodel until the controls are actually visible.
+			// Workaround: we must not create the viewmodel until the controls are actually visible.
 			// Therefore we hook a notification for IsVisibleChanged and create it at that event.
 			IsVisibleChanged += FindItems_IsVisibleChanged;
 
