@@ -25,11 +25,11 @@ namespace Autodesk.Pelvotor.Clash
         private readonly double m_width;
         private bool m_initialised;
 
-        public SelectionTreeHwndHost(double height, double width, LcOdpClashSelectTreesObserver ob, LcOdpClashSelectTreesProxy proxy)
+        public SelectionTreeHwndHost(double height, double width, LcOdpClashSelectTreesObserver observer, LcOdpClashSelectTreesProxy proxy)
         {
             m_height = height;
             m_width = width;
-            Observer = ob;
+            Observer = observer;
             Proxy = proxy;
         }
 

@@ -11,9 +11,9 @@ namespace Autodesk.Pelvotor.Clash
         private const int WM_KEYDOWN = 0x0100;
         private const int VK_TAB = 0x09;
 
-        public SingleSelectionTreeHwndHost(double height, double width, LcOdpClashSelectTreesObserver ob,
+        public SingleSelectionTreeHwndHost(double height, double width, LcOdpClashSelectTreesObserver observer,
             LcOdpClashSelectTreesProxy proxy)
-            : base(height, width, ob, proxy)
+            : base(height, width, observer, proxy)
         {
         }
 
