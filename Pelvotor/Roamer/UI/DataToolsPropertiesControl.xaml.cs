@@ -213,16 +213,16 @@ namespace Autodesk.Pelvotor.Roamer.UI
 
     public void OnNew(List<string> odbc_drivers) {
       // An index of -1 asks the link dialog to create a new link instead of editing one.
-      var dia = new Roamer.UI.DataToolsReadLinkDialog(m_datatools, odbc_drivers, -1);
-      dia.Owner = this.m_parent;
-      dia.ShowDialog();
+      var dialog = new Roamer.UI.DataToolsReadLinkDialog(m_datatools, odbc_drivers, -1);
+      dialog.Owner = this.m_parent;
+      dialog.ShowDialog();
       this.RefreshLinks();
     }
 
     public void OnEdit(List<string> odbc_drivers, int link_idx) {
-      var dia = new Roamer.UI.DataToolsReadLinkDialog(m_datatools, odbc_drivers, link_idx);
-      dia.Owner = this.m_parent;
-      dia.ShowDialog();
+      var dialog = new Roamer.UI.DataToolsReadLinkDialog(m_datatools, odbc_drivers, link_idx);
+      dialog.Owner = this.m_parent;
+      dialog.ShowDialog();
       this.RefreshLinks();
     }
 
