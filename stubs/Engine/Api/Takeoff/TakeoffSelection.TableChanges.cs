@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
     {
         private Dictionary<TakeoffTableSelection, long[]> m_before_edit;
 
-        private IEnumerable<KeyValuePair<TakeoffTableType, TakeoffTableSelection>> Tables9c2()
+        private IEnumerable<KeyValuePair<TakeoffTableType, TakeoffTableSelection>> SelectionTables()
         {
             yield return new KeyValuePair<TakeoffTableType, TakeoffTableSelection>(TakeoffTableType.ItemGroups, ItemGroups);
             yield return new KeyValuePair<TakeoffTableType, TakeoffTableSelection>(TakeoffTableType.Items, Items);
@@ -24,21 +24,21 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         internal TakeoffTableType TableTypeOf(TakeoffTableSelection rows)
         {
-            foreach (var table in Tables9c2())
+            foreach (var table in SelectionTables())
                 if (ReferenceEquals(table.Value, rows))
                     return table.Key;
             return TakeoffTableType.None;
         }
 
-        private void Snapshot9c2()
+        private void SnapshotTables()
         {
-            m_before_edit = Tables9c2().ToDictionary(t => t.Value, t => t.Value.ToArray());
+            m_before_edit = SelectionTables().ToDictionary(t => t.Value, t => t.Value.ToArray());
         }
 
-        private TakeoffSelectionChangeEventArgs ChangeArgs9c2()
+        private TakeoffSelectionChangeEventArgs ChangeArgs()
         {
             var args = new TakeoffSelectionChangeEventArgs();
-            foreach (var table in Tables9c2())
+            foreach (var table in SelectionTables())
             {
                 long[] before;
                 if (m_before_edit == null || !m_before_edit.TryGetValue(table.Value, out before) || !before.SequenceEqual(table.Value))

@@ -33,13 +33,13 @@ namespace Autodesk.Pelvotor.Api.Takeoff
 
         public void BeginEdit()
         {
-            if (m_edit_depth++ == 0) Snapshot9c2();
+            if (m_edit_depth++ == 0) SnapshotTables();
         }
 
         public void EndEdit()
         {
             if (m_edit_depth > 0 && --m_edit_depth == 0)
-                Changed?.Invoke(this, ChangeArgs9c2());
+                Changed?.Invoke(this, ChangeArgs());
         }
 
         public event EventHandler<TakeoffSelectionChangeEventArgs> Changed;
