@@ -116,25 +116,25 @@ namespace PelvoTor.core.utils.plugins
 
 		private static void LoadFromAssembly(System.Reflection.Assembly asm, Attribute attribLoading, string DataDir)
 		{
-			Type[] asms;
+			Type[] types;
 			try
 			{
-				asms = asm.GetTypes();
+				types = asm.GetTypes();
 			}
 			catch (System.Reflection.ReflectionTypeLoadException e)
 			{
 				// The program's assembly also holds screens whose framework may be absent (WPF
 				// under Mono); the types that loaded are scanned.
-				asms = Array.FindAll(e.Types, t => t != null);
+				types = Array.FindAll(e.Types, t => t != null);
 			}
-			foreach (Type tt in asms)
+			foreach (Type type in types)
 			{
 				// Only types carrying the same attribute type as attribLoading are instantiated.
 				// Each one needs a public parameterless constructor.
-				if (HasAttribute(tt, attribLoading.GetType()))
+				if (HasAttribute(type, attribLoading.GetType()))
 				{
-					object a2 = Activator.CreateInstance(tt);
-					FactoryLoad(attribLoading, asm, a2, DataDir);
+					object factory = Activator.CreateInstance(type);
+					FactoryLoad(attribLoading, asm, factory, DataDir);
 				}
 			}
 		}
@@ -155,42 +155,42 @@ namespace PelvoTor.core.utils.plugins
 			}
 		}
 
-		private static void FactoryLoad(Attribute attribLoading, System.Reflection.Assembly asm, object Obj, string DataDir)
+		private static void FactoryLoad(Attribute attribLoading, System.Reflection.Assembly asm, object factoryObject, string DataDir)
 		{
-			// An attributed type that does not implement IPluginFactory leaves tt null, and the
-			// next line then throws.
-			api.IPluginFactory tt = Obj as api.IPluginFactory;
+			// An attributed type that does not implement IPluginFactory leaves factory null, and
+			// the next line then throws.
+			api.IPluginFactory factory = factoryObject as api.IPluginFactory;
 
-			IList<object> As2 = tt.CreatePlugins(attribLoading);
+			IList<object> created = factory.CreatePlugins(attribLoading);
 
 			// A null result means the factory has no plugins to offer.
-			if (As2 == null)
+			if (created == null)
 				return;
 
-			foreach (object a in As2)
+			foreach (object plugin in created)
 			{
                 // These checks are not exclusive. An object implementing several interfaces, or
                 // both versions, is added once per interface, each time with its own adapter.
-                if (a is api.v0600.IEventPlugin)
-                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.EventPluginAdapter((api.v0600.IEventPlugin)a), DataDir));
-                if (a is api.v0600.ICommandHandlerPlugin)
-                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.CommandHandlerPluginAdapter((api.v0600.ICommandHandlerPlugin)a), DataDir));
-				if (a is api.v0600.IMultiCommandHandlerPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.MultiCommandHandlerPluginAdapter((api.v0600.IMultiCommandHandlerPlugin)a), DataDir));
-				if (a is api.v0600.IDockToolPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.DockToolPluginAdapter((api.v0600.IDockToolPlugin)a), DataDir));
-                if (a is api.v0600.ICommandLayoutPlugin)
-                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.CommandLayoutPluginAdapter((api.v0600.ICommandLayoutPlugin)a), DataDir));
-                if (a is api.v0000.IEventPlugin)
-                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.EventPluginAdapter((api.v0000.IEventPlugin)a), DataDir));
-				if (a is api.v0000.ICommandHandlerPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.CommandHandlerPluginAdapter((api.v0000.ICommandHandlerPlugin)a), DataDir));
-				if (a is api.v0000.IMultiCommandHandlerPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.MultiCommandHandlerPluginAdapter((api.v0000.IMultiCommandHandlerPlugin)a), DataDir));
-				if (a is api.v0000.IDockToolPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.DockToolPluginAdapter((api.v0000.IDockToolPlugin)a), DataDir));
-				if (a is api.v0000.ICommandLayoutPlugin)
-					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.CommandLayoutPluginAdapter((api.v0000.ICommandLayoutPlugin)a), DataDir));
+                if (plugin is api.v0600.IEventPlugin)
+                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.EventPluginAdapter((api.v0600.IEventPlugin)plugin), DataDir));
+                if (plugin is api.v0600.ICommandHandlerPlugin)
+                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.CommandHandlerPluginAdapter((api.v0600.ICommandHandlerPlugin)plugin), DataDir));
+				if (plugin is api.v0600.IMultiCommandHandlerPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.MultiCommandHandlerPluginAdapter((api.v0600.IMultiCommandHandlerPlugin)plugin), DataDir));
+				if (plugin is api.v0600.IDockToolPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.DockToolPluginAdapter((api.v0600.IDockToolPlugin)plugin), DataDir));
+                if (plugin is api.v0600.ICommandLayoutPlugin)
+                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0600.CommandLayoutPluginAdapter((api.v0600.ICommandLayoutPlugin)plugin), DataDir));
+                if (plugin is api.v0000.IEventPlugin)
+                    Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.EventPluginAdapter((api.v0000.IEventPlugin)plugin), DataDir));
+				if (plugin is api.v0000.ICommandHandlerPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.CommandHandlerPluginAdapter((api.v0000.ICommandHandlerPlugin)plugin), DataDir));
+				if (plugin is api.v0000.IMultiCommandHandlerPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.MultiCommandHandlerPluginAdapter((api.v0000.IMultiCommandHandlerPlugin)plugin), DataDir));
+				if (plugin is api.v0000.IDockToolPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.DockToolPluginAdapter((api.v0000.IDockToolPlugin)plugin), DataDir));
+				if (plugin is api.v0000.ICommandLayoutPlugin)
+					Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.CommandLayoutPluginAdapter((api.v0000.ICommandLayoutPlugin)plugin), DataDir));
 			}
 		}
 	}
