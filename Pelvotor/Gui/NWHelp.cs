@@ -541,10 +541,10 @@ namespace Autodesk.Pelvotor.Gui
             int i = 0;
             for (IntPtr childWindowHandle = User32.GetWindow(parentHandle, User32.GetWindow_Cmd.GW_CHILD); childWindowHandle != IntPtr.Zero; childWindowHandle = User32.GetWindow(childWindowHandle, User32.GetWindow_Cmd.GW_HWNDNEXT))
             {
-                string cn = default(string);
+                string windowClassName = default(string);
                 // Class names longer than 255 characters are truncated and so will not match.
-                int len = User32.GetClassName(childWindowHandle, ref cn, 0XFF);
-                if (len > 0 && cn == className)
+                int len = User32.GetClassName(childWindowHandle, ref windowClassName, 0XFF);
+                if (len > 0 && windowClassName == className)
                     ++i;
                 if (i == index)
                     return childWindowHandle;

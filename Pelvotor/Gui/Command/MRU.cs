@@ -206,8 +206,8 @@ namespace Autodesk.Pelvotor.Gui.Command
             // Pinned items are always kept; only the remaining slots go to the newest unpinned
             // items. With limit 10 and 4 pinned, 6 unpinned remain. If pinned items reach or
             // exceed the limit, Take gets zero or less and keeps no unpinned items.
-            int num = m_mru_limit - pinned_items_list.Count();
-            var non_pinned_items_list = m_items.Where(x => !x.Pinned).OrderByDescending(x => x.LastOpened).Take(num).ToList();
+            int unpinned_slots = m_mru_limit - pinned_items_list.Count();
+            var non_pinned_items_list = m_items.Where(x => !x.Pinned).OrderByDescending(x => x.LastOpened).Take(unpinned_slots).ToList();
             non_pinned_items_list.AddRange(pinned_items_list);
 
             // Merge and order the two lists w.r.t. their last opened date

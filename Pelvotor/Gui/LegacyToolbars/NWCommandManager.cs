@@ -1407,13 +1407,13 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 IToolbarCommand c = commands[i];
                 // Ellipses, '+', '-' and '_' are removed before splitting into words. For example,
                 // "Save-As..." becomes the single word "SaveAs".
-                string tt = c.Text.Replace("...", String.Empty);
-                tt = tt.Replace("+", String.Empty);
-                tt = tt.Replace("-", String.Empty);
-                tt = tt.Replace("_", String.Empty);
+                string plainText = c.Text.Replace("...", String.Empty);
+                plainText = plainText.Replace("+", String.Empty);
+                plainText = plainText.Replace("-", String.Empty);
+                plainText = plainText.Replace("_", String.Empty);
                 // Empty words are dropped, so cs[0] always exists. A text that yields no words
                 // leaves the accelerator at '\0'.
-                string[] words = tt.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] words = plainText.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string word in words)
                 {
                     char[] cs = word.ToCharArray();

@@ -168,11 +168,11 @@ namespace Autodesk.Pelvotor.Gui.Physical
             // ------------------------------
             for (int i = currentSelection.Count - 1; i >= 0; i--)
             {
-                object o1 = currentSelection[i];
-                if (!((ListBox)(baseControl)).SelectedItems.Contains(o1))
+                object previouslySelected = currentSelection[i];
+                if (!((ListBox)(baseControl)).SelectedItems.Contains(previouslySelected))
                 {
-                    currentSelection.Remove((IListItem)o1);
-                    OnBaseControlEvent(this, new ListSelectionArgs((IListItem)o1, false));
+                    currentSelection.Remove((IListItem)previouslySelected);
+                    OnBaseControlEvent(this, new ListSelectionArgs((IListItem)previouslySelected, false));
                     break;
                 }
             }

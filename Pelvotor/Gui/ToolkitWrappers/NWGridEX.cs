@@ -176,10 +176,10 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
 				{
 					if (row.Position != m_current_row.Position)
 					{
-						GridEXRow r1 = GetRow(row.Position);
-						r1.BeginEdit();
-						r1.Cells[col].Value = m_current_row.Cells[col].Value;
-						r1.EndEdit();
+						GridEXRow otherRow = GetRow(row.Position);
+						otherRow.BeginEdit();
+						otherRow.Cells[col].Value = m_current_row.Cells[col].Value;
+						otherRow.EndEdit();
 					}
 				}
 				// Done mass changing.

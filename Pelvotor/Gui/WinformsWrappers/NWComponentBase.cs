@@ -449,11 +449,11 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
     /// <param name="e">parameters for the event</param>
     public void LogicEventHandler(string sender, EventArgs e)
     {
-      object o = GetControl(sender);
+      object child = GetControl(sender);
 
-      if (o != null)
+      if (child != null)
       {
-        IPhysicalControl ctrl = o as IPhysicalControl;
+        IPhysicalControl ctrl = child as IPhysicalControl;
 
         if (ctrl != null)
         {
@@ -854,35 +854,35 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
     void AddSingleControl(ILogicalComposite logicalComposite, Control parent, XmlNode controlNode)
     {
       // Get the type from the name attribute
-      string val = controlNode.Attributes[NWControlLayoutWriter.NameIDAttribute].Value;
+      string controlName = controlNode.Attributes[NWControlLayoutWriter.NameIDAttribute].Value;
 
-      if (string.IsNullOrEmpty(val))
+      if (string.IsNullOrEmpty(controlName))
       {
         string nodename = controlNode.LocalName;
         throw new Exception("No control name associated with control type " + nodename);
       }
 
-      object obj = logicalComposite.GetControl(val);
-      if (obj == null)
-        throw new Exception("Looks you have added the control as a child of one component but\r\n                                  added it to the layout of another component. Please check the parent \r\n                                  of the following control: Control name " + val);
+      object child = logicalComposite.GetControl(controlName);
+      if (child == null)
+        throw new Exception("Looks you have added the control as a child of one component but\r\n                                  added it to the layout of another component. Please check the parent \r\n                                  of the following control: Control name " + controlName);
 
       Control ctrl = null;
       string tooltip = string.Empty;
 
       // Native WinForms controls are renamed to their layout name, so GetControl can find them
       // through Controls.ContainsKey.
-      if (obj is Control)
+      if (child is Control)
       {
         // Whenever we have a winforms control...
-        ctrl = obj as Control;
+        ctrl = child as Control;
 
         // Name the control after its layout name. This makes some of the code easier later on.
-        ctrl.Name = val;
+        ctrl.Name = controlName;
       }
       else
       {
         // the logical control the XML tag, but the child control might not be a member
-        ILogicalControl ILogicalCtrl = obj as ILogicalControl;
+        ILogicalControl ILogicalCtrl = child as ILogicalControl;
 
         if (ILogicalCtrl == null)
           return;
@@ -893,7 +893,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         NWControlFactory.GetControlFactory().CreateControl(ref ILogicalCtrl, out controller);
 
         if (ILogicalCtrl.PhysicalControl == null)
-          throw new Exception("Cannot create physical control for logical control " + val);
+          throw new Exception("Cannot create physical control for logical control " + controlName);
 
         PhysControl pctrl = ILogicalCtrl.PhysicalControl as PhysControl;
 
