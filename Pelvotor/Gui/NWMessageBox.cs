@@ -670,7 +670,7 @@ namespace Autodesk.Pelvotor.Gui
 
                 // Passing the help arguments adds a Help button that opens the topic without
                 // closing the box.
-                wfResult = MessageBox.Show(form, msg, caption, wfbuttons, wfIcon, wfDefButton, default(MessageBoxOptions), helpDir, HelpNavigator.Topic, (object)helpKey);
+                wfResult = MessageBox.Show(form, msg, caption, wfbuttons, wfIcon, wfDefButton, default(MessageBoxOptions), helpDir, HelpNavigator.Topic, helpKey);
             }
             else
             {

@@ -367,7 +367,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 			{
 				// Setting the accelerator already shown is a no-op, so the text is not rebuilt.
 				if (base.Text.Contains("&") && 
-					(int)value == base.Text.ToCharArray()[base.Text.IndexOf('&') + 1] )
+					value == base.Text.ToCharArray()[base.Text.IndexOf('&') + 1] )
 				{
 					// do nothing
 					return;

@@ -624,11 +624,11 @@ namespace Autodesk.Pelvotor.Gui.Logic
 	}
 	
 	public LogButton this[ DialogButtonID id] {
-		get { return this[(ButtonID)(int)id]; }
+		get { return this[(ButtonID)id]; }
 	}
 
 	public void SetText(DialogButtonID button, string text) {
-		SetText((ButtonID)(int)button, text);
+		SetText((ButtonID)button, text);
 	}
 
 	public LogButton this[ ButtonID id] {
