@@ -84,8 +84,7 @@ namespace Autodesk.Pelvotor.Gui
             string topicId = helpObject.HelpID;
 
             // Show help
-            bool retCode = ShowHelp(helpFile, topicId);
-            return retCode;
+            return ShowHelp(helpFile, topicId);
         }
 
         /// <summary>

@@ -27,8 +27,7 @@ namespace Autodesk.Pelvotor.Gui
         // Calculate what the tolerance of the user's display is
         double decimal_places = LcOaUnitProps.GetDecimalPlacesPref();
         // With 2 decimal places this gives 0.1^2 = 0.01 in the display unit; 0 places gives 1.
-        double small_number = Math.Pow(0.1, decimal_places);
-        return small_number;
+        return Math.Pow(0.1, decimal_places);
       }
     }
 

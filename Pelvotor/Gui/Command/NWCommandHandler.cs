@@ -74,8 +74,7 @@ namespace Autodesk.Pelvotor.Gui.Command
             if (method_info != null)
             {
                 // CreateDelegate throws if the method signature does not match handlerType.
-                Delegate del = Delegate.CreateDelegate(handlerType, this, method_info);
-                return del;
+                return Delegate.CreateDelegate(handlerType, this, method_info);
             }
 
             // No matching method means the command has no handler in this class.

@@ -1725,8 +1725,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 Assembly[] assemblies = domain.GetAssemblies();
                 for (int i = 0; controlType == null && i < assemblies.Length; i++)
                 {
-                    Assembly w = assemblies[i];
-                    controlType = w.GetType(controlCmd.ControlClass);
+                    controlType = assemblies[i].GetType(controlCmd.ControlClass);
                 }
             }
             if (controlType != null)

@@ -509,8 +509,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
 			if (method != null)
 			{
-				Delegate myMethod = Delegate.CreateDelegate(handlerType, this, method);
-				return myMethod;
+				return Delegate.CreateDelegate(handlerType, this, method);
 			}
 			return null;
 		}

@@ -21,8 +21,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			{
 				// The wrapper is a live view of the item list, not a snapshot, so later inserts
 				// and removals appear in it.
-				ReadOnlyCollection<IListItem> ro = new ReadOnlyCollection<IListItem>(m_items);
-				return ro;
+				return new ReadOnlyCollection<IListItem>(m_items);
 			}
 		}
 

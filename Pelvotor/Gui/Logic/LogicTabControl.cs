@@ -57,8 +57,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			{
 				// This wraps the live list rather than copying it, so later inserts and removals
 				// show through an instance already handed out.
-				ReadOnlyCollection<NWTabPage> roList = new ReadOnlyCollection<NWTabPage>(pageList);
-				return roList;
+				return new ReadOnlyCollection<NWTabPage>(pageList);
 			}
 		}
 		#endregion

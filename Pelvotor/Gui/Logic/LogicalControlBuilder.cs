@@ -35,9 +35,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 
             // Returns null when the type has no public parameterless constructor; Build turns that
             // into an exception.
-            ConstructorInfo ctorInfo = type.GetConstructor(ctorSig);
-
-            return ctorInfo;
+            return type.GetConstructor(ctorSig);
         }
     }
 

@@ -29,8 +29,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
             if (imageWidthFile % imageWidth != 0)
                 throw new Exception(filename + " needs the subimage size to be a factor of the image width");
 
-            NWImageList nwImageList = new NWImageList(image, imageWidth);
-            return nwImageList;
+            return new NWImageList(image, imageWidth);
 
         }
         //

@@ -68,8 +68,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
                     case ControlHolderArgs.EventType.AutoScroll:
                     {
                         // The cast throws if an AutoScroll event carries a non-bool value.
-                        bool sc = (bool)ca.Value;
-                        ch.AutoScroll = sc;
+                        ch.AutoScroll = (bool)ca.Value;
                         break;
                     }
                 }

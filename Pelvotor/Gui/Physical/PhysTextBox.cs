@@ -96,8 +96,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
             {
                 string tmpLF = System.Environment.NewLine;
                 // The value of NewLine is WinNT="\r\n" Unix="\n" wince="\0\n".  Always use "\n" internally.
-                string retVal = baseControl.Text.Replace(tmpLF, "\n");
-                return retVal;
+                return baseControl.Text.Replace(tmpLF, "\n");
             }
 
             set

@@ -74,8 +74,7 @@ namespace Autodesk.Pelvotor.Gui.Utilities
         Bitmap bmp = tempIcon.ToBitmap();
         // The image is copied through a GDI HBITMAP; neither the temporary bitmap nor the handle
         // is released here.
-        Image toolbarImage = Image.FromHbitmap(bmp.GetHbitmap());
-        return toolbarImage;
+        return Image.FromHbitmap(bmp.GetHbitmap());
       }
 
       return null;

@@ -264,8 +264,7 @@ namespace Autodesk.Pelvotor.Gui.Utilities
 		{
 			byte[] intBytes = BitConverter.GetBytes(pos);
 			short lo = BitConverter.ToInt16(intBytes, 0);
-			int loVal = Convert.ToInt32(lo);
-			return loVal;
+			return Convert.ToInt32(lo);
 		}
 
 		/// <summary>
@@ -276,8 +275,7 @@ namespace Autodesk.Pelvotor.Gui.Utilities
 		{
 			byte[] intBytes = BitConverter.GetBytes(pos);
 			short hi = BitConverter.ToInt16(intBytes, 2);
-			int hiVal = Convert.ToInt32(hi);
-			return hiVal;
+			return Convert.ToInt32(hi);
 		}
 
 		/// <summary>

@@ -186,8 +186,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             {
                 LcUError.PostWideString(LcUSysError.Severity.eERROR, string.Format("Error loading Balloon Tip image: {0}", imageFileName));
             }
-            Image bmp = Bitmap.FromFile(file);
-            return bmp;
+            return Bitmap.FromFile(file);
         }
         
         private void CatchLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
