@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
             SuperTipSettings settings = new SuperTipSettings();
             settings.Text = tip;
             // The delay is applied each time before showing the tip, in milliseconds.
-            m_tip.InitialDelay = 200;
+            m_tip.InitialDelay = TooltipConstants.TOOLTIP_DELAY;
             m_tip.Show(settings, position);
         }
 
