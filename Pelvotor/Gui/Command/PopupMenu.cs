@@ -1065,9 +1065,9 @@ namespace Autodesk.Pelvotor.Gui.Command
         {
             if (m_cxtParent != null)
             {
-                foreach (object obj in m_cxtParent)
+                foreach (object entry in m_cxtParent)
                 {
-                    ToolStripMenuItem item = obj as ToolStripMenuItem;
+                    ToolStripMenuItem item = entry as ToolStripMenuItem;
                     // Searches only the top level of the list it is given, not nested dropdowns.
                     if (item != null && item.Tag != null && string.Equals(item.Tag.ToString(), itemID))
                     {

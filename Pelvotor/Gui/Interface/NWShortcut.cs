@@ -86,12 +86,12 @@ namespace Autodesk.Pelvotor.Gui.Interface
             string str_to_return = null;
             if ( m_modifiers.Count > 0 )
             {
-                foreach ( string str in m_modifiers )
+                foreach ( string modifier in m_modifiers )
                 {
                     if ( string.IsNullOrEmpty( str_to_return ) )
-                        str_to_return = str;
+                        str_to_return = modifier;
                     else
-                        str_to_return = str_to_return + "+" + str;
+                        str_to_return = str_to_return + "+" + modifier;
                 }
                 str_to_return = str_to_return + "+" + m_key;
             }
@@ -117,12 +117,12 @@ namespace Autodesk.Pelvotor.Gui.Interface
             string str_to_convert = null;
             if ( m_modifiers.Count > 0 )
             {
-                foreach ( string str in m_modifiers )
+                foreach ( string modifier in m_modifiers )
                 {
                     if ( string.IsNullOrEmpty( str_to_convert ) )
-                        str_to_convert = str;
+                        str_to_convert = modifier;
                     else
-                        str_to_convert += str;
+                        str_to_convert += modifier;
                 }
                 str_to_convert += ToShortcutKeyName( m_key );
             }
