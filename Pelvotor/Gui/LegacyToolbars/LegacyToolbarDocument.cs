@@ -608,14 +608,12 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             {
                 case NWCommandType.Menu:
                     {
-                        MenuBarLayout menuLayout = new MenuBarLayout(id);
-                        cmdLayout = menuLayout;
+                        cmdLayout = new MenuBarLayout(id);
                     }
                     break;
                 case NWCommandType.Toolbar:
                     {
-                        ToolbarLayout toolLayout = new ToolbarLayout(id);
-                        cmdLayout = toolLayout;
+                        cmdLayout = new ToolbarLayout(id);
                     }
                     break;
             }

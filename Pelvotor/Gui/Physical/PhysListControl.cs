@@ -107,8 +107,7 @@ namespace Autodesk.Pelvotor.Gui.Physical
                // condition intended it to be cleared (clear index == 0)
 
                if (item == null) {
-                   NWListItem temp = new NWListItem(lstControl.SelectedValue.ToString());
-                   item = temp;
+                   item = new NWListItem(lstControl.SelectedValue.ToString());
                }
 
                 OnBaseControlEvent(this, new ListSelectionArgs(item, true));
