@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Gui
 
 			if(type != null)
 			{
-				Type physicalControlType = (Type)controlTypes[type];
+				Type physicalControlType = controlTypes[type];
 
 				Type[] types = new Type[]{};
 				// Requires a public parameterless constructor on the physical type; without one

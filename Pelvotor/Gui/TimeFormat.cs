@@ -34,10 +34,10 @@ namespace Autodesk.Pelvotor.Gui
             {
                 // Example: 90000 seconds gives 25 hours, so days 1 and hours 1, with 3600 seconds
                 // left for the lower text.
-                Int64 days = hours / (Int64)24;
+                Int64 days = hours / 24;
                 if (days > 0)
                 {
-                    hours -= (days * (Int64)24);
+                    hours -= (days * 24);
                     upperText = string.Format(Application.Resources.GetStringSafe("GenericGUI_Days{0}Hours{1}"), days.ToString(), hours.ToString());
                 }
                 else

@@ -644,7 +644,7 @@ namespace Autodesk.Pelvotor.Gui.Command
                 {
                     if (NWForm.ApplicationMainWnd != null)
                     {
-                        position = ((Control)NWForm.ApplicationMainWnd).Bounds;
+                        position = NWForm.ApplicationMainWnd.Bounds;
                     }
                 }
                 else
@@ -1137,7 +1137,7 @@ namespace Autodesk.Pelvotor.Gui.Command
             m_cxtParent = null;
 
             // released context menu
-            ((Control)NWForm.ApplicationMainWnd).ContextMenu = null;
+            NWForm.ApplicationMainWnd.ContextMenu = null;
         }
 
         private void UpdateSubMenu(PopupMenu subMenu)

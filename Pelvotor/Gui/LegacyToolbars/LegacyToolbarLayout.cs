@@ -580,7 +580,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
       // elsewhere are dropped or moved so they are not duplicated. Popups that do not allow
       // customisation are kept whole.
       foreach (ContainerType containerType in newContainers) {
-        ICommandContainerDefinition container = containerType as ICommandContainerDefinition;
+        ICommandContainerDefinition container = containerType;
         IPopupMenuLayout popup = container as IPopupMenuLayout;
         if (popup != null && !popup.AllowCustomize)
           continue;
@@ -601,7 +601,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
 
           bool removeCmd = true;
           foreach (ContainerType existingContainerType in existingContainers) {
-            ICommandContainerDefinition existingContainer = existingContainerType as ICommandContainerDefinition;
+            ICommandContainerDefinition existingContainer = existingContainerType;
             CommandRefList existingCommands = existingContainer.Commands as CommandRefList;
             // An existing container that already links to this new container keeps the command,
             // because the user's layout already points at it.

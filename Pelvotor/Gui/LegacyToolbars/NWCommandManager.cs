@@ -948,7 +948,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                     }
                     string id = installed.CommandId;
 
-                    ToolbarCommand newCommand = CreateCommand(id) as ToolbarCommand;
+                    ToolbarCommand newCommand = CreateCommand(id);
                     SetEventHandlers(newCommand);
 
                     newCommand.Category = categoryName;
@@ -1017,7 +1017,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
             List<string> extensions = new List<string>(extensionCommands);
             if (extensions.Count > 0)
             {
-                ToolbarCommand extCommand = CreateCommand(command.Id + "_Extension") as ToolbarCommand;
+                ToolbarCommand extCommand = CreateCommand(command.Id + "_Extension");
                 // sourceCommand must be of type ToolbarCommand to use this!
                 // so assume whatever is passed in to this function is correct
                 extCommand.CustomizeContent = false;
@@ -1026,7 +1026,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 // have to customise all the command children too
                 foreach (string extCmd in extensions)
                 {
-                    ToolbarCommand subCommand = CreateCommand(extCmd) as ToolbarCommand;
+                    ToolbarCommand subCommand = CreateCommand(extCmd);
                     SetEventHandlers(subCommand);
                     extCommand.Commands.Add(subCommand);
                 }
@@ -1105,7 +1105,7 @@ namespace Autodesk.Pelvotor.Gui.LegacyToolbars
                 ToolbarPopupMenu popupMenu = JanusCommandManager.Commands[popup.Id] as ToolbarPopupMenu;
                 if (popupMenu != null)
                 {
-                    DefineCommandAccelerators(popupMenu as IMenu);
+                    DefineCommandAccelerators(popupMenu);
                 }
             }
         }

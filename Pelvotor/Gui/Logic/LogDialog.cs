@@ -426,7 +426,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
 			{
 				if (HelpFile == string.Empty || string.IsNullOrEmpty(HelpID))
 				{
-					((IHelp)m_contents).ShowHelp();
+					m_contents.ShowHelp();
 					return;
 				}
 				m_dlg_container.ShowHelp();

@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Gui.ToolkitWrappers
                 this.AddControl(this.m_wait_progess);
 
                 IControlLayout lp = this.Layout.AddGridPanel();
-                ((IControlLayoutItem)lp).LayoutProperties.Dock = DockPosition.Fill;
+                lp.LayoutProperties.Dock = DockPosition.Fill;
                 CellProperties cp = new CellProperties(0, 0, 1, 1, AlignH.Center, AlignV.Center, NWDirection.None);
                 IControlLayoutItem li = lp.AddControl(this.m_wait_progess);
                 li.CellProperties = cp;

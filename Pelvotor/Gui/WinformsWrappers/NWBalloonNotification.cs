@@ -282,7 +282,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             {
                 // Opacity is elapsed time over fade length: 250 ms of a 500 ms fade gives 0.5. A
                 // fade length of zero gives infinity, which is capped at 1 right away.
-                double opacity = ((double)m_timer.ElapsedMilliseconds / m_delay_speedMS);
+                double opacity = (m_timer.ElapsedMilliseconds / m_delay_speedMS);
                 if( opacity > 1 ) 
                 {
                     opacity = 1;

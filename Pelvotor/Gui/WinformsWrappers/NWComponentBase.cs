@@ -986,7 +986,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         PhysContainer PhyControl = logicalChild.PhysicalControl as PhysContainer;
         // Child controls are keyed by name, so a duplicate name replaces the earlier entry. The
         // earlier control then stays subscribed and is no longer disposed by ClearControls.
-        m_child_controls[PhyControl.Name] = (PhysControl)PhyControl;
+        m_child_controls[PhyControl.Name] = PhyControl;
 
         // listen to all events from the component control
         PhyControl.BaseControlEvent += OnPhysicalControlEvent;

@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Gui.Interface.Native
 
             // Attach the dialog contents as the RootVisual.
             // NOTE: Control is a framework element
-            m_host.RootVisual = (System.Windows.Media.Visual)m_hostedControl;
+            m_host.RootVisual = m_hostedControl;
 
             // Use the system control color as background
             m_host.CompositionTarget.BackgroundColor = System.Windows.SystemColors.ControlColor;
