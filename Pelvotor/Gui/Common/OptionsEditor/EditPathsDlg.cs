@@ -213,33 +213,33 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             // The list goes behind its child ellipsis button so the button stays visible over the
             // rows.
             this.m_list.SendToBack();
-            int num = GetListSelection();
-            bool flag = num != -1;
+            int selected = GetListSelection();
+            bool hasSelection = selected != -1;
             // A blank row counts as a selection for showing the ellipsis, but it cannot be removed
             // or moved.
-            bool flag2 = flag && items[num].Text != "";
-            this.m_remove.Enabled = flag2;
-            if (flag)
+            bool isPath = hasSelection && items[selected].Text != "";
+            this.m_remove.Enabled = isPath;
+            if (hasSelection)
             {
-                int num2 = 0;
+                int scrollbarShift = 0;
                 // When the rows are taller than the list, a vertical scrollbar appears, so the
                 // button shifts left by 16 to stay clear of it.
                 if (this.m_list.Height < items[0].Bounds.Height * items.Count)
                 {
-                    num2 = -16;
+                    scrollbarShift = -16;
                 }
-                int i = this.m_list.SelectedItems[0].Position.Y;
-                button.Location = new Point(this.m_list.Width - button.Width - 5 + num2, i);
+                int top = this.m_list.SelectedItems[0].Position.Y;
+                button.Location = new Point(this.m_list.Width - button.Width - 5 + scrollbarShift, top);
             }
-            button.Visible = flag;
+            button.Visible = hasSelection;
             int count = items.Count;
             // Count includes the trailing blank row, so at least two real paths are needed before
             // reordering makes sense.
-            bool flag3 = flag2 && count > 2;
-            this.m_swap_up.Enabled = (flag3 && num != 0);
+            bool canReorder = isPath && count > 2;
+            this.m_swap_up.Enabled = (canReorder && selected != 0);
             // The last real path sits at count - 2, just before the blank row, so it cannot move
             // down.
-            this.m_swap_down.Enabled = (flag3 && num < count - 2);
+            this.m_swap_down.Enabled = (canReorder && selected < count - 2);
             // Checking is enabled only when there is at least one entry besides the blank row.
             this.m_check.Enabled = (items.Count > 1);
         }
