@@ -104,16 +104,14 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     protected void Control_FocusChanged(object sender, EventArgs e)
     {
       IFocusedControl focusedControl = this as IFocusedControl;
-      bool flag = this.Control.HasFocus();
-      if (!flag)
+      if (!this.Control.HasFocus())
       {
         // When focus is lost the pending edit is committed unless the dialog is cancelling. A
         // failed commit marks this control invalid instead of throwing.
         this.ChangeManager.ClearFocus();
         if (focusedControl != null && !this.ChangeManager.Cancelling)
         {
-          bool flag2 = focusedControl.CommitSelection();
-          if (!flag2)
+          if (!focusedControl.CommitSelection())
           {
             this.ChangeManager.SetIsInvalid(this, true);
           }
@@ -136,20 +134,20 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     private static bool TypesMatch(Option opt1, Option opt2)
     {
       bool result;
-      using (LcUOptionLock lcUOptionLock = new LcUOptionLock())
+      using (LcUOptionLock optionLock = new LcUOptionLock())
       {
-        LcUOptionSet parentSet = opt1.GetParentSet(lcUOptionLock);
-        VariantData variantData = new VariantData();
-        LcUOptionSet value = parentSet.GetValue(opt1.Index, variantData);
-        LcUOptionSet parentSet2 = opt2.GetParentSet(lcUOptionLock);
-        VariantData variantData2 = new VariantData();
-        LcUOptionSet value2 = parentSet2.GetValue(opt2.Index, variantData2);
-        if (value2 == null && value == null)
+        LcUOptionSet parentSet1 = opt1.GetParentSet(optionLock);
+        VariantData data1 = new VariantData();
+        LcUOptionSet subSet1 = parentSet1.GetValue(opt1.Index, data1);
+        LcUOptionSet parentSet2 = opt2.GetParentSet(optionLock);
+        VariantData data2 = new VariantData();
+        LcUOptionSet subSet2 = parentSet2.GetValue(opt2.Index, data2);
+        if (subSet2 == null && subSet1 == null)
         {
           // Both are plain values, so they match by their runtime type.
-          result = (variantData2.GetType() == variantData.GetType());
+          result = (data2.GetType() == data1.GetType());
         }
-        else if (value2 != null && value != null)
+        else if (subSet2 != null && subSet1 != null)
         {
           // Any two sets count as a match without comparing their contents.
           result = true;
