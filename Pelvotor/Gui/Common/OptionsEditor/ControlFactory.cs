@@ -100,34 +100,33 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     /// </summary>
     public ArrayControl.eStyle GetArrayType(Option setopt, LcUOptionLock olock, out bool canBeGrid, out bool canBeSingle)
     {
-      ArrayControl.eStyle arrayTypeI = this.GetArrayTypeI(setopt, olock, out canBeGrid, out canBeSingle);
+      ArrayControl.eStyle arrayType = this.GetArrayTypeI(setopt, olock, out canBeGrid, out canBeSingle);
       string className = setopt.GetClassName(olock);
-      if (!string.IsNullOrEmpty(className) && arrayTypeI != ArrayControl.eStyle.EMPTY_PLACEHOLDER)
+      if (!string.IsNullOrEmpty(className) && arrayType != ArrayControl.eStyle.EMPTY_PLACEHOLDER)
       {
-        string text = className;
-        if (text != null)
+        if (className != null)
         {
-          if (!(text == "grid"))
+          if (!(className == "grid"))
           {
-            if (!(text == "pane"))
+            if (!(className == "pane"))
             {
-              if (text == "single")
+              if (className == "single")
               {
-                arrayTypeI = ArrayControl.eStyle.PANE_SINGLE;
+                arrayType = ArrayControl.eStyle.PANE_SINGLE;
               }
             }
             else
             {
-              arrayTypeI = ArrayControl.eStyle.PANE_LIST;
+              arrayType = ArrayControl.eStyle.PANE_LIST;
             }
           }
           else
           {
-            arrayTypeI = ArrayControl.eStyle.GRID;
+            arrayType = ArrayControl.eStyle.GRID;
           }
         }
       }
-      return arrayTypeI;
+      return arrayType;
     }
     /// <summary>
     /// Picks a default array style from the first element's fields, assuming every element has the
@@ -150,12 +149,12 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         canBeSingle = false;
         return ArrayControl.eStyle.GRID;
       }
-      int numOptions2 = subOptions.GetNumOptions();
-      for (int i = 0; i != numOptions2; i++)
+      int numFields = subOptions.GetNumOptions();
+      for (int i = 0; i != numFields; i++)
       {
-        VariantData variantData = new VariantData();
-        LcUOptionSet value = subOptions.GetValue(i, variantData);
-        if (value != null)
+        VariantData data = new VariantData();
+        LcUOptionSet subSet = subOptions.GetValue(i, data);
+        if (subSet != null)
         {
           canBeGrid = false;
         }
@@ -166,7 +165,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
           {
             canBeGrid = false;
           }
-          else if (variantData.IsDateTime)
+          else if (data.IsDateTime)
           {
             canBeGrid = false;
           }
@@ -175,11 +174,11 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       // With 1 to 3 simple fields a grid is used. Otherwise 5 or more fields give a single-item
       // pane, and exactly 4 fields, or any non-grid layout under 5, give a list. For example, 4
       // plain fields give PANE_LIST.
-      if (numOptions2 <= 3 && canBeGrid)
+      if (numFields <= 3 && canBeGrid)
       {
         return ArrayControl.eStyle.GRID;
       }
-      if (numOptions2 >= 5)
+      if (numFields >= 5)
       {
         return ArrayControl.eStyle.PANE_SINGLE;
       }
@@ -188,10 +187,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     private ControlFactory.MakeControlFunction GetMakePanelFunction(Option option, LcUOptionLock olock, ControlFactory.eLevel topLevel)
     {
       LcUOptionSet parentSet = option.GetParentSet(olock);
-      LcUOptionSetFlag lcUOptionSetFlag = 0;
+      LcUOptionSetFlag flags = 0;
       if (parentSet != null)
       {
-        lcUOptionSetFlag = parentSet.GetFlags(option.Index);
+        flags = parentSet.GetFlags(option.Index);
       }
       ControlFactory.MakeControlFunction result = null;
       if (!option.IsData())
@@ -201,7 +200,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         LcUOptionSetMyFlag myFlags = subOptions.GetMyFlags();
         // Panels are only made at top level, and never for options flagged to build their own
         // control. Within a pane the result is always null.
-        if (topLevel == ControlFactory.eLevel.eTOP_LEVEL && (lcUOptionSetFlag & LcUOptionSetFlag.lcOWNCONTROL) == 0)
+        if (topLevel == ControlFactory.eLevel.eTOP_LEVEL && (flags & LcUOptionSetFlag.lcOWNCONTROL) == 0)
         {
           // A values-only set is edited as an array; the built-in toolbar appears unless
           // lcNO_BUILTIN_TOOLBAR is set.
@@ -368,19 +367,19 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         if (this.m_toplevel_custom_control_paths.Count != 0)
         {
           string fullyQualifiedName = option.GetFullyQualifiedName(olock);
-          ControlFactory.CustomControlFunction result;
-          if (this.m_toplevel_custom_control_paths.TryGetValue(fullyQualifiedName, out result))
+          ControlFactory.CustomControlFunction found;
+          if (this.m_toplevel_custom_control_paths.TryGetValue(fullyQualifiedName, out found))
           {
-            return result;
+            return found;
           }
         }
         if (this.m_toplevel_custom_control_classes.Count != 0)
         {
           string className = option.GetClassName(olock);
-          ControlFactory.CustomControlFunction result2;
-          if (!string.IsNullOrEmpty(className) && this.m_toplevel_custom_control_classes.TryGetValue(className, out result2))
+          ControlFactory.CustomControlFunction found;
+          if (!string.IsNullOrEmpty(className) && this.m_toplevel_custom_control_classes.TryGetValue(className, out found))
           {
-            return result2;
+            return found;
           }
         }
       }
@@ -388,20 +387,20 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       {
         if (this.m_custom_control_paths.Count != 0)
         {
-          string fullyQualifiedName2 = option.GetFullyQualifiedName(olock);
-          ControlFactory.CustomControlFunction result3;
-          if (this.m_custom_control_paths.TryGetValue(fullyQualifiedName2, out result3))
+          string fullyQualifiedName = option.GetFullyQualifiedName(olock);
+          ControlFactory.CustomControlFunction found;
+          if (this.m_custom_control_paths.TryGetValue(fullyQualifiedName, out found))
           {
-            return result3;
+            return found;
           }
         }
         if (this.m_custom_control_classes.Count != 0)
         {
-          string className2 = option.GetClassName(olock);
-          ControlFactory.CustomControlFunction result4;
-          if (!string.IsNullOrEmpty(className2) && this.m_custom_control_classes.TryGetValue(className2, out result4))
+          string className = option.GetClassName(olock);
+          ControlFactory.CustomControlFunction found;
+          if (!string.IsNullOrEmpty(className) && this.m_custom_control_classes.TryGetValue(className, out found))
           {
-            return result4;
+            return found;
           }
         }
       }
@@ -412,14 +411,14 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
       if (handle != null)
       {
         LcUOptionSet parentSet = opt.GetParentSet(olock);
-        LcUOptionSetUserFlag lcUOptionSetUserFlag = 0;
+        LcUOptionSetUserFlag userFlags = 0;
         if (parentSet != null)
         {
-          lcUOptionSetUserFlag = parentSet.GetUserFlags(opt.Index);
+          userFlags = parentSet.GetUserFlags(opt.Index);
         }
         // Locks are honoured only for options flagged lcLOCKED_BY_ADMIN, and never while
         // Option.IgnoreLocks is set. Setting Locked also enables or disables the control.
-        handle.Locked = ((lcUOptionSetUserFlag & LcUOptionSetUserFlag.lcLOCKED_BY_ADMIN) != 0 && !Option.IgnoreLocks);
+        handle.Locked = ((userFlags & LcUOptionSetUserFlag.lcLOCKED_BY_ADMIN) != 0 && !Option.IgnoreLocks);
       }
       return handle;
     }
@@ -429,10 +428,10 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     /// </summary>
     private Image LoadImage(string iconfile)
     {
-      string result;
-      if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir, iconfile, out result, 60u))
+      string path;
+      if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir, iconfile, out path, 60u))
       {
-        Image image = Image.FromFile(result);
+        Image image = Image.FromFile(path);
         if (image != null)
         {
           ((Bitmap)image).MakeTransparent(Color.White);
