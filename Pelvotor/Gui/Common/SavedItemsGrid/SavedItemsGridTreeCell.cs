@@ -122,14 +122,14 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 			s_editbox.Tag = item;
 			s_editbox.Parent = parent;
 			Icon icon = item.Icon;
-			int num = 0;
+			int iconWidth = 0;
 			if (icon != null)
 			{
-				num = icon.Width;
+				iconWidth = icon.Width;
 			}
 			// Places the box past the tree area and icon, e.g. depth 2 with a 16 pixel icon gives
 			// pos.X + 52.
-			s_editbox.Location = new Point(pos.X + ((item.Depth + 1) * 12 + num), pos.Y);
+			s_editbox.Location = new Point(pos.X + ((item.Depth + 1) * TreeColumnWidth + iconWidth), pos.Y);
 			s_editbox.Show();
 			s_editbox.Focus();
 			s_editbox.BringToFront();
@@ -185,48 +185,48 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 			Point location = cellBounds.Location;
 			// x of this level, e.g. depth 2 gives 24, and the connector starts at 18 in the
 			// parent's column.
-			int num = depth * 12;
-			int num2 = num - 6;
+			int levelX = depth * TreeColumnWidth;
+			int lineX = levelX - LinePos;
 			int top = rect.Top;
 			int bottom = rect.Bottom;
-			int num3 = (top + bottom) / 2;
-			graphics.DrawLine(s_tree_lines, new Point(num2, num3), new Point(num2 + 6, num3));
+			int middleY = (top + bottom) / 2;
+			graphics.DrawLine(s_tree_lines, new Point(lineX, middleY), new Point(lineX + LinePos, middleY));
 			// The last child's vertical line stops at mid-height, which draws an L instead of a T.
-			graphics.DrawLine(s_tree_lines, new Point(num2, top), new Point(num2, entry.IsLast ? num3 : bottom));
-			int num4 = num + 12;
+			graphics.DrawLine(s_tree_lines, new Point(lineX, top), new Point(lineX, entry.IsLast ? middleY : bottom));
+			int textX = levelX + TreeColumnWidth;
 			// Draws a box only when the item has children or has no item yet. The cast assumes
 			// that expandable items are groups.
 			if (entry.IsExpandable && (item == (NativeHandle)null || ((GroupItem)(object)item).Children.Count != 0))
 			{
 				Pen pen = ((selected && focus) ? s_solid_highlight_lines : s_solid_lines);
-				int num5 = num4 - 6;
-				Rectangle rect2 = new Rectangle(num5 - 4, num3 - 4, 8, 8);
-				graphics.DrawRectangle(pen, rect2);
-				graphics.DrawLine(pen, num5 - 2, num3, num5 + 2, num3);
+				int boxCentreX = textX - LinePos;
+				Rectangle boxRect = new Rectangle(boxCentreX - BoxWidthHalf, middleY - BoxWidthHalf, BoxWidth, BoxWidth);
+				graphics.DrawRectangle(pen, boxRect);
+				graphics.DrawLine(pen, boxCentreX - CrossWidthHalf, middleY, boxCentreX + CrossWidthHalf, middleY);
 				if (entry.IsExpanded)
 				{
 					// When expanded, the line runs from under the box down to the first child.
-					graphics.DrawLine(s_tree_lines, num5, num3 + 4 + 2, num5, bottom);
+					graphics.DrawLine(s_tree_lines, boxCentreX, middleY + BoxWidthHalf + 2, boxCentreX, bottom);
 				}
 				else
 				{
-					graphics.DrawLine(pen, num5, num3 - 2, num5, num3 + 2);
+					graphics.DrawLine(pen, boxCentreX, middleY - CrossWidthHalf, boxCentreX, middleY + CrossWidthHalf);
 				}
 			}
 			else if (entry.Parent != null)
 			{
-				graphics.DrawLine(s_tree_lines, num, num3, num4, num3);
+				graphics.DrawLine(s_tree_lines, levelX, middleY, textX, middleY);
 			}
 			Entry parent = entry.Parent;
-			int num6 = num2;
+			int ancestorX = lineX;
 			// Each ancestor that is not last continues its vertical line through this row, one
 			// level further left.
 			while (parent != null)
 			{
-				num6 -= 12;
+				ancestorX -= TreeColumnWidth;
 				if (!parent.IsLast)
 				{
-					graphics.DrawLine(s_tree_lines, num6, top, num6, bottom);
+					graphics.DrawLine(s_tree_lines, ancestorX, top, ancestorX, bottom);
 				}
 				parent = parent.Parent;
 			}
@@ -235,14 +235,14 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 				Icon icon = entry.Icon;
 				if (icon != null)
 				{
-					Point point = new Point(num4, num3 - icon.Height / 2);
+					Point point = new Point(textX, middleY - icon.Height / 2);
 					graphics.DrawIcon(icon, point.X, point.Y);
-					num4 += icon.Width;
+					textX += icon.Width;
 				}
 			}
 			// Reports where the text should start: after the box column and icon, at vertical
 			// centre.
-			rightCentre = new Point(num4, num3);
+			rightCentre = new Point(textX, middleY);
 		}
 
 		protected override void OnKeyUp(KeyEventArgs e, int rowIndex)
@@ -317,10 +317,10 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
 			{
 				// Clicks to the right of the tree area clear the flag. The x position is taken
 				// from the grid's left edge, not the cell's.
-				int num = 12 * (entry.Depth + 1);
-				int x = DataGridView.PointToScreen(new Point(num, 0)).X;
-				int x2 = System.Windows.Forms.Cursor.Position.X;
-				if (x2 > x && m_click_focus)
+				int treeWidth = TreeColumnWidth * (entry.Depth + 1);
+				int x = DataGridView.PointToScreen(new Point(treeWidth, 0)).X;
+				int cursorX = System.Windows.Forms.Cursor.Position.X;
+				if (cursorX > x && m_click_focus)
 				{
 					m_click_focus = false;
 				}
