@@ -305,13 +305,13 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         private void UpdateDatas()
         {
             int prevsz = m_datas != null ? m_datas.GetLength(0) : 0;
-            int num = NumVisibleRows;
-            if (num > prevsz)
+            int rows = NumVisibleRows;
+            if (rows > prevsz)
             {
                 int cols = Columns.Count;
 
-                m_datas = new GridElement[num, cols];
-                for (int j = 0; j != num; j++)
+                m_datas = new GridElement[rows, cols];
+                for (int j = 0; j != rows; j++)
                 {
                     for (int i = 0; i != cols; i++)
                     {
@@ -321,7 +321,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
             }
             // Fewer rows are filled at the end of the list, so trailing buffer rows keep stale
             // values.
-            int todo = Math.Min(num, (m_entries.Count - m_first_element));
+            int todo = Math.Min(rows, (m_entries.Count - m_first_element));
             for (int i = 0; i < todo; i++)
             {
                 int entry_index = i + m_first_element;
@@ -515,8 +515,8 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         {
             get
             {
-                int num = (m_grid.Size.Height - 1)/ 22 + 1;
-                return Math.Min(num, m_entries.Count);
+                int rows = (m_grid.Size.Height - 1)/ 22 + 1;
+                return Math.Min(rows, m_entries.Count);
             }
         }
 
@@ -524,8 +524,8 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         {
             get
             {
-                int num = (m_grid.Size.Height)/ 22;
-                return Math.Min(num, m_entries.Count);
+                int rows = (m_grid.Size.Height)/ 22;
+                return Math.Min(rows, m_entries.Count);
             }
         }
 
