@@ -31,23 +31,23 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 		/// </summary>
 		protected override bool ConvertCore(object[] values, Type targetType, object parameter, CultureInfo culture, out bool output)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool anyTrue = false;
+			bool anyBool = false;
 			foreach (object obj in values)
 			{
 				if (obj != null && obj != DependencyProperty.UnsetValue && obj.GetType() == typeof(bool))
 				{
-					flag2 = true;
+					anyBool = true;
 					if ((bool)obj)
 					{
-						flag = true;
+						anyTrue = true;
 						break;
 					}
 				}
 			}
-			if (flag2)
+			if (anyBool)
 			{
-				output = flag;
+				output = anyTrue;
 				return true;
 			}
 			output = false;
