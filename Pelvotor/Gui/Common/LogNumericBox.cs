@@ -26,8 +26,7 @@ namespace Autodesk.Pelvotor.Gui.Common
                 // Formats with the user's decimal place preference, so reading Value back can
                 // return a rounded number.
                 int decimalPlaces = LcOaUnitProps.GetDecimalPlacesPref();
-                string str = LcUStringBufferFormat.FormatLocalizedFloat(value, decimalPlaces);
-                Text = str;
+                Text = LcUStringBufferFormat.FormatLocalizedFloat(value, decimalPlaces);
             }
         }
 

@@ -28,8 +28,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         public override void Refresh(CreateSettings settings, RefreshState stateSettings)
         {
             LcUOptionSet parent = Option.GetParentSet(settings.Lock);
-            int num = GetDisplayValue(settings, stateSettings);
-            MyControl.Text = num.ToString();
+            MyControl.Text = GetDisplayValue(settings, stateSettings).ToString();
             VariantData min_val = new VariantData();
             VariantData max_val = new VariantData();
 
