@@ -226,8 +226,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		{
 			if ( m_restart_options.Count > 0 )
 			{
-				string str = CommaList( m_restart_options.GetEnumerator() );
-				NWMessageBox.Show( string.Format(Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGui_OptionsRestartWarning{0}"), str) );
+				string optionList = CommaList( m_restart_options.GetEnumerator() );
+				NWMessageBox.Show( string.Format(Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGui_OptionsRestartWarning{0}"), optionList) );
 			}
 			// The list is cleared even when empty, so each restart-requiring option is reported
 			// once per call.
@@ -246,8 +246,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 					{
 						names.Add( handle.Option.GetUserName( olock ) );
 					}
-					string str = CommaList( names.GetEnumerator() );
-					return str;
+					return CommaList( names.GetEnumerator() );
 				}
 			}
 		}
@@ -615,20 +614,20 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 		{
 			// Empty input gives an empty string. Items are joined pairwise through a localised
 			// format, so the separator comes from resources.
-			string str = "";
+			string list = "";
 			while (enumerator.MoveNext())
 			{
 				string addme = enumerator.Current;
-                if (str == "")
+                if (list == "")
                 {
-                    str = addme;
+                    list = addme;
                 }
                 else
                 {
-                    str = string.Format(Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGui_OptionsCommaList{0}{1}"), str, addme);
+                    list = string.Format(Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGui_OptionsCommaList{0}{1}"), list, addme);
                 }
 			}
-			return str;
+			return list;
 		}
 
 		#endregion
