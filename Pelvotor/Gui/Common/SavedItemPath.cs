@@ -65,10 +65,10 @@ namespace Autodesk.Pelvotor.Gui.Common
         /// </summary>
         public override string ToString()
         {
-            string str = base.GetPath();
+            string path = base.GetPath();
             // Newlines become commas so the whole path prints on a single line.
-            str = str.Replace('\n', ',');
-            return "SavedItemPath: " + str;
+            path = path.Replace('\n', ',');
+            return "SavedItemPath: " + path;
         }
     } 
 }

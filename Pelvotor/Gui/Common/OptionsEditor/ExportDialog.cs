@@ -201,8 +201,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
                 // Children of an unexportable node are removed so the user cannot expand into
                 // options that can never be exported.
-                int num = treenode.Nodes.Count;
-                for (int i = 0; i != num; ++i)
+                int childCount = treenode.Nodes.Count;
+                for (int i = 0; i != childCount; ++i)
                 {
                     NWTreeNodeData<Option> child = (NWTreeNodeData<Option>)treenode.Nodes[i];
                     if (child.NodeType == m_node_types[(int)eCheckIcon.eUNCHECKABLE])
