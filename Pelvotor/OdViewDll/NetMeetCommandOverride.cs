@@ -20,9 +20,9 @@ namespace Autodesk.Pelvotor.OdViewDll
             {
                 string id = command.Id;
                 // Ordinal compare: ids must match exactly, including case.
-                if (string.Compare(id, s_netmeeting_str1) != 0 &&
-                    string.Compare(id, s_netmeeting_str2) != 0 &&
-                    string.Compare(id, s_netmeeting_str3) != 0)
+                if (string.Compare(id, s_collab_start_id) != 0 &&
+                    string.Compare(id, s_collab_drive_id) != 0 &&
+                    string.Compare(id, s_collab_refresh_id) != 0)
                 {
                     // If command is not for this module then disable but don't hide
                     ((IGUICommand)command).Enabled = false;
@@ -40,8 +40,8 @@ namespace Autodesk.Pelvotor.OdViewDll
             }
         }
 
-        private static string s_netmeeting_str1 = "RoamerGUI_OM_COLLAB_START";
-        private static string s_netmeeting_str2 = "RoamerGUI_OM_COLLAB_DRIVE";
-        private static string s_netmeeting_str3 = "RoamerGUI_OM_COLLAB_REFRESH";
+        private static string s_collab_start_id = "RoamerGUI_OM_COLLAB_START";
+        private static string s_collab_drive_id = "RoamerGUI_OM_COLLAB_DRIVE";
+        private static string s_collab_refresh_id = "RoamerGUI_OM_COLLAB_REFRESH";
     }
 }
