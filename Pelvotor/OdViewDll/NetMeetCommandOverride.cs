@@ -30,13 +30,13 @@ namespace Autodesk.Pelvotor.OdViewDll
                     continue;
                 }
 
-                IToggleCommand cmd = (IToggleCommand)(object)CommandManager.FindCommand(id);
-                bool ignoreDefault = false;
-                int ignoreStringId;
-                bool enabled  = cmd.CanExecute((object)command, out ignoreDefault, out ignoreStringId);
+                IToggleCommand cmd = (IToggleCommand)CommandManager.FindCommand(id);
+                bool toggledOn = false;
+                int configId;
+                bool enabled  = cmd.CanExecute(command, out toggledOn, out configId);
                 ((IGUICommand)command).Enabled = enabled;
 
-                ((IGUICommand)command).On = ignoreDefault;
+                ((IGUICommand)command).On = toggledOn;
             }
         }
 
