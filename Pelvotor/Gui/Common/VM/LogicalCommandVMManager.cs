@@ -124,7 +124,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM {
         /// by calling FindCommand first.
         /// </summary>
         private static CommandVMType AddCommand<CommandVMType>(string nw_id, CommandVMType new_command) {
-            var ref_to_command = new WeakReference((object)new_command);
+            var ref_to_command = new WeakReference(new_command);
             CommandDictionary.Add(nw_id, ref_to_command);
             return (new_command);
         }

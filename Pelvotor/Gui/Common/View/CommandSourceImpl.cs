@@ -159,7 +159,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
         public static object GetCommandParameter(DependencyObject obj)
         {
-            return (object)obj.GetValue(CommandParameterProperty);
+            return obj.GetValue(CommandParameterProperty);
         }
 
         public static void SetCommandParameter(DependencyObject obj, object value)

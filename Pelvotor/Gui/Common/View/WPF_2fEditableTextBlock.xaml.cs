@@ -19,7 +19,7 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             DependencyProperty
                 .Register("IsEditable",
                           typeof(bool), typeof(EditableTextBlock),
-                          new PropertyMetadata((object)true));
+                          new PropertyMetadata(true));
 
         /// <summary>
         /// Dependency property for the editible part of the text
