@@ -29,8 +29,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       ResizeMode = can_resize ? ResizeMode.CanResizeWithGrip : ResizeMode.NoResize;
       ShowInTaskbar = false;
 
-      // Defect #425551 workaround, defer computations on minimum allowed size until after
-      // the dialog has been rendered
+      // Computations on the minimum allowed size are deferred until after the dialog has been
+      // rendered
       LayoutUpdated += OnLayoutUpdated;
       // Clearing Content on unload releases the content tree so the closed dialog does not keep it
       // alive.
