@@ -263,8 +263,8 @@ namespace Autodesk.Pelvotor.Gui.Common
 
 		Control ctrl = LogicalControlBuilder<Control>.Build();
 		AddControl(ctrl);
-		IControlLayoutItem item2 = flow.AddControl(ctrl);
-                item2.LayoutProperties.VerticalAlignment = AlignV.Center;
+		IControlLayoutItem controlItem = flow.AddControl(ctrl);
+                controlItem.LayoutProperties.VerticalAlignment = AlignV.Center;
 
                 SetUpEvents(ctrl);
                 m_controls[i] = ctrl;

@@ -350,13 +350,13 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                             // columns from column 0.
                             if (pane_opt)
                             {
-                                IControlLayoutItem item1 = grid.AddControl(make_control.Control);
-                                item1.CellProperties = new CellProperties(1, real_idx, 2, 1, AlignH.Left, AlignV.Top, dir);
+                                IControlLayoutItem control_item = grid.AddControl(make_control.Control);
+                                control_item.CellProperties = new CellProperties(1, real_idx, 2, 1, AlignH.Left, AlignV.Top, dir);
                             }
                             else
                             {
-                                IControlLayoutItem item2 = grid.AddControl(make_control.Control);
-                                item2.CellProperties = new CellProperties(0, real_idx, 3, 1, AlignH.Left, AlignV.Top, dir);
+                                IControlLayoutItem control_item = grid.AddControl(make_control.Control);
+                                control_item.CellProperties = new CellProperties(0, real_idx, 3, 1, AlignH.Left, AlignV.Top, dir);
                             }
                         }
                     }

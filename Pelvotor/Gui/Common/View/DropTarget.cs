@@ -236,11 +236,11 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 
             if (hit_test != null)
             {
-                IInputElement target1 = obj;
-                Point point = e.GetPosition(target1);
+                IInputElement target = obj;
+                Point point = e.GetPosition(target);
                 // The hit test result is masked with the source's allowed effects. For example, a
                 // hit test returning Copy|Move while the source allows only Move yields Move.
-                e.Effects = hit_test(target1, point, e.KeyStates, e.AllowedEffects, out instruction,
+                e.Effects = hit_test(target, point, e.KeyStates, e.AllowedEffects, out instruction,
                     ref affected_ui, e.Data.GetFormats()) & e.AllowedEffects;
             }
             else
