@@ -54,15 +54,13 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 					// If the global root has no sub-options for the current profile, a tree would
 					// have nothing to browse, so the global root itself becomes the single page.
-					bool tb1 = !global_root.HasSubOptionsForProfile(m_last_profile);
-					if (tb1)
+					if (!global_root.HasSubOptionsForProfile(m_last_profile))
 						root = global_root.GetMyName();
 				}
 			}
 
-			bool tb = (flags & EditFlags.eNO_TREE) != 0;
-			bool tb2 = !string.IsNullOrEmpty(root);
-			if (tb2)
+			bool single_page = (flags & EditFlags.eNO_TREE) != 0;
+			if (!string.IsNullOrEmpty(root))
 			{
 				using (LcUOptionLock olock = new LcUOptionLock())
 				{
@@ -70,12 +68,12 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 					// The single-page layout is used only when eNO_TREE is requested and the root
 					// set exists and has options for the current profile; otherwise the tree is
 					// built even if eNO_TREE was set.
-					tb = root_option_set != null && tb && root_option_set.HasOptionsForProfile(m_last_profile);
+					single_page = root_option_set != null && single_page && root_option_set.HasOptionsForProfile(m_last_profile);
 				}
 			}
 
 			m_startup_option = null; 
-			if(!tb)
+			if(!single_page)
 			{
 				m_tree = new OptionTreeControl(m_change_manager, m_factory, "", optRoot);
 				AddControl(m_tree);
@@ -249,8 +247,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
 
 			// Locks are checked only after the changes were applied; cancelling this warning keeps
 			// the dialog open, but the applied changes stay.
-			bool tb = m_change_manager.ModifiedLocks;
-			if (tb)
+			if (m_change_manager.ModifiedLocks)
 			{
 				NWDialogResult result = NWMessageBox.Show(Application.Resources.GetStringSafe("OptionsEditor_LocksChangedWarning"),
 				                                        DialogButtons.OKCancel);
