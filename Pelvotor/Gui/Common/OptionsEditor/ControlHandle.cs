@@ -200,8 +200,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     }
     protected bool SetData(VariantData newData)
     {
-      bool result = this.ChangeManager.SetDataAt(this.Option, newData, this.Control);
-      return result;
+      return this.ChangeManager.SetDataAt(this.Option, newData, this.Control);
     }
     private static ControlType s_make_from_layout(ILogicalContainer parent)
     {

@@ -1057,8 +1057,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         public virtual string GetMyPath(LcUOptionLock olock)
         {
             LcUOptionSet set = GetParentSet(olock);
-            string retVal = set.GetName(m_index);
-            return retVal;
+            return set.GetName(m_index);
         }
 
         public virtual string GetFullyQualifiedName(LcUOptionLock olock)
