@@ -502,13 +502,11 @@ namespace Pelvotor.Options.UI
             {
                 // Rounds rather than truncates; with factor 100, 0.125 gives 12.5, which rounds to
                 // the even value 12.
-                long retVal = (long)Math.Round(dvalue * scale_factor);
-                return retVal;
+                return (long)Math.Round(dvalue * scale_factor);
             }
             else if (isDoubleTarget)
             {
-                double retVal = dvalue * scale_factor;
-                return retVal;
+                return dvalue * scale_factor;
             }
             else
             {
