@@ -751,7 +751,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 
             // The specified location may identify an empty area.
             bool empty = false;
-            object obj = null;
+            object item = null;
             // For headers or no cell, there is no node to read. The drop counts as over empty
             // space only when it lies below the visible rows and within the width of the visible
             // columns.
@@ -766,7 +766,7 @@ namespace Autodesk.Pelvotor.Gui.Common
                 // Row indexes 1 and up are data rows here, because IsEmptyOrHeaders has already
                 // filtered out row 0.
                 GridTreeNode node = tree.InternalGrid.GetNodeAtRowIndex(index.RowIndex);
-                obj = node.Item;
+                item = node.Item;
             }
 
             // Create the hit-type information.
@@ -774,7 +774,7 @@ namespace Autodesk.Pelvotor.Gui.Common
             // The hit type is always Over. No above or below position is worked out.
             ht = GridTreeDragDropInfo.HitType.Over;
 
-            return new GridTreeDragDropInfo(index.RowIndex, index.ColumnIndex, obj, data, empty, ht);
+            return new GridTreeDragDropInfo(index.RowIndex, index.ColumnIndex, item, data, empty, ht);
         }
 
         /// <summary>
