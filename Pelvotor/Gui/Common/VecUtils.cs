@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			double[] cpVec = new double[3];
 			for (int i = 0; i != 3; ++i)
 			{
-				double compT = vec[(int)i];
+				double compT = vec[i];
 				if (compT < min)
 				{
 					compT = min;
@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			double[] ret = new double[3];
 			for (int i = 0; i != 3; ++i)
 			{
-				ret[i] = PelvoTor.clr.LcOaUnit.Convert((double)(vec[(int)i]), from, to);
+				ret[i] = PelvoTor.clr.LcOaUnit.Convert(vec[i], from, to);
 			}
 			return new Vector3D(ret[0], ret[1], ret[2]);
 		}
@@ -134,7 +134,7 @@ namespace Autodesk.Pelvotor.Gui.Common
 			double[] ret = new double[3];
 			for (int i = 0; i != 3; ++i)
 			{
-				ret[i] = LcOaUnit.Convert((double)(vec[(int)i]), from, to);
+				ret[i] = LcOaUnit.Convert(vec[i], from, to);
 			}
 			return new Vector3D(ret[0], ret[1], ret[2]);
 		}

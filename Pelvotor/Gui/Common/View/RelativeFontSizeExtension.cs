@@ -23,9 +23,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
             if (mainWindow != null)
             {
                 double fontSize = mainWindow.FontSize;
-                return fontSize + (double)m_size_delta;
+                return fontSize + m_size_delta;
             }
-            return 11.0 + (double)m_size_delta;
+            return 11.0 + m_size_delta;
         }
     }
 }
