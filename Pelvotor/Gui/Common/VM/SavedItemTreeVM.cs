@@ -644,9 +644,9 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
             {
                 var parent = selected.Parent;
                 int i = parent.Children.IndexOf(selected);
-                int i2 = i + (above ? 0 : 1);
-                InsertCopy(parent, i2, set_maker.Invoke( parent ) );
-                return GetVM(parent.Children[i2]);
+                int insert_at = i + (above ? 0 : 1);
+                InsertCopy(parent, insert_at, set_maker.Invoke( parent ) );
+                return GetVM(parent.Children[insert_at]);
             }
         }
 

@@ -90,14 +90,14 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
             if ((object)rhs_uid == null)
                 return false;
 
-            var i1 = ResolvedSavedItem;
-            var i2 = rhs_uid.ResolvedSavedItem;
+            var item = ResolvedSavedItem;
+            var rhs_item = rhs_uid.ResolvedSavedItem;
 
             if (m_is_root && rhs_uid.m_is_root)
                 return true;
 
-            if (i1 != null && i2 != null)
-                return i1.Equals(i2);
+            if (item != null && rhs_item != null)
+                return item.Equals(rhs_item);
 
             if (m_guid != Guid.Empty && rhs_uid.m_guid != Guid.Empty)
                 return m_guid.Equals(rhs_uid.m_guid);
@@ -135,14 +135,14 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
             if ((object)a == null || (object)b == null)
                 return false;
 
-            var i1 = a.ResolvedSavedItem;
-            var i2 = b.ResolvedSavedItem;
+            var a_item = a.ResolvedSavedItem;
+            var b_item = b.ResolvedSavedItem;
 
             if (a.m_is_root && b.m_is_root)
                 return true;
 
-            if (i1 != null && i2 != null)
-                return i1 == i2;
+            if (a_item != null && b_item != null)
+                return a_item == b_item;
 
             if (a.m_guid != Guid.Empty && b.m_guid != Guid.Empty)
                 return a.m_guid == b.m_guid;
