@@ -34,8 +34,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       {
         return;
       }
-      var str = e.NewValue as string;
-      AddRemoveText(tooltip.titleText, str);
+      var title = e.NewValue as string;
+      AddRemoveText(tooltip.titleText, title);
     }
 
     public static readonly DependencyProperty DescriptionProperty =
@@ -55,8 +55,8 @@ namespace Autodesk.Pelvotor.Gui.Common.View
       {
         return;
       }
-      var str = e.NewValue as string;
-      AddRemoveText(tooltip.descriptionText, str);
+      var description = e.NewValue as string;
+      AddRemoveText(tooltip.descriptionText, description);
     }
 
     private static void AddRemoveText(TextBlock tb, string text)
