@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
     private Image LoadImage(string iconfile)
     {
       string path;
-      if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir, iconfile, out path, 60u))
+      if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir, iconfile, out path, (uint)LcUResource.FindFlag.eFIND_ALL_INSTALLED))
       {
         Image image = Image.FromFile(path);
         if (image != null)

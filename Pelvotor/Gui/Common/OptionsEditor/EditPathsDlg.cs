@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 // If the icon file is not found, s_icon stays null and the form keeps its default
                 // icon; the lookup is tried again on the next construction.
                 if (LcUResource.FindDataFile(DisplaySettings.ImageSubDir,
-                        s_iconfile, out path, 60U))
+                        s_iconfile, out path, (uint)LcUResource.FindFlag.eFIND_ALL_INSTALLED))
                 {
                     s_icon = new Icon(path);
                 }
