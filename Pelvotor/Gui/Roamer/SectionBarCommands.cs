@@ -120,9 +120,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         private static double calc_max_dist(UnitVector3D n, Point3D min, Point3D max)
         {
-            double num1 = (n[0] > 0.0 ? max[0] : min[0]) * n[0];
-            double num2 = num1 + (n[1] > 0.0 ? max[1] : min[1]) * n[1];
-            return num2 + (n[2] > 0.0 ? max[2] : min[2]) * n[2];
+            double dotX = (n[0] > 0.0 ? max[0] : min[0]) * n[0];
+            double dotXY = dotX + (n[1] > 0.0 ? max[1] : min[1]) * n[1];
+            return dotXY + (n[2] > 0.0 ? max[2] : min[2]) * n[2];
         }
 
         /// <summary>
@@ -152,19 +152,19 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 }
                 else
                 {
-                    // num1 is the farthest signed distance of the range along the normal and num2
-                    // the nearest. Example: normal (0,0,1), range z from 2 to 10 gives num1 = 10
-                    // and num2 = 2.
-                    double num1 = SectionBarCommands.calc_max_dist(normal, range.Min, range.Max);
-                    double num2 = SectionBarCommands.calc_max_dist(normal, range.Max, range.Min);
+                    // farthest is the largest signed distance of the range along the normal and
+                    // nearest the smallest. Example: normal (0,0,1), range z from 2 to 10 gives
+                    // farthest = 10 and nearest = 2.
+                    double farthest = SectionBarCommands.calc_max_dist(normal, range.Min, range.Max);
+                    double nearest = SectionBarCommands.calc_max_dist(normal, range.Max, range.Min);
                     // Midpoint and half-span along the normal. The half-span is widened by 0.1% so
                     // a plane sitting exactly on the box face still counts as inside. Example: mid
                     // 6, half 4, widened 4.004, so the limits are 1.996 to 10.004.
-                    double num3 = (num1 + num2) * 0.5;
-                    double num4 = (num1 - num2) * 0.5;
-                    double num5 = num4 * 1.001;
-                    max_dist = num3 + num5;
-                    min_dist = num3 - num5;
+                    double mid = (farthest + nearest) * 0.5;
+                    double halfSpan = (farthest - nearest) * 0.5;
+                    double widenedHalfSpan = halfSpan * 1.001;
+                    max_dist = mid + widenedHalfSpan;
+                    min_dist = mid - widenedHalfSpan;
                 }
             }
         }
@@ -205,13 +205,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlane clipPlane = clipPlaneSet.Get(plane_idx);
             // Converts an absolute target distance into a translation along the plane normal.
             // Example: distance 3 and target 5 move the plane 2 units along the normal.
-            double num = move_to - clipPlane.Distance;
+            double offset = move_to - clipPlane.Distance;
             UnitVector3D normal = clipPlane.Normal;
-            Vector3D v = normal.Multiply(num);
+            Vector3D v = normal.Multiply(offset);
             Transform3D transform3D = Transform3D.CreateTranslation(v);
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_SECTION_SectionPlaneMove");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = LcUResource.FindString("RoamerGUI_SECTION_SectionPlaneMove");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             // When the planes are linked, the whole set moves together. Otherwise only the indexed
@@ -243,8 +243,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_SECTION_UndoBoxMove");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = LcUResource.FindString("RoamerGUI_SECTION_UndoBoxMove");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             BoundingBox3D boundingBox3D = clipPlanes.Box;
@@ -276,8 +276,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (new_size.X <= 0.0 || new_size.Y <= 0.0 || new_size.Z <= 0.0)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_UndoSizeBox");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_UndoSizeBox");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             Point3D clipVolLocation = SectionBarCommands.GetClipVolLocation();
@@ -357,9 +357,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // The view-aligned plane passes through the point at focal distance along the view
             // direction, and is then clamped into range.
             Point3D point3D = camera.GetPosition().Add(camera.ViewDir().Multiply(focalDistance));
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             ClipPlane plane = clipPlanes.Get(plane_idx);
@@ -374,9 +374,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             if (!this.m_state_watcher)
                 return;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             ClipPlane plane = clipPlanes.Get(plane_idx);
@@ -409,9 +409,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             double length = frag.GetLocalBox().Size.Length;
             Vector3D v = unitVector3D * (length / 100000.0);
             Point3D p = pt + v;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             BoundingBox3D range = clipPlanes.Range;
@@ -592,11 +592,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             bool enabled = SectionBarCommands.GetPlane(plane_idx).Enabled;
             if (enabled == enable)
                 return;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_ENABLE");
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_ENABLE");
             if (!enable)
-                stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_DISABLE");
+                undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_DISABLE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             ClipPlane plane = clipPlanes.Get(plane_idx);
@@ -613,8 +613,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_LINK");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_LINK");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Linked = new_value;
@@ -641,29 +641,29 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             double back = 0.0;
             double near = camera.GetNear();
             double far = camera.GetFar();
-            double num1 = far - near;
+            double depthRange = far - near;
             LcRmUtils.GetFrustumParameters(viewer, ref front, ref back);
             // The frustum width is interpolated linearly between its front and back values by
             // where the focal distance falls between the near and far planes. Example: near 1, far
             // 101 and focal 51 give a fraction of 0.5, so the width is halfway between front and
             // back.
-            double num2 = (focalDistance - near) / num1;
-            double num3 = front + (back - front) * num2;
+            double fraction = (focalDistance - near) / depthRange;
+            double width = front + (back - front) * fraction;
             Vector3D size = boundingBox.Size;
-            double num4 = Math.Max(size[0], Math.Max(size[1], size[2]));
+            double largestExtent = Math.Max(size[0], Math.Max(size[1], size[2]));
             // An empty or flat model with every extent at or below zero gives no usable size, and
             // the box is left as it was.
-            if (num4 <= 0.0)
+            if (largestExtent <= 0.0)
                 return;
             // A non-positive width, or one wider than the model, falls back to the largest model
             // dimension. Example: a model of 50×20×10 with width 80 uses 50, so the cube side is
             // 20.
-            if (num3 <= 0.0 || num3 > num4)
-                num3 = num4;
-            double num5 = num3 * 0.4;
-            Vector3D v1 = new Vector3D(num5 / 2.0, num5 / 2.0, num5 / 2.0);
-            Point3D max = p + v1;
-            Point3D min = p - v1;
+            if (width <= 0.0 || width > largestExtent)
+                width = largestExtent;
+            double side = width * 0.4;
+            Vector3D halfSize = new Vector3D(side / 2.0, side / 2.0, side / 2.0);
+            Point3D max = p + halfSize;
+            Point3D min = p - halfSize;
             clipVol.Box = new BoundingBox3D(min, max);
             // Clearing the range makes later distance limits fall back to the model bounding box.
             clipVol.Range = BoundingBox3D.Empty;
@@ -674,13 +674,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
         private int CountActiveClipPlanes(ClipPlaneSet cps)
         {
-            int num = 0;
+            int count = 0;
             for (int index = 0; index < cps.Size(); ++index)
             {
                 if (cps.Get(index).Enabled)
-                    ++num;
+                    ++count;
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -720,8 +720,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Only the axis being edited gets a nonzero delta, the new field value minus the
             // current coordinate. The other two coordinates stay the same.
             Vector3D v = new Vector3D(ord_idx == 0 ? e.NewValue - currentPlaneBoxPos[0] : 0.0, ord_idx == 1 ? e.NewValue - currentPlaneBoxPos[1] : 0.0, ord_idx == 2 ? e.NewValue - currentPlaneBoxPos[2] : 0.0);
-            string stringSafe1 = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Translate" : "RoamerGUI_Section_Undo_Plane_Translate");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Translate" : "RoamerGUI_Section_Undo_Plane_Translate");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             int currentPlaneIndex = viewpoint.ClipPlanes.CurrentPlaneIndex;
             viewpoint.ClipPlanes.Translate(currentPlaneIndex, v);
@@ -765,23 +765,23 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             Transform3D transform = clipPlaneSet.GetTransform(clipPlaneSet.CurrentPlaneIndex);
             // The field holds an absolute Euler angle. Only the difference from the current angle
             // on that axis is applied as an extra rotation.
-            Vector3D eulerAnglesToRadians = this.FactorTransformToEulerAngles(transform);
-            Vector3D v = new Vector3D(ord_idx == 0 ? e.NewValue - eulerAnglesToRadians[0] : 0.0, ord_idx == 1 ? e.NewValue - eulerAnglesToRadians[1] : 0.0, ord_idx == 2 ? e.NewValue - eulerAnglesToRadians[2] : 0.0);
+            Vector3D currentAngles = this.FactorTransformToEulerAngles(transform);
+            Vector3D v = new Vector3D(ord_idx == 0 ? e.NewValue - currentAngles[0] : 0.0, ord_idx == 1 ? e.NewValue - currentAngles[1] : 0.0, ord_idx == 2 ? e.NewValue - currentAngles[2] : 0.0);
             Rotation3D rotation = VecUtils.RotationFromXYZ(v);
-            Transform3D trans2 = new Transform3D(rotation);
-            Transform3D trans1 = new Transform3D(transform);
-            Vector3D negate = SectionBarCommands.GetCurrentPlaneBoxPos().ToVector3D();
+            Transform3D rotationTransform = new Transform3D(rotation);
+            Transform3D currentTransform = new Transform3D(transform);
+            Vector3D pivot = SectionBarCommands.GetCurrentPlaneBoxPos().ToVector3D();
             // The rotation is applied about the plane or box reference point rather than the world
             // origin. The transform is moved so that point sits at the origin, rotated, then moved
             // back.
-            Transform3D transform3D1 = Transform3D.TranslateRight(negate.Negate(), trans1);
-            Transform3D transform3D2 = Transform3D.Multiply(transform3D1, trans2);
-            Transform3D transform3D3 = Transform3D.TranslateRight(negate, transform3D2);
-            string stringSafe1 = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Rotate" : "RoamerGUI_Section_Undo_Plane_Rotate");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            Transform3D atOrigin = Transform3D.TranslateRight(pivot.Negate(), currentTransform);
+            Transform3D rotatedAtOrigin = Transform3D.Multiply(atOrigin, rotationTransform);
+            Transform3D newTransform = Transform3D.TranslateRight(pivot, rotatedAtOrigin);
+            string undoName = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Rotate" : "RoamerGUI_Section_Undo_Plane_Rotate");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
-            clipPlanes.SetTransform(clipPlanes.CurrentPlaneIndex, transform3D3);
+            clipPlanes.SetTransform(clipPlanes.CurrentPlaneIndex, newTransform);
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);
             ((LcOpKernel)state).EndEdit();
         }
@@ -851,8 +851,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             if (state == (LcOwDocument)null)
                 return;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_Section_Undo_Find_Gizmo");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = LcUResource.FindString("RoamerGUI_Section_Undo_Find_Gizmo");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Vector3D v = fetchPlaneCentre - SectionBarCommands.GetCurrentPlaneBoxPos();
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             int currentPlaneIndex = viewpoint.ClipPlanes.CurrentPlaneIndex;
@@ -884,13 +884,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
                 return;
-            string stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_MASTER_ENABLE");
+            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_MASTER_ENABLE");
             // The undo label names the action about to happen, so a set that is enabled now gets
             // the disable label.
             if (clipPlaneSet.Enabled)
-                stringSafe1 = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_MASTER_DISABLE");
+                undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_MASTER_DISABLE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             bool enabled = clipPlanes.Enabled;
@@ -1040,8 +1040,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (clipPlaneSet == (ClipPlaneSet)null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetPlanesMode");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetPlanesMode");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Mode = ClipPlaneSetMode.ClipPlaneSetModeUnlimited;
@@ -1071,8 +1071,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (clipPlaneSet == (ClipPlaneSet)null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string stringSafe1 = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetBoxMode");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetBoxMode");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Mode = ClipPlaneSetMode.ClipPlaneSetModeBox;
@@ -1354,8 +1354,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 newRange = BoundingBox3D.Empty;
             else
                 newRange = selectedItems.BoundingBox(true);
-            string stringSafe1 = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_OM_SECTION_FIT_SELECTION");
-            ((LcOpKernel)state).BeginEdit(stringSafe1);
+            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_OM_SECTION_FIT_SELECTION");
+            ((LcOpKernel)state).BeginEdit(undoName);
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             this.SetSectionToSelection(clipPlanes, newRange);
@@ -1382,8 +1382,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ClipPlaneSet currentClipPlaneSet = ((LcOpState)state).GetCurrentClipPlaneSet();
             Vector3D clipVolSize = SectionBarCommands.GetClipVolSize();
-            string stringSafe1 = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SizeBoxDlg");
-            VecEntryDialog vecEntryDialog = VecEntryDialog.CreateDialog(stringSafe1, (IDialogParent)NWForm.ApplicationMainWnd);
+            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SizeBoxDlg");
+            VecEntryDialog vecEntryDialog = VecEntryDialog.CreateDialog(undoName, (IDialogParent)NWForm.ApplicationMainWnd);
             vecEntryDialog.CurrentValue = clipVolSize;
             if (vecEntryDialog.ShowModal() != NWDialogResult.OK)
                 return;
@@ -1499,11 +1499,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             // The gizmo state is read before toggling, because the toggle changes it.
-            bool flag = SectionBarCommands.IsOurGizmo(true);
+            bool wasOurGizmo = SectionBarCommands.IsOurGizmo(true);
             GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE);
             // A plane is fetched into view only when the section gizmo is first switched on in
             // plane mode, not when switching between section gizmos or in box mode.
-            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !flag)
+            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
                 SectionBarCommands.OptionalFetchPlaneGizmo();
         }
 
@@ -1525,9 +1525,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_ROTATE_OnExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            bool flag = SectionBarCommands.IsOurGizmo(true);
+            bool wasOurGizmo = SectionBarCommands.IsOurGizmo(true);
             GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE);
-            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !flag)
+            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
                 SectionBarCommands.OptionalFetchPlaneGizmo();
         }
 
