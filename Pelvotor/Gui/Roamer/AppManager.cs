@@ -27,12 +27,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     public static string GetAppStoreLanguage()
     {
-      string str1 = null, str2 = null;
-      LcUResource.PelvotorLanguage(ref str1, ref str2, LanguageCodeInfo);
-      string upperInvariant1 = str1.ToUpperInvariant();
-      string upperInvariant2 = str2.ToUpperInvariant();
+      string code = null, windowsCode = null;
+      LcUResource.PelvotorLanguage(ref code, ref windowsCode, LanguageCodeInfo);
+      string upperCode = code.ToUpperInvariant();
+      string upperWindowsCode = windowsCode.ToUpperInvariant();
       string appStoreLanguage;
-      if (LangHelper.s_supportedLangsToAppStoreLangs.TryGetValue(upperInvariant1, out appStoreLanguage) || LangHelper.s_supportedLangsToAppStoreLangs.TryGetValue(upperInvariant2, out appStoreLanguage))
+      if (LangHelper.s_supportedLangsToAppStoreLangs.TryGetValue(upperCode, out appStoreLanguage) || LangHelper.s_supportedLangsToAppStoreLangs.TryGetValue(upperWindowsCode, out appStoreLanguage))
         return appStoreLanguage;
       return "en";
     }

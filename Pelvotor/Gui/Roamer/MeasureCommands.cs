@@ -327,15 +327,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         LcOpMeasureTool measureTool = state.GetMeasureTool();
         if (measureTool != null)
         {
-          bool flag = measureTool.IsActive() && state.GetTool() != Tool.eTOOL_MEASURE_SINGLE_POINT;
+          bool enabled = measureTool.IsActive() && state.GetTool() != Tool.eTOOL_MEASURE_SINGLE_POINT;
           if (checkmodel)
           {
-            flag = flag && Application.MainDocument.ActiveSheetType == SheetType.eModel;
+            enabled = enabled && Application.MainDocument.ActiveSheetType == SheetType.eModel;
           }
-          cmd.Enabled = flag;
+          cmd.Enabled = enabled;
           // A button shows as on only when it is enabled and its mode is the current lock. A
           // disabled button therefore never looks pressed.
-          cmd.On = flag && measureTool.GetLockMode() == mode;
+          cmd.On = enabled && measureTool.GetLockMode() == mode;
         }
       }
     }
@@ -360,10 +360,10 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             measureTool.SetLockMode(mode);
           }
           // After the lock change, focus is handed back to the viewer when it is an LcOwViewer.
-          LcOwViewer state2 = ((object)state.GetViewer()) as LcOwViewer;
-          if (state2 != null)
+          LcOwViewer viewer = ((object)state.GetViewer()) as LcOwViewer;
+          if (viewer != null)
           {
-            state2.DoMySetFocus();
+            viewer.DoMySetFocus();
           }
         }
       }

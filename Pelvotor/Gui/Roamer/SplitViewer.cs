@@ -36,11 +36,11 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		/// Initialise a new SplitViewer
 		/// </summary>
 		/// <param name="text">The dock title text</param>
-		/// <param name="num">The view number</param>
+		/// <param name="number">The view number</param>
 		/// <param name="panelID">The Id associated with this view</param>
-		SplitViewer(string text, int num, System.Guid panelID) : base(text, panelID)
+		SplitViewer(string text, int number, System.Guid panelID) : base(text, panelID)
 		{
-			viewNumber = num;
+			viewNumber = number;
 			Init();
 		}
 
@@ -55,48 +55,48 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 		public SplitViewer(System.Guid Id)
 		{
 			// Work out the view number
-			int num = -1;
-			// An Id that is not in DockingViewIDs leaves num at -1, and the window keeps no view
+			int viewIndex = -1;
+			// An Id that is not in DockingViewIDs leaves viewIndex at -1, and the window keeps no view
 			// number and gets no viewer.
 			for (int v = 0; v < DockingViewIDs.Length; ++v)
 			{
 				if (DockingViewIDs[v] == Id)
 				{
-					num = v;
+					viewIndex = v;
 					break;
 				}
 			}
 
 			// Ensure this is marked as used incase subsequent created
 			// windows don't match the order the workspace elements are opened
-			if (num >= 0)
+			if (viewIndex >= 0)
 			{
 				// Windows restored from layout can arrive in any order. For example, restoring
 				// view 3 when nextView is 1 marks 1 and 2 as free and sets nextView to 4.
 				int lastView = nextView;
-				if (lastView > num)
+				if (lastView > viewIndex)
 				{
 					// Might already be free, but we'll remove it just in case
-					unusedViews.Remove(num);
+					unusedViews.Remove(viewIndex);
 				}
 				else
 				{
 					// Otherwise mark as free and update the potential next unused view number
-					for (int v = lastView; v < num; ++v)
+					for (int v = lastView; v < viewIndex; ++v)
 					{
 						unusedViews.Add(v);
 					}
 
-					nextView = num + 1;
+					nextView = viewIndex + 1;
 				}
 			}
 
 			// Set our view number to match that of our ID
-			if (num >= 0)
+			if (viewIndex >= 0)
 			{
-				base.Id = DockingViewIDs[num];
-				Text = NWString.GetResString("RoamerGUI_SplitView_TitleText") + num;
-				viewNumber = num;
+				base.Id = DockingViewIDs[viewIndex];
+				Text = NWString.GetResString("RoamerGUI_SplitView_TitleText") + viewIndex;
+				viewNumber = viewIndex;
 				Init();
 			}
 		}

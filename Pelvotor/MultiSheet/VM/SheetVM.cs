@@ -126,9 +126,9 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
           var message = ((Pelvotor.Api.Plugins.Plugin)MultiSheetDockPane.MyPlugin)
                 .TryGetString("Multi_Sheet_Rename_Message");
           string title = NWMessageBox.DefaultCaption;
-          var str = string.Format(message, nameValue);
+          var prompt = string.Format(message, nameValue);
           m_lost_focus = true;
-          var result = NWMessageBox.Show(str, title,
+          var result = NWMessageBox.Show(prompt, title,
                 Gui.Interface.DialogButtons.YesNo, NWMessageBox.Icon.Error);
           if (result == Gui.Interface.NWDialogResult.No)
           {

@@ -58,9 +58,9 @@ internal static class Part
 
         string partName = styleSetter.Part;
         // FindName searches the control's current template namescope; a part name not in the
-        // template leaves obj null and nothing is styled.
-        var obj = control.Template.FindName(partName, control);
-        if (obj is FrameworkElement found)
+        // template leaves part null and nothing is styled.
+        var part = control.Template.FindName(partName, control);
+        if (part is FrameworkElement found)
         {
             found.Style = styleSetter.Style;
         }
