@@ -210,8 +210,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             Vector3D v = normal.Multiply(offset);
             Transform3D transform3D = Transform3D.CreateTranslation(v);
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = LcUResource.FindString("RoamerGUI_SECTION_SectionPlaneMove");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_SECTION_SectionPlaneMove"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             // When the planes are linked, the whole set moves together. Otherwise only the indexed
@@ -243,8 +242,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = LcUResource.FindString("RoamerGUI_SECTION_UndoBoxMove");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_SECTION_UndoBoxMove"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             BoundingBox3D boundingBox3D = clipPlanes.Box;
@@ -276,8 +274,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (new_size.X <= 0.0 || new_size.Y <= 0.0 || new_size.Z <= 0.0)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_UndoSizeBox");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_UndoSizeBox"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             Point3D clipVolLocation = SectionBarCommands.GetClipVolLocation();
@@ -470,8 +467,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     this.ApplyAlign(plane_idx, a);
                     break;
                 case ClipPlaneAlignment.ClipPlaneAlignmentFromFaceNormal:
-                    LcOwDocument state1 = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-                    LcRmSectionPickReturn sectionLinePick = LcRmUtils.GetSectionLinePick((LcOpKernel)state1);
+                    LcRmSectionPickReturn sectionLinePick = LcRmUtils.GetSectionLinePick((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
                     // A pick that returns no viewer means nothing was picked, and the plane is
                     // left unchanged.
                     if (sectionLinePick.GetViewer() == (LcOaViewer)null)
@@ -479,8 +475,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     this.ApplySectionPick(plane_idx, sectionLinePick.GetDirection(), sectionLinePick.GetPoint(), ClipPlaneAlignment.ClipPlaneAlignmentFromFaceNormal, sectionLinePick.GetFragment(), sectionLinePick.GetAwayVec());
                     break;
                 case ClipPlaneAlignment.ClipPlaneAlignmentFromPlaneNormal:
-                    LcOwDocument state2 = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-                    LcRmSectionPickReturn sectionPlanePick = LcRmUtils.GetSectionPlanePick((LcOpKernel)state2);
+                    LcRmSectionPickReturn sectionPlanePick = LcRmUtils.GetSectionPlanePick((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
                     if (sectionPlanePick.GetViewer() == (LcOaViewer)null)
                         break;
                     this.ApplySectionPick(plane_idx, sectionPlanePick.GetNormal(), sectionPlanePick.GetPoint(), ClipPlaneAlignment.ClipPlaneAlignmentFromPlaneNormal, sectionPlanePick.GetFragment(), sectionPlanePick.GetAwayVec());
@@ -527,8 +522,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void ToggleSectionEnable(int plane_idx)
         {
             ClipPlane plane = SectionBarCommands.GetPlane(plane_idx);
-            bool flag = !plane.Enabled;
-            this.SetSectionEnable(plane_idx, flag);
+            this.SetSectionEnable(plane_idx, !plane.Enabled);
         }
 
         private static bool IsOurGizmo(bool allow_scale)
@@ -613,8 +607,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_LINK");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_LINK"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Linked = new_value;
@@ -720,8 +713,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Only the axis being edited gets a nonzero delta, the new field value minus the
             // current coordinate. The other two coordinates stay the same.
             Vector3D v = new Vector3D(ord_idx == 0 ? e.NewValue - currentPlaneBoxPos[0] : 0.0, ord_idx == 1 ? e.NewValue - currentPlaneBoxPos[1] : 0.0, ord_idx == 2 ? e.NewValue - currentPlaneBoxPos[2] : 0.0);
-            string undoName = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Translate" : "RoamerGUI_Section_Undo_Plane_Translate");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Translate" : "RoamerGUI_Section_Undo_Plane_Translate"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             int currentPlaneIndex = viewpoint.ClipPlanes.CurrentPlaneIndex;
             viewpoint.ClipPlanes.Translate(currentPlaneIndex, v);
@@ -777,8 +769,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             Transform3D atOrigin = Transform3D.TranslateRight(pivot.Negate(), currentTransform);
             Transform3D rotatedAtOrigin = Transform3D.Multiply(atOrigin, rotationTransform);
             Transform3D newTransform = Transform3D.TranslateRight(pivot, rotatedAtOrigin);
-            string undoName = LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Rotate" : "RoamerGUI_Section_Undo_Plane_Rotate");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString(clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox ? "RoamerGUI_Section_Undo_Box_Rotate" : "RoamerGUI_Section_Undo_Plane_Rotate"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.SetTransform(clipPlanes.CurrentPlaneIndex, newTransform);
@@ -851,8 +842,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             if (state == (LcOwDocument)null)
                 return;
-            string undoName = LcUResource.FindString("RoamerGUI_Section_Undo_Find_Gizmo");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_Section_Undo_Find_Gizmo"));
             Vector3D v = fetchPlaneCentre - SectionBarCommands.GetCurrentPlaneBoxPos();
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             int currentPlaneIndex = viewpoint.ClipPlanes.CurrentPlaneIndex;
@@ -927,8 +917,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 // The combo text takes the label of the current plane's enable command. This
                 // assumes CurrentPlaneIndex stays within 0 to 5.
                 IToggleCommand toggleCommand = CommandManager.FindCommand(SectionBarCommands.m_enable_command_names[currentPlaneIndex]) as IToggleCommand;
-                string str = LcUResource.FindString("RoamerGUI_PlaneSelectionComboText{0}");
-                cmd.DisplayText = string.Format(str, (object)((IBaseCommand)toggleCommand).Text);
+                cmd.DisplayText = string.Format(LcUResource.FindString("RoamerGUI_PlaneSelectionComboText{0}"), ((IBaseCommand)toggleCommand).Text);
                 cmd.CurrentItem = currentPlaneIndex;
             }
         }
@@ -1040,8 +1029,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (clipPlaneSet == (ClipPlaneSet)null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetPlanesMode");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetPlanesMode"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Mode = ClipPlaneSetMode.ClipPlaneSetModeUnlimited;
@@ -1071,8 +1059,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (clipPlaneSet == (ClipPlaneSet)null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetBoxMode");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetBoxMode"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             clipPlanes.Mode = ClipPlaneSetMode.ClipPlaneSetModeBox;
@@ -1354,8 +1341,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 newRange = BoundingBox3D.Empty;
             else
                 newRange = selectedItems.BoundingBox(true);
-            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_OM_SECTION_FIT_SELECTION");
-            ((LcOpKernel)state).BeginEdit(undoName);
+            ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_OM_SECTION_FIT_SELECTION"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             this.SetSectionToSelection(clipPlanes, newRange);
@@ -1382,8 +1368,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ClipPlaneSet currentClipPlaneSet = ((LcOpState)state).GetCurrentClipPlaneSet();
             Vector3D clipVolSize = SectionBarCommands.GetClipVolSize();
-            string undoName = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SizeBoxDlg");
-            VecEntryDialog vecEntryDialog = VecEntryDialog.CreateDialog(undoName, (IDialogParent)NWForm.ApplicationMainWnd);
+            VecEntryDialog vecEntryDialog = VecEntryDialog.CreateDialog(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SizeBoxDlg"), (IDialogParent)NWForm.ApplicationMainWnd);
             vecEntryDialog.CurrentValue = clipVolSize;
             if (vecEntryDialog.ShowModal() != NWDialogResult.OK)
                 return;
@@ -1424,7 +1409,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void OnCurrentViewpointChanged(object sender, EventArgs args)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet.ValueEquals((object)this.m_previous_value))
+            if (clipPlaneSet.ValueEquals(this.m_previous_value))
                 return;
             CommandManager.InvokeCommandGroupChanged("RoamerGUI_Section");
             // The snapshot is updated after the refresh, so the next comparison is made against

@@ -409,8 +409,7 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
             get
             {
                 string image_location;
-                var flag = ImageUtils.FindImage("multi-sheet_list_view.png", out image_location);
-                return flag ? image_location : null;
+                return ImageUtils.FindImage("multi-sheet_list_view.png", out image_location) ? image_location : null;
             }
         }
 
@@ -419,8 +418,7 @@ namespace Autodesk.Pelvotor.MultiSheet.VM
             get
             {
                 string image_location;
-                var flag = ImageUtils.FindImage("multi-sheet_thumbnail_view.png", out image_location);
-                return flag ? image_location : null;
+                return ImageUtils.FindImage("multi-sheet_thumbnail_view.png", out image_location) ? image_location : null;
             }
         }
 
