@@ -36,19 +36,19 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear)
                 return false;
             ClipPlane currentPlane = SectionBarCommands.GetCurrentPlane();
-            return currentPlane != (ClipPlane)null && currentPlane.Enabled;
+            return currentPlane != null && currentPlane.Enabled;
         }
 
         public static ClipPlane GetCurrentPlane()
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            return clipPlaneSet == (ClipPlaneSet)null ? (ClipPlane)null : clipPlaneSet.CurrentPlane;
+            return clipPlaneSet == null ? null : clipPlaneSet.CurrentPlane;
         }
 
         private static ClipPlane GetPlane(int plane_idx)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            return clipPlaneSet == (ClipPlaneSet)null ? (ClipPlane)null : clipPlaneSet.Get(plane_idx);
+            return clipPlaneSet == null ? null : clipPlaneSet.Get(plane_idx);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public static LcOaPartition GetPartition()
         {
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            return state == (LcOwDocument)null ? (LcOaPartition)null : ((LcOpState)state).GetPartition();
+            return state == null ? null : ((LcOpState)state).GetPartition();
         }
 
         public static ClipPlaneSet GetClipPlaneSet()
@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private static LcOaViewer GetViewer()
         {
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            return state == (LcOwDocument)null ? (LcOaViewer)null : ((LcOpState)state).GetViewer();
+            return state == null ? null : ((LcOpState)state).GetViewer();
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private static BoundingBox3D GetCurrentRange()
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null)
+            if (clipPlaneSet == null)
                 return new BoundingBox3D(new Point3D(0.0, 0.0, 0.0), new Point3D(1.0, 1.0, 1.0));
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             BoundingBox3D range = clipPlaneSet.Range;
@@ -135,7 +135,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
           out double max_dist)
         {
             LcOaViewer viewer = SectionBarCommands.GetViewer();
-            if (viewer == (LcOaViewer)null)
+            if (viewer == null)
             {
                 // With no viewer, or with an empty range and empty model box, both limits are 0,
                 // and callers then clamp the plane to distance 0.
@@ -175,7 +175,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // Returns false, recording no undo step, when there is nothing to do, meaning the
             // requested plane is already current and enabled. Otherwise it makes the plane current
             // and always enables it.
-            if (clipPlaneSet == (ClipPlaneSet)null || Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || (clipPlaneSet.CurrentPlaneIndex == plane_idx && clipPlaneSet.CurrentPlane.Enabled))
+            if (clipPlaneSet == null || Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || (clipPlaneSet.CurrentPlaneIndex == plane_idx && clipPlaneSet.CurrentPlane.Enabled))
                 return false;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_OM_SECTION_CURRENT"));
@@ -200,7 +200,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null)
+            if (clipPlaneSet == null)
                 return;
             ClipPlane clipPlane = clipPlaneSet.Get(plane_idx);
             // Converts an absolute target distance into a translation along the plane normal.
@@ -232,7 +232,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void MovePlanesByCurrent(double move_to)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null)
+            if (clipPlaneSet == null)
                 return;
             this.MovePlanesByPlane(move_to, clipPlaneSet.CurrentPlaneIndex);
         }
@@ -323,14 +323,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             // Alignment is unavailable in box mode or when sectioning is off. Otherwise the button
             // shows as on when it matches the current plane's alignment.
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeBox || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
             else
             {
                 ClipPlane currentPlane = clipPlaneSet.CurrentPlane;
-                if (currentPlane == (ClipPlane)null)
+                if (currentPlane == null)
                 {
                     cmd.Enabled = false;
                 }
@@ -347,7 +347,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOaViewer viewer = SectionBarCommands.GetViewer();
-            if (viewer == (LcOaViewer)null)
+            if (viewer == null)
                 return;
             LcNvCamera camera = ((LcNvNavBase)viewer.GetNavigator()).GetViewPoint().GetCamera();
             double focalDistance = LcRmUtils.GetFocalDistance(viewer);
@@ -470,13 +470,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                     LcRmSectionPickReturn sectionLinePick = LcRmUtils.GetSectionLinePick((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
                     // A pick that returns no viewer means nothing was picked, and the plane is
                     // left unchanged.
-                    if (sectionLinePick.GetViewer() == (LcOaViewer)null)
+                    if (sectionLinePick.GetViewer() == null)
                         break;
                     this.ApplySectionPick(plane_idx, sectionLinePick.GetDirection(), sectionLinePick.GetPoint(), ClipPlaneAlignment.ClipPlaneAlignmentFromFaceNormal, sectionLinePick.GetFragment(), sectionLinePick.GetAwayVec());
                     break;
                 case ClipPlaneAlignment.ClipPlaneAlignmentFromPlaneNormal:
                     LcRmSectionPickReturn sectionPlanePick = LcRmUtils.GetSectionPlanePick((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
-                    if (sectionPlanePick.GetViewer() == (LcOaViewer)null)
+                    if (sectionPlanePick.GetViewer() == null)
                         break;
                     this.ApplySectionPick(plane_idx, sectionPlanePick.GetNormal(), sectionPlanePick.GetPoint(), ClipPlaneAlignment.ClipPlaneAlignmentFromPlaneNormal, sectionPlanePick.GetFragment(), sectionPlanePick.GetAwayVec());
                     break;
@@ -504,7 +504,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void SectionEnableCanExecuteImpl(ToggleCommand cmd, int plane_idx)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -513,7 +513,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 cmd.Enabled = true;
                 ClipPlane plane = SectionBarCommands.GetPlane(plane_idx);
                 cmd.On = false;
-                if (!(plane != (ClipPlane)null))
+                if (!(plane != null))
                     return;
                 cmd.On = plane.Enabled;
             }
@@ -551,7 +551,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             UnitVector3D frontVector = ((LcOpState)state).GetPartition().GetFrontVector();
             LcOaViewer viewer = SectionBarCommands.GetViewer();
             Point3D lookAtPoint;
-            if (viewer != (LcOaViewer)null)
+            if (viewer != null)
                 lookAtPoint = LcRmUtils.GetLookAtPoint(viewer);
             else
                 lookAtPoint = new Point3D(0.0, 0.0, 0.0);
@@ -706,7 +706,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            if (state == (LcOwDocument)null)
+            if (state == null)
                 return;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             Point3D currentPlaneBoxPos = SectionBarCommands.GetCurrentPlaneBoxPos();
@@ -724,7 +724,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void PlaneVolCoordCanExecute(FloatCommand cmd, int ord_idx)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
             }
@@ -751,7 +751,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            if (state == (LcOwDocument)null)
+            if (state == null)
                 return;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             Transform3D transform = clipPlaneSet.GetTransform(clipPlaneSet.CurrentPlaneIndex);
@@ -780,7 +780,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void PlaneVolRotCanExecute(FloatCommand cmd, int ord_idx)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
             }
@@ -807,7 +807,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         private void VolSizeCanExecute(FloatCommand cmd, int ord_idx)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
             {
                 // In plane mode the size fields are disabled and show 0.
                 cmd.Enabled = false;
@@ -833,14 +833,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             LcOaViewer viewer = SectionBarCommands.GetViewer();
             if (LcRmUtils.IsPointInViewFrustum(viewer, plane_pos1))
                 return;
-            Point3D fetchPlaneCentre = (Point3D)null;
+            Point3D fetchPlaneCentre = null;
             ClipPlane currentPlane = SectionBarCommands.GetCurrentPlane();
             LcLPlane3f plane = currentPlane.Plane;
             fetchPlaneCentre = LcRmUtils.GetFetchPlaneCentre(viewer, plane);
-            if (fetchPlaneCentre == (Point3D)null)
+            if (fetchPlaneCentre == null)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
-            if (state == (LcOwDocument)null)
+            if (state == null)
                 return;
             ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_Section_Undo_Find_Gizmo"));
             Vector3D v = fetchPlaneCentre - SectionBarCommands.GetCurrentPlaneBoxPos();
@@ -858,7 +858,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // state. With no document or set it shows off.
             if (Autodesk.Pelvotor.Api.Application.MainDocument.ActiveSheetType == SheetType.Animation)
                 cmd.Enabled = false;
-            else if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            else if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
                 cmd.On = false;
@@ -872,7 +872,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_MASTER_ENABLE_OnExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
                 return;
             string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_MASTER_ENABLE");
             // The undo label names the action about to happen, so a set that is enabled now gets
@@ -898,7 +898,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_CURRENT_CanExecute(ComboCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -994,7 +994,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_ALIGNMENT_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -1010,7 +1010,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_Mode_Planes_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -1026,7 +1026,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher || Autodesk.Pelvotor.Api.Application.MainDocument.IsClear)
                 return;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
+            if (clipPlaneSet == null || clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetPlanesMode"));
@@ -1040,7 +1040,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_Mode_Box_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -1056,7 +1056,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (!this.m_state_watcher || Autodesk.Pelvotor.Api.Application.MainDocument.IsClear)
                 return;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
+            if (clipPlaneSet == null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ((LcOpKernel)state).BeginEdit(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("RoamerGUI_SECTION_SetBoxMode"));
@@ -1074,7 +1074,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_LINK_PLANES_OnExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (clipPlaneSet == (ClipPlaneSet)null)
+            if (clipPlaneSet == null)
                 return;
             this.LinkSectionPlanes(!clipPlaneSet.Linked);
         }
@@ -1082,7 +1082,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_LINK_PLANES_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Enabled = false;
             }
@@ -1295,7 +1295,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_ENABLE_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 // Stays visible but disabled while sectioning is off. In box mode it is hidden,
                 // since there are no individual planes to enable there.
@@ -1319,7 +1319,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_ENABLE_OnExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || ClipPlaneSetMode.ClipPlaneSetModeBox == clipPlaneSet.Mode)
                 return;
             this.ToggleSectionEnable(clipPlaneSet.CurrentPlaneIndex);
         }
@@ -1330,7 +1330,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 return;
             Document mainDocument = Autodesk.Pelvotor.Api.Application.MainDocument;
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             BoundingBox3D newRange;
@@ -1352,13 +1352,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_FIT_SELECTION_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Visible = true;
                 cmd.Enabled = false;
             }
             else
-                cmd.Enabled = SectionBarCommands.GetPartition() != (LcOaPartition)null;
+                cmd.Enabled = SectionBarCommands.GetPartition() != null;
         }
 
         public void RoamerGUI_SECTION_ClipVol_Size_OnExecute(ToggleCommand command)
@@ -1380,7 +1380,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_SECTION_ClipVol_Size_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null || !clipPlaneSet.Enabled)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null || !clipPlaneSet.Enabled)
             {
                 cmd.Visible = false;
                 cmd.Enabled = false;
@@ -1422,7 +1422,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             this.m_state_watcher = false;
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.Changed -= new EventHandler<EventArgs>(this.OnCurrentViewpointChanged);
             // The static instance is cleared on close, so Instance returns null afterwards.
-            SectionBarCommands.m_instance = (SectionBarCommands)null;
+            SectionBarCommands.m_instance = null;
         }
 
         private void SetupGizmoHandler(object sender, EventArgs e)
@@ -1444,20 +1444,20 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         public void ShutdownGizmoHandler(object sender, EventArgs e)
         {
-            if (this.m_trans_handler != (SectionGizmoTranslateHandler)null)
+            if (this.m_trans_handler != null)
             {
                 this.m_trans_handler.DeregisterGizmo();
-                this.m_trans_handler = (SectionGizmoTranslateHandler)null;
+                this.m_trans_handler = null;
             }
-            if (this.m_rot_handler != (SectionGizmoRotateHandler)null)
+            if (this.m_rot_handler != null)
             {
                 this.m_rot_handler.DeregisterGizmo();
-                this.m_rot_handler = (SectionGizmoRotateHandler)null;
+                this.m_rot_handler = null;
             }
-            if (this.m_scale_handler != (SectionGizmoScaleHandler)null)
+            if (this.m_scale_handler != null)
             {
                 this.m_scale_handler.DeregisterGizmo();
-                this.m_scale_handler = (SectionGizmoScaleHandler)null;
+                this.m_scale_handler = null;
             }
             BaseSectionGizmoHandler.EndWatch();
             NWForm.ApplicationMainWnd.Closed -= new EventHandler(this.ShutdownGizmoHandler);
@@ -1466,7 +1466,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         public void RoamerGUI_OM_SECTION_TRANSLATE_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
                 cmd.On = false;
@@ -1488,14 +1488,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_TRANSLATE);
             // A plane is fetched into view only when the section gizmo is first switched on in
             // plane mode, not when switching between section gizmos or in box mode.
-            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
+            if (clipPlaneSet != null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
                 SectionBarCommands.OptionalFetchPlaneGizmo();
         }
 
         public void RoamerGUI_OM_SECTION_ROTATE_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
                 cmd.On = false;
@@ -1512,14 +1512,14 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
             bool wasOurGizmo = SectionBarCommands.IsOurGizmo(true);
             GizmoUtils.ToggleGizmo(LcOpKernelToolGizmoType.eSECTION_GIZMO_ROTATE);
-            if (clipPlaneSet != (ClipPlaneSet)null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
+            if (clipPlaneSet != null && clipPlaneSet.Mode == ClipPlaneSetMode.ClipPlaneSetModeUnlimited && !wasOurGizmo)
                 SectionBarCommands.OptionalFetchPlaneGizmo();
         }
 
         public void RoamerGUI_OM_SECTION_SCALE_CanExecute(ToggleCommand cmd)
         {
             ClipPlaneSet clipPlaneSet = SectionBarCommands.GetClipPlaneSet();
-            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == (ClipPlaneSet)null)
+            if (Autodesk.Pelvotor.Api.Application.MainDocument.IsClear || clipPlaneSet == null)
             {
                 cmd.Enabled = false;
                 cmd.On = false;
@@ -1547,7 +1547,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       "RoamerGUI_OM_SECTION_ENABLE_6"
         };
         private static Dictionary<ClipPlaneAlignment, string> m_alignment_displaytext_map = (Dictionary<ClipPlaneAlignment, string>)null;
-        private static SectionBarCommands m_instance = (SectionBarCommands)null;
+        private static SectionBarCommands m_instance = null;
         private bool m_state_watcher = false;
         private SectionGizmoTranslateHandler m_trans_handler;
         private SectionGizmoRotateHandler m_rot_handler;

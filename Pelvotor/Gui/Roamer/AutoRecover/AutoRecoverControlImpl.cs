@@ -204,7 +204,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
         {
             // The main window disables input while a modal dialog is shown, so disabled input is
             // taken to mean a dialog is up.
-            return !((MainWindow)(object)NWForm.ApplicationMainWnd).InputEnabled;
+            return !((MainWindow)NWForm.ApplicationMainWnd).InputEnabled;
         }
 
         protected override NWDialogResult PromptMessageBox(string msg, string caption, DialogButtons buttons, NWMessageBox.Icon icon)
