@@ -2720,12 +2720,12 @@ public partial class MainWindow : NW.NWForm, IMessageFilter, IMainWindow, IComma
             {
                 for (int i = 0; i < MRUCount; ++i)
                 {
-                    string text = fileList[i];
+                    string filePath = fileList[i];
                     // "&1 path", where the number is the access key. Paths longer than 50
                     // characters are shortened.
-                    string displayString = "&" + (i + 1).ToString() + " " + NWString.TruncatePath(text, 50);
+                    string displayString = "&" + (i + 1).ToString() + " " + NWString.TruncatePath(filePath, 50);
                     // The item id is the full path, which OpenRecentFile opens.
-                    ICommand dynamicCmd = menu.AddDynamicItem(text);
+                    ICommand dynamicCmd = menu.AddDynamicItem(filePath);
                     dynamicCmd.Text = displayString;
                     dynamicCmd.Activated += new NWCommandEventHandler(OpenRecentFile);
                     dynamicCmd.HelpID = (int)HelpRoamer.createNew;

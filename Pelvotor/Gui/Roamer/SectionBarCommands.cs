@@ -183,9 +183,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // the current viewpoint, copy it back, then end the step. Writing the copy back is
             // what applies the change and records it for undo.
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
-            ClipPlaneSet clipPlanes1 = viewpoint.ClipPlanes;
-            clipPlanes1.CurrentPlaneIndex = plane_idx;
-            ClipPlane plane = clipPlanes1.Get(plane_idx);
+            ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
+            clipPlanes.CurrentPlaneIndex = plane_idx;
+            ClipPlane plane = clipPlanes.Get(plane_idx);
             SectionBarCommands.EnsurePlaneInitialised(plane);
             plane.Enabled = true;
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);

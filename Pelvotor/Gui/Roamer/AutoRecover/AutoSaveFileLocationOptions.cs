@@ -26,54 +26,54 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 			// Stored before any control is created because the AddControl override, which
 			// MakeControl may route through, adds to this container.
 			m_ctrl_parent = logicalgroupbox.Contents;
-			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout = logicalgroupbox.Contents.Layout.AddGridPanel();
-			icontrollayout.LayoutProperties.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Fill;
-			string text = base.Option.GetFullyQualifiedName(settings.Lock);
-			string foldermodeanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"folder_mode");
-			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_mode_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(foldermodeanonstr,base.Option.Root);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout grid_layout = logicalgroupbox.Contents.Layout.AddGridPanel();
+			grid_layout.LayoutProperties.Dock = Autodesk.Pelvotor.Gui.Interface.DockPosition.Fill;
+			string option_path = base.Option.GetFullyQualifiedName(settings.Lock);
+			string folder_mode_path = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(option_path,"folder_mode");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_mode_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(folder_mode_path,base.Option.Root);
 			// Both radio buttons share folder_mode_opt; this one selects the value true and the
 			// next one false, so they act as a single choice.
 			this.m_radioButton_0 = new Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl(folder_mode_opt,settings,new Autodesk.Pelvotor.Api.VariantData(true));
-			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + text + ".folder_mode:0");
+			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + option_path + ".folder_mode:0");
 			this.m_ctrl_parent.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
 			this.m_radioButton_1 = new Autodesk.Pelvotor.Gui.Common.OptionsEditor.RadioControl(folder_mode_opt,settings,new Autodesk.Pelvotor.Api.VariantData(false));
-			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + text + ".folder_mode:1");
+			((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl.Text = Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AutoSaveFileLocationOptions.s_path_prefix + option_path + ".folder_mode:1");
 			this.m_ctrl_parent.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
-			string folderanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"folder");
-			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(folderanonstr,base.Option.Root);
+			string folder_path = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(option_path,"folder");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option folder_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(folder_path,base.Option.Root);
 			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout folder_c_h_l = base.MakeControl(folder_opt,settings);
-			string limitanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"manage_disk_space");
-			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option limit_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(limitanonstr,base.Option.Root);
+			string limit_path = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(option_path,"manage_disk_space");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option limit_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(limit_path,base.Option.Root);
 			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout limit_c_h_l = base.MakeControl(limit_opt,settings);
-			string sizeanonstr = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(text,"mem_limit");
-			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option size_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(sizeanonstr,base.Option.Root);
+			string size_path = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.MakeFullPath(option_path,"mem_limit");
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option size_opt = Autodesk.Pelvotor.Gui.Common.OptionsEditor.Option.CreateHandle(size_path,base.Option.Root);
 			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout size_c_h_l = base.MakeControl(size_opt,settings);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem first_radio_item = grid_layout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_0).MyControl);
 			// Spans all three columns so the caption is not clipped by the narrower indented
 			// columns below it.
-			icontrollayoutitem.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 0, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
+			first_radio_item.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 0, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 			Autodesk.Pelvotor.Gui.Logic.LogLabel logicallabel = new Autodesk.Pelvotor.Gui.Logic.LogLabel();
 			this.m_ctrl_parent.AddControl(logicallabel);
 			// Blank text only reserves column 0 width, indenting the folder editor under the first
 			// radio.
 			logicallabel.Text = "    ";
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem2 = icontrollayout.AddControl(logicallabel);
-			icontrollayoutitem2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 1, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem3 = icontrollayout.AddControl(folder_c_h_l.Control);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem spacer_item = grid_layout.AddControl(logicallabel);
+			spacer_item.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 1, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem folder_item = grid_layout.AddControl(folder_c_h_l.Control);
 			// Starts at column 1 and spans two columns, so it sits to the right of the spacer.
-			icontrollayoutitem3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout2 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
-			icontrollayout2.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem4 = icontrollayout2.AddControl(limit_c_h_l.Control);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayout icontrollayout3 = icontrollayout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
+			folder_item.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout limit_row = grid_layout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
+			limit_row.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem limit_item = limit_row.AddControl(limit_c_h_l.Control);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayout size_row = grid_layout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
 			// Column 2 indents the size controls one step further than the limit checkbox in row
 			// 2.
-			icontrollayout3.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(2, 3, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
-			icontrollayout3.AddControl(size_c_h_l.Label);
-			icontrollayout3.AddControl(size_c_h_l.Control);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem icontrollayoutitem5 = icontrollayout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
+			size_row.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(2, 3, 1, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
+			size_row.AddControl(size_c_h_l.Label);
+			size_row.AddControl(size_c_h_l.Control);
+			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem second_radio_item = grid_layout.AddControl(((Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleT<Autodesk.Pelvotor.Gui.Logic.LogRadioButton>)this.m_radioButton_1).MyControl);
 			// Placed last in row 4, below the folder controls, although it was created second.
-			icontrollayoutitem5.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 4, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
+			second_radio_item.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(0, 4, 3, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
 		}
 
 		/// <summary>
@@ -82,13 +82,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 		/// </summary>
 		public override Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout AddControl(Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandle controlHandle,Autodesk.Pelvotor.Gui.Common.OptionsEditor.CreateSettings settings)
 		{
-			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout con_hanle_layout = base.AddControl(controlHandle,settings);
-			if (con_hanle_layout.Label != null)
+			Autodesk.Pelvotor.Gui.Common.OptionsEditor.ControlHandleLayout handle_layout = base.AddControl(controlHandle,settings);
+			if (handle_layout.Label != null)
 			{
-				this.m_ctrl_parent.AddControl(con_hanle_layout.Label);
+				this.m_ctrl_parent.AddControl(handle_layout.Label);
 			}
-			this.m_ctrl_parent.AddControl(con_hanle_layout.Control);
-			return con_hanle_layout;
+			this.m_ctrl_parent.AddControl(handle_layout.Control);
+			return handle_layout;
 		}
 
 		/// <summary>
