@@ -567,8 +567,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       double how_height = (double)Math.Tan(height / 2.0);
       how_height *= aspect;
       double how_angle = (double)(Math.Atan(how_height) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
-      return result;
+      return LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
     }
     /// <summary>
     /// Inverse of VerticalFOVtoHorizontal: vertical = 2 * atan(tan(horizontal / 2) / aspect). For
@@ -583,8 +582,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       double how_length = (double)Math.Tan(length / 2.0);
       how_length /= aspect;
       double how_angle = (double)(Math.Atan(how_length) * 2.0);
-      double result = LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
-      return result;
+      return LcOaUnit.Convert(how_angle, LcOaUnitAngular.eRADIANS, UnitWatcher.AngularFileUnits);
     }
     /// <summary>
     /// These flags track one field of view drag across calls. m_viewer_is_interactive is true only

@@ -1221,8 +1221,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
     private Transform3D GetTransform()
     {
-      Transform3D cur = LcRmObjectManipulation.GetCurrentTransform();
-      return cur;
+      return LcRmObjectManipulation.GetCurrentTransform();
     }
     #endregion
     // ========================================================================

@@ -502,8 +502,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 
         protected override string DoGetCurrentOrNullFilePath()
         {
-                string file_path = Application.MainDocument.CurrentFileName;
-                return file_path;
+                return Application.MainDocument.CurrentFileName;
         }
 
         protected override String DoGetSuggestedFileName()

@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer.AutoRecover
 			folder_item.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 1, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Fill, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Vertical);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayout limit_row = grid_layout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
 			limit_row.CellProperties = new Autodesk.Pelvotor.Gui.Interface.CellProperties(1, 2, 2, 1, Autodesk.Pelvotor.Gui.Interface.AlignH.Left, Autodesk.Pelvotor.Gui.Interface.AlignV.Top, Autodesk.Pelvotor.Gui.Interface.NWDirection.Horizontal);
-			Autodesk.Pelvotor.Gui.Interface.IControlLayoutItem limit_item = limit_row.AddControl(limit_c_h_l.Control);
+			limit_row.AddControl(limit_c_h_l.Control);
 			Autodesk.Pelvotor.Gui.Interface.IControlLayout size_row = grid_layout.AddFlowPanel(Autodesk.Pelvotor.Gui.Interface.LayoutDirection.Horizontal, false);
 			// Column 2 indents the size controls one step further than the limit checkbox in row
 			// 2.
