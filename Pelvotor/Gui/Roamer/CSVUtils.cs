@@ -260,15 +260,15 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                                 result.Add(name);
                                 // The short info has already taken one of the required columns, so
                                 // required_columns - 1 are left for long info lines.
-                                for (int vm = 0; vm < required_columns - 1; vm++)
+                                for (int column = 0; column < required_columns - 1; column++)
                                 {
-                                    if (info_value == null || vm >= info_value.Count())
+                                    if (info_value == null || column >= info_value.Count())
                                     {
                                         result.Add("");
                                     }
                                     else
                                     {
-                                        result.Add(info_value[vm]);
+                                        result.Add(info_value[column]);
                                     }
                                 }
 
@@ -281,7 +281,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
 
                     if (!has_value)
                     {
-                        for (int vm = 0; vm < required_columns; vm++)
+                        for (int column = 0; column < required_columns; column++)
                         {
                             result.Add("");
                         }

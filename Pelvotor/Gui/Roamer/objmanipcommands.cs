@@ -202,8 +202,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
       double epsilon = .001;         // not e-15, as we need way more than double precision for that.
       // The small epsilon stops a value such as 49.9999 from truncating down to 48 or 49. The cast
       // truncates toward zero, so 37.6 is shown as 37.
-      int v2 = (int)(v + epsilon); // round down to get whole numbers
-      string new_disp_txt = v2.ToString();
+      int wholeValue = (int)(v + epsilon); // round down to get whole numbers
+      string new_disp_txt = wholeValue.ToString();
 
       if (command.DisplayText != new_disp_txt)
         command.DisplayText = new_disp_txt;

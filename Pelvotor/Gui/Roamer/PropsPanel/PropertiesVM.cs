@@ -275,21 +275,21 @@ namespace Autodesk.Pelvotor.Gui.Roamer.PropsPanel
         {
           // The first category is held aside so that, when it is the "LcOaNode" category, it stays
           // at the top while the rest are sorted by name; catVMs must not be empty here.
-          var c1 = catVMs[0];
-          if (c1.InternalName == "LcOaNode")
+          var firstCategory = catVMs[0];
+          if (firstCategory.InternalName == "LcOaNode")
           {
             catVMs.RemoveAt(0);
           }
 
           // Sorting is case-insensitive by name; for example "item", "Geometry" and "Material"
           // come out as Geometry, item, Material.
-          var s = catVMs.OrderBy(c => c.Name.ToLowerInvariant()).ToList();
+          var sorted = catVMs.OrderBy(c => c.Name.ToLowerInvariant()).ToList();
 
-          if (c1.InternalName == "LcOaNode")
+          if (firstCategory.InternalName == "LcOaNode")
           {
-            s.Insert(0, c1);
+            sorted.Insert(0, firstCategory);
           }
-          m_categories = s;
+          m_categories = sorted;
         }
         else
         {
