@@ -208,7 +208,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             double offset = move_to - clipPlane.Distance;
             UnitVector3D normal = clipPlane.Normal;
             Vector3D v = normal.Multiply(offset);
-            Transform3D transform3D = Transform3D.CreateTranslation(v);
+            Transform3D translation = Transform3D.CreateTranslation(v);
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_SECTION_SectionPlaneMove"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
@@ -217,13 +217,13 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // plane moves, and it is initialised first if it has never been placed.
             if (clipPlanes.Linked)
             {
-                clipPlanes.Transform(transform3D);
+                clipPlanes.Transform(translation);
             }
             else
             {
                 ClipPlane plane = clipPlanes.Get(plane_idx);
                 SectionBarCommands.EnsurePlaneInitialised(plane);
-                plane.ApplyTransform(transform3D);
+                plane.ApplyTransform(translation);
             }
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);
             ((LcOpKernel)state).EndEdit();
@@ -245,9 +245,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ((LcOpKernel)state).BeginEdit(LcUResource.FindString("RoamerGUI_SECTION_UndoBoxMove"));
             Viewpoint viewpoint = Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CreateCopy();
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
-            BoundingBox3D boundingBox3D = clipPlanes.Box;
-            boundingBox3D = boundingBox3D.Translate(translation);
-            clipPlanes.Box = boundingBox3D;
+            BoundingBox3D box = clipPlanes.Box;
+            box = box.Translate(translation);
+            clipPlanes.Box = box;
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);
             ((LcOpKernel)state).EndEdit();
         }
@@ -353,7 +353,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             double focalDistance = LcRmUtils.GetFocalDistance(viewer);
             // The view-aligned plane passes through the point at focal distance along the view
             // direction, and is then clamped into range.
-            Point3D point3D = camera.GetPosition().Add(camera.ViewDir().Multiply(focalDistance));
+            Point3D focalPoint = camera.GetPosition().Add(camera.ViewDir().Multiply(focalDistance));
             string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
             ((LcOpKernel)state).BeginEdit(undoName);
@@ -361,7 +361,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             ClipPlaneSet clipPlanes = viewpoint.ClipPlanes;
             ClipPlane plane = clipPlanes.Get(plane_idx);
             SectionBarCommands.EnsurePlaneInitialised(plane);
-            plane.AlignToPick(ClipPlaneAlignment.ClipPlaneAlignmentView, point3D, normal);
+            plane.AlignToPick(ClipPlaneAlignment.ClipPlaneAlignmentView, focalPoint, normal);
             SectionBarCommands.AdjustPlaneToRange(plane);
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);
             ((LcOpKernel)state).EndEdit();
@@ -399,12 +399,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             // The pick direction is flipped when needed so it points to the same side as
             // selectvec. The plane then faces a consistent way whichever side of the surface was
             // picked.
-            UnitVector3D unitVector3D = pickdir.Dot((Vector3D)selectvec) <= 0.0 ? pickdir.Negate() : pickdir;
+            UnitVector3D facingDir = pickdir.Dot((Vector3D)selectvec) <= 0.0 ? pickdir.Negate() : pickdir;
             // The picked point is pushed off the surface by 1/100000 of the fragment's box
             // diagonal, scaled to the fragment's size. Example: a 10 m diagonal moves the point
             // 0.1 mm.
             double length = frag.GetLocalBox().Size.Length;
-            Vector3D v = unitVector3D * (length / 100000.0);
+            Vector3D v = facingDir * (length / 100000.0);
             Point3D p = pt + v;
             string undoName = LcUResource.FindString("RoamerGUI_UNDO_SECTION_PLANE_TYPE_CHANGE");
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
@@ -423,7 +423,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             SectionBarCommands.EnsurePlaneInitialised(plane);
             // Unlike the axis and view alignments, the picked plane is not clamped with
             // AdjustPlaneToRange, because the range was just extended to include the point.
-            plane.AlignToPick(align, p, unitVector3D);
+            plane.AlignToPick(align, p, facingDir);
             Autodesk.Pelvotor.Api.Application.MainDocument.CurrentViewpoint.CopyFrom(viewpoint);
             ((LcOpKernel)state).EndEdit();
         }
@@ -450,8 +450,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             if (d == 0.0)
                 return;
             Vector3D v = normal.Multiply(d);
-            Transform3D transform3D = Transform3D.CreateTranslation(v);
-            edit_cp.ApplyTransform(transform3D);
+            Transform3D translation = Transform3D.CreateTranslation(v);
+            edit_cp.ApplyTransform(translation);
         }
 
         public void AlignPlane(int plane_idx, ClipPlaneAlignment a)
@@ -565,8 +565,8 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                 Point3D min = currentRange.Min;
                 Point3D max = currentRange.Max;
                 Vector3D v = currentRange.Size * 0.1;
-                BoundingBox3D boundingBox3D = new BoundingBox3D(min + v, max - v);
-                pt = boundingBox3D.ClosestPoint(lookAtPoint);
+                BoundingBox3D innerBox = new BoundingBox3D(min + v, max - v);
+                pt = innerBox.ClosestPoint(lookAtPoint);
             }
             edit_cp.Initialize(a, pt, upVector, frontVector);
             // The plane gizmo is switched on unless a section rotate or translate gizmo is already
