@@ -828,15 +828,12 @@ namespace Autodesk.Pelvotor.Gui.Roamer
         /// </summary>
         private static void OptionalFetchPlaneGizmo()
         {
-            Point3D plane_pos;
-            Point3D plane_pos1 = plane_pos = SectionBarCommands.GetCurrentPlaneBoxPos();
+            Point3D plane_pos = SectionBarCommands.GetCurrentPlaneBoxPos();
             LcOaViewer viewer = SectionBarCommands.GetViewer();
-            if (LcRmUtils.IsPointInViewFrustum(viewer, plane_pos1))
+            if (LcRmUtils.IsPointInViewFrustum(viewer, plane_pos))
                 return;
-            Point3D fetchPlaneCentre = null;
             ClipPlane currentPlane = SectionBarCommands.GetCurrentPlane();
-            LcLPlane3f plane = currentPlane.Plane;
-            fetchPlaneCentre = LcRmUtils.GetFetchPlaneCentre(viewer, plane);
+            Point3D fetchPlaneCentre = LcRmUtils.GetFetchPlaneCentre(viewer, currentPlane.Plane);
             if (fetchPlaneCentre == null)
                 return;
             LcOwDocument state = Autodesk.Pelvotor.Api.Application.MainDocument.State;
@@ -1002,8 +999,7 @@ namespace Autodesk.Pelvotor.Gui.Roamer
             {
                 cmd.Enabled = true;
                 ClipPlaneAlignment alignment = SectionBarCommands.GetCurrentPlane().Alignment;
-                string alignmentDisplayText = SectionBarCommands.GetAlignmentDisplayText(alignment);
-                cmd.DisplayText = alignmentDisplayText;
+                cmd.DisplayText = SectionBarCommands.GetAlignmentDisplayText(alignment);
             }
         }
 
