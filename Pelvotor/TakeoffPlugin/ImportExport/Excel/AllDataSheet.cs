@@ -316,17 +316,17 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 
 		private void PrepareInputVariable(ref DataRow dr, long rowID, string tableName, bool checkDuplicateName, ref Dictionary<long, string> nameCollection, List<TakeoffVariableDefinition> variableDefinitions)
 		{
-			DataRow dataRow = null;
-			long num = -1L;
+			DataRow objectRow = null;
+			long objectId = -1L;
 			if (string.Equals(tableName, DocTakeoff.ObjectSteps.DbTableName))
 			{
-				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, rowID, ref num);
+				objectRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_STEP, rowID, ref objectId);
 			}
 			else if (string.Equals(tableName, DocTakeoff.ObjectResources.DbTableName))
 			{
-				dataRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, rowID, ref num);
+				objectRow = m_objectTable.GetInputColumnsValue(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, rowID, ref objectId);
 			}
-			if (dataRow == null)
+			if (objectRow == null)
 			{
 				return;
 			}
@@ -339,16 +339,16 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 					{
 						takeoffUnits = variableDefinition.FixedUnits;
 					}
-					else if (dataRow[variableDefinition.UnitsDbColumnName] is System.DBNull || string.IsNullOrEmpty(dataRow[variableDefinition.UnitsDbColumnName].ToString()))
+					else if (objectRow[variableDefinition.UnitsDbColumnName] is System.DBNull || string.IsNullOrEmpty(objectRow[variableDefinition.UnitsDbColumnName].ToString()))
 					{
-						if (!(dataRow[variableDefinition.OriginalUnitsDbColumnName] is System.DBNull) && !string.IsNullOrEmpty(dataRow[variableDefinition.OriginalUnitsDbColumnName].ToString()))
+						if (!(objectRow[variableDefinition.OriginalUnitsDbColumnName] is System.DBNull) && !string.IsNullOrEmpty(objectRow[variableDefinition.OriginalUnitsDbColumnName].ToString()))
 						{
-							takeoffUnits = (TakeoffUnits)System.Convert.ToInt64(dataRow[variableDefinition.OriginalUnitsDbColumnName].ToString());
+							takeoffUnits = (TakeoffUnits)System.Convert.ToInt64(objectRow[variableDefinition.OriginalUnitsDbColumnName].ToString());
 						}
 					}
 					else
 					{
-						takeoffUnits = (TakeoffUnits)System.Convert.ToInt64(dataRow[variableDefinition.UnitsDbColumnName].ToString());
+						takeoffUnits = (TakeoffUnits)System.Convert.ToInt64(objectRow[variableDefinition.UnitsDbColumnName].ToString());
 					}
 					string abbrev = string.Empty;
 					if (takeoffUnits != TakeoffUnits.NoUnits)
@@ -360,16 +360,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 				}
 				if (variableDefinition.HasFixedValue)
 				{
-					string text2 = CommonUtilities.ConvertFixedValueToString(variableDefinition.FixedValue);
-					dr[variableDefinition.DisplayName] = text2;
+					dr[variableDefinition.DisplayName] = CommonUtilities.ConvertFixedValueToString(variableDefinition.FixedValue);
 				}
-				else if (dataRow[variableDefinition.ValueDbColumnName] is System.DBNull)
+				else if (objectRow[variableDefinition.ValueDbColumnName] is System.DBNull)
 				{
-					dr[variableDefinition.DisplayName] = dataRow[variableDefinition.OriginalValueDbColumnName];
+					dr[variableDefinition.DisplayName] = objectRow[variableDefinition.OriginalValueDbColumnName];
 				}
 				else
 				{
-					dr[variableDefinition.DisplayName] = dataRow[variableDefinition.ValueDbColumnName];
+					dr[variableDefinition.DisplayName] = objectRow[variableDefinition.ValueDbColumnName];
 				}
 				if (!string.Equals(variableDefinition.Name, ExportExcelHelper.ObjectColumnName))
 				{
@@ -377,33 +376,33 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 				}
 				if (checkDuplicateName)
 				{
-					// num is the id returned by the cache lookup and keys nameCollection. It is
+					// objectId is the id returned by the cache lookup and keys nameCollection. It is
 					// the same key that the checkDuplicateName false pass reads.
-					m_duplicateNameManager.GetNonDuplicateNameCollection(num, dr[variableDefinition.DisplayName].ToString(), ref nameCollection);
-					dr[variableDefinition.DisplayName] = nameCollection[num];
+					m_duplicateNameManager.GetNonDuplicateNameCollection(objectId, dr[variableDefinition.DisplayName].ToString(), ref nameCollection);
+					dr[variableDefinition.DisplayName] = nameCollection[objectId];
 				}
-				else if (nameCollection.ContainsKey(num))
+				else if (nameCollection.ContainsKey(objectId))
 				{
-					dr[variableDefinition.DisplayName] = nameCollection[num];
+					dr[variableDefinition.DisplayName] = nameCollection[objectId];
 				}
 			}
 		}
 
 		private void PrepareObjectResourceData(ref DataTable dataTable, long stepResoruceID, DataRow parentDataRow)
 		{
-			string text = "SELECT * FROM {0} Where {2} = {1}";
-			text = string.Format(text, DocTakeoff.ObjectResources.DbTableName, stepResoruceID.ToString(), DocTakeoff.ObjectResources.StepResourceId.Name);
+			string query = "SELECT * FROM {0} Where {2} = {1}";
+			query = string.Format(query, DocTakeoff.ObjectResources.DbTableName, stepResoruceID.ToString(), DocTakeoff.ObjectResources.StepResourceId.Name);
 			using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 			{
 				PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-				pelvotorCommand.CommandText = text;
+				pelvotorCommand.CommandText = query;
 				Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-				List<TakeoffVariableDefinition> list = new List<TakeoffVariableDefinition>();
+				List<TakeoffVariableDefinition> quantityVariables = new List<TakeoffVariableDefinition>();
 				foreach (TakeoffVariableDefinition variable in DocTakeoff.ObjectResources.Variables)
 				{
 					if (variable.Purpose == Autodesk.Pelvotor.Api.Takeoff.Purpose.Quantity)
 					{
-						list.Add(variable);
+						quantityVariables.Add(variable);
 					}
 				}
 				using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
@@ -411,37 +410,37 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 					while (pelvoTorDataReader.Read())
 					{
 						DataRow dataRow = dataTable.NewRow();
-						DataRow dataRow2 = m_resourceSheetDataTable.NewRow();
+						DataRow resourceSheetRow = m_resourceSheetDataTable.NewRow();
 						dataRow["Row_Type"] = DocTakeoff.ObjectResources.DbTableName;
 						dataRow["Row_ID"] = pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name];
-						FillVariables(DocTakeoff.ObjectResources, pelvoTorDataReader, dataRow, dataRow2);
+						FillVariables(DocTakeoff.ObjectResources, pelvoTorDataReader, dataRow, resourceSheetRow);
 						// The combined row de-duplicates names and records them in nameCollection.
 						// The resource sheet row is filled next with checkDuplicateName false, so
 						// it reuses the names recorded here. Swapping these two calls would leave
 						// the sheet names unresolved.
-						PrepareInputVariable(ref dataRow, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: true, ref nameCollection, list);
-						PrepareInputVariable(ref dataRow2, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: false, ref nameCollection, list);
+						PrepareInputVariable(ref dataRow, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: true, ref nameCollection, quantityVariables);
+						PrepareInputVariable(ref resourceSheetRow, (long)pelvoTorDataReader[DocTakeoff.ObjectResources.RowId.Name], (string)dataRow[0], checkDuplicateName: false, ref nameCollection, quantityVariables);
 						string columnValue = m_objectTable.GetWBS(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, long.Parse(dataRow["Row_ID"].ToString()));
 						// An object resource code is the parent code followed by a separator and
 						// its own WBS, for example "1.2" + separator + "3".
 						dataRow[WBSAndRBSColumnName] = parentDataRow[WBSAndRBSColumnName].ToString() + ExportExcelHelper.WBSSeparator + columnValue;
-						dataRow2[DocTakeoff.Objects.WBS.DisplayName] = dataRow[WBSAndRBSColumnName];
+						resourceSheetRow[DocTakeoff.Objects.WBS.DisplayName] = dataRow[WBSAndRBSColumnName];
 						dataRow[TKComment] = m_objectTable.GetComment(LcTkTableEnum.LCTKTABLE_OBJECT_RESOURCE, long.Parse(dataRow["Row_ID"].ToString()));
-						dataRow2[TKComment] = dataRow[TKComment];
+						resourceSheetRow[TKComment] = dataRow[TKComment];
 						FillGroupNames(ref dataRow, parentDataRow);
-						FillGroupNames(ref dataRow2, parentDataRow);
+						FillGroupNames(ref resourceSheetRow, parentDataRow);
 						dataRow[ExportExcelHelper.ItemColumnName] = parentDataRow[ExportExcelHelper.ItemColumnName];
-						dataRow2[ExportExcelHelper.ItemColumnName] = dataRow[ExportExcelHelper.ItemColumnName];
+						resourceSheetRow[ExportExcelHelper.ItemColumnName] = dataRow[ExportExcelHelper.ItemColumnName];
 						dataRow[ExportExcelHelper.StepColumnName] = parentDataRow[ExportExcelHelper.StepColumnName];
-						dataRow2[ExportExcelHelper.StepColumnName] = dataRow[ExportExcelHelper.StepColumnName];
+						resourceSheetRow[ExportExcelHelper.StepColumnName] = dataRow[ExportExcelHelper.StepColumnName];
 						dataRow[ExportExcelHelper.ResourceColumnName] = parentDataRow[ExportExcelHelper.ResourceColumnName];
-						dataRow2[ExportExcelHelper.ResourceColumnName] = dataRow[ExportExcelHelper.ResourceColumnName];
+						resourceSheetRow[ExportExcelHelper.ResourceColumnName] = dataRow[ExportExcelHelper.ResourceColumnName];
 						// The rows are filled in every case but only added when resources are
 						// enabled.
 						if (ResourceEnable)
 						{
 							dataTable.Rows.Add(dataRow);
-							m_resourceSheetDataTable.Rows.Add(dataRow2);
+							m_resourceSheetDataTable.Rows.Add(resourceSheetRow);
 						}
 					}
 				}
@@ -452,14 +451,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 		{
 			foreach (long key in stepIDList.Keys)
 			{
-				string text = "SELECT * FROM {0} Where {2} = {1}";
-				text = string.Format(text, DocTakeoff.StepResources.DbTableName, key.ToString(), DocTakeoff.StepResources.StepId.Name);
+				string query = "SELECT * FROM {0} Where {2} = {1}";
+				query = string.Format(query, DocTakeoff.StepResources.DbTableName, key.ToString(), DocTakeoff.StepResources.StepId.Name);
 				using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 				{
 					PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-					pelvotorCommand.CommandText = text;
+					pelvotorCommand.CommandText = query;
 					Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-					List<DataRow> list = new List<DataRow>();
+					List<DataRow> resourceRows = new List<DataRow>();
 					using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
 					{
 						while (pelvoTorDataReader.Read())
@@ -473,34 +472,33 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 							dataRow[ExportExcelHelper.StepColumnName] = stepIDList[key][ExportExcelHelper.StepColumnName].ToString();
 							dataRow[WBSAndRBSColumnName] = stepIDList[key][WBSAndRBSColumnName].ToString();
 							dataRow[TKComment] = GetComment(pelvoTorDataReader);
-							object obj = pelvoTorDataReader[DocTakeoff.StepResources.Description.Name];
-							if (obj is System.DBNull)
+							object description = pelvoTorDataReader[DocTakeoff.StepResources.Description.Name];
+							if (description is System.DBNull)
 							{
-								string value = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Description.Name);
-								dataRow[TKDescription] = value;
+								dataRow[TKDescription] = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Description.Name);
 							}
 							else
 							{
-								dataRow[TKDescription] = obj.ToString();
+								dataRow[TKDescription] = description.ToString();
 							}
-							string text2 = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Name.Name);
-							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), text2, ref nameCollection);
-							list.Add(dataRow);
+							string resourceName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, (long)pelvoTorDataReader[DocTakeoff.StepResources.ResourceId.Name], DocTakeoff.Resources.Name.Name);
+							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), resourceName, ref nameCollection);
+							resourceRows.Add(dataRow);
 						}
 					}
 					UpdateProgress(p, baseline, capacity, 0.1);
-					int count = list.Count;
-					int num = 0;
-					foreach (DataRow item in list)
+					int count = resourceRows.Count;
+					int doneCount = 0;
+					foreach (DataRow item in resourceRows)
 					{
 						item[ExportExcelHelper.ResourceColumnName] = nameCollection[long.Parse(item["Row_ID"].ToString())];
-						DataRow dataRow2 = dataTable.NewRow();
+						DataRow rowWithStepWbs = dataTable.NewRow();
 						// The copy is made before the RBS value is put into the row. Child object
 						// resources therefore build their breakdown code from the step's WBS, not
 						// from the resource RBS.
-						dataRow2.ItemArray = (object[])item.ItemArray.Clone();
-						long value2 = long.Parse(item["Row_ID"].ToString());
-						long id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, value2, DocTakeoff.StepResources.ResourceId.Name));
+						rowWithStepWbs.ItemArray = (object[])item.ItemArray.Clone();
+						long stepResourceId = long.Parse(item["Row_ID"].ToString());
+						long id = long.Parse(DatabaseUtilities.SelectEntity(LcTkTableEnum.StepResource, stepResourceId, DocTakeoff.StepResources.ResourceId.Name));
 						// For a step resource row, the breakdown column holds the full RBS of the
 						// linked resource and replaces the step WBS copied earlier.
 						item[WBSAndRBSColumnName] = ExportExcelHelper.GetFullRBS(id);
@@ -508,9 +506,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						{
 							dataTable.Rows.Add(item);
 						}
-						PrepareObjectResourceData(ref dataTable, long.Parse(item["Row_ID"].ToString()), dataRow2);
-						num++;
-						UpdateProgress(p, baseline, capacity, 0.1 + (double)num / (double)count * 0.9);
+						PrepareObjectResourceData(ref dataTable, long.Parse(item["Row_ID"].ToString()), rowWithStepWbs);
+						doneCount++;
+						UpdateProgress(p, baseline, capacity, 0.1 + (double)doneCount / (double)count * 0.9);
 					}
 				}
 			}
@@ -522,19 +520,19 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 
 		private void PrepareObjectStepData(ref DataTable dataTable, long stepID, DataRow parentDataRow)
 		{
-			string text = "SELECT * FROM {0} Where {2} = {1}";
-			text = string.Format(text, DocTakeoff.ObjectSteps.DbTableName, stepID.ToString(), DocTakeoff.ObjectSteps.StepId.Name);
+			string query = "SELECT * FROM {0} Where {2} = {1}";
+			query = string.Format(query, DocTakeoff.ObjectSteps.DbTableName, stepID.ToString(), DocTakeoff.ObjectSteps.StepId.Name);
 			using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 			{
 				PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-				pelvotorCommand.CommandText = text;
+				pelvotorCommand.CommandText = query;
 				Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-				List<TakeoffVariableDefinition> list = new List<TakeoffVariableDefinition>();
+				List<TakeoffVariableDefinition> quantityVariables = new List<TakeoffVariableDefinition>();
 				foreach (TakeoffVariableDefinition variable in DocTakeoff.ObjectSteps.Variables)
 				{
 					if (variable.Purpose == Autodesk.Pelvotor.Api.Takeoff.Purpose.Quantity)
 					{
-						list.Add(variable);
+						quantityVariables.Add(variable);
 					}
 				}
 				using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
@@ -542,22 +540,22 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 					while (pelvoTorDataReader.Read())
 					{
 						DataRow dataRow = dataTable.NewRow();
-						DataRow dataRow2 = m_stepSheetDataTable.NewRow();
+						DataRow stepSheetRow = m_stepSheetDataTable.NewRow();
 						dataRow["Row_Type"] = DocTakeoff.ObjectSteps.DbTableName;
 						dataRow["Row_ID"] = pelvoTorDataReader[DocTakeoff.ObjectSteps.RowId.Name];
-						FillVariables(DocTakeoff.ObjectSteps, pelvoTorDataReader, dataRow, dataRow2);
-						PrepareInputVariable(ref dataRow, (long)pelvoTorDataReader[DocTakeoff.ObjectSteps.RowId.Name], (string)dataRow[0], checkDuplicateName: true, ref nameCollection, list);
-						PrepareInputVariable(ref dataRow2, (long)pelvoTorDataReader[DocTakeoff.ObjectSteps.RowId.Name], (string)dataRow[0], checkDuplicateName: false, ref nameCollection, list);
+						FillVariables(DocTakeoff.ObjectSteps, pelvoTorDataReader, dataRow, stepSheetRow);
+						PrepareInputVariable(ref dataRow, (long)pelvoTorDataReader[DocTakeoff.ObjectSteps.RowId.Name], (string)dataRow[0], checkDuplicateName: true, ref nameCollection, quantityVariables);
+						PrepareInputVariable(ref stepSheetRow, (long)pelvoTorDataReader[DocTakeoff.ObjectSteps.RowId.Name], (string)dataRow[0], checkDuplicateName: false, ref nameCollection, quantityVariables);
 						FillGroupNames(ref dataRow, parentDataRow);
-						FillGroupNames(ref dataRow2, parentDataRow);
+						FillGroupNames(ref stepSheetRow, parentDataRow);
 						dataRow[ExportExcelHelper.ItemColumnName] = parentDataRow[ExportExcelHelper.ItemColumnName];
-						dataRow2[ExportExcelHelper.ItemColumnName] = dataRow[ExportExcelHelper.ItemColumnName];
+						stepSheetRow[ExportExcelHelper.ItemColumnName] = dataRow[ExportExcelHelper.ItemColumnName];
 						dataRow[ExportExcelHelper.StepColumnName] = parentDataRow[ExportExcelHelper.StepColumnName];
-						dataRow2[ExportExcelHelper.StepColumnName] = dataRow[ExportExcelHelper.StepColumnName];
+						stepSheetRow[ExportExcelHelper.StepColumnName] = dataRow[ExportExcelHelper.StepColumnName];
 						if (StepEnable)
 						{
 							dataTable.Rows.Add(dataRow);
-							m_stepSheetDataTable.Rows.Add(dataRow2);
+							m_stepSheetDataTable.Rows.Add(stepSheetRow);
 						}
 					}
 				}
@@ -566,17 +564,17 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 
 		private void PrepareStepData(ref DataTable dataTable, Dictionary<long, DataRow> itemIDList, Api.Progress p = null, double baseline = 0.0, double capacity = 0.0)
 		{
-			Dictionary<long, DataRow> dictionary = new Dictionary<long, DataRow>();
+			Dictionary<long, DataRow> stepRows = new Dictionary<long, DataRow>();
 			foreach (long key in itemIDList.Keys)
 			{
-				string text = "SELECT * FROM {0} Where {2} = {1}";
-				text = string.Format(text, DocTakeoff.Steps.DbTableName, key.ToString(), DocTakeoff.Steps.ItemId.Name);
+				string query = "SELECT * FROM {0} Where {2} = {1}";
+				query = string.Format(query, DocTakeoff.Steps.DbTableName, key.ToString(), DocTakeoff.Steps.ItemId.Name);
 				using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 				{
 					PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-					pelvotorCommand.CommandText = text;
+					pelvotorCommand.CommandText = query;
 					Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-					List<DataRow> list = new List<DataRow>();
+					List<DataRow> stepRowList = new List<DataRow>();
 					using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
 					{
 						while (pelvoTorDataReader.Read())
@@ -590,15 +588,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 							dataRow[WBSAndRBSColumnName] = itemIDList[key][WBSAndRBSColumnName].ToString();
 							dataRow[TKComment] = GetComment(pelvoTorDataReader);
 							dataRow[TKDescription] = pelvoTorDataReader[DocTakeoff.Steps.Description.Name];
-							string text2 = pelvoTorDataReader[DocTakeoff.Steps.Name.Name].ToString();
-							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), text2, ref nameCollection);
-							list.Add(dataRow);
+							string stepName = pelvoTorDataReader[DocTakeoff.Steps.Name.Name].ToString();
+							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), stepName, ref nameCollection);
+							stepRowList.Add(dataRow);
 						}
 					}
 					UpdateProgress(p, baseline, capacity, 0.1);
-					int count = list.Count;
-					int num = 0;
-					foreach (DataRow item in list)
+					int count = stepRowList.Count;
+					int doneCount = 0;
+					foreach (DataRow item in stepRowList)
 					{
 						item[ExportExcelHelper.StepColumnName] = nameCollection[long.Parse(item["Row_ID"].ToString())];
 						if (StepEnable)
@@ -611,14 +609,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						PrepareObjectStepData(ref dataTable, long.Parse(item["Row_ID"].ToString()), item);
 						// Every step is collected here whatever StepEnable is, so the resource
 						// pass still finds its parents.
-						dictionary.Add(long.Parse(item["Row_ID"].ToString()), item);
-						num++;
-						UpdateProgress(p, baseline, capacity, 0.1 + (double)num / (double)count * 0.3);
+						stepRows.Add(long.Parse(item["Row_ID"].ToString()), item);
+						doneCount++;
+						UpdateProgress(p, baseline, capacity, 0.1 + (double)doneCount / (double)count * 0.3);
 					}
 				}
 			}
 			UpdateProgress(p, baseline, capacity, 0.4);
-			if (dictionary.Count > 0 && StepEnable)
+			if (stepRows.Count > 0 && StepEnable)
 			{
 				ExportExcelHelper.AddBlankRow(dataTable);
 			}
@@ -626,7 +624,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 			{
 				// Resources get the remaining 60% of the range. When resources are off they are
 				// not read at all, unlike steps, which are still walked when StepEnable is false.
-				PrepareStepResourceData(ref dataTable, dictionary, p, baseline + capacity * 0.4, capacity * 0.6);
+				PrepareStepResourceData(ref dataTable, stepRows, p, baseline + capacity * 0.4, capacity * 0.6);
 			}
 		}
 
@@ -634,30 +632,29 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 		{
 			// The rows come from the cached object table filtered by the parent item id, not from
 			// a query on the database.
-			DataRow[] array = m_objectTable.ObjectDataTable.Select("[" + DocTakeoff.Objects.Parent.Name + "]" + "=" + itemID);
-			List<DataRow> list = new List<DataRow>();
-			DataRow[] array2 = array;
-			foreach (DataRow dataRow in array2)
+			DataRow[] objectRows = m_objectTable.ObjectDataTable.Select("[" + DocTakeoff.Objects.Parent.Name + "]" + "=" + itemID);
+			List<DataRow> allDataRows = new List<DataRow>();
+			foreach (DataRow objectRow in objectRows)
 			{
-				DataRow dataRow2 = dataTable.NewRow();
-				dataRow2["Row_Type"] = DocTakeoff.Objects.DbTableName;
-				dataRow2["Row_ID"] = dataRow[DocTakeoff.Objects.RowId.Name];
-				FillVariables(DocTakeoff.Objects, dataRow, dataRow2, null);
-				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, dataRow, DocTakeoff.Objects.WBS.Name, dataRow2, WBSAndRBSColumnName, fullWBS: true);
-				list.Add(dataRow2);
+				DataRow allDataRow = dataTable.NewRow();
+				allDataRow["Row_Type"] = DocTakeoff.Objects.DbTableName;
+				allDataRow["Row_ID"] = objectRow[DocTakeoff.Objects.RowId.Name];
+				FillVariables(DocTakeoff.Objects, objectRow, allDataRow, null);
+				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, objectRow, DocTakeoff.Objects.WBS.Name, allDataRow, WBSAndRBSColumnName, fullWBS: true);
+				allDataRows.Add(allDataRow);
 			}
 			Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-			foreach (DataRow current in list)
+			foreach (DataRow current in allDataRows)
 			{
-				DataRow dataRow3 = ItemSheetDataTable.NewRow();
+				DataRow itemSheetRow = ItemSheetDataTable.NewRow();
 				foreach (TakeoffVariableDefinition variable in DocTakeoff.Objects.Variables)
 				{
 					if (variable.VariableType == VariableType.Distribution)
 					{
 						string unitColumnDisplayName = GetUnitColumnDisplayName(variable.DisplayName);
-						dataRow3[unitColumnDisplayName] = current[unitColumnDisplayName];
+						itemSheetRow[unitColumnDisplayName] = current[unitColumnDisplayName];
 					}
-					dataRow3[variable.DisplayName] = current[variable.DisplayName];
+					itemSheetRow[variable.DisplayName] = current[variable.DisplayName];
 					// ToString never returns null here, so this test only checks the variable
 					// name.
 					if (string.Equals(variable.Name, ExportExcelHelper.ObjectColumnName) && current[variable.DisplayName].ToString() != null)
@@ -666,36 +663,36 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 						// The de-duplicated name is written back into the combined row, and the
 						// item sheet row gets the same value.
 						current[variable.DisplayName] = nameCollection[long.Parse(current["Row_ID"].ToString())];
-						dataRow3[variable.DisplayName] = current[variable.DisplayName];
+						itemSheetRow[variable.DisplayName] = current[variable.DisplayName];
 					}
 				}
-				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, current, WBSAndRBSColumnName, dataRow3, DocTakeoff.Objects.WBS.Name, fullWBS: false);
+				m_itemSheet.FillFixedColumnsCellValue(parentDataRow, current, WBSAndRBSColumnName, itemSheetRow, DocTakeoff.Objects.WBS.Name, fullWBS: false);
 				dataTable.Rows.Add(current);
-				ItemSheetDataTable.Rows.Add(dataRow3);
+				ItemSheetDataTable.Rows.Add(itemSheetRow);
 			}
 		}
 
 		private void PrepareItemData(ref DataTable dataTable, long? groupID, DataRow parentDataRow, bool exportChildren, Api.Progress p = null, double baseline = 0.0, double capacity = 0.0)
 		{
-			string text = "SELECT * FROM {0} Where {2} is {1}";
+			string query = "SELECT * FROM {0} Where {2} is {1}";
 			// A null groupID becomes the SQL text "null", so "is null" selects the root items. Any
 			// other id gives "is <id>".
-			text = string.Format(text, DocTakeoff.Items.DbTableName, groupID.HasValue ? groupID.ToString() : "null", DocTakeoff.Items.Parent.Name);
+			query = string.Format(query, DocTakeoff.Items.DbTableName, groupID.HasValue ? groupID.ToString() : "null", DocTakeoff.Items.Parent.Name);
 			using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 			{
 				PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-				pelvotorCommand.CommandText = text;
+				pelvotorCommand.CommandText = query;
 				Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-				List<DataRow> list = new List<DataRow>();
-				Dictionary<long, DataRow> dictionary = new Dictionary<long, DataRow>();
+				List<DataRow> itemRowList = new List<DataRow>();
+				Dictionary<long, DataRow> itemRows = new Dictionary<long, DataRow>();
 				using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
 				{
 					while (pelvoTorDataReader.Read())
 					{
-						long item = (long)pelvoTorDataReader[DocTakeoff.Items.RowId.Name];
+						long itemId = (long)pelvoTorDataReader[DocTakeoff.Items.RowId.Name];
 						// When only selected branches are exported, an item is kept only if it is
 						// in the current takeoff selection.
-						if (exportChildren || DocTakeoff.CurrentSelection.Items.Contains(item))
+						if (exportChildren || DocTakeoff.CurrentSelection.Items.Contains(itemId))
 						{
 							DataRow dataRow = dataTable.NewRow();
 							dataRow["Row_Type"] = DocTakeoff.Items.DbTableName;
@@ -703,53 +700,53 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 							FillVariables(DocTakeoff.Items, pelvoTorDataReader, dataRow, null);
 							m_groupSheet.FillFixedColumnsCellValue(parentDataRow, pelvoTorDataReader, dataRow);
 							m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), pelvoTorDataReader[DocTakeoff.Items.Name.Name].ToString(), ref nameCollection);
-							list.Add(dataRow);
+							itemRowList.Add(dataRow);
 						}
 					}
 				}
 				UpdateProgress(p, baseline, capacity, 0.1);
-				int count = list.Count;
-				int num = 0;
-				foreach (DataRow item2 in list)
+				int count = itemRowList.Count;
+				int doneCount = 0;
+				foreach (DataRow itemRow in itemRowList)
 				{
-					DataRow dataRow2 = m_groupSheetDataTable.NewRow();
+					DataRow groupSheetRow = m_groupSheetDataTable.NewRow();
 					foreach (TakeoffVariableDefinition variable in DocTakeoff.Items.Variables)
 					{
 						if (variable.VariableType == VariableType.Distribution)
 						{
 							string unitColumnDisplayName = GetUnitColumnDisplayName(variable.DisplayName);
-							dataRow2[unitColumnDisplayName] = item2[unitColumnDisplayName];
+							groupSheetRow[unitColumnDisplayName] = itemRow[unitColumnDisplayName];
 						}
-						dataRow2[variable.DisplayName] = item2[variable.DisplayName];
+						groupSheetRow[variable.DisplayName] = itemRow[variable.DisplayName];
 					}
 					if (parentDataRow != null)
 					{
-						FillGroupNames(ref dataRow2, parentDataRow);
+						FillGroupNames(ref groupSheetRow, parentDataRow);
 					}
-					dataRow2[DocTakeoff.Items.WBS.DisplayName] = item2[WBSAndRBSColumnName].ToString();
-					dataRow2[TKComment] = item2[TKComment];
-					dataRow2[TKDescription] = item2[TKDescription];
+					groupSheetRow[DocTakeoff.Items.WBS.DisplayName] = itemRow[WBSAndRBSColumnName].ToString();
+					groupSheetRow[TKComment] = itemRow[TKComment];
+					groupSheetRow[TKDescription] = itemRow[TKDescription];
 					// The de-duplicated names can only be assigned after every row is read,
 					// because the whole sibling set has to be collected in nameCollection first.
-					item2[ExportExcelHelper.ItemColumnName] = nameCollection[long.Parse(item2["Row_ID"].ToString())];
-					dataRow2[ExportExcelHelper.ItemColumnName] = item2[ExportExcelHelper.ItemColumnName];
-					dataTable.Rows.Add(item2);
-					m_groupSheetDataTable.Rows.Add(dataRow2);
+					itemRow[ExportExcelHelper.ItemColumnName] = nameCollection[long.Parse(itemRow["Row_ID"].ToString())];
+					groupSheetRow[ExportExcelHelper.ItemColumnName] = itemRow[ExportExcelHelper.ItemColumnName];
+					dataTable.Rows.Add(itemRow);
+					m_groupSheetDataTable.Rows.Add(groupSheetRow);
 					// The object rows for an item go right after that item's row. All steps are
 					// handled later in one batch, after the blank row.
-					PrepareObjectData(ref dataTable, long.Parse(item2["Row_ID"].ToString()), item2);
-					dictionary.Add(long.Parse(item2["Row_ID"].ToString()), item2);
-					num++;
-					UpdateProgress(p, baseline, capacity, 0.1 + (double)num / (double)count * 0.3);
+					PrepareObjectData(ref dataTable, long.Parse(itemRow["Row_ID"].ToString()), itemRow);
+					itemRows.Add(long.Parse(itemRow["Row_ID"].ToString()), itemRow);
+					doneCount++;
+					UpdateProgress(p, baseline, capacity, 0.1 + (double)doneCount / (double)count * 0.3);
 				}
 				UpdateProgress(p, baseline, capacity, 0.4);
-				if (dictionary.Count > 0)
+				if (itemRows.Count > 0)
 				{
 					ExportExcelHelper.AddBlankRow(dataTable);
 				}
 				// Steps and resources take the last 60% of this call's progress range. Items and
 				// objects took the first 40%.
-				PrepareStepData(ref dataTable, dictionary, p, baseline + capacity * 0.4, capacity * 0.6);
+				PrepareStepData(ref dataTable, itemRows, p, baseline + capacity * 0.4, capacity * 0.6);
 			}
 		}
 
@@ -759,20 +756,20 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 			// are not read, and neither are their items.
 			if (currentGroupLevel <= base.GroupLevel)
 			{
-				string text = "SELECT * FROM {0} Where {2} is {1}";
-				text = string.Format(text, DocTakeoff.ItemGroups.DbTableName, groupID.HasValue ? groupID.ToString() : "null", DocTakeoff.ItemGroups.Parent.Name);
+				string query = "SELECT * FROM {0} Where {2} is {1}";
+				query = string.Format(query, DocTakeoff.ItemGroups.DbTableName, groupID.HasValue ? groupID.ToString() : "null", DocTakeoff.ItemGroups.Parent.Name);
 				using (PelvotorConnection pelvotorConnection = Application.MainDocument.Database.Value)
 				{
 					PelvotorCommand pelvotorCommand = pelvotorConnection.CreateCommand();
-					pelvotorCommand.CommandText = text;
+					pelvotorCommand.CommandText = query;
 					Dictionary<long, string> nameCollection = new Dictionary<long, string>();
-					List<DataRow> list = new List<DataRow>();
+					List<DataRow> groupRows = new List<DataRow>();
 					using (PelvoTorDataReader pelvoTorDataReader = pelvotorCommand.ExecuteReader())
 					{
 						while (pelvoTorDataReader.Read())
 						{
-							long key = (long)pelvoTorDataReader[DocTakeoff.ItemGroups.RowId.Name];
-							if (exportChildren || m_seletedGroups.ContainsKey(key))
+							long groupId = (long)pelvoTorDataReader[DocTakeoff.ItemGroups.RowId.Name];
+							if (exportChildren || m_seletedGroups.ContainsKey(groupId))
 							{
 								DataRow dataRow = dataTable.NewRow();
 								dataRow["Row_Type"] = DocTakeoff.ItemGroups.DbTableName;
@@ -780,35 +777,35 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 								FillVariables(DocTakeoff.ItemGroups, pelvoTorDataReader, dataRow, null);
 								FillFixedColumnsCellValue(parentDataRow, currentGroupLevel, pelvoTorDataReader, dataRow);
 								m_duplicateNameManager.GetNonDuplicateNameCollection(long.Parse(dataRow["Row_ID"].ToString()), pelvoTorDataReader[DocTakeoff.ItemGroups.Name.Name].ToString(), ref nameCollection);
-								list.Add(dataRow);
+								groupRows.Add(dataRow);
 							}
 						}
 					}
 					UpdateProgress(p, baseline, capacity, 0.1);
-					string text2 = ExportExcelHelper.GroupColumnName + currentGroupLevel;
-					int count = list.Count;
-					int num = 0;
-					foreach (DataRow item in list)
+					string groupColumnName = ExportExcelHelper.GroupColumnName + currentGroupLevel;
+					int count = groupRows.Count;
+					int doneCount = 0;
+					foreach (DataRow groupRow in groupRows)
 					{
-						item[text2] = nameCollection[long.Parse(item["Row_ID"].ToString())];
-						dataTable.Rows.Add(item);
+						groupRow[groupColumnName] = nameCollection[long.Parse(groupRow["Row_ID"].ToString())];
+						dataTable.Rows.Add(groupRow);
 						ExportExcelHelper.AddBlankRow(dataTable);
-						bool flag = false;
+						bool exportGroupChildren = false;
 						// Only entries from the selection map are added when exportChildren is
 						// false, so the indexer finds the key. A fully selected group turns on
 						// exportChildren for its whole subtree, and a partly selected one passes
 						// false so that its children are filtered again.
-						if (exportChildren || m_seletedGroups[long.Parse(item["Row_ID"].ToString())] == SelectedStatus.Seleted)
+						if (exportChildren || m_seletedGroups[long.Parse(groupRow["Row_ID"].ToString())] == SelectedStatus.Seleted)
 						{
-							flag = true;
+							exportGroupChildren = true;
 						}
 						// Child calls get no progress object, so progress only moves at this
 						// level. Items are handled before subgroups, which puts a group's own
 						// items ahead of its nested groups.
-						PrepareItemData(ref dataTable, long.Parse(item["Row_ID"].ToString()), item, flag, null, 0.0, 0.0);
-						PrepareGroupItemData(ref dataTable, long.Parse(item["Row_ID"].ToString()), item, currentGroupLevel + 1, flag, null, 0.0, 0.0);
-						num++;
-						UpdateProgress(p, baseline, capacity, 0.1 + (double)num / (double)count * 0.8);
+						PrepareItemData(ref dataTable, long.Parse(groupRow["Row_ID"].ToString()), groupRow, exportGroupChildren, null, 0.0, 0.0);
+						PrepareGroupItemData(ref dataTable, long.Parse(groupRow["Row_ID"].ToString()), groupRow, currentGroupLevel + 1, exportGroupChildren, null, 0.0, 0.0);
+						doneCount++;
+						UpdateProgress(p, baseline, capacity, 0.1 + (double)doneCount / (double)count * 0.8);
 					}
 				}
 			}
@@ -845,13 +842,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
 				// level's name is set later, once de-duplication is done.
 				for (int i = 1; i < currentGroupLevel; i++)
 				{
-					string text = ExportExcelHelper.GroupColumnName + i;
-					dr[text] = parentDataRow[text];
+					string columnName = ExportExcelHelper.GroupColumnName + i;
+					dr[columnName] = parentDataRow[columnName];
 				}
 				// A null parent code gives an empty prefix, so the value then starts with the
 				// separator.
-				string value = parentDataRow[WBSAndRBSColumnName]?.ToString() + ExportExcelHelper.WBSSeparator + dataReader[DocTakeoff.ItemGroups.WBS.Name].ToString();
-				dr[WBSAndRBSColumnName] = value;
+				dr[WBSAndRBSColumnName] = parentDataRow[WBSAndRBSColumnName]?.ToString() + ExportExcelHelper.WBSSeparator + dataReader[DocTakeoff.ItemGroups.WBS.Name].ToString();
 				dr[TKComment] = GetComment(dataReader);
 				dr[TKDescription] = dataReader[DocTakeoff.ItemGroups.Description.Name].ToString();
 			}
