@@ -43,9 +43,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
     {
       switch (button)
       {
-        case 1:
+        case (ushort)MouseButtons.Left:
           // Alt+click is consumed without erasing, so the click does nothing in this tool.
-          if (modifiers.HasFlag((Enum)KeyModifiers.AltKeyIsDown))
+          if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown))
             return true;
           Point2D point2D = WindowToCameraSpace(xView, x, y);
           TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;
@@ -111,8 +111,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           // corner of an erase box, finished in MouseUp.
           m_box_selection = new SelectToolHandle.BoxSelection(point2D);
           break;
-        // A button-3 press is consumed and does nothing.
-        case 3:
+        // A right-button press is consumed and does nothing.
+        case (ushort)MouseButtons.Right:
           return true;
         default:
           return false;
@@ -130,7 +130,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       // Only a left release ends the box; other buttons are not handled, so a box survives them.
-      if (button != (ushort) 1)
+      if (button != (ushort)MouseButtons.Left)
         return false;
       this.EndBoxSelection(true);
       this.OverlayDirty = true;
@@ -220,8 +220,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       ushort key,
       double timeOffset)
     {
-      // 46 is Delete: it removes the selection and returns to the Select tool.
-      if (46 == (int) key)
+      // Delete removes the selection and returns to the Select tool.
+      if ((ushort)System.Windows.Forms.Keys.Delete == key)
       {
         new DeleteSelectCommand(this, TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager).EndCommand(true);
         TakeoffEvents.Instance.RaiseTakeoff2DMarkupSwtichToToolEvent(null, new Takeoff2DMarkupSwtichToToolEventArgs(MarkupToolMode.Select, SwitchToolReason.AutomaticLogic));
@@ -230,7 +230,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       }
       // Escape cancels an active box only; every other key, or Escape with no box, goes to the
       // base handler.
-      if (m_box_selection == null || !m_box_selection.Available || (int) key != 27)
+      if (m_box_selection == null || !m_box_selection.Available || key != (ushort)System.Windows.Forms.Keys.Escape)
         return base.KeyDown(xView, modifier, key, timeOffset);
       this.m_box_selection = null;
       m_highlight_points.Clear();
@@ -246,7 +246,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       {
         graphics.Color(Takeoff2DDrawOptions.instance.HighlightColor, 1.0);
         graphics.LineStipple(0, (ushort) 65535);
-        this.DrawVertices(graphics, (IEnumerable<Point2D>) m_highlight_points, true);
+        this.DrawVertices(graphics, m_highlight_points, true);
       }
       if (this.m_box_selection != null && graphics.RenderLevel == OverlayRenderLevel.HighlightVertex)
         this.m_box_selection.Render(graphics);
@@ -269,7 +269,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
     public override void EndToolHandle(bool complete)
     {
       m_highlight_points.Clear();
-      this.m_box_selection = (SelectToolHandle.BoxSelection) null;
+      this.m_box_selection = null;
     }
 
     protected override bool ForceRefreshMouseStatus(View xView)
@@ -307,7 +307,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         }
       }
       // Runs even when complete is false, so the box is always cleared.
-      this.m_box_selection = (SelectToolHandle.BoxSelection) null;
+      this.m_box_selection = null;
       m_highlight_points.Clear();
     }
 
@@ -318,7 +318,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       {
         case MarkupType.Line:
         case MarkupType.PolyLine:
-          this.m_highlight_points.AddRange((IEnumerable<Point2D>) markup.PointList);
+          this.m_highlight_points.AddRange(markup.PointList);
           break;
         case MarkupType.Rectangle:
           if (res.Type == HitType.Segment)
@@ -335,15 +335,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           }
           if (res.Type != HitType.Face)
             break;
-          this.m_highlight_points.AddRange((IEnumerable<Point2D>) markup.PointList);
+          this.m_highlight_points.AddRange(markup.PointList);
           break;
         // Polygon highlights include every backout outline, because erasing the polygon takes its
         // backouts too.
         case MarkupType.Polygon:
-          this.m_highlight_points.AddRange((IEnumerable<Point2D>) markup.PointList);
+          this.m_highlight_points.AddRange(markup.PointList);
           TakeoffPolygonMarkup polygonMarkup = markup as TakeoffPolygonMarkup;
           foreach (TakeoffPolygonBackoutMarkup backout in polygonMarkup.Backouts)
-            this.m_highlight_points.AddRange((IEnumerable<Point2D>) backout.PointList);
+            this.m_highlight_points.AddRange(backout.PointList);
           break;
       }
     }
@@ -355,29 +355,29 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
     /// </summary>
     private void HighlightBoxSelection(Takeoff2DMarkup markup, BoundingBox2D box)
     {
-      List<int> intList = RemoveBoxSelectionCommand.VerticesInBox(markup, box);
-      bool flag = false;
-      if (RemoveBoxSelectionCommand.isMarkupStillExist(markup, intList.Count))
+      List<int> verticesInBox = RemoveBoxSelectionCommand.VerticesInBox(markup, box);
+      bool backoutsShown = false;
+      if (RemoveBoxSelectionCommand.isMarkupStillExist(markup, verticesInBox.Count))
       {
-        foreach (int vertex_index in intList)
+        foreach (int vertex_index in verticesInBox)
           this.m_highlight_points.Add(markup.GetPoint(vertex_index));
       }
       else
       {
-        this.m_highlight_points.AddRange((IEnumerable<Point2D>) markup.PointList);
+        this.m_highlight_points.AddRange(markup.PointList);
         if (markup.Type == MarkupType.Polygon)
         {
           TakeoffPolygonMarkup polygonMarkup = markup as TakeoffPolygonMarkup;
           foreach (TakeoffPolygonBackoutMarkup backout in polygonMarkup.Backouts)
-            this.m_highlight_points.AddRange((IEnumerable<Point2D>) backout.PointList);
-          flag = true;
+            this.m_highlight_points.AddRange(backout.PointList);
+          backoutsShown = true;
         }
       }
-      if (markup.Type != MarkupType.Polygon || flag)
+      if (markup.Type != MarkupType.Polygon || backoutsShown)
         return;
-      TakeoffPolygonMarkup polygonMarkup1 = markup as TakeoffPolygonMarkup;
-      foreach (TakeoffPolygonBackoutMarkup backout in polygonMarkup1.Backouts)
-        this.HighlightBoxSelection((Takeoff2DMarkup) backout, box);
+      TakeoffPolygonMarkup polygon = markup as TakeoffPolygonMarkup;
+      foreach (TakeoffPolygonBackoutMarkup backout in polygon.Backouts)
+        this.HighlightBoxSelection(backout, box);
     }
   }
 }

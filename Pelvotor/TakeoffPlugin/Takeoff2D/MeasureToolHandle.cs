@@ -37,10 +37,10 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       // Cleared on every press, so a snap marker never outlives the press that found it.
-      this.SnapResult = (SnapToolResult) null;
-      if ((int) button != 1)
+      this.SnapResult = null;
+      if (button != (ushort)MouseButtons.Left)
         return false;
-      if (modifiers.HasFlag((Enum) KeyModifiers.AltKeyIsDown))
+      if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown))
         return true;
       // The command is created lazily on the first click and cleared by RemoveCommand.
       if (this.m_meausre_command == null)
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       double timeOffset)
     {
       this.m_shift_pressed = false;
-      this.SnapResult = (SnapToolResult) null;
+      this.SnapResult = null;
       // The view auto-pans only while a measurement is in progress; x and y may be adjusted before
       // conversion.
       if (this.m_meausre_command != null)
@@ -107,14 +107,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
     {
       if (this.m_meausre_command != null)
       {
-        if ((int) key != 27)
+        if (key != (ushort)System.Windows.Forms.Keys.Escape)
           return base.KeyDown(xView, modifier, key, timeOffset);
         this.m_meausre_command.EndCommand(false);
         this.OverlayDirty = true;
         return true;
       }
       // With no command active Escape is swallowed and other keys go to the base handler.
-      return (int) key != 27 && base.KeyDown(xView, modifier, key, timeOffset);
+      return key != (ushort)System.Windows.Forms.Keys.Escape && base.KeyDown(xView, modifier, key, timeOffset);
     }
 
     public override void Render(ITakeoffGraphics graphics)
@@ -131,7 +131,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       {
         // When idle, the measures selected elsewhere are drawn so they stay visible in this tool.
         RequestSelectedMeasureListEventArgs e = new RequestSelectedMeasureListEventArgs();
-        TakeoffEvents.Instance.RaiseRequestSelectedMeasureListEvent((object) null, e);
+        TakeoffEvents.Instance.RaiseRequestSelectedMeasureListEvent(null, e);
         if (e.SelectedMarkups != null)
         {
           foreach (MeasureMarkup selectedMarkup in e.SelectedMarkups)
@@ -161,7 +161,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       if (renderMarkup == null)
         return;
       // Clears the rubber-band cursor point so no trailing segment shows while panning or zooming.
-      renderMarkup.CursorPos = (Point2D) null;
+      renderMarkup.CursorPos = null;
     }
 
     public override void EndToolHandle(bool complete)
@@ -175,7 +175,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
 
     public override void RemoveCommand()
     {
-      this.m_meausre_command = (MeasureCommand) null;
+      this.m_meausre_command = null;
       this.ClearSnapRelated();
     }
 
