@@ -47,11 +47,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           // Alt+click is consumed without erasing, so the click does nothing in this tool.
           if (modifiers.HasFlag(KeyModifiers.AltKeyIsDown))
             return true;
-          Point2D point2D = WindowToCameraSpace(xView, x, y);
+          Point2D point = WindowToCameraSpace(xView, x, y);
           TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;
           // Hit testing covers only the selected markup, so clicks on other markups fall through
           // to starting a box.
-          HitTestResult hitTestResult = markupManager.HitTestSelected(point2D, HitType.None);
+          HitTestResult hitTestResult = markupManager.HitTestSelected(point, HitType.None);
           m_highlight_points.Clear();
           if (hitTestResult != null)
           {
@@ -109,7 +109,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           }
           // Reached only when nothing on the selected markup was hit. The press becomes the first
           // corner of an erase box, finished in MouseUp.
-          m_box_selection = new SelectToolHandle.BoxSelection(point2D);
+          m_box_selection = new SelectToolHandle.BoxSelection(point);
           break;
         // A right-button press is consumed and does nothing.
         case (ushort)MouseButtons.Right:
@@ -144,9 +144,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
       int y,
       double timeOffset)
     {
-      Point2D point2D = this.WindowToCameraSpace(xView, x, y);
+      Point2D point = this.WindowToCameraSpace(xView, x, y);
       TakeoffMarkupManager markupManager = TakeoffPanelBaseVM.TakeoffUIInstance.Instance.MarkupManager;
-      HitTestResult hitTestResult = markupManager.HitTestSelected(point2D, HitType.None);
+      HitTestResult hitTestResult = markupManager.HitTestSelected(point, HitType.None);
       m_highlight_points.Clear();
       // The default hint, kept when the cursor is over nothing.
       string status = Autodesk.Pelvotor.Api.Application.Resources.TryGetString("TakeoffPlugin_Erase_Status");

@@ -198,9 +198,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         case Autodesk.Pelvotor.Api.Interop.SnapModelType.LineFromSecondPoint:
           // The offset is scaled by pixelSize, so the marker has a fixed screen length along the
           // snap normal.
-          Vector3D vector3D1 = normalVector * (double) Takeoff2DToolHandle.LINE_IN_CIRCLE * pixelSize;
-          Point3D from = point - vector3D1;
-          Point3D to = point + vector3D1;
+          Vector3D normalOffset = normalVector * (double) Takeoff2DToolHandle.LINE_IN_CIRCLE * pixelSize;
+          Point3D from = point - normalOffset;
+          Point3D to = point + normalOffset;
           graphics.Line(new Point2D(from.X, from.Y), new Point2D(to.X, to.Y));
           break;
         case Autodesk.Pelvotor.Api.Interop.SnapModelType.TriangleMark:
@@ -208,7 +208,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           Autodesk.Pelvotor.Api.Interop.Takeoff2DMarkupUtility.GetTwoOffsetForSnappingTriangle((LcOaViewer) Autodesk.Pelvotor.Api.Application.MainDocument.ActiveView.Viewer, pick_model_result, offsetResult);
           Vector3D offset1 = offsetResult.Offset1;
           Vector3D offset2 = offsetResult.Offset2;
-          Point3D[] point3DArray = new Point3D[5]
+          Point3D[] corners = new Point3D[5]
           {
             point + offset1,
             point + offset2,
@@ -218,11 +218,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           };
           // The fifth point repeats the first so the loop below draws four edges and closes the
           // diamond.
-          point3DArray[4] = point3DArray[0];
+          corners[4] = corners[0];
           for (int index = 0; index < 4; ++index)
           {
-            Point2D begin = new Point2D(point3DArray[index].X, point3DArray[index].Y);
-            Point2D end = new Point2D(point3DArray[index + 1].X, point3DArray[index + 1].Y);
+            Point2D begin = new Point2D(corners[index].X, corners[index].Y);
+            Point2D end = new Point2D(corners[index + 1].X, corners[index + 1].Y);
             graphics.Line(begin, end);
           }
           break;
