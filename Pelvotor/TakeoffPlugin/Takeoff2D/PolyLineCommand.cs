@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
           }
 
           // keep name/color/transparency by the current style
-          markupId = Takeoff2DMarkup.Save((Takeoff2DMarkup)m_markup, itemId.Value, -1, null);
+          markupId = Takeoff2DMarkup.Save(m_markup, itemId.Value, -1, null);
 
           return EndTransactionType.Commit;
         }, Application.Resources.TryGetString("TakeoffPlugin_Markup_Create_Polyline"), DatabaseChangedAction.Modified);

@@ -76,8 +76,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
     public override string ToString()
     {
-      string str = string.Format("{0}{1}", ValueOrErrorForViewing, UnitsForViewing);
-      return str;
+      return string.Format("{0}{1}", ValueOrErrorForViewing, UnitsForViewing);
     }
 
     // We use the following conventions for comparing cells:
@@ -174,8 +173,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
     // A numeric CompareTo base method 
     protected  virtual int CompareValueTo(object obj)
     {
-      int result = CompareDoubleValueTo(obj);
-      return result;
+      return CompareDoubleValueTo(obj);
     }
 
     protected int CompareDoubleValueTo(object obj)

@@ -36,8 +36,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
     /// </summary>
     private void m_measurement_data_control_IsKeyboardFocusWithinChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
     {
-      bool flag = (bool)e.NewValue;
-      if (!flag)
+      if (!(bool)e.NewValue)
       {
         Syncfusion.Windows.Controls.Grid.GridCurrentCell currentCell =
             this.m_measurement_data_control.Model.Grid.CurrentCell;
