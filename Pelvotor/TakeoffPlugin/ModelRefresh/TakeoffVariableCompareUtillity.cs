@@ -20,8 +20,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
             var columnIndex = variableCollection.Find(variableName);
             // Find is assumed to locate the name; its result goes straight into GetItem without a
             // check.
-            var variable = variableCollection.GetItem(columnIndex);
-            return variable;
+            return variableCollection.GetItem(columnIndex);
         }
         public static TakeoffVariableCompare GetTakeoffVariableCompare(long rowId , string variableName , TakeoffVariable variable)
         {
@@ -37,16 +36,14 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
                 return null;
             }
             var modelObjectVariable = variableCollection.GetItem(variableCollection.Find(variableName));
-            var variableCompare = new TakeoffVariableCompare(variable, modelObjectVariable);
-            return variableCompare;
+            return new TakeoffVariableCompare(variable, modelObjectVariable);
         }
         public static TakeoffVariableCollectionCompare GetTakeoffVariableCollectionCompare(long rowId,TakeoffVariableCollection variableCollection)
         {
             var itemGuid = DatabaseUtilities.SelectGuid(Autodesk.Pelvotor.Api.Interop.LcTkTableEnum.eOBJECTS, rowId, DocumentExtensions.GetTakeoff(Application.MainDocument).Objects.ModelItemId.Name);
             var takeoffItemId = TakeoffUtilities.GetItemIDbyObjectID(rowId);
             var modelObjectVariableCollection = RetrieveTakeoffVariableCollectionByGuid(takeoffItemId, itemGuid);
-            var variablaCollectionCompare = new TakeoffVariableCollectionCompare(variableCollection, modelObjectVariableCollection);
-            return variablaCollectionCompare;
+            return new TakeoffVariableCollectionCompare(variableCollection, modelObjectVariableCollection);
         }
         public static TakeoffVariableCollection RetrieveTakeoffVariableCollectionByGuid(long takeoffItemId, System.Guid modelItemId)
         {

@@ -437,8 +437,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             // Image numbers are one-based. MaxPoly (0) gives "autopolybar_1.png" when enabled and
             // "autopolybar_1_disable.png" when disabled.
-            string image = string.Format("autopolybar_{0}{1}.png", (int)mode + 1, enabled ? "" : "_disable");
-            return image;
+            return string.Format("autopolybar_{0}{1}.png", (int)mode + 1, enabled ? "" : "_disable");
         }
 
         /// <summary>

@@ -302,8 +302,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             // Image names are 1-based on the level value, e.g. Figure (2) gives
             // "quickpickbar_3.png" or "quickpickbar_3_disable.png".
-            string name = string.Format("quickpickbar_{0}{1}.png", ((int)level) + 1, enabled ? "" : "_disable");
-            return name;
+            return string.Format("quickpickbar_{0}{1}.png", ((int)level) + 1, enabled ? "" : "_disable");
         }
 
         public void ClearClosest()

@@ -856,8 +856,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         {
             int x = 0, y = 0;
             ((LcOpKernelViewer)view.Viewer).GetCursorPos(ref x, ref y);
-            Autodesk.Pelvotor.Api.Point2D ret = WindowToCameraSpace(view, x, y);
-            return ret;
+            return WindowToCameraSpace(view, x, y);
         }
 
         public BoundingBox2D GetCurrentWindowBoundBox(View view)
@@ -866,8 +865,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // The box uses Width and Height themselves, one past the last pixel, so it covers the
             // whole view.
             Autodesk.Pelvotor.Api.Point2D max_point = WindowToCameraSpace(view, view.Width, view.Height);
-            BoundingBox2D bounding_box = new BoundingBox2D(min_point, max_point);
-            return bounding_box;
+            return new BoundingBox2D(min_point, max_point);
         }
 
         public BoundingBox2D GetZoomBoundingBox(View view, double zoomScale = -1)
@@ -885,8 +883,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // The box is not clipped to the view.
             Autodesk.Pelvotor.Api.Point2D min_point = WindowToCameraSpace(view, x - (int)(view.Width * zoomScale), y - (int)(view.Height * zoomScale));
             Autodesk.Pelvotor.Api.Point2D max_point = WindowToCameraSpace(view, x + (int)(view.Width * zoomScale), y + (int)(view.Height * zoomScale));
-            BoundingBox2D bounding_box = new BoundingBox2D(min_point, max_point);
-            return bounding_box;
+            return new BoundingBox2D(min_point, max_point);
         }
 
         protected void DrawZoomRectangle(ITakeoffGraphics graphics)

@@ -27,8 +27,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
     /// </summary>
     public static ProgressDisposable BeginProgress(string caption, string message, bool isForTheTaskBar = false)
     {
-      var dispose = new ProgressDisposable(caption, message);
-      return dispose;
+      return new ProgressDisposable(caption, message);
     }
     public static SubProgressDisposable BeginSubProgress(Progress progress, double fraction, string message = null)
     {

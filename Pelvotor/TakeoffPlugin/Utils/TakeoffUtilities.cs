@@ -183,8 +183,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             conversion_succecess = DatabaseUtilities.AddEntity(connection, DocTakeoff.Items.DbTableName, entity_columns);           
             // The return value of AddEntity is ignored, so the id returned is whatever
             // CommonUtilities.GetLastInsertRowId reports after the insert.
-            long rowid = CommonUtilities.GetLastInsertRowId();
-            return rowid;
+            return CommonUtilities.GetLastInsertRowId();
         }
 
         /// <summary>
@@ -214,8 +213,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 
             int conversion_succecess = 0;
             conversion_succecess = DatabaseUtilities.AddEntity(connection, DocTakeoff.ItemGroups.DbTableName, entity_columns);
-            long rowid = CommonUtilities.GetLastInsertRowId();
-            return rowid;
+            return CommonUtilities.GetLastInsertRowId();
         }
 
         /// <summary>

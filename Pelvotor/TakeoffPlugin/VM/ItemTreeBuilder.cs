@@ -323,8 +323,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         public static string GetResourceNameWithResourceId(object id)
         {
             long resource_Id = (long)id;
-            string resourceName = DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resource_Id, TableBuilder.DocTakeoff.Resources.Name.Name);
-            return resourceName;
+            return DatabaseUtilities.SelectEntity(LcTkTableEnum.eRESOURCES, resource_Id, TableBuilder.DocTakeoff.Resources.Name.Name);
         }
 
         private static object SelectItemObjectCount(object item_id)

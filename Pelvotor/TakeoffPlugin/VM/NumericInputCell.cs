@@ -147,8 +147,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                 object val = GetColumnValue(n);
                 if (val != DBNull.Value)
                 {
-                    bool b = bool.Parse(val.ToString());
-                    return b;
+                    return bool.Parse(val.ToString());
                 }
                 return false;
             }

@@ -104,8 +104,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             // bool.Parse throws on text other than "True" or "False", unlike the Formula and Units
             // editability checks, which fall back to false.
-            bool bEditable = bool.Parse(editable.ToString());
-            return bEditable;
+            return bool.Parse(editable.ToString());
             }
             return false;
     }

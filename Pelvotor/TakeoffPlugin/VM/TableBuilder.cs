@@ -211,8 +211,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             {
                 return null;
             }
-            var result = FillSingleTableRecordWithDatabaseRow(row);
-            return result;
+            return FillSingleTableRecordWithDatabaseRow(row);
         }
 
         /// <summary>

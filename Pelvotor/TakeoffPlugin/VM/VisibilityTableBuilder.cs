@@ -286,8 +286,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
             // Read right after the insert on the same connection, before any other insert can
             // change the value.
-            long lastInsertRowId = CommonUtilities.GetLastInsertRowId();
-            return lastInsertRowId;
+            return CommonUtilities.GetLastInsertRowId();
         }
 
         public void AddColumnToDataTable(string columnName, bool visible, double width)

@@ -778,15 +778,13 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         {
             DataTable cachedTable = GetCachedTable();
 
-            var row = RequestDataRow(cachedTable, rowId);
-            return row;
+            return RequestDataRow(cachedTable, rowId);
         }
 
         private DataRow RequestDataRow(LcTkTableEnum tableType, long rowId)
         {
             DataTable cachedTable = GetCachedTable(tableType);
-            var row = RequestDataRow(cachedTable, rowId);
-            return row;
+            return RequestDataRow(cachedTable, rowId);
         }
 
         /// <summary>
@@ -1060,8 +1058,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
 
         private long GetParentIdFromDataRow(DataRow row, string parentName)
         {
-            var parentId = long.Parse(row[parentName].ToString());
-            return parentId;
+            return long.Parse(row[parentName].ToString());
         }
 
         /// <summary>
@@ -1126,8 +1123,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             queryCondition.Append(" Where ");
             queryCondition.Append(GetConditionSqlText(EntityId.Value, EntityType));
 
-            List<long> ret = DatabaseUtilities.SelectIds(queryCondition.ToString());
-            return ret;
+            return DatabaseUtilities.SelectIds(queryCondition.ToString());
         }
 
         public void AfterInsertSingleRowFromDatabaseChanges()

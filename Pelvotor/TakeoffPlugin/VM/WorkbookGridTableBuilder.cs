@@ -1384,8 +1384,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         /// </summary>
         public static LcTkTableEnum GetRowType(DataRow row)
         {
-            LcTkTableEnum rowType = (LcTkTableEnum)Enum.Parse(typeof(LcTkTableEnum), row[ExtensionFieldStrings[(int)ExtensionField.Type]].ToString());
-            return rowType;
+            return (LcTkTableEnum)Enum.Parse(typeof(LcTkTableEnum), row[ExtensionFieldStrings[(int)ExtensionField.Type]].ToString());
         }
 
         public override void GetEditRowTypeAndRowId(DataRow row, out LcTkTableEnum type, out long? id)

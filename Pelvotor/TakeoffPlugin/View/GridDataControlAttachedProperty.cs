@@ -346,8 +346,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
             }
 
             // The record column holds BaseCell objects; any other value type gives null.
-            BaseCell baseCell = record [cellId.Column.MappingName] as BaseCell;
-            return baseCell;
+            return record [cellId.Column.MappingName] as BaseCell;
         }
 
         public static RowColumnIndex GetRowColumnUnderMouse (DependencyObject obj)

@@ -262,8 +262,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
       if (rowView == null)
         return null;
 
-      var row = rowView.Row;
-      return row;
+      return rowView.Row;
     }
 
     private void OnGridSelectionChanged(object sender,

@@ -306,8 +306,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
     {
         protected override bool ConvertCore(string value, Type targetType, object parameter, CultureInfo culture, out bool output)
         {
-            bool success = bool.TryParse(value, out output);
-            return success;
+            return bool.TryParse(value, out output);
         }
 
         protected override bool ConvertBackCore(bool value, Type targetType, object parameter, CultureInfo culture, out string output)
