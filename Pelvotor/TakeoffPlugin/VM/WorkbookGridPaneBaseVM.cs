@@ -1539,7 +1539,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                      ClipboardUtils.SetText(TakeoffWorkbookWindowVM.Instance.SerializedCopiedString);
 
                      TakeoffWorkbookWindowVM.Instance.MarkedCells.MarkedCommandType = MarkedType.Cut;
-                     cell.Row[WorkbookGridTableBuilder.ExtensionField.Marked.ToString()] = (object)MarkedType.Cut;
+                     cell.Row[WorkbookGridTableBuilder.ExtensionField.Marked.ToString()] = MarkedType.Cut;
                   },
                   p =>
                   {

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
     {
         protected override bool ConvertCore(object value, Type targetType, object parameter, CultureInfo culture, out string output)
         {
-            output = (string)value.ToString();
+            output = value.ToString();
             return true;
         }
 
