@@ -105,11 +105,11 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
 
             if (itemGroups != null && itemGroups.Count > 0)
                 return null;
-            int num = 0;
-            num += (items != null && items.Count > 0 ? items.Count : 0);
-            num += (steps != null && steps.Count > 0 ? steps.Count : 0);
-            num += (stepResources != null && stepResources.Count > 0 ? stepResources.Count : 0);
-            if (num > 0)
+            int selectedCount = 0;
+            selectedCount += (items != null && items.Count > 0 ? items.Count : 0);
+            selectedCount += (steps != null && steps.Count > 0 ? steps.Count : 0);
+            selectedCount += (stepResources != null && stepResources.Count > 0 ? stepResources.Count : 0);
+            if (selectedCount > 0)
             {
                 List<long> result = new List<long>();
                 if (items != null && items.Count > 0)

@@ -1203,15 +1203,15 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
             {
                 return 0;
             }
-            int num = 0;
+            int nonNullCount = 0;
             foreach (ModelItem item in model_items)
             {
                 if (item != null)
                 {
-                    num++;
+                    nonNullCount++;
                 }
             }
-            return num;
+            return nonNullCount;
         }
 
         private static ModelItem GetFirstModelItem(IEnumerable<ModelItem> model_items)

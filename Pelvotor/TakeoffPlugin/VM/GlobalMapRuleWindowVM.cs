@@ -707,8 +707,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
             LcTkMapRuleDic global_map_rules = new LcTkMapRuleDic();
             LcTkConfigManager.Instance.GetGlobalMapRules(global_map_rules);
 
-            int num = global_map_rules.NumItem;
-            for (int i = 0; i < num; i++)
+            int ruleCount = global_map_rules.NumItem;
+            for (int i = 0; i < ruleCount; i++)
             {
                 SearchCondition value = global_map_rules.GetItem(i);
                 // Null rule entries are skipped, so the row count can be smaller than NumItem.

@@ -108,12 +108,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ImportExport.Excel
                     if (kvp.Value.StartsWith(originalName) && (kvp.Value.Length > (originalName.Length + 1))
                         && string.Equals(kvp.Value.Substring(originalName.Length + 1, 1), "("))
                     {
-                        long num;
-                        if (long.TryParse(kvp.Value.Substring(originalName.Length + 2, kvp.Value.Length - originalName.Length - 3), out num))
+                        long copyNumber;
+                        if (long.TryParse(kvp.Value.Substring(originalName.Length + 2, kvp.Value.Length - originalName.Length - 3), out copyNumber))
                         {
-                            if (nameNumber <= num)
+                            if (nameNumber <= copyNumber)
                             {
-                                nameNumber = num + 1;
+                                nameNumber = copyNumber + 1;
                                 continue;
                             }
                         }
