@@ -149,8 +149,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin
                                 using (System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                                 {
                                     var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                                    var obj = bf.Deserialize(fs);
-                                    var spec = obj as System.Collections.Generic.IEnumerable<ViewModel.SelectorListItemVM>;
+                                    var spec = bf.Deserialize(fs) as System.Collections.Generic.IEnumerable<ViewModel.SelectorListItemVM>;
                                     if (spec != null && spec.Any())
                                     {
                                         vM.RunRules(spec);
