@@ -799,7 +799,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
 
             if (!string.IsNullOrEmpty(displayName))
             {
-                // ISSUE-2010 Some Revit category name has a counter suffix e.g.Pipe Fittings (1),the counter should remove.
+                // Some Revit category name has a counter suffix e.g.Pipe Fittings (1),the counter should remove.
                 displayName = Regex.Replace(displayName, m_display_name_pattern, string.Empty, RegexOptions.IgnorePatternWhitespace);
             }
 

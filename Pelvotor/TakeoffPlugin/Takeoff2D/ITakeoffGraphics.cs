@@ -217,7 +217,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// <summary>
         /// Draws a Multi-sided polygon.
         /// </summary>
-        /// <remarks>Concave polygon are wrong, Bug 4800536 filed.</remarks>
+        /// <remarks>Concave polygons are drawn wrong.</remarks>
         /// <param name="closed">
         /// Indicates whether the first HPS::Point of the data set should be repeated as the last HPS::Point to produce a closed polygon.
         /// Set to true to automatically repeat the first point as the last to close the form of the shape of the polyline.
@@ -227,7 +227,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
         /// <summary>
         /// Draws a Multi-sided polygon.
         /// </summary>
-        /// <remarks>Concave polygon are wrong, Bug 4800536 filed.</remarks>
+        /// <remarks>Concave polygons are drawn wrong.</remarks>
         /// <param name="closed">
         /// Indicates whether the first HPS::Point of the data set should be repeated as the last HPS::Point to produce a closed polygon.
         /// Set to true to automatically repeat the first point as the last to close the form of the shape of the polyline.
