@@ -498,7 +498,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
       }
       else
       {
-        string colName = (string)m_column_name;
+        string colName = m_column_name;
         if (colName.Equals(WorkbookGridTableBuilder.ExtensionField.SavedViewpointImage.ToString()) &&
             m_row.Table.Columns.Contains("SavedViewpointId") &&
             Guid.TryParse(m_row["SavedViewpointId"].ToString(), out var savedViewpointId))

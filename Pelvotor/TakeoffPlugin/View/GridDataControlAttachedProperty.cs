@@ -2513,7 +2513,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         private static void OnPreviewMouseDown (object sender, System.Windows.Input.MouseButtonEventArgs args)
         {
             GridDataControl control = (GridDataControl)sender;
-            bool focusOnMeByClick = (bool)GridDataControlAttachedProperty.GetFocusOnMeByClick (control);
+            bool focusOnMeByClick = GridDataControlAttachedProperty.GetFocusOnMeByClick (control);
             if (focusOnMeByClick)
             {
                 // Focus moves to the inner grid only when no edit is running, so clicking never
@@ -2796,7 +2796,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.View
         {
             // The selected-cells info is published only when AffectSelectedDataCells is true. The
             // change callback for that flag does nothing, so the value is read here each time.
-            bool affectSelectedDataCells = (bool)GridDataControlAttachedProperty.GetAffectSelectedDataCells (control);
+            bool affectSelectedDataCells = GridDataControlAttachedProperty.GetAffectSelectedDataCells (control);
             if (!affectSelectedDataCells)
             {
                 return;
