@@ -757,9 +757,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 foreach(List<Point2D> backout in backouts)
                 {
                     bool clockwise = IsClockwise(backout);
-                    Point3DList ddd = new Point3DList();
-                    GetWindingPointList(backout, !clockwise, ddd);
-                    Tessellator.BeginContour(ddd);
+                    Point3DList holePointList = new Point3DList();
+                    GetWindingPointList(backout, !clockwise, holePointList);
+                    Tessellator.BeginContour(holePointList);
                     Tessellator.EndContour();
                 }
             }
@@ -767,18 +767,18 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             Tessellator.EndPolygon();
             TessellationResult result = Tessellator.GetResult();
 
-            int num = result.TriangleNum;
-            for (int i = 0; i < num; ++i)
+            int triangleCount = result.TriangleNum;
+            for (int i = 0; i < triangleCount; ++i)
             {
-                List<Point2D> pointList2 = new List<Point2D>();
-                LcUInt32Vector numList = result.GetTriangleAtIndex(i);
-                for (int j = 0; j < numList.Size(); ++j)
+                List<Point2D> triangle = new List<Point2D>();
+                LcUInt32Vector pointIndices = result.GetTriangleAtIndex(i);
+                for (int j = 0; j < pointIndices.Size(); ++j)
                 {
-                    int index = numList.ItemAt(j);
+                    int index = pointIndices.ItemAt(j);
                     Point3D point = result.TrianglePointList.ItemAt(index);
-                    pointList2.Add(new Point2D(point.X, point.Y));
+                    triangle.Add(new Point2D(point.X, point.Y));
                 }
-                triangleList.Add(pointList2);
+                triangleList.Add(triangle);
             }
             #endregion
 
@@ -829,9 +829,9 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                 foreach (List<Point2D> backout in backouts)
                 {
                     bool clockwise = IsClockwise(backout);
-                    Point3DList ddd = new Point3DList();
-                    GetWindingPointList(backout, !clockwise, ddd);
-                    Tessellator.BeginContour(ddd);
+                    Point3DList holePointList = new Point3DList();
+                    GetWindingPointList(backout, !clockwise, holePointList);
+                    Tessellator.BeginContour(holePointList);
                     Tessellator.EndContour();
                 }
             }
@@ -839,18 +839,18 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             Tessellator.EndPolygon();
             TessellationResult result = Tessellator.GetResult();
 
-            int num = result.EdgeLoopNum;
-            for (int i = 0; i < num; ++i)
+            int loopCount = result.EdgeLoopNum;
+            for (int i = 0; i < loopCount; ++i)
             {
-                List<Point2D> pointList2 = new List<Point2D>();
-                LcUInt32Vector numList = result.GetEdgeLoopAtIndex(i);
-                for (int j = 0; j < numList.Size(); ++j)
+                List<Point2D> loop = new List<Point2D>();
+                LcUInt32Vector pointIndices = result.GetEdgeLoopAtIndex(i);
+                for (int j = 0; j < pointIndices.Size(); ++j)
                 {
-                    int index = numList.ItemAt(j);
+                    int index = pointIndices.ItemAt(j);
                     Point3D point = result.EdgePointList.ItemAt(index);
-                    pointList2.Add(new Point2D(point.X, point.Y));
+                    loop.Add(new Point2D(point.X, point.Y));
                 }
-                edgeList.Add(pointList2);
+                edgeList.Add(loop);
             }
 
             // Edge loops that lie wholly inside another loop are dropped, so only the outermost

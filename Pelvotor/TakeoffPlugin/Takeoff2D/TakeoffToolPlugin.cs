@@ -181,7 +181,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
             // to the viewer.
             if (m_tool_handle != null && m_tool_handle.IsEnabled)
             {
-                var flag = func(m_tool_handle);
+                var handled = func(m_tool_handle);
 
                 // A redraw is requested only when the handle marked its overlay dirty. The flag is
                 // then cleared so the next event does not repeat the request.
@@ -190,7 +190,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Takeoff2D
                     view.RequestDelayedRedraw(ViewRedrawRequests.Overlay);
                     m_tool_handle.OverlayDirty = false;
                 }
-                return flag;
+                return handled;
             }
 
             return false;
