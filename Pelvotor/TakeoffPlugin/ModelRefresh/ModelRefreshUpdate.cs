@@ -25,8 +25,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.ModelRefresh
         /// </summary>
         public static bool ResetOverrideCell(TakeoffVariable variable)
         {
-            bool ret = variable.IsOverridden;
-            if (ret)
+            if (variable.IsOverridden)
             {
                 // Input variables override their value and units, while other variables override
                 // their formula and units, so each kind resets different fields; fixed parts stay

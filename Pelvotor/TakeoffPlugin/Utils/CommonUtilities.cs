@@ -872,8 +872,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
 			long relatedTableID = -1;
 			string typeBS = string.Empty;
 
-			bool getRelation = GetRelationOfBS(table, id, out relatedTable, out relatedTableID, out typeBS);
-			if (getRelation)
+			if (GetRelationOfBS(table, id, out relatedTable, out relatedTableID, out typeBS))
 			{
 				table = relatedTable;
 				id = relatedTableID;

@@ -689,8 +689,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
         // The original value is first converted into the override units, for example 1 in original
         // units converted as 1000 in the override units against an override of 1200 gives a
         // difference of 200.
-        bool bOK = Autodesk.Pelvotor.Api.Interop.LcTkUnit.Convert(over, (TakeoffUnits)originalUnits, (TakeoffUnits)overrideUnits, ref origin);
-        if (bOK)
+        if (Autodesk.Pelvotor.Api.Interop.LcTkUnit.Convert(over, (TakeoffUnits)originalUnits, (TakeoffUnits)overrideUnits, ref origin))
         {
           diff = Math.Abs(origin - originOut);
           differenceString = diff.ToString();
@@ -733,8 +732,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
       if (isUnitsOverride)
       {
         differenceString = TakeoffWorkbookPanePlugin.MyPlugin.TryGetString("TakeoffPlugin_Units_Changed");
-        bool bOK = Autodesk.Pelvotor.Api.Interop.LcTkUnit.Convert(over, (TakeoffUnits)originalUnits, (TakeoffUnits)overrideUnits, ref origin);
-        if (bOK)
+        if (Autodesk.Pelvotor.Api.Interop.LcTkUnit.Convert(over, (TakeoffUnits)originalUnits, (TakeoffUnits)overrideUnits, ref origin))
         {
           diff = Math.Abs(origin - originOut);
           differenceString = diff.ToString();
