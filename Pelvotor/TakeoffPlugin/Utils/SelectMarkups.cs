@@ -32,8 +32,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
           return false;
         var selectedRow = selectedRows[0];
 
-        var rtn = TakeoffUtilities.CheckIfParentEntityContainsObjects(selectedRow, entityType);
-        if (!rtn)
+        if (!TakeoffUtilities.CheckIfParentEntityContainsObjects(selectedRow, entityType))
         {
           return false;
         }

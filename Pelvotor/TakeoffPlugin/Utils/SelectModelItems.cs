@@ -31,8 +31,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.Utils
         if (selectedRows.Count != 1)
           return false;
         var selectedRow = selectedRows[0];
-        var rtn = TakeoffUtilities.CheckIfParentEntityContainsObjects(selectedRow, entityType);
-        if (!rtn)
+        if (!TakeoffUtilities.CheckIfParentEntityContainsObjects(selectedRow, entityType))
         {
           return false;
         }
