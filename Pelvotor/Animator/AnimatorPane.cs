@@ -763,8 +763,8 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			double denom = 1;
 			if (pos != -1)
 			{
-				double num = ParseText(edittext.Substring(pos+1));
-				if (num > 0) denom = num;
+				double parsed_denom = ParseText(edittext.Substring(pos+1));
+				if (parsed_denom > 0) denom = parsed_denom;
 				edittext = edittext.Substring(0, pos);
 			}
 			double val = ParseText(edittext);

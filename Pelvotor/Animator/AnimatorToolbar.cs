@@ -167,17 +167,17 @@ using System.Collections.Generic;
       // transport state
       LcOpAnimationControllerBase player = m_player.AnPlayer;
       LogCheckBox fwd = m_transport_controls[TransportControls.eButton.ePLAY];
-      bool flag = false;
+      bool playing_forward = false;
       // Only the out flag is used here; it reports whether forward play is currently on.
-      player.OnUpdatePlay(ref flag);
-      fwd.Checked = flag;
+      player.OnUpdatePlay(ref playing_forward);
+      fwd.Checked = playing_forward;
 
       LogCheckBox back = m_transport_controls[TransportControls.eButton.ePLAY_BACKWARDS];
-      bool flag2 = false;
-      player.OnUpdateReversePlay(ref flag2);
-      back.Checked = flag2;
+      bool playing_backward = false;
+      player.OnUpdateReversePlay(ref playing_backward);
+      back.Checked = playing_backward;
 
-      bool play = flag || flag2;
+      bool play = playing_forward || playing_backward;
       if (!there_is) {
         // With no selection the time box shows zero and cannot be edited.
         m_time_pos.Value = 0.0;
