@@ -1249,8 +1249,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 			m_dragstart = e.Location;
 			if (e.Button == MouseButtons.Left) 
 			{
-				bool ottime = IsOverTimeBar(e.Location);
-				if (ottime)
+				if (IsOverTimeBar(e.Location))
 				{
 					m_waiting_dragmode = eMouseMode.eTIME_DRAG;
 					m_control.Capture = true;

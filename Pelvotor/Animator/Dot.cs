@@ -232,11 +232,10 @@ namespace Autodesk.Pelvotor.Animator
                 if (index >= 0)
                 {
                     path.Add(index);
-                    var num = itemPath.Size();
-                    for (var i = 0; i < num; ++i)
+                    var depth = itemPath.Size();
+                    for (var i = 0; i < depth; ++i)
                     {
-                        var num2 = itemPath.ItemAt(i);
-                        path.Add(num2);
+                        path.Add(itemPath.ItemAt(i));
                     }
                 }
             }

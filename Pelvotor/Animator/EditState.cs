@@ -930,10 +930,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
         public LcAnAnimationGroup AddAnimType(Type type, bool select, string namekey)
         {
             System.Reflection.ConstructorInfo constructor = type.GetConstructor(Type.EmptyTypes);
-            object obj = constructor.Invoke(null);
-
-
-            LcAnAnimationGroup group = (LcAnAnimationGroup)(obj);
+            LcAnAnimationGroup group = (LcAnAnimationGroup)constructor.Invoke(null);
 
             // Inside AnimEditLock the item is inserted as a copy, and the returned instance
             // replaces the prototype so that later calls act on the stored item.
