@@ -47,7 +47,7 @@ namespace Pelvotor.Glue.Rest
 
             // Exactly count bytes are copied, so dataOut must hold at least count bytes; a shorter
             // reply has failed above.
-            Array.Copy((Array)buffer, 0L, (Array)dataOut, 0L, (long)count);
+            Array.Copy(buffer, 0L, dataOut, 0L, (long)count);
             return true;
         }
 

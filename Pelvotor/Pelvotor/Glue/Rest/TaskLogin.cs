@@ -48,7 +48,7 @@ namespace Pelvotor.Glue.Rest
             });
             // Two failures are allowed before the task counts as failed, giving one retry.
             taskMethod.MaxFailures = 2;
-            TaskManager.Instance.RunOneShotTask((GlueRestOneShotTask)taskMethod);
+            TaskManager.Instance.RunOneShotTask(taskMethod);
 
             // A missing AppFrame login fails at once, before any server or network checks decide
             // the result.
@@ -104,14 +104,14 @@ namespace Pelvotor.Glue.Rest
             }
 
             TaskRetrieveAccounts retrieveAccountsTask = instance.RetrieveAccounts;
-            TaskManager.Instance.RunOnDemandTask((GlueRestOnDemandTask)retrieveAccountsTask);
+            TaskManager.Instance.RunOnDemandTask(retrieveAccountsTask);
             retrieveAccountsTask.Wait();
             // If accounts fail but the health check succeeds, the server is reported as timed out,
             // unless a timeout or no-internet result is already recorded, which is kept.
             if (!retrieveAccountsTask.LastRunSuccessful)
             {
                 TaskCheckHealth taskMethod2 = new TaskCheckHealth();
-                TaskManager.Instance.RunOneShotTask((GlueRestOneShotTask)taskMethod2);
+                TaskManager.Instance.RunOneShotTask(taskMethod2);
                 taskMethod2.Wait();
                 using (DataLockHelper helper = new DataLockHelper(instance))
                 {
@@ -150,7 +150,7 @@ namespace Pelvotor.Glue.Rest
                         Guid guid = account.Guid;
                         TaskRetrieveAccountAuthTokens retrieveAccountTokensTask = new TaskRetrieveAccountAuthTokens(id, guid);
                         accountTokenTaskList.Add(retrieveAccountTokensTask);
-                        TaskManager.Instance.RunOneShotTask((GlueRestOneShotTask)retrieveAccountTokensTask);
+                        TaskManager.Instance.RunOneShotTask(retrieveAccountTokensTask);
                     }
                 }
 

@@ -21,8 +21,8 @@ namespace Pelvotor.Glue.Rest
         public static void Init(IDateTime datetime_impl = null, IThread thread_impl = null)
         {
             TaskManager.Instance = new TaskManager();
-            TaskManager.Instance.m_datetime_impl = datetime_impl ?? (IDateTime)new DateTimeImpl();
-            TaskManager.Instance.m_thread_impl = thread_impl ?? (IThread)new ThreadImpl();
+            TaskManager.Instance.m_datetime_impl = datetime_impl ?? new DateTimeImpl();
+            TaskManager.Instance.m_thread_impl = thread_impl ?? new ThreadImpl();
         }
 
         public static async Task Term()
@@ -31,7 +31,7 @@ namespace Pelvotor.Glue.Rest
             await Task.Run((() =>
             {
                 TaskManager.Instance.StopDispatcher();
-                TaskManager.Instance = (TaskManager)null;
+                TaskManager.Instance = null;
             }));
         }
 
@@ -45,7 +45,7 @@ namespace Pelvotor.Glue.Rest
         {
             using (new TaskLockHelper())
             {
-                this.m_dispatcher_task = Task.Run((Action)(() => this.DispatcherMethod()));
+                this.m_dispatcher_task = Task.Run(() => this.DispatcherMethod());
             }
         }
 
@@ -77,17 +77,17 @@ namespace Pelvotor.Glue.Rest
                 this.m_dispatcher_task.Wait(100);
             }
 
-            this.m_dispatcher_task = (Task)null;
+            this.m_dispatcher_task = null;
         }
 
         public void AddPeriodicTask(GlueRestPeriodicTask grpt)
         {
-            this.AddTask((GlueRestTask)grpt);
+            this.AddTask(grpt);
         }
 
         public void AddOnDemandTask(GlueRestOnDemandTask grodt)
         {
-            this.AddTask((GlueRestTask)grodt);
+            this.AddTask(grodt);
         }
 
         public bool RunOnDemandTask(GlueRestOnDemandTask grodt)
@@ -99,7 +99,7 @@ namespace Pelvotor.Glue.Rest
 
                 // An on-demand task is registered on first run and then kept, so it can be run
                 // again later.
-                if (!this.m_task_data.Contains((GlueRestTask)grodt))
+                if (!this.m_task_data.Contains(grodt))
                     this.AddOnDemandTask(grodt);
                 if (grodt.IsRunning)
                     return false;
@@ -112,7 +112,7 @@ namespace Pelvotor.Glue.Rest
                     grodt.RetryNow();
                 }
 
-                this.RunTask((GlueRestTask)grodt);
+                this.RunTask(grodt);
                 return true;
             }
         }
@@ -129,11 +129,11 @@ namespace Pelvotor.Glue.Rest
 
                 // AddTask throws if this instance is already registered, so a one-shot task object
                 // can be queued only while it is not held by the manager.
-                this.AddTask((GlueRestTask)grost);
+                this.AddTask(grost);
                 if (grost.IsRunning)
                     throw new ArgumentException("This one-shot task is already running.");
 
-                this.RunTask((GlueRestTask)grost);
+                this.RunTask(grost);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Pelvotor.Glue.Rest
                 throw new ArgumentException("Cannot add the same task twice.");
 
             this.m_task_data.Add(grt);
-            this.m_running_tasks[grt] = (Task)null;
+            this.m_running_tasks[grt] = null;
         }
 
         private void RunTask(GlueRestTask grt)
@@ -171,7 +171,7 @@ namespace Pelvotor.Glue.Rest
                       grt.ExecuteWrapper();
                       using (new TaskLockHelper())
                       {
-                          this.m_running_tasks[grt] = (Task)null;
+                          this.m_running_tasks[grt] = null;
                           --this.m_num_running_tasks;
                           if (!(grt is GlueRestOneShotTask))
                               return;
@@ -243,7 +243,7 @@ namespace Pelvotor.Glue.Rest
                 // failure); tasks needing authorisation run only when logged in, unless retrying.
                 while (this.m_num_running_tasks < 16)
                 {
-                    GlueRestTask grt1 = this.m_task_data.Where<GlueRestTask>((Func<GlueRestTask, bool>)(x => !x.IsRunning && !(x.RunStatus == GlueRestTask.TaskRunStatus.Completed))).Where<GlueRestTask>((Func<GlueRestTask, bool>)(x => x is GlueRestPeriodicTask || x.FailCount > 0)).Where<GlueRestTask>((Func<GlueRestTask, bool>)(x => is_logged_in || !x.RequiresAuthorisation || x.FailCount > 0)).OrderBy<GlueRestTask, long>((Func<GlueRestTask, long>)(x => x.DesiredNextRunTick)).FirstOrDefault<GlueRestTask>();
+                    GlueRestTask grt1 = this.m_task_data.Where<GlueRestTask>(x => !x.IsRunning && !(x.RunStatus == GlueRestTask.TaskRunStatus.Completed)).Where<GlueRestTask>(x => x is GlueRestPeriodicTask || x.FailCount > 0).Where<GlueRestTask>(x => is_logged_in || !x.RequiresAuthorisation || x.FailCount > 0).OrderBy<GlueRestTask, long>(x => x.DesiredNextRunTick).FirstOrDefault<GlueRestTask>();
                     if (grt1 == null)
                         break;
 
@@ -259,21 +259,21 @@ namespace Pelvotor.Glue.Rest
 
         internal void AcquireTaskLock()
         {
-            Monitor.Enter((object)this.m_task_lock);
+            Monitor.Enter(this.m_task_lock);
             ++this.m_task_lock_count;
         }
 
         internal void ReleaseTaskLock()
         {
             --this.m_task_lock_count;
-            Monitor.Exit((object)this.m_task_lock);
+            Monitor.Exit(this.m_task_lock);
         }
 
         public bool IsLockedOnThisThread
         {
             get
             {
-                if (Monitor.IsEntered((object)this.m_task_lock))
+                if (Monitor.IsEntered(this.m_task_lock))
                     return true;
 
                 return false;
@@ -286,12 +286,12 @@ namespace Pelvotor.Glue.Rest
             {
                 // A lock held by this thread counts; otherwise a successful TryEnter shows no
                 // other thread holds it and is released at once.
-                if (Monitor.IsEntered((object)this.m_task_lock))
+                if (Monitor.IsEntered(this.m_task_lock))
                     return true;
 
-                if (Monitor.TryEnter((object)this.m_task_lock))
+                if (Monitor.TryEnter(this.m_task_lock))
                 {
-                    Monitor.Exit((object)this.m_task_lock);
+                    Monitor.Exit(this.m_task_lock);
                     return false;
                 }
 

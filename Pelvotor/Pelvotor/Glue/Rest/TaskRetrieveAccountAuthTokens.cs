@@ -49,7 +49,7 @@ namespace Pelvotor.Glue.Rest
                     if (strArray != null && strArray.Length > 1 && strArray[1] == "403")
                     {
                         this.MaxFailures = 1;
-                        union2 = new Union2<string, Exception>((Exception)new Exception(restApi.mHttpResponseError));
+                        union2 = new Union2<string, Exception>(new Exception(restApi.mHttpResponseError));
                     }
                     else
                     {

@@ -33,7 +33,7 @@ namespace Pelvotor.Glue.Rest
             try
             {
                 security_authenticate_response_v1 authenticateResponseV1 = restApi?.security_authenticate2(AppFrameBridge.GetToken(), "", false);
-                userCompanyList = authenticateResponseV1 != null ? (authenticateResponseV1).company_list : (user_company_list)null;
+                userCompanyList = authenticateResponseV1 != null ? authenticateResponseV1.company_list : null;
                 // A missing company list is a failure even if the API reports success.
                 if (userCompanyList == null || !restApi.mAPISuccess)
                     throw new Exception(restApi?.mLastError);
