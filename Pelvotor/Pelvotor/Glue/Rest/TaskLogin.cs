@@ -28,7 +28,7 @@ namespace Pelvotor.Glue.Rest
             string client_info_json = "";
             // The client-info fetch starts here but is only awaited after the AppFrame login and
             // server-type checks, so those local checks overlap the network call.
-            TaskMethod taskMethod = new TaskMethod("Get client info", false, false, () =>
+            TaskMethod clientInfoTask = new TaskMethod("Get client info", false, false, () =>
             {
                 string clientInfoJsonUrl = instance.GetClientInfoJsonUrl();
                 HttpClient httpClient = new HttpClient();
@@ -47,8 +47,8 @@ namespace Pelvotor.Glue.Rest
                 return true;
             });
             // Two failures are allowed before the task counts as failed, giving one retry.
-            taskMethod.MaxFailures = 2;
-            TaskManager.Instance.RunOneShotTask(taskMethod);
+            clientInfoTask.MaxFailures = 2;
+            TaskManager.Instance.RunOneShotTask(clientInfoTask);
 
             // A missing AppFrame login fails at once, before any server or network checks decide
             // the result.
@@ -84,10 +84,10 @@ namespace Pelvotor.Glue.Rest
             }
 
             // Check for internet connectivity:
-            taskMethod.Wait();
+            clientInfoTask.Wait();
             // When client info could not be fetched, a reachable internet means the server itself
             // is at fault (timeout); otherwise the result is no internet.
-            if (!taskMethod.LastRunSuccessful)
+            if (!clientInfoTask.LastRunSuccessful)
             {
                 LcGrInterfaceLogInResult lcGrInterfaceLogIn = HasInternetConnectivity() ? LcGrInterfaceLogInResult.TemporaryError : LcGrInterfaceLogInResult.NoInternetConnection;
                 using (DataLockHelper helper = new DataLockHelper(instance))
@@ -110,14 +110,14 @@ namespace Pelvotor.Glue.Rest
             // unless a timeout or no-internet result is already recorded, which is kept.
             if (!retrieveAccountsTask.LastRunSuccessful)
             {
-                TaskCheckHealth taskMethod2 = new TaskCheckHealth();
-                TaskManager.Instance.RunOneShotTask(taskMethod2);
-                taskMethod2.Wait();
+                TaskCheckHealth healthCheckTask = new TaskCheckHealth();
+                TaskManager.Instance.RunOneShotTask(healthCheckTask);
+                healthCheckTask.Wait();
                 using (DataLockHelper helper = new DataLockHelper(instance))
                 {
                     LcGrInterfaceLogInResult logInResult = instance.GetLogInResult(helper.Lock);
 
-                    if (taskMethod2.LastRunSuccessful && logInResult != LcGrInterfaceLogInResult.TemporaryError && logInResult != LcGrInterfaceLogInResult.NoInternetConnection)
+                    if (healthCheckTask.LastRunSuccessful && logInResult != LcGrInterfaceLogInResult.TemporaryError && logInResult != LcGrInterfaceLogInResult.NoInternetConnection)
                         instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.TemporaryError);
                     return false;
                 }
@@ -155,17 +155,17 @@ namespace Pelvotor.Glue.Rest
                 }
 
                 // Wait for all tasks to complete
-                bool flag = false;
+                bool anyTokenRetrieved = false;
                 // Every task is waited on even after one succeeds; a single successful account is
                 // enough to count as logged in.
                 foreach (TaskRetrieveAccountAuthTokens retrieveAccountTokensTask in accountTokenTaskList)
                 {
                     retrieveAccountTokensTask.Wait();
                     if (retrieveAccountTokensTask.LastRunSuccessful)
-                        flag = true;
+                        anyTokenRetrieved = true;
                 }
 
-                if (flag)
+                if (anyTokenRetrieved)
                 {
                     using (DataLockHelper helper = new DataLockHelper(instance))
                         instance.SetLogInResult(helper.Lock, LcGrInterfaceLogInResult.Success);
@@ -186,7 +186,7 @@ namespace Pelvotor.Glue.Rest
                     }
                 }
 
-                return flag;
+                return anyTokenRetrieved;
             }
         }
 
@@ -217,8 +217,8 @@ namespace Pelvotor.Glue.Rest
                 {
                     return false;
                 }
-                XElement xelement = xdocument.Root.Elements((XName)"status").FirstOrDefault<XElement>();
-                if (xelement == null || xelement.Value != "Good")
+                XElement statusElement = xdocument.Root.Elements("status").FirstOrDefault<XElement>();
+                if (statusElement == null || statusElement.Value != "Good")
                     return false;
                 return true;
             }

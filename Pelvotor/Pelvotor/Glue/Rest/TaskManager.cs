@@ -243,16 +243,16 @@ namespace Pelvotor.Glue.Rest
                 // failure); tasks needing authorisation run only when logged in, unless retrying.
                 while (this.m_num_running_tasks < 16)
                 {
-                    GlueRestTask grt1 = this.m_task_data.Where<GlueRestTask>(x => !x.IsRunning && !(x.RunStatus == GlueRestTask.TaskRunStatus.Completed)).Where<GlueRestTask>(x => x is GlueRestPeriodicTask || x.FailCount > 0).Where<GlueRestTask>(x => is_logged_in || !x.RequiresAuthorisation || x.FailCount > 0).OrderBy<GlueRestTask, long>(x => x.DesiredNextRunTick).FirstOrDefault<GlueRestTask>();
-                    if (grt1 == null)
+                    GlueRestTask nextTask = this.m_task_data.Where<GlueRestTask>(x => !x.IsRunning && !(x.RunStatus == GlueRestTask.TaskRunStatus.Completed)).Where<GlueRestTask>(x => x is GlueRestPeriodicTask || x.FailCount > 0).Where<GlueRestTask>(x => is_logged_in || !x.RequiresAuthorisation || x.FailCount > 0).OrderBy<GlueRestTask, long>(x => x.DesiredNextRunTick).FirstOrDefault<GlueRestTask>();
+                    if (nextTask == null)
                         break;
 
                     // Candidates are ordered by due tick, so if the earliest is not yet due, none
                     // are.
-                    if (grt1.DesiredNextRunTick > this.m_datetime_impl.UtcNow.Ticks)
+                    if (nextTask.DesiredNextRunTick > this.m_datetime_impl.UtcNow.Ticks)
                         break;
 
-                    this.RunTask(grt1);
+                    this.RunTask(nextTask);
                 }
             }
         }

@@ -38,24 +38,24 @@ namespace Pelvotor.Glue.Rest
                 GlueRESTAPI restApi = this.GetRestApi(instance, this.m_account_id);
 
                 security_authenticate_response_v1 authenticateResponseV1;
-                Union2<string, Exception> union2;
+                Union2<string, Exception> tokenOrError;
                 try
                 {
                     authenticateResponseV1 = restApi.security_authenticate2(AppFrameBridge.GetToken(), "", false);
-                    string[] strArray = restApi.mHttpResponseError?.Split(';');
+                    string[] errorFields = restApi.mHttpResponseError?.Split(';');
                     // A 403 in the second ";" field of the response error is not retried
                     // (MaxFailures becomes 1); the error is stored in place of a token and the run
                     // still succeeds.
-                    if (strArray != null && strArray.Length > 1 && strArray[1] == "403")
+                    if (errorFields != null && errorFields.Length > 1 && errorFields[1] == "403")
                     {
                         this.MaxFailures = 1;
-                        union2 = new Union2<string, Exception>(new Exception(restApi.mHttpResponseError));
+                        tokenOrError = new Union2<string, Exception>(new Exception(restApi.mHttpResponseError));
                     }
                     else
                     {
                         if (authenticateResponseV1 == null || !restApi.mAPISuccess)
                             throw new GlueRestTaskException(restApi.mLastError);
-                        union2 = new Union2<string, Exception>(authenticateResponseV1.auth_token);
+                        tokenOrError = new Union2<string, Exception>(authenticateResponseV1.auth_token);
                     }
                 }
                 catch (Exception ex)
@@ -68,7 +68,7 @@ namespace Pelvotor.Glue.Rest
 
                 // With a 403 the response may be null, in which case the user id is stored as
                 // empty.
-                instance.SetAuthToken(this.m_account_id, this.m_account_guid, union2, authenticateResponseV1 == null ? "" : authenticateResponseV1.user_id, helper.Lock);
+                instance.SetAuthToken(this.m_account_id, this.m_account_guid, tokenOrError, authenticateResponseV1 == null ? "" : authenticateResponseV1.user_id, helper.Lock);
             }
 
             return true;

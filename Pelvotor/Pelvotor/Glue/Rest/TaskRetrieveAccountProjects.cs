@@ -35,8 +35,8 @@ namespace Pelvotor.Glue.Rest
                 GlueRESTAPI restApi = this.GetRestApi(instance, this.m_account_id);
                 string authUserId = instance.GetAuthUserId(this.m_account_id, helper.Lock);
                 int pageNumber = 1;
-                bool flag = true;
-                while (flag)
+                bool morePages = true;
+                while (morePages)
                 {
                     project_list_response_v1 projectListResponseV1;
                     try
@@ -58,7 +58,7 @@ namespace Pelvotor.Glue.Rest
                     instance.ReconcileProjectsAddEdit(projectListResponseV1, projectIds, helper.Lock);
                     // The loop ends only when the server reports no more pages; a failing page
                     // throws and skips the delete.
-                    flag = projectListResponseV1.more_pages > 0;
+                    morePages = projectListResponseV1.more_pages > 0;
                     ++pageNumber;
                 }
 

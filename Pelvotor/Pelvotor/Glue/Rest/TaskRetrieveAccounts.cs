@@ -23,8 +23,8 @@ namespace Pelvotor.Glue.Rest
         {
             // 450,000,000 ticks of 100 ns is 45 seconds; a successful run within that window is
             // reused with no new request.
-            int num = 450000000;
-            if (this.LastRunSuccessful && this.LastRunTick + (long)num > this.m_datetime_impl.UtcNow.Ticks)
+            int reuseWindowTicks = 450000000;
+            if (this.LastRunSuccessful && this.LastRunTick + reuseWindowTicks > this.m_datetime_impl.UtcNow.Ticks)
                 return true;
 
             GlueRestImpl instance = GlueRestImpl.CSharpInstance;
