@@ -225,9 +225,9 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
                 {
                     return base.GetBounds(ri);
                 }
-                var rect1 = path.GetBounds();
-                rect1.Offset(ri.X + ri.Width / 2, ri.Y + ri.Height / 2);
-                return rect1;
+                var shape_bounds = path.GetBounds();
+                shape_bounds.Offset(ri.X + ri.Width / 2, ri.Y + ri.Height / 2);
+                return shape_bounds;
             }
         }
         #endregion
@@ -239,26 +239,26 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         /// </summary>
         private static Rectangle CropRectangle(RectangleF r)
         {
-            float num = r.X;
-            float num2 = r.Y;
-            float x = (float)Math.Floor(num);
-            float y = (float)Math.Floor(num2);
-            float width = (num - x) + r.Width;
-            float height = (num2 - y) + r.Height;
+            float left = r.X;
+            float top = r.Y;
+            float x = (float)Math.Floor(left);
+            float y = (float)Math.Floor(top);
+            float width = (left - x) + r.Width;
+            float height = (top - y) + r.Height;
             return new Rectangle((int)x, (int)y, (int)Math.Ceiling(width), (int)Math.Ceiling(height));
         }
 
         private static GraphicsPath GetPath(BarSymbolShape type, Rectangle rect)
         {
             // Uses the smaller side so the shape fits; a 9x5 rectangle gives size 2.
-            int num = Math.Min(rect.Width, rect.Height);
+            int min_side = Math.Min(rect.Width, rect.Height);
             switch (type)
             {
                 case BarSymbolShape.eNO_BAR_SYMBOL:
                     return null;
 
                 case BarSymbolShape.ePENTAGON:
-                    return GetDownPentagonShape(num / 2);
+                    return GetDownPentagonShape(min_side / 2);
             }
             return null;
         }
