@@ -264,15 +264,15 @@ namespace Autodesk.Pelvotor.Bim360.Views
             bim360View.HiddenItems.Clear();
             if (sv.ContainsVisibilityOverrides)
             {
-                ModelItemCollection srcItems2 = documentInfo.Document.Models.CreateCollection();
-                sv.GetVisibilityOverrides().Hidden.CopyTo(srcItems2);
-                srcItems2.Minimize();
-                if (IsOverZealouslyMinimised(documentInfo, srcItems2))
+                ModelItemCollection hiddenSrcItems = documentInfo.Document.Models.CreateCollection();
+                sv.GetVisibilityOverrides().Hidden.CopyTo(hiddenSrcItems);
+                hiddenSrcItems.Minimize();
+                if (IsOverZealouslyMinimised(documentInfo, hiddenSrcItems))
                 {
-                    srcItems2.Clear();
-                    srcItems2.CopyFrom(documentInfo.Document.Models.CreateCollectionFromRootItems());
+                    hiddenSrcItems.Clear();
+                    hiddenSrcItems.CopyFrom(documentInfo.Document.Models.CreateCollectionFromRootItems());
                 }
-                foreach (ModelItem modelItem in srcItems2)
+                foreach (ModelItem modelItem in hiddenSrcItems)
                 {
                     // Don't export something that is already at Model State to the Hidden Set
                     if (!hiddenAtModelState.IsContained(modelItem))
@@ -285,7 +285,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
             bim360View.ColorOverrides.Clear();
             if (sv.ContainsAppearanceOverrides)
             {
-                ModelItemCollection srcItems2 = documentInfo.Document.Models.CreateCollection();
+                ModelItemCollection transparentSrcItems = documentInfo.Document.Models.CreateCollection();
                 Dictionary<Color, ModelItemCollection> colorOverrides = new Dictionary<Color, ModelItemCollection>();
                 foreach (MaterialOverride materialOverride in sv.GetAppearanceOverrides().MaterialOverrides)
                 {
@@ -293,7 +293,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                     // amount is not kept.
                     if (materialOverride.Transparency != null && materialOverride.Transparency > 0)
                     {
-                        srcItems2.Add(materialOverride.Item);
+                        transparentSrcItems.Add(materialOverride.Item);
                     }
                     if (null != materialOverride.Color)
                     {
@@ -308,13 +308,13 @@ namespace Autodesk.Pelvotor.Bim360.Views
                         items.Add(materialOverride.Item);
                     }
                 }
-                srcItems2.Minimize();
-                if (IsOverZealouslyMinimised(documentInfo, srcItems2))
+                transparentSrcItems.Minimize();
+                if (IsOverZealouslyMinimised(documentInfo, transparentSrcItems))
                 {
-                    srcItems2.Clear();
-                    srcItems2.CopyFrom(documentInfo.Document.Models.CreateCollectionFromRootItems());
+                    transparentSrcItems.Clear();
+                    transparentSrcItems.CopyFrom(documentInfo.Document.Models.CreateCollectionFromRootItems());
                 }
-                foreach (ModelItem modelItem in srcItems2)
+                foreach (ModelItem modelItem in transparentSrcItems)
                 {
                     // Don't export something that is already at Model State to the Transparent Set
                     if (!hiddenAtModelState.IsContained(modelItem))
