@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         TimeRangeChangeEventArgs e = new TimeRangeChangeEventArgs(new DateTimeInterval(value, this.EndTime));
         TimeRangeChangeEventHandler timeRangeChanging = this.TimeRangeChanging;
         if (timeRangeChanging != null)
-          timeRangeChanging((object) this, e);
+          timeRangeChanging(this, e);
         // A cancelled change leaves the stored start untouched and raises no changed event.
         if (e.Cancel)
           return;
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         TimeRangeChangeEventHandler timeRangeChanged = this.TimeRangeChanged;
         if (timeRangeChanged == null)
           return;
-        timeRangeChanged((object) this, e);
+        timeRangeChanged(this, e);
       }
     }
 
@@ -76,14 +76,14 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         TimeRangeChangeEventArgs e = new TimeRangeChangeEventArgs(new DateTimeInterval(this.StartTime, value));
         TimeRangeChangeEventHandler timeRangeChanging = this.TimeRangeChanging;
         if (timeRangeChanging != null)
-          timeRangeChanging((object) this, e);
+          timeRangeChanging(this, e);
         if (e.Cancel)
           return;
         this.m_end = value;
         TimeRangeChangeEventHandler timeRangeChanged = this.TimeRangeChanged;
         if (timeRangeChanged == null)
           return;
-        timeRangeChanged((object) this, e);
+        timeRangeChanged(this, e);
       }
     }
 
@@ -102,7 +102,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         TimeRangeChangeEventArgs e = new TimeRangeChangeEventArgs(value);
         TimeRangeChangeEventHandler timeRangeChanging = this.TimeRangeChanging;
         if (timeRangeChanging != null)
-          timeRangeChanging((object) this, e);
+          timeRangeChanging(this, e);
         if (e.Cancel)
           return;
         // Both ends are stored together, so a vetoed change never leaves the range half updated.
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM.Gantt
         TimeRangeChangeEventHandler timeRangeChanged = this.TimeRangeChanged;
         if (timeRangeChanged == null)
           return;
-        timeRangeChanged((object) this, e);
+        timeRangeChanged(this, e);
       }
     }
 
