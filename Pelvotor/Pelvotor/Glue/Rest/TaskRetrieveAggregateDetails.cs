@@ -53,7 +53,7 @@ namespace Pelvotor.Glue.Rest
                     List<RestModelInstance> models = modelInfoDetailed.merged_model_definition.Models;
                     IList<legacy_model_object_info> result = LegacyExtensions.v3_legacy_single_model_metadata(restApiV3, new batch_get_model_metadata()
                     {
-                        model_version_ids = (IList<Guid>)models.Where<RestModelInstance>((Func<RestModelInstance, bool>)(x => x.VersionId.HasValue)).Select<RestModelInstance, Guid>((Func<RestModelInstance, Guid>)(x => x.VersionId.Value)).Distinct<Guid>().ToList<Guid>()
+                        model_version_ids = models.Where<RestModelInstance>(x => x.VersionId.HasValue).Select<RestModelInstance, Guid>(x => x.VersionId.Value).Distinct<Guid>().ToList<Guid>()
                     }, ModelFormat.fgf).Result;
                     if (result != null)
                     {
