@@ -241,7 +241,7 @@ namespace Pelvotor.Glue.Rest
                 // At most 16 tasks run at once (MaxThreads). Candidates are idle, not completed,
                 // and either periodic or already failed (on-demand tasks retry only after a
                 // failure); tasks needing authorisation run only when logged in, unless retrying.
-                while (this.m_num_running_tasks < 16)
+                while (this.m_num_running_tasks < MaxThreads)
                 {
                     GlueRestTask nextTask = this.m_task_data.Where<GlueRestTask>(x => !x.IsRunning && !(x.RunStatus == GlueRestTask.TaskRunStatus.Completed)).Where<GlueRestTask>(x => x is GlueRestPeriodicTask || x.FailCount > 0).Where<GlueRestTask>(x => is_logged_in || !x.RequiresAuthorisation || x.FailCount > 0).OrderBy<GlueRestTask, long>(x => x.DesiredNextRunTick).FirstOrDefault<GlueRestTask>();
                     if (nextTask == null)
