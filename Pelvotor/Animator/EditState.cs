@@ -871,7 +871,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
             if (parent != null)
             {
-                // HSOC-52, add scenes into a folder
+                // Add scenes into a folder
                 LcAnScene selScene = SelectedScene;
                 if (selScene != null)
                 {
@@ -1608,7 +1608,6 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
         }
 
 
-        /// NAV-44 (2008-03-11)
         /// If I grab a key at time T, then drag it at less-than-key
         /// resolution, I should still be editing the key at time T, even
         /// though that time is inside the dead-zone around the key.
