@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
             // The panel is enabled only when the graphics system matches and the active sheet
             // exists and is realistic; otherwise it stays disabled for this instance, since this
             // check is not rerun.
-            if (LcOwRendererManager.IsAutodeskGraphicsSystem((LcOpState)Application.MainDocument.State) && (NativeHandle)Application.ActiveDocument.ActiveSheet != null && Application.ActiveDocument.ActiveSheet.SheetType == SheetType.kSheetTypeRealistic)
+            if (LcOwRendererManager.IsAutodeskGraphicsSystem(Application.MainDocument.State) && (NativeHandle)Application.ActiveDocument.ActiveSheet != null && Application.ActiveDocument.ActiveSheet.SheetType == SheetType.kSheetTypeRealistic)
             {
                 IsGUIEnabled = true;
             }
@@ -256,7 +256,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 }
                 else
                 {
-                    LcOpLightsElement le = LcOpLightsElement.Get((LcOpState)Application.MainDocument.State);
+                    LcOpLightsElement le = LcOpLightsElement.Get(Application.MainDocument.State);
                     // Without a lights element there is nothing to look up, so the method returns
                     // before raising the change notification.
                     if ((NativeHandle)le == null)
@@ -307,7 +307,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
         {
             get
             {
-                LcOpToneMappingElement te = LcOpToneMappingElement.Get((LcOpState)Application.MainDocument.State);
+                LcOpToneMappingElement te = LcOpToneMappingElement.Get(Application.MainDocument.State);
                 if ((NativeHandle)te != null)
                 {
                     LcOpToneMapping t = te.EditSettings();
@@ -354,7 +354,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
         {
             get
             {
-                LcOpTextureSpaceTextureSpaceMapping mapping_type = LcOpTextureSpaceElement.GetSelectedTextureSpaceMapping((LcOpState)Application.MainDocument.State);
+                LcOpTextureSpaceTextureSpaceMapping mapping_type = LcOpTextureSpaceElement.GetSelectedTextureSpaceMapping(Application.MainDocument.State);
                 // An unknown mapping on exactly one selected item that has geometry is shown as
                 // Box. With zero items, several items, or an item without geometry, unknown stays
                 // unknown.
@@ -412,7 +412,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
         {
             get
             {
-                LcOpTextureSpaceTextureSpaceMapping mapping_type = LcOpTextureSpaceElement.GetSelectedTextureSpaceMapping((LcOpState)Application.MainDocument.State);
+                LcOpTextureSpaceTextureSpaceMapping mapping_type = LcOpTextureSpaceElement.GetSelectedTextureSpaceMapping(Application.MainDocument.State);
                 // Same Box rule as the icon, but the text does not remember the previous mapping;
                 // unknown falls through to the info string.
                 if (mapping_type == LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Unknown && Application.MainDocument.CurrentSelection != null && Application.MainDocument.CurrentSelection.SelectedItems.Count == 1 && (NativeHandle)Application.MainDocument.CurrentSelection.SelectedItems[0].Geometry != null)
@@ -444,7 +444,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 if (m_mapping_planar_command == null)
                 {
                     m_mapping_planar_command = new DelegateCommand<Object>(o => {
-                        LcOpTextureSpaceElement.ApplyTextureSpace((LcOpState)Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Planar);
+                        LcOpTextureSpaceElement.ApplyTextureSpace(Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Planar);
                         // Icon and text are computed from document state, so they must be
                         // re-notified after the mapping is applied.
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonIcon));
@@ -465,7 +465,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 if (m_mapping_box_command == null)
                 {
                     m_mapping_box_command = new DelegateCommand<Object>(o => {
-                        LcOpTextureSpaceElement.ApplyTextureSpace((LcOpState)Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Box);
+                        LcOpTextureSpaceElement.ApplyTextureSpace(Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Box);
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonIcon));
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonText));
                         SelectedIndex = 1;
@@ -482,7 +482,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 if (m_mapping_cylindrical_command == null)
                 {
                     m_mapping_cylindrical_command = new DelegateCommand<Object>(o => {
-                        LcOpTextureSpaceElement.ApplyTextureSpace((LcOpState)Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Cylindrical);
+                        LcOpTextureSpaceElement.ApplyTextureSpace(Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Cylindrical);
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonIcon));
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonText));
                         SelectedIndex = 1;
@@ -499,7 +499,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 if (m_mapping_spherical_command == null)
                 {
                     m_mapping_spherical_command = new DelegateCommand<Object>(o => {
-                        LcOpTextureSpaceElement.ApplyTextureSpace((LcOpState)Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Spherical);
+                        LcOpTextureSpaceElement.ApplyTextureSpace(Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Spherical);
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonIcon));
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonText));
                         SelectedIndex = 1;
@@ -516,14 +516,14 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 if (m_mapping_explicit_command == null)
                 {
                     m_mapping_explicit_command = new DelegateCommand<Object>(o => {
-                        LcOpTextureSpaceElement.ApplyTextureSpace((LcOpState)Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Explicit);
+                        LcOpTextureSpaceElement.ApplyTextureSpace(Application.MainDocument.State, LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Explicit);
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonIcon));
                         OnPropertyChanged(PropertyUtils.GetName(() => MappingButtonText));
                         SelectedIndex = 1;
                     }, o => {
                         // Explicit mapping is only available when the selected items carry their
                         // own texture coordinates.
-                        bool enabled = LcOpTextureSpaceElement.CheckSelectedHasTextureCoordinates((LcOpState)Application.MainDocument.State);
+                        bool enabled = LcOpTextureSpaceElement.CheckSelectedHasTextureCoordinates(Application.MainDocument.State);
                         return enabled;
                     });
                 }
