@@ -305,14 +305,14 @@ namespace Autodesk.Pelvotor.Timeliner.VM
         get
         {
           string data;
-          if (LcTlGUISettingsElement.GetUserColumnName(UserColumnIndex, out data, (LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State))
+          if (LcTlGUISettingsElement.GetUserColumnName(UserColumnIndex, out data, Autodesk.Pelvotor.Api.Application.MainDocument.State))
             return data;
           else
             return Name;
         }
         set
         {
-          LcTlGUISettingsElement.SetUserColumnName(UserColumnIndex, value, (LcOpState)Autodesk.Pelvotor.Api.Application.MainDocument.State);
+          LcTlGUISettingsElement.SetUserColumnName(UserColumnIndex, value, Autodesk.Pelvotor.Api.Application.MainDocument.State);
         }
       }
 

@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Timeliner.VM
             m_content_file_path = Path.Combine (m_timeliner_dir, m_content_file_name);
             if (!LcRmRules.ReadFromXml (m_rules, m_content_file_path))
             {
-                LcTlTimelinerManager.LoadDefaultRules ((LcOpState) Autodesk.Pelvotor.Api.Application.MainDocument.State, m_rules);
+                LcTlTimelinerManager.LoadDefaultRules (Autodesk.Pelvotor.Api.Application.MainDocument.State, m_rules);
             }
             // The rules control shows a snapshot, so it is refreshed after every change to
             // m_rules.

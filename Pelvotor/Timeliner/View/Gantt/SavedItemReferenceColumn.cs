@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         {
 
             string display_value;
-            if ((NativeHandle)PelvoTor.clr.LcOpSavedItemsElement.GetItem((PelvoTor.clr.LcOpState)Api.Application.MainDocument.State, val)
+            if ((NativeHandle)PelvoTor.clr.LcOpSavedItemsElement.GetItem(Api.Application.MainDocument.State, val)
                 == (NativeHandle)null)
             {
                 display_value = "";
