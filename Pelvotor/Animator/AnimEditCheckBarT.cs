@@ -20,8 +20,8 @@ using PelvoTor.clr;
 		/// </summary>
 		protected AnimEditCheckBarT()
 		{
-			(BarT as EntryControlBar).CaptureChanged += new EventHandler(BarT_CaptureChanged);
-			(BarT as EntryControlBar).SendChangeAlways = true;
+			BarT.CaptureChanged += new EventHandler(BarT_CaptureChanged);
+			BarT.SendChangeAlways = true;
 		}
 		void BarT_CaptureChanged(object sender, EventArgs e)
 		{
@@ -34,7 +34,7 @@ using PelvoTor.clr;
 			// No animatable selection means there is nothing to override or reset.
 			if (state == null) return;
 
-			if ((BarT as EntryControlBar).Capture)
+			if (BarT.Capture)
 			{
 				// commit the temporary override
 				UpdateI(state);
@@ -63,7 +63,7 @@ using PelvoTor.clr;
 		{
 			// Capture mirrors whether the first selected item already has an override.
 			m_changing_check = true;
-			(BarT as EntryControlBar).Capture = HasOverride(state);
+			BarT.Capture = HasOverride(state);
 			UpdateCheckI(state);
 			m_changing_check = false;
 		}
@@ -74,7 +74,7 @@ using PelvoTor.clr;
 		{
 			// Any edit to the value ticks the checkbox, because the edit creates an override.
 			m_changing_check = true;
-			(BarT as EntryControlBar).Capture = true;
+			BarT.Capture = true;
 			ControlChangedCheckI(state);
 			m_changing_check = false;
 		}

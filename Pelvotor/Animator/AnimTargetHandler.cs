@@ -117,7 +117,7 @@ using LcOpStatePart = PelvoTor.clr.LcOpPluginEnum.Part;
 
       SavedItemPathInt path = new SavedItemPathInt();
       // The saved item path locates the same animation inside the playback engine.
-      LcOpSavedItem.MakePath(anim, (LcUInt32Vector)path);
+      LcOpSavedItem.MakePath(anim, path);
 
       LcOpAnimationEngine engine = m_state.Player.GetEngine();
       LcOpAnimation playing_anim = engine.FindAnimation(path);

@@ -646,7 +646,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 						{
 							// Only the row that owns the dragged keyframe draws the ghost and the
 							// grey diamond.
-							if (NativeHandle.ReferenceEquals(((SavedItem)m_keyframe_dragging).Parent, anim))
+							if (NativeHandle.ReferenceEquals(m_keyframe_dragging.Parent, anim))
 							{
 								draggingframe = m_keyframe_dragging;
 							}
@@ -688,7 +688,7 @@ using Application = Autodesk.Pelvotor.Api.Application;
 								if (keyframes.ItemAt(i-1).GetInterpolate())
 								{
 									int x_lhs		= Math.Max(lastxpos, 0);
-									int x_width		= (int)Math.Max(Math.Min(xpos - x_lhs, rhs - x_lhs), 0);
+									int x_width		= Math.Max(Math.Min(xpos - x_lhs, rhs - x_lhs), 0);
 									graphics.FillRectangle(pbt, 
 										x_lhs, top, x_width, ht);
 

@@ -154,7 +154,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 			bool external_anim_player = m_state.HasExternalAnimPlayer();
 			// Simulation mode means the animator display has the Animation source bit cleared; the
 			// combo, grid and edit controls are disabled then.
-			bool simulation_mode = (((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface()).GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
+			bool simulation_mode = (LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 
 			cmd.Enabled = (m_state.HasFile() && !external_anim_player && !simulation_mode);
 
@@ -489,7 +489,7 @@ using Autodesk.Pelvotor.Animator.Plugin;
 				return; // we happen to call IdleUpdate after it's disposed.
 
 			bool external_anim_player = m_state.HasExternalAnimPlayer();
-			bool simulation_mode = (((LcOpSimulationSource)LcOpAnimatorInterface.GetAnimatorInterface()).GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
+			bool simulation_mode = (LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 			
 			// Update states
 			m_state.Update();

@@ -38,7 +38,7 @@ using Autodesk.Pelvotor.Gui.Setup;
                                         DialogButtons.OKCancel, Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe(AnimatorPane.CommandPrefix
               					 + "Animator_EditKeyFrame"))
 		{
-			((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State).BeginEdit(string.Empty);
+			Autodesk.Pelvotor.Api.Application.MainDocument.State.BeginEdit(string.Empty);
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ using Autodesk.Pelvotor.Gui.Setup;
 		/// </summary>
 		public void Dispose()
 		{
-			((LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State).EndEdit();
+			Autodesk.Pelvotor.Api.Application.MainDocument.State.EndEdit();
 		}
 
 		protected Autodesk.Pelvotor.Api.Units			LinearUnits { get { return m_linear;}}

@@ -29,7 +29,7 @@ using PelvoTor.clr;
 			// make sure we get notified of changes
 			if (!m_attached_changed_watcher)
 			{
-				(BarT as EntryControlBar).ControlChanged += new EventHandler(Bar_ControlChanged);
+				BarT.ControlChanged += new EventHandler(Bar_ControlChanged);
 				m_attached_changed_watcher = true;
 			}
 

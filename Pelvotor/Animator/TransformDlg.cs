@@ -102,8 +102,8 @@ public class TransformDlg : KeyFrameDlg <LcAnSelectionKeyFrame> {
 		// captured colour and bit 16 a captured opacity. Capture must be set before GetValues,
 		// which reads it to choose between the frame's value and the object's own.
 		uint flags = frame.GetElementsUsed ();
-		m_color.Capture = (flags & 8u) != (uint)0;
-		m_transparency.Capture = (flags & 16u) != (uint)0;
+		m_color.Capture = (flags & 8u) != 0;
+		m_transparency.Capture = (flags & 16u) != 0;
 
 		GetValues ();
 		// Runs the capture handlers once by hand so the enabled state of the inputs matches the

@@ -42,7 +42,7 @@ using Autodesk.Pelvotor.Gui.Roamer;
 
 		protected override void ControlChangedCheckI(SelectedAnimState state)
 		{	// commit the control change
-			double value = (BarT as SliderBar).Value;
+			double value = BarT.Value;
 			SetStateTransparency(state, value);
 		}
 

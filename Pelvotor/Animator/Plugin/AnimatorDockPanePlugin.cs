@@ -36,7 +36,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
             // All three must pass in this order; the pane is initialised before the "animator"
             // licence check, and any failure leaves the pane empty.
             if (wnd != null && wnd.InitializeComposite() && LcOpSecurity.Check("animator"))
-                return ((LogControl)wnd).Control;
+                return wnd.Control;
 
             return null;
         }
