@@ -368,7 +368,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
             // Uses the main document's state, so it reflects whatever is open at the time
             // CanExecute runs.
-            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue((PelvoTor.clr.LcOpKernel)Autodesk.Pelvotor.Api.Application.MainDocument.State);
+            LcGrInterfaceSavableStatus status = iface.CanSaveToGlue(Autodesk.Pelvotor.Api.Application.MainDocument.State);
             if (status == LcGrInterfaceSavableStatus.CanSave || status == LcGrInterfaceSavableStatus.NoModels)
             {
                 return true;

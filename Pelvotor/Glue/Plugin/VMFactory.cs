@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Glue.Plugin
 
         public static void ProcessTimer(bool unit_test_mode)
         {
-            ((LcGrInterface)GlueRestImpl.CSharpInstance).ProcessChanges(unit_test_mode);
+            GlueRestImpl.CSharpInstance.ProcessChanges(unit_test_mode);
             if (m_watching_task != null && m_watching_task.RunStatus == GlueRestTask.TaskRunStatus.Completed)
             {
                 if (TaskComplete != null)
