@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.RenderPlugin
             if (RenderBrowserDockPane.MyPlugin == null) return false;
             // Browser visibility is the dock pane's visibility. The result is false whenever the
             // pane plugin is not loaded.
-            return ((DockPanePlugin)RenderBrowserDockPane.MyPlugin).Visible;
+            return RenderBrowserDockPane.MyPlugin.Visible;
         }
 
         public override void ShowMaterialBrowser(bool visible)
@@ -68,9 +68,9 @@ namespace Autodesk.Pelvotor.RenderPlugin
 				// The pane is activated only when it is loaded and hidden. After that the first
 				// tab is selected.
 				if (RenderBrowserDockPane.MyPlugin !=null &&
-					!((DockPanePlugin)RenderBrowserDockPane.MyPlugin).Visible)
+					!RenderBrowserDockPane.MyPlugin.Visible)
 				{
-					((DockPanePlugin)RenderBrowserDockPane.MyPlugin).ActivatePane();
+					RenderBrowserDockPane.MyPlugin.ActivatePane();
                     Autodesk.Pelvotor.RenderPlugin.VM.TabsWindowVM vm = RenderBrowserDockPane.ViewModel as Autodesk.Pelvotor.RenderPlugin.VM.TabsWindowVM;
                     if (vm != null)
                     {
@@ -82,9 +82,9 @@ namespace Autodesk.Pelvotor.RenderPlugin
 			{
 				// Only a loaded pane that is currently visible is hidden.
 				if (RenderBrowserDockPane.MyPlugin != null &&
-					((DockPanePlugin)RenderBrowserDockPane.MyPlugin).Visible)
+					RenderBrowserDockPane.MyPlugin.Visible)
 				{
-					((DockPanePlugin)RenderBrowserDockPane.MyPlugin).Visible = false;
+					RenderBrowserDockPane.MyPlugin.Visible = false;
 				}
             }
         }

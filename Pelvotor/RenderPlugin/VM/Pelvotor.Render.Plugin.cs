@@ -259,7 +259,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                     LcOpLightsElement le = LcOpLightsElement.Get(Application.MainDocument.State);
                     // Without a lights element there is nothing to look up, so the method returns
                     // before raising the change notification.
-                    if ((NativeHandle)le == null)
+                    if (le == null)
                     {
                         return;
                     }
@@ -308,10 +308,10 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
             get
             {
                 LcOpToneMappingElement te = LcOpToneMappingElement.Get(Application.MainDocument.State);
-                if ((NativeHandle)te != null)
+                if (te != null)
                 {
                     LcOpToneMapping t = te.EditSettings();
-                    if ((NativeHandle)t != null)
+                    if (t != null)
                     {
                         return t.IsExposureActivate();
                     }
@@ -328,10 +328,10 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 using (LcOpAutoLock type_lock = new LcOpAutoLock(LcOpToneMappingElement.GetClass(), state))
                 {
                     var element = LcOpToneMappingElement.Edit(state, type_lock.opLcOpLock());
-                    if ((NativeHandle)element != null)
+                    if (element != null)
                     {
                         LcOpToneMapping settings = element.EditSettings();
-                        if ((NativeHandle)settings != null)
+                        if (settings != null)
                         {
                             // The tone-mapping settings are edited under a type lock inside an
                             // undoable edit; the exposure flag is flipped from its stored state
@@ -358,7 +358,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 // An unknown mapping on exactly one selected item that has geometry is shown as
                 // Box. With zero items, several items, or an item without geometry, unknown stays
                 // unknown.
-                if(mapping_type == LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Unknown && Application.MainDocument.CurrentSelection != null && Application.MainDocument.CurrentSelection.SelectedItems.Count == 1 && (NativeHandle)Application.MainDocument.CurrentSelection.SelectedItems[0].Geometry != null)
+                if(mapping_type == LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Unknown && Application.MainDocument.CurrentSelection != null && Application.MainDocument.CurrentSelection.SelectedItems.Count == 1 && Application.MainDocument.CurrentSelection.SelectedItems[0].Geometry != null)
                 {
                     mapping_type = LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Box;
                 }
@@ -415,7 +415,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
                 LcOpTextureSpaceTextureSpaceMapping mapping_type = LcOpTextureSpaceElement.GetSelectedTextureSpaceMapping(Application.MainDocument.State);
                 // Same Box rule as the icon, but the text does not remember the previous mapping;
                 // unknown falls through to the info string.
-                if (mapping_type == LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Unknown && Application.MainDocument.CurrentSelection != null && Application.MainDocument.CurrentSelection.SelectedItems.Count == 1 && (NativeHandle)Application.MainDocument.CurrentSelection.SelectedItems[0].Geometry != null)
+                if (mapping_type == LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Unknown && Application.MainDocument.CurrentSelection != null && Application.MainDocument.CurrentSelection.SelectedItems.Count == 1 && Application.MainDocument.CurrentSelection.SelectedItems[0].Geometry != null)
                 {
                     mapping_type = LcOpTextureSpaceTextureSpaceMapping.LcOpTextureSpaceTextureSpaceMapping_Box;
                 }
