@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
                     m_warned_re_invalid_edit = true;
                     // Answering Yes turns the option on for good, so these checks stop blocking
                     // edits.
-                    if (NWDialogResult.Yes == NWMessageBox.Show((TimelinerDockPanePlugin.MyPlugin as Plugin).GetStringSafe("TASKS_CANT_EDIT_DATES"), DialogButtons.YesNo))
+                    if (NWDialogResult.Yes == NWMessageBox.Show(TimelinerDockPanePlugin.MyPlugin.GetStringSafe("TASKS_CANT_EDIT_DATES"), DialogButtons.YesNo))
                     {
                         Options.AllowInvalidDateCellEdit = true;
                     }

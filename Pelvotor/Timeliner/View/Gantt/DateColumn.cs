@@ -38,7 +38,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
             // The invalid-date marker is shown as localized text instead of as a formatted date.
             if (val == GanttChartModel.m_date_invalid_gantt)
             {
-                to_display = (TimelinerDockPanePlugin.MyPlugin as Plugin).GetStringSafe("INVALID_DATE");
+                to_display = TimelinerDockPanePlugin.MyPlugin.GetStringSafe("INVALID_DATE");
             }
 
             g.DrawString(

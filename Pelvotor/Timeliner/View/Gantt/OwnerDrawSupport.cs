@@ -61,13 +61,13 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
             switch (val)
             {
                 case AnimationBehavior.ScaleToFrameRate:
-                    behaviour_string = (TimelinerDockPanePlugin.MyPlugin as Plugin).GetStringSafe("ANIM_SCALE");
+                    behaviour_string = TimelinerDockPanePlugin.MyPlugin.GetStringSafe("ANIM_SCALE");
                     break;
                 case AnimationBehavior.Clip_AtStartTime:
-                    behaviour_string = (TimelinerDockPanePlugin.MyPlugin as Plugin).GetStringSafe("ANIM_START");
+                    behaviour_string = TimelinerDockPanePlugin.MyPlugin.GetStringSafe("ANIM_START");
                     break;
                 case AnimationBehavior.Clip_AtEndTime:
-                    behaviour_string = (TimelinerDockPanePlugin.MyPlugin as Plugin).GetStringSafe("ANIM_END");
+                    behaviour_string = TimelinerDockPanePlugin.MyPlugin.GetStringSafe("ANIM_END");
                     break;
             }
 

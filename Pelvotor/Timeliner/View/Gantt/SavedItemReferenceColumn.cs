@@ -16,8 +16,8 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         {
 
             string display_value;
-            if ((NativeHandle)PelvoTor.clr.LcOpSavedItemsElement.GetItem(Api.Application.MainDocument.State, val)
-                == (NativeHandle)null)
+            if (PelvoTor.clr.LcOpSavedItemsElement.GetItem(Api.Application.MainDocument.State, val)
+                == null)
             {
                 display_value = "";
             }
