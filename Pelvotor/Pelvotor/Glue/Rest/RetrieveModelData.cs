@@ -53,7 +53,7 @@ namespace Pelvotor.Glue.Rest
 
         private static GlueRESTAPI GetRestApi(GlueRestImpl impl, string account_id)
         {
-            if ((NativeHandle)null == (NativeHandle)impl)
+            if (null == impl)
                 throw new ArgumentNullException(nameof(impl));
 
             using (DataLockHelper helper = new DataLockHelper(impl))

@@ -165,7 +165,7 @@ namespace Pelvotor.Glue.Rest
                 // When the work ends, the running slot and count are released under the lock;
                 // one-shot tasks are dropped only if they completed, so failed ones remain and the
                 // dispatcher can retry them.
-                this.m_running_tasks[grt] = Task.Run((Action)(() =>
+                this.m_running_tasks[grt] = Task.Run(() =>
                   AbortOnException.CallAction((AbortOnException.Action0)(() =>
                   {
                       grt.ExecuteWrapper();
@@ -181,7 +181,7 @@ namespace Pelvotor.Glue.Rest
 
                           this.RemoveTask(grt);
                       }
-                  }))));
+                  })));
             }
         }
 
@@ -214,7 +214,7 @@ namespace Pelvotor.Glue.Rest
             {
                 bool isLoggedIn = false;
                 GlueRestImpl instance = GlueRestImpl.CSharpInstance;
-                if (instance != (GlueRestImpl)null)
+                if (instance != null)
                 {
                     using (DataLockHelper helper = new DataLockHelper(instance))
                         isLoggedIn = instance.IsLoggedIn(helper.Lock);

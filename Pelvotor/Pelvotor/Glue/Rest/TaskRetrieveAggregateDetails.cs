@@ -76,7 +76,7 @@ namespace Pelvotor.Glue.Rest
             // A null parse result, such as when a sub-model's details are missing, is raised as a
             // task failure.
             this.AggregateDef = instance.ParseAggregate(modelInfoDetailed, this.m_ids);
-            if (this.AggregateDef == (LcGrAggregateDef)null)
+            if (this.AggregateDef == null)
                 throw new GlueRestTaskException(string.Format(Autodesk.Pelvotor.Api.Application.Resources.GetStringSafe("GluePlugin_TaskRetrieveAggregateDetails_Error1"), this.m_ids.ResourceId), new Exception("Could not retrieve details of a sub-model"));
 
             return true;
