@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             m_tlContainer2 = container as InwTimeLinerContainer2;
             m_tlContainer3 = container as InwTimeLinerContainer3;
 
-            (ProjectProviderPrimaveraP6.Provider as ProjectProviderPrimaveraP6).Initialise(container);
+            ProjectProviderPrimaveraP6.Provider.Initialise(container);
         }
 
         /// <summary>

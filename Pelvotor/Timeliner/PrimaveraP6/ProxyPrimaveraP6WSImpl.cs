@@ -40,9 +40,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             m_TLContainer2 = container as Api.Interop.Timeliner.InwTimeLinerContainer2;
             m_TLContainer3 = container as Api.Interop.Timeliner.InwTimeLinerContainer3;
 
-            // The cast to ProjectProviderPrimaveraP6 is unchecked by a null test, so the shared
-            // Provider must be that type when a container arrives.
-            var provider = ProjectProviderPrimaveraP6.Provider as ProjectProviderPrimaveraP6;
+            var provider = ProjectProviderPrimaveraP6.Provider;
             provider.Initialise(container);
         }
 
