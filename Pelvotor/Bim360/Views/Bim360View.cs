@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                     hidden_set.hidden_objects.Add(new view_model_path_id());
                     // Index2IdDict must hold an entry for every non-negative model index; a
                     // missing index throws and stops construction of the whole view data.
-                    hidden_set.hidden_objects.Last().model_id = ((Guid)documentInfo.Index2IdDict[itemPathId.ModelIndex]).ToString();
+                    hidden_set.hidden_objects.Last().model_id = documentInfo.Index2IdDict[itemPathId.ModelIndex].ToString();
                     hidden_set.hidden_objects.Last().path_id = itemPathId.PathId;
                 }
                 // An empty collection is replaced by null, so an all-skipped set is omitted
@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                     if (itemPathId.ModelIndex < 0)
                         continue;
                     transparent_set.transparent_objects.Add(new view_model_path_id());
-                    transparent_set.transparent_objects.Last().model_id = ((Guid)documentInfo.Index2IdDict[itemPathId.ModelIndex]).ToString();
+                    transparent_set.transparent_objects.Last().model_id = documentInfo.Index2IdDict[itemPathId.ModelIndex].ToString();
                     transparent_set.transparent_objects.Last().path_id = itemPathId.PathId;
                 }
                 if (!transparent_set.transparent_objects.Any())
@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                         continue;
                     color_object_set.color_objects.Add(new color_object());
                     color_object_set.color_objects.Last().model_path_id = new view_model_path_id();
-                    color_object_set.color_objects.Last().model_path_id.model_id = ((Guid)documentInfo.Index2IdDict[itemPathId.ModelIndex]).ToString();
+                    color_object_set.color_objects.Last().model_path_id.model_id = documentInfo.Index2IdDict[itemPathId.ModelIndex].ToString();
                     color_object_set.color_objects.Last().model_path_id.path_id = itemPathId.PathId;
                     color_object_set.color_objects.Last().red = coi.Color.R;
                     color_object_set.color_objects.Last().green = coi.Color.G;
@@ -112,7 +112,7 @@ namespace Autodesk.Pelvotor.Bim360.Views
                     if (itemPathId.ModelIndex < 0)
                         continue;
                     selection_set.selected_objects.Add(new view_model_path_id());
-                    selection_set.selected_objects.Last().model_id = ((Guid)documentInfo.Index2IdDict[itemPathId.ModelIndex]).ToString();
+                    selection_set.selected_objects.Last().model_id = documentInfo.Index2IdDict[itemPathId.ModelIndex].ToString();
                     selection_set.selected_objects.Last().path_id = itemPathId.PathId;
                 }
                 if (!selection_set.selected_objects.Any())
