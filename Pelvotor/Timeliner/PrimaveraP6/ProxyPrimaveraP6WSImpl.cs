@@ -40,8 +40,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             m_TLContainer2 = container as Api.Interop.Timeliner.InwTimeLinerContainer2;
             m_TLContainer3 = container as Api.Interop.Timeliner.InwTimeLinerContainer3;
 
-            var provider = ProjectProviderPrimaveraP6.Provider;
-            provider.Initialise(container);
+            ProjectProviderPrimaveraP6.Provider.Initialise(container);
         }
 
         /// <summary>
