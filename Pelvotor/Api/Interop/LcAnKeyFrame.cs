@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Recovers the native pointer from the handle; it is only valid while this wrapper is
             // alive, hence the KeepAlive calls after each native call.
-            unsafe { return (global::LcAnKeyFrame*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);}
+            unsafe { return (global::LcAnKeyFrame*)(void*)NativeHandleImpl.GetHandle(this);}
         }
 
         public unsafe double GetTime()

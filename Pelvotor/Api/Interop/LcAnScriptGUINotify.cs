@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Reinterprets the stored handle as the native object pointer; valid only while this
             // wrapper holds the handle.
-            return (global::LcAnScriptGUINotify*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            return (global::LcAnScriptGUINotify*)(void*)NativeHandleImpl.GetHandle(this);
         }
 
         public unsafe void ScriptsChange()

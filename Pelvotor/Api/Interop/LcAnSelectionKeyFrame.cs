@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcAnSelectionKeyFrame* GetNativePtr()
         {
-            unsafe { return (global::LcAnSelectionKeyFrame*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);}
+            unsafe { return (global::LcAnSelectionKeyFrame*)(void*)NativeHandleImpl.GetHandle(this);}
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjz(selfPtr, valuePtr);
                     // Keeps value alive until the native setter has used its pointer, because
                     // nothing else references it after GetHandle.
@@ -197,7 +197,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjy(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -220,7 +220,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcAnSelectionScale* valuePtr = (global::LcAnSelectionScale*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcAnSelectionScale* valuePtr = (global::LcAnSelectionScale*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjx(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -243,7 +243,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLColor3f* valuePtr = (global::LcLColor3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLColor3f* valuePtr = (global::LcLColor3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjw(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -386,7 +386,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjn(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -409,7 +409,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjm(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -432,7 +432,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjl(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);
@@ -455,7 +455,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (value != null && value.IsDisposed) {
                         throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
                     }
-                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(value);
+                    global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjk(selfPtr, valuePtr);
                     GC.KeepAlive((object)value);
                     GC.KeepAlive(this);

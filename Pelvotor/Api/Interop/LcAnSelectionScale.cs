@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal unsafe global::LcAnSelectionScale* GetNativePtr()
         {
-            unsafe { return (global::LcAnSelectionScale*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);}
+            unsafe { return (global::LcAnSelectionScale*)(void*)NativeHandleImpl.GetHandle(this);}
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe global::LcFcGridPlane* GetNativePtr()
     {
       // The raw handle is reinterpreted as a native pointer.
-      void* ret = (void*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+      void* ret = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       // KeepAlive stops the collector from finalizing this wrapper, and so releasing the handle,
       // before the pointer has been read.
       System.GC.KeepAlive(this);
@@ -632,9 +632,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.Boolean ret;
       // The Point3D handles are passed as native position pointers, not as copied values.
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
       global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(arg0, arg1, arg2, beforeType);
       // topLeft and bottomRight are kept alive until after the native call, because the native
@@ -672,9 +672,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
       global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(arg0, arg1, arg2);
       System.GC.KeepAlive(topLeft);
@@ -713,9 +713,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(arg0, arg1, arg2, afterType);
       System.GC.KeepAlive(topLeft);
@@ -751,9 +751,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(arg0, arg1, arg2);
       System.GC.KeepAlive(topLeft);
@@ -810,13 +810,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       // This overload passes a null viewer pointer.
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, afterType, null);
@@ -884,17 +884,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOaViewer* arg5 = null;
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
         arg5 =
-          (global::LcOaViewer*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer));
+          (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, afterType, arg5);
@@ -953,13 +953,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       // With no unit argument, this overload calls the native variant without a unit and with a
       // null viewer.
       ret =
@@ -1021,17 +1021,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOaViewer* arg5 = null;
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
         arg5 =
-          (global::LcOaViewer*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer));
+          (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, arg5);
@@ -1092,13 +1092,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(arg0, arg1, arg2, arg3, arg4, null);
       System.GC.KeepAlive(topLeft);
@@ -1158,17 +1158,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOaViewer* arg5 = null;
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
         arg5 =
-          (global::LcOaViewer*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer));
+          (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(arg0, arg1, arg2, arg3, arg4, arg5);
@@ -1229,13 +1229,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(arg0, arg1, arg2, arg3, arg4, null);
       System.GC.KeepAlive(topLeft);
@@ -1295,17 +1295,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOaViewer* arg5 = null;
       System.Boolean ret;
       global::LcLPos3f* arg1 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
       global::LcLPos3f* arg2 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
       global::LcLPos3f* arg3 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       global::LcLPos3f* arg4 =
-        (global::LcLPos3f*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft));
+        (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
         arg5 =
-          (global::LcOaViewer*)((System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer));
+          (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
       global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(arg0, arg1, arg2, arg3, arg4, arg5);

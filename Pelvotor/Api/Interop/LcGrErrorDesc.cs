@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Reads the handle while this is kept alive, so finalization cannot run during the
             // read.
-            var p = (global::LcGrErrorDesc*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            var p = (global::LcGrErrorDesc*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return p;
         }
@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new System.ArgumentException("Argument 'rhs' has been Disposed", "rhs");
             }
-            var _result = global::Module1.sa(_this, (global::LcGrErrorDesc*)(IntPtr)NativeHandleImpl.GetHandle(rhs));
+            var _result = global::Module1.sa(_this, (global::LcGrErrorDesc*)NativeHandleImpl.GetHandle(rhs));
             // Both wrappers stay reachable until the native compare returns, so neither handle is
             // released while it is in use.
             GC.KeepAlive(rhs);

@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // KeepAlive keeps the wrapper reachable until the handle has been read, so a finalizer
             // cannot release the native object while it is being read.
-            var p = (global::LcGrFileDesc*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            var p = (global::LcGrFileDesc*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return p;
         }
@@ -286,7 +286,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new System.ArgumentException("Argument 'rhs' has been Disposed", "rhs");
             }
-            var _result = global::Module1.rf(_this, (global::LcGrFileDesc*)(IntPtr)NativeHandleImpl.GetHandle(rhs));
+            var _result = global::Module1.rf(_this, (global::LcGrFileDesc*)NativeHandleImpl.GetHandle(rhs));
             // Both wrappers are kept alive until the native compare returns, so neither native
             // object can be finalized during it.
             GC.KeepAlive(rhs);

@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // KeepAlive holds this wrapper until its handle has been read, so the native object
             // cannot be freed during the read.
-            var p = (global::LcGrFileInfo*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            var p = (global::LcGrFileInfo*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return p;
         }

@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // KeepAlive stops the wrapper being collected, and its native object possibly
             // released, before the raw pointer has been read.
-            global::LcGrInterface* ptr = (global::LcGrInterface*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            global::LcGrInterface* ptr = (global::LcGrInterface*)(void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return ptr;
         }
@@ -173,14 +173,14 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcGrAggregateDef* ptr2;
             // Null maps to a null native pointer; otherwise the handle is taken without any
             // ownership transfer.
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             if ((NativeHandle)agg_def == (NativeHandle)null)
             {
                 ptr2 = null;
             }
             else
             {
-                global::LcGrAggregateDef* by2 = (global::LcGrAggregateDef*)(void*)(IntPtr)NativeHandleImpl.GetHandle(agg_def);
+                global::LcGrAggregateDef* by2 = (global::LcGrAggregateDef*)(void*)NativeHandleImpl.GetHandle(agg_def);
                 ptr2 = (global::LcGrAggregateDef*)by2;
             }
 
@@ -228,7 +228,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             // A null kernel is passed to native sign-in as a null pointer.
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             global::Module1.tt(ptr, by);
             GC.KeepAlive(kernel);
             GC.KeepAlive(this);
@@ -243,7 +243,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             // A null kernel is passed through as a null pointer; the status is cast by number to
             // the managed enum.
             global::LcGrInterface.SavableStatus by2 = global::Module1.tr(ptr, by);
@@ -262,7 +262,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)(IntPtr)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             // Same kernel rules as CanSaveToGlue: null is passed through and a disposed kernel
             // throws.
             bool @as = global::Module1.tq(ptr, by);

@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // The handle is read while this is kept alive, so the native object cannot be released
             // between the read and the return.
-            var p = (global::LcGrProjectDesc*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            var p = (global::LcGrProjectDesc*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return p;
         }
@@ -136,7 +136,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new System.ArgumentException("Argument 'rhs' has been Disposed", "rhs");
             }
-            var _result = global::Module1.rn(_this, (global::LcGrProjectDesc*)(IntPtr)NativeHandleImpl.GetHandle(rhs));
+            var _result = global::Module1.rn(_this, (global::LcGrProjectDesc*)NativeHandleImpl.GetHandle(rhs));
             // Keeps rhs and this reachable until the native compare has finished with both
             // pointers.
             GC.KeepAlive(rhs);

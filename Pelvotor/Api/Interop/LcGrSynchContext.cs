@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // KeepAlive keeps this wrapper, and so its native object, alive until the pointer has
             // been read.
-            global::LcGrSynchContext* ptr = (global::LcGrSynchContext*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+            global::LcGrSynchContext* ptr = (global::LcGrSynchContext*)(void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             return ptr;
         }

@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 
 		internal unsafe  global::LcRmObjectManipulation* GetNativePtr() {
-			return (global::LcRmObjectManipulation*)((System.IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
+			return (global::LcRmObjectManipulation*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
 		}
 
 		/// <summary>

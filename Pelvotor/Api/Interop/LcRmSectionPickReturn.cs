@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 
 		internal unsafe  global::LcRmSectionPickReturn* GetNativePtr() {
-			return (global::LcRmSectionPickReturn*)((System.IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
+			return (global::LcRmSectionPickReturn*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
 		}
 
 		public PelvoTor.clr.LcOaViewer GetViewer() {

@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 
 		internal unsafe  global::LcRmTrackBackSender* GetNativePtr() {
-			return (global::LcRmTrackBackSender*)((System.IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
+			return (global::LcRmTrackBackSender*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			bool temp;
 			// The model item's handle is read as a path link handle and converted natively before
 			// the trackback check.
-			unsafe { temp = global::Module1.anq(global::Module1.alw((((global::LcOaPathLinkHandle*)((System.IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(path)).ToPointer()))));
+			unsafe { temp = global::Module1.anq(global::Module1.alw((((global::LcOaPathLinkHandle*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer()))));
 			};
 			// Keeps the path alive until the native check has finished with its handle.
 			System.GC.KeepAlive(path);

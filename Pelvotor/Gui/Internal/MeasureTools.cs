@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Gui.Internal
 		}
 
 		internal unsafe  global::LcRmMeasureTools* GetNativePtr() {
-			return (global::LcRmMeasureTools*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
+			return (global::LcRmMeasureTools*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
 		}
 
 		/// <summary>

@@ -87,7 +87,7 @@ GC.KeepAlive(units);
          LcLTransform3f* transformPtr1 = null;
          if ((Transform3D)null != transform)
          {
-transformPtr1 = (LcLTransform3f*)(IntPtr)NativeHandleImpl.GetHandle(transform);
+transformPtr1 = (LcLTransform3f*)NativeHandleImpl.GetHandle(transform);
          }
 // Both arguments are kept alive after this call, since the native side only received a raw pointer
 // to the transform.

@@ -80,12 +80,12 @@ namespace Autodesk.Pelvotor.Roamer.Interop
          LcOpAnonView* viewPtr1 = null;
          if ((Viewpoint)null != view)
          {
-viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
+viewPtr1 = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
          }
          global::LcOpKernelEx* kernelPtr1 = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
 global::LcRmViewpoints.SetWorldRollAngle(roll, viewPtr1, kernelPtr1);
 // The view and kernel must stay reachable until the native call returns, because only their raw
@@ -112,12 +112,12 @@ GC.KeepAlive(kernel);
          LcOpAnonView* viewPtr1 = null;
          if ((Viewpoint)null != view)
          {
-viewPtr1 = (LcOpAnonView*)(IntPtr)NativeHandleImpl.GetHandle(view);
+viewPtr1 = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
          }
          global::LcOpKernelEx* kernelPtr1 = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
 global::LcRmViewpoints.SetWorldTiltAngle(roll, viewPtr1, kernelPtr1);
 GC.KeepAlive(roll);
@@ -144,11 +144,11 @@ GC.KeepAlive(kernel);
          }
          // The viewer handle is taken as an untyped pointer and only cast to the native viewer
          // type at the call.
-         var viewerTmp1 = (void *)(IntPtr)NativeHandleImpl.GetHandle(viewer);
+         var viewerTmp1 = (void *)NativeHandleImpl.GetHandle(viewer);
          global::LcOpKernelEx* kernelPtr1 = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)(IntPtr)NativeHandleImpl.GetHandle(kernel);
+kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
 global::LcRmViewpoints.SetDefaultViewer((global::LcNvViewer*)viewerTmp1, kernelPtr1);
 GC.KeepAlive(viewer);

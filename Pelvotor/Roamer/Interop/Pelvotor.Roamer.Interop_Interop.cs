@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             
             if(listener != null)
             {
-                p_listener = (global::LcRmAnimationListener*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(listener)).ToPointer();
+                p_listener = (global::LcRmAnimationListener*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(listener).ToPointer();
             }
             
             // Null is a valid argument: it passes a null native pointer, so the native observer
@@ -313,7 +313,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             
             if(state != null)
             {
-                p_state = (global::LcOmWin32KernelEx*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(state)).ToPointer();
+                p_state = (global::LcOmWin32KernelEx*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
             }
 
 
@@ -326,7 +326,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             
             if(current_item != null)
             {
-                p_current_item = (global::LcOaModelItem*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(current_item)).ToPointer();
+                p_current_item = (global::LcOaModelItem*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(current_item).ToPointer();
             }
 
 
@@ -339,7 +339,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             
             if(link != null)
             {
-                p_link = (global::LcOaURLDef*)((System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(link)).ToPointer();
+                p_link = (global::LcOaURLDef*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(link).ToPointer();
             }
 
 

@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     {
       // Compares native plugin pointers, so the result depends on handle identity, not on equal
       // values.
-      LcOpRule* ptr = (LcOpRule*) (void*) (IntPtr) NativeHandleImpl.GetHandle((NativeHandle) rule);
+      LcOpRule* ptr = (LcOpRule*) (void*) NativeHandleImpl.GetHandle((NativeHandle) rule);
       bool flag = this.NativePlugin() == NativeModule.GetRulePlugin(ptr);
       GC.KeepAlive((object) this);
       return flag;
@@ -54,14 +54,14 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
     private unsafe LcOpRule* NativeRule()
     {
-      void* handle = (void*) (IntPtr) NativeHandleImpl.GetHandle((NativeHandle) this.m_rule);
+      void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_rule);
       GC.KeepAlive((object) this);
       return (LcOpRule*) handle;
     }
 
     private unsafe LcOpRulePlugin* NativePlugin()
     {
-      void* handle = (void*) (IntPtr) NativeHandleImpl.GetHandle((NativeHandle) this.m_plugin);
+      void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_plugin);
       GC.KeepAlive((object) this);
       return (LcOpRulePlugin*) handle;
     }
