@@ -606,7 +606,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       // The native pointer is taken before the arguments are validated. An invalid argument
       // therefore throws after RuntimeChecks has already run.
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       // Both corner points are required. A null point throws ArgumentNullException and a disposed
       // point throws ArgumentException, before any native call is made.
@@ -631,12 +631,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       System.Boolean ret;
       // The Point3D handles are passed as native position pointers, not as copied values.
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
-      global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(arg0, arg1, arg2, beforeType);
+      global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(planePtr, topLeftPtr, bottomRightPtr, beforeType);
       // topLeft and bottomRight are kept alive until after the native call, because the native
       // side holds raw pointers into them.
       System.GC.KeepAlive(topLeft);
@@ -650,7 +650,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean SetPlaneLimitedSize(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D bottomRight)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -671,12 +671,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
-      global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(arg0, arg1, arg2);
+      global::NativeMethods.LcFcGridPlane_SetPlaneLimitedSize(planePtr, topLeftPtr, bottomRightPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(bottomRight);
       System.GC.KeepAlive(this);
@@ -691,7 +691,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneLimitedSize(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Units afterType)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -712,12 +712,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(arg0, arg1, arg2, afterType);
+      global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(planePtr, topLeftPtr, bottomRightPtr, afterType);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(bottomRight);
       System.GC.KeepAlive(afterType);
@@ -729,7 +729,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneLimitedSize(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D bottomRight)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -750,12 +750,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(arg0, arg1, arg2);
+      global::NativeMethods.LcFcGridPlane_GetPlaneLimitedSize(planePtr, topLeftPtr, bottomRightPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(bottomRight);
       System.GC.KeepAlive(this);
@@ -770,7 +770,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Units afterType)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -809,17 +809,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       // This overload passes a null viewer pointer.
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, afterType, null);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, afterType, null);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -837,7 +837,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, global::Autodesk.Pelvotor.Api.Units afterType, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -881,23 +881,23 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       // The viewer pointer starts as null and is replaced only when a viewer was given.
-      global::LcOaViewer* arg5 = null;
+      global::LcOaViewer* viewerPtr = null;
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
-        arg5 =
+        viewerPtr =
           (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, afterType, arg5);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, afterType, viewerPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -913,7 +913,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -952,18 +952,18 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       // With no unit argument, this overload calls the native variant without a unit and with a
       // null viewer.
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, null);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, null);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -976,7 +976,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInUCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -1018,23 +1018,23 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
 
-      global::LcOaViewer* arg5 = null;
+      global::LcOaViewer* viewerPtr = null;
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
-        arg5 =
+        viewerPtr =
           (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(arg0, arg1, arg2, arg3, arg4, arg5);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInUCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, viewerPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -1052,7 +1052,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInWCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -1091,16 +1091,16 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(arg0, arg1, arg2, arg3, arg4, null);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, null);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -1113,7 +1113,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInWCS(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -1155,23 +1155,23 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
 
-      global::LcOaViewer* arg5 = null;
+      global::LcOaViewer* viewerPtr = null;
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
-        arg5 =
+        viewerPtr =
           (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(arg0, arg1, arg2, arg3, arg4, arg5);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCS(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, viewerPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -1189,7 +1189,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInWCSEx(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -1228,16 +1228,16 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
 
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(arg0, arg1, arg2, arg3, arg4, null);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, null);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
@@ -1250,7 +1250,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe System.Boolean GetPlaneRectInWCSEx(global::Autodesk.Pelvotor.Api.Point3D topLeft, global::Autodesk.Pelvotor.Api.Point3D topRight, global::Autodesk.Pelvotor.Api.Point3D bottomRight, global::Autodesk.Pelvotor.Api.Point3D bottomLeft, LcOaViewer pOaViewer)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcFcGridPlane* arg0 =
+      global::LcFcGridPlane* planePtr =
         GetNativePtr();
       if (null == topLeft)
       {
@@ -1292,23 +1292,23 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'pOaViewer' has been Disposed", "pOaViewer");
       }
 
-      global::LcOaViewer* arg5 = null;
+      global::LcOaViewer* viewerPtr = null;
       System.Boolean ret;
-      global::LcLPos3f* arg1 =
+      global::LcLPos3f* topLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topLeft);
-      global::LcLPos3f* arg2 =
+      global::LcLPos3f* topRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(topRight);
-      global::LcLPos3f* arg3 =
+      global::LcLPos3f* bottomRightPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomRight);
-      global::LcLPos3f* arg4 =
+      global::LcLPos3f* bottomLeftPtr =
         (global::LcLPos3f*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(bottomLeft);
       if (null != pOaViewer)
       {
-        arg5 =
+        viewerPtr =
           (global::LcOaViewer*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(pOaViewer);
       }
       ret =
-      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(arg0, arg1, arg2, arg3, arg4, arg5);
+      global::NativeMethods.LcFcGridPlane_GetPlaneRectInWCSEx(planePtr, topLeftPtr, topRightPtr, bottomRightPtr, bottomLeftPtr, viewerPtr);
       System.GC.KeepAlive(topLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(bottomRight);
