@@ -45,13 +45,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             // A zero handle yields null rather than a wrapper, so callers must check the result
             // before use.
             global::LcGrInterface* ptr = (global::LcGrInterface*)(void*)handleIn;
-            if ((global::LcGrInterface*)ptr == null)
+            if (ptr == null)
             {
                 return null;
             }
 
             NativeHandleInit reserved = new NativeHandleInit(ptr, ownership, parent);
-            return (LcGrInterface)(NativeHandle)InternalFactory(ref reserved);
+            return (LcGrInterface)InternalFactory(ref reserved);
         }
 
         internal unsafe global::LcGrInterface* GetNativePtr()
@@ -80,16 +80,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsInitialised()
         {
-            bool @as = global::Module1.ue();
-            return @as;
+            return global::Module1.ue();
         }
 
         private static unsafe LcGrInterface GetInstance()
         {
             // The native singleton is wrapped as NotOwned, so disposing this wrapper never frees
             // it, and each read of Instance builds a new wrapper.
-            global::LcGrInterface* by = global::Module1.sd();
-            return (LcGrInterface)(NativeHandle)InternalCreator((IntPtr)(void*)by, NativeHandleOwnership.NotOwned, (NativeHandle)null);
+            return InternalCreator((IntPtr)(void*)global::Module1.sd(), NativeHandleOwnership.NotOwned, null);
         }
 
         public static LcGrInterface Instance
@@ -109,9 +107,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             // The true flag is passed only by the read-only queries ServerType and IsUIThread;
             // every method that changes or processes state passes false.
             NativeHandleImpl.RuntimeChecks(this, true);
-            global::LcGrInterface.ServerType by = global::Module1.uc(GetNativePtr());
+            global::LcGrInterface.ServerType serverType = global::Module1.uc(GetNativePtr());
             GC.KeepAlive(this);
-            return (LcGrInterfaceServerType)by;
+            return (LcGrInterfaceServerType)serverType;
         }
 
         public LcGrInterfaceServerType ServerType
@@ -125,9 +123,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         private unsafe LcGrInterfaceServerGeo GetServerGeo()
         {
             NativeHandleImpl.RuntimeChecks(this, true);
-            global::LcGrInterface.ServerGeo by = global::Module1.ub(GetNativePtr());
+            global::LcGrInterface.ServerGeo serverGeo = global::Module1.ub(GetNativePtr());
             GC.KeepAlive(this);
-            return (LcGrInterfaceServerGeo)by;
+            return (LcGrInterfaceServerGeo)serverGeo;
         }
 
         private unsafe void SetServerGeo(LcGrInterfaceServerGeo server_location)
@@ -136,7 +134,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::Module1.ua(GetNativePtr(), (global::LcGrInterface.ServerGeo)server_location);
             // Boxing an enum for KeepAlive has no effect on the native call; only the KeepAlive on
             // this matters.
-            GC.KeepAlive((object)server_location);
+            GC.KeepAlive(server_location);
             GC.KeepAlive(this);
         }
 
@@ -170,21 +168,20 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'agg_def' has been Disposed", nameof(agg_def));
             }
 
-            global::LcGrAggregateDef* ptr2;
+            global::LcGrAggregateDef* aggDefPtr;
             // Null maps to a null native pointer; otherwise the handle is taken without any
             // ownership transfer.
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* kernelPtr = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             if ((NativeHandle)agg_def == (NativeHandle)null)
             {
-                ptr2 = null;
+                aggDefPtr = null;
             }
             else
             {
-                global::LcGrAggregateDef* by2 = (global::LcGrAggregateDef*)(void*)NativeHandleImpl.GetHandle(agg_def);
-                ptr2 = (global::LcGrAggregateDef*)by2;
+                aggDefPtr = (global::LcGrAggregateDef*)(void*)NativeHandleImpl.GetHandle(agg_def);
             }
 
-            global::LcGrAggregateDef.ConversionResult @do = global::Module1.tw(ptr, by, ptr2);
+            global::LcGrAggregateDef.ConversionResult conversionResult = global::Module1.tw(ptr, kernelPtr, aggDefPtr);
             // Both arguments are kept alive until the native conversion returns, because it holds
             // their raw pointers.
             GC.KeepAlive(kernel);
@@ -192,7 +189,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // The native enum is cast straight to the managed one, so both must keep the same
             // numeric values.
-            return (LcGrAggregateDefConversionResult)@do;
+            return (LcGrAggregateDefConversionResult)conversionResult;
         }
 
         public unsafe void ProcessChanges()
@@ -207,7 +204,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, false);
             global::Module1.tv(GetNativePtr(), blocking);
-            GC.KeepAlive((object)blocking);
+            GC.KeepAlive(blocking);
             GC.KeepAlive(this);
         }
 
@@ -228,8 +225,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             // A null kernel is passed to native sign-in as a null pointer.
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
-            global::Module1.tt(ptr, by);
+            global::LcOpKernel* kernelPtr = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
+            global::Module1.tt(ptr, kernelPtr);
             GC.KeepAlive(kernel);
             GC.KeepAlive(this);
         }
@@ -243,13 +240,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* kernelPtr = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             // A null kernel is passed through as a null pointer; the status is cast by number to
             // the managed enum.
-            global::LcGrInterface.SavableStatus by2 = global::Module1.tr(ptr, by);
+            global::LcGrInterface.SavableStatus savableStatus = global::Module1.tr(ptr, kernelPtr);
             GC.KeepAlive(kernel);
             GC.KeepAlive(this);
-            return (LcGrInterfaceSavableStatus)by2;
+            return (LcGrInterfaceSavableStatus)savableStatus;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -262,13 +259,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'kernel' has been Disposed", nameof(kernel));
             }
 
-            global::LcOpKernel* by = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
+            global::LcOpKernel* kernelPtr = ((object)kernel == null) ? null : ((global::LcOpKernel*)(void*)NativeHandleImpl.GetHandle(kernel));
             // Same kernel rules as CanSaveToGlue: null is passed through and a disposed kernel
             // throws.
-            bool @as = global::Module1.tq(ptr, by);
+            bool shouldWarn = global::Module1.tq(ptr, kernelPtr);
             GC.KeepAlive(kernel);
             GC.KeepAlive(this);
-            return @as;
+            return shouldWarn;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -276,9 +273,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, true);
             // Answers for the thread making this call.
-            bool @do = global::Module1.tk(GetNativePtr());
+            bool isUIThread = global::Module1.tk(GetNativePtr());
             GC.KeepAlive(this);
-            return @do;
+            return isUIThread;
         }
     }
 }

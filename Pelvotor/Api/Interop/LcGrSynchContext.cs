@@ -46,13 +46,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // A null native pointer gives a null wrapper instead of an exception.
             global::LcGrSynchContext* ptr = (global::LcGrSynchContext*)(void*)handleIn;
-            if ((global::LcGrSynchContext*)ptr == null)
+            if (ptr == null)
             {
                 return null;
             }
 
             NativeHandleInit reserved = new NativeHandleInit(ptr, ownership, parent);
-            return (LcGrSynchContext)(NativeHandle)InternalFactory(ref reserved);
+            return (LcGrSynchContext)InternalFactory(ref reserved);
         }
 
         internal unsafe global::LcGrSynchContext* GetNativePtr()
