@@ -96,7 +96,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     global::Module1.bkq(GetNativePtr(), time);
                     // Boxing a value type here only creates a temporary object; the line that
                     // matters is the KeepAlive on this.
-                    GC.KeepAlive((object)time);
+                    GC.KeepAlive(time);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     NativeHandleImpl.RuntimeChecks(this, Running: false);
                     global::Module1.bkp(GetNativePtr(), set);
-                    GC.KeepAlive((object)set);
+                    GC.KeepAlive(set);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }

@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     global::Module1.bjz(selfPtr, valuePtr);
                     // Keeps value alive until the native setter has used its pointer, because
                     // nothing else references it after GetHandle.
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -199,7 +199,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjy(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -222,7 +222,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcAnSelectionScale* valuePtr = (global::LcAnSelectionScale*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjx(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -245,7 +245,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLColor3f* valuePtr = (global::LcLColor3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjw(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -263,7 +263,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     NativeHandleImpl.RuntimeChecks(this, Running: false);
                     global::Module1.bjv(GetNativePtr(), value);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -388,7 +388,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjn(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -411,7 +411,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjm(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -434,7 +434,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLVec3f* valuePtr = (global::LcLVec3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjl(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }
@@ -457,7 +457,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     }
                     global::LcLRotation3f* valuePtr = (global::LcLRotation3f*)(void*)NativeHandleImpl.GetHandle(value);
                     global::Module1.bjk(selfPtr, valuePtr);
-                    GC.KeepAlive((object)value);
+                    GC.KeepAlive(value);
                     GC.KeepAlive(this);
                     GC.KeepAlive(this);
                 }

@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   {
     Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
     global::Module1.op(GetNativePtr(), (global::LcGrUriDesc.UriType)value);
-    System.GC.KeepAlive((object)value);
+    System.GC.KeepAlive(value);
     System.GC.KeepAlive(this);
   }
 
@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.Api.Interop
    global::LcGrUriDesc* rhs_2 = (global::LcGrUriDesc*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(rhs).ToPointer();
    result_ = global::Module1.oq(this_1, rhs_2);
    // rhs is kept alive until the native comparison has finished with its raw pointer.
-   System.GC.KeepAlive((object)rhs);
+   System.GC.KeepAlive(rhs);
    System.GC.KeepAlive(this);
    return result_;
   }

@@ -91,8 +91,8 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 

@@ -29,8 +29,8 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       // Dispose(true) does nothing here, so disposing only suppresses finalization; subclasses add
       // their cleanup by overriding Dispose(bool).
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

@@ -22,7 +22,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       this.m_links_copy = null;
       this.m_empty_names = null;
       this.m_state = (LcOpKernelEx*) doc.State.Handle;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe List<string> GetLinks()
@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         }
         while (index < count);
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return stringList;
     }
 
@@ -52,34 +52,34 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       // An out-of-range index gives a null link rather than throwing, and every per-link accessor
       // below passes that null on to native code.
       LcOdpDBReadLinkData* res = idx >= 0 && idx < NativeModule.LinkCount(vector) ? *NativeModule.LinkAt(vector, idx) : null;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return res;
     }
 
     public unsafe string GetSqlString(int link_idx)
     {
       string str = new string(NativeModule.CStr(NativeModule.GetSql(this.GetLink(link_idx))));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return str;
     }
 
     public unsafe bool GetHoldOpenStatus(int link_idx)
     {
       bool holdOpenStatus = NativeModule.GetHoldOpen(this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return holdOpenStatus;
     }
 
     public unsafe void SetHoldOpenStatus(int link_idx, bool hold_open_status)
     {
       NativeModule.SetHoldOpen(this.GetLink(link_idx), hold_open_status);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe bool GetUsePreparedStatus(int link_idx)
     {
       bool preparedStatus = NativeModule.GetUsePrepared(this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return preparedStatus;
     }
 
@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public unsafe bool IsActive(int link_idx)
     {
       bool flag = NativeModule.IsProviderInstalled((LcOdpDBPropertySetInterface*) this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return flag;
     }
 
@@ -105,11 +105,11 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       if (is_active)
       {
         bool installed = NativeModule.InstallProvider(link);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return installed;
       }
       NativeModule.UninstallProvider(link);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return false;
     }
 
@@ -118,56 +118,56 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       // A status of zero means no problem bits are set; the checks below each test one bit, for
       // example 0x5 sets bit 0 (no SQL) and bit 2 (no connection).
       bool flag = NativeModule.GetStatus(this.GetLink(link_idx)) == 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return flag;
     }
 
     public unsafe bool hasNoSQL(int link_idx)
     {
       byte num = (byte) (NativeModule.GetStatus(this.GetLink(link_idx)) & 1U);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return num != (byte) 0;
     }
 
     public unsafe bool hasNoConnection(int link_idx)
     {
       bool hasNoConnection = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 2 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return hasNoConnection;
     }
 
     public unsafe bool hasNoFields(int link_idx)
     {
       bool hasNoFields = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 1 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return hasNoFields;
     }
 
     public unsafe bool hasNoParsedSQL(int link_idx)
     {
       bool hasNoParsedSql = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 3 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return hasNoParsedSql;
     }
 
     public unsafe bool hasNoParsedConnection(int link_idx)
     {
       bool hasNoParsedConnection = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 4 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return hasNoParsedConnection;
     }
 
     public unsafe bool hasInvalidConnection(int link_idx)
     {
       bool invalidConnection = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 5 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return invalidConnection;
     }
 
     public unsafe bool hasInvalidSQL(int link_idx)
     {
       bool invalidSql = (NativeModule.GetStatus(this.GetLink(link_idx)) >> 6 & 1U) != 0U;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return invalidSql;
     }
 
@@ -199,7 +199,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         else
           this.m_links_copy = DataTools.NewLinks();
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return true;
     }
 
@@ -296,8 +296,8 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
   }
 }

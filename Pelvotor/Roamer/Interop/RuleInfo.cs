@@ -38,7 +38,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       // values.
       LcOpRule* ptr = (LcOpRule*) (void*) NativeHandleImpl.GetHandle((NativeHandle) rule);
       bool flag = this.NativePlugin() == NativeModule.GetRulePlugin(ptr);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return flag;
     }
 
@@ -55,14 +55,14 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     private unsafe LcOpRule* NativeRule()
     {
       void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_rule);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return (LcOpRule*) handle;
     }
 
     private unsafe LcOpRulePlugin* NativePlugin()
     {
       void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_plugin);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return (LcOpRulePlugin*) handle;
     }
   }

@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
             GC.KeepAlive(this);
         }
     }
