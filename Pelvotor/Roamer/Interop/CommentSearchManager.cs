@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       EventHandler searchResultsChanged = this.SearchResultsChanged;
       if (searchResultsChanged == null)
         return;
-      searchResultsChanged((object) this, EventArgs.Empty);
+      searchResultsChanged(this, EventArgs.Empty);
     }
 
     protected virtual void Dispose(bool disposing)

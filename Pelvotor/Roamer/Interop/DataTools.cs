@@ -58,9 +58,9 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
     public unsafe string GetSqlString(int link_idx)
     {
-      string str = new string(NativeModule.CStr(NativeModule.GetSql(this.GetLink(link_idx))));
+      string sql = new string(NativeModule.CStr(NativeModule.GetSql(this.GetLink(link_idx))));
       GC.KeepAlive(this);
-      return str;
+      return sql;
     }
 
     public unsafe bool GetHoldOpenStatus(int link_idx)
@@ -91,9 +91,9 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
     public unsafe bool IsActive(int link_idx)
     {
-      bool flag = NativeModule.IsProviderInstalled((LcOdpDBPropertySetInterface*) this.GetLink(link_idx));
+      bool isActive = NativeModule.IsProviderInstalled((LcOdpDBPropertySetInterface*) this.GetLink(link_idx));
       GC.KeepAlive(this);
-      return flag;
+      return isActive;
     }
 
     /// <summary>
@@ -117,16 +117,16 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     {
       // A status of zero means no problem bits are set; the checks below each test one bit, for
       // example 0x5 sets bit 0 (no SQL) and bit 2 (no connection).
-      bool flag = NativeModule.GetStatus(this.GetLink(link_idx)) == 0U;
+      bool isUseful = NativeModule.GetStatus(this.GetLink(link_idx)) == 0U;
       GC.KeepAlive(this);
-      return flag;
+      return isUseful;
     }
 
     public unsafe bool hasNoSQL(int link_idx)
     {
-      byte num = (byte) (NativeModule.GetStatus(this.GetLink(link_idx)) & 1U);
+      byte noSqlBit = (byte) (NativeModule.GetStatus(this.GetLink(link_idx)) & 1U);
       GC.KeepAlive(this);
-      return num != (byte) 0;
+      return noSqlBit != (byte) 0;
     }
 
     public unsafe bool hasNoConnection(int link_idx)

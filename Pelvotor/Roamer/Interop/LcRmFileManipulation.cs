@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
       public static bool CanEdit()
       {
-return ((bool)( global::LcRmFileManipulation.CanEdit())) ;
+return global::LcRmFileManipulation.CanEdit();
       }
 
       public static void ApplyUnits(Units units)
@@ -84,14 +84,14 @@ GC.KeepAlive(units);
          {
             throw new System.ArgumentException("Argument 'transform' has been Disposed", "transform");
          }
-         LcLTransform3f* transformPtr1 = null;
+         LcLTransform3f* transformPtr = null;
          if ((Transform3D)null != transform)
          {
-transformPtr1 = (LcLTransform3f*)NativeHandleImpl.GetHandle(transform);
+transformPtr = (LcLTransform3f*)NativeHandleImpl.GetHandle(transform);
          }
 // Both arguments are kept alive after this call, since the native side only received a raw pointer
 // to the transform.
-global::LcRmFileManipulation.ApplyUnitsAndTransform(units, transformPtr1);
+global::LcRmFileManipulation.ApplyUnitsAndTransform(units, transformPtr);
 GC.KeepAlive(units);
 GC.KeepAlive(transform);
       }

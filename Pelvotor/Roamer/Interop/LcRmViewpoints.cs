@@ -77,17 +77,17 @@ namespace Autodesk.Pelvotor.Roamer.Interop
          {
             throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
          }
-         LcOpAnonView* viewPtr1 = null;
+         LcOpAnonView* viewPtr = null;
          if ((Viewpoint)null != view)
          {
-viewPtr1 = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
+viewPtr = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
          }
-         global::LcOpKernelEx* kernelPtr1 = null;
+         global::LcOpKernelEx* kernelPtr = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
+kernelPtr = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
-global::LcRmViewpoints.SetWorldRollAngle(roll, viewPtr1, kernelPtr1);
+global::LcRmViewpoints.SetWorldRollAngle(roll, viewPtr, kernelPtr);
 // The view and kernel must stay reachable until the native call returns, because only their raw
 // handles were passed.
 GC.KeepAlive(roll);
@@ -109,17 +109,17 @@ GC.KeepAlive(kernel);
          {
             throw new System.ArgumentException("Argument 'kernel' has been Disposed", "kernel");
          }
-         LcOpAnonView* viewPtr1 = null;
+         LcOpAnonView* viewPtr = null;
          if ((Viewpoint)null != view)
          {
-viewPtr1 = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
+viewPtr = (LcOpAnonView*)NativeHandleImpl.GetHandle(view);
          }
-         global::LcOpKernelEx* kernelPtr1 = null;
+         global::LcOpKernelEx* kernelPtr = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
+kernelPtr = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
-global::LcRmViewpoints.SetWorldTiltAngle(roll, viewPtr1, kernelPtr1);
+global::LcRmViewpoints.SetWorldTiltAngle(roll, viewPtr, kernelPtr);
 GC.KeepAlive(roll);
 GC.KeepAlive(view);
 GC.KeepAlive(kernel);
@@ -144,13 +144,13 @@ GC.KeepAlive(kernel);
          }
          // The viewer handle is taken as an untyped pointer and only cast to the native viewer
          // type at the call.
-         var viewerTmp1 = (void *)NativeHandleImpl.GetHandle(viewer);
-         global::LcOpKernelEx* kernelPtr1 = null;
+         var viewerPtr = (void *)NativeHandleImpl.GetHandle(viewer);
+         global::LcOpKernelEx* kernelPtr = null;
          if ((PelvoTor.clr.LcOpKernelEx)null != kernel)
          {
-kernelPtr1 = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
+kernelPtr = (global::LcOpKernelEx*)NativeHandleImpl.GetHandle(kernel);
          }
-global::LcRmViewpoints.SetDefaultViewer((global::LcNvViewer*)viewerTmp1, kernelPtr1);
+global::LcRmViewpoints.SetDefaultViewer((global::LcNvViewer*)viewerPtr, kernelPtr);
 GC.KeepAlive(viewer);
 GC.KeepAlive(kernel);
       }

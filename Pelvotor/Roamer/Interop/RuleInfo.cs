@@ -36,10 +36,10 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     {
       // Compares native plugin pointers, so the result depends on handle identity, not on equal
       // values.
-      LcOpRule* ptr = (LcOpRule*) (void*) NativeHandleImpl.GetHandle((NativeHandle) rule);
-      bool flag = this.NativePlugin() == NativeModule.GetRulePlugin(ptr);
+      LcOpRule* rulePtr = (LcOpRule*) (void*) NativeHandleImpl.GetHandle(rule);
+      bool samePlugin = this.NativePlugin() == NativeModule.GetRulePlugin(rulePtr);
       GC.KeepAlive(this);
-      return flag;
+      return samePlugin;
     }
 
     internal unsafe RuleInfo(PelvoTor.clr.LcOwDocument doc, Autodesk.Pelvotor.Api.Interop.LcOpRulePlugin plugin)
@@ -54,14 +54,14 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
     private unsafe LcOpRule* NativeRule()
     {
-      void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_rule);
+      void* handle = (void*) NativeHandleImpl.GetHandle(this.m_rule);
       GC.KeepAlive(this);
       return (LcOpRule*) handle;
     }
 
     private unsafe LcOpRulePlugin* NativePlugin()
     {
-      void* handle = (void*) NativeHandleImpl.GetHandle((NativeHandle) this.m_plugin);
+      void* handle = (void*) NativeHandleImpl.GetHandle(this.m_plugin);
       GC.KeepAlive(this);
       return (LcOpRulePlugin*) handle;
     }

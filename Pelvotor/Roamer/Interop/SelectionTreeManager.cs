@@ -34,14 +34,14 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         }
 
         [SpecialName]
-        protected void raise_SelectionChanged(object value0, EventArgs value1)
+        protected void raise_SelectionChanged(object sender, EventArgs e)
         {
             // Copies the delegate first so a handler removed on another thread cannot cause a null
             // call.
             EventHandler eventHandler = this.selectionChanged;
             if (eventHandler == null)
                 return;
-            eventHandler((object)value0, value1);
+            eventHandler(sender, e);
         }
 
         public event EventHandler TreeInterfacesChanged
@@ -61,12 +61,12 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         }
 
         [SpecialName]
-        protected void raise_TreeInterfacesChanged(object value0, EventArgs value1)
+        protected void raise_TreeInterfacesChanged(object sender, EventArgs e)
         {
             EventHandler eventHandler = this.treeInterfacesChanged;
             if (eventHandler == null)
                 return;
-            eventHandler((object)value0, value1);
+            eventHandler(sender, e);
         }
 
         public bool ImplicitSelectAll
@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             // Null when the manager has neither sources nor items, matching FromSelection on a
             // clear selection.
             if (UI_sel.Locator == null && UI_sel.Selection == null)
-                return (Roamer.UI.SelectionInfo)null;
+                return null;
             return UI_sel;
         }
 
@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
             EventArgs e = EventArgs.Empty;
             if (eventHandler == null)
                 return;
-            eventHandler((object)this, e);
+            eventHandler(this, e);
         }
 
         void Autodesk.Pelvotor.Roamer.Interop.ISelectionTreeListener.OnTreeInterfacesChanged()

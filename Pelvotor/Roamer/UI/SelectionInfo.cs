@@ -48,8 +48,8 @@ namespace Autodesk.Pelvotor.Roamer.UI
                     return false;
                 }
                 // Matches when both references are equal, including when both sides are null.
-                if (object.Equals((object)m_selection, (object)selectionInfo.m_selection) &&
-                    object.Equals((object)m_locator, (object)selectionInfo.m_locator)) {
+                if (object.Equals(m_selection, selectionInfo.m_selection) &&
+                    object.Equals(m_locator, selectionInfo.m_locator)) {
                      return true;
                 }
                 // A null on one side but not the other can never be equal.
