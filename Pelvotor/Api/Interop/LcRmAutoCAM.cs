@@ -115,8 +115,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static bool IsInitialised()
         {
             // The native result is an integer flag; any nonzero value counts as initialised.
-            bool ret = (Module1.yj() != 0);
-            return ret;
+            return Module1.yj() != 0;
         }
 
         /// <summary>
@@ -167,8 +166,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Tool and the native tool enum are cast through Enum by underlying value, so both
             // enums must keep matching numeric values; a value with no native counterpart passes
             // through unchecked.
-            LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
-            Module1.xz(_typePtr);
+            LcRmToolImpl nativeType = (LcRmToolImpl)((Enum)type);
+            Module1.xz(nativeType);
         }
         public static Tool GetDefaultWheelType()
         {
@@ -223,8 +222,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static void OnTool(Tool type)
         {
             // Same value mapping as OnWheel; the two enums must stay in step.
-            LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
-            NativeMethods.LcRmAutoCAM_OnTool(_typePtr);
+            LcRmToolImpl nativeType = (LcRmToolImpl)((Enum)type);
+            NativeMethods.LcRmAutoCAM_OnTool(nativeType);
         }
 
         /// <summary>
@@ -233,10 +232,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool OnToolUI(Tool type)
         {
-            LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
+            LcRmToolImpl nativeType = (LcRmToolImpl)((Enum)type);
             // Reports the UI state for the tool and does not change the current tool.
-            bool ret = NativeMethods.LcRmAutoCAM_OnToolUI(_typePtr);
-            return ret;
+            return NativeMethods.LcRmAutoCAM_OnToolUI(nativeType);
         }
 
         /// <summary>
@@ -246,8 +244,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Controller modes map to native modes by numeric value, so the two enums must keep
             // matching values.
-            LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
-            NativeMethods.LcRmAutoCAM_OnSpaceMouseMode(_modePtr);
+            LcRmAutoCAMCam3DControllerModeImpl nativeMode = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
+            NativeMethods.LcRmAutoCAM_OnSpaceMouseMode(nativeMode);
         }
 
         /// <summary>
@@ -256,9 +254,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool OnSpaceMouseModeUI(LcRmAutoCAMCam3DControllerMode mode)
         {
-            LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
-            bool ret = NativeMethods.LcRmAutoCAM_OnSpaceMouseModeUI(_modePtr);
-            return ret;
+            LcRmAutoCAMCam3DControllerModeImpl nativeMode = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
+            return NativeMethods.LcRmAutoCAM_OnSpaceMouseModeUI(nativeMode);
         }
 
         /// <summary>
@@ -266,11 +263,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int NavModeFor3DControllerMode(LcRmAutoCAMCam3DControllerMode mode)
         {
-            LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
+            LcRmAutoCAMCam3DControllerModeImpl nativeMode = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
             // The result is a plain int from the core, not an enum, so its range is whatever the
             // core defines.
-            int ret = NativeMethods.LcRmAutoCAM_NavModeFor3DControllerMode(_modePtr);
-            return ret;
+            return NativeMethods.LcRmAutoCAM_NavModeFor3DControllerMode(nativeMode);
         }
 
         /// <summary>
@@ -278,10 +274,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int NavBarTagFor3DControllerMode(LcRmAutoCAMCam3DControllerMode mode)
         {
-            LcRmAutoCAMCam3DControllerModeImpl _modePtr = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
+            LcRmAutoCAMCam3DControllerModeImpl nativeMode = (LcRmAutoCAMCam3DControllerModeImpl)((Enum)mode);
             // Returns a tag that ToolGroupForNavBarTag can map back to a group.
-            int ret = NativeMethods.LcRmAutoCAM_NavBarTagFor3DControllerMode(_modePtr);
-            return ret;
+            return NativeMethods.LcRmAutoCAM_NavBarTagFor3DControllerMode(nativeMode);
         }
 
         /// <summary>
@@ -315,8 +310,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Tool groups map by numeric value to the native enum; the three navigation bar
             // methods taking a group depend on this.
-            LcRmAutoCAMNavBarToolGroupImpl _typePtr = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)type);
-            NativeMethods.LcRmAutoCAM_OnItemExcludedIf(_typePtr);
+            LcRmAutoCAMNavBarToolGroupImpl nativeType = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)type);
+            NativeMethods.LcRmAutoCAM_OnItemExcludedIf(nativeType);
         }
 
         /// <summary>
@@ -332,10 +327,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void OnNavBarPosition(LcRmAutoCAMNavBarPosition type)
         {
-            LcRmAutoCAMNavBarPositionImpl _typePtr = (LcRmAutoCAMNavBarPositionImpl)((Enum)type);
+            LcRmAutoCAMNavBarPositionImpl nativeType = (LcRmAutoCAMNavBarPositionImpl)((Enum)type);
             // Positions map by numeric value to the native enum, so both enums must keep matching
             // values.
-            NativeMethods.LcRmAutoCAM_OnNavBarPosition(_typePtr);
+            NativeMethods.LcRmAutoCAM_OnNavBarPosition(nativeType);
         }
 
         /// <summary>
@@ -343,10 +338,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int NavBarForToolGroup(LcRmAutoCAMNavBarToolGroup group)
         {
-            LcRmAutoCAMNavBarToolGroupImpl _groupPtr = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
+            LcRmAutoCAMNavBarToolGroupImpl nativeGroup = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
             // Returns a plain int id rather than a typed value.
-            int ret = Module1.xb(_groupPtr);
-            return ret;
+            return Module1.xb(nativeGroup);
         }
 
         /// <summary>
@@ -356,8 +350,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // The tag is passed through unchecked, so an unknown tag gets whatever the core
             // returns for it.
-            int ret = Module1.xa(tag);
-            return ret;
+            return Module1.xa(tag);
         }
 
         /// <summary>
@@ -365,9 +358,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void SetToolGroupToOption(LcRmAutoCAMNavBarToolGroup group, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
         {
-            LcRmAutoCAMNavBarToolGroupImpl _groupPtr = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
+            LcRmAutoCAMNavBarToolGroupImpl nativeGroup = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
             // The bool is marshalled as one byte, matching the native bool.
-            Module1.wz(_groupPtr, enable);
+            Module1.wz(nativeGroup, enable);
         }
 
         /// <summary>
@@ -376,10 +369,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool IsToolGroupHidden(LcRmAutoCAMNavBarToolGroup group)
         {
-            LcRmAutoCAMNavBarToolGroupImpl _groupPtr = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
+            LcRmAutoCAMNavBarToolGroupImpl nativeGroup = (LcRmAutoCAMNavBarToolGroupImpl)((Enum)group);
             // Reports state only and does not hide the group itself.
-            bool ret = Module1.wy(_groupPtr);
-            return ret;
+            return Module1.wy(nativeGroup);
         }
 
         /// <summary>
@@ -396,8 +388,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool IsViewCubeVisible()
         {
-            bool ret = Module1.ww();
-            return ret;
+            return Module1.ww();
         }
 
         /// <summary>
@@ -406,8 +397,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool IsNavBarVisible()
         {
-            bool ret = Module1.wv();
-            return ret;
+            return Module1.wv();
         }
 
         /// <summary>
@@ -423,9 +413,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void ChooseFlyoutItem(Tool type)
         {
-            LcRmToolImpl _typePtr = (LcRmToolImpl)((Enum)type);
+            LcRmToolImpl nativeType = (LcRmToolImpl)((Enum)type);
             // Same Tool-to-native value mapping as OnWheel.
-            Module1.wt(_typePtr);
+            Module1.wt(nativeType);
         }
 
         /// <summary>
@@ -434,8 +424,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool HaveSpaceMouse()
         {
-            bool ret = Module1.ws();
-            return ret;
+            return Module1.ws();
         }
         #endregion
     }

@@ -54,8 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{
 			// Static: the value comes from core-wide state for the last clicked material, not from
 			// this instance.
-			double ret = Module1.wr();
-			return ret;
+			return Module1.wr();
 		}
 
 		/// <summary>
