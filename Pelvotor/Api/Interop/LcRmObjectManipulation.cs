@@ -42,10 +42,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static Api.Transform3D GetCurrentTransform() {
 			// Static and parentless: the transform is wrapped as owned with a null parent, so its
 			// lifetime is independent of any LcRmObjectManipulation instance.
-			Api.Transform3D temp;
-			unsafe { temp = Api.Transform3D.InternalCreator((System.IntPtr)global::Module1.aox(), Internal.ApiImplementation.NativeHandleOwnership.Owned, null);
+			Api.Transform3D currentTransform;
+			unsafe { currentTransform = Api.Transform3D.InternalCreator((System.IntPtr)global::Module1.aox(), Internal.ApiImplementation.NativeHandleOwnership.Owned, null);
 			};
-			return temp; }
+			return currentTransform; }
 
 		/// <summary>
 		/// Get the transparency of the most-recently-clicked material

@@ -37,23 +37,23 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 
 		public PelvoTor.clr.LcOaViewer GetViewer() {
-			PelvoTor.clr.LcOaViewer temp;
+			PelvoTor.clr.LcOaViewer viewer;
 			// Validates this wrapper before its native pointer is read; the true argument differs
 			// from the false used by most other wrappers' instance methods.
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-			unsafe { temp = new PelvoTor.clr.LcOaViewer(new PelvoTor.clr.NWInit(global::Module1.alz(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
+			unsafe { viewer = new PelvoTor.clr.LcOaViewer(new PelvoTor.clr.NWInit(global::Module1.alz(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
 			};
 			// Keeps this wrapper reachable until the native call returns, so a finalizer cannot
 			// free the native object mid-call.
 			System.GC.KeepAlive(this);
-			return temp; }
+			return viewer; }
 
 		public PelvoTor.clr.LcOaFragment GetFragment() {
-			PelvoTor.clr.LcOaFragment temp;
+			PelvoTor.clr.LcOaFragment fragment;
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-			unsafe { temp = new PelvoTor.clr.LcOaFragment(new PelvoTor.clr.NWInit(global::Module1.amb(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
+			unsafe { fragment = new PelvoTor.clr.LcOaFragment(new PelvoTor.clr.NWInit(global::Module1.amb(GetNativePtr()), PelvoTor.clr.NWInit.EPtrType.eOWN, null));
 			};
 			System.GC.KeepAlive(this);
-			return temp; }
+			return fragment; }
 	}
 }

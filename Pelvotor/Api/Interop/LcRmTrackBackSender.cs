@@ -53,11 +53,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsInitialised()
 		{
-			bool temp;
+			bool initialised;
 			// Returns the native initialised flag for trackback.
-			unsafe { temp = global::Module1.ans();
+			unsafe { initialised = global::Module1.ans();
 			};
-			return temp;
+			return initialised;
 		}
 
 		/// <summary>
@@ -76,13 +76,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 			if (null != path && path.IsDisposed) {
 				throw new System.ArgumentException(@"Argument 'path' has been Disposed", "path");
 			}
-			bool temp;
+			bool canTrackBack;
 			// The model item's handle is read as a path link handle and converted natively before
 			// the trackback check.
-			unsafe { temp = global::Module1.anq(global::Module1.alw((((global::LcOaPathLinkHandle*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer()))));
+			unsafe { canTrackBack = global::Module1.anq(global::Module1.alw((((global::LcOaPathLinkHandle*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer()))));
 			};
 			// Keeps the path alive until the native check has finished with its handle.
 			System.GC.KeepAlive(path);
-			return temp; }
+			return canTrackBack; }
 	}
 }

@@ -65,11 +65,11 @@ namespace Autodesk.Pelvotor.Gui.Internal
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsInitialised()
 		{
-			bool temp;
+			bool initialised;
 			// Lets callers avoid a second Initialise or an unmatched Terminate.
-			unsafe { temp = global::Module1.anb();
+			unsafe { initialised = global::Module1.anb();
 			};
-			return temp;
+			return initialised;
 		}
 	}	// MeasureTools
 }   // Autodesk.Pelvotor.Gui.Internal
