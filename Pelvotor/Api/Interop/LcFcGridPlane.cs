@@ -495,7 +495,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe global::Autodesk.Pelvotor.Api.Units GetLastUnit()
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      global::Autodesk.Pelvotor.Api.Units ret = (Autodesk.Pelvotor.Api.Units)(global::NativeMethods.LcFcGridPlane_GetLastUnit(GetNativePtr()));
+      global::Autodesk.Pelvotor.Api.Units ret = global::NativeMethods.LcFcGridPlane_GetLastUnit(GetNativePtr());
       System.GC.KeepAlive(this);
       return ret;
     }

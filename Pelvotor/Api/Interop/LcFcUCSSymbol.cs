@@ -126,8 +126,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			var returnValue = LcFcUCSSymbol.nGetPosition(self);
 			// The returned point is wrapped as an UnmanagedCopy with this symbol as parent, so
 			// disposing it releases that copy and never the symbol.
-			var result = Autodesk.Pelvotor.Api.Point3D.InternalCreator((IntPtr)returnValue,NativeHandleOwnership.UnmanagedCopy,this) as Autodesk.Pelvotor.Api.Point3D;
-			return result;
+			return Autodesk.Pelvotor.Api.Point3D.InternalCreator((IntPtr)returnValue,NativeHandleOwnership.UnmanagedCopy,this);
 		}
 		/// <summary>
 		/// Sets the X and Y directions for this symbol

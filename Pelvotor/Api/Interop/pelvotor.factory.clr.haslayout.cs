@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks( this , false );
 			var retval = Module1._IsObserverSetted( GetNativePtr());
 			GC.KeepAlive(this);
-			return (bool)retval;
+			return retval;
 		}
 		/// <summary>
 		/// The x and y values are passed to the native side unchanged, with no range check here.
@@ -164,7 +164,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks( this , false );
 			var retval = Module1._IsInGripSnap( GetNativePtr());
 			GC.KeepAlive(this);
-			return (bool)retval;
+			return retval;
 		}
 		public unsafe void SetIsInGripSnap(
 			[MarshalAs(UnmanagedType.U1)] Boolean /* bool */ isInSnap
@@ -268,7 +268,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks( this , false );
 			var retval = Module1._IsTemp( GetNativePtr());
 			GC.KeepAlive(this);
-			return (bool)retval;
+			return retval;
 		}
 		/// <summary>
 		/// Sets if user coordinate system is temporary or not.
