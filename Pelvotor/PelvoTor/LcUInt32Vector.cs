@@ -52,8 +52,7 @@ public partial class LcUInt32Vector : NWBase {
 
     // The count is (end − begin) / 4 bytes. For example, begin 1000 and end 1012 give 3 elements,
     // and an empty vector gives 0.
-    int return_value = (int)(*(int *)((byte *)native_pointer + 4 * 1) - *(int *)((byte *)native_pointer + 0 * 1)) / (int)4;
-    return return_value;
+    return (int)(*(int *)((byte *)native_pointer + 4 * 1) - *(int *)((byte *)native_pointer + 0 * 1)) / (int)4;
   }
 
 
@@ -67,8 +66,7 @@ public partial class LcUInt32Vector : NWBase {
 
     global::LcUInt32Vector * native_pointer = this.NativePtr;
     // This returns whatever position the native search reports. The wrapper does not interpret it.
-    int return_value = Module1.dsd(native_pointer, to_find);
-    return return_value;
+    return Module1.dsd(native_pointer, to_find);
   }
 
 
@@ -83,8 +81,7 @@ public partial class LcUInt32Vector : NWBase {
 
     global::LcUInt32Vector * native_pointer = this.NativePtr;
     // The index goes to the native accessor unchecked.
-    int return_value = Module1.dse(native_pointer, index);
-    return return_value;
+    return Module1.dse(native_pointer, index);
   }
 
 

@@ -135,8 +135,7 @@ namespace PelvoTor.clr
             // the rotation type. Any non-zero result means true.
             int  result0 = NativeMethods.nwa_LcLMatrix4f_isIdentity(args_0);
             GC.KeepAlive(this);
-            bool  result = ((result0==0)? false:true);
-            return result;
+            return (result0==0)? false:true;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -148,8 +147,7 @@ namespace PelvoTor.clr
             NativeMethods.NW_LcLMatrix4f* args_0 = NativePtr;
             int  result0 = NativeMethods.nwa_LcLMatrix4f_isZero(args_0);
             GC.KeepAlive(this);
-            bool  result = ((result0==0)? false:true);
-            return result;
+            return (result0==0)? false:true;
         }
 
         public unsafe void

@@ -183,8 +183,7 @@ namespace PelvoTor.clr
             int op_Result;
             // Any non-zero native result counts as equal.
             op_Result = NativeMethods.nwb_LcLRotation3f_operator_equals(arg1.nwiXPtr() ,arg2.nwiXPtr());
-            bool  opResult = ((op_Result==0)? false:true);
-            return opResult;
+            return (op_Result==0)? false:true;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

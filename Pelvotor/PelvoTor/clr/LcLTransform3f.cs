@@ -85,31 +85,27 @@ namespace PelvoTor.clr
         {
             nwiRuntimeChecks(/* is_const */false);
             // Exact compare: true only when no trait bit is set.
-            bool RESULT =(*(int *)( NativePtr ) == 0);
-            return RESULT;
+            return *(int *)( NativePtr ) == 0;
         }
         //------
         public unsafe bool IsTranslation()
         {
             nwiRuntimeChecks(/* is_const */false);
             // Exact compare with 16, so a translation combined with any linear bit returns false.
-            bool RESULT =(*(int *)( NativePtr ) == 16);
-            return RESULT;
+            return *(int *)( NativePtr ) == 16;
         }
         //------
         public unsafe bool IsRotation()
         {
             nwiRuntimeChecks(/* is_const */false);
             // True only for a pure rotation; rotation with translation or scale gives false.
-            bool RESULT =(*(int *)( NativePtr ) == 1);
-            return RESULT;
+            return *(int *)( NativePtr ) == 1;
         }
         //------
         public unsafe bool IsUniformScale()
         {
             nwiRuntimeChecks(/* is_const */false);
-            bool RESULT =(*(int *)( NativePtr ) == 2);
-            return RESULT;
+            return *(int *)( NativePtr ) == 2;
         }
         //------
         public unsafe bool IsLinear()
@@ -117,8 +113,7 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(/* is_const */false);
             // -8 keeps every bit above the low three, so any translation (16) or projective (32)
             // bit makes this false; e.g. 7 gives true, 23 gives false.
-            bool RESULT =((*(int *)( NativePtr ) & -8) == 0);
-            return RESULT;
+            return (*(int *)( NativePtr ) & -8) == 0;
         }
         //------
         public unsafe bool IsAffine()
@@ -126,8 +121,7 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(/* is_const */false);
             // -24 clears bits 8 and 16, so only 32 can fail the test; e.g. 23 gives true, 39 gives
             // false.
-            bool RESULT =((*(int *)( NativePtr ) & -24) == 0);
-            return RESULT;
+            return (*(int *)( NativePtr ) & -24) == 0;
         }
         //------
         public unsafe bool IsVecTransformed()
@@ -135,8 +129,7 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(/* is_const */false);
             // -17 masks out translation only, so a pure translation (16) or identity (0) leaves
             // direction vectors unchanged and returns false.
-            bool RESULT = ((*(int *)( NativePtr ) & -17) != 0);
-            return RESULT;
+            return (*(int *)( NativePtr ) & -17) != 0;
         }
         //------
         public unsafe void GetLinear(LcLMatrix3f m)

@@ -91,8 +91,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 25) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 25) & 1) != 0;
 			}
 		}
 
@@ -118,8 +117,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = ((*(byte *)((nint)((long)__local_this + 19))) & 1) != 0;
-				return __local_temp;
+				return ((*(byte *)((nint)((long)__local_this + 19))) & 1) != 0;
 			}
 		}
 
@@ -144,8 +142,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 26) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 26) & 1) != 0;
 			}
 		}
 
@@ -170,8 +167,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 27) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 27) & 1) != 0;
 			}
 		}
 
@@ -196,8 +192,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 28) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 28) & 1) != 0;
 			}
 		}
 
@@ -222,8 +217,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 29) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 29) & 1) != 0;
 			}
 		}
 
@@ -248,8 +242,7 @@ namespace PelvoTor.clr {
 				global::LcOaNode* __local_this = NativePtr;
 
 				// Call the native code
-				bool __local_temp = (((*(int *)((nint)((long)__local_this + 16))) >> 30) & 1) != 0;
-				return __local_temp;
+				return (((*(int *)((nint)((long)__local_this + 16))) >> 30) & 1) != 0;
 			}
 		}
 

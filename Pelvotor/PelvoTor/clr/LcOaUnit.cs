@@ -20,8 +20,7 @@ public partial class LcOaUnit : NWBase {
 		// The native side reports a C-style int; any nonzero value counts as initialised, and the
 		// U1 attribute marshals the result as a single byte.
 		int return_value = PelvoTorC.LcOaUnit_IsInitialised();
-		bool cs_result = (return_value!=0) ? true : false;
-		return cs_result;
+		return (return_value!=0) ? true : false;
 	}
 
 	/// <summary>

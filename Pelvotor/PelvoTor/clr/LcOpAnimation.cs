@@ -89,8 +89,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = NativePtr->m_tick_count;
-        return Result;
+        return NativePtr->m_tick_count;
       }
     }
 
@@ -112,8 +111,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = Module1.dgh(NativePtr);
-        return Result;
+        return Module1.dgh(NativePtr);
       }
     }
 
@@ -131,8 +129,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = NativePtr->m_current_frame_time;
-        return Result;
+        return NativePtr->m_current_frame_time;
       }
     }
 
@@ -141,8 +138,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        int Result = NativePtr->m_current_keyframe;
-        return Result;
+        return NativePtr->m_current_keyframe;
       }
     }
 
@@ -151,8 +147,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        int Result = Module1.dgj(NativePtr);
-        return Result;
+        return Module1.dgj(NativePtr);
       }
     }
 
@@ -161,8 +156,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = Module1.dgk(NativePtr);
-        return Result;
+        return Module1.dgk(NativePtr);
       }
     }
 
@@ -171,8 +165,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = NativePtr->m_duration;
-        return Result;
+        return NativePtr->m_duration;
       }
     }
 
@@ -190,8 +183,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        bool Result = NativePtr->m_has_target != 0;
-        return Result;
+        return NativePtr->m_has_target != 0;
       }
     }
 
@@ -204,8 +196,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = NativePtr->m_has_target!= 0? NativePtr->m_target: (double)0;
-        return Result;
+        return NativePtr->m_has_target!= 0? NativePtr->m_target: (double)0;
       }
     }
 
@@ -271,8 +262,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = Module1.dgn(NativePtr);
-        return Result;
+        return Module1.dgn(NativePtr);
       }
     }
 
@@ -281,8 +271,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        int Result = Module1.dgo(NativePtr,t);
-        return Result;
+        return Module1.dgo(NativePtr,t);
       }
     }
 
@@ -291,8 +280,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        LcOpAnimation.AtDuration Result = (LcOpAnimation.AtDuration)(int)NativePtr->m_at_duration;
-        return Result;
+        return (LcOpAnimation.AtDuration)(int)NativePtr->m_at_duration;
       }
     }
 
@@ -310,8 +298,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        LcOpAnimation.AtEnd Result = (LcOpAnimation.AtEnd)(int)NativePtr->m_at_end;
-        return Result;
+        return (LcOpAnimation.AtEnd)(int)NativePtr->m_at_end;
       }
     }
 
@@ -329,8 +316,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        LcOpAnimation.Direction Result = (LcOpAnimation.Direction)(int)NativePtr->m_direction;
-        return Result;
+        return (LcOpAnimation.Direction)(int)NativePtr->m_direction;
       }
     }
 
@@ -348,8 +334,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        LcOpAnimation.Status Result = (LcOpAnimation.Status)(int)NativePtr->m_status;
-        return Result;
+        return (LcOpAnimation.Status)(int)NativePtr->m_status;
       }
     }
 
@@ -367,8 +352,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        bool Result = NativePtr->m_ping_pong != 0;
-        return Result;
+        return NativePtr->m_ping_pong != 0;
       }
     }
 
@@ -386,8 +370,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        bool Result = NativePtr->m_loop != 0;
-        return Result;
+        return NativePtr->m_loop != 0;
       }
     }
 
@@ -411,8 +394,7 @@ namespace PelvoTor.clr
       {
         cr* a = &NativePtr->m_frames;
         // In C#, minus binds tighter than >>, so the whole difference is shifted.
-        int Result = a[0].m_finish-a[0].m_start>>2;
-        return Result;
+        return a[0].m_finish-a[0].m_start>>2;
       }
     }
 

@@ -16,8 +16,7 @@ public partial class LcOpAutoLock : NWBase {
 		nwiRuntimeChecks(false);
 		// Reads a 32-bit flag at byte offset 12 of the native object; any nonzero value counts as
 		// locked, so the native layout must keep this field there.
-		bool returnValue = *(int *)((byte *) NativePtr + 12) != 0;
-		return returnValue;
+		return *(int *)((byte *) NativePtr + 12) != 0;
 	}
 
 	unsafe static public LcOpAutoLock nwiCreator(IntPtr ptr_in, SByte *ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager) {

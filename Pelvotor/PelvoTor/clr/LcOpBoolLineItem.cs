@@ -71,8 +71,7 @@ public class LcOpBoolLineItem : NWBase {
       temp0 = 1;
       flag = (temp0 != 0);
     }
-    bool result = flag;
-    return result;
+    return flag;
   }
 
   /// <summary>
@@ -95,33 +94,28 @@ public class LcOpBoolLineItem : NWBase {
 
   public static bool operator!=(LcOpBoolLineItem arg1, LcOpBoolLineItem arg2) {
     // Defined as the negation of equality so the two operators cannot disagree.
-    bool result = !(arg1 == arg2);
-    return result;
+    return !(arg1 == arg2);
   }
 
   public unsafe bool IsNegated() {
     // Each accessor runs the runtime checks before touching the native pointer.
     nwiRuntimeChecks(false);
-    bool result = Module1.dnj(NativePtr);
-    return result;
+    return Module1.dnj(NativePtr);
   }
 
   public unsafe bool HasOpenBracket() {
     nwiRuntimeChecks(false);
-    bool result = Module1.dnk(NativePtr);
-    return result;
+    return Module1.dnk(NativePtr);
   }
 
   public unsafe bool HasClosedBracket() {
     nwiRuntimeChecks(false);
-    bool result = Module1.dnl(NativePtr);
-    return result;
+    return Module1.dnl(NativePtr);
   }
 
   public unsafe bool HasOperator() {
     nwiRuntimeChecks(false);
-    bool result = Module1.dnm(NativePtr);
-    return result;
+    return Module1.dnm(NativePtr);
   }
 
   public unsafe void SetNegated(bool b) {
@@ -159,8 +153,7 @@ public class LcOpBoolLineItem : NWBase {
   /// </summary>
   public unsafe LcOpBoolEval.OpType GetOperator() {
     nwiRuntimeChecks(false);
-    LcOpBoolEval.OpType result = (LcOpBoolEval.OpType)Module1.dnr(NativePtr);
-    return result;
+    return (LcOpBoolEval.OpType)Module1.dnr(NativePtr);
   }
 
   public unsafe void ClearOperator() {

@@ -108,8 +108,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        int Result = Module1.diw(NativePtr);
-        return Result;
+        return Module1.diw(NativePtr);
       }
     }
 

@@ -16,15 +16,13 @@ public partial class LcOpElementClass : NWBase {
 		nwiRuntimeChecks(false);
 		// The first 32-bit field holds a pointer to an ANSI string; this assumes 32-bit native
 		// pointers, and a null field yields null.
-		string returnValue = Marshal.PtrToStringAnsi((IntPtr)(*((int *)NativePtr + 0)));
-		return returnValue;
+		return Marshal.PtrToStringAnsi((IntPtr)(*((int *)NativePtr + 0)));
 	}
 	unsafe public string GetUserNameW() {
 		nwiRuntimeChecks(false);
 		// The second 32-bit field points to a UTF-16 string, hence the Unicode marshaller rather
 		// than the ANSI one.
-		string returnValue = Marshal.PtrToStringUni((IntPtr)(*((int *)NativePtr + 1)));
-		return returnValue;
+		return Marshal.PtrToStringUni((IntPtr)(*((int *)NativePtr + 1)));
 	}
 
 	/// <summary>

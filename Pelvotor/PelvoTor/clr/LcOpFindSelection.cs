@@ -43,16 +43,14 @@ namespace PelvoTor.clr {
 		global::LcOpFindSelection* _a = NativePtr;
 		// The first two ints are the bounds of the path list at offset 0; they differ when it
 		// holds paths.
-		bool result = true == (*(int*) _a != *(int*) ((nint)_a + 4));
-		return result;
+		return true == (*(int*) _a != *(int*) ((nint)_a + 4));
 	}
 	public unsafe bool IsClear ()
 	{	nwiRuntimeChecks(false);
 		global::LcOpFindSelection* _a = NativePtr;
 		// Clear means both the path list at offset 0 and the selection at offset 12 are empty,
 		// each by start == end.
-		bool result = *(int*) _a == *(int*) ((nint)_a + 4) && *(int*) ((nint)_a + 12) == *(int*) ((nint)_a + 16);
-		return result;
+		return *(int*) _a == *(int*) ((nint)_a + 4) && *(int*) ((nint)_a + 12) == *(int*) ((nint)_a + 16);
 	}
 	public unsafe void SelectAll ()
 	{	nwiRuntimeChecks(false);

@@ -18,15 +18,13 @@ public partial class LcOpGroupItem : LcOpSavedItem {
 		byte* pChildren = (byte *) NativePtr + 28;
 		// End minus begin is a byte count; shifting right by 2 divides by the 4-byte pointer size,
 		// e.g. 0x1010 - 0x1000 = 16 bytes gives 4 children.
-		int returnValue = (int) (*(int *)(pChildren + 4) - *(int *)pChildren) >> 2;
-		return returnValue;
+		return (int) (*(int *)(pChildren + 4) - *(int *)pChildren) >> 2;
 	}
 	unsafe public int FindChild(LcOpSavedItem child) {
 		nwiRuntimeChecks(false);
 		global::LcOpSavedItem *arg2 = null;
 		if (child != null) { arg2 = (global::LcOpSavedItem *) child.Handle; }
-		int returnValue = NativeMethods.CLR__LcOpGroupItem_FindChild(NativePtr, arg2);
-	return returnValue;
+		return NativeMethods.CLR__LcOpGroupItem_FindChild(NativePtr, arg2);
 	}
 	unsafe public void AddChild(LcOpSavedItem child) {
 		nwiRuntimeChecks(false);
@@ -79,8 +77,7 @@ public partial class LcOpGroupItem : LcOpSavedItem {
 	unsafe public uint GetCountOfType(int type, bool recurse) {
 		nwiRuntimeChecks(false);
 		// The bool is passed as an explicit byte, 1 or 0, to match the native flag argument.
-		uint returnValue = NativeMethods.CLR__LcOpGroupItem_GetCountOfType(NativePtr, type, recurse ? (byte)1 : (byte)0);
-	return returnValue;
+		return NativeMethods.CLR__LcOpGroupItem_GetCountOfType(NativePtr, type, recurse ? (byte)1 : (byte)0);
 	}
 	override public bool Equals(object obj) { return false; }
 

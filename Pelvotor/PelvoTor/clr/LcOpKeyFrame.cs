@@ -39,8 +39,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe
       {
-        double Result = NativePtr->m_tick;
-        return Result;
+        return NativePtr->m_tick;
       }
     }
 
@@ -62,8 +61,7 @@ namespace PelvoTor.clr
       unsafe
       {
         // Any non-zero byte reads back as true.
-        bool Result = NativePtr->m_interpolate != 0;
-        return Result;
+        return NativePtr->m_interpolate != 0;
       }
     }
 

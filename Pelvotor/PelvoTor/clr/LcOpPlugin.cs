@@ -32,20 +32,17 @@ public class LcOpPlugin : LcOpPluginEnum {
 	unsafe public string GetName() {
 		nwiRuntimeChecks(false);
 		// Offset 12 holds a 32-bit pointer to an ANSI name; a null pointer gives a null string.
-		string returnValue = Marshal.PtrToStringAnsi((IntPtr)(*(int *)((byte *) NativePtr + 12)));
-		return returnValue;
+		return Marshal.PtrToStringAnsi((IntPtr)(*(int *)((byte *) NativePtr + 12)));
 	}
 
 	unsafe public int GetVersion() {
 		nwiRuntimeChecks(false);
-		int returnValue = *(int *)((byte *) NativePtr + 16);
-		return returnValue;
+		return *(int *)((byte *) NativePtr + 16);
 	}
 	unsafe public bool IsActive() {
 		nwiRuntimeChecks(false);
 		// Active flag at offset 20; any nonzero value counts as active.
-		bool returnValue = *(int *)((byte *) NativePtr + 20) != 0;
-		return returnValue;
+		return *(int *)((byte *) NativePtr + 20) != 0;
 	}
 
 	/// <summary>

@@ -117,13 +117,11 @@ namespace PelvoTor.clr {
 	public static NWBase nwiFactory (ValueType init) { 	return new LcOpPropertyNode (init); }
 	public unsafe int GetNumAttribs ()
 	{	nwiRuntimeChecks(false);
-		int result = NativeMethods.LcOpPropertyNode_GetNumAttribs(NativePtr);
-		return result;
+		return NativeMethods.LcOpPropertyNode_GetNumAttribs(NativePtr);
 	}
 	public unsafe bool CanEdit (int index)
 	{	nwiRuntimeChecks(false);
-		bool result = true == (!(0 == NativeMethods.LcOpPropertyNode_CanEdit(NativePtr,index)));
-		return result;
+		return true == (!(0 == NativeMethods.LcOpPropertyNode_CanEdit(NativePtr,index)));
 	}
 	public unsafe int FindAttribFromInternalName (string name)
 	{	nwiRuntimeChecks(false);
@@ -152,15 +150,13 @@ namespace PelvoTor.clr {
 	}
 	public unsafe bool IsAttribInternal (int index)
 	{	nwiRuntimeChecks(false);
-		bool result = true == (!(0 == NativeMethods.LcOpPropertyNode_IsAttribInternal(NativePtr,index)));
-		return result;
+		return true == (!(0 == NativeMethods.LcOpPropertyNode_IsAttribInternal(NativePtr,index)));
 	}
 	public unsafe string GetAttribClassName (int index)
 	{	nwiRuntimeChecks(false);
 		// Builds a managed string from the returned native char pointer; this assumes the pointer
 		// is non-null and null-terminated.
-		string result = new string(NativeMethods.LcOpPropertyNode_GetAttribClassName(NativePtr,index));
-		return result;
+		return new string(NativeMethods.LcOpPropertyNode_GetAttribClassName(NativePtr,index));
 	}
 	public unsafe void GetAttribProps (int index, LcOaPropertyVector ret)
 	{	nwiRuntimeChecks(false);

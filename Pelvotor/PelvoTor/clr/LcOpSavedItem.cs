@@ -16,14 +16,12 @@ public partial class LcOpSavedItem : NWBase {
 		nwiRuntimeChecks(false);
 		// The second 32-bit field holds a pointer to an ANSI name; a null field gives a null
 		// string.
-		string returnValue = Marshal.PtrToStringAnsi((IntPtr)(*((int *)NativePtr + 1)));
-		return returnValue;
+		return Marshal.PtrToStringAnsi((IntPtr)(*((int *)NativePtr + 1)));
 	}
 
 	unsafe public int GetType() {
 		nwiRuntimeChecks(false);
-		int returnValue = NativeMethods.CLR__LcOpSavedItem_GetType(NativePtr);
-	return returnValue;
+		return NativeMethods.CLR__LcOpSavedItem_GetType(NativePtr);
 	}
 	unsafe public void MakePath(LcOpElementItemPath path) {
 		nwiRuntimeChecks(false);
@@ -45,8 +43,7 @@ public partial class LcOpSavedItem : NWBase {
 
 	unsafe public GuiState GetGuiExpanded() {
 		nwiRuntimeChecks(false);
-		GuiState returnValue = (GuiState) NativeMethods.CLR__LcOpSavedItem_GetGuiExpanded(NativePtr);
-	return returnValue;
+		return (GuiState) NativeMethods.CLR__LcOpSavedItem_GetGuiExpanded(NativePtr);
 	}
 	unsafe public void SetGuiExpanded(GuiState set) {
 		nwiRuntimeChecks(false);

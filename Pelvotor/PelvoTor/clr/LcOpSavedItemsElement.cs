@@ -24,8 +24,7 @@ public partial class LcOpSavedItemsElement : LcOpDeltaElement {
     // These offsets and the int casts of pointers assume a 32-bit native layout; a change there
     // breaks this count.
     int* t_ret = (int*)(*(int*)((int)this.NativePtr+16) + 28);
-    int r_val = (t_ret[1]-t_ret[0])>>2;
-    return r_val;
+    return (t_ret[1]-t_ret[0])>>2;
   }
 
   // Clients should pass in a valid item index to use to identify the class from which

@@ -51,18 +51,15 @@ namespace PelvoTor.clr {
 		global::LcOpSelection* _a = NativePtr;
 		// Reads the first two ints as the start and end of the path storage; equal values mean no
 		// paths.
-		bool result = true == (*(int*) _a == *(int*) ((nint)_a + 4));
-		return result;
+		return true == (*(int*) _a == *(int*) ((nint)_a + 4));
 	}
 	public unsafe bool IsAllSelected ()
 	{	nwiRuntimeChecks(false);
-		bool result = true == (!(0 == NativeMethods.LcOpSelection_IsAllSelected(NativePtr)));
-		return result;
+		return true == (!(0 == NativeMethods.LcOpSelection_IsAllSelected(NativePtr)));
 	}
 	public unsafe bool IsPathTailsSelected ()
 	{	nwiRuntimeChecks(false);
-		bool result = true == (!(0 == NativeMethods.LcOpSelection_IsPathTailsSelected(NativePtr)));
-		return result;
+		return true == (!(0 == NativeMethods.LcOpSelection_IsPathTailsSelected(NativePtr)));
 	}
 	public unsafe bool IsContained (LcOaPathLink path)
 	{	nwiRuntimeChecks(false);
@@ -111,8 +108,7 @@ namespace PelvoTor.clr {
 		global::LcOpSelection* _a = NativePtr;
 		// The byte distance between end and start, divided by 4, gives the path count, as for
 		// 4-byte entries. Start 1000 and end 1012 give 3.
-		int result = (*(int*) ((nint)_a + 4) - *(int*) _a) >> 2;
-		return result;
+		return (*(int*) ((nint)_a + 4) - *(int*) _a) >> 2;
 	}
 	public unsafe void RemovePath (int i)
 	{	nwiRuntimeChecks(false);
@@ -122,8 +118,7 @@ namespace PelvoTor.clr {
 	public unsafe bool IsEmptySet ()
 	{	nwiRuntimeChecks(false);
 		global::LcOpSelection* _a = NativePtr;
-		bool result = true == (*(int*) _a == *(int*) ((nint)_a + 4));
-		return result;
+		return true == (*(int*) _a == *(int*) ((nint)_a + 4));
 	}
 	public static unsafe LcOpSelection nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type ,IObjectManager manager)
 	{

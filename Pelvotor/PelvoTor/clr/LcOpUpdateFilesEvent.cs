@@ -20,8 +20,7 @@ public class LcOpUpdateFilesEvent : LcOpStateEvent {
     this.nwiRuntimeChecks(false);
     // The byte pointer cast keeps the full native address on any platform.
     int t_ret = *(int*)((byte*)NativePtr+4);
-    bool ret = t_ret != 0;
-    return ret;
+    return t_ret != 0;
   }
 
   /// <summary>

@@ -141,16 +141,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUCIP* nwiXPtr()
         {
-            global::LcUCIP* result = (global::LcUCIP*) m_nwi_ptr;
-            return result;
+            return (global::LcUCIP*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUCIP* NativePtr
         {
             get
             {
-                global::LcUCIP* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

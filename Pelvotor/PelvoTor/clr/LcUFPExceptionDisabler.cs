@@ -131,14 +131,12 @@ namespace PelvoTor.clr
         /// </summary>
         unsafe public static int ControlFP(int new_state, int mask)
         {
-            int result = NWBaseInternal.ControlFP(new_state, mask);
-            return result;
+            return NWBaseInternal.ControlFP(new_state, mask);
         }
 
         unsafe public static int GetState()
         {
-            int result = NWBaseInternal.GetState();
-            return result;
+            return NWBaseInternal.GetState();
         }
 
         /// <summary>
@@ -207,16 +205,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUFPExceptionDisabler* nwiXPtr()
         {
-            global::LcUFPExceptionDisabler* result = (global::LcUFPExceptionDisabler*) m_nwi_ptr;
-            return result;
+            return (global::LcUFPExceptionDisabler*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUFPExceptionDisabler* NativePtr
         {
             get
             {
-                global::LcUFPExceptionDisabler* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

@@ -129,16 +129,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUFPExceptionModifier* nwiXPtr()
         {
-            global::LcUFPExceptionModifier* result = (global::LcUFPExceptionModifier*) m_nwi_ptr;
-            return result;
+            return (global::LcUFPExceptionModifier*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUFPExceptionModifier* NativePtr
         {
             get
             {
-                global::LcUFPExceptionModifier* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

@@ -135,16 +135,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUOptCompositeValidator* nwiXPtr()
         {
-            global::LcUOptCompositeValidator* result = (global::LcUOptCompositeValidator*) m_nwi_ptr;
-            return result;
+            return (global::LcUOptCompositeValidator*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUOptCompositeValidator* NativePtr
         {
             get
             {
-                global::LcUOptCompositeValidator* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

@@ -84,16 +84,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUOptFloatRangeValidator* nwiXPtr()
         {
-            global::LcUOptFloatRangeValidator* result = (global::LcUOptFloatRangeValidator*) m_nwi_ptr;
-            return result;
+            return (global::LcUOptFloatRangeValidator*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUOptFloatRangeValidator* NativePtr
         {
             get
             {
-                global::LcUOptFloatRangeValidator* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

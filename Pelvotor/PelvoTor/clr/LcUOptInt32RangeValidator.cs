@@ -80,16 +80,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUOptInt32RangeValidator* nwiXPtr()
         {
-            global::LcUOptInt32RangeValidator* result = (global::LcUOptInt32RangeValidator*) m_nwi_ptr;
-            return result;
+            return (global::LcUOptInt32RangeValidator*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUOptInt32RangeValidator* NativePtr
         {
             get
             {
-                global::LcUOptInt32RangeValidator* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

@@ -49,16 +49,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUOptNonemptyStringValidator* nwiXPtr()
         {
-            global::LcUOptNonemptyStringValidator* result = (global::LcUOptNonemptyStringValidator*) m_nwi_ptr;
-            return result;
+            return (global::LcUOptNonemptyStringValidator*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUOptNonemptyStringValidator* NativePtr
         {
             get
             {
-                global::LcUOptNonemptyStringValidator* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

@@ -48,16 +48,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcUOptValueEnabler* nwiXPtr()
         {
-            global::LcUOptValueEnabler* result = (global::LcUOptValueEnabler*) m_nwi_ptr;
-            return result;
+            return (global::LcUOptValueEnabler*) m_nwi_ptr;
         }
 
         unsafe protected global::LcUOptValueEnabler* NativePtr
         {
             get
             {
-                global::LcUOptValueEnabler* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 

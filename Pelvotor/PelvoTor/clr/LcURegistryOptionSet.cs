@@ -48,16 +48,14 @@ namespace PelvoTor.clr
 
         unsafe protected global::LcURegistryOptionSet* nwiXPtr()
         {
-            global::LcURegistryOptionSet* result = (global::LcURegistryOptionSet*) m_nwi_ptr;
-            return result;
+            return (global::LcURegistryOptionSet*) m_nwi_ptr;
         }
 
         unsafe protected global::LcURegistryOptionSet* NativePtr
         {
             get
             {
-                global::LcURegistryOptionSet* result = nwiXPtr();
-                return result;
+                return nwiXPtr();
             }
         }
 
