@@ -67,9 +67,7 @@ public partial class LcNvCamera : NWBase {
   }
 
   public static bool IsInitialised() {
-    bool result = 
-    global::Module1.dae() != 0;
-    return result;
+    return global::Module1.dae() != 0;
   }
 
   /// <summary>
@@ -84,37 +82,27 @@ public partial class LcNvCamera : NWBase {
 
   public unsafe LcNvCamera.Projection GetProjection() {
     nwiRuntimeChecks(false);
-    LcNvCamera.Projection result = 
-     (LcNvCamera.Projection)(*(int*)NativePtr);
-    return result;
+    return (LcNvCamera.Projection)(*(int*)NativePtr);
   }
 
   public unsafe double GetAspectRatio() {
     nwiRuntimeChecks(false);
-    double result = 
-     *(double*)((byte*)NativePtr + 64);
-    return result;
+    return *(double*)((byte*)NativePtr + 64);
   }
 
   public unsafe double GetHeightField() {
     nwiRuntimeChecks(false);
-    double result = 
-     *(double*)((byte*)NativePtr + 72);
-    return result;
+    return *(double*)((byte*)NativePtr + 72);
   }
 
   public unsafe double GetNear() {
     nwiRuntimeChecks(false);
-    double result = 
-     *(double*)((byte*)NativePtr + 80);
-    return result;
+    return *(double*)((byte*)NativePtr + 80);
   }
 
   public unsafe double GetFar() {
     nwiRuntimeChecks(false);
-    double result = 
-     *(double*)((byte*)NativePtr + 88);
-    return result;
+    return *(double*)((byte*)NativePtr + 88);
   }
 
   /// <summary>

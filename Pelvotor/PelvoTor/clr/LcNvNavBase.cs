@@ -77,9 +77,7 @@ public partial class LcNvNavBase : NWBase {
 
   public unsafe double RequireFocalDistance() {
     nwiRuntimeChecks(false);
-    double result = 
-    global::Module1.dam(this.NativePtr);
-    return result;
+    return global::Module1.dam(this.NativePtr);
   }
 
   public static unsafe LcNvNavBase nwiCreator(System.IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager) {

@@ -97,9 +97,7 @@ public partial class LcNvViewPoint : NWBase {
 
   public unsafe LcNvViewPoint.Paradigm GetParadigm() {
     nwiRuntimeChecks(false);
-    LcNvViewPoint.Paradigm result = 
-     (LcNvViewPoint.Paradigm)(*(int*)((byte*)NativePtr + 248));
-    return result;
+    return (LcNvViewPoint.Paradigm)(*(int*)((byte*)NativePtr + 248));
   }
 
   public unsafe void SetParadigm(LcNvViewPoint.Paradigm p) {
@@ -114,9 +112,7 @@ public partial class LcNvViewPoint : NWBase {
 
   public unsafe LcNvViewPoint.RenderStyle GetRenderStyle() {
     nwiRuntimeChecks(false);
-    LcNvViewPoint.RenderStyle result = 
-     (LcNvViewPoint.RenderStyle)(*(int*)((byte*)NativePtr + 276));
-    return result;
+    return (LcNvViewPoint.RenderStyle)(*(int*)((byte*)NativePtr + 276));
   }
 
   public unsafe void SetRenderStyle(LcNvViewPoint.RenderStyle p) {
@@ -129,9 +125,7 @@ public partial class LcNvViewPoint : NWBase {
 
   public unsafe LcNvViewPoint.Lighting GetLighting() {
     nwiRuntimeChecks(false);
-    LcNvViewPoint.Lighting result = 
-     (LcNvViewPoint.Lighting)(*(int*)((byte*)NativePtr + 272));
-    return result;
+    return (LcNvViewPoint.Lighting)(*(int*)((byte*)NativePtr + 272));
   }
 
   public unsafe void SetLighting(LcNvViewPoint.Lighting p) {
@@ -147,17 +141,13 @@ public partial class LcNvViewPoint : NWBase {
   /// </summary>
   public unsafe uint GetParts() {
     nwiRuntimeChecks(false);
-    uint result = 
-    (uint)(*(int*)NativePtr);
-    return result;
+    return (uint)(*(int*)NativePtr);
   }
 
   public unsafe bool HasPart(LcNvViewPoint.Parts p) {
     nwiRuntimeChecks(false);
     // True if any bit of p is set, so a combined mask matches on a partial overlap.
-    bool result = 
-    (*(int*)NativePtr & (int)p) != 0;
-    return result;
+    return (*(int*)NativePtr & (int)p) != 0;
   }
 
   public static unsafe LcNvViewPoint nwiCreator(System.IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager) {

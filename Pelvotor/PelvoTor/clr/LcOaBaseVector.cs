@@ -42,9 +42,7 @@ public class LcOaBaseVector : NWBase {
     nwiRuntimeChecks(false);
     global::LcOaBaseVector* local = this.NativePtr;
     // The element count is (end - begin) / 4; for example begin 1000 and end 1012 give 3.
-    int result = 
-    (*(int*)((byte*)local + 4) - *(int*)local) >> 2;
-    return result;
+    return (*(int*)((byte*)local + 4) - *(int*)local) >> 2;
   }
 
   public static unsafe LcOaBaseVector nwiCreator(System.IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager) {

@@ -74,9 +74,7 @@ public partial class LcOaSceneBase : LcOaBase,
 
   public unsafe string GetSwigClassName() {
     nwiRuntimeChecks(false);
-    string result = 
-    new string(global::Module1.dbx(this.NativePtr));
-    return result;
+    return new string(global::Module1.dbx(this.NativePtr));
   }
 
   public override bool Equals(Object obj) {
