@@ -9,32 +9,32 @@ using PelvoTor.clr;
 public class LcOpBoolASTNodePtr : NWBase {
   public unsafe LcOpBoolASTNodePtr()
   : base ((ValueType)null) {
-    bool flag = false;
+    bool constructed = false;
     try {
-      cq* temp0 = (cq*)Module1.@new(4u);
+      cq* storage = (cq*)Module1.@new(4u);
       cq* val;
-      bool flag2 = false;
+      bool nativeConstructed = false;
       try {
-	if (temp0 != null) {
-	  *(int*)temp0 = 0;
-	  val = temp0;
-	  flag2 = true;
+	if (storage != null) {
+	  *(int*)storage = 0;
+	  val = storage;
+	  nativeConstructed = true;
 	} else {
 	  val = null;
-	  flag2 = true;
+	  nativeConstructed = true;
 	}
       } finally {
 	// Frees the slot if the step above did not finish, keeping the allocation from leaking.
-	if (!flag2) {
-	  Module1.delete((void *)temp0);
+	if (!nativeConstructed) {
+	  Module1.delete((void *)storage);
 	}
       }
       nwiInit((void *)val, NWInit.EPtrType.eOWN, null);
-      flag = true;
+      constructed = true;
     }
     finally {
       // Disposes the base when nwiInit was never reached, so no partial wrapper survives.
-      if (!flag) {
+      if (!constructed) {
 	base.Dispose(true);
       }
     }
@@ -51,12 +51,12 @@ public class LcOpBoolASTNodePtr : NWBase {
   public static unsafe LcOpBoolASTNodePtr nwiCreator(IntPtr ptr_in, sbyte* ptr_name,
 						     NWInit.EPtrType ptr_type,
 						     IObjectManager manager) {
-    NWBase x;
-    string s;
-    string s0;
-    string s1;
-    cq* obj = (cq*)ptr_in.ToPointer();
-    if (obj == null) {
+    NWBase wrapper;
+    string declaredTypeName;
+    string runtimeTypeName;
+    string shortName;
+    cq* native = (cq*)ptr_in.ToPointer();
+    if (native == null) {
       return null;
     }
     // An owned slot drops the manager; borrowed or reference slots keep it.
@@ -68,25 +68,25 @@ public class LcOpBoolASTNodePtr : NWBase {
     manager = null;
     break;
     }
-    s1 = new string(Module1.cxb((void *)obj, (sbyte*)(ptr_name + 2)));
-    s0 = "PelvoTor.clr.";
-    s0 = string.Concat(s0, s1);
-    s = "PelvoTor.clr.";
-    s1 = new string((sbyte*)(ptr_name + 2));
-    s = string.Concat(s, s1);
+    shortName = new string(Module1.cxb((void *)native, (sbyte*)(ptr_name + 2)));
+    runtimeTypeName = "PelvoTor.clr.";
+    runtimeTypeName = string.Concat(runtimeTypeName, shortName);
+    declaredTypeName = "PelvoTor.clr.";
+    shortName = new string((sbyte*)(ptr_name + 2));
+    declaredTypeName = string.Concat(declaredTypeName, shortName);
     NWInit init;
-    init.m_nwi_ptr = (void *)obj;
+    init.m_nwi_ptr = (void *)native;
     init.m_nwi_ptr_type = ptr_type;
     init.m_nwi_manager = manager;
     // Runtime name first, declared name second; null when neither is registered.
-    x = FactoryDict.Factory(s0, init);
-    if (x == null) {
-      x = FactoryDict.Factory(s, init);
-      if (x == null) {
+    wrapper = FactoryDict.Factory(runtimeTypeName, init);
+    if (wrapper == null) {
+      wrapper = FactoryDict.Factory(declaredTypeName, init);
+      if (wrapper == null) {
 	return null;
       }
     }
-    return (LcOpBoolASTNodePtr)x;
+    return (LcOpBoolASTNodePtr)wrapper;
   }
 
   public override bool Equals(object obj) {

@@ -18,12 +18,12 @@ public class LcOpBoolEval : NWBase {
   public static unsafe LcOpBoolEval nwiCreator(IntPtr ptr_in, sbyte* ptr_name,
 					       NWInit.EPtrType ptr_type,
 					       IObjectManager manager) {
-    NWBase x;
-    string s;
-    string s0;
-    string s1;
-    global::LcOpBoolEval* obj = (global::LcOpBoolEval*)ptr_in.ToPointer();
-    if (obj == null) {
+    NWBase wrapper;
+    string declaredTypeName;
+    string runtimeTypeName;
+    string shortName;
+    global::LcOpBoolEval* native = (global::LcOpBoolEval*)ptr_in.ToPointer();
+    if (native == null) {
       return null;
     }
     // Ownership other than eDOES_NOT_OWN or eREF clears the manager, so the created wrapper
@@ -38,25 +38,25 @@ public class LcOpBoolEval : NWBase {
     }
     // The runtime name comes first and the declared name second, so a subclass wrapper wins when
     // registered.
-    s1 = new string(Module1.cxb((void *)obj, (sbyte*)(ptr_name + 2)));
-    s0 = "PelvoTor.clr.";
-    s0 = string.Concat(s0, s1);
-    s = "PelvoTor.clr.";
-    s1 = new string((sbyte*)(ptr_name + 2));
-    s = string.Concat(s, s1);
+    shortName = new string(Module1.cxb((void *)native, (sbyte*)(ptr_name + 2)));
+    runtimeTypeName = "PelvoTor.clr.";
+    runtimeTypeName = string.Concat(runtimeTypeName, shortName);
+    declaredTypeName = "PelvoTor.clr.";
+    shortName = new string((sbyte*)(ptr_name + 2));
+    declaredTypeName = string.Concat(declaredTypeName, shortName);
     NWInit init;
-    init.m_nwi_ptr = (void *)obj;
+    init.m_nwi_ptr = (void *)native;
     init.m_nwi_ptr_type = ptr_type;
     init.m_nwi_manager = manager;
-    x = FactoryDict.Factory(s0, init);
-    if (x == null) {
-      x = FactoryDict.Factory(s, init);
-      if (x == null) {
+    wrapper = FactoryDict.Factory(runtimeTypeName, init);
+    if (wrapper == null) {
+      wrapper = FactoryDict.Factory(declaredTypeName, init);
+      if (wrapper == null) {
 	// A null result means no factory is registered under either name.
 	return null;
       }
     }
-    return (LcOpBoolEval)x;
+    return (LcOpBoolEval)wrapper;
   }
 
   public override bool Equals(object obj) {

@@ -17,12 +17,12 @@ public class LcOpBoolEvalContext : NWBase {
   public static unsafe LcOpBoolEvalContext nwiCreator(IntPtr ptr_in, sbyte* ptr_name,
 						      NWInit.EPtrType ptr_type,
 						      IObjectManager manager) {
-    NWBase x;
-    string s;
-    string s0;
-    string s1;
-    global::LcOpBoolEvalContext* obj = (global::LcOpBoolEvalContext*)ptr_in.ToPointer();
-    if (obj == null) {
+    NWBase wrapper;
+    string declaredTypeName;
+    string runtimeTypeName;
+    string shortName;
+    global::LcOpBoolEvalContext* native = (global::LcOpBoolEvalContext*)ptr_in.ToPointer();
+    if (native == null) {
       return null;
     }
     // Managers are kept only for borrowed or reference counted pointers.
@@ -36,25 +36,25 @@ public class LcOpBoolEvalContext : NWBase {
     }
     // Name lookup tries the native object's own type name before the requested name, giving the
     // most specific wrapper.
-    s1 = new string(Module1.cxb((void *)obj, (sbyte*)(ptr_name + 2)));
-    s0 = "PelvoTor.clr.";
-    s0 = string.Concat(s0, s1);
-    s = "PelvoTor.clr.";
-    s1 = new string((sbyte*)(ptr_name + 2));
-    s = string.Concat(s, s1);
+    shortName = new string(Module1.cxb((void *)native, (sbyte*)(ptr_name + 2)));
+    runtimeTypeName = "PelvoTor.clr.";
+    runtimeTypeName = string.Concat(runtimeTypeName, shortName);
+    declaredTypeName = "PelvoTor.clr.";
+    shortName = new string((sbyte*)(ptr_name + 2));
+    declaredTypeName = string.Concat(declaredTypeName, shortName);
     NWInit init;
-    init.m_nwi_ptr = (void *)obj;
+    init.m_nwi_ptr = (void *)native;
     init.m_nwi_ptr_type = ptr_type;
     init.m_nwi_manager = manager;
-    x = FactoryDict.Factory(s0, init);
-    if (x == null) {
-      x = FactoryDict.Factory(s, init);
+    wrapper = FactoryDict.Factory(runtimeTypeName, init);
+    if (wrapper == null) {
+      wrapper = FactoryDict.Factory(declaredTypeName, init);
       // Returns null when neither name has a registered factory, including unknown native types.
-      if (x == null) {
+      if (wrapper == null) {
 	return null;
       }
     }
-    return (LcOpBoolEvalContext)x;
+    return (LcOpBoolEvalContext)wrapper;
   }
 
   public override bool Equals(object obj) {

@@ -9,33 +9,33 @@ using PelvoTor.clr;
 public class LcOpBoolLineItem : NWBase {
   public unsafe LcOpBoolLineItem()
   : base ((ValueType)null) {
-    bool flag = false;
+    bool constructed = false;
     try {
       // Takes 12 bytes of native storage before construction, so a failing native constructor must
       // release it.
       global::LcOpBoolLineItem* own_ptr = (global::LcOpBoolLineItem*)Module1.cwe(12u, (LcUMemory.Alignment)1);
       global::LcOpBoolLineItem* val;
-      bool flag2 = false;
+      bool nativeConstructed = false;
       try {
 	if (own_ptr != null) {
 	  val = Module1.dnh(own_ptr);
-	  flag2 = true;
+	  nativeConstructed = true;
 	} else {
 	  val = null;
-	  flag2 = true;
+	  nativeConstructed = true;
 	}
       } finally {
 	// Reached only if the native constructor threw; the storage is freed through the unwind
 	// helper.
-	if (!flag2) {
+	if (!nativeConstructed) {
 	  Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&Module1.cis), (void*)own_ptr);
 	}
       }
       nwiInit((void *)val, NWInit.EPtrType.eOWN, null);
-      flag = true;
+      constructed = true;
     }
     finally {
-      if (!flag) {
+      if (!constructed) {
 	base.Dispose(true);
       }
     }
@@ -61,17 +61,17 @@ public class LcOpBoolLineItem : NWBase {
   }
 
   public static bool IsInitialised() {
-    bool flag;
+    bool initialised;
     int temp0;
     // Any nonzero native result counts as initialised.
     if (0 == Module1.dng()) {
       temp0 = 0;
-      flag = (temp0 != 0);
+      initialised = (temp0 != 0);
     } else {
       temp0 = 1;
-      flag = (temp0 != 0);
+      initialised = (temp0 != 0);
     }
-    return flag;
+    return initialised;
   }
 
   /// <summary>
@@ -79,17 +79,15 @@ public class LcOpBoolLineItem : NWBase {
   /// compared, not wrapper references.
   /// </summary>
   public static unsafe bool operator==(LcOpBoolLineItem arg1, LcOpBoolLineItem arg2) {
-    bool flag;
+    bool equal;
     if ((object)arg1 == null) {
-      flag = ((object)arg2 == null);
+      equal = ((object)arg2 == null);
     } else if ((object)arg2 == null) {
-      flag = false;
+      equal = false;
     } else {
-      global::LcOpBoolLineItem* temp0 = arg1.nwiXPtr();
-      global::LcOpBoolLineItem* temp1 = arg2.nwiXPtr();
-      flag = Module1.cwf(temp0,temp1);
+      equal = Module1.cwf(arg1.nwiXPtr(),arg2.nwiXPtr());
     }
-    return flag;
+    return equal;
   }
 
   public static bool operator!=(LcOpBoolLineItem arg1, LcOpBoolLineItem arg2) {
@@ -165,12 +163,12 @@ public class LcOpBoolLineItem : NWBase {
   public static unsafe LcOpBoolLineItem nwiCreator(IntPtr ptr_in, sbyte* ptr_name,
 						   NWInit.EPtrType ptr_type,
 						   IObjectManager manager) {
-    NWBase x;
-    string s;
-    string s0;
-    string s1;
-    global::LcOpBoolLineItem* obj = (global::LcOpBoolLineItem*)ptr_in.ToPointer();
-    if (obj == null) {
+    NWBase wrapper;
+    string declaredTypeName;
+    string runtimeTypeName;
+    string shortName;
+    global::LcOpBoolLineItem* native = (global::LcOpBoolLineItem*)ptr_in.ToPointer();
+    if (native == null) {
       return null;
     }
     // Only borrowed and reference pointers keep the object manager.
@@ -184,24 +182,24 @@ public class LcOpBoolLineItem : NWBase {
     }
     // Tries the native object's runtime name before the declared one, returning null when neither
     // is registered.
-    s1 = new string(Module1.cxb((void *)obj, (sbyte*)(ptr_name + 2)));
-    s0 = "PelvoTor.clr.";
-    s0 = string.Concat(s0, s1);
-    s = "PelvoTor.clr.";
-    s1 = new string((sbyte*)(ptr_name + 2));
-    s = string.Concat(s, s1);
+    shortName = new string(Module1.cxb((void *)native, (sbyte*)(ptr_name + 2)));
+    runtimeTypeName = "PelvoTor.clr.";
+    runtimeTypeName = string.Concat(runtimeTypeName, shortName);
+    declaredTypeName = "PelvoTor.clr.";
+    shortName = new string((sbyte*)(ptr_name + 2));
+    declaredTypeName = string.Concat(declaredTypeName, shortName);
     NWInit init;
-    init.m_nwi_ptr = (void *)obj;
+    init.m_nwi_ptr = (void *)native;
     init.m_nwi_ptr_type = ptr_type;
     init.m_nwi_manager = manager;
-    x = FactoryDict.Factory(s0, init);
-    if (x == null) {
-      x = FactoryDict.Factory(s, init);
-      if (x == null) {
+    wrapper = FactoryDict.Factory(runtimeTypeName, init);
+    if (wrapper == null) {
+      wrapper = FactoryDict.Factory(declaredTypeName, init);
+      if (wrapper == null) {
 	return null;
       }
     }
-    return (LcOpBoolLineItem)x;
+    return (LcOpBoolLineItem)wrapper;
   }
 
   /// <summary>

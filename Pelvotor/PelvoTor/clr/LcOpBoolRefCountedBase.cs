@@ -19,12 +19,12 @@ public class LcOpBoolRefCountedBase : NWBase {
 							 sbyte* ptr_name,
 							 NWInit.EPtrType ptr_type,
 							 IObjectManager manager) {
-    NWBase x;
-    string s;
-    string s0;
-    string s1;
-    global::LcOpBoolRefCountedBase* obj = (global::LcOpBoolRefCountedBase*)ptr_in.ToPointer();
-    if (obj == null) {
+    NWBase wrapper;
+    string declaredTypeName;
+    string runtimeTypeName;
+    string shortName;
+    global::LcOpBoolRefCountedBase* native = (global::LcOpBoolRefCountedBase*)ptr_in.ToPointer();
+    if (native == null) {
       return null;
     }
     // Only non-owning and reference pointers keep the object manager; an owned pointer drops it.
@@ -38,26 +38,26 @@ public class LcOpBoolRefCountedBase : NWBase {
     }
     // The name reported for the native object is tried first, so a derived node gets its own
     // wrapper class.
-    s1 = new string(Module1.cxb((void *)obj, (sbyte*)(ptr_name + 2)));
-    s0 = "PelvoTor.clr.";
-    s0 = string.Concat(s0, s1);
-    s = "PelvoTor.clr.";
-    s1 = new string((sbyte*)(ptr_name + 2));
-    s = string.Concat(s, s1);
+    shortName = new string(Module1.cxb((void *)native, (sbyte*)(ptr_name + 2)));
+    runtimeTypeName = "PelvoTor.clr.";
+    runtimeTypeName = string.Concat(runtimeTypeName, shortName);
+    declaredTypeName = "PelvoTor.clr.";
+    shortName = new string((sbyte*)(ptr_name + 2));
+    declaredTypeName = string.Concat(declaredTypeName, shortName);
     NWInit init;
-    init.m_nwi_ptr = (void *)obj;
+    init.m_nwi_ptr = (void *)native;
     init.m_nwi_ptr_type = ptr_type;
     init.m_nwi_manager = manager;
-    x = FactoryDict.Factory(s0, init);
-    if (x == null) {
+    wrapper = FactoryDict.Factory(runtimeTypeName, init);
+    if (wrapper == null) {
       // Falls back to the declared type name; if neither name is registered the result is null
       // rather than an exception.
-      x = FactoryDict.Factory(s, init);
-      if (x == null) {
+      wrapper = FactoryDict.Factory(declaredTypeName, init);
+      if (wrapper == null) {
 	return null;
       }
     }
-    return (LcOpBoolRefCountedBase)x;
+    return (LcOpBoolRefCountedBase)wrapper;
   }
 
   public override bool Equals(object obj) {
