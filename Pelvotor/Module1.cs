@@ -118,9 +118,9 @@ internal partial class Module1
 		{
 			// Decrements before the callback runs, so the domain that brings the count to zero is
 			// the one that calls cbk after its own callback.
-			bool flag = Interlocked.Decrement(ref gd) == 0;
+			bool lastDomain = Interlocked.Decrement(ref gd) == 0;
 			_app_exit_callback();
-			if (flag)
+			if (lastDomain)
 				cbk();
 		}
 	}
@@ -133,9 +133,9 @@ internal partial class Module1
 		{
 			// Undoes the increment made in InitializeModule. cbk runs only when this was the last
 			// domain.
-			bool flag = Interlocked.Decrement(ref gd) == 0;
+			bool lastDomain = Interlocked.Decrement(ref gd) == 0;
 			InvokeAppExitCallback();
-			if (flag)
+			if (lastDomain)
 				cbk();
 		}
 		catch (Exception ex)
@@ -150,7 +150,7 @@ internal partial class Module1
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal unsafe static void InitializeModule(g.LanguageSupport* support)
 	{
-		bool flag = false;
+		bool countRaised = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -166,7 +166,7 @@ internal partial class Module1
 			finally
 			{
 				Interlocked.Increment(ref gd);
-				flag = true;
+				countRaised = true;
 			}
 			cbh(support);
 		}
@@ -174,7 +174,7 @@ internal partial class Module1
 		{
 			// Cleanup runs only if the count was raised. Otherwise the decrement would undo
 			// another domain's increment.
-			if (flag)
+			if (countRaised)
 				CleanupOnFailure(support, ex);
 			// The message reported is the one set by the last SetErrorMessage before the failure,
 			// which names the stage that failed.
@@ -281,10 +281,10 @@ internal partial class Module1
 	internal unsafe static ValueType GetHandleFromPointer(g.q* holder)
 	{
 		// Zero means no handle was stored, and null is returned instead of a boxed handle.
-		uint num = (uint)*(int*)holder;
-		if (num != 0u)
+		uint storedHandle = (uint)*(int*)holder;
+		if (storedHandle != 0u)
 		{
-			IntPtr value = new IntPtr(num);
+			IntPtr value = new IntPtr(storedHandle);
 			return (ValueType)GCHandle.FromIntPtr(value);
 		}
 

@@ -62,27 +62,27 @@ internal partial class Module1
 		internal static unsafe void ClearShadFragTransformSnapshot(LcOpShadFragTransformSnapshot* a)
 		{
 			*(int*)((byte*)a + 4) = *(int*)a;
-			di* hTmpVoidVectPtrVector__ = (di*)((byte*)a + 12);
+			di* firstVector = (di*)((byte*)a + 12);
 			// Each vector stores its begin pointer at +0 and its end pointer at +4, as 32-bit
 			// ints; this layout assumes a 32-bit process.
-			LcLTransform3f** num2 = (LcLTransform3f**)(*(int*)((byte*)hTmpVoidVectPtrVector__ + 4));
-			LcLTransform3f** i = (LcLTransform3f**)(*(int*)hTmpVoidVectPtrVector__);
+			LcLTransform3f** firstEnd = (LcLTransform3f**)(*(int*)((byte*)firstVector + 4));
+			LcLTransform3f** i = (LcLTransform3f**)(*(int*)firstVector);
 			// Elements are deleted before cvf removes the range, because after the erase the
 			// stored pointers can no longer be reached.
-			for (; i < num2; ++i)
+			for (; i < firstEnd; ++i)
 			{
 				delete((*i));
 			}
 			// Erases begin..end so the vector is left empty but still usable.
-			cvf((LcUVoidPtrVector*)hTmpVoidVectPtrVector__, (void**)(*(int*)hTmpVoidVectPtrVector__), (void**)(*(int*)((byte*)hTmpVoidVectPtrVector__ + 4)));
-			di* hTmpVoidVectPtrVector__2 = (di*)((byte*)a + 24);
-			LcLTransform3f** num3 = (LcLTransform3f**)(*(int*)((byte*)hTmpVoidVectPtrVector__2 + 4));
-			LcLTransform3f** j = (LcLTransform3f**)(*(int*)hTmpVoidVectPtrVector__2);
-			for (; j < num3; ++j)
+			cvf((LcUVoidPtrVector*)firstVector, (void**)(*(int*)firstVector), (void**)(*(int*)((byte*)firstVector + 4)));
+			di* secondVector = (di*)((byte*)a + 24);
+			LcLTransform3f** secondEnd = (LcLTransform3f**)(*(int*)((byte*)secondVector + 4));
+			LcLTransform3f** j = (LcLTransform3f**)(*(int*)secondVector);
+			for (; j < secondEnd; ++j)
 			{
 				delete((*j));
 			}
-			cvf((LcUVoidPtrVector*)hTmpVoidVectPtrVector__2, (void**)(*(int*)hTmpVoidVectPtrVector__2), (void**)(*(int*)((byte*)hTmpVoidVectPtrVector__2 + 4)));
+			cvf((LcUVoidPtrVector*)secondVector, (void**)(*(int*)secondVector), (void**)(*(int*)((byte*)secondVector + 4)));
 		}
 
 		/// <summary>
@@ -294,10 +294,10 @@ internal partial class Module1
 			cp* tmp = (cp*)(*(int*)((byte*)a + 4));
 			if (tmp != null)
 			{
-				uint num2 = (uint)(*(int*)tmp);
-				if (num2 != 0)
+				uint target = (uint)(*(int*)tmp);
+				if (target != 0)
 				{
-					diz(num2);
+					diz(target);
 				}
 				delete((void*)tmp);
 			}
@@ -334,10 +334,10 @@ internal partial class Module1
 			ct* tmp = (ct*)(*(int*)((byte*)a + 4));
 			if (tmp != null)
 			{
-				uint num2 = (uint)(*(int*)tmp);
-				if (num2 != 0)
+				uint target = (uint)(*(int*)tmp);
+				if (target != 0)
 				{
-					dip(num2);
+					dip(target);
 				}
 				delete((void*)tmp);
 			}
@@ -348,10 +348,10 @@ internal partial class Module1
 			cu* tmp = (cu*)(*(int*)((byte*)a + 4));
 			if (tmp != null)
 			{
-				uint num2 = (uint)(*(int*)tmp);
-				if (num2 != 0)
+				uint target = (uint)(*(int*)tmp);
+				if (target != 0)
 				{
-					dip(num2);
+					dip(target);
 				}
 				delete((void*)tmp);
 			}
@@ -371,10 +371,10 @@ internal partial class Module1
 			cw* tmp = (cw*)(*(int*)((byte*)a + 4));
 			if (tmp != null)
 			{
-				uint num2 = (uint)(*(int*)tmp);
-				if (num2 != 0)
+				uint target = (uint)(*(int*)tmp);
+				if (target != 0)
 				{
-					dip(num2);
+					dip(target);
 				}
 				delete((void*)tmp);
 			}
@@ -481,10 +481,10 @@ internal partial class Module1
 		/// </summary>
 		internal static unsafe void ReleaseHeldOptionSet(dg* a)
 		{
-			uint num2 = (uint)(*(int*)a);
-			if (num2 != 0)
+			uint heldOptionSet = (uint)(*(int*)a);
+			if (heldOptionSet != 0)
 			{
-				diz(num2);
+				diz(heldOptionSet);
 			}
 		}
 
