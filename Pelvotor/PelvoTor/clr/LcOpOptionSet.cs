@@ -59,17 +59,17 @@ namespace PelvoTor.clr {
             unsafe
             {
                 // The name is marshalled to an ANSI copy that is freed in the finally block below.
-                sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
-                { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , null); };
+                sbyte* ansiName = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
+                { bool defined; try {
+                    { defined = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, ansiName, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , null); };
                 } finally {
                 {
                     // Freed even when the native call throws, so the marshalled name never leaks.
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) ansiName);
                 }
                 }
 
-                return _temp0; }
+                return defined; }
             }
         }
 
@@ -79,16 +79,16 @@ namespace PelvoTor.clr {
             unsafe
             {
                 // Null selection or validator arguments become null native pointers.
-                sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
-                { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, local0, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
+                sbyte* ansiName = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
+                { bool defined; try {
+                    { defined = 0 != wrapper_LcOpOptionSet_DefineFindSelection(NativePtr, ansiName, (global::LcOpFindSelection*) (/*Constructing from constant null*/null ==  selection ? System.IntPtr.Zero : selection.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
                 } finally {
                 {
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) ansiName);
                 }
                 }
 
-                return _temp0; }
+                return defined; }
             }
         }
 
@@ -107,16 +107,16 @@ namespace PelvoTor.clr {
             {
                 // The name is marshalled as ANSI, so characters outside the system code page may
                 // not survive.
-                sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
-                { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , null); };
+                sbyte* ansiName = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
+                { bool defined; try {
+                    { defined = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, ansiName, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , null); };
                 } finally {
                 {
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) ansiName);
                 }
                 }
 
-                return _temp0; }
+                return defined; }
             }
         }
 
@@ -125,16 +125,16 @@ namespace PelvoTor.clr {
             nwiRuntimeChecks(false);
             unsafe
             {
-                sbyte* local0 = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
-                { bool _temp0; try {
-                    { _temp0 = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, local0, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
+                sbyte* ansiName = (sbyte*) System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(name).ToPointer();
+                { bool defined; try {
+                    { defined = 0 != wrapper_LcOpOptionSet_DefineElementItemPath(NativePtr, ansiName, (global::LcOpElementItemPath*) (/*Constructing from constant null*/null ==  path ? System.IntPtr.Zero : path.Handle) , (global::LcUOptionValidator*) (/*Constructing from constant null*/null ==  validator ? System.IntPtr.Zero : validator.Handle) ); };
                 } finally {
                 {
-                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) local0);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr) ansiName);
                 }
                 }
 
-                return _temp0; }
+                return defined; }
             }
         }
 
