@@ -35,25 +35,25 @@ namespace PelvoTor.clr
 		/// </summary>
 		public static bool IsInitialised()
 		{
-			int num;
+			int initialised;
 			if (Module1.LcOmGlobalProps_IsInitialised() == 0)
 			{
-				num = 0;
+				initialised = 0;
 			}
 			else
 			{
-				num = 1;
+				initialised = 1;
 			}
-			return (num != 0);
+			return (initialised != 0);
 		}
 
 		public static unsafe LcOmGlobalProps nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
 		{
-			NWBase base2;
-			string str;
-			string str2;
-			global::LcOmGlobalProps* pointer2 = (global::LcOmGlobalProps*) ptr_in.ToPointer();
-			if (pointer2 == null)
+			NWBase wrapper;
+			string declaredTypeName;
+			string runtimeTypeName;
+			global::LcOmGlobalProps* native = (global::LcOmGlobalProps*) ptr_in.ToPointer();
+			if (native == null)
 			{
 				return null;
 			}
@@ -70,25 +70,25 @@ namespace PelvoTor.clr
 			}
 			// The class-id name is looked up first, falling back to the plain name after two
 			// leading characters. Null is returned if neither has a factory.
-			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
-			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
-			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(native, (sbyte*)(ptr_name + 2)));
+			runtimeTypeName = ("PelvoTor.clr." + clsidWithoutQuote);
+			declaredTypeName = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit
 			{
-				m_nwi_ptr = pointer2,
+				m_nwi_ptr = native,
 				m_nwi_ptr_type = ptr_type,
 				m_nwi_manager = manager
 			};
-			base2 = FactoryDict.Factory(str2, init);
-			if (base2 == null)
+			wrapper = FactoryDict.Factory(runtimeTypeName, init);
+			if (wrapper == null)
 			{
-				base2 = FactoryDict.Factory(str, init);
-				if (base2 == null)
+				wrapper = FactoryDict.Factory(declaredTypeName, init);
+				if (wrapper == null)
 				{
 					return null;
 				}
 			}
-			return (LcOmGlobalProps) base2;
+			return (LcOmGlobalProps) wrapper;
 		}
 
 		public override bool Equals(object obj)

@@ -9,41 +9,41 @@ using PelvoTor.clr;
 public class LcOpOptValidItemPathValidator : LcUOptionValidator {
   public unsafe LcOpOptValidItemPathValidator(LcOpState state)
   : base ((ValueType)null) {
-    bool flag = false;
+    bool constructed = false;
     try {
       global::LcOpOptValidItemPathValidator* own_ptr;
-      global::LcOpState* obj = null;
+      global::LcOpState* statePtr = null;
       if (state != null) {
         // A null state passes a null native state pointer rather than failing here.
-        obj = (global::LcOpState*)(void*)(IntPtr)state.Handle;
+        statePtr = (global::LcOpState*)(void*)(IntPtr)state.Handle;
       }
       // Native storage of 12 bytes is taken before construction, so a constructor failure must
       // release it below.
       own_ptr = (global::LcOpOptValidItemPathValidator*)Module1.cwe(12u, (LcUMemory.Alignment)1);
       global::LcOpOptValidItemPathValidator* val;
-      bool flag2 = false;
+      bool nativeConstructed = false;
       try {
         if (own_ptr != null) {
-          val = Module1.dqs(own_ptr, obj);
-          flag2 = true;
+          val = Module1.dqs(own_ptr, statePtr);
+          nativeConstructed = true;
         } else {
           val = null;
-          flag2 = true;
+          nativeConstructed = true;
         }
       } finally {
         // Reached only when the native constructor threw; the block is freed through the unwind
         // helper so the half-built object is not leaked.
-        if (!flag2) {
+        if (!nativeConstructed) {
           Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)(&Module1.cin), (void*)own_ptr);
         }
       }
       nwiInit((void *)val, NWInit.EPtrType.eOWN, null);
-      flag = true;
+      constructed = true;
     }
     finally {
       // Any failure before nwiInit completes disposes the base so the wrapper is never left half
       // initialised.
-      if (!flag) {
+      if (!constructed) {
         base.Dispose(true);
       }
     }
