@@ -63,11 +63,11 @@ namespace PelvoTor.clr
 
 		public static unsafe LcOmViewerOpenGLInfo nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
 		{
-			NWBase base2;
-			string str;
-			string str2;
-			global::LcOmViewerOpenGLInfo* pointer2 = (global::LcOmViewerOpenGLInfo*) ptr_in.ToPointer();
-			if (pointer2 == null)
+			NWBase wrapper;
+			string declaredTypeName;
+			string runtimeTypeName;
+			global::LcOmViewerOpenGLInfo* native = (global::LcOmViewerOpenGLInfo*) ptr_in.ToPointer();
+			if (native == null)
 			{
 				return null;
 			}
@@ -85,25 +85,25 @@ namespace PelvoTor.clr
 			}
 			// The class-id name after the first two characters of ptr_name is tried first, then
 			// the plain name. If neither resolves, null is returned.
-			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(pointer2, (sbyte*)(ptr_name + 2)));
-			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
-			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			string clsidWithoutQuote = new string(Module1.ClsidWithoutQuote(native, (sbyte*)(ptr_name + 2)));
+			runtimeTypeName = ("PelvoTor.clr." + clsidWithoutQuote);
+			declaredTypeName = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit
 			{
-				m_nwi_ptr = pointer2,
+				m_nwi_ptr = native,
 				m_nwi_ptr_type = ptr_type,
 				m_nwi_manager = manager
 			};
-			base2 = FactoryDict.Factory(str2, init);
-			if (base2 == null)
+			wrapper = FactoryDict.Factory(runtimeTypeName, init);
+			if (wrapper == null)
 			{
-				base2 = FactoryDict.Factory(str, init);
-				if (base2 == null)
+				wrapper = FactoryDict.Factory(declaredTypeName, init);
+				if (wrapper == null)
 				{
 					return null;
 				}
 			}
-			return (LcOmViewerOpenGLInfo) base2;
+			return (LcOmViewerOpenGLInfo) wrapper;
 		}
 
 		public override bool Equals(object obj)

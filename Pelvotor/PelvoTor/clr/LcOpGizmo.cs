@@ -80,9 +80,7 @@ namespace PelvoTor.clr
 			{
 				return false;
 			}
-			global::LcOpGizmo* pother = arg1.nwiXPtr();
-			global::LcOpGizmo* pointer2 = arg2.nwiXPtr();
-			return Module1.LcOpGizmo_Equals(pother, pointer2);
+			return Module1.LcOpGizmo_Equals(arg1.nwiXPtr(), arg2.nwiXPtr());
 		}
 
 		public unsafe void EnableSnapping(bool enable)
@@ -96,11 +94,11 @@ namespace PelvoTor.clr
 
 		public static unsafe LcOpGizmo nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
 		{
-			NWBase base2;
-			string str;
-			string str2;
-			global::LcOpGizmo* pointer2 = (global::LcOpGizmo*) ptr_in.ToPointer();
-			if (pointer2 == null)
+			NWBase wrapper;
+			string declaredTypeName;
+			string runtimeTypeName;
+			global::LcOpGizmo* native = (global::LcOpGizmo*) ptr_in.ToPointer();
+			if (native == null)
 			{
 				return null;
 			}
@@ -117,25 +115,25 @@ namespace PelvoTor.clr
 			}
 			// The name is read from two characters past ptr_name. The class-id name is tried first
 			// and the plain name is the fallback; if neither has a factory, null is returned.
-			string clsidWithoutQuote = new string(Module1.cxb(pointer2, (sbyte*)(ptr_name + 2)));
-			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
-			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			string clsidWithoutQuote = new string(Module1.cxb(native, (sbyte*)(ptr_name + 2)));
+			runtimeTypeName = ("PelvoTor.clr." + clsidWithoutQuote);
+			declaredTypeName = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit
 			{
-				m_nwi_ptr = pointer2,
+				m_nwi_ptr = native,
 				m_nwi_ptr_type = ptr_type,
 				m_nwi_manager = manager
 			};
-			base2 = FactoryDict.Factory(str2, init);
-			if (base2 == null)
+			wrapper = FactoryDict.Factory(runtimeTypeName, init);
+			if (wrapper == null)
 			{
-				base2 = FactoryDict.Factory(str, init);
-				if (base2 == null)
+				wrapper = FactoryDict.Factory(declaredTypeName, init);
+				if (wrapper == null)
 				{
 					return null;
 				}
 			}
-			return (LcOpGizmo) base2;
+			return (LcOpGizmo) wrapper;
 		}
 
 		public override bool Equals(object obj)

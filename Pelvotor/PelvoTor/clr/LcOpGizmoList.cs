@@ -68,11 +68,11 @@ namespace PelvoTor.clr
 
 		public static unsafe LcOpGizmoList nwiCreator(IntPtr ptr_in, sbyte* ptr_name, NWInit.EPtrType ptr_type, IObjectManager manager)
 		{
-			NWBase base2;
-			string str;
-			string str2;
-			global::LcOpGizmoListData* pointer2 = (global::LcOpGizmoListData*) ptr_in.ToPointer();
-			if (pointer2 == null)
+			NWBase wrapper;
+			string declaredTypeName;
+			string runtimeTypeName;
+			global::LcOpGizmoListData* native = (global::LcOpGizmoListData*) ptr_in.ToPointer();
+			if (native == null)
 			{
 				return null;
 			}
@@ -89,25 +89,25 @@ namespace PelvoTor.clr
 			}
 			// Lookup by class-id name first, then by the plain name after the two leading
 			// characters of ptr_name; if both miss, the result is null.
-			string clsidWithoutQuote = new string(Module1.cxb(pointer2, (sbyte*)(ptr_name + 2)));
-			str2 = ("PelvoTor.clr." + clsidWithoutQuote);
-			str = "PelvoTor.clr." + new string(ptr_name + 2);
+			string clsidWithoutQuote = new string(Module1.cxb(native, (sbyte*)(ptr_name + 2)));
+			runtimeTypeName = ("PelvoTor.clr." + clsidWithoutQuote);
+			declaredTypeName = "PelvoTor.clr." + new string(ptr_name + 2);
 			NWInit init = new NWInit
 			{
-				m_nwi_ptr = pointer2,
+				m_nwi_ptr = native,
 				m_nwi_ptr_type = ptr_type,
 				m_nwi_manager = manager
 			};
-			base2 = FactoryDict.Factory(str2, init);
-			if (base2 == null)
+			wrapper = FactoryDict.Factory(runtimeTypeName, init);
+			if (wrapper == null)
 			{
-				base2 = FactoryDict.Factory(str, init);
-				if (base2 == null)
+				wrapper = FactoryDict.Factory(declaredTypeName, init);
+				if (wrapper == null)
 				{
 					return null;
 				}
 			}
-			return (LcOpGizmoList) base2;
+			return (LcOpGizmoList) wrapper;
 		}
 
 		public override bool Equals(object obj)
