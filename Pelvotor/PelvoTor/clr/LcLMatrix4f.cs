@@ -133,9 +133,9 @@ namespace PelvoTor.clr
             NativeMethods.NW_LcLMatrix4f* args_0 = NativePtr;
             // The identity and zero tests are done natively, unlike the exact field comparison in
             // the rotation type. Any non-zero result means true.
-            int  result0 = NativeMethods.nwa_LcLMatrix4f_isIdentity(args_0);
+            int  isIdentity = NativeMethods.nwa_LcLMatrix4f_isIdentity(args_0);
             GC.KeepAlive(this);
-            return (result0==0)? false:true;
+            return (isIdentity==0)? false:true;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -145,9 +145,9 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(false);
 
             NativeMethods.NW_LcLMatrix4f* args_0 = NativePtr;
-            int  result0 = NativeMethods.nwa_LcLMatrix4f_isZero(args_0);
+            int  isZero = NativeMethods.nwa_LcLMatrix4f_isZero(args_0);
             GC.KeepAlive(this);
-            return (result0==0)? false:true;
+            return (isZero==0)? false:true;
         }
 
         public unsafe void

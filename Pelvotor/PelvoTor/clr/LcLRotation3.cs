@@ -108,9 +108,7 @@ namespace PelvoTor.clr
             if( axis != null ) {
             args_1 = (NativeMethods.NW_LcLUnitVec3f*)(void *) axis.Handle;
             }
-            double  result0 = NativeMethods.nwd_LcLRotation3f_GetValue(args_0,  args_1);
-            
-            return result0;
+            return NativeMethods.nwd_LcLRotation3f_GetValue(args_0,  args_1);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -120,16 +118,16 @@ namespace PelvoTor.clr
             nwiRuntimeChecks(false);
 
             NativeMethods.NW_LcLRotation3f* args_0 = NativePtr;
-            bool result0;
+            bool isIdentity;
             
                 // This is an exact floating-point comparison. A value that is within rounding of
                 // the identity, such as 1e-17 in a vector slot, reports false.
                 if (((double *)args_0)[0] == (double)(0) &&
     ((double *)args_0)[1] == (double)(0) &&
     ((double *)args_0)[2] == (double)(0) &&
-    ((double *)args_0)[3] == (double)(1)) result0 = true;
-    else result0 = false;
-            return result0;
+    ((double *)args_0)[3] == (double)(1)) isIdentity = true;
+    else isIdentity = false;
+            return isIdentity;
         }
 
         public unsafe void
@@ -190,8 +188,7 @@ namespace PelvoTor.clr
         public static bool
         operator !=(LcLRotation3f arg1,LcLRotation3f arg2)
         {
-            bool opResult = !(arg1 == arg2);
-            return(opResult);
+            return !(arg1 == arg2);
         }
 
         public unsafe void

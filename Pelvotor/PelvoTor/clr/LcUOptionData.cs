@@ -74,12 +74,12 @@ public partial class LcUOptionData : NWBase
         
 
         {
-            global::LcUOptionData* num = this.NativePtr;
+            global::LcUOptionData* optionData = this.NativePtr;
             // The native setter needs a zero-terminated ANSI copy; the buffer is freed right after
             // the call, so the native side must not keep the pointer.
-            sbyte* str_1 = (sbyte*)(void*)(IntPtr)Marshal.StringToHGlobalAnsi(name);
-            Module1.cuw((global::LcUString *)num, (sbyte*)str_1);
-            Marshal.FreeHGlobal((IntPtr)(void*)str_1);}
+            sbyte* ansiName = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(name);
+            Module1.cuw((global::LcUString *)optionData, ansiName);
+            Marshal.FreeHGlobal((IntPtr)(void*)ansiName);}
     
 
     

@@ -35,7 +35,7 @@ namespace PelvoTor.clr {
         
         
         { 
-            bool flag = false;
+            bool initialised = false;
 
             
             try
@@ -65,12 +65,12 @@ namespace PelvoTor.clr {
                 // eOWN marks the native object as owned by this wrapper, so releasing it becomes
                 // the wrapper's job on dispose or finalize.
                 this.nwiInit(native_ptr, NWInit.EPtrType.eOWN, null);
-                flag = true;
+                initialised = true;
             }
             finally {
                 // If allocation, construction or nwiInit throws, the partly built wrapper is
                 // disposed before the exception leaves the constructor.
-                if(!flag) base.Dispose(true);
+                if(!initialised) base.Dispose(true);
             }
         }
 
