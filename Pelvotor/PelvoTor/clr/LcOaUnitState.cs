@@ -45,7 +45,7 @@ namespace PelvoTor.clr {
 				    // A null partition is passed to the native constructor as a null pointer, as
 				    // the parameterless constructor does.
 				    global::LcOaPartition* init_part_ptr = init_part != null
-					                                           ? (global::LcOaPartition*) (IntPtr) init_part.Handle
+					                                           ? (global::LcOaPartition*) init_part.Handle
 					                                           : null;
 
 				    // Same two-step allocate-then-construct sequence as the default constructor,
@@ -92,7 +92,7 @@ namespace PelvoTor.clr {
 		    // A null partition is forwarded as a null pointer; how it is handled depends on the
 		    // native side.
 		    global::LcOaPartition* loc_file_part = file_part != null
-			                                           ? (global::LcOaPartition*) (IntPtr) file_part.Handle
+			                                           ? (global::LcOaPartition*) file_part.Handle
 			                                           : null;
 
 		    return PelvoTorC.LcOaUnitState_UpdateHasChanged( loc_this, loc_file_part );

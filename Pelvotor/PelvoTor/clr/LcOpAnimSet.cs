@@ -29,7 +29,7 @@ namespace PelvoTor.clr
             global::LcOpAnimSet * _this         = NativePtr;
             global::LcOpAnimation * arg1_native = null;
             if ( anim != null ) {
-                arg1_native = ( global::LcOpAnimation * )((System.IntPtr)anim.Handle).ToPointer();
+                arg1_native = ( global::LcOpAnimation * )anim.Handle.ToPointer();
                 // Bumps the count at byte offset 4 of the native animation before storing it, so
                 // the set holds its own reference and the animation outlives the caller's wrapper.
                 if ( arg1_native != null ) {

@@ -405,7 +405,7 @@ namespace PelvoTor.clr
     {
       nwiRuntimeChecks(false);
       unsafe {
-        Module1.dgp(NativePtr,frame==null? (global::LcOpKeyFrame*)0 : (global::LcOpKeyFrame*)(void*)(System.IntPtr)frame.Handle);
+        Module1.dgp(NativePtr,frame==null? (global::LcOpKeyFrame*)0 : (global::LcOpKeyFrame*)(void*)frame.Handle);
         GC.KeepAlive(this); 
       }
     }
@@ -444,7 +444,7 @@ namespace PelvoTor.clr
     {
       nwiRuntimeChecks(false);
       unsafe {
-        Module1.dgu(NativePtr,model==null? (global::LcOpModelInterface*)0 : (global::LcOpModelInterface*)(void*)(System.IntPtr)model.Handle);
+        Module1.dgu(NativePtr,model==null? (global::LcOpModelInterface*)0 : (global::LcOpModelInterface*)(void*)model.Handle);
         GC.KeepAlive(this); 
       }
     }
@@ -453,7 +453,7 @@ namespace PelvoTor.clr
     {
       nwiRuntimeChecks(false);
       unsafe {
-        Module1.dgw(NativePtr,model==null? (global::LcOpModelInterface*)0 : (global::LcOpModelInterface*)(void*)(System.IntPtr)model.Handle);
+        Module1.dgw(NativePtr,model==null? (global::LcOpModelInterface*)0 : (global::LcOpModelInterface*)(void*)model.Handle);
         GC.KeepAlive(this); 
       }
     }

@@ -93,7 +93,7 @@ namespace PelvoTor.clr
             global::LcOpAnimationEngine * _this         = NativePtr;
             global::LcOpModelInterface   * m_native     = null;
             if ( model != null ) {
-                m_native = ( global::LcOpModelInterface * )((System.IntPtr)model.Handle).ToPointer();
+                m_native = ( global::LcOpModelInterface * )model.Handle.ToPointer();
             } 
             *( global::LcOpModelInterface ** )( ( byte * )_this + 20 ) = m_native;
             GC.KeepAlive(this);
@@ -136,10 +136,10 @@ namespace PelvoTor.clr
             global::LcLTransform3f        * transform_native = null;
             global::LcOpAnimation         * anim_native = null;
             if ( anim != null ) {
-                anim_native = ( global::LcOpAnimation * )((System.IntPtr)anim.Handle).ToPointer();
+                anim_native = ( global::LcOpAnimation * )anim.Handle.ToPointer();
             } 
             if ( transform != null ) {
-                transform_native = ( global::LcLTransform3f * )((System.IntPtr)transform.Handle).ToPointer();
+                transform_native = ( global::LcLTransform3f * )transform.Handle.ToPointer();
             } 
             return Module1.doe(_this, anim_native, transform_native);
         }

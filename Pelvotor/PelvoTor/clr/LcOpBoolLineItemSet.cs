@@ -117,7 +117,7 @@ namespace PelvoTor.clr
       nwiRuntimeChecks(false);
       unsafe {
         // A null item is passed on as a null native pointer.
-        Module1.diy(NativePtr, item==null? (global::LcOpBoolLineItem*)0 : (global::LcOpBoolLineItem*)(void*)(System.IntPtr)item.Handle);
+        Module1.diy(NativePtr, item==null? (global::LcOpBoolLineItem*)0 : (global::LcOpBoolLineItem*)(void*)item.Handle);
         // Keeps the wrapper reachable until the native call returns, so a finalizer cannot free
         // the set while it is in use.
         GC.KeepAlive(this); 

@@ -27,7 +27,7 @@ unsafe
   {
     // The native pointer is taken from the saved item's Handle, and the view wrapper is not
     // copied.
-    view_ptr = (global::LcOpSavedItem*)(IntPtr)view.Handle;
+    view_ptr = (global::LcOpSavedItem*)view.Handle;
   }
 
   // GC.KeepAlive below keeps this wrapper alive until the native call returns, so finalisation

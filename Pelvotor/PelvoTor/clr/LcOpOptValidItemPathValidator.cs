@@ -15,7 +15,7 @@ public class LcOpOptValidItemPathValidator : LcUOptionValidator {
       global::LcOpState* statePtr = null;
       if (state != null) {
         // A null state passes a null native state pointer rather than failing here.
-        statePtr = (global::LcOpState*)(void*)(IntPtr)state.Handle;
+        statePtr = (global::LcOpState*)(void*)state.Handle;
       }
       // Native storage of 12 bytes is taken before construction, so a constructor failure must
       // release it below.

@@ -177,7 +177,7 @@ namespace PelvoTor.clr
          global::LcOwViewer* rhs = null;
          if( viewer != null )
          {
-            rhs = (global::LcOwViewer*)((IntPtr)viewer.Handle).ToPointer();
+            rhs = (global::LcOwViewer*)viewer.Handle.ToPointer();
          }
          NativeModule.DocumentSetViewer( pThis, rhs );
          // Stops the collector from finalizing this document while the native call is still using

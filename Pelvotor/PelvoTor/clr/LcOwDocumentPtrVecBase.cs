@@ -103,7 +103,7 @@ namespace PelvoTor.clr
          {
             // Stores only the native address, so the document wrapper may still be collected while
             // the vector points at its object.
-            rhs = (global::LcOwDocument*)((IntPtr)x.Handle).ToPointer();
+            rhs = (global::LcOwDocument*)x.Handle.ToPointer();
          }
          unsafe
          {
@@ -151,7 +151,7 @@ namespace PelvoTor.clr
          if( to_find != null )
          {
             // A null argument searches for a null pointer instead of being rejected.
-            rhs = (global::LcOwDocument*)((IntPtr)to_find.Handle).ToPointer();
+            rhs = (global::LcOwDocument*)to_find.Handle.ToPointer();
          }
          Int32
              tmp = NativeModule.VoidPtrVectorFind( (LcUVoidPtrVector*)pThis, rhs );

@@ -18,7 +18,7 @@ namespace PelvoTor.clr
 				global::LcOwDocument* pointer2 = null;
 				if (doc != null)
 				{
-					pointer2 = (global::LcOwDocument*) (void*) (IntPtr) doc.Handle;
+					pointer2 = (global::LcOwDocument*) (void*) doc.Handle;
 				}
 				// A 0xce8-byte block is constructed in place with the document and the parent
 				// window handle. The raw block is freed if construction throws.

@@ -106,7 +106,7 @@ namespace PelvoTor.clr
          {
             // Only the native address is stored, so the vector does not keep the managed viewer
             // wrapper alive.
-            rhs = (global::LcOwViewer*)((IntPtr)x.Handle).ToPointer();
+            rhs = (global::LcOwViewer*)x.Handle.ToPointer();
          }
          unsafe
          {
@@ -154,7 +154,7 @@ namespace PelvoTor.clr
          global::LcOwViewer* rhs = null;
          if( to_find != null )
          {
-            rhs = (global::LcOwViewer*)((IntPtr)to_find.Handle).ToPointer();
+            rhs = (global::LcOwViewer*)to_find.Handle.ToPointer();
          }
          // The result comes straight from the native search; what it returns when the item is
          // absent or null is decided there.

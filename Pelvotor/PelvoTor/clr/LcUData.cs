@@ -48,7 +48,7 @@ public partial class LcUData : NWBase, PelvoTor.api.v0600.IData, PelvoTor.api.v0
                     
                 //  resolve input values
                 if (v != null) 
-                    _v = (global::LcUName*)((IntPtr)v.Handle).ToPointer();
+                    _v = (global::LcUName*)v.Handle.ToPointer();
                 
                 //  call through emitted C++ class.
                 global::LcUData* nwipCheck = (global::LcUData*)Module1.@new(16u);
@@ -1168,7 +1168,7 @@ public partial class LcUData : NWBase, PelvoTor.api.v0600.IData, PelvoTor.api.v0
                 
                 // A null name is passed on to dsv as a null native pointer.
                 if (v != null) 
-                    _v = (global::LcUName*)((IntPtr)v.Handle).ToPointer();
+                    _v = (global::LcUName*)v.Handle.ToPointer();
                 global::LcUData* nwipHandle = (global::LcUData*)(NativePtr);
                 Module1.dsv(nwipHandle, _v);
                 GC.KeepAlive(this);

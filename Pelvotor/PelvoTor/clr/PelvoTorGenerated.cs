@@ -509,12 +509,12 @@ namespace PelvoTor.clr
             _this = NativePtr;
             global::LcOpState* param_state = null;
             if (state != null) {
-                param_state = (global::LcOpState*)((System.IntPtr)state.Handle).ToPointer();
+                param_state = (global::LcOpState*)state.Handle.ToPointer();
             }
 
             global::LcOpAnimView* param_anim = null;
             if (anim != null) {
-                param_anim = (global::LcOpAnimView*)((System.IntPtr)anim.Handle).ToPointer();
+                param_anim = (global::LcOpAnimView*)anim.Handle.ToPointer();
             }
 
             // Arguments are passed in native order (anim, state), the reverse of the order their
@@ -534,7 +534,7 @@ namespace PelvoTor.clr
             _this = NativePtr;
             global::LcOpSavedViewKeyFrame* param_frame = null;
             if (frame != null) {
-                param_frame = (global::LcOpSavedViewKeyFrame*)((System.IntPtr)frame.Handle).ToPointer();
+                param_frame = (global::LcOpSavedViewKeyFrame*)frame.Handle.ToPointer();
             }
 
             ((global::LcOpAnimation*)_this)->AddKeyFrameOwn((global::LcOpKeyFrame*)param_frame);
@@ -735,7 +735,7 @@ namespace PelvoTor.clr
             _this = NativePtr;
             global::LcOpCameraKeyFrame* param_frame = null;
             if (frame != null) {
-                param_frame = (global::LcOpCameraKeyFrame*)((System.IntPtr)frame.Handle).ToPointer();
+                param_frame = (global::LcOpCameraKeyFrame*)frame.Handle.ToPointer();
             }
 
             ((global::LcOpAnimation*)_this)->AddKeyFrameOwn((global::LcOpKeyFrame*)param_frame);
@@ -901,7 +901,7 @@ namespace PelvoTor.clr
             _this = NativePtr;
             global::LcOpSectionKeyFrame* param_frame = null;
             if (frame != null) {
-                param_frame = (global::LcOpSectionKeyFrame*)((System.IntPtr)frame.Handle).ToPointer();
+                param_frame = (global::LcOpSectionKeyFrame*)frame.Handle.ToPointer();
             }
 
             ((global::LcOpAnimation*)_this)->AddKeyFrameOwn((global::LcOpKeyFrame*)param_frame);
@@ -1204,7 +1204,7 @@ namespace PelvoTor.clr
             // A null transform passes a null pointer through to the native GetTransform; this
             // wrapper adds no guard for that case.
             if (transform != null) {
-                param_transform = (global::LcLTransform3f*)((System.IntPtr)transform.Handle).ToPointer();
+                param_transform = (global::LcLTransform3f*)transform.Handle.ToPointer();
             }
 
             _this->GetTransform(param_transform);
