@@ -16,20 +16,20 @@ namespace PelvoTor.clr
             try{
             // The contents are left as allocated. Nothing in this class writes them, so they come
             // from native calls made elsewhere.
-            NativeMethods.NW_LcLAffine3f* ptr0 = (NativeMethods.NW_LcLAffine3f*)NativeMethods.nwframe_malloc(96);
-            NativeMethods.NW_LcLAffine3f* ptr1;
+            NativeMethods.NW_LcLAffine3f* memory = (NativeMethods.NW_LcLAffine3f*)NativeMethods.nwframe_malloc(96);
+            NativeMethods.NW_LcLAffine3f* native;
             try{
-              ptr1 = ptr0;
+              native = memory;
             }
             catch //*partial
             {
                 // Frees the block only while no wrapper owns it yet, so a failure before nwiInit
                 // does not leak it.
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {

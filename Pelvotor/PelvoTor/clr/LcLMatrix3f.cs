@@ -16,35 +16,35 @@ namespace PelvoTor.clr
             try{
             // 72 bytes is nine doubles. The block is owned by this wrapper once nwiInit accepts
             // it.
-            NativeMethods.NW_LcLMatrix3f* ptr0 = (NativeMethods.NW_LcLMatrix3f*)NativeMethods.nwframe_malloc(72);
-            NativeMethods.NW_LcLMatrix3f* ptr1;
+            NativeMethods.NW_LcLMatrix3f* memory = (NativeMethods.NW_LcLMatrix3f*)NativeMethods.nwframe_malloc(72);
+            NativeMethods.NW_LcLMatrix3f* native;
             try{
             // When allocation fails, the null pointer goes to nwiInit without any writes.
-            if (ptr0 != null)
-            { ((double*)ptr0)[0] = e00;
-            ((double*)ptr0)[1] = e01;
-            ((double*)ptr0)[2] = e02;
-            ((double*)ptr0)[3] = e10;
-            ((double*)ptr0)[4] = e11;
-            ((double*)ptr0)[5] = e12;
-            ((double*)ptr0)[6] = e20;
-            ((double*)ptr0)[7] = e21;
-            ((double*)ptr0)[8] = e22;
-              ptr1 = ptr0;
+            if (memory != null)
+            { ((double*)memory)[0] = e00;
+            ((double*)memory)[1] = e01;
+            ((double*)memory)[2] = e02;
+            ((double*)memory)[3] = e10;
+            ((double*)memory)[4] = e11;
+            ((double*)memory)[5] = e12;
+            ((double*)memory)[6] = e20;
+            ((double*)memory)[7] = e21;
+            ((double*)memory)[8] = e22;
+              native = memory;
             }
             else
-            { ptr1 = null;
+            { native = null;
             }
             }
             catch //*partial
             {
                 // The block has no owner yet at this point. Freeing it here stops a failure during
                 // filling from leaking it.
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {
@@ -61,18 +61,18 @@ namespace PelvoTor.clr
             try{
             // The contents are not initialised here. They must be written before use, for example
             // by GetLinear on a 4×4 matrix.
-            NativeMethods.NW_LcLMatrix3f* ptr0 = (NativeMethods.NW_LcLMatrix3f*)NativeMethods.nwframe_malloc(72);
-            NativeMethods.NW_LcLMatrix3f* ptr1;
+            NativeMethods.NW_LcLMatrix3f* memory = (NativeMethods.NW_LcLMatrix3f*)NativeMethods.nwframe_malloc(72);
+            NativeMethods.NW_LcLMatrix3f* native;
             try{
-              ptr1 = ptr0;
+              native = memory;
             }
             catch //*partial
             {
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {

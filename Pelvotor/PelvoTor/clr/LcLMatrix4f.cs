@@ -15,41 +15,41 @@ namespace PelvoTor.clr
         {
             try{
             // 128 bytes is sixteen doubles. This wrapper owns the block once nwiInit accepts it.
-            NativeMethods.NW_LcLMatrix4f* ptr0 = (NativeMethods.NW_LcLMatrix4f*)NativeMethods.nwframe_malloc(128);
-            NativeMethods.NW_LcLMatrix4f* ptr1;
+            NativeMethods.NW_LcLMatrix4f* memory = (NativeMethods.NW_LcLMatrix4f*)NativeMethods.nwframe_malloc(128);
+            NativeMethods.NW_LcLMatrix4f* native;
             try{
             // On allocation failure, null goes to nwiInit and no element is written.
-            if (ptr0 != null)
-            { ((double*)ptr0)[0] = e00;
-            ((double*)ptr0)[1] = e01;
-            ((double*)ptr0)[2] = e02;
-            ((double*)ptr0)[3] = e03;
-            ((double*)ptr0)[4] = e10;
-            ((double*)ptr0)[5] = e11;
-            ((double*)ptr0)[6] = e12;
-            ((double*)ptr0)[7] = e13;
-            ((double*)ptr0)[8] = e20;
-            ((double*)ptr0)[9] = e21;
-            ((double*)ptr0)[10] = e22;
-            ((double*)ptr0)[11] = e23;
-            ((double*)ptr0)[12] = e30;
-            ((double*)ptr0)[13] = e31;
-            ((double*)ptr0)[14] = e32;
-            ((double*)ptr0)[15] = e33;
-              ptr1 = ptr0;
+            if (memory != null)
+            { ((double*)memory)[0] = e00;
+            ((double*)memory)[1] = e01;
+            ((double*)memory)[2] = e02;
+            ((double*)memory)[3] = e03;
+            ((double*)memory)[4] = e10;
+            ((double*)memory)[5] = e11;
+            ((double*)memory)[6] = e12;
+            ((double*)memory)[7] = e13;
+            ((double*)memory)[8] = e20;
+            ((double*)memory)[9] = e21;
+            ((double*)memory)[10] = e22;
+            ((double*)memory)[11] = e23;
+            ((double*)memory)[12] = e30;
+            ((double*)memory)[13] = e31;
+            ((double*)memory)[14] = e32;
+            ((double*)memory)[15] = e33;
+              native = memory;
             }
             else
-            { ptr1 = null;
+            { native = null;
             }
             }
             catch //*partial
             {
                 // Frees the block if filling it fails before any wrapper has taken ownership.
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {
@@ -65,18 +65,18 @@ namespace PelvoTor.clr
             try{
             // The sixteen values are left as allocated. Call MakeIdentity or fill them before
             // reading.
-            NativeMethods.NW_LcLMatrix4f* ptr0 = (NativeMethods.NW_LcLMatrix4f*)NativeMethods.nwframe_malloc(128);
-            NativeMethods.NW_LcLMatrix4f* ptr1;
+            NativeMethods.NW_LcLMatrix4f* memory = (NativeMethods.NW_LcLMatrix4f*)NativeMethods.nwframe_malloc(128);
+            NativeMethods.NW_LcLMatrix4f* native;
             try{
-              ptr1 = ptr0;
+              native = memory;
             }
             catch //*partial
             {
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {

@@ -16,31 +16,31 @@ namespace PelvoTor.clr
             try{
             // 32 bytes is exactly four doubles. The wrapper owns this block from here on, so it
             // must go back through the matching native free.
-            NativeMethods.NW_LcLRotation3f* ptr0 = (NativeMethods.NW_LcLRotation3f*)NativeMethods.nwframe_malloc(32);
-            NativeMethods.NW_LcLRotation3f* ptr1;
+            NativeMethods.NW_LcLRotation3f* memory = (NativeMethods.NW_LcLRotation3f*)NativeMethods.nwframe_malloc(32);
+            NativeMethods.NW_LcLRotation3f* native;
             try{
             // If allocation fails, a null pointer is passed on to nwiInit rather than writing
             // through it. No exception is raised at this point.
-            if (ptr0 != null)
-            { ((double*)ptr0)[0] = a;
-            ((double*)ptr0)[1] = b;
-            ((double*)ptr0)[2] = c;
-            ((double*)ptr0)[3] = d;
-              ptr1 = ptr0;
+            if (memory != null)
+            { ((double*)memory)[0] = a;
+            ((double*)memory)[1] = b;
+            ((double*)memory)[2] = c;
+            ((double*)memory)[3] = d;
+              native = memory;
             }
             else
-            { ptr1 = null;
+            { native = null;
             }
             }
             catch //*partial
             {
                 // Until nwiInit takes the pointer, no wrapper owns the block. It has to be freed
                 // here, or an exception while filling it would leak it.
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {
@@ -57,18 +57,18 @@ namespace PelvoTor.clr
             try{
             // The four doubles are left as the allocator returns them. Call SetValue, SetEulerXYZ
             // or MakeIdentity before reading or comparing.
-            NativeMethods.NW_LcLRotation3f* ptr0 = (NativeMethods.NW_LcLRotation3f*)NativeMethods.nwframe_malloc(32);
-            NativeMethods.NW_LcLRotation3f* ptr1;
+            NativeMethods.NW_LcLRotation3f* memory = (NativeMethods.NW_LcLRotation3f*)NativeMethods.nwframe_malloc(32);
+            NativeMethods.NW_LcLRotation3f* native;
             try{
-              ptr1 = ptr0;
+              native = memory;
             }
             catch //*partial
             {
-                if(ptr0 != null)
-                NativeMethods.nwframe_internal_free(ptr0);
+                if(memory != null)
+                NativeMethods.nwframe_internal_free(memory);
                 throw;
             }
-            nwiInit(ptr1, NWInit.EPtrType.eOWN, null);
+            nwiInit(native, NWInit.EPtrType.eOWN, null);
             }
             catch
             {

@@ -9,43 +9,43 @@ namespace PelvoTor.clr
 	{
 		public unsafe LcOmViewerOpenGLInfo() : base((System.ValueType) null)
 		{
-			bool expectedException = false;
+			bool constructed = false;
 			try
 			{
-				sbyte* ptr2;
+				sbyte* native;
 				// A 0x34-byte block is allocated and constructed in place, and it is freed again
 				// if the constructor throws.
-				global::LcOmViewerOpenGLInfo* pointer = (global::LcOmViewerOpenGLInfo*) Module1.@new(0x34);
-				bool @base = false;
+				global::LcOmViewerOpenGLInfo* memory = (global::LcOmViewerOpenGLInfo*) Module1.@new(0x34);
+				bool nativeConstructed = false;
 				try
 				{
-					if (pointer != null)
+					if (memory != null)
 					{
-						ptr2 = (sbyte*) Module1.LcOmViewerOpenGLInfo_Construct(pointer);
-						@base = true;
+						native = (sbyte*) Module1.LcOmViewerOpenGLInfo_Construct(memory);
+						nativeConstructed = true;
 					}
 					else
 					{
-						ptr2 = null;
-						@base = true;
+						native = null;
+						nativeConstructed = true;
 					}
 				}
 				finally
 				{
-					if (!@base)
+					if (!nativeConstructed)
 					{
-						Module1.delete(pointer);
+						Module1.delete(memory);
 					}
 				}
 				// A null allocation leaves the wrapper initialised over a null pointer instead of
 				// failing.
-				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
-				expectedException = true;
+				this.nwiInit(native, NWInit.EPtrType.eOWN, null);
+				constructed = true;
 			}
 			finally
 			{
 				// If setup failed, the base is disposed so the partial wrapper releases its state.
-				if (!expectedException)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}

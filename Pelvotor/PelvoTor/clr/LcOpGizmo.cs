@@ -13,45 +13,45 @@ namespace PelvoTor.clr
 	{
 		public unsafe LcOpGizmo() : base((System.ValueType) null)
 		{
-			bool expectedException = false;
+			bool constructed = false;
 			try
 			{
-				sbyte* ptr2;
+				sbyte* native;
 				// The native object is allocated with 0x438 bytes and then constructed in place.
 				// If construction throws, the finally block frees the raw memory so it does not
 				// leak.
-				global::LcOpGizmo* pointer = (global::LcOpGizmo*) Module1.@new(0x438);
-				bool @base = false;
+				global::LcOpGizmo* memory = (global::LcOpGizmo*) Module1.@new(0x438);
+				bool nativeConstructed = false;
 				try
 				{
-					if (pointer != null)
+					if (memory != null)
 					{
-						ptr2 = (sbyte*) Module1.LcOpGizmo_Construct(pointer);
-						@base = true;
+						native = (sbyte*) Module1.LcOpGizmo_Construct(memory);
+						nativeConstructed = true;
 					}
 					else
 					{
-						ptr2 = null;
-						@base = true;
+						native = null;
+						nativeConstructed = true;
 					}
 				}
 				finally
 				{
-					if (!@base)
+					if (!nativeConstructed)
 					{
-						Module1.delete(pointer);
+						Module1.delete(memory);
 					}
 				}
 				// A null allocation still reaches here with a null pointer, so the wrapper is
 				// initialised as owning nothing instead of throwing.
-				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
-				expectedException = true;
+				this.nwiInit(native, NWInit.EPtrType.eOWN, null);
+				constructed = true;
 			}
 			finally
 			{
 				// If allocation or nwiInit threw, the base is disposed so a half-built wrapper
 				// does not leave partial state behind.
-				if (!expectedException)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}

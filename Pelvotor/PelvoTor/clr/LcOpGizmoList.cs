@@ -9,48 +9,48 @@ namespace PelvoTor.clr
 	{
 		public unsafe LcOpGizmoList() : base((System.ValueType) null)
 		{
-			bool expectedException = false;
+			bool constructed = false;
 			try
 			{
-				sbyte* ptr2;
+				sbyte* native;
 				// The memory is aligned, so it is released with AlignedFree, not delete.
-				global::LcOpGizmoListData* pointer = (global::LcOpGizmoListData*) Module1.cwe(12, LcUMemory.Alignment.eALIGN4);
-				bool @base = false;
+				global::LcOpGizmoListData* memory = (global::LcOpGizmoListData*) Module1.cwe(12, LcUMemory.Alignment.eALIGN4);
+				bool nativeConstructed = false;
 				try
 				{
 					// The three 4-byte words are zeroed so the record starts empty, for example 12
 					// bytes = 3 ints, all 0.
-					if (pointer != null)
+					if (memory != null)
 					{
-						*(int*) pointer = 0;
-						*(int*) ((byte*) pointer + 4) = 0;
-						*(int*) ((byte*) pointer + 8) = 0;
-						ptr2 = (sbyte*) pointer;
-						@base = true;
+						*(int*) memory = 0;
+						*(int*) ((byte*) memory + 4) = 0;
+						*(int*) ((byte*) memory + 8) = 0;
+						native = (sbyte*) memory;
+						nativeConstructed = true;
 					}
 					else
 					{
-						ptr2 = null;
-						@base = true;
+						native = null;
+						nativeConstructed = true;
 					}
 				}
 				finally
 				{
-					if (!@base)
+					if (!nativeConstructed)
 					{
-						Module1.delete(pointer);
+						Module1.delete(memory);
 					}
 				}
 				// A failed allocation leaves ptr2 null, and the wrapper is then initialised with
 				// no native object.
-				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
-				expectedException = true;
+				this.nwiInit(native, NWInit.EPtrType.eOWN, null);
+				constructed = true;
 			}
 			finally
 			{
 				// If construction fails partway, the base is disposed so the partial wrapper is
 				// cleaned up.
-				if (!expectedException)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}

@@ -10,50 +10,50 @@ namespace PelvoTor.clr
 	{
 		public unsafe LcOwViewer(LcOwDocument doc, int hwnd_parent) : base(null)
 		{
-			bool expectedException = false;
+			bool constructed = false;
 			try
 			{
-				sbyte* ptr2;
+				sbyte* native;
 				// A null document is passed to the native constructor as a null pointer.
-				global::LcOwDocument* pointer2 = null;
+				global::LcOwDocument* documentPtr = null;
 				if (doc != null)
 				{
-					pointer2 = (global::LcOwDocument*) (void*) doc.Handle;
+					documentPtr = (global::LcOwDocument*) (void*) doc.Handle;
 				}
 				// A 0xce8-byte block is constructed in place with the document and the parent
 				// window handle. The raw block is freed if construction throws.
-				global::LcOwViewer* pointer = (global::LcOwViewer*) Module1.@new(0xce8);
-				bool @base = false;
+				global::LcOwViewer* memory = (global::LcOwViewer*) Module1.@new(0xce8);
+				bool nativeConstructed = false;
 				try
 				{
-					if (pointer != null)
+					if (memory != null)
 					{
-						ptr2 = (sbyte*) Module1.LcOwViewer_Construct(pointer, pointer2, hwnd_parent);
-						@base = true;
+						native = (sbyte*) Module1.LcOwViewer_Construct(memory, documentPtr, hwnd_parent);
+						nativeConstructed = true;
 					}
 					else
 					{
-						ptr2 = null;
-						@base = true;
+						native = null;
+						nativeConstructed = true;
 					}
 				}
 				finally
 				{
-					if (!@base)
+					if (!nativeConstructed)
 					{
-						Module1.delete(pointer);
+						Module1.delete(memory);
 					}
 				}
 				// The new viewer is owned by this wrapper and is freed when the wrapper is
 				// disposed.
-				this.nwiInit(ptr2, NWInit.EPtrType.eOWN, null);
-				expectedException = true;
+				this.nwiInit(native, NWInit.EPtrType.eOWN, null);
+				constructed = true;
 			}
 			finally
 			{
 				// If construction failed partway, the base is disposed so no half-initialised
 				// wrapper remains.
-				if (!expectedException)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
