@@ -24,39 +24,39 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public unsafe int NewLink(string name)
     {
       int index = NativeModule.AddLink(this.m_links_copy, name);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return index;
     }
 
     public unsafe void Delete(int link_idx)
     {
       NativeModule.RemoveLink(this.m_links_copy, link_idx);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe void UpdateLinkName(int link_idx, string name)
     {
       NativeModule.SetLinkName(this.GetLink(link_idx), name);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe void SetSqlString(int link_idx, string sql)
     {
       NativeModule.SetSql(this.GetLink(link_idx), sql);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe string GetOdbcDriverConnectionString(int link_idx)
     {
       string connection = NativeModule.GetConnection(this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return connection;
     }
 
     public unsafe void SetOdbcDriverConnectionString(int link_idx, string connection)
     {
       NativeModule.SetConnection(this.GetLink(link_idx), connection);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -65,14 +65,14 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public unsafe List<Tuple<string, string>> GetFieldMap(int link_idx)
     {
       List<Tuple<string, string>> fields = NativeModule.GetFields(this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return fields;
     }
 
     public unsafe void SetFieldMap(int link_idx, List<Tuple<string, string>> fields)
     {
       NativeModule.SetFields(this.GetLink(link_idx), fields);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
           kernelSessionSettings = NativeModule.KernelCreateSessionSettings((LcOpState*) this.m_state);
         NativeModule.AssignLinks(NativeModule.KernelGetSessionDBLinksFromSessionElement(kernelSessionSettings), this.m_links_copy);
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -109,7 +109,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public unsafe string GetOdbcDriver(int link_idx)
     {
       string driver = NativeModule.GetOdbcDriver(this.GetLink(link_idx));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return driver;
     }
 

@@ -15,13 +15,13 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     /// <summary>The plug-in's name, shown in the list of rule templates.</summary>
     public unsafe string Name
     {
-      get { string name = NativeModule.GetRulePluginName(this.NativePlugin()); GC.KeepAlive((object) this); return name; }
+      get { string name = NativeModule.GetRulePluginName(this.NativePlugin()); GC.KeepAlive(this); return name; }
     }
 
     /// <summary>The plug-in's rule text; %1, %2 … stand for its parameters in order.</summary>
     public unsafe string RuleText
     {
-      get { string text = NativeModule.GetRulePluginText(this.NativePlugin()); GC.KeepAlive((object) this); return text; }
+      get { string text = NativeModule.GetRulePluginText(this.NativePlugin()); GC.KeepAlive(this); return text; }
     }
 
     /// <summary>Per parameter, the text of the rule's value, or the parameter's name while it is unset.</summary>
@@ -30,7 +30,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
       var parameters = new List<string>();
       foreach (VariantData value in this.CurrentValues())
         parameters.Add(value == (VariantData) null ? NativeModule.GetParamName(NativeModule.GetParamDef(this.NativePlugin(), parameters.Count)) : (value.IsDisplayString ? value.ToDisplayString() : value.ToString()));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return parameters;
     }
 
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     public unsafe VariantData GetParameterValue()
     {
       VariantData value = this.m_param_def == null ? null : NativeModule.GetParamValue(this.NativeRule(), this.m_param_def);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return value;
     }
 
@@ -52,13 +52,13 @@ namespace Autodesk.Pelvotor.Roamer.Interop
     {
       if (this.m_param_def != null)
         NativeModule.SetParamValue(this.NativeRule(), this.m_param_def, value);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     internal static unsafe RuleType GetRuleType(Autodesk.Pelvotor.Api.Interop.LcOpRulePlugin plugin)
     {
       RuleType type = NativeModule.GetRulePluginType((global::LcOpRulePlugin*) NativeHandleImpl.GetHandle(plugin));
-      GC.KeepAlive((object) plugin);
+      GC.KeepAlive(plugin);
       return type;
     }
 
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         for (int idx = 0; idx < NativeModule.GetParamCount(plugin); idx++)
           values.Add(NativeModule.GetParamValue(this.NativeRule(), NativeModule.GetParamDef(plugin, idx)));
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return values;
     }
 
@@ -99,7 +99,7 @@ namespace Autodesk.Pelvotor.Roamer.Interop
         this.m_param_def = NativeModule.GetParamDef(this.NativePlugin(), idx);
         this.m_param_values = NativeModule.GetParamValues(this.NativeRule(), this.m_param_def);
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
   }
 }
