@@ -19,7 +19,7 @@ namespace Autodesk.Pelvotor.Timeliner.View.Gantt
         {
             // Skips painting while the model rebuilds, so rows are not read mid-change; the cell
             // keeps whatever was drawn there before.
-            if (((GanttChartModel)((GanttTable)Table).GanttModel).IsRebuilding)
+            if (((GanttChartModel)((GanttTable)(ActivityTable)Table).GanttModel).IsRebuilding)
                 return;
 
             ValueType val = GetValueAtRow(rowIndex);
