@@ -159,7 +159,7 @@ internal partial class Module1
 			SetErrorMessage((j*)support, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment sits in a finally block of an empty try, so a thread abort cannot fall
-			// between the increment and setting the flag.
+			// between the increment and setting countRaised.
 			try
 			{
 			}

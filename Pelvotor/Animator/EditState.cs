@@ -130,7 +130,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
 
             // we can only do this in a live mode (if we're in a file/etc mode])
             bool simulation =
-                ((int)LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & (int)LcOpSimulationSource.DisplayType.ePLAYER) == 0;
+                (LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 
             bool player_update_play = false;
             m_player.OnUpdatePlay(ref player_update_play);
@@ -149,7 +149,7 @@ using Autodesk.Pelvotor.Gui.WinformsWrappers;
         private bool SelectEditToolsAvailable()
         {
             bool simulation =
-                ((int)LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & (int)LcOpSimulationSource.DisplayType.ePLAYER) == 0;
+                (LcOpAnimatorInterface.GetAnimatorInterface().GetDisplay() & LcOpSimulationSource.DisplayType.ePLAYER) == 0;
 
             bool external_anim = HasExternalAnimPlayer();
 

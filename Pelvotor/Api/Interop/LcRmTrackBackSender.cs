@@ -53,11 +53,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsInitialised()
 		{
-			bool initialised;
 			// Returns the native initialised flag for trackback.
-			unsafe { initialised = global::Module1.ans();
-			};
-			return initialised;
+			return global::Module1.ans();
 		}
 
 		/// <summary>

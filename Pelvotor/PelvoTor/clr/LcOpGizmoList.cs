@@ -41,7 +41,7 @@ namespace PelvoTor.clr
 						Module1.delete(memory);
 					}
 				}
-				// A failed allocation leaves ptr2 null, and the wrapper is then initialised with
+				// A failed allocation leaves native null, and the wrapper is then initialised with
 				// no native object.
 				this.nwiInit(native, NWInit.EPtrType.eOWN, null);
 				constructed = true;

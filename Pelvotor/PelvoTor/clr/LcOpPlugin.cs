@@ -15,9 +15,7 @@ public class LcOpPlugin : LcOpPluginEnum {
 	unsafe public PluginType GetType() {
 		nwiRuntimeChecks(false);
 		// Plugin type is the 32-bit field at offset 4; the cast performs no range check.
-		PluginType returnValue = (PluginType) (*(int *)((byte *) NativePtr + 4));
-		
-		return returnValue;
+		return (PluginType) (*(int *)((byte *) NativePtr + 4));
 	}
 
 	unsafe new public Caps GetCapBits() {

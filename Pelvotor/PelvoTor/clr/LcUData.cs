@@ -1110,7 +1110,7 @@ public partial class LcUData : NWBase, PelvoTor.api.v0600.IData, PelvoTor.api.v0
                 // The ANSI copy lives only for the dst call and is freed right after it, so dst
                 // must take its own copy. Characters outside the ANSI code page are converted by
                 // the marshaller.
-                _v = (sbyte*)((IntPtr)Marshal.StringToHGlobalAnsi(v)).ToPointer();
+                _v = (sbyte*)Marshal.StringToHGlobalAnsi(v).ToPointer();
                 global::LcUData* nwipHandle = (global::LcUData*)(NativePtr);
                 // If dst throws, the HGlobal buffer is not freed, because there is no try/finally
                 // here.

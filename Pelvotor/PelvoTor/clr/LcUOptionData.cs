@@ -116,9 +116,9 @@ public partial class LcUOptionData : NWBase
             // The class name string sits 4 bytes into the native record, directly after the name
             // string at offset 0.
             global::LcUString * tmp = (global::LcUString *)((byte*)this.NativePtr+4);
-            sbyte* str_1 = (sbyte*)(void*)(IntPtr)Marshal.StringToHGlobalAnsi(name);
-            Module1.cuw((global::LcUString *)tmp, (sbyte*)str_1);
-            Marshal.FreeHGlobal((IntPtr)(void*)str_1);}
+            sbyte* ansiName = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(name);
+            Module1.cuw((global::LcUString *)tmp, ansiName);
+            Marshal.FreeHGlobal((IntPtr)(void*)ansiName);}
     
 
     

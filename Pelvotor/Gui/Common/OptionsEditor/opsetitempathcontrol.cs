@@ -205,9 +205,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
          {
             // The option lock is held only while the root is resolved, and is released when the
             // using block exits.
-            using (LcUOptionLock lock1 = new LcUOptionLock())
+            using (LcUOptionLock optionLock = new LcUOptionLock())
             {
-               LcOpOptionSet optset = m_option.GetParentSet(lock1) as LcOpOptionSet;
+               LcOpOptionSet optset = m_option.GetParentSet(optionLock) as LcOpOptionSet;
                if (optset == null)
                   return null;
                LcOpSavedItemsElement root = OpSetItemPathControl.GetRootFrom(optset, m_option.Index);

@@ -532,7 +532,7 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
         public RowItemIterator<SavedType> GetRowItemIterator()
         {
             int first = FirstVisibleElement;
-            int num = NumVisibleRows;
+            int rows = NumVisibleRows;
             return new RowItemIterator<SavedType>(m_entries, m_interface.GetElementInterface(), this);
         }
 
