@@ -3,7 +3,7 @@
 // server data (empty strings, zero times and states), a URI descriptor keeps its account, type and
 // parent id, the interface its server location and instance, and Initialise/Terminate a switch; a
 // descriptor made by its constructor (LcGr.Constructors.cs) reads back what it was made with. The loaded scene as
-// an aggregate is made from the main document's models (LcGrInterface.cs).
+// an aggregate is made from the main document's models (stubs/Engine/LcGrInterface.cs).
 using System;
 
 internal partial class Module1

@@ -114,7 +114,7 @@ internal static unsafe partial class NativeMethods
     public static void SelectionAnimPropogateImplicitCenter(global::LcAnSelectionAnim* anim, global::LcOpState* state) { }
 
     // The saved animations and scripts elements of a document: a root folder each (a saved views
-    // element's is the kernel's saved views, LcOpSavedViewsElement.cs).
+    // element's is the kernel's saved views, Clr/LcOpSavedViewsElement.cs).
     public static global::LcOpElementClass* ScriptElementGetClass() { return EngineBag.Singleton<global::LcOpElementClass>("LcAnScriptElement.class"); }
     public static global::LcOpElementClass* SavedAnimationsElementGetClass() { return EngineBag.Singleton<global::LcOpElementClass>("LcAnSavedAnimationsElement.class"); }
     public static int SavedItemsElementGetNum(global::LcOpSavedItemsElement* element) { return SavedItem.StateOf((IntPtr)Root(element)).Children.Count; }

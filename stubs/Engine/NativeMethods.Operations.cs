@@ -274,7 +274,7 @@ internal static unsafe partial class NativeMethods
         return NativeObjects.New<global::LcOpConfigParser>();
     }
 
-    // ---- registry: the global options kept in the user data folder (LcOpRegistry.cs) ----
+    // ---- registry: the global options kept in the user data folder (Clr/LcOpRegistry.cs) ----
 
     internal static void wrapper_registry_LcOpRegistry_LoadGlobalOptions() { PelvoTor.clr.LcOpRegistry.LoadGlobal(); }
     internal static void wrapper_registry_LcOpRegistry_SaveGlobalOptions() { PelvoTor.clr.LcOpRegistry.SaveGlobal(); }
