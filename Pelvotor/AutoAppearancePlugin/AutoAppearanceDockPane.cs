@@ -149,6 +149,7 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin
                                 using (System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                                 {
                                     var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                                    bf.Binder = new RuleListBinder();
                                     var spec = bf.Deserialize(fs) as System.Collections.Generic.IEnumerable<ViewModel.SelectorListItemVM>;
                                     if (spec != null && spec.Any())
                                     {
@@ -198,6 +199,36 @@ namespace Autodesk.Pelvotor.AutoAppearancePlugin
             CommandState cmdState = new CommandState();
             cmdState.IsEnabled = true;
             return cmdState;
+        }
+
+        // A .dat file holds a saved list of rules: only the rules and the framework's lists and
+        // arrays of them are read; any other type in the file stops the read.
+        private sealed class RuleListBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsRuleListType(type))
+                {
+                    throw new System.Runtime.Serialization.SerializationException(typeName);
+                }
+                return type;
+            }
+
+            private static bool IsRuleListType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsRuleListType(type.GetElementType());
+                }
+                if (typeof(ViewModel.SelectorListItemVM).IsAssignableFrom(type))
+                {
+                    return true;
+                }
+                return type.IsGenericType
+                    && (type.Assembly == typeof(System.Collections.Generic.List<>).Assembly || type.Assembly == typeof(System.Collections.ObjectModel.ObservableCollection<>).Assembly)
+                    && type.GetGenericArguments().All(IsRuleListType);
+            }
         }
     }
     #endregion
