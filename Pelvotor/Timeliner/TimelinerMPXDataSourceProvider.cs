@@ -92,15 +92,12 @@ namespace Autodesk.Pelvotor.Timeliner
         /// <returns>A tree structure of tasks to import</returns>
         protected override TimelinerImportTasksResult ImportTasksCore(TimelinerDataSource dataSource)
         {
-            // This may run on a background thread, yet BrowseForFile still opens a dialog when the
-            // stored path no longer exists.
+            // This may run on a background thread, so a stored path that no longer exists is an
+            // error here; UpdateDataSource, on the UI thread, asks for the file.
             if (!File.Exists(dataSource.ProjectIdentifier))
             {
-                if (!BrowseForFile(dataSource))
-                {
-                    throw new TimelinerDataSourceProviderException(
-                      TimelinerDataSourceProviderExceptionStatus.Error, "");
-                }
+                throw new TimelinerDataSourceProviderException(
+                  TimelinerDataSourceProviderExceptionStatus.Error, "");
             }
 
             // A full read is needed here, because task records are collected only when schemaOnly

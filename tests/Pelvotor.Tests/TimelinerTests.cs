@@ -87,6 +87,17 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A data source whose file has moved since: the import, which may run off the UI thread, opens
+        // no file dialog (UpdateDataSource asks for the file) and is an import error.
+        [Fact]
+        public void MpxImportOfAMovedFileIsAnErrorWithoutAFileDialog()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "tlt_" + Guid.NewGuid().ToString("N") + ".mpx");
+            var error = Assert.Throws<TimelinerDataSourceProviderException>(() =>
+                new TimelinerMPXDataSourceProvider().ImportTasks(new TimelinerDataSource("MPX moved") { ProjectIdentifier = file }));
+            Assert.Equal(TimelinerDataSourceProviderExceptionStatus.Error, error.Status);
+        }
+
         // An MPX file without field names (record 60): its fields take the names of the provider's string
         // file, which the host loads as it registers the program's plug-ins, and a field mapped by name
         // is read from its own column.
