@@ -124,6 +124,27 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The client's dialogs ask for help on a keyword through the UI services' help handler, which the
+        // plug-in takes as it starts: the request reaches the program's help (here, with no help file, its
+        // message).
+        [Fact]
+        public void HelpAskedInTheClientsDialogsReachesTheProgramsHelp()
+        {
+            Assert.True(VaultPluginApplication.Instance.IsPlugInTurnedOn);
+            int messages = 0;
+            System.ComponentModel.CancelEventHandler silence = (s, e) => { messages++; e.Cancel = true; };
+            Autodesk.Pelvotor.Gui.NWMessageBox.PreMessageBox += silence;
+            try
+            {
+                Autodesk.DataManagement.Addin.UI.UIServices.HelpHandler?.Invoke(null, "ID_ChangeFileState");
+                Assert.Equal(1, messages);
+            }
+            finally
+            {
+                Autodesk.Pelvotor.Gui.NWMessageBox.PreMessageBox -= silence;
+            }
+        }
+
         [Fact]
         public void ResolutionMapIsWrittenAndReadBack()
         {

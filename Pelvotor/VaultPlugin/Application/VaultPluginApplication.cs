@@ -148,16 +148,13 @@ namespace Autodesk.Pelvotor.VaultPlugin.Application
 				global::Connectivity.Common.CommonApp.Instance.HelpRequested = ShowVaultHelp;
 				global::Connectivity.Common.CommonApp.Instance.HelpRequested_New = ShowVaultHelpNew;
 
-				if (AddIn.UI.UIServices.HelpHandler != null)
+				// Any existing subscribers are dropped before adding ours, so help keywords
+				// reach only ShowVaultHelpNew.
+				AddIn.UI.UIServices.HelpHandler = null;
+				AddIn.UI.UIServices.HelpHandler += (sender, helpKeyword) =>
 				{
-					// The existing subscribers are dropped before adding ours, so help keywords
-					// reach only ShowVaultHelpNew. When no handler is registered, none is added.
-					AddIn.UI.UIServices.HelpHandler = null;
-					AddIn.UI.UIServices.HelpHandler += (sender, helpKeyword) =>
-					{
-						ShowVaultHelpNew(null, helpKeyword);
-					};
-				}
+					ShowVaultHelpNew(null, helpKeyword);
+				};
 
 				// skip the machine name check on check-in
 				VDF.Forms.Library.ApplicationPreferences.Set("Checkin Options", "IgnoreCheckInMachineNameValidation", true);
