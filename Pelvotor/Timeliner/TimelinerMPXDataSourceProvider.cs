@@ -264,8 +264,7 @@ namespace Autodesk.Pelvotor.Timeliner
             int[] user_field_index = new int[] { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
             int milestone_field = -1;
 
-            // Name and Id are read without any check below. A file lacking either column leaves -1
-            // here, and GetString would then index out of range.
+            // A file lacking either column leaves -1 here, and the task keeps no name or ID.
             name_field = reader.IndexOf(MPXFieldId.Name);
             id_field = reader.IndexOf(MPXFieldId.Id);
             if (reader.HasMilestone)
@@ -380,8 +379,14 @@ namespace Autodesk.Pelvotor.Timeliner
                 while (!reader.EOF)
                 {
                     TimelinerTask task = new TimelinerTask();
-                    task.DisplayName = reader.GetString(name_field);
-                    task.DisplayId = reader.GetString(id_field);
+                    if (name_field >= 0)
+                    {
+                        task.DisplayName = reader.GetString(name_field);
+                    }
+                    if (id_field >= 0)
+                    {
+                        task.DisplayId = reader.GetString(id_field);
+                    }
                     if (taskid_field >= 0)
                     {
                         task.SynchronizationId = reader.GetString(taskid_field);

@@ -87,6 +87,24 @@ namespace Pelvotor.Tests
             }
         }
 
+        // An MPX file whose tasks have no ID column (record 61 without field 90) still imports its tasks.
+        [Fact]
+        public void MpxImportOfAFileWithoutAnIdColumnAddsItsTasks()
+        {
+            string file = WriteTemp(".mpx",
+                "MPX,Microsoft Project for Windows,4.0,ANSI\r\n" +
+                "12,1,1,0,/,:,AM,PM\r\n" +
+                "60,Name,Unique ID,Start,Finish\r\n" +
+                "61,1,98,50,51\r\n" +
+                "70,Excavate,101,4/3/2024 08:00,6/3/2024 17:00\r\n");
+
+            new TimelinerMPXDataSourceProvider().ImportTasks(new TimelinerDataSource("MPX without IDs") { ProjectIdentifier = file });
+
+            var task = ImportedRoot("MPX without IDs").Children.Single();
+            Assert.Equal("Excavate", task.DisplayName);
+            Assert.Equal("101", task.SynchronizationId);
+        }
+
         // A data source whose file has moved since: the import, which may run off the UI thread, opens
         // no file dialog (UpdateDataSource asks for the file) and is an import error.
         [Fact]
