@@ -302,6 +302,7 @@ namespace Autodesk.Pelvotor.Scripter
                             ScripterWnd.DeactivateScriptItem();
                             break;
                         }
+                    case "AddEvent_OnLoad":
                     case "AddEvent_OnStart":
                         {
                             ScripterWnd.AddEvent_OnStart();

@@ -235,6 +235,8 @@ namespace Pelvotor.Tests
                 Assert.NotNull(CommandManager.FindMenu(Prefix + "ActionsContextMenu"));
                 Assert.True(CommandManager.OnExecuteCommand(Prefix + "AddNewScript"));
                 var script = Assert.IsType<LcAnScript>(root.Children[before]);
+                Assert.True(CommandManager.OnExecuteCommand(Prefix + "AddEvent_OnLoad"));
+                Assert.Equal(1, script.NumEvents());   // the on-load event: the script's On Start
                 Assert.True(CommandManager.OnExecuteCommand(Prefix + "DeactivateScriptItem"));
                 Assert.Equal(LcAnScriptGUIFolderStatus.kAnScriptGUIFiltered, LcAnScriptGUI.Instance().IsItemActive(script));
                 Assert.False(CommandManager.OnExecuteCommand(Prefix + "DeactivateScriptItem"));   // disabled while inactive
