@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.Scripter
             if (column == m_column_active)
             {
                 // checkbox controlling the active state
-                bool active = (NWCheckState)(row[m_column_active].Value) == NWCheckState.Unchecked;
+                bool active = (NWCheckState)(row[m_column_active].Value) == NWCheckState.Checked;
 
                 LcAnScriptGUI.Instance().ChangeActiveStatus(true, entry.Item, active);
 

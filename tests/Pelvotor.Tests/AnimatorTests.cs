@@ -253,6 +253,29 @@ namespace Pelvotor.Tests
             }
         }
 
+        // The scripts grid's Active box: ticked with a click on an inactive script's row, it
+        // activates the script.
+        [Fact]
+        public void ScriptTickedActiveInTheScriptsGridIsActivated()
+        {
+            WithScript((wnd, script) =>
+            {
+                wnd.DeactivateScriptItem();
+                var scripts = (ScriptsPane)typeof(ScripterWnd).GetField("m_scripts", Private).GetValue(wnd);
+                var grid = (ScriptsGrid)typeof(ScriptsPane).GetField("m_script_list", Private).GetValue(scripts);
+                var body = (Control)typeof(Grid<SavedItem>).GetField("m_grid", Private).GetValue(grid);
+                int row = (int)typeof(Grid<SavedItem>).GetField("m_selection", Private).GetValue(grid);
+                int first = (int)typeof(Grid<SavedItem>).GetField("m_first_element", Private).GetValue(grid);
+                var header = (ListView)typeof(Grid<SavedItem>).GetField("m_columns", Private).GetValue(grid);
+                body.Size = new System.Drawing.Size(400, 220);   // the grid's body, laid out in the pane
+                var click = new MouseEventArgs(MouseButtons.Left, 1, header.Columns[0].Width + 10, (row - first) * 22 + 5, 0);
+                typeof(Control).GetMethod("OnMouseUp", Private).Invoke(body, new object[] { click });
+                grid.IdleUpdate();
+
+                Assert.Equal(LcAnScriptGUIFolderStatus.kAnScriptFilteredIn, LcAnScriptGUI.Instance().IsItemActive(script));
+            });
+        }
+
         // The events pane's toolbar has a button for each event the Scripter adds: its On Script button,
         // clicked, adds an On Script event to the script.
         [Fact]
