@@ -91,5 +91,23 @@ namespace Pelvotor.Tests
                 Application.MainDocument.Models.Remove(model);
             }
         }
+
+        // A value typed in the value dialog, with no entry chosen from its list, is set on the rule.
+        [Fact]
+        public void RuleValueTypedWithoutChoosingAnEntryIsSetOnTheRule()
+        {
+            string file = Path.Combine(PelvoTor.clr.LcUResource.GetDataSearchDir(PelvoTor.clr.LcUResource.SearchDir.eDIR_USER), "TimeLiner", "TimeLinerRules.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<Rules><Rule name='Attach by phase' enabled='false' implemented='true' plugin='Attach items by property' /></Rules>");
+            var editor = RuleEditorVM.CreateForEdit(RuleType.RuleTypeTimeliner, new RulesDialogVM().RulesControl.Rules[0].Rule);
+            foreach (var (idx, text) in new[] { (0, "Element"), (1, "Phase") })
+            {
+                var value = new RuleValueVM(editor, idx) { ValueText = text };
+                Assert.True(value.IsValid);
+                value.ApplyValue();
+                editor.RefreshParameterCheck();
+            }
+            Assert.True(editor.IsValid);
+        }
     }
 }

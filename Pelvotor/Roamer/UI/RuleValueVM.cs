@@ -69,8 +69,8 @@ namespace Autodesk.Pelvotor.Roamer.UI
 
         public void ApplyValue()
         {
-            // Requires SelectedValue to be non-null.
-            m_selected.SetParameterValue(SelectedValue.Value);
+            // With no list value chosen, the typed text is set as a display string.
+            m_selected.SetParameterValue(SelectedValue != null ? SelectedValue.Value : VariantData.FromDisplayString(ValueText));
         }
     }
 }
