@@ -61,9 +61,9 @@ namespace PelvoTor.clr
 
       
       
-      // This type query goes through the keyframe-vector entry point, skipping the first two
+      // This type query asks the native action for its type name, skipping the first two
       // characters of the given name.
-      string native_part =  new string(LcAnKeyFrameVec_Wrapper_NATIVE_nwiType ((void*)ptr, ptr_name+2));
+      string native_part =  new string(LcAnAction_Wrapper_NATIVE_nwiType ((void*)ptr, ptr_name+2));
       with_clr_ns = "PelvoTor.clr.";
       with_clr_ns += native_part;
 
