@@ -823,11 +823,12 @@ namespace Autodesk.Pelvotor.Roamer.UI.PropsPanel
 			IsCurrent = Category.Owner.IsCurrent(this);
 			m_changed_from_previous = Category.Owner.ChangedFromPrevious(this);
 
-			// A value changed from the previous one is recorded on the owner. The local
-			// changed-from-first flag is then left false.
+			// A value changed from the previous one is recorded on the owner, and the local
+			// changed-from-first flag is set with it.
 			if (m_changed_from_previous)
 			{
 				Category.Owner.MarkChangedFromFirst(this);
+				m_changed_from_first = true;
 			}
 			else
 			{
