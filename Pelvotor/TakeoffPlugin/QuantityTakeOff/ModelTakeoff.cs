@@ -1169,6 +1169,7 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
         /// <param name="wbs">WBS value.</param>
         private void UpdateWbs(PelvotorCommand cmd, long rowId, long wbs)
         {
+            cmd.Parameters.Clear();
             PelvotorParameter wbsPara = cmd.CreateParameter();
             wbsPara.ParameterName = m_wbs_para;
             wbsPara.Value = wbs;
@@ -1177,9 +1178,8 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.QuantityTakeOff
             rowIdPara.Value = rowId;
             cmd.Parameters.Add(wbsPara);
             cmd.Parameters.Add(rowIdPara);
-            // The command is prepared once and reused for every object, so each call adds a fresh
-            // @WBS/@ROWID pair to the same Parameters collection and the statement runs with
-            // whatever those accumulated parameters bind to.
+            // The command is prepared once and reused for every object, so each call clears the
+            // Parameters collection and binds only this object's @WBS/@ROWID pair.
             cmd.ExecuteNonQuery();
         }
     }
