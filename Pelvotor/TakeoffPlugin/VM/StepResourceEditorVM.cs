@@ -225,10 +225,12 @@ namespace Autodesk.Pelvotor.TakeoffPlugin.VM
                             if (EditMasterResourceDialogHost != null)
                             {
                                 // Opens the master resource that this step resource refers to,
-                                // loaded through its stored resource id; long.Parse throws if that
-                                // id is empty.
+                                // loaded through its stored resource id; with no id stored there is
+                                // nothing to open.
                                 string mater_resource_id =
                                     DatabaseUtilities.SelectEntity(TableEnum.StepResource, ((long)EntityId), DocTakeoff.StepResources.ResourceId.Name);
+                                if (String.IsNullOrEmpty(mater_resource_id))
+                                    return;
 
                                 // The editor state is reset before each opening, so pending
                                 // changes from an earlier session are not carried over and edits
