@@ -66,6 +66,31 @@ namespace Pelvotor.Tests
             Assert.Equal("plan", grid.Selection?.DisplayName);
         }
 
+        // The rotation centre set in metres keeps its value when the bar is switched to millimetres,
+        // as the animator's rotate bar does with the unit preference: its text is rewritten.
+        [Fact]
+        public void RotateBarCentreKeepsItsValueWhenTheLinearUnitChanges()
+        {
+            LcOaUnit.Linear units = LcOaUnitProps.GetLinearUnitPref();
+            LcOaUnit.LinearDisplayFormat format = LcOaUnitProps.GetLinearFormatPref();
+            try
+            {
+                LcOaUnitProps.SetLinearUnits(LcOaUnit.Linear.eMETRES, LcOaUnit.LinearDisplayFormat.eFORMAT_LINEAR_DECIMAL);
+                var bar = new Autodesk.Pelvotor.Gui.Common.RotateBar();
+                bar.Centre = new Vector3D(1, 2, 3);
+
+                LcOaUnitProps.SetLinearUnits(LcOaUnit.Linear.eMILLIMETRES, LcOaUnit.LinearDisplayFormat.eFORMAT_LINEAR_DECIMAL);
+                bar.SetUnitsLinear(Units.Millimeters);
+
+                Vector3D centre = bar.Centre;
+                Assert.Equal(new[] { 1.0, 2.0, 3.0 }, new[] { centre.X, centre.Y, centre.Z });
+            }
+            finally
+            {
+                LcOaUnitProps.SetLinearUnits(units, format);
+            }
+        }
+
         private static List<string> RowNames(Grid<SavedItem> grid)
         {
             var names = new List<string>();

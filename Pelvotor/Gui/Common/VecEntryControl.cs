@@ -245,9 +245,9 @@ namespace Autodesk.Pelvotor.Gui.Common
 			m_world_unit = world_unit;
 
 			Vector3D prev = null;
-			// The old value is read before the mode changes so it is parsed under the old mode and
-			// then rewritten as linear text.
-			if (m_bar_mode != eBarMode.Linear)
+			// The old value is read before the mode or display unit changes so it is parsed under the
+			// old mode and unit and then rewritten as linear text in the new unit.
+			if (m_bar_mode != eBarMode.Linear || m_display_unit != unit)
 			{
 				prev = this.Value;
 			}
