@@ -79,9 +79,9 @@ namespace Autodesk.Pelvotor.Gui.Common.View
         // One UnsetValue per target type leaves every source unchanged.
         return Array.ConvertAll(targetTypes, t => DependencyProperty.UnsetValue);
       }
-      // This null check tests the parameter type argument, not the output type, so a null value is
-      // let through when ParameterType is a reference type.
-      if (m_generic_arguments[1].IsValueType && value == null)
+      // A null value cannot be an OutputType that is a value type, so it leaves every source
+      // unchanged.
+      if (m_generic_arguments[0].IsValueType && value == null)
       {
         return Array.ConvertAll(targetTypes, t => DependencyProperty.UnsetValue);
       }
