@@ -204,12 +204,12 @@ namespace Autodesk.Pelvotor.Gui.Common.View
 					//bind the column to the appropriate property
 					(data_grid_column as DataGridBoundColumn).Binding = new Binding(binding_column.Property);
 				}
-
-				// A definition that is a binding column but neither registered nor a text column
-				// cannot be shown, so it is rejected rather than added as an empty column.
-				if (data_grid_column == null)
-					throw new ArgumentException("Didn't receive an expected column interface type", "col_def");
 			}
+
+			// A definition that is not a binding column, or is one but neither registered nor a text
+			// column, cannot be shown, so it is rejected rather than added as an empty column.
+			if (data_grid_column == null)
+				throw new ArgumentException("Didn't receive an expected column interface type", "col_def");
 
 			// The header always comes from the definition, overriding anything the factory set.
 			data_grid_column.Header = col_def.Header;
