@@ -185,6 +185,44 @@ namespace Pelvotor.Tests
             });
         }
 
+        // A list of records shown one at a time ("single"): stepping to a record whose field has
+        // another data type than the field shown is refused, not shown in the wrong control.
+        [Fact]
+        public void RecordViewRefusesToStepToARecordOfAnotherShape()
+        {
+            LcUOption.DefineSet("optionseditortests_single", RecordList("single", (record, r) =>
+            {
+                if (r == 1)
+                    record.DefineBoolean("size", true);
+                else
+                    record.DefineInt32("size", 10 + r);
+            }));
+
+            InEditorAt("optionseditortests_single.records", form =>
+            {
+                // The last of the list's seven toolbar buttons steps to the next record.
+                Button next = Descendants(form).OfType<Button>().Last(b => b.Parent.Controls.OfType<Button>().Count() == 7);
+                Assert.Equal("SetNewOption - options don't match", Assert.Throws<System.Exception>(() => next.PerformClick()).Message);
+            });
+        }
+
+        // A page holding "records": a list (values only) of three records, each filled by define,
+        // shown in the given array style.
+        private static LcUExOptionSet RecordList(string style, System.Action<LcUExOptionSet, int> define)
+        {
+            var list = new LcUExOptionSet();
+            for (int r = 0; r != 3; ++r)
+            {
+                var record = new LcUExOptionSet();
+                define(record, r);
+                list.DefineSet("r" + r, record);
+            }
+            var page = new LcUExOptionSet();
+            page.DefineSet("records", list, LcUOptionSet.Profile.eGlobal, 0, style);
+            ((LcUExOptionSet)page.GetSubOptions(0)).SetMyFlags(LcUOptionSet.MyFlag.lcVALUES_ONLY);
+            return page;
+        }
+
         // The auto-save page the main window registers (for the folder options the auto-recover control
         // defines): its second radio button stores false in folder_mode, the first puts true back.
         [Fact]

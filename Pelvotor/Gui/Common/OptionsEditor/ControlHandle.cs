@@ -144,8 +144,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         LcUOptionSet subSet2 = parentSet2.GetValue(opt2.Index, data2);
         if (subSet2 == null && subSet1 == null)
         {
-          // Both are plain values, so they match by their runtime type.
-          result = (data2.GetType() == data1.GetType());
+          // Both are plain values, so they match by their data type.
+          result = (data2.DataType == data1.DataType);
         }
         else if (subSet2 != null && subSet1 != null)
         {
