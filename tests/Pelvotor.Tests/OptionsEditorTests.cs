@@ -185,6 +185,22 @@ namespace Pelvotor.Tests
             });
         }
 
+        // A list of records shown as one bordered panel per record ("pane"), whose middle record has
+        // nothing for the current profile: the other two records each get one panel, and the last
+        // is not shown twice.
+        [Fact]
+        public void RecordPanelsSkipARecordWithNothingToShowWithoutRepeatingTheNext()
+        {
+            LcUOption.DefineSet("optionseditortests_pane", RecordList("pane", (record, r) =>
+                record.DefineInt32("size", 10 + r, r == 1 ? LcUOptionSet.Profile.ePersonal : LcUOptionSet.Profile.eGlobal)));
+
+            InEditorAt("optionseditortests_pane.records", form =>
+            {
+                Assert.Single(Descendants(form).OfType<TextBox>(), c => c.Text == "10");
+                Assert.Single(Descendants(form).OfType<TextBox>(), c => c.Text == "12");
+            });
+        }
+
         // A list of records shown one at a time ("single"): stepping to a record whose field has
         // another data type than the field shown is refused, not shown in the wrong control.
         [Fact]

@@ -41,7 +41,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     {
                         PanelHandle childHandle = m_child_controls[working_set_count];
                         m_child_controls.RemoveAt(working_set_count);
-                        MyControl.RemoveControl(childHandle.Control);
+                        if (childHandle != null)
+                            MyControl.RemoveControl(childHandle.Control);
                     }
                     #endregion
                 }
@@ -64,14 +65,16 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 for (int count = 0; count < m_child_controls.Count; count++)
                 {
                     PanelHandle childpanel = m_child_controls[count];
+                    if (childpanel == null)
+                        continue;
                     childpanel.Refresh(nestSettings, null);
                     if (ChangeManager.SelectedOption == childpanel.Option
                         || (ChangeManager.SelectedOption != null && ChangeManager.SelectedOption.ParentIndex == count))
                         selectedChildIndex = count;
                 }
-                // When the selected option belongs to no panel, the first panel becomes selected
-                // so that a selection always exists while any panel exists.
-                if (selectedChildIndex < 0 && m_child_controls.Count > 0)
+                // When the selected option belongs to no panel, the first entry's panel, when it
+                // has one, becomes selected so that a selection exists while any panel exists.
+                if (selectedChildIndex < 0 && m_child_controls.Count > 0 && m_child_controls[0] != null)
                 {
                     selectedChildIndex = 0;
                     ChangeManager.SelectedOption = m_child_controls[selectedChildIndex].Option;
@@ -91,11 +94,11 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             subopt.GetAsSet(nestSettings.Lock);
             // m_panel_num only ever grows, so panel names stay unique even after removals.
             PanelHandle childPanel = PanelHandle.CreatePanelHandle(subopt, nestSettings, PanelHandle.eSpacer.eNoSpacer, "PaneArray_SubPanel_" + (m_panel_num++).ToString());
-            // Panel creation can return null; such an entry then has no panel, and the list
-            // indices shift against the option indices.
+            // Panel creation can return null; such an entry then has no panel, and is kept as a
+            // null entry so the list indices stay the option indices.
+            m_child_controls.Add(childPanel);
             if (childPanel != null)
             {
-                m_child_controls.Add(childPanel);
                 childPanel.MyControl.ShowBorder = true;
                 m_flow_layout.AddControl(childPanel.Control).LayoutProperties.Resize = PelvotorInterface.NWDirection.eHorizontal;
             }
@@ -155,6 +158,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     }
 
                     PanelHandle child = m_child_controls[new_sel];
+                    if (child == null)
+                        return;
                     var enumerator = child.ControlEnumerator;
                     ControlHandle focus_item = null;
                     Option preserve_option = ChangeManager.SelectedOption;
@@ -209,7 +214,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         {
             var index = opt.ParentIndex == -1 ? opt.Index : opt.ParentIndex;
             // Ignores options whose index falls beyond the panels currently shown.
-            return index < m_child_controls.Count && m_child_controls[index].TrySelectOption(opt);
+            return index < m_child_controls.Count && m_child_controls[index] != null && m_child_controls[index].TrySelectOption(opt);
         }
 
         public ControlHandle Panel

@@ -54,7 +54,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                         // panel down into that slot, so the panels from newNum onwards go in turn.
                         PanelHandle panel = this.m_child_controls[newNum];
                         this.m_child_controls.RemoveAt(newNum);
-                        this.MyControl.RemoveControl(panel.Control);
+                        if (panel != null)
+                            this.MyControl.RemoveControl(panel.Control);
                     }
                 }
                 else
@@ -75,6 +76,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                 for (int f = 0; f < this.m_child_controls.Count; f++)
                 {
                     PanelHandle panel = this.m_child_controls[f];
+                    if (panel == null)
+                        continue;
                     panel.Refresh(settings, null);
                     Option sel_opt = this.ChangeManager.SelectedOption;
                     if (sel_opt == panel.Option || (sel_opt != null && sel_opt.ParentIndex == panel.Option.Index))
@@ -83,9 +86,9 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     }
                 }
                 // If the change manager's selected option belongs to none of the panels, the first
-                // panel becomes selected so the editor always has a selection while there are
-                // panels.
-                if (sel < 0 && this.m_child_controls.Count > 0)
+                // element's panel, when it has one, becomes selected so the editor has a selection
+                // while there are panels.
+                if (sel < 0 && this.m_child_controls.Count > 0 && this.m_child_controls[0] != null)
                 {
                     sel = 0;
                     this.ChangeManager.SelectedOption = this.m_child_controls[sel].Option;
@@ -102,17 +105,17 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
         }
 
         /// <summary>
-        /// A null panel handle (nothing to show for the current profile) is skipped, so in that
-        /// case the list can hold fewer panels than the set has elements.
+        /// A null panel handle (nothing to show for the current profile) is kept in the list as a
+        /// null entry, so the list still holds one entry per element of the set.
         /// </summary>
         private void CreateSubPanel(Option subopt, CreateSettings nestSettings)
         {
             LcUOptionSet subSet = subopt.GetAsSet(nestSettings.Lock);
             PanelHandle panel = PanelHandle.CreatePanelHandle(subopt, nestSettings, PanelHandle.eSpacer.eDONT_ADD_SPACER,
                 "PaneArray_SubPanel_" + (this.m_panel_num++).ToString());
+            this.m_child_controls.Add(panel);
             if (panel != null)
             {
-                this.m_child_controls.Add(panel);
                 panel.MyControl.ShowBorder = true;
                 IControlLayoutItem item = this.m_flow_layout.AddControl(panel.Control);
                 item.LayoutProperties.Resize = NWDirection.Horizontal;
@@ -174,6 +177,8 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
                     }
 
                     PanelHandle panel = this.m_child_controls[idx];
+                    if (panel == null)
+                        return;
                     IEnumerator<ControlHandleLayout> pitr = panel.ControlEnumerator;
 
                     ControlHandle focus_child = null;
@@ -232,7 +237,7 @@ namespace Autodesk.Pelvotor.Gui.Common.OptionsEditor
             // Options inside an element carry the element number as their parent index; a
             // top-level element uses its own index.
             int pnl_num = (opt.ParentIndex == -1 ? opt.Index : opt.ParentIndex);
-            return ((pnl_num < this.m_child_controls.Count) && (this.m_child_controls[pnl_num].TrySelectOption(opt)));
+            return ((pnl_num < this.m_child_controls.Count) && (this.m_child_controls[pnl_num] != null) && (this.m_child_controls[pnl_num].TrySelectOption(opt)));
         }
 
         #region IArrayPanel Members

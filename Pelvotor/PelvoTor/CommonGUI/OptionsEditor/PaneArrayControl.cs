@@ -41,7 +41,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor
           {
             PanelHandle ph = m_child_controls[num_subpanes];
             m_child_controls.RemoveAt(num_subpanes);
-            MyControl.RemoveControl(ph.Control);
+            if(ph != null)
+              MyControl.RemoveControl(ph.Control);
           }
         }
         // otherwise add some
@@ -64,7 +65,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor
         {
           // Every panel is refreshed, old and new, since a change to the array can alter the
           // options it holds.
-          handle.Refresh(nestSettings, null);
+          if(handle != null)
+            handle.Refresh(nestSettings, null);
         }
         
         // if we changed the existing layout, better update the layout
@@ -83,10 +85,10 @@ namespace PelvoTor.CommonGUI.OptionsEditor
       PanelHandle my_handle = PanelHandle.CreatePanelHandle(subopt, nestSettings, 
         PanelHandle.eSpacer.kVertical, "PaneArray_SubPanel_" + m_panel_num++);
 
-      // A null handle is skipped, and then panel positions no longer match option indexes.
+      // A null handle is kept as a null entry, so panel positions still match option indexes.
+      m_child_controls.Add(my_handle);
       if (my_handle != null)
       {
-        m_child_controls.Add(my_handle);
         my_handle.MyControl.ShowBorder = true;
         IControlLayoutItem phl = m_flow_layout.AddControl(my_handle.Control);
         phl.LayoutProperties.Resize = NWDirection.Vertical;
@@ -146,6 +148,8 @@ namespace PelvoTor.CommonGUI.OptionsEditor
             return;
 
           PanelHandle panel = m_child_controls[from_index];
+          if(panel == null)
+            return;
           IEnumerator<ControlHandle> ctrl_enum = panel.ControlEnumerator;
           ControlHandle sel = null;
 
@@ -206,7 +210,7 @@ namespace PelvoTor.CommonGUI.OptionsEditor
       // I own a panel per external option, so map the required one to the required
       // panel
       Int32 options = opt.ParentIndex == -1 ? opt.Index : opt.ParentIndex;
-      if(options >= m_child_controls.Count)
+      if(options >= m_child_controls.Count || m_child_controls[options] == null)
         return false;
       return m_child_controls[options].TrySelectOption(opt);
     }
