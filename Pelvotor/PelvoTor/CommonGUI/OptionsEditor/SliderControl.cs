@@ -495,9 +495,9 @@ namespace PelvoTor.CommonGUI.OptionsEditor
 				}
 
 				DataGridViewCell cell = row.Cells[0];
+				cell.Tag = opt;
 				String format = CellText(opt_data, cell);
 				SetDataSource(cell, opt_data);
-				cell.Tag = opt;
 				cell.Value = format;
 			}
 			else
