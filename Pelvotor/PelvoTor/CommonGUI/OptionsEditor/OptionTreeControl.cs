@@ -93,8 +93,8 @@ public static void SetPoint(LcLVec3f value, Option option, ChangeManager changeM
     set.DefineLinearFloat("x", value.GetValue(0) );
     set.DefineLinearFloat("y", value.GetValue(1) );
     set.DefineLinearFloat("z", value.GetValue(2) );
-    // Anything other than a changed result, including no change at all, marks the control invalid.
-    bool OK = changeManager.SubmitSet(option, set ) == LcUOptionManager.Result.uOP_SET_CHANGED;
+    // SubmitSet returns how many options it set; only none set (a rejected point) marks the control invalid.
+    bool OK = changeManager.SubmitSet(option, set ) > 0;
     changeManager.SetIsInvalid(control, !OK );
 }
 
