@@ -134,6 +134,34 @@ namespace Pelvotor.Tests
             Assert.Null(list.SelectedItem);
         }
 
+        // In a list box's extended selection one mouse gesture changes several items at once: a drag
+        // across three selects all three, and a plain click on a fourth leaves only it selected.
+        [Fact]
+        public void ListBoxReportsEveryItemOneGestureSelectsOrDeselects()
+        {
+            ControlInit.Init();
+            var list = new LogListBox(false);
+            list.InsertRange(new System.Collections.Generic.List<string> { "a", "b", "c", "d" }, -1);
+            var dialog = new LogDialog(list, DialogButtons.None, "Framework test");
+            dialog.Show();
+            try
+            {
+                var box = (ListBox)((PhysControl)list.PhysicalControl).BaseCtrl;
+                Mouse(box, "OnMouseDown", 0, MouseButtons.Left);
+                Mouse(box, "OnMouseMove", 2, MouseButtons.Left);
+                Mouse(box, "OnMouseUp", 2, MouseButtons.Left);
+                Assert.Equal(new[] { "a", "b", "c" }, list.SelectedItems.Select(i => i.Text).OrderBy(t => t).ToArray());
+
+                Mouse(box, "OnMouseDown", 3, MouseButtons.Left);
+                Mouse(box, "OnMouseUp", 3, MouseButtons.Left);
+                Assert.Equal(new[] { "d" }, list.SelectedItems.Select(i => i.Text).ToArray());
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
         // Removing a tab takes it off the shown tab control, and the removed page is no longer the
         // active one.
         [Fact]
@@ -252,6 +280,14 @@ namespace Pelvotor.Tests
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
             File.WriteAllText(path, text);
             return path;
+        }
+
+        // The user's mouse on a list item: the control's own handler raises the event.
+        private static void Mouse(ListBox box, string handler, int item, MouseButtons button)
+        {
+            System.Drawing.Rectangle r = box.GetItemRectangle(item);
+            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(box, new object[] { new MouseEventArgs(button, 1, r.X + 2, r.Y + 2, 0) });
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)

@@ -158,8 +158,8 @@ namespace Autodesk.Pelvotor.Gui.Physical
         }
 
         /// <summary>
-        /// Compares the ListBox selection with currentSelection and reports at most one deselection
-        /// and one selection per call, because of the breaks.
+        /// Compares the ListBox selection with currentSelection and reports every deselection and
+        /// selection since the last call.
         /// </summary>
         protected override void OnSelectionChanged(object o, EventArgs args)
         {
@@ -173,7 +173,6 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 {
                     currentSelection.Remove((IListItem)previouslySelected);
                     OnBaseControlEvent(this, new ListSelectionArgs((IListItem)previouslySelected, false));
-                    break;
                 }
             }
 
@@ -186,7 +185,6 @@ namespace Autodesk.Pelvotor.Gui.Physical
                 {
                     currentSelection.Add (item);
                     OnBaseControlEvent(this, new ListSelectionArgs(item, true));
-                    break;
                 }                  
             }
         }

@@ -133,8 +133,6 @@ namespace PelvoTor.Gui.Physical
           // unselect
           currentSelection.Remove((IListItem)item);
           OnBaseControlEvent(this, new ListSelectionArgs((IListItem)item, false));
-          // Each notification reports at most one removed and one added item.
-          break;
         }
       }
       // Detect selection
@@ -145,7 +143,6 @@ namespace PelvoTor.Gui.Physical
           // select
           currentSelection.Add(item);
           OnBaseControlEvent(this, new ListSelectionArgs(item, true));
-          break;
         }
       }
     }
