@@ -101,9 +101,8 @@ namespace Autodesk.Pelvotor.Gui.Physical
 
             set
             {
-                // This compares the raw text with the "\n" form, so multi-line text always differs
-                // and is written again, which raises TextChanged.
-                if (baseControl.Text != value)
+                // Compared in the "\n" form, so text equal to the box's is not written again.
+                if (Text != value)
                 {
                     string tmpLF = System.Environment.NewLine;
                     // The value of NewLine is WinNT="\r\n" Unix="\n" wince="\0\n".  Always use "\n" internally.
