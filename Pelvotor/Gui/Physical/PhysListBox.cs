@@ -229,8 +229,8 @@ namespace Autodesk.Pelvotor.Gui.Physical
         }
 
         /// <summary>
-        /// Maps the logical mode to the ListBox mode; Multiple maps to None, which turns off user
-        /// selection. Unknown modes leave the mode unchanged.
+        /// Maps the logical mode to the ListBox mode; Multi maps to extended selection. Unknown
+        /// modes leave the mode unchanged.
         /// </summary>
         public virtual void SetSelectionMode(NWSelectionMode newMode) {
             ListBox box = baseControl as ListBox;
