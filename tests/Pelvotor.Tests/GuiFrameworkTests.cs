@@ -162,6 +162,32 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A shown container laid out again (as a control showing its error does) still passes each
+        // change of a child once: items put into its list box after that appear once.
+        [Fact]
+        public void ContainerLaidOutAgainPassesEachChildChangeOnce()
+        {
+            ControlInit.Init();
+            var contents = new LogContainer { Name = "gftRelayout" };
+            var list = new LogListBox(false);
+            contents.AddControl(list);
+            var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
+            dialog.Show();
+            try
+            {
+                contents.RefreshLayout(true);
+
+                list.InsertRange(new System.Collections.Generic.List<string> { "a", "b" }, -1);
+
+                var box = (ListBox)((PhysControl)list.PhysicalControl).BaseCtrl;
+                Assert.Equal(new[] { "a", "b" }, box.Items.Cast<object>().Select(i => i.ToString()).ToArray());
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
         // Removing a tab takes it off the shown tab control, and the removed page is no longer the
         // active one.
         [Fact]

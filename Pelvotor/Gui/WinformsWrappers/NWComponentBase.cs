@@ -478,7 +478,8 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
     /// <param name="Logic">The logic layout.</param>
     void AddControls(ILogicalComposite Logic)
     {
-      // listen to all events from the logic control
+      // listen to all events from the logic control (once, however often the component is laid out)
+      Logic.ChildLogicChanged -= LogicEventHandler;
       Logic.ChildLogicChanged += LogicEventHandler;
 
       // I am creating a panel here to get all the support I want.
@@ -527,7 +528,8 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             // keep track of the child the controls
             m_child_controls[addedControl.Name] = addedControl;
 
-            // listen to all events from the component control
+            // listen to all events from the component control (once: a child component is kept across layouts)
+            addedControl.BaseControlEvent -= OnPhysicalControlEvent;
             addedControl.BaseControlEvent += OnPhysicalControlEvent;
 
             // wait, let me get the base control that's the Control in winForm parlance.
@@ -688,7 +690,8 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         return;
       }
 
-      // listen to all events from the logic control
+      // listen to all events from the logic control (once, however often the component is laid out)
+      Logic.ChildLogicChanged -= LogicEventHandler;
       Logic.ChildLogicChanged += LogicEventHandler;
 
       // Get the root node of the XML Document (should be a component list)
@@ -826,8 +829,11 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
       // Insert the winforms into the collection of controls
       parent.Controls.Add(ctrl);
 
-      // Focus changes on children are forwarded to this component's own focus handlers.
+      // Focus changes on children are forwarded to this component's own focus handlers, once for
+      // a control that is kept across layouts.
+      ctrl.LostFocus -= OnLostFocus;
       ctrl.LostFocus += OnLostFocus;
+      ctrl.GotFocus -= OnGotFocus;
       ctrl.GotFocus += OnGotFocus;
 
       // Child nodes named ControlsNode recurse into nested content. Every other child node is
@@ -988,7 +994,8 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
         // earlier control then stays subscribed and is no longer disposed by ClearControls.
         m_child_controls[PhyControl.Name] = PhyControl;
 
-        // listen to all events from the component control
+        // listen to all events from the component control (once: the child component is kept across layouts)
+        PhyControl.BaseControlEvent -= OnPhysicalControlEvent;
         PhyControl.BaseControlEvent += OnPhysicalControlEvent;
 
         // Get the winforms component from the component.
