@@ -20,7 +20,7 @@ namespace Autodesk.Pelvotor.Gui.Logic
     /// Base constructor requiring buttons in a specified order.
     /// </summary>
     public LogExtendingDialog(ILogicalControl dlgControls, DialogButtons buttons, string title, string uniqueName, IDialogParent parent)
-      : base(dlgControls, buttons, title)
+      : base(dlgControls, buttons, title, uniqueName, parent)
     {
       // The dialog starts collapsed, so it is fixed-size until the extension opens.
       AllowResize = false;
