@@ -36,7 +36,7 @@ namespace PelvoTor.Gui.Logic
         /// <param name="uniqueName">A unique name for the dialog.</param>
         public LogExtendingDialog(ILogicalControl dlgControls, DialogButtons buttons,
                                     string title, string uniqueName, IDialogParent parent)
-            : base(dlgControls, buttons, title)
+            : base(dlgControls, buttons, title, uniqueName, parent)
         {
             // The dialog stays fixed-size while the extension is hidden; ExtensionVisible turns
             // resizing on when it opens.
