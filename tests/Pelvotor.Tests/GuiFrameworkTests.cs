@@ -188,6 +188,28 @@ namespace Pelvotor.Tests
             }
         }
 
+        // A shown container that is disposed disposes what it laid out: the panel it made for its
+        // controls and a WinForms control it was given.
+        [Fact]
+        public void DisposedContainerDisposesThePanelsAndControlsItLaidOut()
+        {
+            ControlInit.Init();
+            var contents = new LogContainer { Name = "gftDisposed" };
+            var caption = new LogLabel { Text = "Run" };
+            var native = new Label { Text = "Native" };
+            contents.AddControl(caption);
+            contents.AddControl(native);
+            var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
+            dialog.Show();
+            Control panel = ((PhysControl)caption.PhysicalControl).BaseCtrl.Parent;
+            dialog.Close();
+
+            contents.Dispose();
+
+            Assert.True(panel.IsDisposed);
+            Assert.True(native.IsDisposed);
+        }
+
         // Removing a tab takes it off the shown tab control, and the removed page is no longer the
         // active one.
         [Fact]

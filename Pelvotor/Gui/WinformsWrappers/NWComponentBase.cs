@@ -92,11 +92,16 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
     void ClearControls(bool disposing)
     {
       // first ensure that the Controls collection gets emptied.
+      Control[] laid_out = new Control[Controls.Count];
+      Controls.CopyTo(laid_out, 0);
       Controls.Clear();
 
-      // then dispose of all our child controls
+      // then dispose of all our child controls, with the panels and controls that were laid out
       if (disposing)
       {
+        foreach (Control ctrl in laid_out)
+          ctrl.Dispose();
+
         foreach (KeyValuePair<string, PhysControl> pair in m_child_controls)
         {
           PhysControl ctrl = pair.Value;
