@@ -98,9 +98,8 @@ namespace PelvoTor.Gui.WinformsWrappers
                     output = UnitUtils.PrintLocalisedNumber(Convert.ToDouble(inputVal), LinearWorkingUnit, LinearDisplayUnit);
                     break;
                 case eUnitType.Angular:
-                    // Angular values are printed as degrees; AngularWorkingUnit does not enter
-                    // this conversion.
-                    output = UnitUtils.PrintLocalisedNumberAngular(Convert.ToDouble(inputVal), AngularDisplayUnit);
+                    // Converted from the working unit to degrees, which the printer converts to the display unit.
+                    output = UnitUtils.PrintLocalisedNumberAngular(LcOaUnit.Convert(Convert.ToDouble(inputVal), AngularWorkingUnit, LcOaUnit.Angular.kDegrees), AngularDisplayUnit);
                     break;
             }
 
