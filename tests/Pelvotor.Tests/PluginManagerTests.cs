@@ -21,6 +21,36 @@ namespace Pelvotor.Tests
             public void AppTerminating() { }
         }
 
+        // An older (v0000) plug-in: one command, enabled and toggled through the command the host hands it.
+        public class OlderSamplePlugin : PelvoTor.api.v0000.ICommandHandlerPlugin, PelvoTor.api.v0000.IMultiCommandHandlerPlugin, PelvoTor.api.v0000.ICommandLayoutPlugin
+        {
+            public bool IsOn;
+
+            string PelvoTor.api.v0000.ICommandHandlerPlugin.CmdId { get { return "OlderSample_Toggle"; } }
+            string PelvoTor.api.v0000.ICommandHandlerPlugin.InitialText { get { return "Toggle"; } }
+            string PelvoTor.api.v0000.ICommandHandlerPlugin.InitialStatusText { get { return "Toggle"; } }
+            public void OnCmd(PelvoTor.api.v0000.IGUICommand cmd) { IsOn = !IsOn; }
+            public void OnUpdateCmd(PelvoTor.api.v0000.IGUICommand cmd) { cmd.Enabled = true; cmd.On = IsOn; }
+            public void OnPopup(PelvoTor.api.v0000.IGUICommand cmd) { }
+            public void OnPopupClosed(PelvoTor.api.v0000.IGUICommand cmd) { }
+
+            public bool Handles(string CmdId) { return CmdId == "OlderSample_Toggle"; }
+            public void OnCmd(string CmdId, PelvoTor.api.v0000.IGUICommand cmd) { OnCmd(cmd); }
+            public void OnUpdateCmd(string CmdId, PelvoTor.api.v0000.IGUICommand cmd) { OnUpdateCmd(cmd); }
+            public void OnPopup(string CmdId, PelvoTor.api.v0000.IGUICommand cmd) { }
+            public void OnPopupClosed(string CmdId, PelvoTor.api.v0000.IGUICommand cmd) { }
+            public string InitialText(string CmdId) { return "Toggle"; }
+            public string InitialStatusText(string CmdId) { return "Toggle"; }
+
+            public string LayoutFile { get { return "OlderSampleCommands.xml"; } }
+            public string HelpFile { get { return null; } }
+            public int CmdCount { get { return 1; } }
+            public string CmdId(int ndx) { return "OlderSample_Toggle"; }
+            public string ParentCmdId(int ndx) { return null; }
+            public string Category(int ndx) { return "OlderSample_Category"; }
+            public string HelpID(int ndx) { return null; }
+        }
+
         [RoamerPluginFactory]
         public class SamplePluginFactory : IPluginFactory
         {
@@ -58,6 +88,20 @@ namespace Pelvotor.Tests
                 AppDomain.CurrentDomain.AssemblyResolve -= resolve;
                 Directory.Delete(dir, true);
             }
+        }
+
+        // An older single-command plug-in asked to update its command sets the command's state.
+        [Fact]
+        public void OlderCommandPluginSetsTheStateOfTheCommandItIsAskedToUpdate()
+        {
+            var command = new Autodesk.Pelvotor.Gui.Command.ToggleCommand("OlderSample_Toggle");
+            var older = new OlderSamplePlugin { IsOn = true };
+            PelvoTor.api.v0600.ICommandHandlerPlugin adapter = new PelvoTor.core.utils.plugins.v0000.CommandHandlerPluginAdapter(older);
+
+            adapter.OnUpdateCmd(command);
+
+            Assert.True(command.Enabled);
+            Assert.True(command.On);
         }
     }
 }

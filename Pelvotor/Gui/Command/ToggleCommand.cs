@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Gui.Command
   /// Defines a command that the client may execute but not undo (the older plug-ins are handed it as their IGUICommand).
   /// </summary>
 
-  public class ToggleCommand : BaseCommand, IToggleCommand, PelvoTor.api.v0600.IGUICommand
+  public class ToggleCommand : BaseCommand, IToggleCommand, PelvoTor.api.v0600.IGUICommand, PelvoTor.api.v0000.IGUICommand
   {
     /// <summary>
     /// The command's toggle on or off.

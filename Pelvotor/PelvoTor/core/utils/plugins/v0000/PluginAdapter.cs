@@ -98,7 +98,8 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         /// <summary>
         /// The current-interface command object is not passed on. The older plugin always receives
-        /// null here, and the same is true of the other three handlers below.
+        /// null here, and the same is true of the two popup handlers below; OnUpdateCmd passes the
+        /// host's command, which is the older IGUICommand too.
         /// </summary>
         void api.v0600.ICommandHandlerPlugin.OnCmd(api.v0600.IGUICommand cmd)
         {
@@ -107,7 +108,7 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         void api.v0600.ICommandHandlerPlugin.OnUpdateCmd(api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnUpdateCmd(null);
+            PluginInterface.OnUpdateCmd(cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.ICommandHandlerPlugin.OnPopup(api.v0600.IGUICommand cmd)
