@@ -103,5 +103,39 @@ namespace Pelvotor.Tests
             Assert.True(command.Enabled);
             Assert.True(command.On);
         }
+
+        // The window loads an older multi-command plug-in's layout; its command, run through the
+        // window's command system, is enabled by the plug-in and reaches it.
+        [Fact]
+        public void OlderMultiCommandPluginsCommandRunsThroughTheMainWindow()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pelvotor-older-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "OlderSampleCommands.xml"),
+                "<CommandDefinition><Category ID=\"OlderSample_Category\"><Command ID=\"OlderSample_Toggle\"><Toggle>true</Toggle></Command></Category></CommandDefinition>");
+            Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", dir);
+            var older = new OlderSamplePlugin();
+            Assembly asm = typeof(OlderSamplePlugin).Assembly;
+            Manager.Plugins.Clear();
+            Manager.Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.MultiCommandHandlerPluginAdapter(older), ""));
+            Manager.Plugins.Add(new Plugin(asm, new PelvoTor.core.utils.plugins.v0000.CommandLayoutPluginAdapter(older), ""));
+            Autodesk.Pelvotor.Gui.Roamer.MainWindow.StartUp();
+            var window = new Autodesk.Pelvotor.Gui.Roamer.MainWindow();
+            try
+            {
+                window.Show();
+                string id = Autodesk.Pelvotor.Animator.Plugin.AnimatorDockPanePlugin.prefix + "OlderSample_Toggle";
+
+                Assert.True(Autodesk.Pelvotor.Gui.Command.CommandManager.OnExecuteCommand(id));
+                Assert.True(older.IsOn);
+            }
+            finally
+            {
+                window.Close();
+                Manager.Plugins.Clear();
+                Environment.SetEnvironmentVariable("PELVOTOR_USER_DATA_DIR", null);
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

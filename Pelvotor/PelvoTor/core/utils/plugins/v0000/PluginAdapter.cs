@@ -132,7 +132,8 @@ namespace PelvoTor.core.utils.plugins.v0000
 
     /// <summary>
     /// Adapts an older multi-command handler. Queries pass the command id straight through. The
-    /// event handlers forward the id but always pass null in place of the command object.
+    /// event handlers forward the id; OnUpdateCmd passes the host's command, the others null in
+    /// place of the command object.
     /// </summary>
     public class MultiCommandHandlerPluginAdapter : PluginAdapter, api.v0600.IMultiCommandHandlerPlugin
     {
@@ -171,7 +172,7 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         void api.v0600.IMultiCommandHandlerPlugin.OnUpdateCmd(string CmdId, api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnUpdateCmd(CmdId, null);
+            PluginInterface.OnUpdateCmd(CmdId, cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.IMultiCommandHandlerPlugin.OnPopup(string CmdId, api.v0600.IGUICommand cmd)
