@@ -65,10 +65,10 @@ namespace Autodesk.Pelvotor.Roamer.Interop
 
       public static Transform3D GetCurrentTransform()
       {
-         // The native call returns a new transform, which the wrapper adopts with no parent, so
-         // the managed object owns it.
+         // The native call returns a new transform, which the wrapper takes as owned with no
+         // parent, so the managed object owns it.
          var tmp = global::LcRmObjectManipulation.GetCurrentTransform();
-         return ((Transform3D)(Transform3D.InternalCreator((IntPtr) tmp, NativeHandleOwnership.Adopted, null)));
+         return ((Transform3D)(Transform3D.InternalCreator((IntPtr) tmp, NativeHandleOwnership.Owned, null)));
       }
    }
 }
