@@ -446,9 +446,9 @@ namespace Autodesk.Pelvotor.Gui.Roamer
                             // AddVisibleContent locates it by its index there.
                             channel_item.AddVisibleContent();
                         }
-
-                        m_explorer_bar.ResumeLayout();
                     }
+
+                    m_explorer_bar.ResumeLayout();
                 }
 
             }
