@@ -29,7 +29,7 @@ namespace Pelvotor.Tests
             string PelvoTor.api.v0000.ICommandHandlerPlugin.CmdId { get { return "OlderSample_Toggle"; } }
             string PelvoTor.api.v0000.ICommandHandlerPlugin.InitialText { get { return "Toggle"; } }
             string PelvoTor.api.v0000.ICommandHandlerPlugin.InitialStatusText { get { return "Toggle"; } }
-            public void OnCmd(PelvoTor.api.v0000.IGUICommand cmd) { IsOn = !IsOn; }
+            public void OnCmd(PelvoTor.api.v0000.IGUICommand cmd) { IsOn = !IsOn; cmd.On = IsOn; }
             public void OnUpdateCmd(PelvoTor.api.v0000.IGUICommand cmd) { cmd.Enabled = true; cmd.On = IsOn; }
             public void OnPopup(PelvoTor.api.v0000.IGUICommand cmd) { }
             public void OnPopupClosed(PelvoTor.api.v0000.IGUICommand cmd) { }
@@ -105,7 +105,7 @@ namespace Pelvotor.Tests
         }
 
         // The window loads an older multi-command plug-in's layout; its command, run through the
-        // window's command system, is enabled by the plug-in and reaches it.
+        // window's command system, is enabled by the plug-in and reaches it, which turns it on.
         [Fact]
         public void OlderMultiCommandPluginsCommandRunsThroughTheMainWindow()
         {
@@ -128,6 +128,7 @@ namespace Pelvotor.Tests
 
                 Assert.True(Autodesk.Pelvotor.Gui.Command.CommandManager.OnExecuteCommand(id));
                 Assert.True(older.IsOn);
+                Assert.True(((Autodesk.Pelvotor.Gui.Command.ToggleCommand)Autodesk.Pelvotor.Gui.Command.CommandManager.FindCommand(id)).On);
             }
             finally
             {

@@ -97,13 +97,12 @@ namespace PelvoTor.core.utils.plugins.v0000
         }
 
         /// <summary>
-        /// The current-interface command object is not passed on. The older plugin always receives
-        /// null here, and the same is true of the two popup handlers below; OnUpdateCmd passes the
-        /// host's command, which is the older IGUICommand too.
+        /// The host's command is passed on as the older IGUICommand, which it implements too; the
+        /// same is true of the other three handlers below.
         /// </summary>
         void api.v0600.ICommandHandlerPlugin.OnCmd(api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnCmd(null);
+            PluginInterface.OnCmd(cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.ICommandHandlerPlugin.OnUpdateCmd(api.v0600.IGUICommand cmd)
@@ -113,12 +112,12 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         void api.v0600.ICommandHandlerPlugin.OnPopup(api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnPopup(null);
+            PluginInterface.OnPopup(cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.ICommandHandlerPlugin.OnPopupClosed(api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnPopupClosed(null);
+            PluginInterface.OnPopupClosed(cmd as api.v0000.IGUICommand);
         }
 
         string api.v0600.ICommandHandlerPlugin.InitialStatusText
@@ -132,8 +131,7 @@ namespace PelvoTor.core.utils.plugins.v0000
 
     /// <summary>
     /// Adapts an older multi-command handler. Queries pass the command id straight through. The
-    /// event handlers forward the id; OnUpdateCmd passes the host's command, the others null in
-    /// place of the command object.
+    /// event handlers forward the id and the host's command as the older IGUICommand.
     /// </summary>
     public class MultiCommandHandlerPluginAdapter : PluginAdapter, api.v0600.IMultiCommandHandlerPlugin
     {
@@ -167,7 +165,7 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         void api.v0600.IMultiCommandHandlerPlugin.OnCmd(string CmdId, api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnCmd(CmdId, null);
+            PluginInterface.OnCmd(CmdId, cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.IMultiCommandHandlerPlugin.OnUpdateCmd(string CmdId, api.v0600.IGUICommand cmd)
@@ -177,12 +175,12 @@ namespace PelvoTor.core.utils.plugins.v0000
 
         void api.v0600.IMultiCommandHandlerPlugin.OnPopup(string CmdId, api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnPopup(CmdId, null);
+            PluginInterface.OnPopup(CmdId, cmd as api.v0000.IGUICommand);
         }
 
         void api.v0600.IMultiCommandHandlerPlugin.OnPopupClosed(string CmdId, api.v0600.IGUICommand cmd)
         {
-            PluginInterface.OnPopupClosed(CmdId, null);
+            PluginInterface.OnPopupClosed(CmdId, cmd as api.v0000.IGUICommand);
         }
     }
 
