@@ -158,5 +158,28 @@ namespace Pelvotor.Tests
             Assert.Equal(-12.5125, environment.GetLatitude(), 9);
             Assert.Equal(10.26, environment.GetLongitude(), 9);
         }
+
+        // An offset that is no system zone's base offset (as a file from another machine may hold): the dialog
+        // finds no zone for it, yet accepting an edit saves the values and keeps the offset.
+        [Fact]
+        public void LocationAcceptedWithAnOffsetOfNoZoneSavesTheValuesAndKeepsTheOffset()
+        {
+            var environment = LcReEnvironmentManager.Instance();
+            environment.SetLatitude(10);
+            environment.SetTimeZoneOffSet(3.3);
+            try
+            {
+                var vm = new LocationVM();
+                vm.LatValue.Value = 20;
+                vm.OnDialogAccepted(null);
+
+                Assert.Equal(20, environment.GetLatitude(), 9);
+                Assert.Equal(3.3, environment.GetTimeZoneOffSet(), 9);
+            }
+            finally
+            {
+                environment.SetTimeZoneOffSet(0);
+            }
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
       : base("LocationVM")
     {
       // Matches the stored offset against each system zone's base offset; if none matches,
-      // timeZone stays null and accepting would then fail on timeZone.BaseUtcOffset.
+      // timeZone stays null and accepting then keeps the stored offset.
       timeZone = FindTimeZoneInfo(m_enviorment.GetTimeZoneOffSet());
 
       LatLngValueType = LatLngType.Decimal;
@@ -153,8 +153,9 @@ namespace Autodesk.Pelvotor.RenderPlugin.VM
     public void OnDialogAccepted(Object param)
     {
       // Only the base offset in hours is stored, so daylight saving adjustments of the chosen zone
-      // are not written.
-      m_enviorment.SetTimeZoneOffSet(timeZone.BaseUtcOffset.TotalHours);
+      // are not written. With no zone found for the stored offset, that offset stays.
+      if (timeZone != null)
+        m_enviorment.SetTimeZoneOffSet(timeZone.BaseUtcOffset.TotalHours);
       // Recombines magnitude and direction: 12.5 with South is written as -12.5.
       m_enviorment.SetLatitude(LatDirection == LatDirection.North ? LatValue.Value : -1*LatValue.Value);
       m_enviorment.SetLongitude(LngDirection == LngDirection.East ? LngValue.Value : -1*LngValue.Value);
