@@ -124,6 +124,27 @@ namespace Pelvotor.Tests
             }
         }
 
+        // One vaulted file named by two spellings of its path (as a short or a relative path names it) is one
+        // document to a lookup; the lookup points the stored one at the other's file, yet each keeps its own
+        // file record, with the name it was opened under.
+        [Fact]
+        public void DocumentsOfOneVaultFileFoundEqualKeepTheirOwnFileRecords()
+        {
+            File.WriteAllText(Path.Combine(Server, "plan.nwd"), "plan 1");
+            Assert.Equal(1, m_commands.ExecuteCommand("Vault_LogIn"));
+            FrameworkContext context = VaultPluginApplication.Instance.FrameworkContext;
+            string local = Path.Combine(WorkingFolder, "plan.nwd");
+            string otherSpelling = Path.Combine(WorkingFolder, "Designs", "..", "plan.nwd");
+            VaultDocument opened = context.GetDocument(local, true);
+            VaultDocument other = context.GetDocument(otherSpelling, true);
+
+            Assert.True(new List<VaultDocument> { other }.Contains(opened));
+            Assert.Equal(local, other.File.LocalFile);
+            Assert.Equal(otherSpelling, other.File.PreLocalFile);
+            Assert.NotSame(opened.File, other.File);
+            Assert.NotSame(opened.Workspace, other.Workspace);
+        }
+
         // The client's dialogs ask for help on a keyword through the UI services' help handler, which the
         // plug-in takes as it starts: the request reaches the program's help (here, with no help file, its
         // message).

@@ -179,12 +179,12 @@ namespace Autodesk.Pelvotor.VaultPlugin.Framework
                 string docLocalFolder2 = Workspace.PhysicalFolder;
 
                 // When equal, Equals also unifies the copies: the one inside the vault working
-                // folder gives its file and workspace to the other. Equals therefore changes
-                // state.
+                // folder gives its file path and workspace folder to the other, which keeps its own
+                // file and workspace objects. Equals therefore changes state.
                 if (VaultUtils.IsFolderInVaultWorkingFolder(ref docLocalFolder1, out subFolder))
                 {
-                    m_file = vaultDoc.File;
-                    m_workspaceMap = vaultDoc.Workspace;
+                    File.LocalFile = vaultDoc.File.LocalFile;
+                    Workspace.PhysicalFolder = vaultDoc.Workspace.PhysicalFolder;
                 }
                 else if (VaultUtils.IsFolderInVaultWorkingFolder(ref docLocalFolder2, out subFolder))
                 {
