@@ -80,6 +80,23 @@ namespace Pelvotor.Tests
             Assert.Equal(30, doc.CurrentViewpoint.Value.Position.Z);
         }
 
+        // A viewpoint saved without a guid, given one by the document after the pane opened, is
+        // still found as its row: making it current selects that row in the pane.
+        [Fact]
+        public void ViewpointGivenAGuidLaterIsSelectedInThePaneWhenMadeCurrent()
+        {
+            Document doc = Application.MainDocument;
+            Autodesk.Pelvotor.Roamer.Interop.Animation.Initialise();
+            doc.SavedViewpoints.CopyFrom(new[] { (SavedItem)new SavedViewpoint { DisplayName = "Entrance" }, new SavedViewpoint { DisplayName = "Roof" } });
+            var pane = new ViewpointsVM();
+            var roof = doc.SavedViewpoints.RootItem.Children[1];
+
+            roof.Guid = Guid.NewGuid();
+            doc.SavedViewpoints.CurrentSavedViewpoint = roof;
+
+            Assert.Same(Item(pane, 1), pane.SelectedItem);
+        }
+
         [Fact]
         public void DeletingTheCurrentViewpointInThePaneLeavesNoneCurrent()
         {

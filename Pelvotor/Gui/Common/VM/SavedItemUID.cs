@@ -109,14 +109,20 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
         }
 
         /// <summary>
-        /// Hashes on stored keys, not the resolved item, so the hash stays fixed while the item
-        /// moves. Two UIDs that only compare equal through their resolved items can still hash
-        /// differently.
+        /// Hashes in the order Equals compares: the resolved item while it resolves, then the
+        /// stored keys, so UIDs that compare equal through their resolved items hash alike. The
+        /// item's hash is kept from the first time it resolves, so a stored key still finds its
+        /// entry after the item is removed.
         /// </summary>
         public override int GetHashCode()
         {
             if (m_is_root)
                 return RootItem.GetHashCode();
+
+            if (m_item_hash == null)
+                m_item_hash = ResolvedSavedItem?.GetHashCode();
+            if (m_item_hash != null)
+                return m_item_hash.Value;
 
             if (m_guid != Guid.Empty)
                 return m_guid.GetHashCode();
@@ -168,6 +174,8 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
         private readonly Guid m_guid;
 
         private readonly Autodesk.Pelvotor.Api.SavedItemReference m_reference;
+
+        private int? m_item_hash;
 
         #endregion // Member Variables
 

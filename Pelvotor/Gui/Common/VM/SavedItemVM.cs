@@ -581,6 +581,7 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
         readonly bool m_is_guid;
         readonly Guid m_guid;
         readonly SavedItemReference m_reference;
+        int? m_item_hash;
 
         internal static ISavedItemHandler SavedItemHandler
         {
@@ -713,14 +714,21 @@ namespace Autodesk.Pelvotor.Gui.Common.VM
         }
 
         /// <summary>
-        /// The hash uses the stored key rather than the resolved item: the current RootItem for the
-        /// root, otherwise the Guid, otherwise the reference.
+        /// The hash follows Equals: the current RootItem for the root, otherwise the resolved item
+        /// (its hash kept from the first time it resolves, so a stored key still finds its entry
+        /// after the item is removed), otherwise the Guid, otherwise the reference.
         /// </summary>
         public override int GetHashCode()
         {
+            if (m_item_hash == null && !m_is_root)
+                m_item_hash = this.TryResolvedSavedItem?.GetHashCode();
             if (m_is_root)
             {
                 return SavedItemUID<SavedItemHandlerType>.SavedItemHandler.RootItem.GetHashCode();
+            }
+            else if (m_item_hash != null)
+            {
+                return m_item_hash.Value;
             }
             else if (m_guid != Guid.Empty)
             {
