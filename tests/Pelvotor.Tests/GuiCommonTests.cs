@@ -91,6 +91,21 @@ namespace Pelvotor.Tests
             }
         }
 
+        // Items added while nothing listens are not handed to a listener that subscribes later:
+        // its first batch holds only what that batch changed.
+        [Fact]
+        public void BatchCollectionGivesALaterListenerOnlyTheChangesOfItsBatch()
+        {
+            var items = new Autodesk.Pelvotor.Gui.Common.BatchObservableCollection();
+            items.Add("front");
+            Autodesk.Pelvotor.Gui.Common.BatchCollectionChangedEventArgs batch = null;
+            items.BatchCollectionChanged += (s, e) => batch = e;
+
+            items.Add("back");
+
+            Assert.Equal(new object[] { "back" }, batch.AddedItems);
+        }
+
         private static List<string> RowNames(Grid<SavedItem> grid)
         {
             var names = new List<string>();

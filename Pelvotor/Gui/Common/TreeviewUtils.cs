@@ -75,12 +75,12 @@ namespace Autodesk.Pelvotor.Gui.Common
                if (m_itemsAdded.Any() || m_itemsRemoved.Any())
                {
                   this.BatchCollectionChanged(this, new BatchCollectionChangedEventArgs(m_itemsAdded, m_itemsRemoved));
-                  // Sets are cleared only after an event; with no listener they keep growing
-                  // across edits.
-                  m_itemsAdded.Clear();
-                  m_itemsRemoved.Clear();
                }
             }
+            // Sets are cleared after every outermost edit, so with no listener nothing is kept
+            // for a later one.
+            m_itemsAdded.Clear();
+            m_itemsRemoved.Clear();
          }
       }
 
