@@ -40,8 +40,8 @@ namespace Autodesk.Pelvotor.Gui.Common
 
             // Need to convert if settings is different from the internal degree
             LcOaUnitAngular angularUnits = LcOaUnitProps.GetAngularUnitPref();
-            // Anything other than whole degrees is converted from DegN2 to DegN0, whatever the
-            // preferred unit is.
+            // Any preferred unit other than degrees (the engine's only other is radians) is
+            // converted from radians back to degrees.
             if (angularUnits != LcOaUnitAngular.eDEGREES)
             {
                angle = LcOaUnit.Convert(
