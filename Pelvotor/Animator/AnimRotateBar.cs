@@ -36,8 +36,8 @@ using Autodesk.Pelvotor.Api.Interop;
 		{
 			if (parts != null)
 			{
-				// Axis display uses linear units here, unlike the angular units used for the
-				// rotation fields.
+				// Only the centre row takes the linear unit (the caller writes the tool's centre
+				// into it); the axis keeps the angular unit of the rotation fields.
 				BarT.SetUnitsLinear(  (Autodesk.Pelvotor.Api.Units)LcOaUnitProps.GetLinearUnitPref());
 				BarT.Axis = VecUtils.RotationXYZ(parts.Rotation);
 			}

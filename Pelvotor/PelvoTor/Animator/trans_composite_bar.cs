@@ -138,8 +138,8 @@ namespace PelvoTor.Animator
 		{
 			if ( parts != null )
 			{
-				// The axis is shown in linear units, not in the angular units used for the
-				// rotation.
+				// Only the centre takes the linear units (the caller writes the tool's centre
+				// into it); the axis keeps the angular units of the rotation.
 				BarT.SetUnitsLinear( LcOaUnitProps.GetLinearUnitPref() );
 				BarT.Axis = VecUtils.RotationXYZ( parts.GetRotation() );
 			}
