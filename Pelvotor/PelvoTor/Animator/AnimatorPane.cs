@@ -1276,9 +1276,9 @@ namespace PelvoTor.Animator {
 				}
 			}
 
-			// A drag is accepted only when the target scene cannot add that kind of animation
-			// (clip or camera). Copy is then refused, and a move is allowed only inside the same
-			// scene.
+			// True makes the grid apply the flags: when the target scene cannot add that kind of
+			// animation (clip or camera), copy is refused, and a move is allowed only inside the
+			// same scene.
 			if (display_invalid_miu) {
 				asCopy = false;
 				asMove = Clr.NWBase.nwRefsEqual(from_scene, to_scene);
@@ -1286,7 +1286,7 @@ namespace PelvoTor.Animator {
 			}
 
 			// A clip or camera animation that the target scene can add, and any other kind of
-			// animation, is rejected here.
+			// animation, is left to the grid's own checks.
 			return false;
 		}
 		#endregion
