@@ -438,6 +438,27 @@ namespace Pelvotor.Tests
             });
         }
 
+        // The pane's down button under the scenes grid: the first of three scenes takes the second place.
+        [Fact]
+        public void SceneMovedDownByThePanesButtonTakesTheNextPlace()
+        {
+            WithAnimatorPane((pane, state) =>
+            {
+                FolderItem root = LcAnSavedAnimationsElement.Get(Application.MainDocument.State).Get();
+                while (root.Children.Count > 0)   // scenes left by other tests
+                    LcAnSavedAnimationsElement.DeleteItem(Application.MainDocument.State, root, 0);
+                for (int i = 0; i < 3; i++)
+                    Assert.True(CommandManager.OnExecuteCommand(Prefix + "Animator_AddScene"));
+                string[] names = root.Children.Select(c => c.DisplayName).ToArray();
+                state.Selection = (LcAnAnimationGroup)root.Children[0];
+
+                var down = (Autodesk.Pelvotor.Gui.Logic.LogButton)typeof(AnimatorPane).GetField("m_grid_down", Private).GetValue(pane);
+                down.EventReceiver(down, new Autodesk.Pelvotor.Gui.Events.ClickArgs());
+
+                Assert.Equal(new[] { names[1], names[0], names[2] }, root.Children.Select(c => c.DisplayName));
+            });
+        }
+
         // A model open and no scene picked yet: the toolbar's scene combo is there to pick one.
         [Fact]
         public void SceneComboCanBeUsedBeforeASceneIsPicked()

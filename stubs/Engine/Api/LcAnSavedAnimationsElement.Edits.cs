@@ -26,8 +26,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       return true;
     }
 
+    // The index counts the positions before the item is taken out (the grid passes one past a row to
+    // put an item after it), so an item moved later in its own group lands one place before it.
     public static bool MoveItem(PelvoTor.clr.LcOpState state, GroupItem parent, int index, SavedItem item)
     {
+      int current = parent == null || item == null ? -1 : parent.Children.IndexOf(item);
+      if (current >= 0 && current < index)
+        index--;
       return InsertItem(state, parent, index, item);
     }
 
