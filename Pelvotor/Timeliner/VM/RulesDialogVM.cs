@@ -296,10 +296,18 @@ namespace Autodesk.Pelvotor.Timeliner.VM
                                                           }
 
                                                           // Importing replaces all current rules rather than
-                                                          // merging, and the read result is not checked, so an
-                                                          // unreadable file leaves the list empty.
+                                                          // merging; a file that cannot be read as rules leaves
+                                                          // the current rules as they are.
+                                                          var imported = new RuleCollection ();
+                                                          if (!LcRmRules.ReadFromXml (imported, dialog.FileName))
+                                                          {
+                                                              return;
+                                                          }
                                                           m_rules.Clear();
-                                                          LcRmRules.ReadFromXml (m_rules, dialog.FileName);
+                                                          foreach (var rule in imported)
+                                                          {
+                                                              m_rules.Add (rule);
+                                                          }
                                                           RulesControl.UpdateRules (m_rules);
 
                                                           // Export is only re-queried when the list was empty
