@@ -228,6 +228,42 @@ namespace Pelvotor.Tests
             Assert.Equal(new[] { "PT16H0M0S", "PT32H0M0S", "PT0H0M0S" }, tasks.Skip(2).Select(t => field(t, "Duration")));
             Assert.Equal("2024-03-04T08:00:00", field(tasks[2], "Start"));
         }
+
+        // A file that another program holds open (here a stream that shares nothing) is not written: the export
+        // says so in a message instead of failing out of the command.
+        [Fact]
+        public void MsProjectXmlExportToAFileInUseSaysItCouldNotBeWritten()
+        {
+            Application.Plugins.RegisterAll(typeof(MSProjectXmlExportPlugin).Assembly);  // the exporter's strings
+            var timeliner = Application.MainDocument.GetTimeliner();
+            timeliner.TasksClear();
+            timeliner.TaskAddCopy(new TimelinerTask { DisplayName = "Dig", PlannedStartDate = new DateTime(2024, 3, 4), PlannedEndDate = new DateTime(2024, 3, 8) });
+            string file = WriteTemp(".xml", "in use");
+            int messages = 0;
+            CancelEventHandler silence = (s, e) => { messages++; e.Cancel = true; };
+            NWMessageBox.PreMessageBox += silence;
+            // The save dialog asks whether to replace the existing file: OK.
+            var replace = new System.Windows.Forms.Timer { Interval = 300 };
+            replace.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                .LastOrDefault(f => f.GetType().DeclaringType == typeof(System.Windows.Forms.MessageBox))?.AcceptButton.PerformClick();
+            try
+            {
+                using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                using (replace)
+                using (FileCommandsTests.AnswerFileDialog(file))
+                {
+                    replace.Start();
+                    new MSProjectXmlExportPlugin().Execute();
+                }
+                Assert.Equal(1, messages);
+            }
+            finally
+            {
+                NWMessageBox.PreMessageBox -= silence;
+                timeliner.TasksClear();
+                File.Delete(file);
+            }
+        }
     
         // The TimeLiner pane's simulate tab (always made) registers with the simulation player, so a simulation time
         // shows each task's progress from its planned dates.

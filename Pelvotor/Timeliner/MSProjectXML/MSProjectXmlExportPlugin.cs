@@ -99,9 +99,10 @@ namespace Autodesk.Pelvotor.Timeliner.MSProjectXML
                 writer = new StreamWriter(file_path);
                 project_xml.Save(writer);
             }
-            catch (UnauthorizedAccessException)
+            catch (Exception e) when (e is UnauthorizedAccessException || e is IOException)
             {
-                // this exception is thrown when the XML file is already in use - for instance, opened in MS Project
+                // an IOException is thrown when the XML file is already in use - for instance, opened in MS Project -
+                // and an UnauthorizedAccessException when it may not be written
                 NWMessageBox.Show(string.Format(TryGetString("MSPROJECT_EXPORT_ACCESS_FAIL{0}"), file_path), NWMessageBox.Icon.Error);
             }
             finally
