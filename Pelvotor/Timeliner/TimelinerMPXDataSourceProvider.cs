@@ -370,102 +370,108 @@ namespace Autodesk.Pelvotor.Timeliner
                 }
             }
 
-            // EndProgress below is skipped if any read throws. Cancelling only ends the loop, so
+            // EndProgress below runs even if a read throws. Cancelling only ends the loop, so
             // the tasks read so far are still returned.
             var progress = Application.BeginProgress();
             var count = 0;
-            if (reader.MoveFirst())
+            try
             {
-                while (!reader.EOF)
+                if (reader.MoveFirst())
                 {
-                    TimelinerTask task = new TimelinerTask();
-                    if (name_field >= 0)
+                    while (!reader.EOF)
                     {
-                        task.DisplayName = reader.GetString(name_field);
-                    }
-                    if (id_field >= 0)
-                    {
-                        task.DisplayId = reader.GetString(id_field);
-                    }
-                    if (taskid_field >= 0)
-                    {
-                        task.SynchronizationId = reader.GetString(taskid_field);
-                    }
-                    if (type_field >= 0)
-                    {
-                        task.SimulationTaskTypeName = reader.GetString(type_field);
-                    }
-                    if (start_field >= 0)
-                    {
-                        task.PlannedStartDate = reader.GetDateTime(start_field, defaultStartTime);
-                    }
-                    // A milestone marked "yes" (the case is ignored) gets no end date, so it has
-                    // only a start. A missing milestone column means every task is treated as a
-                    // normal one.
-                    if ((!reader.HasMilestone) || ((reader.HasMilestone) && (reader.GetString(milestone_field).ToLower() != "yes")))
-                    {
-                        if (finish_field >= 0)
+                        TimelinerTask task = new TimelinerTask();
+                        if (name_field >= 0)
                         {
-                            task.PlannedEndDate = reader.GetDateTime(finish_field, defaultEndTime);
+                            task.DisplayName = reader.GetString(name_field);
                         }
-                    }
-                    if (actual_start_field >= 0)
-                    {
-                        task.ActualStartDate = reader.GetDateTime(actual_start_field, defaultStartTime);
-                    }
-                    if ((!reader.HasMilestone) || ((reader.HasMilestone) && (reader.GetString(milestone_field).ToLower() != "yes")))
-                    {
-                        if (actual_finish_field >= 0)
+                        if (id_field >= 0)
                         {
-                            task.ActualEndDate = reader.GetDateTime(actual_finish_field, defaultEndTime);
+                            task.DisplayId = reader.GetString(id_field);
                         }
-                    }
-                    if (material_cost_field >= 0)
-                    {
-                        task.MaterialCost = reader.GetDouble(material_cost_field);
-                    }
-                    if (labor_cost_field >= 0)
-                    {
-                        task.LaborCost = reader.GetDouble(labor_cost_field);
-                    }
-                    if (equipment_cost_field >= 0)
-                    {
-                        task.EquipmentCost = reader.GetDouble(equipment_cost_field);
-                    }
-                    if (sub_cost_field >= 0)
-                    {
-                        task.SubcontractorCost = reader.GetDouble(sub_cost_field);
-                    }
-                    for (int i = 0; i < 10; i++)
-                    {
-                        if (user_field_index[i] >= 0)
+                        if (taskid_field >= 0)
                         {
-                            task.SetUserFieldByIndex(i, reader.GetString(user_field_index[i]));
+                            task.SynchronizationId = reader.GetString(taskid_field);
                         }
-                    }
-                    // Notes are attached through the interop manager, because the task object has
-                    // no comments property set here.
-                    if (!String.IsNullOrEmpty(reader.GetComments()))
-                    {
-                        Autodesk.Pelvotor.Api.Interop.LcTlTimelinerManager
-                          .AddCommentToTimelinerTask(task, reader.GetComments());
-                    }
-                    rootTask.Children.Add(task);
+                        if (type_field >= 0)
+                        {
+                            task.SimulationTaskTypeName = reader.GetString(type_field);
+                        }
+                        if (start_field >= 0)
+                        {
+                            task.PlannedStartDate = reader.GetDateTime(start_field, defaultStartTime);
+                        }
+                        // A milestone marked "yes" (the case is ignored) gets no end date, so it has
+                        // only a start. A missing milestone column means every task is treated as a
+                        // normal one.
+                        if ((!reader.HasMilestone) || ((reader.HasMilestone) && (reader.GetString(milestone_field).ToLower() != "yes")))
+                        {
+                            if (finish_field >= 0)
+                            {
+                                task.PlannedEndDate = reader.GetDateTime(finish_field, defaultEndTime);
+                            }
+                        }
+                        if (actual_start_field >= 0)
+                        {
+                            task.ActualStartDate = reader.GetDateTime(actual_start_field, defaultStartTime);
+                        }
+                        if ((!reader.HasMilestone) || ((reader.HasMilestone) && (reader.GetString(milestone_field).ToLower() != "yes")))
+                        {
+                            if (actual_finish_field >= 0)
+                            {
+                                task.ActualEndDate = reader.GetDateTime(actual_finish_field, defaultEndTime);
+                            }
+                        }
+                        if (material_cost_field >= 0)
+                        {
+                            task.MaterialCost = reader.GetDouble(material_cost_field);
+                        }
+                        if (labor_cost_field >= 0)
+                        {
+                            task.LaborCost = reader.GetDouble(labor_cost_field);
+                        }
+                        if (equipment_cost_field >= 0)
+                        {
+                            task.EquipmentCost = reader.GetDouble(equipment_cost_field);
+                        }
+                        if (sub_cost_field >= 0)
+                        {
+                            task.SubcontractorCost = reader.GetDouble(sub_cost_field);
+                        }
+                        for (int i = 0; i < 10; i++)
+                        {
+                            if (user_field_index[i] >= 0)
+                            {
+                                task.SetUserFieldByIndex(i, reader.GetString(user_field_index[i]));
+                            }
+                        }
+                        // Notes are attached through the interop manager, because the task object has
+                        // no comments property set here.
+                        if (!String.IsNullOrEmpty(reader.GetComments()))
+                        {
+                            Autodesk.Pelvotor.Api.Interop.LcTlTimelinerManager
+                              .AddCommentToTimelinerTask(task, reader.GetComments());
+                        }
+                        rootTask.Children.Add(task);
 
-                    // This gives a fraction from 0 to 1. For example, the 25th of 100 tasks
-                    // reports 0.25.
-                    progress.Update(++count / (double)reader.TaskCount);
-                    if (progress.IsCanceled)
-                    {
-                        break;
-                    }
+                        // This gives a fraction from 0 to 1. For example, the 25th of 100 tasks
+                        // reports 0.25.
+                        progress.Update(++count / (double)reader.TaskCount);
+                        if (progress.IsCanceled)
+                        {
+                            break;
+                        }
 
-                    reader.MoveNext();
+                        reader.MoveNext();
+                    }
                 }
-            }
 
-            importResult.RootTask = rootTask;
-            Application.EndProgress();
+                importResult.RootTask = rootTask;
+            }
+            finally
+            {
+                Application.EndProgress();
+            }
 
             return importResult;
         }

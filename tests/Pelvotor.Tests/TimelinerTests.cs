@@ -116,6 +116,25 @@ namespace Pelvotor.Tests
             Assert.Equal(TimelinerDataSourceProviderExceptionStatus.Error, error.Status);
         }
 
+        // An MPX task whose date does not exist (31 February) fails the import, and the import's progress report
+        // ends with it instead of staying open.
+        [Fact]
+        public void MpxImportFailingOnADateThatDoesNotExistEndsItsProgress()
+        {
+            string file = WriteTemp(".mpx",
+                "MPX,Microsoft Project for Windows,4.0,ANSI\r\n" +
+                "12,1,1,0,/,:,AM,PM\r\n" +
+                "60,Name,ID,Unique ID,Start,Finish\r\n" +
+                "61,1,90,98,50,51\r\n" +
+                "70,Excavate,1,101,31/2/2024 08:00,6/3/2024 17:00\r\n");
+
+            Assert.NotNull(Record.Exception(() =>
+                new TimelinerMPXDataSourceProvider().ImportTasks(new TimelinerDataSource("MPX bad date") { ProjectIdentifier = file })));
+
+            // The host's progress report (the engine stand-in keeps the one begun and not yet ended).
+            Assert.Null(typeof(Application).GetField("s_progress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+        }
+
         // An MPX file without field names (record 60): its fields take the names of the provider's string
         // file, which the host loads as it registers the program's plug-ins, and a field mapped by name
         // is read from its own column.
