@@ -21,6 +21,7 @@ namespace Pelvotor.Tests
     {
         // A dialog whose contents are Log* controls: ControlInit registers the physical controls, the
         // contents' layout file places them in a grid, and a logical change reaches the physical one.
+        // The file may leave out a nested component's ComponentRef.
         // (No button row: Mono's WinForms lacks Control.LogicalToDeviceUnits, which PhysButton calls.)
         [Fact]
         public void LogDialogLaysOutFactoryMadeControlsFromItsLayoutXml()
@@ -29,14 +30,17 @@ namespace Pelvotor.Tests
             var contents = new LogContainer { Name = "gftContents" };
             var caption = new LogLabel { Name = "gftCaption", Text = "Run" };
             var option = new LogCheckBox { Name = "gftOption", Text = "Option" };
+            var inner = new LogContainer { Name = "gftInner" };
+            inner.AddControl(new LogLabel { Text = "Inner" });
             contents.AddControl(caption);
             contents.AddControl(option);
+            contents.AddControl(inner);
             string grid = ControlLayoutType.GridPanel.ToString();
             contents.LayoutFile = WriteTemp(".xml",
                 "<ComponentList><GUIComponent NameID='gftContents'><" + grid + "><Controls>" +
                 "<Label NameID='gftCaption'><CellProperties><StartX>1</StartX><StartY>0</StartY></CellProperties></Label>" +
                 "<CheckBox NameID='gftOption'><CellProperties><StartX>0</StartX><StartY>1</StartY></CellProperties></CheckBox>" +
-                "</Controls></" + grid + "></GUIComponent></ComponentList>");
+                "</Controls></" + grid + "><ControlRef NameID='gftInner'/></GUIComponent></ComponentList>");
 
             var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
             dialog.Show();
@@ -49,6 +53,7 @@ namespace Pelvotor.Tests
                 Assert.Same(table, optionBox.Parent);
                 Assert.Equal(new TableLayoutPanelCellPosition(1, 0), table.GetCellPosition(captionLabel));
                 Assert.Equal(new TableLayoutPanelCellPosition(0, 1), table.GetCellPosition(optionBox));
+                Assert.Single(Descendants(form), c => c is Label && c.Text == "Inner");
 
                 caption.Text = "Go";
                 Assert.Equal("Go", captionLabel.Text);

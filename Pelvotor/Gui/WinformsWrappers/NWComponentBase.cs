@@ -976,10 +976,10 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
 
       // just in case we have layout info that differs from the child-component name,
       // get the info from the layout.
-      string componentRef = componentNode.Attributes["ComponentRef"].Value;
+      string componentRef = componentNode.Attributes["ComponentRef"]?.Value;
 
-      // If the attribute is missing, XmlAttributeCollection returns null and the .Value access
-      // throws before this check is reached. componentRef is not read after this point.
+      // The attribute is optional; without it the child's type name stands in. componentRef is
+      // not read after this point.
       if (componentRef == null)
         componentRef = logicalChild.GetType().Name;
 
