@@ -1660,9 +1660,9 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           for (int m = 0; m < gridLayout.ColumnCount && !expandVert; m++)
           {
             ctrl = gridLayout.GetControlFromPosition(m, l);
-            // The indexer throws KeyNotFoundException for any control placed without cell
-            // properties, because only SetCellLayout records its behaviour.
-            if (ctrl != null && (behaviour[ctrl] == NWDirection.Vertical || behaviour[ctrl] == NWDirection.Both))
+            // Only SetCellLayout records a behaviour, so a control placed without cell properties
+            // has none and does not expand.
+            if (ctrl != null && behaviour.TryGetValue(ctrl, out NWDirection expands) && (expands == NWDirection.Vertical || expands == NWDirection.Both))
             {
               expandVert = true;
 
@@ -1723,7 +1723,7 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
           for (int j = 0; j < gridLayout.RowCount && !fillHoriz; j++)
           {
             ctrl = gridLayout.GetControlFromPosition(k, j);
-            if (ctrl != null && (behaviour[ctrl] == NWDirection.Horizontal || behaviour[ctrl] == NWDirection.Both))
+            if (ctrl != null && behaviour.TryGetValue(ctrl, out NWDirection expands) && (expands == NWDirection.Horizontal || expands == NWDirection.Both))
             {
               fillHoriz = true;
 
