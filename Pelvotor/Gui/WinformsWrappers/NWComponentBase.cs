@@ -1442,16 +1442,16 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             break;
           case HorizontalAlignment.Right:
             // Right alignment places the control against the parent's right edge, minus its right
-            // margin. The parent's own X location is included in the sum.
-            x = ctrl.Parent.Location.X + ctrl.Parent.Width - ctrl.Margin.Right - ctrl.Width;
+            // margin, in the parent's own coordinates.
+            x = ctrl.Parent.Width - ctrl.Margin.Right - ctrl.Width;
             // Must set the anchor here or easy abstraction not possible
             ctrl.Anchor |= AnchorStyles.Right;
             break;
           case HorizontalAlignment.Center:
-            // The centre is taken from the parent's location plus its width, halved, less half the
-            // control's width including margins. For example, a parent at X 0, 200 wide, holding a
-            // 50-wide control with 5-pixel margins gives x = 100 - 30 = 70.
-            x = (ctrl.Parent.Location.X + ctrl.Parent.Width) / 2 - (ctrl.Width + ctrl.Margin.Left + ctrl.Margin.Right) / 2;
+            // The centre is half the parent's width, less half the control's width including
+            // margins. For example, a parent 200 wide, holding a 50-wide control with 5-pixel
+            // margins gives x = 100 - 30 = 70.
+            x = ctrl.Parent.Width / 2 - (ctrl.Width + ctrl.Margin.Left + ctrl.Margin.Right) / 2;
             break;
         }
         switch (vertAlignment)
