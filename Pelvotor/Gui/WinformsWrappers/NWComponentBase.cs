@@ -1460,12 +1460,12 @@ namespace Autodesk.Pelvotor.Gui.WinformsWrappers
             ctrl.Anchor |= AnchorStyles.Top;
             break;
           case VerticalAlignment.Bottom:
-            y = ctrl.Parent.Location.Y + ctrl.Parent.Height - ctrl.Margin.Bottom - ctrl.Height;
+            y = ctrl.Parent.Height - ctrl.Margin.Bottom - ctrl.Height;
             // Must set the anchor here or easy abstraction not possible
             ctrl.Anchor |= AnchorStyles.Bottom;
             break;
           case VerticalAlignment.Center:
-            y = (ctrl.Parent.Location.Y + ctrl.Parent.Height) / 2 - (ctrl.Height + ctrl.Margin.Top + ctrl.Margin.Bottom) / 2;
+            y = ctrl.Parent.Height / 2 - (ctrl.Height + ctrl.Margin.Top + ctrl.Margin.Bottom) / 2;
             break;
         }
 
