@@ -65,7 +65,8 @@ namespace Pelvotor.Tests
         }
 
         // Range controls in a dialog take the step of their logical control and keep it in step
-        // when the logical range changes; a vertical slider stands on end.
+        // when the logical range changes; a vertical slider stands on end; a labelled slider of
+        // angles in radians shows its range in degrees.
         [Fact]
         public void RangeControlsFollowTheirLogicalStepRangeAndOrientation()
         {
@@ -82,6 +83,10 @@ namespace Pelvotor.Tests
                 contents.AddControl(control);
                 row.AddControl(control);
             }
+            var angle = new Autodesk.Pelvotor.Gui.Common.LogLabeledSlider { Mode = UnitType.Angular, AngularWorkingUnit = PelvoTor.clr.LcOaUnit.Angular.eRADIANS };
+            angle.SetRange(0, Math.PI, 0.1, 2);
+            contents.AddControl(angle);
+            row.AddControl(angle);
 
             var dialog = new LogDialog(contents, DialogButtons.None, "Framework test");
             dialog.Show();
@@ -98,6 +103,8 @@ namespace Pelvotor.Tests
 
                 Control uprightTrack = ((PhysControl)upright.PhysicalControl).BaseCtrl;
                 Assert.True(uprightTrack.Height > uprightTrack.Width, uprightTrack.Size.ToString());
+
+                Assert.Contains(Descendants(((PhysControl)dialog.PhysicalControl).BaseCtrl), c => c is Label && c.Text == "180");
             }
             finally
             {

@@ -198,9 +198,8 @@ namespace Autodesk.Pelvotor.Gui.Common
 				text = UnitUtils.PrintLocalisedNumber(Convert.ToDouble(inputVal), LinearWorkingUnit, LinearDisplayUnit);
 				break;
 			case UnitType.Angular:
-				// Angles are printed as if the value is in degrees; AngularWorkingUnit is not used
-				// in this conversion.
-				text = UnitUtils.PrintLocalisedNumberAngular(Convert.ToDouble(inputVal), AngularDisplayUnit);
+				// Converted from the working unit to degrees, which the printer converts to the display unit.
+				text = UnitUtils.PrintLocalisedNumberAngular(PelvoTor.clr.LcOaUnit.Convert(Convert.ToDouble(inputVal), AngularWorkingUnit, LcOaUnitAngular.eDEGREES), AngularDisplayUnit);
 				break;
 			}
 
