@@ -276,6 +276,38 @@ namespace Pelvotor.Tests
             });
         }
 
+        // A text column added to the scripts grid draws its cells' text when the grid paints.
+        [Fact]
+        public void TextColumnOfTheScriptsGridIsPainted()
+        {
+            WithScript((wnd, script) =>
+            {
+                var scripts = (ScriptsPane)typeof(ScripterWnd).GetField("m_scripts", Private).GetValue(wnd);
+                var grid = (ScriptsGrid)typeof(ScriptsPane).GetField("m_script_list", Private).GetValue(scripts);
+                int column = grid.AddColumn("Note", Grid<SavedItem>.eColumnType.Text);
+                var body = (Control)typeof(Grid<SavedItem>).GetField("m_grid", Private).GetValue(grid);
+                var header = (ListView)typeof(Grid<SavedItem>).GetField("m_columns", Private).GetValue(grid);
+                body.Size = new System.Drawing.Size(400, 220);
+                FolderItem root = LcAnScriptGUI.Instance().GetRootFolder();
+                wnd.AddNewScript();   // one row more: the grid makes its cells again, with the new column
+                try
+                {
+                    grid.Update();
+                    int first = (int)typeof(Grid<SavedItem>).GetField("m_first_element", Private).GetValue(grid);
+                    grid.GetCellValue(first, column).Value = "WWWWWW";
+
+                    var picture = new System.Drawing.Bitmap(body.Width, body.Height);
+                    body.DrawToBitmap(picture, new System.Drawing.Rectangle(System.Drawing.Point.Empty, body.Size));
+                    int left = Enumerable.Range(0, column).Sum(i => header.Columns[i].Width);
+                    Assert.Contains(Enumerable.Range(left, 60), x => Enumerable.Range(2, 18).Any(y => picture.GetPixel(x, y).GetBrightness() < 0.3f));
+                }
+                finally
+                {
+                    LcAnScriptGUI.Instance().DeleteItem(true, root.Children[root.Children.Count - 1]);
+                }
+            });
+        }
+
         // The events pane's toolbar has a button for each event the Scripter adds: its On Script button,
         // clicked, adds an On Script event to the script.
         [Fact]
