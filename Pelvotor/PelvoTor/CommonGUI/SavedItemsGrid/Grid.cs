@@ -248,6 +248,16 @@ namespace PelvoTor.CommonGUI.SavedItemsGrid
                         else if (col.Tag == typeof(NWCheckState))
                             m_tri_checkbox.Paint(e.Graphics, rect, data.Value,
                                                 data.Hidden, data.Disabled, false, selected, focus);
+                        else if (col.Tag == typeof(string))
+                        {
+                            // Text cells draw their value in the tree column's colours, greyed when disabled.
+                            Borders.DrawBackground(e.Graphics, rect, selected, focus);
+                            if (!data.Hidden)
+                                TextRenderer.DrawText(e.Graphics, Convert.ToString(data.Value), m_grid.Font, rect,
+                                                      data.Disabled ? SystemColors.GrayText : ((selected && focus) ? SystemColors.HighlightText : SystemColors.ControlText),
+                                                      TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                            Borders.DrawBorder(e.Graphics, rect, selected);
+                        }
                     }
 
                     x += colwidth;
