@@ -220,11 +220,9 @@ namespace Autodesk.Pelvotor.Gui.Common.SavedItemsGrid
                             // Text cells draw their value in the tree column's colours, greyed when disabled.
                             Borders.DrawBackground(e.Graphics, cell_rec, hilited, grid_focus);
                             if (!dat.Hidden)
-                            {
-                                var colour = dat.Disabled ? System.Drawing.KnownColor.GrayText : ((hilited && grid_focus) ? System.Drawing.KnownColor.HighlightText : System.Drawing.KnownColor.ControlText);
                                 TextRenderer.DrawText(e.Graphics, Convert.ToString(dat.Value), m_grid.Font, cell_rec,
-                                                      System.Drawing.Color.FromKnownColor(colour), TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
-                            }
+                                                      dat.Disabled ? System.Drawing.SystemColors.GrayText : ((hilited && grid_focus) ? System.Drawing.SystemColors.HighlightText : System.Drawing.SystemColors.ControlText),
+                                                      TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
                             Borders.DrawBorder(e.Graphics, cell_rec, hilited);
                         }
                     }
